@@ -1,0 +1,196 @@
+using DriverLibrary;
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Linq;
+
+namespace DriverLib.Engine
+{
+    public class MachineMITAFEN : MachineBase
+    {
+        /// <summary>
+        /// 加液
+        /// </summary>
+        /// <param name="param">加液参数</param>
+        /// <returns></returns>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public override HxResult AddLiquid(AddLiquidMParamSH param)
+        {
+            SetLanguage();
+
+            // The interrupt state is cleared so that a stop left over from a previous command does
+            // not abort this run.
+            currentInterruptCammand = InterruptCammand.None;
+
+            FZlog.Cylog().QW(FZlog.FLKlmfKZv7Cd10MNXTb.A2XUIUGS34CI03SCJSlMXpi(3371) + param.ToJsonString());
+
+            CancellationTokenSource cts = new CancellationTokenSource();
+            HxResult v_hxStatu = new HxResult() { Information = RE.GetInterpreter().GetText("xunifanyi.com|16579"), Result = ResultType.Fail };
+            Task task = null;
+            try
+            {
+                if (!Connected) { v_hxStatu.AlarmInfo = GetConnectInfo(); return v_hxStatu; }
+                if (!isInitialize) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|21956"); return v_hxStatu; }
+                if (!isHome) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|18053"); return v_hxStatu; }
+                if (isEMGStop) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|26180"); return v_hxStatu; }
+
+                // FindIndex gives -1 for an unknown pump, so the arm number is 1-based and an
+                // unknown pump ends up as arm 0.
+                int v_armID = ArmIds.FindIndex(o => o == param.PumpID) + 1;
+                AxisSet v_sPumpSet = _axesComp.GetPump(v_armID);
+                // The arm number is also checked against ArmNum, because the pump set alone does
+                // not bound it.
+                if (v_sPumpSet == null || v_armID > ArmNum) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|15295"); return v_hxStatu; }
+
+                //加液点位数量要小于驱动点数
+                if (param.ZmlPtList.Count > GetPumpLimit(param.PumpID)) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|25545"); return v_hxStatu; }
+
+                if (param.Pamout == null || param.Pamout.Length == 0) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|23639") + this.ToText()._local("xunifanyi.com|16169"); return v_hxStatu; }
+                // The three arrays must have equal length. Since Pamout is already non-empty, the
+                // Max calls below cannot run on an empty sequence.
+                if (param.Pamout.Length != param.XPoins.Length || param.Pamout.Length != param.YPoins.Length) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|23639") + this.ToText()._local("xunifanyi.com|14309"); return v_hxStatu; }
+
+                List<AxisPos> v_axisPosList = new List<AxisPos>();
+                // Only the largest X and Y target are range-checked against the safe dispensing
+                // area.
+                v_axisPosList.Add(new AxisPos(v_sPumpSet.GetX(), param.XPoins.Max()));
+                v_axisPosList.Add(new AxisPos(v_sPumpSet.GetY(), param.YPoins.Max()));
+                if (!this.CheckAxisPosIsInRange(v_axisPosList, v_hxStatu, out v_hxStatu))
+                {
+                    return v_hxStatu;//不在加液安全区返回
+                }
+
+
+                // The emergency-stop monitor runs beside the whole sequence. The finally block
+                // cancels it and waits for it.
+                task = PublicTaskScheduler.Factory.StartNew(() => { EMGMonitor(); }, cts.Token);
+
+                bool DOBack1 = false, DOBack2 = false;  // DO_HOME_5  DO_HOME_6
+                bool succ;
+                _axesComp.GetDO(ArmMITAFEN.DO_HOME_5, ref DOBack1, true); _axesComp.GetDO(ArmMITAFEN.DO_HOME_6, ref DOBack2, true);
+                // Outputs must read DO_HOME_5 on and DO_HOME_6 off before any axis moves. They are
+                // only written when either one differs from that state.
+                if (!DOBack1 || DOBack2)
+                {
+                    succ = _axesComp.SetDO(ArmMITAFEN.DO_HOME_5, true);
+                    succ &= _axesComp.SetDO(ArmMITAFEN.DO_HOME_6, false);
+                    if (!succ) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|8247") + this.ToText()._local("xunifanyi.com|15302"); return v_hxStatu; }
+                    if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
+                }
+
+                float v_axisZero = _axesComp.Axes.First(o => o.AxisType == AxisType.CLZ).ZeroPos;
+                // An axis is parked at 0 only when its zero position is above 0.01. Zero positions
+                // at or below 0.01 leave the axis where it is.
+                if (v_axisZero > 0 && Math.Abs(v_axisZero - 0) > 0.01)
+                {
+                    this.SetCurrentMoveAxisNames(new string[] { AxisType.CLZ.ToString() }, true);
+                    succ = _axesComp.Move(AxisType.CLZ.ToString(), 0, 100, true, 60);
+                    if (!succ) { v_hxStatu.AlarmInfo = string.Concat(ToText()._local("xunifanyi.com|1709"), ToText()._local("xunifanyi.com|11872"), AxisType.CLZ); return v_hxStatu; }
+                    if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
+                }
+
+                v_axisZero = _axesComp.Axes.First(o => o.AxisType == AxisType.CLX).ZeroPos;
+                if (v_axisZero > 0 && Math.Abs(v_axisZero - 0) > 0.01)
+                {
+                    this.SetCurrentMoveAxisNames(new string[] { AxisType.CLX.ToString() }, true);
+                    succ = _axesComp.Move(AxisType.CLX.ToString(), 0, 100, true, 60);
+                    if (!succ) { v_hxStatu.AlarmInfo = string.Concat(ToText()._local("xunifanyi.com|1709"), ToText()._local("xunifanyi.com|11872"), AxisType.CLX); return v_hxStatu; }
+                    if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
+                }
+
+                v_axisZero = _axesComp.Axes.First(o => o.AxisType.ToString() == v_sPumpSet.GetCLC()).ZeroPos;
+                if (v_axisZero > 0 && Math.Abs(v_axisZero - 0) > 0.01)
+                {
+                    this.SetCurrentMoveAxisNames(new string[] { v_sPumpSet.GetCLC() }, true);
+                    succ = _axesComp.Move(v_sPumpSet.GetCLC(), 0, 100, true, 60);
+                    if (!succ) { v_hxStatu.AlarmInfo = string.Concat(ToText()._local("xunifanyi.com|1709"), ToText()._local("xunifanyi.com|11872"), v_sPumpSet.GetCLC()); return v_hxStatu; }
+                    if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
+                }
+
+                // Nearby points are grouped so the head stops once per spot. A point joins a group
+                // when both X and Y lie within 1 of the group's first point. For example, (10,10)
+                // and (10.5,10.4) share a stop, while (11.2,10) starts a new one.
+                var pamCoord_dict = new Dictionary<Point, List<int>>();
+                // Pamout values are cast to int, so a fractional value such as 3.7 becomes 3. They
+                // are used as pump numbers.
+                pamCoord_dict.Add(new Point() { X = param.XPoins[0], Y = param.YPoins[0] }, new List<int> { (int)param.Pamout[0] });
+
+                for (int i = 1; i < param.XPoins.Length; i++)
+                {
+                    Point coord_ckPoint = pamCoord_dict.Keys.FirstOrDefault(t => Math.Abs(Math.Abs(t.X - param.XPoins[i])) < 1 && Math.Abs(Math.Abs(t.Y - param.YPoins[i])) < 1);
+                    if (coord_ckPoint == null)
+                    {
+                        pamCoord_dict.Add(new Point() { X = param.XPoins[i], Y = param.YPoins[i] }, new List<int> { (int)param.Pamout[i] });
+                    }
+                    else
+                    {
+                        pamCoord_dict[coord_ckPoint].Add((int)param.Pamout[i]);
+                    }
+                }
+
+                for (int i = 0; i < pamCoord_dict.Count; i++)
+                {
+                    // Groups are visited in the order their first point appeared.
+                    Point coord = pamCoord_dict.Keys.ElementAt(i);
+                    this.SetCurrentMoveAxisNames(new string[] { v_sPumpSet.GetX(), v_sPumpSet.GetY() }, true);
+                    succ = _axesComp.MoveXY(v_sPumpSet.GetX(), v_sPumpSet.GetY(), coord.X, coord.Y, 100, true);
+                    if (!succ) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|17043"); return v_hxStatu; }
+                    if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
+
+
+                    // The outputs flip to DO_HOME_5 off and DO_HOME_6 on only once, after the head
+                    // reaches the first point and before any pump runs.
+                    if (i == 0)
+                    {
+                        succ = _axesComp.SetDO(ArmMITAFEN.DO_HOME_5, false);
+                        succ &= _axesComp.SetDO(ArmMITAFEN.DO_HOME_6, true);
+                        if (!succ) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|23727") + this.ToText()._local("xunifanyi.com|15302"); return v_hxStatu; }
+                        if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
+                    }
+
+                    var pamIds = pamCoord_dict[coord].Select(o => o.ToString());
+                    // Every pump at this stop gets the same param.Velocity. Pamout only selects
+                    // which pumps run.
+                    var pamOuts = pamCoord_dict[coord].Select(o => param.Velocity);
+                    this.SetCurrentMoveAxisNames(pamIds, true);
+                    succ = _axesComp.MovePump(pamIds, pamOuts.ToArray(), (int)param.PumpID);
+                    if (!succ) { v_hxStatu.AlarmInfo = string.Concat(this.ToText()._local("xunifanyi.com|16484"), " ", string.Join(",", pamIds)); return v_hxStatu; }
+                    if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
+                }
+
+
+                // The outputs go back to the state required at the start, so the next call finds
+                // them as expected.
+                succ = _axesComp.SetDO(ArmMITAFEN.DO_HOME_5, true);
+                succ &= _axesComp.SetDO(ArmMITAFEN.DO_HOME_6, false);
+                if (!succ) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|8247") + this.ToText()._local("xunifanyi.com|15302"); return v_hxStatu; }
+                if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
+
+                // Success is set only here. Every earlier return keeps the Fail result from the
+                // start.
+                v_hxStatu.Result = ResultType.Success;
+                return v_hxStatu;
+            }
+            catch (Exception ex)
+            {
+                // Exceptions come back as a failed result carrying the exception text, not as a
+                // throw.
+                v_hxStatu.AlarmInfo = ex.ToString();
+                return v_hxStatu;
+            }
+            finally
+            {
+                cts.SafeCancel();
+                try
+                {
+                    // Errors from waiting on the cancelled monitor are ignored, so the result
+                    // below is always logged.
+                    if (task != null) { task.Wait(); }
+                }
+                catch (Exception) { }
+                FZlog.Cylog().QW(FZlog.FLKlmfKZv7Cd10MNXTb.A2XUIUGS34CI03SCJSlMXpi(2241) + v_hxStatu.ToString());
+            }
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using DriverLib;
+using DriverLib.Axes;
+using DriverLib.Pump;
+using DriverLib.Sensor;
+using HX_DirexonCardLib;
+using System;
+using System.Linq;
+
+namespace DriverLib.Engine
+{
+    public partial class MachineNucleicAcid_2 : MachineBase
+    {
+        /// <summary>
+        /// 消毒灯
+        /// </summary>
+        /// <param name="status">0 关闭1开启</param>
+        public override HxResult SterilizingLamp(int status, int id = 1)
+        {
+            SetLanguage();
+            // The result starts as a failure carrying the requested status and id; only a
+            // successful SetLamp call turns it into Success.
+            HxResult result = new HxResult()
+            {
+                Information = string.Concat(Language.Resources.Global_SetStatusFailed, status.ToString(), Language.Resources.Global_Id, id.ToString()),
+                Result = ResultType.Fail
+            };
+            bool flag = true;
+            DialogHelper.ShowNavigationDialog(string.Format("SterilizingLamp {0}", status));
+            HxResult result2;
+            try
+            {
+                if (this._axesComp == null)
+                {
+                    result.AlarmInfo = (Language.Resources.Global_InstrumentComponentNotInitialized);
+                    result2 = result;
+                }
+                else if ((this._axesComp == null) || !this._axesComp.Connected)
+                {
+                    // Reached only when the component exists but is not connected, so the alarm
+                    // names its port.
+                    result.AlarmInfo = string.Concat(Language.Resources.Global_Ports, " ", this._axesComp.ComeX);
+                    result2 = result;
+                }
+                else
+                {
+                    // Any status other than 0 switches the lamp on, not just 1.
+                    if (status == 0)
+                        flag = this._axesComp.SetLamp("zwd", false);
+                    else
+                    {
+                        flag = this._axesComp.SetLamp("zwd", true);
+                    }
+                    if (!flag)
+                    {
+                        result.AlarmInfo = (Language.Resources.Global_DeviceControlFailed);
+                        result2 = result;
+                    }
+                    else
+                    {
+                        result.Result = (ResultType.Success);
+                        result2 = result;
+                    }
+                }
+            }
+            catch (Exception exception1)
+            {
+                Exception ex = exception1;
+                // Exceptions are not rethrown; the full exception text becomes the alarm and the
+                // failed result is returned.
+                result.AlarmInfo = (ex.ToString());
+                result2 = result;
+            }
+            finally
+            {
+                // This runs on every path, including success, so the command-failed prompt is
+                // shown even when the lamp switched; AlarmInfo is empty then only if nothing set
+                // it.
+                DialogHelper.ShowNavigationDialog(string.Concat(Language.Resources.Gobal_CommandFailedPleaseHangUpAndResetInstrument, result.AlarmInfo));
+            }
+            return result2;
+        }
+    }
+}

@@ -1,0 +1,477 @@
+using DriverLibrary;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace DriverLib.Engine
+{
+    public partial class MachineNucleicAcid_2 : MachineBase
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override HxResult Choice(ChoiceMParamSH param)
+        {
+            HxResult hR;
+            SetLanguage();
+            hR = new HxResult
+            {
+                Information = "Machine start loading information: loadingParam:" + JsonConvert.SerializeObject(param),
+                Result = ResultType.Fail
+            };
+            bool res = false;
+            bool noneBool = false;
+            List<string> noneString = null;
+            Task t1 = null;
+            CancellationTokenSource cts = new CancellationTokenSource();
+            // Resets any pending interrupt before the run, so a stop left over from an earlier
+            // command does not end this one at the first interrupt check.
+            currentInterruptCammand = InterruptCammand.None;
+            string paramJson = JsonConvert.SerializeObject(param);
+            this.gRichTextBox.Print("Machine choice param:" + paramJson);
+            // The serialize and deserialize round trip gives a detached copy, so the fields
+            // changed below do not alter the caller's object.
+            param = JsonConvert.DeserializeObject<ChoiceMParamSH>(paramJson);
+
+            try
+            {
+                if (!Connected)
+                {
+                    hR.AlarmInfo = this.GetConnectInfo();
+                    return hR;
+                }
+                if (!isInitialize)
+                {
+                    hR.AlarmInfo = "The machine is not initialized!";
+                    return hR;
+                }
+                if (!isHome)
+                {
+                    hR.AlarmInfo = "The machine is not regressed to the origin!";
+                    return hR;
+                }
+                if (isEMGStop)
+                {
+                    hR.AlarmInfo = "The machine is in emergency stop!";
+                    return hR;
+                }
+                // FindIndex returns -1 when the id is missing, so an unknown arm becomes index 0
+                // here instead of failing the lookup.
+                int armId = ArmIds.FindIndex(id => id == param.ArmId) + 1;
+
+                AxisSet axes = _axesComp[armId];
+                // The null check runs after the indexer has already been called, and the upper
+                // bound is checked only after that access.
+                if (axes == null || armId > ArmNum)
+                {
+                    hR.AlarmInfo = Description.MC10028;
+                    return hR;
+                }
+                if (param.CheckTo == 0)
+                {
+                    hR.AlarmInfo = param.Name + ";" + Description.MT30186;
+                    return hR;
+                }
+                // Every handling distance has to be positive, because these values are later sent
+                // as row spacing to MoveAbsZRowSpacing.
+                if (param.HandlDist.Any(a => a <= 0))
+                {
+                    hR.AlarmInfo = param.Name + ";" + Description.MT30187;
+                    return hR;
+                }
+
+                //transport
+                float trayAX = param.TrayAX;
+                float trayAY = param.TrayAY;
+                var RTipPosition = new Point3D(param.TrayAX, param.TrayAY, param.TrayAZ[0], 0);
+
+                // Tips sit on a 12-wide grid with 9 spacing: n / 12 offsets X and n % 12 offsets
+                // Y, so n = 13 gives (base X + 9, base Y + 9). Z is the same for every tip.
+                var tipsOrder = param.Num.Select(n => new Point3D(RTipPosition.X + (n / 12) * 9, RTipPosition.Y + (n % 12) * 9, RTipPosition.Z, 0f)).ToArray();
+                // Every entry has the same Z, so this average is just TrayAZ[0] taken before
+                // TrayAZ is overwritten below.
+                param.HandlZ = tipsOrder.Select(t => t.Z).Average();
+
+                param.TrayAY = tipsOrder[0].Y;
+                // From here TrayAZ holds the grid X of each tip rather than a height, and the
+                // later tip range check and tip moves use these values.
+                param.TrayAZ = tipsOrder.Select(t => t.X).ToArray();
+                this.gRichTextBox.Print("Machine choice param updated:" + JsonConvert.SerializeObject(param));
+
+                List<AxisPos> axesPos = new List<AxisPos>();
+                axesPos.Add(new AxisPos(_axesComp.GetArmAxisName(param.ArmId), param.TrayAX));
+                // The arm target is checked before any motion, so a bad TrayAX fails with nothing
+                // moved.
+                if (!CheckAxisPosIsInRange(axesPos, hR, out hR)) return hR;
+                axesPos.Clear();
+
+                axesPos.Add(new AxisPos(axes.AName[0], tipsOrder[0].Z));
+                axesPos.Add(new AxisPos(axes.AName[_tipsComp.TipsAll - 1], tipsOrder[0].Y));
+                // Num holds 1-based tip numbers, so Num[0] - 1 indexes the tip axis list. An empty
+                // Num throws and is reported through the catch.
+                axesPos.Add(new AxisPos(_axesComp.GetTipAxes()[param.Num[0] - 1], param.HandlZ));
+                // In one-step mode TrayAZ is recalculated from the camera later, so only the
+                // handling height can be checked at this point.
+                if (!param.OneStepMode) axesPos.Add(new AxisPos(_axesComp.GetTipAxes()[param.Num[0] - 1], param.TrayAZ[0]));
+                if (!CheckTipPosIsInRange(axesPos, hR, out hR)) return hR;
+
+                IEnumerable<string> tips = param.Num.Select(n => string.Format($"tip{n}"));
+                // The tips must still be mounted before the run. The same check at the end
+                // confirms nothing was lost while moving.
+                res = _tipsComp.CheckTipMound(tips, true, ref noneBool, ref noneString);
+                if (!res || !noneBool)
+                {
+                    hR.AlarmInfo = Description.MD04072 + string.Join(Description.MC10163, noneString);
+                    return hR;
+                }
+
+                // The status timer is started off the calling thread. The second Enabled check
+                // under the lock stops two callers from both starting it.
+                t1 = Task.Factory.StartNew(() =>
+                {
+                    try
+                    {
+                        if (this.StatusChanged != null)
+                        {
+                            if (!timerStatusChanged.Enabled)
+                            {
+                                lock (lckStatusChanged)
+                                {
+                                    if (!timerStatusChanged.Enabled)
+                                    {
+                                        timerStatusChanged.Start();
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    catch (Exception)
+                    {
+
+                    }
+                }, cts.Token);
+
+                List<HXAxis> SAxes = _axesComp.GetTipAxes().Select(n => _tipsComp.Axes(n)).ToList();
+                // separator
+                List<HXAxis> UseSAxes = SAxes.FindAll(t => t.Name == "mountSeparationContainerDriveAxisX");
+                IEnumerable<string> SAxesName = UseSAxes.Select(t => t.Name);
+
+                // The separator axis goes up to the handling height before the arm travels, so it
+                // is clear of the path.
+                if (UseSAxes.Count() > 0)
+                {
+                    SetCurrentMoveTipNames(SAxesName, true);
+                    res = _tipsComp.MoveAbsZ(SAxesName,
+                        Enumerable.Repeat(param.HandlZ, UseSAxes.Count()).ToArray(), 100);
+                    if (!res)
+                    {
+                        hR.AlarmInfo = Description.MD03026;
+                        return hR;
+                    }
+                    if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                }
+
+                DriverLibrary.HXAxis gripperZAxis = _grippersComp.Axes.First(g => g.Name == _grippersComp.GetGripZAxisName(param.ArmId));
+                float gripperZPosition = (float)gripperZAxis.XUserValue;
+                float armTPosition = (float)_axesComp.Axes.First(a => a.Name == "mainDriveAxis").XUserValue;
+                // If the main drive is away from zero, the arm goes back to 0 first, so later
+                // moves begin from a known position.
+                if (armTPosition > 0.0f && Math.Abs(armTPosition) > 0.01d)
+                {
+                    SetCurrentMoveAxisNames(new string[] { _axesComp.GetArmAxisName(param.ArmId) }, true);
+                    res = _axesComp.MoveAbsT(_axesComp.GetArmAxisName(param.ArmId), 0.0F, 100, true, 60);
+                    if (!res)
+                    {
+                        hR.AlarmInfo = Description.MR10020;
+                        return hR;
+                    }
+                    if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                }
+                DriverLibrary.HXAxis YAxis = _axesComp.Axes.First(a => a.Name == "mainDriveAxisY");
+                float mgLightATZPosition = (float)YAxis.XUserValue;
+                HXGripper grippers = (HXGripper)this._grippersComp[this._grippersComp.GetGripperId(param.ArmId)];
+                // The gripper is cleared only for targets beyond HighAxisNeedToClose. Nearer
+                // targets leave it where it is.
+                if (param.TrayAX > grippers.HighAxisNeedToClose)
+                {
+                    if (!isGriped)
+                    {
+                        res = this._grippersComp.CheckObjectInHand(this._grippersComp.GetGripperId(param.ArmId), false, ref noneBool, true);
+                        // The gripper Y is homed only when the hand reports empty, so a held
+                        // object is never moved by homing.
+                        if (res & noneBool)
+                        {
+                            DriverLibrary.HXAxis gripperYAxis = _grippersComp.Axes.First(g => g.Name == "GripperTranslationY");
+                            if (Math.Abs(gripperYAxis.XUserValue) > 0.1)
+                            {
+                                SetCurrentMoveAxisNamesOfGripper(
+                                    new string[] { this._grippersComp.GetGripYAxisName(param.ArmId) }, true);
+                                res = this._grippersComp.GHomeAxis(this._grippersComp.GetGripperId(param.ArmId), 0.0F, 100, 30.0F, 10);
+                                if (!res)
+                                {
+                                    hR.AlarmInfo = Description.MR10040;
+                                    return hR;
+                                }
+                                if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                            }
+                        }
+                    }
+
+                    // The arm goes to the gripper clearance distance unless it is already within
+                    // 0.01 of it.
+                    if (Math.Abs(mgLightATZPosition - grippers.grippersToArmDistance) > 0.01)
+                    {
+                        SetCurrentMoveAxisNames(new string[] { _axesComp.GetArmAxisName(param.ArmId) },
+                            true);
+                        res = _axesComp.MoveAbsT(_axesComp.GetArmAxisName(param.ArmId),
+                            grippers.grippersToArmDistance, 100, true, 60);
+                        if (!res)
+                        {
+                            hR.AlarmInfo = Description.MR10012;
+                            return hR;
+                        }
+
+                        if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                    }
+
+                    // The gripper Z is raised to its upper soft limit so it stays above the tips
+                    // while they lower.
+                    if (Math.Abs(gripperZPosition - grippers.USLimit) > 0.1)
+                    {
+                        SetCurrentMoveAxisNamesOfGripper(new string[] { _grippersComp.GetGripZAxisName(param.ArmId) }, true);
+                        res = _grippersComp.GMoveAbsT(_grippersComp.GetGripperId(param.ArmId), grippers.USLimit, 100, 0.0F, 60);
+                        if (!res)
+                        {
+                            hR.AlarmInfo = Description.MR10032;
+                            return hR;
+                        }
+
+                        if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                    }
+                }
+
+                //transport locate and adjust
+                if (param.OneStepMode)
+                {
+                    // Both offsets are cleared first. Outside one-step mode
+                    // localCultureDishDistance stays 0, so the addition below changes nothing.
+                    globalCultureDishDistance = 0;
+                    localCultureDishDistance = 0;
+                    if (!globalCultureDistanceMap.ContainsKey(param.CultureDishName))
+                    {
+                        hR.AlarmInfo = Description.MR10060 + param.CultureDishName;
+                        return hR;
+                    }
+                    string cameraName = "Camera";
+                    DriverLibrary.HXDistaneMeasure camera = (DriverLibrary.HXDistaneMeasure)_distaneMeasuresComp[cameraName];
+                    if (camera is null)
+                    {
+                        hR.AlarmInfo = "The current configuration does not have an adjustment Camera!";
+                        return hR;
+                    }
+                    bool camareByString = false;
+                    // This flag is fixed to false, so the nearest-measured-point branch below
+                    // never runs and the maximum dish height is always used.
+                    if (camareByString)
+                    {
+                        Point3D cameraUserPoint = null;
+                        float[] cameraUserPointArray = param.UodCameraPoint.Split(',').Select(s => float.Parse(s)).ToArray();
+                        if (cameraUserPointArray.Length == 2 || cameraUserPointArray.Length == 3)
+                        {
+                            cameraUserPoint = new Point3D(cameraUserPointArray[0], cameraUserPointArray[1], 0f, 0f);
+                        }
+                        else
+                        {
+                            hR.AlarmInfo = Description.MC10028;
+                            return hR;
+                        }
+
+                        Point tipPosition = new Point
+                        {
+                            X = trayAX - (IsReverseX ? -1 : 1) * cameraUserPoint.X,
+                            Y = trayAY - (IsReverseY ? -1 : 1) * cameraUserPoint.Y,
+                        };
+                        Point minDistanceTipPosition = tipPosition;
+                        float minDistance = float.MaxValue;
+                        float distance = 0;
+                        Point[] alldistancePoints = globalCultureDistanceMap[param.CultureDishName].Keys.ToArray();
+                        Point nearestPoint = alldistancePoints[0];
+                        Point point;
+                        int pointIndex = 1;
+                        for (int i = 0; i < alldistancePoints.Length; i++)
+                        {
+                            point = alldistancePoints[i];
+                            // Plain 2D distance rounded to 3 decimals. Ties keep the earlier point
+                            // because the test is strictly less than.
+                            distance = float.Parse(Math.Round(Math.Sqrt(Math.Pow(minDistanceTipPosition.X - point.X, 2) + Math.Pow(minDistanceTipPosition.Y - point.Y, 2)), 3).ToString());
+                            if (distance < minDistance)
+                            {
+                                minDistance = distance;
+                                nearestPoint = point;
+                                pointIndex = i + 1;
+                            }
+                        }
+
+                        globalCultureDishDistance = globalCultureDistanceMap[param.CultureDishName].Values.Max();
+                        localCultureDishDistance = globalCultureDistanceMap[param.CultureDishName][nearestPoint];
+                        this.gRichTextBox.Print(string.Format("OneStepMode: One-sided tips[{0}],Culture Dishes to be operated by the camera[{1}] : {2} , Height:{3}", param.Num, pointIndex, JsonConvert.SerializeObject(nearestPoint), localCultureDishDistance));
+                    }
+                    else
+                    {
+                        // Using the tallest measured point of the dish as the reference keeps the
+                        // tips above every part of the dish.
+                        globalCultureDishDistance = globalCultureDistanceMap[param.CultureDishName].Values.Max();
+                        localCultureDishDistance = globalCultureDishDistance;
+                        this.gRichTextBox.Print($"OneStepMode: Select the maximum height as the standard offset :{ globalCultureDishDistance}");
+                    }
+                    // The camera Z offset is subtracted from the dish height. X and Y are 0
+                    // because only Z feeds TrayAZ.
+                    RTipPosition = new DriverLibrary.Point3D(0, 0, this.localCultureDishDistance - camera.ZAxisOffset, 0.0F);
+                    tipsOrder = param.Num.Select(n => new Point3D(RTipPosition.X + (n / 12) * 9, RTipPosition.Y + (n % 12) * 9, RTipPosition.Z, 0f)).ToArray();
+                    param.TrayAZ = tipsOrder.Select(t => t.Z).ToArray();
+                    this.gRichTextBox.Print(string.Format("OneStepMode: TrayAZ:{0}", param.TrayAZ));
+                }
+
+                // The dish height is added on top. In one-step mode this counts it a second time,
+                // on top of the camera-based value above.
+                param.TrayAZ = param.TrayAZ.Select(z => z + localCultureDishDistance).ToArray();
+                this.gRichTextBox.Print(string.Format("TrayAZ:{0}", param.TrayAZ));
+
+                axesPos = new List<AxisPos>();
+                // Only the highest target is checked, and only against the first tip axis.
+                axesPos.Add(new AxisPos(_axesComp.GetTipAxes()[0], param.TrayAZ.Max()));
+                if (!CheckTipPosIsInRange(axesPos, hR, out hR)) return hR;
+
+                var hdist = param.HandlDist;
+                var sepDist = this._tipsComp.tips.SeparationDistance;
+                float tipZPos = (float)_tipsComp.Axes(axes.AName[param.Num[0] - 1]).XUserValue;
+                bool isDifferentSpacing = false;
+                for (int i = 0; i < hdist.Length; i++)
+                {
+                    // Assumes SeparationDistance has at least as many entries as HandlDist. Any
+                    // difference over 0.1 forces a re-spacing move.
+                    if (Math.Abs(hdist[i] - sepDist[i]) > 0.1)
+                    {
+                        isDifferentSpacing = true;
+                        break;
+                    }
+                }
+                // A non-short-circuit OR is used, but both operands are plain values, so the
+                // result is the same as with ||.
+                if (Math.Abs(tipZPos - tipsOrder[0].Z) > 0.1 | isDifferentSpacing)
+                {
+                    SetCurrentMoveTipNames(axes.AName, true);
+                    res = _tipsComp.MoveAbsZRowSpacing(tipsOrder[0].Y, hdist, 100);
+                    if (!res)
+                    {
+                        hR.AlarmInfo = Description.MD03086;
+                        return hR;
+                    }
+                    if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                }
+
+                SetCurrentMoveAxisNames(new string[] { _axesComp.GetArmAxisName(param.ArmId) },
+                    true);
+                // The arm moves to the target only once the tips are spaced and at height, so they
+                // never travel lowered.
+                res = _axesComp.MoveAbsT(_axesComp.GetArmAxisName(param.ArmId), param.TrayAX, 100, true, 60);
+                if (!res)
+                {
+                    hR.AlarmInfo = Description.MR10010;
+                    return hR;
+                }
+
+                if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+
+                SetCurrentMoveTipNames(tips, true);
+                res = _tipsComp.MoveAbsZ(tips, param.TrayAZ, 100);
+                if (!res)
+                {
+                    hR.AlarmInfo = Description.MD02016;
+                    return hR;
+                }
+
+                if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+
+                // Presumably prepares the lengthened tip for the given seat before the extra
+                // approach moves. What it does is not shown here.
+                MKEspecialTipLengtheningInterface(param.NSeat);
+                if (!(param.AdditionalLength == 0))
+                {
+                    SetCurrentMoveAxisNames(new string[] { _axesComp.GetArmAxisName(param.ArmId) }, true);
+
+                    res = _axesComp.MoveAbsT(_axesComp.GetArmAxisName(param.ArmId),
+                        param.TrayAX + param.AdditionalLength, 30, true, 60);
+                    if (!res)
+                    {
+                        hR.AlarmInfo = Description.MR10010;
+                        return hR;
+                    }
+
+                    if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                }
+
+                if (!(param.AdditionalHeight == 0))
+                {
+                    SetCurrentMoveTipNames(axes.AName, true);
+                    res = _tipsComp.MoveAbsZRowSpacing(
+                        tipsOrder[0].Y + (IsReverseY ? -1f : 1f) * param.AdditionalHeight, hdist, 30);
+                    if (!res)
+                    {
+                        hR.AlarmInfo = Description.MD03086;
+                        return hR;
+                    }
+
+                    if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                }
+
+                SetCurrentMoveTipNames(tips, true);
+                // The tips go back to the common handling height before the final mounted check.
+                res = _tipsComp.MoveAbsZ(tips, Enumerable.Repeat(param.HandlZ, tips.Count()).ToArray(), 100);
+                if (!res)
+                {
+                    hR.AlarmInfo = Description.MD03026;
+                    return hR;
+                }
+
+                if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+
+                res = _tipsComp.CheckTipMound(tips, true, ref noneBool, ref noneString);
+                if (!res || !noneBool)
+                {
+                    hR.AlarmInfo = Description.MD04072 + string.Join(Description.MC10163, noneString);
+                    return hR;
+                }
+
+                hR.Result = ResultType.Success;
+                return hR;
+            }
+            catch (Exception ex)
+            {
+                hR.AlarmInfo = ex.ToString();
+                return hR;
+            }
+            finally
+            {
+                // Cancels the token and waits for the timer task. Cancelling can make WaitAll
+                // throw, which is why the wait is wrapped.
+                cts.Cancel();
+                try
+                {
+                    if (t1 != null)
+                    {
+                        Task.WaitAll(t1);
+                    }
+                }
+                catch (Exception)
+                {
+                }
+
+                // This log is written on every path, including early alarm returns and exceptions.
+                this.gRichTextBox.Print("Machine loading completed , loading Result:" + JsonConvert.SerializeObject(hR));
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace DriverLib.Engine;
+
+using DriverLibrary;
+using Newtonsoft.Json;
+using System.Runtime.CompilerServices;
+
+public partial class MachineX5 : MachineBase
+{
+}
