@@ -8,6 +8,7 @@ namespace DriverLib.Engine
 
   public partial class AspirateMParam : INotifyPropertyChanged
   {
+    static partial void CompleteInitialization(AspirateMParam param);
     /// <summary>
     /// The backing delegate is hidden from the debugger. The event accessors are the only code that
     /// changes it.

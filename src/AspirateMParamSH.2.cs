@@ -7,7 +7,7 @@ namespace DriverLib.Engine
     /// properties are the exception: they store without notifying, so a view bound to them does not
     /// update when code changes them.
     /// </summary>
-    public class AspirateMParamSH : INotifyPropertyChanged
+    public partial class AspirateMParamSH : INotifyPropertyChanged
     {
         /// <summary>
         /// Raised after the backing field is updated, so a handler that reads the property sees the

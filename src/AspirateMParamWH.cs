@@ -5,7 +5,7 @@ namespace DriverLib.Engine
     /// <summary>
     /// 吸液参数
     /// </summary>
-    public class AspirateMParamWH : INotifyPropertyChanged
+    public partial class AspirateMParamWH : INotifyPropertyChanged
     {
         /// <summary>
         /// 绑定的委托对象

@@ -4,7 +4,7 @@ using System.ComponentModel;
 namespace DriverLib.Engine
 {
     //  电机运行控制器参数
-    public class ChoiceByArrayMParamSH : INotifyPropertyChanged
+    public partial class ChoiceByArrayMParamSH : INotifyPropertyChanged
     {
         /// <summary>
         /// Listeners get only the property name. A handler has to read the new value back from this

@@ -1,11 +1,12 @@
 using System.ComponentModel;
+using DriverLib.Engine.S4HGQnLQWYHJlNdesNX;
 using System.Runtime.CompilerServices;
-using S4HGQnLQWYHJlNdesNX;
 
 namespace DriverLib.Engine
 {
 	public partial class ChoiceMParam : INotifyPropertyChanged
 	{
+		static partial void CompleteInitialization(ChoiceMParam param);
 		public event PropertyChangedEventHandler PropertyChanged;
 
 		private float _xAxisVal;

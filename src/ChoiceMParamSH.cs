@@ -1,13 +1,12 @@
 using Newtonsoft.Json;
 using System.ComponentModel;
-using DataRWDalDrive;
 namespace DriverLib.Engine
 {
     /// <summary>
     /// Settings for one picking step. Every setter raises PropertyChanged unconditionally, even
     /// when the new value equals the old one, so bound views refresh on each assignment.
     /// </summary>
-    public class ChoiceMParamSH : INotifyPropertyChanged
+    public partial class ChoiceMParamSH : INotifyPropertyChanged
     {
         /// <summary>
         /// Raised synchronously on the thread that runs the setter; a listener that touches UI

@@ -8,7 +8,7 @@ namespace DriverLib.Engine
     /// that bound views stay current. Setters store any value as given, with no range or
     /// consistency checks; for example, channelId is not checked against channelCount.
     /// </summary>
-    public class ChoiceMParamWH : INotifyPropertyChanged
+    public partial class ChoiceMParamWH : INotifyPropertyChanged
     {
         /// <summary>
         /// Raised with the name of the changed property. It is null while nothing is subscribed.

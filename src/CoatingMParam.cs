@@ -7,7 +7,7 @@ namespace DriverLib.Engine
     /// 涂布头参数类，用于存储涂布头的各种参数，并实现了INotifyPropertyChanged接口，以便在属性值发生变化时通知UI更新。
     /// </summary>
 
-    public class CoatingMParam : INotifyPropertyChanged
+    public partial class CoatingMParam : INotifyPropertyChanged
     {
         //property changed事件
         public event PropertyChangedEventHandler PropertyChanged;

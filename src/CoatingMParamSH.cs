@@ -6,6 +6,7 @@ namespace DriverLib.Engine
 {
 	public partial class CoatingMParamSH : INotifyPropertyChanged
 	{
+		static partial void InitializeInstance(CoatingMParamSH param);
 		private float _xAxisVal;
 
 		private float _yAxisVal;

@@ -6,7 +6,7 @@ namespace DriverLib.Engine
     /// Settings bag for one coating run; every public setter raises PropertyChanged with the
     /// property's own name, so bound views refresh on each assignment.
     /// </summary>
-    public class CoatingMParamWH : INotifyPropertyChanged
+    public partial class CoatingMParamWH : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
         private float XAxisVal;

@@ -3,7 +3,7 @@ using System.ComponentModel;
 namespace DriverLib.Engine
 {
     //仅用于dispense算法，不涉及存储和dispense_edit_param统一
-    public class DispenseMParam : INotifyPropertyChanged
+    public partial class DispenseMParam : INotifyPropertyChanged
     {
         /// <summary>
         /// Raised by almost every setter, with the property name as a literal string, so renaming a

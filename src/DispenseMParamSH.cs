@@ -6,7 +6,7 @@ namespace DriverLib.Engine
     /// <summary>
     /// 分液参数（SH）
     /// </summary>
-    public class DispenseMParamSH : INotifyPropertyChanged
+    public partial class DispenseMParamSH : INotifyPropertyChanged
     {
         /// <summary>
         /// x轴值

@@ -8,7 +8,7 @@ namespace DriverLib.Engine
     /// Listeners may get repeated events for the same value, so handlers should be cheap or should
     /// check for a real change themselves.
     /// </summary>
-    public class DispenseMParamWH : INotifyPropertyChanged
+    public partial class DispenseMParamWH : INotifyPropertyChanged
     {
         /// <summary>
         /// 组属性改变通知事件  广播出去，所有的监听者将都会收到通知

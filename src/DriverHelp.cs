@@ -10,7 +10,7 @@ namespace DriverLib.Engine
 	/// Bindable parameters for one tip-unload move. Every setter raises PropertyChanged, even when
 	/// the new value equals the old one.
 	/// </summary>
-	public class UnloadTipsMParamWH : INotifyPropertyChanged
+	public partial class UnloadTipsMParamWH : INotifyPropertyChanged
 	{
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private PropertyChangedEventHandler propertyChanged;

@@ -5,7 +5,6 @@ using System.Reflection;
 using DriverLibrary;
 using DriverManager;
 using System.Runtime.CompilerServices;
-using DriverManagerClient.Drivers;
 using DataRWDalDrive;
 using DataRWDalDrive.Model;
 
@@ -97,8 +96,8 @@ namespace DriverLib.Engine
                 for (int i = 0; i < allClasses.Length; i++)
                 {
                     Type classType = allClasses[i];
-                    // Type.Name is the short name, without the namespace.
-                    if (classType.Name == className)
+                    // FullName includes the namespace, as the names passed in do.
+                    if (classType.FullName == className)
                     {
                         return true;
                     }

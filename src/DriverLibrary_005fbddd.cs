@@ -28,6 +28,8 @@ namespace DriverLib.Engine
         NucleicAcid_1,//MITAFEN-2000 TriClaw
         NucleicAcid_2,//MITAFEN-2000 simplified TriClaw
         mRNA,
+        Matrix32,
+        virl,
     }
     public enum AxisYStructureType
     {
@@ -99,7 +101,13 @@ namespace DriverLib.Engine
         None,//无
         Puse,//暂停
         Resume,//恢复
-        Stop//中止
+        Stop,//中止
+        PowerOff,
+        Pause,
+        Abort,
+        Alarm,
+        EmgStop,
+        HardStop
     }
 
     public enum ActionType

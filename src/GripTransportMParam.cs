@@ -6,7 +6,7 @@ namespace DriverLib.Engine
    /// Bindable parameter set for one grip-and-transport move; every setter raises PropertyChanged
    /// with the property's own name, so bound views refresh on each assignment.
    /// </summary>
-   public class GripTransportMParam:INotifyPropertyChanged
+   public partial class GripTransportMParam:INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 

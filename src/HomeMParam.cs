@@ -5,7 +5,7 @@ namespace DriverLib.Engine
 	/// <summary>
 	/// Home position of the arm; each axis setter raises PropertyChanged so bound views refresh.
 	/// </summary>
-	public class HomeMParam : INotifyPropertyChanged
+	public partial class HomeMParam : INotifyPropertyChanged
 	{
 		public event PropertyChangedEventHandler PropertyChanged;
 

@@ -6,7 +6,7 @@ namespace DriverLib.Engine
     /// Bindable holder for one arm's tip pickup settings. Each setter raises PropertyChanged on
     /// every assignment, even when the value is unchanged, so listeners may see repeated events.
     /// </summary>
-    public class LoadTipsMParam : INotifyPropertyChanged
+    public partial class LoadTipsMParam : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 

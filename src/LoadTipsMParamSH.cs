@@ -6,7 +6,7 @@ namespace DriverLib.Engine
     /// Parameter set for a tip pickup. Each setter stores the value and then raises PropertyChanged
     /// with the property's name, so bound views update on every assignment.
     /// </summary>
-    public class LoadTipsMParamSH : INotifyPropertyChanged
+    public partial class LoadTipsMParamSH : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
         private float xAxis;

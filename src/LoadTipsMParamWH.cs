@@ -7,7 +7,7 @@ namespace DriverLib.Engine
     /// unconditionally, even when the new value equals the old one, so listeners may see repeated
     /// notifications.
     /// </summary>
-    public class LoadTipsMParamWH : INotifyPropertyChanged
+    public partial class LoadTipsMParamWH : INotifyPropertyChanged
     {
         #region 变量
         private float _xAxis;

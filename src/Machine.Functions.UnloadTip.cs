@@ -13,7 +13,6 @@ namespace DriverLib.Engine
 {
     public partial class MachineX5 : MachineBase
     {
-        protected bool isXYMoveAsync;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override HxResult UnloadTip(UnloadTipsMParamSH param)

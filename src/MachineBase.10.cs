@@ -22,7 +22,7 @@ namespace DriverLib.Engine
             CancellationTokenSource cancelSource = new CancellationTokenSource();
             currentInterruptCammand = InterruptCammand.None;
             string paramJson = param.ToJson();
-            Log($"Coating param {paramJson}");
+            WriteLog($"Coating param {paramJson}");
             // The JSON round trip makes a separate copy of param, so the later change to Hform
             // stays out of the caller's object; the log line keeps the settings as they were
             // received.
@@ -298,13 +298,13 @@ namespace DriverLib.Engine
                         }
                     }
                     changeDis = globalCultureDistanceMap[param.CultureVesselName][nearestPoint];
-                    Log(string.Format("MachineBase  Coating current culture name={0}, disIndex={1},distaneX={2},disValue={3}", param.CultureVesselName, nearestIndex, nearestPoint.ToJson(), changeDis));
+                    WriteLog(string.Format("MachineBase  Coating current culture name={0}, disIndex={1},distaneX={2},disValue={3}", param.CultureVesselName, nearestIndex, nearestPoint.ToJson(), changeDis));
 
                     //移动
                     param.Hform = changeDis - distaneSensor.OffsetY - param.TubePitch;
 
                     // 日志输出信息
-                    Log(string.Format("新的位置={0}", param.ToJson()));
+                    WriteLog(string.Format("新的位置={0}", param.ToJson()));
                 }
 
                 #endregion
@@ -497,7 +497,7 @@ namespace DriverLib.Engine
                         move2safforTubeBoxTask.Wait();
                 }
                 catch { }
-                Log($"Coating result {hxResult.ToJson()}");
+                WriteLog($"Coating result {hxResult.ToJson()}");
             }
         }
         #endregion

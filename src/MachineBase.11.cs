@@ -1,5 +1,3 @@
-using DriverLib.DataRWDalDrive;
-using DriverLib.DataRW;
 using DriverLibrary;
 using Newtonsoft.Json;
 using System;
@@ -9,7 +7,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
-using DriverLib.Drive;
 namespace DriverLib.Engine
 {
     public partial class MachineBase : Singleton<MachineBase>, IDisposable

@@ -1,4 +1,3 @@
-using DriverLib.Devices;
 using DriverLibrary;
 using Newtonsoft.Json;
 using System;

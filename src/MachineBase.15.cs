@@ -20,8 +20,8 @@ namespace DriverLib.Engine
         public float ColumnSpacing { get; private set; }
         public float[] HeightSpacing { get; private set; }
         public Point[] PlateMargin { get; private set; }
-        public List<int> HighPlates { get; private set; }
-        public Dictionary<int, PlateInfo> PlateCalibrationInfo { get; private set; }
+        public List<int> HighPlates { get; private set; } = new List<int>();
+        public Dictionary<int, PlateInfo> PlateCalibrationInfo { get; private set; } = new Dictionary<int, PlateInfo>();
         public int VisionPlate { get; private set; }
         public int MultiChoiceMoveXYDealy { get; private set; }
         public bool IsReverseX { get; private set; }
@@ -29,9 +29,8 @@ namespace DriverLib.Engine
         public bool IsReverseY2 { get; private set; }
         public int ArmNum { get; private set; }
         public List<int> ArmIds { get; private set; }
-        public List<Point> ArmMoveSafetyPositions { get; private set; }
+        public List<Point> ArmMoveSafetyPositions { get; private set; } = new List<Point>();
         public List<float> TipsTouchPlatePos { get; private set; }
-        public string Language { get; set; }
         public bool IsControlEnableInPause { get; private set; }
 
         public bool IsEMGStop { get { return isEMGStop; } }

@@ -13,30 +13,10 @@ namespace DriverLib.Engine
     public partial class MachineBase : Singleton<MachineBase>, IDisposable
     {
 
-        protected AxesComp _axesComp = null;
-
-        protected TipsComp _tipsComp = null;
-
-        protected TipsComp _tipsComp2 = null;
-
-        protected GrippersComp _grippersComp = null;
-
-        protected GrippersComp _grippersComp2 = null;
-
-        protected SupportsComp _supportsComp = null;
-
-        protected DistaneMeasuresComp _distaneMeasuresComp = null;
-
         protected static string configFile = string.Empty;
 
         protected bool isFirstRun = true;
 
-        protected bool isInitialize = false;
-
-        protected float globalSpeedDefault;
-        public float GlobalSpeed { get; set; }
-
-        public string TeachLabwareName { get; set; }
 
 
 
@@ -47,7 +27,7 @@ namespace DriverLib.Engine
         public HxResult Initialize()
         {
             SetLanguage();
-            HxResult result = new HxResult() { Information = NotInitializedMessage, Result = ResultType.Fail };
+            HxResult result = new HxResult() { Information = NotInitializedMessage(), Result = ResultType.Fail };
             try
             {
                 System.Diagnostics.Trace.WriteLine("MachineBase Initialize");

@@ -1,7 +1,5 @@
-using DataRWDalDrive.DataModel;
 using DriverLibrary;
 using DriverManager;
-using DriverManager.Mtr2402;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using System;
@@ -49,10 +47,6 @@ namespace DriverLib.Engine
         /// 距离测量平台测量
         /// </summary>
         protected DistaneMeasuresComp _distaneMeasuresComp;
-        /// <summary>
-        /// 中断指令
-        /// </summary>
-        protected static InterruptCammand currentInterruptCammand = InterruptCammand.None;
         /// <summary>
         /// 立即暂停标识符
         /// </summary>
@@ -242,7 +236,7 @@ namespace DriverLib.Engine
         {
             // Motion is interrupted before the parts are disposed, so no axis is left moving on a
             // released driver.
-            Interrupt(InterruptCammand.Stop, true, 30); //中断运行
+            Interrupt((int)InterruptCammand.Stop, true, 30); //中断运行
 
             this._axesComp?.Dispose();
             this._grippersComp?.Dispose();

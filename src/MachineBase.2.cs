@@ -1,5 +1,3 @@
-using DriverLib.Parameters;
-using DriverLib.Parameters.SingleMachine;
 using DriverLibrary;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,4 +1,5 @@
 using DriverLibrary;
+using DriverManager;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -22,7 +23,7 @@ namespace DriverLib.Engine
             SetLanguage();
 
             HxResult result = new HxResult();
-            result.Information = MachinePubResource.GetString("ArmIndex") + param.ArmIdx.ToString();
+            result.Information = MachinePubResource.GetString("ArmIndex") + param.armId.ToString();
             result.Result = ResultType.Fail;
 
             bool exp = false;
@@ -73,7 +74,7 @@ namespace DriverLib.Engine
                 // ArmIds is searched for the requested id and the position is made 1-based. An
                 // unknown id gives FindIndex -1, so armIndex becomes 0. That case is left to
                 // GetAxisSet and to the null check below.
-                int armIndex = ArmIds.FindIndex(m => m == param.ArmIdx) + 1;
+                int armIndex = ArmIds.FindIndex(m => m == param.armId) + 1;
                 AxisSet axisSet = _axesComp.GetAxisSet(armIndex);
 
                 if (axisSet == null || armIndex > ArmNum)

@@ -1,6 +1,4 @@
 using DataRWDalDrive;
-using DriverLib.Bean;
-using DriverLib.Bean.Parameter;
 using DriverLibrary;
 using DriverManager;
 using Newtonsoft.Json;

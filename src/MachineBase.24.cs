@@ -6,6 +6,7 @@ using System;
  using System.Runtime.CompilerServices; 
   
  using DriverLibrary; 
+ using DriverManager; 
   
  namespace DriverLib.Engine 
  { 

@@ -1,5 +1,4 @@
 using DataRWDalDrive;
-using DriverLib.Helper;
 using DriverLibrary;
 using DriverManager;
 using Newtonsoft.Json;

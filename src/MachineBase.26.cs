@@ -1,4 +1,3 @@
-using Driver.SysLogger;
 using DriverLibrary;
 using System;
 using System.Collections.Generic;
@@ -8,14 +7,10 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using DriverLibrary.Json;
-using DriverLibrary.XmlConfig;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Xml.Serialization;
 using DriverManager;
-using DriverManager.Beans;
-using DriverManager.InstrumentComp;
 using DataRWDalDrive;
 
 namespace DriverLib.Engine

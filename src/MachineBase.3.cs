@@ -1,42 +1,9 @@
-using AlarmHandle;
-using Mod;
 using System;
 using System.Collections.Generic;
-using ClientDataLib;
 using DriverLibrary;
-using DrvDriver;
 using DataRWDalDrive;
-using HelperLib;
-using Order;
-using DrvEFEM;
-using DrvRobot;
 using System.Runtime.CompilerServices;
-using DrvBladeSightCalc;
-using DrvCDSRB;
-using DataConvert;
-using DrvTcontrinex;
-using Method;
-using RC_AutoTeachingLib;
-using Converters;
-using DataConvert.PMParams;
-using ClientService;
-using DirFileHelper;
-using DrvPMC2000C;
-using DataConvert.PMSet;
-using DataConvert.PMLibration;
-using DriverCommon.DrvPre;
-using Constants;
-using MachineParam;
-using LogRecord;
-using DrvHX2816A;
 using DriverManager;
-using DriverManager.Drvs;
-using ClientBusniess;
-using Orderchange;
-using DrvEFEMForRS300;
-using DrvEFEMRS300Tools;
-using SubStateDef;
-using Communication;
 
 namespace DriverLib.Engine
 {
@@ -83,7 +50,7 @@ namespace DriverLib.Engine
                     ret.AlarmInfo = string.Format("{0}测距失败：_distaneMeasuresComp初始化未完成,原因:{1}", DriverMgr.GetInstance().EquipmentID, _distaneMeasuresComp);
                     return ret;
                 }
-                resutl = _distaneMeasuresComp.GetDistance("FJPK", out distance, 5);
+                resutl = _distaneMeasuresComp.GetDistance("FJPK", ref distance, 5);
                 if (!resutl)
                 {
                     ret.AlarmInfo = string.Format("测距失败：DistaneMeasuresComp获取数值失败");

@@ -173,7 +173,7 @@ namespace DriverLib.Engine
                     }
 
                     var ca = _axesComp.Axes.First(a => a.AxisDef.Name == axis.BAxes).GetCurrentPosition();
-                    var gripper = (HXGripper)_grippersComp.Grippers(axis.GAxes);
+                    var gripper = (HXGripper)_grippersComp.GetGripper(axis.GAxes);
                     // The gripper is cleared only when the pick X lies beyond its retract space
                     // position. Nearer picks skip this block.
                     if (p.PickPosX > gripper.GripperRetractSpacePos)

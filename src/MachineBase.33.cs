@@ -1,4 +1,3 @@
-using DriverLib.DriverLibrary;
 using DriverLib.Tools;
 using DriverLibrary;
 using System;
@@ -8,7 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using static DriverLib.Tools.Helper;
 using static DriverLib.Tools.LogHelper;
-using static PipetteLib.Tools.Helper;
 
 namespace DriverLib.Engine
 {

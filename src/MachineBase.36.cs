@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using DataRWDal;
 using DataRWDalDrive;
 using DriverLibrary;
 using DriverManager;

@@ -345,11 +345,11 @@ namespace DriverLib.Engine
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual HxResult GripperXMoveLeft(float distance, int armId = 0)
-            => ArmXMoveLeft(ArmIds[0], distance);
+            => XMoveLeft(ArmIds[0], distance);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual HxResult GripperXMoveRight(float distance, int armId = 0)
-            => ArmXMoveRight(ArmIds[0], distance);
+            => XMoveRight(ArmIds[0], distance);
 
         /// <summary>
         /// When IsReverseY is set, the sign flips so that "forward" keeps its meaning; for example,

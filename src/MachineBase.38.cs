@@ -4,9 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using HXLib;
 using Newtonsoft.Json.Serialization;
-using static DriverLib.Engine.DriverInstructionSet;
 using System.Runtime.InteropServices.ComTypes;
 using DriverManager;
 

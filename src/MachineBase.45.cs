@@ -1,7 +1,6 @@
 using DriverLibrary;
 using DriverLibrary.Motion;
 using DriverManager;
-using Oper1nSystem.DataProDrive.DataDal;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -9,15 +8,12 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using static DriverLibrary.FunctionLibrary;
-using static DriverLibrary.OrderDefine;
 
 namespace DriverLib.Engine
 {
     public partial class MachineBase : Singleton<MachineBase>, IDisposable
     {
         private CancellationTokenSource cts = new CancellationTokenSource();
-
-        AxesComp _axesComp = null;
 
         public bool IsRun { get; set; }
 
@@ -240,12 +236,6 @@ namespace DriverLib.Engine
 
 
         #region Dispose
-
-        protected virtual void Dispose(bool disposing)
-        {
-            _axesComp.Dispose();
-        }
-
         void IDisposable.Dispose()
         {
             // 请勿更改此代码。将清理代码放入“Dispose(bool disposing)”方法中

@@ -5,24 +5,12 @@ using DriverManager;
 using DriverLibrary;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using DriverManager.Models;
 using System.Runtime.CompilerServices;
 
 namespace DriverLib.Engine
 {
     public partial class MachineBase : Singleton<MachineBase>, IDisposable
     {
-        protected AxesComp _axesComp;
-        protected SupportsComp _supportsComp;
-        protected static InterruptCammand currentInterruptCammand;
-        protected bool isEMGStop = false;
-        protected bool isInitialize = false;
-
-        public bool Connected
-        {
-            get;
-        }
-
         /// <summary>计算扫描点位, 以相对值为主，返回一个点位集合</summary>
         /// <param name="rows">扫描行数</param>
         /// <param name="cols">扫描列数</param>
@@ -405,7 +393,7 @@ namespace DriverLib.Engine
                 }
 
                 //机器安全位置重新赋值
-                if (ArmMoveSafetyPositions != null && ArmMoveSafetyPositions.Length >= armIndex)
+                if (ArmMoveSafetyPositions != null && ArmMoveSafetyPositions.Count >= armIndex)
                 {
                     Point pos = ArmMoveSafetyPositions[armIndex - 1];
                     if (pos != null)

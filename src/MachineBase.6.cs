@@ -1,8 +1,4 @@
-using DataRW;
-using DataRWDalDrive.Driver;
 using DriverLibrary;
-using DriverLibrary.Implements;
-using DriverManager;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

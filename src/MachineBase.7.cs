@@ -1,10 +1,6 @@
-using DataRWDalDrive;
 using DriverLibrary;
-using Newtonsoft.Json;
 using System;
-using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
-using static DriverManager.DeviceManager;
 
 namespace DriverLib.Engine
 {

@@ -7,7 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using DriverLibrary;
 using Newtonsoft.Json;
-using DriverLibrary.imdp;
 
 namespace DriverLib.Engine
 {

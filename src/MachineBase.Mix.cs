@@ -684,7 +684,7 @@ namespace DriverLib.Engine
 
                 // result is always true at this point, because every failure above has already
                 // returned.
-                Result.Result = result ? ResultType.Succeess : ResultType.Fail;
+                Result.Result = result ? ResultType.Success : ResultType.Fail;
 
                 if (result)
                     Result.AlarmCode = AlarmCodeType.None;

@@ -1,18 +1,4 @@
 using DriverLibrary;
-using DriverLibrary.Adapter;
-using DriverLibrary.AxisAdapter;
-using DriverLibrary.AxisCtrl;
-using DriverLibrary.Concurrent;
-using DriverLibrary.GripperAdapter;
-using DriverLibrary.Helper.JsonHelper;
-using DriverLibrary.MotorAdapter.SoftwarePlusAO;
-using DriverLibrary.SafeSenserAdapter;
-using DriverLibrary.SafeSenserAdapter.SoftwarePlusAO;
-using DriverLibrary.TipAdapter;
-using DriverLibrary.Tool;
-using DriverManager.ManuCheckErrorTransition;
-using DriverManager.ManuMachineLogic.DriverAbortSensor;
-using DriverManager.ManuMachineLogic.Tool;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
@@ -27,9 +13,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
 using System.Xml.XPath;
-using static DriverLibrary.HandlerExceptionBase;
 using DataRWDalDrive;
-using DriverLibrary.Helper;
 
 namespace DriverLib.Engine
 {

@@ -1,12 +1,7 @@
 using Newtonsoft.Json;
 using DataRWDalDrive;
-using DataRWDalDrive.Interface;
 using DriverLibrary;
-using DriverLibrary.Plugin;
-using DriverLibrary.Plugin.Axis;
-using DriverLibrary.Plugin.Rotator;
 using Newtonsoft.Json.Serialization;
-using NewtonsoftJsonHelper;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -14,9 +9,6 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using DriverManager;
-using DriverManagerConfigModel;
-using JsonStringModel;
-using NetLogger;
 
 namespace DriverLib.Engine
 {
@@ -27,39 +19,14 @@ namespace DriverLib.Engine
         protected float[] globalCulturePlateDistanceSampling;
         protected float localCulturePlateDistance;
 
-        protected bool _disposed = false;
-        protected bool isRunning;
-        protected bool isInitialize;
-        protected bool isHome;
         protected bool isMaintenanceMode;
         protected bool isGriped;
         protected float globalSpeedDefault;
         protected float globalSpeed;
-        protected AxesComp _axesComp;
-        protected TipsComp _tipsComp;
-        protected TipsComp _tipsComp2;
-        protected GrippersComp _grippersComp;
-        protected GrippersComp _grippersComp2;
-        protected SupportsComp _supportsComp;
-        protected DistaneMeasuresComp _distaneMeasuresComp;
-        protected static string configFile;
-        protected static InterruptCammand currentInterruptCammand;
-        protected bool isImmediatelyPause;
         protected bool isEMGStop;
         protected bool isEMGStopFreeFirstRun;
-        protected bool isFirstRun;
-        protected ConcurrentBag<string> currentMoveAxisNames;
-        protected ConcurrentBag<string> currentMoveAxisNamesForLongtime;
-        protected ConcurrentBag<string> currentMoveAxisNamesOfGripper;
-        protected ConcurrentBag<string> currentMoveAxisNamesOfTip;
-        protected ConcurrentBag<string> currentMoveAxisNamesOfGripper2;
         protected ConcurrentBag<string> currentMoveAxisNamesOfTip2;
         protected ConcurrentBag<Task> currentRunActionMultiTasks;
-        protected ManualResetEvent pause_signal;
-        protected ManualResetEvent resume_signal;
-        protected ManualResetEvent stop_signal;
-        protected AutoResetEvent responsed_signal;
-        protected ManualResetEvent processEntryPause_signal;
 
         private object syncObject;
         protected const float VELOCITY_ROTE_MIX_LIQUID = 3f;

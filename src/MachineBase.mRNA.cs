@@ -7,9 +7,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
 using static DriverLib.Engine.Machine.X5.CombinedFunction.ChannelTranslation;
-using DriverLib.data_convert;
 using Newtonsoft.Json.Linq;
-using DriverLib.V9DataManager;
 
 
 namespace DriverLib.Engine
@@ -17,7 +15,6 @@ namespace DriverLib.Engine
     #region 核酸提取仪
     public partial class MachinemRNA : MachineBase
     {
-        protected bool isXYMoveAsync = false;
         /// <summary>
         /// Removes tips the arm holds. Preconditions are checked in order: connection,
         /// initialization, emergency stop, then arm/axis and parameter checks. Every failure

@@ -1,5 +1,3 @@
-using Brireza_Automation_Control_System;
-using DriverLib.Config;
 using DriverLibrary;
 using DriverManager;
 using Newtonsoft.Json;

@@ -6,9 +6,6 @@ using System.Threading.Tasks;
 using DriverLibrary;
 using System.Runtime.CompilerServices;
 using DataRWDalDrive;
-using DriverLibrary.Communication;
-using Error.Protocol;
-using DriverLib.Engine.CommobBase;
 using DriverLib.Engine.Properties;
 
 namespace DriverLib.Engine

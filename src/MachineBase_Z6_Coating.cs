@@ -22,7 +22,7 @@ namespace DriverLib.Engine
 
             var ret = new HxResult()
             {
-                Information = "点胶" + param.ArmId.ToString(),
+                Information = "点胶" + param.armId.ToString(),
                 Result = ResultType.Fail
             };
 
@@ -37,7 +37,7 @@ namespace DriverLib.Engine
             currentInterruptCammand = InterruptCammand.None;
 
             var str = JsonConvert.SerializeObject(param);
-            Log($"点胶数据组:{str}");
+            WriteLog($"点胶数据组:{str}");
             // The serialize/deserialize round trip logs the incoming settings and replaces param
             // with a fresh copy, so the later writes to PositionX, PositionY and TipHeights land
             // on that copy rather than on the object the caller passed in.
@@ -46,8 +46,8 @@ namespace DriverLib.Engine
             // ArmId packs two values: the last digit selects the path mode for GetMovePoint, and
             // values below 10 select the right-hand merged-motion branch. For example, ArmId 13
             // gives path mode 3 and uses the per-point branch.
-            int pathMode = param.ArmId % 10;
-            var coatingByRight = param.ArmId < 10;
+            int pathMode = param.armId % 10;
+            var coatingByRight = param.armId < 10;
             // reverse is fixed at true, so every (reverse ? -1f : 1f) factor below evaluates to -1
             // and mirrors X in the measuring and lookup math.
             bool reverse = true;
@@ -85,7 +85,7 @@ namespace DriverLib.Engine
 
                 // FindIndex returns -1 when the id is not in ArmIds, which gives armIndex 0. Index
                 // 0 of _axesComp is then read before the range check below runs.
-                int armIndex = ArmIds.FindIndex(A => A == param.ArmId) + 1;
+                int armIndex = ArmIds.FindIndex(A => A == param.armId) + 1;
                 var axisSet = (AxisSet)_axesComp[armIndex];
                 if (axisSet == null || armIndex > ArmNum)
                 {
@@ -168,7 +168,7 @@ namespace DriverLib.Engine
                 // length now matches the number of tips. The measuring step relies on this to
                 // index TipHeights by tip.
                 param.TipHeights = tipsMountPosition.Select(A => A.Z).ToArray();                 // 针头Z轴高度
-                Log($"调整后点胶数据：{JsonConvert.SerializeObject(param)}");
+                WriteLog($"调整后点胶数据：{JsonConvert.SerializeObject(param)}");
 
                 var bottomPos = new Point();
                 bottomPos.X = param.PositionX;
@@ -342,7 +342,7 @@ namespace DriverLib.Engine
                     {
                         globalCultureDistanceMap[param.CultureKey] = new Dictionary<Point, float>();
                         var allCultureList = GetMeasurePoint(dm.Width, dm.Height, dm.Spacing, dm.mode, height, lengh);
-                        allCultureList.ForEach(A => Log($"识别坐标{A.X},{A.Y}"));
+                        allCultureList.ForEach(A => WriteLog($"识别坐标{A.X},{A.Y}"));
                         // This is the grid origin in machine coordinates. Because reverse is true,
                         // X is offset by +height/2 and the grid X values are negated when moving.
                         float culturedzu = culture.X - (reverse ? -1f : 1f) * height / 2f + dm.XOffset;
@@ -381,7 +381,7 @@ namespace DriverLib.Engine
                         var dsingleMin = globalCultureDistanceMap[param.CultureKey].Values.Min();
                         var dsingleMax = globalCultureDistanceMap[param.CultureKey].Values.Max();
                         var dsingle = dsingleMax - dsingleMin;
-                        Log(string.Format("各点高度值{0}平均高度为{1}，最小高度{2}，最大高度{3}，高差为{4}",
+                        WriteLog(string.Format("各点高度值{0}平均高度为{1}，最小高度{2}，最大高度{3}，高差为{4}",
                             JsonConvert.SerializeObject(globalCultureDistanceMap[param.CultureKey].Values), dsingleAve, dsingleMin, dsingleMax, dsingle));
 
                         // The spread between the highest and lowest measured points must stay
@@ -439,7 +439,7 @@ namespace DriverLib.Engine
                         }
 
                         tempPostures[i] = globalCultureDistanceMap[param.CultureKey][key];
-                        Log(string.Format("使用{0}针头，采用第{1}点{2}的值，高度值{3}", param.Tips[i], inRange, JsonConvert.SerializeObject(key), tempPostures[i]));
+                        WriteLog(string.Format("使用{0}针头，采用第{1}点{2}的值，高度值{3}", param.Tips[i], inRange, JsonConvert.SerializeObject(key), tempPostures[i]));
                     }
 
                     measureStart = new Point3D(0, 0, -dm.ReducedHeightOfTheTipRelativeToTheMeasuringPoint, 0);
@@ -451,7 +451,7 @@ namespace DriverLib.Engine
                         // example, 50 - 10 - 2 gives 38.
                         param.TipHeights[i] = tempPostures[i] + tipsMountPosition[i].Z - param.CoatingHeight;
                     }
-                    Log($"针头识别自适应调整Z升降轴高度{JsonConvert.SerializeObject(param)}");
+                    WriteLog($"针头识别自适应调整Z升降轴高度{JsonConvert.SerializeObject(param)}");
                 }
 
                 testAxisPos = new List<AxisPos>();       //  包含的坐标轴
@@ -584,7 +584,7 @@ namespace DriverLib.Engine
                 catch (Exception)
                 { }
 
-                Log($"点胶结果:{JsonConvert.SerializeObject(ret)}");
+                WriteLog($"点胶结果:{JsonConvert.SerializeObject(ret)}");
             }
         }
 

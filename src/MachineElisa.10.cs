@@ -2,7 +2,6 @@ using System;
 using System.Resources;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using DriverLib;
 using DriverLib.Engine.Properties;
 using DriverLibrary;
 using DriverManager;

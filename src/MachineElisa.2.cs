@@ -13,7 +13,7 @@ namespace DriverLib.Engine
     //<summary>
     // Elisa
     //</summary>
-    public class MachineElisa : MachineBase
+    public partial class MachineElisa : MachineBase
     {
         //<summary>
         // Dispense operation

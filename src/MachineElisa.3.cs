@@ -1,11 +1,6 @@
 using DataRWDalDrive;
 using DriverLibrary;
 using DriverManager;
-using DriverManager.Code;
-using DriverManager.Component;
-using DriverManager.DataRWDal;
-using DriverManager.Dto;
-using DriverManager.Helpers;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Concurrent;
@@ -14,8 +9,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using static DriverManager.DriverLibraryHelper;
-using static DriverManager.DriverLibraryHelpers;
 
 namespace DriverLib.Engine
 {

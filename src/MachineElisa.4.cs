@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using HelperAssistant.HelperAssistant.SystemLogManager.Logger;
 using DriverLibrary;
-using HelperAssistant;
 using Newtonsoft.Json.Linq;
-using HelperAssistant.Common.CustomControl;
 using System.Runtime.CompilerServices;
-using HelperAssistant.HelperAssistant.CommCatalog;
 namespace DriverLib.Engine
 {
-    public class MachineElisa : DriverLib.Engine.MachineBase
+    public partial class MachineElisa : DriverLib.Engine.MachineBase
     {
         /// <summary>
         /// 回原点

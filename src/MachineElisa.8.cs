@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using DriverManager;
 using Linq = System.Linq.Enumerable;
 using System.Threading.Tasks;
-using DataDriver;
 using System.Runtime.CompilerServices;
 
 namespace DriverLib.Engine

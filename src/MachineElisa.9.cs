@@ -1,7 +1,6 @@
 using DataRWDalDrive;
 using DriverLibrary;
 using DriverManager;
-using DriverManager.SysConfig;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -273,31 +272,6 @@ namespace DriverLib.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static bool MoveSeparationDistance(object tips, float distance, int sendValType) => ((DriverManager.TipsComp)tips).MoveSeparationDistance(distance, sendValType);
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText10()
-        {
-            return DriverLib.Engine.Properties.Resources.i9xdN0Bk67();
-        }
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText11()
-        {
-            return DriverLib.Engine.Properties.Resources.rp19yYjLby();
-        }
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText12()
-        {
-            return DriverLib.Engine.Properties.Resources.RtidffGRc5();
-        }
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText13()
-        {
-            return DriverLib.Engine.Properties.Resources.NEldoLfROP();
-        }
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText14()
-        {
-            return DriverLib.Engine.Properties.Resources.nOcdsLquSv();
-        }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int GetTipId(object tip) => ((DriverLibrary.HXTip)tip).TipId;
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int GetUnitDigit(int value)
@@ -320,19 +294,9 @@ namespace DriverLib.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int GetMultiPointAspirateCount(object param) => ((AspirateMParamSH)param).multiPointAspirateCount;
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText15()
-        {
-            return DriverLib.Engine.Properties.Resources.LGd9E5l87V();
-        }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static float GetSurveySpeed(object param) => ((AspirateMParamSH)param).surveySpeed;
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int GetSurveyCoefficient(object param) => ((AspirateMParamSH)param).surveyCoefficient;
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText16()
-        {
-            return DriverLib.Engine.Properties.Resources.mNbdxQ3wf7();
-        }
         /// <summary>
         /// Clear keeps the list instance and its capacity, so any other holder of the same
         /// reference sees it emptied too.
@@ -360,21 +324,6 @@ namespace DriverLib.Engine
         internal static float GetFollowupDistance(object param) => ((AspirateMParamSH)param).followupDistance;
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int GetIntListCount(object list) => ((List<int>)list).Count;
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText17()
-        {
-            return DriverLib.Engine.Properties.Resources.yFIdqyuUu8();
-        }
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText18()
-        {
-            return DriverLib.Engine.Properties.Resources.BghduNJsJ7();
-        }
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText19()
-        {
-            return DriverLib.Engine.Properties.Resources.wIodefZ6AW();
-        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static float MaxValue(float first, float second)
         {

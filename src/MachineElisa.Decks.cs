@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DriverLibrary;
-using DriverLib.Parametes;
 using System.Threading;
-using DriverLibrary.Engines.DriverPolicys;
 using Newtonsoft.Json;
-using LogImpl;
 using System.Threading.Tasks;
-using DataRWProtocol;
 namespace DriverLib.Engine
 {
     public partial class MachineElisa

@@ -1,6 +1,5 @@
 using DriverManager;
 using DataRWDalDrive;
-using DriverLib.DMC;
 
 namespace DriverLib.Engine
 {
@@ -8,7 +7,7 @@ namespace DriverLib.Engine
     /// Reads output states only, never sets them; every property reports false (or zero) when no
     /// reading path applies or _axesComp is null.
     /// </summary>
-    public class MachineElisa : MachineBase
+    public partial class MachineElisa : MachineBase
     {
 
         /// <summary>

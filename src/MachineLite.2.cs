@@ -1,9 +1,5 @@
-using DriverLib.Domain;
 using DriverManager;
 using DataRWDalDrive;
-using DriverLib.BasePlatformManager.Enums;
-using DriverLib.Enums;
-using DriverLib.Domain.Entities;
 
 namespace DriverLib.Engine
 {

@@ -5,19 +5,8 @@ using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using DriverLibrary;
-using DataRWDalDrive.EF;
-using System.Reflection.Emit;
 using System.Reflection;
 using System.Threading;
-using MIVENO.Logging;
-using System.Drawing;
-using System.Runtime.InteropServices.WindowsRuntime;
-using System.Collections.Concurrent;
-using DriverLib.DataSpace.Sql;
-using System.Security.Cryptography.X509Certificates;
-using DriverLibrary.PLCOperateSpace;
-using static DriverLibrary.CommonModuleSpace.AxisSetFunctionModule;
-using DriverLib.FunctionModule.iFunctionModule;
 
 namespace DriverLib.Engine
 {

@@ -5,19 +5,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Communication;
 using DataRWDalDrive;
 using DriverLibrary;
 using DriverManager;
-using DriverManager.Communication;
-using DriverManager.Configuration;
-using DriverManager.DeviceComponent;
-using DriverManager.Periphery;
-using DriverManager.Plate;
-using HelpFns;
 using Newtonsoft.Json;
-using DeviceType = DriverLibrary.DeviceType;
-using HXAxis = DriverLibrary.HXAxis;
 
 #endregion
 

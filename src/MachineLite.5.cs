@@ -1,4 +1,3 @@
-using ChannelLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;

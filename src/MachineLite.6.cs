@@ -6,7 +6,6 @@ using DriverLibrary;
 using DriverManager;
 using DriverLib.Engine;
 using DriverLib.Engine.Properties;
-using Log;
 
 namespace DriverLib.Engine
 {

@@ -5,7 +5,6 @@ using DriverLibrary;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using DataRWDalDrive.Models.Protocol;
 using Newtonsoft.Json;
 namespace DriverLib.Engine
 {

@@ -1,5 +1,3 @@
-using DriverLib.Core.MCRHelper;
-using DriverLib.Engine.AspirateApp;
 using DriverLibrary;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using DriverLibrary;
-using DriverLibrary.Utility;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -7,11 +6,10 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using static DriverLibrary.IO;
 
 namespace DriverLib.Engine
 {
-    public class MachineLite200 : MachineBase
+    public partial class MachineLite200 : MachineBase
     {
         /// <summary>
         /// NoInlining keeps this override as a separate frame in stack traces, which matters

@@ -4,12 +4,8 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using AutomationDriver;
-using DriverLib.Entity;
 using DriverLibrary;
-using HelperLibrary;
 using Newtonsoft.Json;
-using ErrorCode = AutomationDriver.ErrorCode;
 
 namespace DriverLib.Engine
 {

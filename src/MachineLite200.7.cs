@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace DriverLib.Engine
 {
-    public class MachineLite200 : MachineBase
+    public partial class MachineLite200 : MachineBase
     {
         /// <summary>
         /// Reports whether a tip is mounted on the given arm. The return code is 0 when the tip

@@ -1,22 +1,13 @@
-using DriverLib.NodeDrivers;
 using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading.Tasks;
-using DriverLib.Parameter.MParam;
-using DriverLib.Parameter.LParam;
-using SharedMemory;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using DriverLib.MachineData.RetBean;
 using DriverLibrary;
-using DriverLibrary.JaDriverHelperBLL;
 using AxisSet = DriverLibrary.AxisSet;
 using DriverManager;
 using DriverLib.Engine.Properties;
-using DriverLib.Engine.Language;
-using DriverLib.Engine.Helper;
-using DriverLib.Engine.TaskLib;
 
 namespace DriverLib.Engine
 {
@@ -170,15 +161,6 @@ namespace DriverLib.Engine
 			return ((DispenseMParam)e).knockWallDelay;
 		}
 
-		/// <summary>
-		/// Resource getters return whatever the generated Resources member yields, typed as object.
-		/// Callers cast the value themselves, usually to string for message building.
-		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource01()
-		{
-			return Resources.bMHC2aQpcA();
-		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static float GetUltrasonicCenterX(object e)
@@ -237,11 +219,6 @@ namespace DriverLib.Engine
 			return ((HXDistaneMeasure)e).DelayTimeToMeasureAfterMove;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource02()
-		{
-			return Resources.Q6DC1NnXi3();
-		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static float GetMaxDistanceInVision(object e)
@@ -249,11 +226,6 @@ namespace DriverLib.Engine
 			return ((HXDistaneMeasure)e).MaxDistanceInVision;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource03()
-		{
-			return Resources.r8ICxjhk0k();
-		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static float GetHeightTolerance(object e)
@@ -261,11 +233,6 @@ namespace DriverLib.Engine
 			return ((HXDistaneMeasure)e).HeightTolerance;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource04()
-		{
-			return Resources.nFmCqU37OC();
-		}
 
 		/// <summary>
 		/// Both row and column counts come back as float, as the UltrasonicMParam fields are typed.
@@ -317,11 +284,6 @@ namespace DriverLib.Engine
 			return ((HXDistaneMeasure)e).MaxDistanceInPlate;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource05()
-		{
-			return Resources.ufPC87KkdA();
-		}
 
 		/// <summary>
 		/// Connected is read once at call time, so the result can be stale as soon as it returns.
@@ -332,11 +294,6 @@ namespace DriverLib.Engine
 			return ((ComponentBase)e).Connected;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource06()
-		{
-			return Resources.rcqC7ckm9t();
-		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetComponentName(object e)
@@ -365,17 +322,7 @@ namespace DriverLib.Engine
 			return ((AxesComp)e).SetDO((string)o, t);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource07()
-		{
-			return Resources.bn9C3PvuAM();
-		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource08()
-		{
-			return Resources.zZSTFxuK8Q();
-		}
 
 		/// <summary>
 		/// Same rules as Concat3 for four parts. For example, "x" + null + "y" + "z" gives "xyz".
@@ -386,11 +333,6 @@ namespace DriverLib.Engine
 			return (string)e + (string)o + (string)t + (string)u;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource09()
-		{
-			return Resources.LpAC44hDM4();
-		}
 
 		/// <summary>
 		/// Clearing alarms and stopping are separate calls. This accessor only resets the alarm and
@@ -424,11 +366,6 @@ namespace DriverLib.Engine
 			return ((TipsComp)e).Stop();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource10()
-		{
-			return Resources.QDYT3LpnaR();
-		}
 
 		/// <summary>
 		/// string.Join treats a null separator as empty, but throws ArgumentNullException when the
@@ -488,11 +425,6 @@ namespace DriverLib.Engine
 			return ((GrippersComp)e).Grip((string)o, t, u, v, w);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource11()
-		{
-			return Resources.IkngNvvAxJ();
-		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static bool HomeTip(object e, object o)
@@ -500,17 +432,7 @@ namespace DriverLib.Engine
 			return ((TipsComp)e).HomeMove((string)o);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource12()
-		{
-			return Resources.zZrT8QC8pJ();
-		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource13()
-		{
-			return Resources.ClLT1wQUPw();
-		}
 
 		/// <summary>
 		/// The LoadTips, Mix and UnloadTips parameter classes each declare their own armId,
@@ -563,17 +485,7 @@ namespace DriverLib.Engine
 			return ((TipsComp)e).MoveAbsXY((string)o, t, u, v);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource14()
-		{
-			return Resources.OIv9PuhtxA();
-		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource15()
-		{
-			return Resources.m2YTq1npry();
-		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static int GetMixArmId(object e)
@@ -593,17 +505,7 @@ namespace DriverLib.Engine
 			return ((MixMParam)e).zAxisVal;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static int GetMixCount(object e)
-		{
-			return ((MixMParam)e).mixCount;
-		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static float GetMixVolume(object e)
-		{
-			return ((MixMParam)e).mixvolume;
-		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static float GetMixTipVolume(object e)
@@ -648,11 +550,6 @@ namespace DriverLib.Engine
 			return ((MixMParam)e).wellzAxisVal;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static float GetMixAspirateDistance(object e)
-		{
-			return ((MixMParam)e).mixAspirateDistance;
-		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static int GetMixDispensePosition(object e)
@@ -660,17 +557,7 @@ namespace DriverLib.Engine
 			return ((MixMParam)e).mixDispensePositionValue;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static float GetMixDispenseDistance(object e)
-		{
-			return ((MixMParam)e).mixDispenseDistance;
-		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static float GetMixAspirateSpeed(object e)
-		{
-			return ((MixMParam)e).mixAspirateSpeed;
-		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static bool GetMixIsSurvey(object e)
@@ -750,11 +637,6 @@ namespace DriverLib.Engine
 			return ((MixMParam)e).multiPointMixDispenseSpeed;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static float GetMixDispenseSpeed(object e)
-		{
-			return ((MixMParam)e).mixDispenseSpeed;
-		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static int GetMixMultiPointMixCount(object e)
@@ -762,11 +644,6 @@ namespace DriverLib.Engine
 			return ((MixMParam)e).multiPointMixCount;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource16()
-		{
-			return Resources.JTeTEQ2DuQ();
-		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static int GetUnloadTipsArmId(object e)
@@ -798,11 +675,6 @@ namespace DriverLib.Engine
 			return ((UnloadTipsMParam)e).yAxisVal;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource17()
-		{
-			return Resources.m0u9sLW9eZ();
-		}
 
 		/// <summary>
 		/// Drops the tip on the named channel only. Any pull-tip movement set in UnloadTipsMParam
@@ -814,11 +686,6 @@ namespace DriverLib.Engine
 			return ((TipsComp)e).DropTip((string)o);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource18()
-		{
-			return Resources.EQud2mfB2l();
-		}
 
 		/// <summary>
 		/// The pull offsets below are meaningful to the caller only when isPullTip is true. This
@@ -842,11 +709,6 @@ namespace DriverLib.Engine
 			return ((UnloadTipsMParam)e).pull_offset_y;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResource19()
-		{
-			return Resources.bTmCTuURgG();
-		}
 
 	}
 }

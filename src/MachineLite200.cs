@@ -1,4 +1,3 @@
-using DriverLib;
 using DriverLibrary;
 using Newtonsoft.Json;
 using System;

@@ -1,5 +1,3 @@
-using ControlDriverLibrary.BaseStruct;
-using ControlDriverLibrary.ConstDefine;
 using DriverLibrary;
 using Newtonsoft.Json;
 using System;

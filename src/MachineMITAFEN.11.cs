@@ -10,8 +10,6 @@ namespace DriverLib.Engine
 {
     public partial class MachineMITAFEN : MachineBase
     {
-        protected bool isShakerInPickPos = false;
-        protected ManualResetEvent shakerRunning_signal;
 
         /// <summary>
         /// Inlining is disabled for this method.

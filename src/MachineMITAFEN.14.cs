@@ -9,7 +9,6 @@ using System.Threading;
 using System.Xml.Serialization;
 using DriverLib.Engine.Properties;
 using DriverManager;
-using Formatting = Newtonsoft.Json.Formatting;
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine

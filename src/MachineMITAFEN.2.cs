@@ -6,12 +6,7 @@ namespace DriverLib.Engine
     using System.Reflection;
     using System.Threading;
     using System.Threading.Tasks;
-    using DataRW;
-    using DriverLib;
-    using DriverLib.Common;
-    using DriverLib.TipsLoad;
     using DriverLibrary;
-    using DriverManager.Manager;
     using Newtonsoft.Json;
 
     /// <summary>

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using DriverLib;
 
 namespace DriverLib.Engine
 {

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace DriverLib.Engine
 {
-    public class MachineMITAFEN : MachineBase
+    public partial class MachineMITAFEN : MachineBase
     {
         /// <summary>
         /// 加液

@@ -1,8 +1,3 @@
-using com.guch.jsontran;
-using CommunicationServices;
-using DriverLib;
-using DriverLib.Util;
-using Entities.DataRW.Machine;
 using System;
 using System.Diagnostics;
 using System.Text;

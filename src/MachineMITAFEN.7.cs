@@ -1,11 +1,8 @@
-using DAL.SaveData.HelperFun;
-using DataRWDal.Logger;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
 using DriverLibrary;
 using System.Threading;
-using Tecan.Sila2.DriverManager;
 using System.Runtime.CompilerServices;
 using DriverLib.Engine;
 using Newtonsoft.Json;
@@ -14,27 +11,6 @@ namespace DriverLib.Engine
 {
     public partial class MachineMITAFEN : MachineBase
     {
-        /// <summary>
-        /// 2号抓手的当前抓取Tube的假设位置-盘号:HX-转位盘1-7, CP（保矿）=8
-        /// </summary>
-        protected int currentSlotNo_gripper2;
-        /// <summary>
-        /// 2号抓手当前抓取的Tube的所属试管盘号1-7
-        /// </summary>
-        protected int currentTubeRackNo_gripper2;
-        /// <summary>
-        /// 2号抓手当前抓取的Tube的试管盘的位置maxRow-maxRow
-        /// </summary>
-        protected int currentTubeRow_gripper2;
-        /// <summary>
-        /// 2号抓手当前抓取的Tube的试管盘的位置maxCol-maxCol
-        /// </summary>
-        protected int currentTubeCol_gripper2;
-        /// <summary>
-        /// 当前振荡板是否在Pick位置
-        /// </summary>
-        protected bool isShakerInPickPos;
-        protected ManualResetEvent shakerRunning_signal;
         public override HxResult Shake(float speed, float time)
         {
             HxResult result = new HxResult();

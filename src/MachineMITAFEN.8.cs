@@ -1,6 +1,4 @@
-using DriverLib.Util;
 using DriverLibrary;
-using DriverLibrary.STC.MCS.Modules;
 using System;
 using System.Collections.Generic;
 using System.Linq;

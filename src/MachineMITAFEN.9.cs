@@ -1,12 +1,10 @@
 using DriverLibrary;
-using EngineModel;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using static DriverLibrary.Language;
 
 namespace DriverLib.Engine
 {

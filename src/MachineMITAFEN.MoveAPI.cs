@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using DriverLibrary;
-using DriverLibrary.Log;
 using DriverManager;
 using DataRWDalDrive;
 

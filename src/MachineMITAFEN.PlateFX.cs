@@ -1,5 +1,4 @@
 using DriverLibrary;
-using DriverLibrary.Engine.DataRecord;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

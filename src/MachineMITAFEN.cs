@@ -1,9 +1,7 @@
 using System.Collections.Concurrent;
 using System.Threading;
 
-using DriverLib.Engine.DTO;
 
-using DriverLibrary.Engine;
 
 using Newtonsoft.Json;
 

@@ -10,7 +10,6 @@ namespace DriverLib.Engine
 {
     public partial class MachineMITAFEN : MachineBase
     {
-        protected bool isShakerInPickPos;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override HxResult Pick(GripTransportMParam param)

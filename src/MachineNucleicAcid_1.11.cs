@@ -8,7 +8,6 @@ using DriverLibrary;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using DriverLib.Common;
 using DataRWDalDrive;
 
 namespace DriverLib.Engine

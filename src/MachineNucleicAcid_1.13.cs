@@ -1,4 +1,3 @@
-using MachinesEngine;
 using System;
 using System.Linq;
 using DriverManager;

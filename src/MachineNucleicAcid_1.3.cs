@@ -1,7 +1,7 @@
 namespace DriverLib.Engine
 {
     using System.Threading;
-    using Logger;
+    using DriverLibrary;
     using Newtonsoft.Json.Linq;
     using Newtonsoft.Json;
     using ThreadState = System.Threading.ThreadState;

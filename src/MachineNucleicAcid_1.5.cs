@@ -5,12 +5,8 @@ using System.Linq;
 
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
-using Drivers.DataRWDalDrive;
-using Drivers.DriverManager;
 using System.Threading;
 using System.Runtime.CompilerServices;
-using DriverLibrary.RecoverHttp;
-using DriverLibrary.Config;
 
 namespace DriverLib.Engine
 {

@@ -1,5 +1,4 @@
-using DriverLib;
-using DriverLib.Json;
+using DriverLibrary;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;

@@ -20,6 +20,7 @@ namespace DriverLib.Engine
         /// method.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)] // 指示不要为方法进行内联（MethodImplOptions.NoInlining）
+        [ActionExcutionInfo(UI = "Pick")]
         public override HxResult Pick(GripTransportMParam param)
         {
             #region 抓取物料

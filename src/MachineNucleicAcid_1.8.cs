@@ -531,7 +531,7 @@ namespace DriverLib.Engine
                     ret.AlarmInfo = Translate("设备未初始化");
                     return ret;
                 }
-                if (this._axesComp == null || !this._axesComp.IsConnected())
+                if (this._axesComp == null || !this._axesComp.IsConnected)
                 {
                     ret.AlarmInfo = Translate("设备未连接{0}", this._axesComp.GetComCardNames());
                     return ret;

@@ -1,5 +1,3 @@
-using Brick;
-using Brick.Localization;
 using DriverLibrary;
 using Newtonsoft.Json;
 using System;
@@ -8,7 +6,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-using Log = Brick.Log;
 
 namespace DriverLib.Engine
 {
@@ -16,7 +13,7 @@ namespace DriverLib.Engine
     /// Machine driver whose public steps all follow one pattern: reset the interrupt state, check
     /// the machine is ready, resolve the arm, run the moves, and log entry and exit.
     /// </summary>
-    public class MachineNucleicAcid_1 : MachineBase
+    public partial class MachineNucleicAcid_1 : MachineBase
     {
         /// <summary>
         /// 卸载枪头(机器人)

@@ -1,5 +1,4 @@
 using DriverLibrary;
-using DriverLibrary.Utility;
 using Newtonsoft.Json.Linq;
 using System;
 using System.CodeDom;
@@ -7,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using static DriverLibrary.Language;
 
 namespace DriverLib.Engine
 {

@@ -4,11 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-using DriverLib.Driver.UVLamp;
 
-using DriverLib.Common;
-using DriverLibrary.Helper;
-using DriverLibrary.RunTimeLogUtils;
 
 using DriverLibrary;
 

@@ -4,11 +4,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using DataRWDal;
-using DriverExtension;
 using DriverLibrary;
-using HXDataRWDalDrive;
-using static DriverLibrary.LocalMessage;
 
 namespace DriverLib.Engine
 {
@@ -201,13 +197,13 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
                 // Se o eixo Z da garra não estiver em 0, mova-o para a posição 0
-                float gripperFirstPos = _axesComp.Axes.First(x => x.Name == axes.GripperZAxis).CurrentPos;
+                float gripperFirstPos = _axesComp.Axes.First(x => x.Name == axes.GripperZAxisName).CurrentPos;
                 // The gripper Z is parked at 0 before the arm travels so it cannot collide during
                 // the X/Y move. Positions within 0.01 of 0 are left alone.
                 if (gripperFirstPos > 0 && Math.Abs(gripperFirstPos) > 0.01)
                 {
-                    SetCurrentMoveAxisNames(new string[] { axes.GripperZAxis }, true);
-                    resultBool = _axesComp.MoveTo(axes.GripperZAxis, 0f, 100, true, 60);
+                    SetCurrentMoveAxisNames(new string[] { axes.GripperZAxisName }, true);
+                    resultBool = _axesComp.MoveTo(axes.GripperZAxisName, 0f, 100, true, 60);
                     if (!resultBool)
                     {
                         result.AlarmInfo = GetString("Falha no eixo Z pode voltar para a posição de segurança da garra Tip Cless");

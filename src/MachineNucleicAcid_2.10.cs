@@ -1,6 +1,3 @@
-using DriverLib.Config;
-using DriverLib.Engine.Data;
-using DriverLib.Engine.Pipette;
 using DriverLibrary;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DriverLib.BaseClass;
 
 namespace DriverLib.Engine
 {

@@ -7,12 +7,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 
 using DataRWDalDrive;
-using DriverLib.CommandSpace;
-using DriverLib.Common;
-using DriverLib.Entity;
-using DriverLib.Service;
 
-using DriverLib.Drivers;
 using DriverLibrary;
 using AlarmCodeType = DriverLibrary.AlarmCodeType;
 

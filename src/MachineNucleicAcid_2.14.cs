@@ -1,8 +1,5 @@
-using Common;
 using DriverLibrary;
-using DriverLogs;
 using DriverManager;
-using DriverManager.Services;
 namespace DriverLib.Engine
 {
     using Newtonsoft.Json;

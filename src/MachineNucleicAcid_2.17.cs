@@ -1,8 +1,3 @@
-using DriverLib;
-using DriverLib.Axes;
-using DriverLib.Pump;
-using DriverLib.Sensor;
-using HX_DirexonCardLib;
 using System;
 using System.Linq;
 

@@ -14,10 +14,6 @@ namespace DriverLib.Engine
     /// </summary>
     public partial class MachineNucleicAcid_2 : MachineBase
     {
-        /// <summary>
-        /// XY电机是否异步运动执行
-        /// </summary>
-        protected bool isXYMoveAsync = false;
 
         /// <summary>
         /// 卸吸头

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.IO.Ports;
 using System.Linq;
 using System.Threading;
-using LIMS;
 using System.Diagnostics;
 using System.Security.Cryptography;
 using System.Threading.Tasks;

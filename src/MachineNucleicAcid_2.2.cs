@@ -10,8 +10,6 @@ namespace DriverLib.Engine
 {
     public partial class MachineNucleicAcid_2 : MachineBase
     {
-        //XY轴异步移动标志，新架构使用，旧架构一直为false;
-        protected bool isXYMoveAsync = false;
 
         /// <summary>
         /// The attribute stops the JIT from inlining this method, so it always keeps its own stack

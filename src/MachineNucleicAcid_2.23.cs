@@ -1,11 +1,6 @@
 using DriverLibrary;
 
 using DriverManager;
-using DriverManager.Enums;
-using DriverManager.PLCControllLib;
-using DriverManager.TipTypeCom;
-using DriverManager.TipTypeCom.Profiles;
-using DriverManager.Tools;
 
 using System;
 using System.Linq;

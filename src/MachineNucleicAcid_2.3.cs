@@ -13,7 +13,6 @@ namespace DriverLib.Engine
     public partial class MachineNucleicAcid_2 : MachineBase
     {
 
-        protected bool isXYMoveAsync = false;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override HxResult Move(float x, float y)

@@ -15,7 +15,7 @@ namespace DriverLib.Engine
     /// machine state, check travel limits, confirm tips are fitted, clear the gripper, optionally
     /// correct depths from distance-sensor data, then lower the tips into the wells.
     /// </summary>
-    public class MachineNucleicAcid_2:MachineBase
+    public partial class MachineNucleicAcid_2:MachineBase
     {
         /// <summary>
         /// 提取板->样本盘

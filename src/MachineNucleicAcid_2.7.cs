@@ -1,9 +1,7 @@
-using DrvFrame.CAN;
 using Newtonsoft.Json;
 using DriverManager;
 using System.Data.OleDb;
 using DataRWDalDrive;
-using DriverLib.Base;
 using System.Runtime.CompilerServices;
 
 namespace DriverLib.Engine

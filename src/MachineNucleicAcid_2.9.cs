@@ -4,8 +4,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using DriverLib.Interface;
-using DriverLib.Machine.Util;
 using DriverLibrary;
 using Newtonsoft.Json;
 

@@ -1,10 +1,5 @@
-using DriverLib;
-using DriverLib.HxDevicesAdapter;
-using DriverLib.Properties;
 using DriverLibrary;
 using DriverManager;
-using DriverManager.Components;
-using DriverManager.Model;
 using Newtonsoft.Json;
 using System;
 using System.Linq;

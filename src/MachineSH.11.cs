@@ -64,9 +64,6 @@ namespace DriverLib.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static float GetDispenseDeceleration(object e) => ((DispenseMParamSH)e).dispenseDeceleration;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText01() => DriverLib.Engine.Properties.Resources.aNodcCts7i();
-
         /// <summary>
         /// The delay is an int and, like every getter here, is returned as stored. Zero or negative
         /// values are not clamped at this point.
@@ -95,9 +92,6 @@ namespace DriverLib.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int GetDispenseKnockWallDelay(object e) => ((DispenseMParamSH)e).knockWallDelay;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText02() => DriverLib.Engine.Properties.Resources.ufPC87KkdA();
-
         /// <summary>
         /// string.Format throws ArgumentNullException when the format string is null. It throws
         /// FormatException when the text has a placeholder index above zero, because only one
@@ -114,9 +108,6 @@ namespace DriverLib.Engine
         internal static bool IsComponentConnected(object e) => ((DriverLibrary.ComponentBase)e).Connected;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText03() => DriverLib.Engine.Properties.Resources.rcqC7ckm9t();
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetComponentName(object e) => ((DriverLibrary.ComponentBase)e).Name;
 
         /// <summary>
@@ -126,9 +117,6 @@ namespace DriverLib.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static bool SetAxesDigitalOutput(object e, object o, bool t) => ((DriverManager.AxesComp)e).SetDO((string)o, t);
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText04() => DriverLib.Engine.Properties.Resources.bn9C3PvuAM();
-
         /// <summary>
         /// Both int arguments go straight to SetFFUSpeed in the same order. Swapping them at a call
         /// site would not be caught by the compiler.
@@ -136,18 +124,12 @@ namespace DriverLib.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static bool SetSupportsFfuSpeed(object e, int o, int t) => ((DriverManager.SupportsComp)e).SetFFUSpeed(o, t);
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText05() => DriverLib.Engine.Properties.Resources.zZSTFxuK8Q();
-
         /// <summary>
         /// string.Concat treats a null string as empty, so a missing piece shortens the text
         /// instead of throwing. Any non-string argument still fails the cast.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object ConcatText(object e, object o, object t, object u) => string.Concat((string)e, (string)o, (string)t, (string)u);
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText06() => DriverLib.Engine.Properties.Resources.LpAC44hDM4();
 
         /// <summary>
         /// The three stop helpers each return their component's own success flag. A caller that
@@ -162,9 +144,6 @@ namespace DriverLib.Engine
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static bool StopTips(object e) => ((DriverManager.TipsComp)e).Stop();
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText07() => DriverLib.Engine.Properties.Resources.QDYT3LpnaR();
 
         /// <summary>
         /// string.Join treats a null separator as empty but throws ArgumentNullException for a null
@@ -199,13 +178,7 @@ namespace DriverLib.Engine
         internal static bool HomeGripper(object e, object o, int t) => ((DriverManager.GrippersComp)e).HomeMove((string)o, t);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText08() => DriverLib.Engine.Properties.Resources.EQud2mfB2l();
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static float GetAxisSafePosition(object e) => ((DriverLibrary.HXAxis)e).SafePos;
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText09() => DriverLib.Engine.Properties.Resources.ClLT1wQUPw();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int GetLoadTipsArmId(object e) => ((LoadTipsMParamSH)e).armId;
@@ -216,9 +189,6 @@ namespace DriverLib.Engine
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetLoadTipsChannelId(object e) => ((LoadTipsMParamSH)e).channelId;
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText10() => DriverLib.Engine.Properties.Resources.utRTtTE6rd();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static float GetLoadTipsBaseZ(object e) => ((LoadTipsMParamSH)e).basezAxisVal;
@@ -277,22 +247,6 @@ namespace DriverLib.Engine
         internal static void StartTask(object e) => ((Task)e).Start();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText11() => DriverLib.Engine.Properties.Resources.OIv9PuhtxA();
-
-        /// <summary>
-        /// Blocks the calling thread until the task ends. A fault inside the task comes back
-        /// wrapped in an AggregateException.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void WaitTask(object e) => ((Task)e).Wait();
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText12() => DriverLib.Engine.Properties.Resources.DC198KJ6gg();
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText13() => DriverLib.Engine.Properties.Resources.m2YTq1npry();
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int GetMixArmId(object e) => ((MixMParamSH)e).armId;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -345,22 +299,10 @@ namespace DriverLib.Engine
         internal static float GetMixBeforeAirZ(object e) => ((MixMParamSH)e).beforeAirpAxisVal;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static int GetMixCount(object e) => ((MixMParamSH)e).mixCount;
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int GetMixAspiratePosition(object e) => ((MixMParamSH)e).mixAspiratePositionValue;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static float GetMixAspirateDistance(object e) => ((MixMParamSH)e).mixAspirateDistance;
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int GetMixDispensePosition(object e) => ((MixMParamSH)e).mixDispensePositionValue;
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static float GetMixDispenseDistance(object e) => ((MixMParamSH)e).mixDispenseDistance;
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static float GetMixAspirateSpeed(object e) => ((MixMParamSH)e).mixAspirateSpeed;
 
         /// <summary>
         /// Reads the mix survey flag. Nothing here acts on it, because the flag only decides
@@ -368,12 +310,6 @@ namespace DriverLib.Engine
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static bool GetMixIsSurvey(object e) => ((MixMParamSH)e).isSurvey;
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static float GetMixDispenseSpeed(object e) => ((MixMParamSH)e).mixDispenseSpeed;
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText14() => DriverLib.Engine.Properties.Resources.IHPTTrhSLw();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static float GetGripBaseZ(object e) => ((GripTransportMParam)e).basezAxisVal;
@@ -424,9 +360,6 @@ namespace DriverLib.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static float GetGripperPower(object e) => ((GripTransportMParam)e).gripperpowerVal;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText15() => DriverLib.Engine.Properties.Resources.XsM9tgh2Qv();
-
         /// <summary>
         /// These yield positions are read from the gripper configuration. The transport parameters
         /// do not override them.
@@ -441,37 +374,10 @@ namespace DriverLib.Engine
         internal static float GetGripSpeed(object e) => ((GripTransportMParam)e).gripSpeed;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText16() => DriverLib.Engine.Properties.Resources.EFZg4NJMcr();
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static float GetGripSpread(object e) => ((GripTransportMParam)e).spreadVal;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static float GetGripperYieldStartAxisYPos(object e) => ((DriverLibrary.HXGripper)e).YieldStartAxisyPos;
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText17() => DriverLib.Engine.Properties.Resources.hIRgX7b69A();
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText18() => DriverLib.Engine.Properties.Resources.jkWg8xtiLk();
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText19() => DriverLib.Engine.Properties.Resources.vmnTG5iB8B();
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText20() => DriverLib.Engine.Properties.Resources.PWUTIO3lOh();
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText21() => DriverLib.Engine.Properties.Resources.C9j9xVibE0();
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText22() => DriverLib.Engine.Properties.Resources.vmmgtecntK();
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText23() => DriverLib.Engine.Properties.Resources.vwW976INvW();
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceText24() => DriverLib.Engine.Properties.Resources.JTeTEQ2DuQ();
 
         /// <summary>
         /// The tip-unloading helpers mirror the tip-loading ones field for field. They include the

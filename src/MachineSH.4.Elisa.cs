@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using DriverLibrary;
-using Utility.Lang;
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine

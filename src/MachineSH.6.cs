@@ -11,7 +11,7 @@ using DriverLibrary;
 
 namespace DriverLib.Engine
 {
-    public class MachineSH : MachineBase
+    public partial class MachineSH : MachineBase
     {
 
         [MethodImpl(MethodImplOptions.NoInlining)]

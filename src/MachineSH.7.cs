@@ -1,5 +1,4 @@
 using DriverLibrary;
-using HXMessage;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,6 +1,5 @@
 using DriverLib.DataCenter;
 using DriverLibrary;
-using Logger;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,10 +6,8 @@ using System.IO;
 using System.Threading;
 using Newtonsoft.Json;
 
-using DataRWDalDrive.Data;
 using DriverLib.Engine.Properties;
 using DriverLibrary;
-using DataCenter.Data;
 using DriverManager;
 
 namespace DriverLib.Engine

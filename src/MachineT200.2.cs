@@ -1,10 +1,5 @@
 using DriverLib;
-using DriverLib.Serialization;
 using DriverLibrary;
-using HU.Extensions;
-using HU.Globalizations;
-using HU.Localizations;
-using BrimeLio;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,20 +1,17 @@
 using DriverLibrary;
-using HelperLibrary;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using LangPack;
 using static System.Net.Mime.MediaTypeNames;
-using RWDALModel;
 
 namespace DriverLib.Engine
 {
     /// <summary>
     /// 推头T200实体类
     /// </summary>
-    public class MachineT200 : MachineBase
+    public partial class MachineT200 : MachineBase
     {
 
         #region 点胶 + DispenseMParam param+

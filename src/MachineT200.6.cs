@@ -1,8 +1,4 @@
-using DataRWDalDrive.DALInterface;
-using DataRWDalDrive.HXmodel.DAL;
-using DataRWDalDrive.HXmodel.IDAL;
 using DriverLibrary;
-using DriverLibrary.Results;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -17,7 +13,7 @@ namespace DriverLib.Engine
     /// <summary>
     /// 机台t200配置类。
     /// </summary>
-    public class MachineT200 : MachineBase
+    public partial class MachineT200 : MachineBase
     {
 
         /// <summary>

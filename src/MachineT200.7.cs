@@ -1,18 +1,12 @@
 using DriverLibrary;
 using DriverLibrary.TaskPool;
 using DriverManager;
-using DriverManager.Config;
-using DriverManager.Const;
-using DriverManager.Entity;
-using ExceptionBox;
-using LogManager;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using TransferSetup.SYSConst;
 using static DriverLibrary.TaskPool.TaskPoolClient;
 
 

@@ -1,7 +1,5 @@
-using DriverLib.Com;
 using DriverLib.Tools;
 using DriverLib.Engine;
-using DriverLib.Config;
 using DriverManager;
 using DriverLibrary;
 using System;

@@ -1,10 +1,5 @@
-using DriverLib.Engine.Process;
-using DriverLib.Logs;
 using DriverLibrary;
 using DriverManager;
-using DriverManager.Comps.PlcClient;
-using DriverManager.Modules;
-using DriverManager.Utilities;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Concurrent;

@@ -1,13 +1,11 @@
 using DriverLibrary;
 using DriverManager;
-using DriverManager.Ctrls;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using static Datas.Enums;
 
 namespace DriverLib.Engine
 {

@@ -1,5 +1,4 @@
 using DriverLibrary;
-using DriverLibrary.Helper;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace DriverLib.Engine
 {
-    public class MachineT400 : MachineBase
+    public partial class MachineT400 : MachineBase
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override HxResult Place(GripTransportMParam param)

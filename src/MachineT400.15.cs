@@ -1,6 +1,5 @@
 #pragma warning disable IDE1006
 #pragma warning disable IDE0017
-using DataRWDalDrive.Entity;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -219,15 +218,6 @@ namespace DriverLib.Engine
 		internal static object GetResourceText9() => Resources.C9j9xVibE0();
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResourceText10() => Resources.vmmgtecntK();
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResourceText11() => Resources.vwW976INvW();
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResourceText12() => Resources.JTeTEQ2DuQ();
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static int GetUnloadArmId(object e) => ((UnloadTipsMParamSH)e).armId;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -265,21 +255,6 @@ namespace DriverLib.Engine
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void SetUnloadZAxisVal(object e, object o) => ((UnloadTipsMParamSH)e).zAxisVal = (float[])o;
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResourceText13() => Resources.m0u9sLW9eZ();
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResourceText14() => Resources.guY9fk0ZfJ();
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResourceText15() => Resources.bTmCTuURgG();
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResourceText16() => Resources.IAgCyVaOWD();
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResourceText17() => Resources.issC9CCsoO();
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void CallRuntimeInitializer() => vkeisfLXpQ6Qy9ug83k.T67xShLq0RrOCOe8kh1.g2YyIMRzSIsZ0();

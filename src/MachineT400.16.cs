@@ -5,7 +5,6 @@ using System.Windows;
 using DriverLibrary;
 using DriverManager;
 using DataRWDalDrive.Model;
-using DataRWDalDrive.CSVModel;
 using System.Security.Cryptography;
 using System.Runtime.CompilerServices;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
 using System.Threading;
-using Point = DriverLibrary.Point;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 

@@ -1,5 +1,4 @@
 using DriverLibrary;
-using DriverManager.DataObj;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -5,9 +5,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using DriverCommonComponent.Constant;
-using DriverDataBaseDAL.Bean;
-using DriverDataBaseDAL.Customer;
 using DriverLibrary;
 using Newtonsoft.Json;
 

@@ -1,11 +1,9 @@
 using DriverLibrary;
-using ErrorManager;
 using System.Diagnostics;
 using System;
 using DriverManager;
 using System.Collections.Generic;
 using DataRWDalDrive.Records;
-using OBTEVO_HX;
 using DataRWDalDrive.DalDrivers;
 using DriverLibrary.Device.BarcodeIO;
 using DriverLibrary.Device.BarcodeIO.ScanOverRS232;
@@ -14,14 +12,9 @@ using DriverLibrary.Device.CameraIO;
 using DriverLibrary.Device.HotelIO;
 using DriverLibrary.Device.ZMotionIO;
 using DriverLibrary.ParameterManager;
-using JsonSerial;
 using System.Linq;
 using DriverManager.DriveDeal;
 using System.Threading;
-using ErrorManager.Error;
-using ProductDataMatrix;
-using datamatrix;
-using datamatrix.decoder;
 
 namespace DriverLib.Engine
 {

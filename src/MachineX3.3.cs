@@ -1,12 +1,9 @@
 using DriverLibrary;
-using Step;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using static DriverLibrary.HXScara;
-using static DriverLib.DIOMapping;
 using System.Runtime.CompilerServices;
 using System.Resources;
 
@@ -357,7 +354,7 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
 
                 gripAxis = this._grippersComp.Axes.First(item => item.Name == axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name);
-                var gripper = _grippersComp.Gripper(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name);
+                var gripper = _grippersComp.GetGripper(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name);
                 // The gripper is opened slightly above its lower limit, only when tightening is
                 // allowed, before its special homing move.
                 if (gripper.IsTightenAllowed)

@@ -5,7 +5,6 @@ using System.Net.NetworkInformation;
 using System.Runtime.CompilerServices;
 using System.Timers;
 using DriverLibrary;
-using static DriverLib.EngineConst;
 
 namespace DriverLib.Engine
 {

@@ -7,7 +7,7 @@ using System.Threading;
 
 namespace DriverLib.Engine
 {
-    public class MachineX3 : MachineBase
+    public partial class MachineX3 : MachineBase
     {
         #region 功能接口
 

@@ -3,7 +3,7 @@ namespace DriverLib.Engine
     /// <summary>
     /// Left single side rail
     /// </summary>
-    public class MachineX3 : MachineBase
+    public partial class MachineX3 : MachineBase
     {
         /// <summary>
         /// 照灘令靉嬙

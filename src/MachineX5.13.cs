@@ -1,4 +1,3 @@
-using DataConvert;
 using System;
 using System.Runtime.CompilerServices;
 
@@ -6,7 +5,7 @@ using System.Runtime.CompilerServices;
 
 namespace DriverLib.Engine
 {
-    public class MachineX5 : MachineBase
+    public partial class MachineX5 : MachineBase
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override HxResult SterilizingLamp(int status, int id = 1)

@@ -83,7 +83,6 @@ namespace DriverLib.Engine
         internal static object GetResourceText09() { return Resources.NEldoLfROP(); }
         
         internal static bool IsEmptyVolumeAfterSurvey(object e) => ((AspirateMParamSH) e).isEmptyVolumeAfterSurvey;
-        internal static object GetResourceText10() { return Resources.nOcdsLquSv(); }
         
         internal static int GetTipId(object e) => ((HXTip) e).TipId;
         
@@ -102,12 +101,10 @@ namespace DriverLib.Engine
         internal static bool IsMultiPointAspirate(object e) => ((AspirateMParamSH) e).isMultiPointAspirate;
         
         internal static int GetMultiPointAspirateCount(object e) => ((AspirateMParamSH) e).multiPointAspirateCount;
-        internal static object GetResourceText11() { return Resources.LGd9E5l87V(); }
         
         internal static float GetSurveySpeed(object e) => ((AspirateMParamSH) e).surveySpeed;
         
         internal static int GetSurveyCoefficient(object e) => ((AspirateMParamSH) e).surveyCoefficient;
-        internal static object GetResourceText12() { return Resources.mNbdxQ3wf7(); }
         
         internal static int GetSurveyRetryCount(object e) => ((AspirateMParamSH) e).surveyRetryCount;
         
@@ -142,8 +139,6 @@ namespace DriverLib.Engine
         /// This sorts ascending in place, and duplicates are kept.
         /// </summary>
         internal static void SortIntList(object e) => ((List<int>) e).Sort();
-        internal static object GetResourceText13() { return Resources.yFIdqyuUu8(); }
-        internal static object GetResourceText14() { return Resources.FD1GuUC7re(); }
         
         /// <summary>
         /// This returns a new array. Later changes to the list do not show in it.

@@ -1,8 +1,5 @@
 using DriverManager;
-using EntityLibrary;
 using DriverLib;
-using DataRW;
-using ProductDefinition;
 using DriverLibrary;
 
 namespace DriverLib.Engine

@@ -1,7 +1,6 @@
 using DataRWDalDrive;
 using DriverLib.Engine.Machine.X5.CombinedFunction;
 using DriverLibrary;
-using RalveTro;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

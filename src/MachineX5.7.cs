@@ -17,7 +17,7 @@ using DriverLib.DriverData;
 
 namespace DriverLib.Engine
 {
-    public class MachineX5 : MachineBase
+    public partial class MachineX5 : MachineBase
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override HxResult FFU(int status)

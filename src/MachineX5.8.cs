@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using System.Linq;
 using System.Threading;
-using CustomException;
-using DATA_ACCESS.SettingFileAccess;
 using DriverLibrary;
 using DriverLibrary.Extension;
 using DriverLib.Engine.Machine.X5.CombinedFunction;

@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace DriverLib.Engine
 {
-    public class MachineX9 : MachineBase
+    public partial class MachineX9 : MachineBase
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override HxResult Place(GripTransportMParam param)

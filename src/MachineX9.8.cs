@@ -4,7 +4,6 @@ using DriverLib.Engine.Machine.X9.CombinedFunction;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Windows.Shell;
-using Automation.BDaq;
 using System.Collections.Concurrent;
 using System.Diagnostics.Contracts;
 using System.Runtime.CompilerServices;

@@ -1,4 +1,3 @@
-using Common;
 using DriverLibrary;
 using DriverManager;
 using Newtonsoft.Json;

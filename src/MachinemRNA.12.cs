@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DriverLibrary;
 using DriverManager;
 using DriverLib.Engine.Machine.X5.CombinedFunction;
-using DriverLibBase.Model;
 using DriverLib.Engine.Properties;
 
 

@@ -6,7 +6,6 @@ using DriverLibrary;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using DriverLib;
 
 namespace DriverLib.Engine
 {

@@ -1,5 +1,4 @@
 using DriverManager;
-using DriverManager.Driver;
 using System.Runtime.CompilerServices;
 
 namespace DriverLib.Engine

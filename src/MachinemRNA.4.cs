@@ -9,7 +9,6 @@ using DriverLibrary;
 using DataRWDalDrive;
 using Newtonsoft.Json;
 using DriverLib.Engine.Machine.X5.CombinedFunction;
-using DriverLib.Engine.Params;
 
 namespace DriverLib.Engine
 {

@@ -9,8 +9,6 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using Melvelia.Engine;
-using Melvelia.Util;
 
 #endregion
 

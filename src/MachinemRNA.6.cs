@@ -1,7 +1,4 @@
 using DriverLib.Engine;
-using CorDock.Class;
-using Mivetro.Sdk;
-using HXDriverLib.Properties;
 using DriverLibrary;
 using System.Collections.Generic;
 using Newtonsoft.Json;
@@ -15,7 +12,7 @@ namespace DriverLib.Engine
     /// <summary>
     /// mRNA系统
     /// </summary>
-    public class MachinemRNA : MachineBase
+    public partial class MachinemRNA : MachineBase
     {
         /// <summary>
         /// 【板块初始化】Z轴回零位

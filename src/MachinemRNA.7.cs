@@ -1,7 +1,5 @@
-using DriverLib.Engine.DataInterface;
 using DriverLib.Engine.Machine.X5.CombinedFunction;
 using DriverLibrary;
-using DriverLibrary.DriverRobotic.RoboticStd;
 using DriverManager;
 using Newtonsoft.Json;
 using System;

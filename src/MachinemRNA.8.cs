@@ -16,11 +16,6 @@ namespace DriverLib.Engine
     /// </summary>
     public partial class MachinemRNA : MachineBase
     {
-        /// <summary>
-        /// This flag selects the motion order for the first arm. When true, X is started first and
-        /// waited on after Z; when false, Z is sent first and X waits on its own.
-        /// </summary>
-        protected bool isXYMoveAsync;
 
         #region 运动指令
 

@@ -1,20 +1,17 @@
 using DriverLibrary;
-using DriverLibrary.Helper.Extension;
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Linq;
-using static DriverLibrary.HelixDriver;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
-using DriverLibrary.LiteDB;
 namespace DriverLib.Engine
 {
     /// <summary>
     /// This is the machine driver that implements the pick sequence on top of the axis, gripper and
     /// tip components of MachineBase.
     /// </summary>
-    public class MachinemRNA : MachineBase
+    public partial class MachinemRNA : MachineBase
     {
         /// <summary>
         /// Pick runs the full pick sequence: readiness and range checks, calibration sensor

@@ -6,7 +6,7 @@ namespace DriverLib.Engine
 	/// <summary>
 	/// 吸液参数、吹液参数实体
 	/// </summary>
-	public class MixMParam : INotifyPropertyChanged
+	public partial class MixMParam : INotifyPropertyChanged
 	{
 		#region "吸液参数和吹液参数属性"
 

@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using DriverLib;
 using Newtonsoft.Json;
-using ErrorHandling;
-using DataRWDal;
 
 namespace DriverLib.Engine
 {
@@ -12,7 +10,7 @@ namespace DriverLib.Engine
     /// never raise it. No setter checks ranges, array lengths or nulls, so any of these values is
     /// stored as given.
     /// </summary>
-    public class MixMParamSH : INotifyPropertyChanged
+    public partial class MixMParamSH : INotifyPropertyChanged
     {
         private float _xAxisVal;
         private float _yAxisVal;

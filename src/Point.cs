@@ -3,7 +3,7 @@ namespace DriverLib.Engine
     /// <summary>
     /// Plain 2D coordinate; both values start at 0.
     /// </summary>
-    public class Point
+    public partial class Point
     {
         public float X { get; set; } = 0;
         public float Y { get; set; } = 0;

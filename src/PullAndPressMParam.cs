@@ -5,7 +5,7 @@ namespace DriverLib.Engine
 	/// <summary>
 	/// Parameters for the pull-and-press move; every setter announces its change by property name.
 	/// </summary>
-	public class PullAndPressMParam : INotifyPropertyChanged
+	public partial class PullAndPressMParam : INotifyPropertyChanged
 	{
 		public event PropertyChangedEventHandler PropertyChanged;
 

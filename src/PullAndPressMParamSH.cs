@@ -5,6 +5,7 @@ namespace DriverLib.Engine
 {
     public partial class PullAndPressMParamSH : INotifyPropertyChanged
     {
+        static partial void ResetPullAndPressMParamSH(PullAndPressMParamSH param);
         /// <summary>
         /// Every setter raises this even when the new value equals the old one, so a view bound to
         /// a property is refreshed on each assignment.

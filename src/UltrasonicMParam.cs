@@ -7,7 +7,7 @@ namespace DriverLib.Engine
     /// Every setter follows one pattern: store the value, then raise PropertyChanged with the
     /// property's name, and only when at least one handler is attached.
     /// </summary>
-    public class UltrasonicMParam : INotifyPropertyChanged
+    public partial class UltrasonicMParam : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 

@@ -6,6 +6,7 @@ namespace DriverLib.Engine
 
 	public partial class UnloadTipsMParam : INotifyPropertyChanged
 	{
+		private void OnPropertyChanged(string propertyName) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 		/// <summary>
 		/// Backing field for xAxisVal; assign through the property, because a direct write raises
 		/// no PropertyChanged and bound screens keep showing the old value.

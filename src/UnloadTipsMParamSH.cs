@@ -7,7 +7,7 @@ namespace DriverLib.Engine
     /// name, even when the new value equals the old one, so bound screens refresh on each
     /// assignment.
     /// </summary>
-    public class UnloadTipsMParamSH : INotifyPropertyChanged
+    public partial class UnloadTipsMParamSH : INotifyPropertyChanged
     {
         #region 玻璃板脱离基座过程(m_eProcUnloadTo_Seg_UnloadAxisAction)
 

@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DataRWDalDrive.DataBase;
+using DataRWDalDrive.Model;
+using DriverLib.Engine;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Example
+{
+    /// <summary>
+    /// The host's part: writes the software information row (software number and ModelType), joins
+    /// the machine through MethodAction, runs Initialize and Connect, then each job named on the
+    /// command line (Job or Job=params.json) and prints what it returns as JSON.
+    /// A parameter file is {"type":"TypeName","value":{...}} for a job whose overloads differ by
+    /// parameter type, or an object whose keys are the job's parameter names.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            if (args.Length < 2)
+            {
+                Console.Error.WriteLine("usage: Example <software number> <ModelType> [Job[=params.json] ...]");
+                return 2;
+            }
+            SoftwareInformationDB.Save(new SoftwareInformation { software_device_number = args[0], ModelType = args[1] });
+
+            MachineBase machine = MethodAction.Instance;
+            if (machine == null)
+            {
+                Console.Error.WriteLine($"no machine class for software number {args[0]}");
+                return 1;
+            }
+            Print("Initialize", machine.Initialize());
+            Print("Connect", machine.Connect());
+            foreach (string job in args.Skip(2))
+            {
+                int eq = job.IndexOf('=');
+                string name = eq < 0 ? job : job.Substring(0, eq);
+                JObject parameters = eq < 0 ? null : JObject.Parse(File.ReadAllText(FindFile(job.Substring(eq + 1))));
+                try
+                {
+                    Print(name, Run(machine, name, parameters));
+                }
+                catch (Exception ex)
+                {
+                    Print(name, (ex as TargetInvocationException)?.InnerException?.ToString() ?? ex.Message);
+                }
+            }
+            return 0;
+        }
+
+        /// <summary>Calls the public method of that name whose parameters the file fills.</summary>
+        private static object Run(MachineBase machine, string name, JObject parameters)
+        {
+            var methods = machine.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).Where(m => m.Name == name).ToList();
+            if (methods.Count == 0)
+                throw new MissingMethodException(machine.GetType().Name, name);
+            if (parameters != null && parameters["type"] != null && parameters["value"] != null)
+            {
+                string typeName = (string)parameters["type"];
+                MethodInfo method = methods.First(m => m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.Name == typeName);
+                return method.Invoke(method.IsStatic ? null : machine, new[] { parameters["value"].ToObject(method.GetParameters()[0].ParameterType) });
+            }
+            foreach (MethodInfo method in methods.OrderByDescending(m => m.GetParameters().Length))
+            {
+                ParameterInfo[] ps = method.GetParameters();
+                if (!ps.All(p => p.HasDefaultValue || (parameters != null && parameters[p.Name] != null)))
+                    continue;
+                object[] values = ps.Select(p => parameters != null && parameters[p.Name] != null ? parameters[p.Name].ToObject(p.ParameterType) : p.DefaultValue).ToArray();
+                return method.Invoke(method.IsStatic ? null : machine, values);
+            }
+            throw new ArgumentException($"{name}: no overload takes the given parameters");
+        }
+
+        private static string FindFile(string file)
+        {
+            foreach (string dir in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory, Path.Combine(Directory.GetCurrentDirectory(), "example") })
+                if (File.Exists(Path.Combine(dir, file)))
+                    return Path.Combine(dir, file);
+            return file;
+        }
+
+        private static void Print(string job, object result)
+        {
+            Console.WriteLine($"{job}: {JsonConvert.SerializeObject(result, new Newtonsoft.Json.Converters.StringEnumConverter())}");
+        }
+    }
+}

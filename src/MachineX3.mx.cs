@@ -1,0 +1,117 @@
+using System;
+using System.Linq;
+using System.Threading;
+using DriverLibrary;
+
+namespace DriverLib.Engine
+{
+    /// <summary>
+    /// Members the X3 jobs call that no part of the class declares: its message keys (each
+    /// returns its own name, as the message tables do), the IO names of its status bits, its
+    /// axis roles and the small helpers its jobs share.
+    /// </summary>
+    public partial class MachineX3
+    {
+        /// <summary>Message keys of the X3 jobs' failures.</summary>
+        internal static class Program
+        {
+            public const string UNINTIALIZE = nameof(UNINTIALIZE);
+            public const string HARDWARE = nameof(HARDWARE);
+            public const string OPERATION = nameof(OPERATION);
+            public const string OTHER = nameof(OTHER);
+        }
+
+        /// <summary>Digital IO group and bit names; a signal is addressed as "Group.Bit".</summary>
+        protected enum Output { X0 }
+        protected enum OutIndex { Bit00, Bit23, Bit26 }
+        protected enum InputIndex { Bit10 }
+
+        /// <summary>Roles of the axes of an X3 arm (AxisSet keys).</summary>
+        protected enum SHLH_AxisType { _X, _Y, _Z1, _Z2, _S, _GRIPPER }
+
+        /// <summary>Interrupt sources; IN_ALARM is the alarm interrupt (3) the jobs send before homing.</summary>
+        protected enum InterruptSource { IN_ALARM = 3 }
+
+        /// <summary>Signal lights the jobs flash while they run.</summary>
+        public enum SignalNames { MoveStop }
+
+        /// <summary>The X3 has the IO board that the status getters read (floodlight, lamps, FFU).</summary>
+        protected bool isGrating = true;
+
+        /// <summary>Position accuracy the gripper moves of the scan sequence ask for.</summary>
+        protected float targetAccuracy = 0.1f;
+
+        /// <summary>Set to let a frozen mix continue (the mix waits on it between its steps).</summary>
+        protected readonly ManualResetEvent freezeEvent = new ManualResetEvent(true);
+
+        protected string GetLanguageInfo(string key) => MessageLookup.Get(key);
+
+        // Helpers of SterilizingLamp: its texts, the IO write and the log lines.
+        private bool IsLanguageSet() => !string.IsNullOrEmpty(Language);
+        private static string GetString(int id) => MessageLookup.Get(id.ToString());
+        private static string GetSterilizingLampText() => nameof(GetSterilizingLampText);
+        private static string GetAxesNotInitializedText() => nameof(GetAxesNotInitializedText);
+        private static string GetAxesNotConnectedText() => nameof(GetAxesNotConnectedText);
+        private static string GetSetOutputFailedText() => nameof(GetSetOutputFailedText);
+        private static string ConcatStrings(params string[] parts) => string.Concat(parts);
+        private static string ConcatObjects(object first, object second) => string.Concat(first, second);
+        private static object FormatAlarm(string text, string separator, string name) => string.Concat(text, separator, name);
+        private static bool IsAxesConnected(DriverManager.AxesComp axes) => axes.Connected;
+        private static string GetAxesName(DriverManager.AxesComp axes) => axes.Name;
+        private static bool SetOutput(DriverManager.AxesComp axes, string name, bool value) => axes.SetDO(name, value);
+        private static string SerializeResult(HxResult result) => Newtonsoft.Json.JsonConvert.SerializeObject(result);
+        private void WriteLog(object message) => WriteLog((string)message);
+
+        protected string LoadLanguageByKey(string key) => key;
+
+        protected void Debug(string message) => WriteLog(message);
+
+        protected void WriteLineToLog(string message) => WriteLog(message);
+
+        protected string TakeAxisNameMappingAsChinese(string[] names) => string.Join(",", names);
+
+        protected HxResult Interrupt(InterruptSource source, bool isImmediatelyPause, double timeoutSeconds) => Interrupt((int)source, isImmediatelyPause, timeoutSeconds);
+
+
+        // Message texts of the ADP jobs.
+        internal static object UnloadTipText() => nameof(UnloadTipText);
+        internal static object ZMoveText() => nameof(ZMoveText);
+        internal static object SMoveText() => nameof(SMoveText);
+        internal static object ParameterText() => nameof(ParameterText);
+        internal static object DropTipFailedText() => nameof(DropTipFailedText);
+        internal static object MoveZFailedText() => nameof(MoveZFailedText);
+        internal static object MoveSFailedText() => nameof(MoveSFailedText);
+        internal static object OutOfRangeText() => nameof(OutOfRangeText);
+
+        // Message texts of Pick.
+        protected const string hx000043 = nameof(hx000043);
+        protected const string hx000044 = nameof(hx000044);
+        protected const string hx000045 = nameof(hx000045);
+        protected const string hx000046 = nameof(hx000046);
+        protected const string hx000050 = nameof(hx000050);
+        protected const string hx000053 = nameof(hx000053);
+        protected const string hx000054 = nameof(hx000054);
+        protected const string hx000055 = nameof(hx000055);
+        protected const string hx000056 = nameof(hx000056);
+        protected const string hx000058 = nameof(hx000058);
+        protected const string hx000063 = nameof(hx000063);
+        protected const string hx000067 = nameof(hx000067);
+        protected const string hx000068 = nameof(hx000068);
+        protected const string hx000069 = nameof(hx000069);
+        protected const string str000002 = nameof(str000002);
+        protected const string str000003 = nameof(str000003);
+
+        /// <summary>
+        /// Focus point of channel <paramref name="channel"/> (1-based) for a pick-up on arm
+        /// <paramref name="armId"/>: the rack XY, shifted along Y by the channel gap, and the Z
+        /// that the request gives for that channel (its place in Index1_6; the last one when
+        /// fewer Positions are given).
+        /// </summary>
+        private Point3D getFoc(int channel, int armId, RobotPickupBTParam bt)
+        {
+            LoadTipsMParamSH p = bt.Param;
+            int i = Math.Min(Array.IndexOf(p.Index1_6, channel), p.Positions.Length - 1);
+            return new Point3D(p.Pos[0], p.Pos[1] + (channel - 1) * p.yChannelGapVal, p.Positions[Math.Max(i, 0)]);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Message table the engine reads; every member returns its key (no message text is kept here).
+namespace DriverLib.Engine
+{
+    internal sealed class LangCore
+    {
+        private static readonly LangCore Shared = new LangCore();
+        private LangCore() { }
+        public static LangCore Inst => Shared;
+        public string GetLang(int key) => MessageLookup.Get(key.ToString());
+    }
+}

@@ -1,0 +1,32 @@
+// Message table the engine reads; every member returns its key (no message text is kept here).
+namespace DriverLib.Engine
+{
+    internal sealed class LangResource
+    {
+        private static readonly LangResource Shared = new LangResource();
+        private LangResource() { }
+        public static LangResource Instance => Shared;
+        public string AxisSetIsNull => MessageLookup.Get(nameof(AxisSetIsNull));
+        public string BadParameter => MessageLookup.Get(nameof(BadParameter));
+        public string BadParameterCount => MessageLookup.Get(nameof(BadParameterCount));
+        public string DeviceActionFail => MessageLookup.Get(nameof(DeviceActionFail));
+        public string IsEMGStop => MessageLookup.Get(nameof(IsEMGStop));
+        public string NoReady => MessageLookup.Get(nameof(NoReady));
+        public string XMoveLeft => MessageLookup.Get(nameof(XMoveLeft));
+        public string YMoveForward => MessageLookup.Get(nameof(YMoveForward));
+        public static string LoadMessage(MessageCode key, params object[] args) => MessageLookup.Get(key.ToString(), args);
+        public string ADPSMoveRelative() => MessageLookup.Get(nameof(ADPSMoveRelative));
+        public string ADPUnloadTip() => MessageLookup.Get(nameof(ADPUnloadTip));
+        public string ADPYMoveRelative() => MessageLookup.Get(nameof(ADPYMoveRelative));
+        public string ADPZMoveRelative() => MessageLookup.Get(nameof(ADPZMoveRelative));
+        public string AbnormalArmRegisteredAxis() => MessageLookup.Get(nameof(AbnormalArmRegisteredAxis));
+        public string ChannelNumberParameterError() => MessageLookup.Get(nameof(ChannelNumberParameterError));
+        public string DeviceNotInitialize() => MessageLookup.Get(nameof(DeviceNotInitialize));
+        public string DropTipFail() => MessageLookup.Get(nameof(DropTipFail));
+        public string EMGStopAlarmInfo() => MessageLookup.Get(nameof(EMGStopAlarmInfo));
+        public string End() => MessageLookup.Get(nameof(End));
+        public string MoveTipFail() => MessageLookup.Get(nameof(MoveTipFail));
+        public string OutMAxPosAlarmInfo() => MessageLookup.Get(nameof(OutMAxPosAlarmInfo));
+        public string ParameterError() => MessageLookup.Get(nameof(ParameterError));
+    }
+}

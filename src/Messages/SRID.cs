@@ -1,0 +1,41 @@
+// Message table the engine reads; every member returns its key (no message text is kept here).
+namespace DriverLib.Engine
+{
+    internal enum SRID
+    {
+        Arm_Move_Failed,
+        Arm_TouchBackFailed,
+        Arm_TouchMoveFailed,
+        Arm_XMoveFailed,
+        Arm_XYMoveFailed,
+        Arm_ZMoveFailed,
+        Dispense_Info,
+        Dispense_VolumeError,
+        Gripper_RotateMoveFailed,
+        Gripper_ZMoveFailed,
+        LiquidDetect_DepthOutOfRange,
+        LiquidDetect_Failed,
+        LiquidDetect_Stop,
+        Machine_ESC,
+        Machine_MoveTimeoutProcess,
+        Machine_UnHomed,
+        Machine_UnInit,
+        NucleicAcid_Aspirate_Failed,
+        NucleicAcid_DispenseFaild,
+        NucleicAcid_MixDispenseFailed,
+        Param_Error,
+        Param_Invalid,
+        Param_SafeZError,
+        Tip_Velocity_Setting_Faild,
+        Tip_VolumeExceed,
+        Tip_VolumeOutOfRange,
+        Tips_Check_Failed,
+        Tips_MoveToDetectZFailed,
+        Tips_MoveToDispenseZFailed,
+        Tips_MoveToTouchZFailed,
+        Tips_MoveZFailed,
+        Tips_SetDispenseCheckFailed,
+        Tips_SetTipsVelocityFailed,
+        Tips_YMoveFailed,
+    }
+}

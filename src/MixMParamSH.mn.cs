@@ -1,0 +1,55 @@
+using Newtonsoft.Json;
+
+namespace DriverLib.Engine
+{
+    // Names the NucleicAcid_1 / NucleicAcid_2 / mRNA machines read. An alias reads and writes
+    // the property of the first name (one store per value); the others are values only these
+    // machines take.
+    public partial class MixMParamSH
+    {
+
+        public float AirVolume { get; set; }
+        public string ArmId { get; set; }
+        public float[] AspirateDepths { get; set; }
+        public int[] AspirateHeightModes { get; set; }
+        public float[] AspirateSpeeds { get; set; }
+        public float[] AspirateXOffsets { get; set; }
+        public float[] AspirateYOffsets { get; set; }
+        public int ChannelCount { get; set; }
+        public float[] Channels { get; set; }
+        public float[] DispenseDepths { get; set; }
+        public int[] DispenseHeightModes { get; set; }
+        public float[] DispenseSpeeds { get; set; }
+        public float[] DispenseXOffsets { get; set; }
+        public float[] DispenseYOffsets { get; set; }
+        public float FollowDistance { get; set; }
+        public int FollowMode { get; set; }
+        public float FollowRatio { get; set; }
+        public bool IsComplateMove { get; set; }
+        public bool IsFollow { get; set; }
+        public bool IsLiquidDetect { get; set; }
+        public bool IsPlungerReset { get; set; }
+        public float LiqDetEndZ { get; set; }
+        public int LiqDetFailMode { get; set; }
+        public float LiqDetMoveSpeed { get; set; }
+        public int LiqDetRetryTimes { get; set; }
+        public float LiqDetSensitivity { get; set; }
+        public float LiqDetStartZ { get; set; }
+        public float LiqDetThreshold { get; set; }
+        public float LiquidLevels { get; set; }
+        public int MixTimes { get; set; }
+        public float MixVolume { get; set; }
+        public float[] Spacings { get; set; }
+        public int StepCount { get; set; }
+        public float TipVolume { get; set; }
+        public float TipX { get; set; }
+        public float TravelHeight { get; set; }
+        public float WellDiameter { get; set; }
+        public float X { get; set; }
+        public float Y { get; set; }
+        public float ZAverage { get; set; }
+        public float[] ZBottoms { get; set; }
+        public float ZLimit { get; set; }
+        public float ZTop { get; set; }
+    }
+}

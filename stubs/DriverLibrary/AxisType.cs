@@ -1,0 +1,16 @@
+// Stand-in for the maker's DriverLibrary.AxisType: the role an axis plays.
+namespace DriverLibrary
+{
+    public enum AxisType
+    {
+        Unlimit,
+        XY,
+        GripperGrab,
+        GripperZ,
+        CompensationZ,
+        CultTubeZ,
+        X,
+        Y,
+        Z
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the maker's DriverLibrary.ComponentBase: the component's status check.
+namespace DriverLibrary
+{
+    public partial class ComponentBase
+    {
+        /// <summary>True while connected and not in emergency stop; otherwise the message names the fault.</summary>
+        public bool IsStatusOk(out string message)
+        {
+            message = !Connected ? Name + ":Disconnected" : IsEMGStop ? Name + ":EMGStop" : "";
+            return Connected && !IsEMGStop;
+        }
+    }
+}
