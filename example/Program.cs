@@ -15,7 +15,10 @@ namespace Example
     /// the machine through MethodAction, runs Initialize and Connect, then each job named on the
     /// command line (Job or Job=params.json) and prints what it returns as JSON.
     /// A parameter file is {"type":"TypeName","value":{...}} for a job whose overloads differ by
-    /// parameter type, or an object whose keys are the job's parameter names.
+    /// parameter type, or an object whose keys are the job's parameter names (with "overload":
+    /// ["Int32", ...] naming the parameter types where overloads differ in them; out values are
+    /// printed beside the return value). A job named without a file that takes one parameter object
+    /// gets one with default values.
     /// </summary>
     public static class Program
     {
@@ -40,9 +43,9 @@ namespace Example
             {
                 int eq = job.IndexOf('=');
                 string name = eq < 0 ? job : job.Substring(0, eq);
-                JObject parameters = eq < 0 ? null : JObject.Parse(File.ReadAllText(FindFile(job.Substring(eq + 1))));
                 try
                 {
+                    JObject parameters = eq < 0 ? null : JObject.Parse(File.ReadAllText(FindFile(job.Substring(eq + 1))));
                     Print(name, Run(machine, name, parameters));
                 }
                 catch (Exception ex)
@@ -65,16 +68,33 @@ namespace Example
                 MethodInfo method = methods.First(m => m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.Name == typeName);
                 return method.Invoke(method.IsStatic ? null : machine, new[] { parameters["value"].ToObject(method.GetParameters()[0].ParameterType) });
             }
+            // "overload": ["Int32", "Boolean[]", ...] names the parameter types where overloads differ in them.
+            if (parameters?["overload"] is JArray overload)
+                methods = methods.Where(m => m.GetParameters().Select(p => TypeName(p)).SequenceEqual(overload.Select(t => (string)t))).ToList();
             foreach (MethodInfo method in methods.OrderByDescending(m => m.GetParameters().Length))
             {
                 ParameterInfo[] ps = method.GetParameters();
-                if (!ps.All(p => p.HasDefaultValue || (parameters != null && parameters[p.Name] != null)))
+                if (!ps.All(p => p.IsOut || p.HasDefaultValue || (parameters != null && parameters[p.Name] != null)))
                     continue;
-                object[] values = ps.Select(p => parameters != null && parameters[p.Name] != null ? parameters[p.Name].ToObject(p.ParameterType) : p.DefaultValue).ToArray();
-                return method.Invoke(method.IsStatic ? null : machine, values);
+                object[] values = ps.Select(p => p.IsOut ? null : parameters != null && parameters[p.Name] != null ? parameters[p.Name].ToObject(p.ParameterType) : p.DefaultValue).ToArray();
+                object returned = method.Invoke(method.IsStatic ? null : machine, values);
+                if (!ps.Any(p => p.IsOut))
+                    return returned;
+                // Values handed back through out parameters are printed beside the return value.
+                var all = new JObject { ["return"] = returned == null ? JValue.CreateNull() : JToken.FromObject(returned) };
+                for (int i = 0; i < ps.Length; i++)
+                    if (ps[i].IsOut)
+                        all[ps[i].Name] = values[i] == null ? JValue.CreateNull() : JToken.FromObject(values[i]);
+                return all;
             }
+            // Without a file, a job taking one parameter object gets that object with its default values.
+            MethodInfo single = parameters == null ? methods.FirstOrDefault(m => m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.GetConstructor(Type.EmptyTypes) != null) : null;
+            if (single != null)
+                return single.Invoke(single.IsStatic ? null : machine, new[] { Activator.CreateInstance(single.GetParameters()[0].ParameterType) });
             throw new ArgumentException($"{name}: no overload takes the given parameters");
         }
+
+        private static string TypeName(ParameterInfo p) => (p.ParameterType.IsByRef ? p.ParameterType.GetElementType() : p.ParameterType).Name;
 
         private static string FindFile(string file)
         {

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using System.Linq;
-using static DriverLib.Engine.EngineCrossPlantforms;
 using System.Threading.Tasks;
 
 using static System.Math;
@@ -13,7 +12,6 @@ using DriverLibrary;
 using static System.Linq.Enumerable;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
-using static DriverLib.GlobalDefine;
 
 #pragma warning disable IDE0059
 // ReSharper disable once CheckNamespace

@@ -8,11 +8,11 @@ namespace DriverLib.Engine
     public partial class ChoiceByArrayMParamSH
     {
 
-        public float Amount { get; set; }
+        public int Amount { get; set; }
         public float[] ArrayX { get; set; }
         public float[] ArrayY { get; set; }
         public float[] ArrayZ { get; set; }
-        public int CultureDishId { get; set; }
+        public string CultureDishId { get; set; }
         public int DelayTime { get; set; }
         public float DropOffsetZ { get; set; }
         public float InsertDepth { get; set; }

@@ -10,7 +10,7 @@ namespace DriverLib.Engine
 
         public float[] AbsAxisZ { get; set; }
         public int ArmIndex { get; set; }
-        public float[] ClampCommandInit { get; set; }
+        public int[] ClampCommandInit { get; set; }
         public string CultureName { get; set; }
         public float CulturePosition { get; set; }
         public int INumber { get; set; }

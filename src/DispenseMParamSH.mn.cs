@@ -7,14 +7,13 @@ namespace DriverLib.Engine
     // machines take.
     public partial class DispenseMParamSH
     {
-
+        [JsonIgnore] public int ArmId { get => armId; set => armId = value; }
         public float Acc { get; set; }
         public float AirPressureLimit { get; set; }
-        public string ArmId { get; set; }
         public float BlowOutVolume { get; set; }
         public float[] BubbleCheckLevels { get; set; }
         public int ChannelCount { get; set; }
-        public float[] Channels { get; set; }
+        public int[] Channels { get; set; }
         public float[] ClotCheckLevels { get; set; }
         public int CommandIndex { get; set; }
         public float CrossSectionArea { get; set; }

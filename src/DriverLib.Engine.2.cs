@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using System.Xml.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 
@@ -159,8 +158,8 @@ namespace DriverLib.Engine
                 {
                     // 如果偏移量大于一定值，就先移动到安全位置
                     HXAxis gripperZAxis = _grippersComp.Axes.First(_ => _.Name == aimAxis.GripperZAxisName);
-                    float gripperZPosition = gripperZAxis.Position();
-                    float armYPosition = _axesComp.Axes.First(_ => _.Name == aimAxis.ArmYAxisName).Position();
+                    float gripperZPosition = gripperZAxis.Position;
+                    float armYPosition = _axesComp.Axes.First(_ => _.Name == aimAxis.ArmYAxisName).Position;
 
                     // The arm Y axis is brought back to 0 only from the positive side. The 0.01
                     // tolerance avoids small corrective moves.
@@ -182,7 +181,7 @@ namespace DriverLib.Engine
                     // This position is read once here, before the gripper is retracted, and is
                     // compared to the dish-ready position below.
                     float _armMachingSelAsix
-                        = _axesComp.Axes.First(_ => _.Name == aimAxis.ArmMachingSelAsixName).Position();
+                        = _axesComp.Axes.First(_ => _.Name == aimAxis.ArmMachingSelAsixName).Position;
                     // 夹持机械臂运动到指定的位置
                     HXGripper gripper = (HXGripper)_grippersComp.SelectedObject(aimAxis.GripperName);
 
@@ -201,7 +200,7 @@ namespace DriverLib.Engine
                             {
 
                                 HXAxis z_axis_temp = _grippersComp.Axes.First(_ => _.Name == aimAxis.GripperZAxisName);
-                                if (Math.Abs(z_axis_temp.Position()) > 0.1)
+                                if (Math.Abs(z_axis_temp.Position) > 0.1)
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(
                                         new string[] { aimAxis.GripperZAxisName }, true);

@@ -1,8 +1,5 @@
 using DriverLibrary;
-using DriverManager;
-using Newtonsoft.Json;
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;

@@ -47,7 +47,7 @@ namespace DriverLib.Engine
         public float SafetyUpZPosition { get; set; }
         public float[] SeparationDistance { get; set; }
         public bool SwitchModeFromRailless2RailForGrippingOneTip { get; set; }
-        public float TargetPos { get; set; }
+        public Point TargetPos { get; set; }
         public int TipType { get; set; }
         public float Value4 { get; set; }
         public float XOffset { get; set; }

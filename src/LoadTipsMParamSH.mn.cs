@@ -18,6 +18,6 @@ namespace DriverLib.Engine
         public int[] TipIndexs { get; set; }
         public float[] TipSeparationDistances { get; set; }
         public float[] TipZMoveTo { get; set; }
-        public float[] TipsComponents { get; set; }
+        public TipsComponent[] TipsComponents { get; set; }
     }
 }

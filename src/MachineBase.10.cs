@@ -1,10 +1,9 @@
+using DriverLib.Tools;
 using DriverLibrary;
 using Newtonsoft.Json;
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -144,7 +143,7 @@ namespace DriverLib.Engine
                     }
 
                     var axisY = _axesComp.Axes.First(a => a.Name.Contains(Constants.VerticalAxisGripper));
-                    var gripper = (HXGripper)_grippersComp.Grippers[axis.GetName()];
+                    var gripper = (HXGripper)_grippersComp.GetGripper(axis.GetGripperName());
                     // The gripper is parked only when the start X lies beyond UnMountSafeZ;
                     // otherwise its axes are left where they are.
                     if (param.Lform_X > gripper.UnMountSafeZ)

@@ -1,7 +1,6 @@
 using DriverLibrary;
 using Newtonsoft.Json;
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -35,7 +34,7 @@ namespace DriverLib.Engine
             //临时使用json转换的方法
             myparamJs = JsonConvert.SerializeObject(param);
 
-            LogHelper.Info($"{Bing.Datas.LanguageHelper.GetText("以下参数在未匹配前为初始默认值", Properties.Resources.ResourceManager)}:" + myparamJs);
+            WriteLog($"{Bing.Datas.LanguageHelper.GetText("以下参数在未匹配前为初始默认值", Properties.Resources.ResourceManager)}:" + myparamJs);
             // Round-tripping through JSON gives a separate copy, so setting TipOffsetZOffset
             // further down never changes the caller's object.
             param = JsonConvert.DeserializeObject<CoatingMParam>(myparamJs);
@@ -55,7 +54,7 @@ namespace DriverLib.Engine
 
                 if (!Connected)
                 {
-                    ret.AlarmInfo = (MachineBase.GetConnectInfo());
+                    ret.AlarmInfo = (GetConnectInfo());
                     return ret;
                 }
                 if (!isInitialize)
@@ -79,7 +78,7 @@ namespace DriverLib.Engine
                 // ArmIds is searched zero-based while axis sets are looked up one-based, so an
                 // ArmId that is not in the list yields index 0.
                 var current_Idx = ArmIds.FindIndex(x => x == param.ArmId) + 1;
-                var axisset = _axesComp.Axes[current_Idx] as AxisSet;
+                var axisset = _axesComp.GetAxisSet(current_Idx);
                 if (axisset == null || current_Idx > ArmNum)
                 {
                     ret.AlarmInfo = ("设备轴配置错误!");
@@ -169,7 +168,7 @@ namespace DriverLib.Engine
                     }
 
                     var accity = GetAxisPos(_axesComp.Axes.First(r => r.Axis == axisset.Axis_Yg_Name));
-                    HXGripper hXGripper = (HXGripper)_grippersComp.Axes[Coating_Assist2Arm];
+                    HXGripper hXGripper = (HXGripper)_grippersComp[Coating_Assist2Arm];
                     // Tool preparation runs only when the release X lies beyond the gripper ready
                     // position. Otherwise the gripper axes stay where they are.
                     if (param.ReleasePositionX > hXGripper.GriperReadyPosition)
@@ -339,12 +338,12 @@ namespace DriverLib.Engine
                     // The distance used is the value stored for the nearest point, not the
                     // computed distance to it.
                     rowDistance = globalCultureDistanceMap[param.EtchBoxCoorCode][beforePoint0];
-                    LogHelper.Info($"机台Code:{param.coatingNum},-->真空坐标第-{tagvacout}-->真空坐标:{JsonConvert.SerializeObject(beforePoint0)},标准距离为：{rowDistance}");
+                    WriteLog($"机台Code:{param.coatingNum},-->真空坐标第-{tagvacout}-->真空坐标:{JsonConvert.SerializeObject(beforePoint0)},标准距离为：{rowDistance}");
                     // The depth offset is the reference distance minus the sensor's Z and the
                     // nozzle suction value. For example, 12.5 - 3.0 - 2.0 gives 7.5. The coating
                     // dips later use EtchOffsetZ + TipOffsetZOffset.
                     param.TipOffsetZOffset = (rowDistance - (float)HXdistaneMeasure.Model.Z - param.AspirateVacuum);
-                    LogHelper.Info($"机台Code:{param.coatingNum},-->计算得来Z轴偏移量为为:{JsonConvert.SerializeObject(param)}");
+                    WriteLog($"机台Code:{param.coatingNum},-->计算得来Z轴偏移量为为:{JsonConvert.SerializeObject(param)}");
                 }
 
                 // Only the Z ready height is checked here, because X/Y were already range-checked
@@ -476,7 +475,7 @@ namespace DriverLib.Engine
                             // Gives the queued motion time to start before stop polling begins.
                             Thread.Sleep(300);
                             var isMoveStop = false;
-                            var axisArray = axnames.Select(x => _axesComp.Axes[x]).ToArray();
+                            var axisArray = axnames.Select(x => _axesComp.FindAxis(x)).ToArray();
                             // Polls up to 100 times at 500 ms intervals.
                             isok &= _axesComp.IsMoveStop(axisArray, ref isMoveStop, handleCount: 100, sleepTime: 500);
                             isok &= _axesComp.SetMerge(new string[] { axisset.Axis_X_Name, axisset.Axis_Y_Name }, false);
@@ -553,7 +552,7 @@ namespace DriverLib.Engine
                     }
                 }
                 catch (Exception) { }
-                LogHelper.Info("Coating 涂布返回值：" + JsonConvert.SerializeObject(ret));
+                WriteLog("Coating 涂布返回值：" + JsonConvert.SerializeObject(ret));
             }
         }
     }

@@ -187,7 +187,7 @@ namespace DriverLib.Engine
                 //初始运动
                 IEnumerable<string> axisNames = param.tipsCol.Select(col => _axesComp.Axes[col]).Select(a => a.Name); //需要动作的Z轴
                 List<HXAxis> usedAxis = axisSet.ZNames.Select(name => (HXAxis)_axesComp.GetTag(name)).ToList();
-                var xyAxis = usedAxis.FindAll(a => a.HasTag(UnitedAxisType.XY));
+                var xyAxis = usedAxis.FindAll(a => a.HasTag(AxisType.XY));
                 // Z axes tagged as XY-united are raised to the probe height first, so they clear
                 // the plate before the arm travels in XY.
                 if (xyAxis.Count() > 0)
@@ -209,9 +209,9 @@ namespace DriverLib.Engine
                 //选Tip对应Z轴运动到目标位置
                 if (Model == ModelType.X1 || Model == ModelType.Choice)
                 {
-                    var gripperAxis = _grippersComp.Axes.First(a => a.HasTag(UnitedAxisType.GripperZ));
+                    var gripperAxis = _grippersComp.Axes.First(a => a.HasTag(AxisType.GripperZ));
                     var gripperHomePos = GetAxisCmdPos(gripperAxis);
-                    var currentZAxis = _axesComp.Axes.First(a => a.HasTag(UnitedAxisType.CultTubeZ));
+                    var currentZAxis = _axesComp.Axes.First(a => a.HasTag(AxisType.CultTubeZ));
 
                     var currentZHomePos = GetAxisCmdPos(currentZAxis);
                     // The culture-tube Z is homed to 0 only when it sits measurably above zero.
@@ -240,7 +240,7 @@ namespace DriverLib.Engine
                             // by more than 0.1.
                             if (checkResult & isGrip)
                             {
-                                var cpZAxis = _grippersComp.Axes.First(a => a.HasTag(UnitedAxisType.CompensationZ));
+                                var cpZAxis = _grippersComp.Axes.First(a => a.HasTag(AxisType.CompensationZ));
                                 if (Math.Abs(GetAxisCmdPos(cpZAxis)) > 0.1)
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxis.Name }, true);//写入需要运动的轴（单体轴，需要写到具体轴）
@@ -323,7 +323,7 @@ namespace DriverLib.Engine
                             return hxResult;
                         }
                         float distance = 0;
-                        checkResult = _distaneMeasuresComp.GetDistance(distaneMeasure, out distance, 5);
+                        checkResult = _distaneMeasuresComp.GetDistance(distaneMeasure, ref distance, 5);
                         if (!checkResult)
                         {
                             hxResult.AlarmInfo = Engine_RM.GetDistanceFail;

@@ -1,14 +1,10 @@
 using DriverLibrary;
-using DataRWDalDrive;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using System.IO.Ports;
 using System.Linq;
-using System.Net.NetworkInformation;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Xml.Linq;
 
 namespace DriverLib.Engine
 {

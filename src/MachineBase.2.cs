@@ -1,6 +1,5 @@
 using DriverLibrary;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -260,7 +259,7 @@ namespace DriverLib.Engine
                             }
                             if (Math.Abs(armgroupaxisthindex - selectgripper.ArmZForGripperPos) > 0.1)
                             {
-                                SetCurrentMoveAxisNamesOfGripper(new string[] { axes.GripperZAxis });
+                                SetCurrentMoveAxisNamesOfGripper(new string[] { axes.GripperZAxis.Name });
                                 ok = _grippersComp.MoveAbsNoCheck(axes.GripperName, selectgripper.ArmZForGripperPos, 100, 0f, 60);
                                 if (!ok)
                                 {

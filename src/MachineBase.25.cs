@@ -1,6 +1,4 @@
-using DataRWDalDrive;
 using DriverLibrary;
-using DriverManager;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -8,7 +6,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
-using System.Xml.Linq;
 
 
 namespace DriverLib.Engine

@@ -1,5 +1,4 @@
 using DriverLibrary;
-using DriverManager;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

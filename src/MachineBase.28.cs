@@ -1,14 +1,10 @@
-using DataRWDalDrive;
 using DriverLibrary;
-using DriverManager;
 using Newtonsoft.Json;
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Xml.Serialization;
 
 namespace DriverLib.Engine
 {
@@ -175,7 +171,7 @@ namespace DriverLib.Engine
                     }
 
                     float z2CurrentPos = _axesComp.Axes.First(i => i.Name == arm.Z2).CurrentPos;
-                    HXGripper gripper = (HXGripper)_grippersComp.Grippers[arm.Gripper];
+                    HXGripper gripper = (HXGripper)_grippersComp[arm.Gripper];
                     // The gripper is cleared only when the target X lies beyond the gripper's safe
                     // X.
                     if (param.EndPointX > gripper.SafePosX)

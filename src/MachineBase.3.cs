@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DriverLibrary;
-using DataRWDalDrive;
 using System.Runtime.CompilerServices;
 using DriverManager;
 

@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using DriverLibrary;
-using DriverManager;
 
 namespace DriverLib.Engine
 {

@@ -1,6 +1,4 @@
-using DataRWDalDrive;
 using DriverLibrary;
-using DriverManager;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -64,7 +64,7 @@ namespace DriverLib.Engine
                 }
                 // Arm sets are looked up one past the position in ArmIds: the first arm id maps to
                 // AxisSets[1], and an id not in ArmIds yields 0.
-                int i = base.ArmIds.FindIndex(t => t == param.ArmId) + 1;
+                int i = ArmIds.FindIndex(t => t == param.ArmId) + 1;
                 axisSet = this._axesComp.AxisSets[i];
                 if (axisSet == null || i > ArmNum)
                 {

@@ -273,13 +273,13 @@ namespace DriverLib.Engine
                     result.AlarmInfo = LangResource.Instance.AxisSetIsNull;
                     return result;
                 }
-                HXAxis xAxis = (HXAxis)_axesComp.GetAxis(axis._GantryAxis);
+                HXAxis xAxis = (HXAxis)_axesComp.GetAxis(axis.XName);
 
                 List<AxisPos> poss = new List<AxisPos>();
                 // The range check uses the projected end position, TargetPos + distance. A move
                 // that would leave the allowed range is refused before any motion or e-stop wait
                 // starts.
-                poss.Add(new AxisPos(axis._GantryAxis, xAxis.TargetPos + distance));
+                poss.Add(new AxisPos(axis.XName, xAxis.TargetPos + distance));
                 // CheckAxisPosIsInRange replaces result through its out parameter. From here on,
                 // result refers to whatever object that method returned.
                 if (!CheckAxisPosIsInRange(poss, result, out result))
@@ -291,10 +291,10 @@ namespace DriverLib.Engine
                         SetDOUTSrvEStop(false);
                     }), cts.Token);
 
-                SetCurrentMoveAxisNames(new string[] { axis._GantryAxis }, true);
+                SetCurrentMoveAxisNames(new string[] { axis.XName }, true);
                 // The move is relative at speed 30 and runs synchronously, so the method returns
                 // only after the move completes or fails.
-                bool isOk = _axesComp.MoveRelativeSingleSync(axis._GantryAxis, distance, 30, true);
+                bool isOk = _axesComp.MoveRelativeSingleSync(axis.XName, distance, 30, true);
 
                 if (!isOk)
                 {
@@ -374,11 +374,10 @@ namespace DriverLib.Engine
                     result.AlarmInfo = LangResource.Instance.AxisSetIsNull;
                     return result;
                 }
-                // Y uses the same gantry axis from the axis set as X, looked up by _GantryAxis.
-                HXAxis yAxis = (HXAxis)_axesComp.GetAxis(axis._GantryAxis);
+                HXAxis yAxis = (HXAxis)_axesComp.GetAxis(axis.YName);
 
                 List<AxisPos> poss = new List<AxisPos>();
-                poss.Add(new AxisPos(axis._GantryAxis, yAxis.TargetPos + distance));
+                poss.Add(new AxisPos(axis.YName, yAxis.TargetPos + distance));
                 if (!CheckAxisPosIsInRange(poss, result, out result))
                     return result;
 
@@ -388,8 +387,8 @@ namespace DriverLib.Engine
                         SetDOUTSrvEStop(false);
                     }), cts.Token);
 
-                SetCurrentMoveAxisNames(new string[] { axis._GantryAxis }, true);
-                bool isOk = _axesComp.MoveRelativeSingleSync(axis._GantryAxis, distance, 30, true);
+                SetCurrentMoveAxisNames(new string[] { axis.YName }, true);
+                bool isOk = _axesComp.MoveRelativeSingleSync(axis.YName, distance, 30, true);
 
                 if (!isOk)
                 {

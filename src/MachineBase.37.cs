@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using DriverManager;
 using DriverLibrary;
-using DataRWDalDrive;
 
 using System.Threading;
 

@@ -107,7 +107,7 @@ namespace DriverLib.Engine
                     var movingTips = movedTips.FindAll(axis => axis.CurrentPos != 0);
                     if (movingTips.Count() > 0)
                     {
-                        SetCurrentMoveAxisNames(movingTips.Select(axis => axis.Name), isSuspend: true);
+                        SetCurrentMoveAxisNames(movingTips.Select(axis => axis.Name), true);
                         isSuccess = _axesComp.MoveAbsSingleSync(movingTips.Select(axis => axis.Name), Enumerable.Repeat(0f, movingTips.Count()).ToArray(), 100, fangXiang: true, 60);
                         if (!isSuccess)
                         {
@@ -134,7 +134,7 @@ namespace DriverLib.Engine
                     var movingTips = movedTips.FindAll(axis => axis.CurrentPos > safeArmZ);
                     if (movingTips.Count() > 0)
                     {
-                        SetCurrentMoveTipNames(robot.TipNames, isSuspend: true);
+                        SetCurrentMoveTipNames(robot.TipNames, true);
                         isSuccess = _tipsComp.MoveAbsZ(robot.TipNames, Enumerable.Repeat(0f, robot.TipNames.Length).ToArray(), 100);
                         if (!CheckAndResponseInterruptSignal(result, out result))
                         {
@@ -151,8 +151,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(currentZ) > 0.01)
                         {
 
-                            SetCurrentMoveAxisNames(new[] { robot.ArmZName }, isSuspend: true);
-                            isSuccess = _axesComp.MoveAbs(robot.ArmZName, 0, 100, fangXiang: true, 60);
+                            SetCurrentMoveAxisNames(new[] { robot.ArmZName }, true);
+                            isSuccess = _axesComp.MoveAbs(robot.ArmZName, 0, 100, true, 60);
                             if (!isSuccess)
                             {
                                 result.AlarmInfo = BundleKeyInfo.GetString("回零机械手轴失败");
@@ -177,8 +177,8 @@ namespace DriverLib.Engine
                     var currentZ = _axesComp.Axes.First(axis => axis.Name == robot.ZAxisName).CurrentPos;
                     if (currentZ > 0 && Math.Abs(currentZ) > 0.01)
                     {
-                        SetCurrentMoveAxisNames(new[] { robot.ZAxisName }, isSuspend: true);
-                        isSuccess = _axesComp.MoveAbs(robot.ZAxisName, 0, 100, fangXiang: true, 60);
+                        SetCurrentMoveAxisNames(new[] { robot.ZAxisName }, true);
+                        isSuccess = _axesComp.MoveAbs(robot.ZAxisName, 0, 100, true, 60);
                         if (!isSuccess)
                         {
                             result.AlarmInfo = BundleKeyInfo.GetString("回零机械手Z轴失败");
@@ -208,7 +208,7 @@ namespace DriverLib.Engine
                                 double deviation = Math.Abs(reOpenMotor.CurrentPos);
                                 if(deviation >0.1)
                                 {
-                                    SetCurrentMoveAxisNamesOfGripper(new[] { robot.GripperClawName }, isSuspend: true);
+                                    SetCurrentMoveAxisNamesOfGripper(new[] { robot.GripperClawName }, true);
                                     isSuccess = _grippersComp.MoveAbsSingleSync(robot.GripperName, 0, 100, 30, 10);
                                     if (!isSuccess)
                                     {
@@ -227,8 +227,8 @@ namespace DriverLib.Engine
                         // below uses 0.1.
                         if (Math.Abs(currentZ1 - gripperInfo.ZWaitPos) > 0.01)
                         {
-                            SetCurrentMoveAxisNames(new[] { robot.GripperZName }, isSuspend: true);
-                            isSuccess = _axesComp.MoveAbs(robot.GripperZName, gripperInfo.ZWaitPos, 100, fangXiang: true, 60);
+                            SetCurrentMoveAxisNames(new[] { robot.GripperZName }, true);
+                            isSuccess = _axesComp.MoveAbs(robot.GripperZName, gripperInfo.ZWaitPos, 100, true, 60);
                             if (!isSuccess)
                             {
                                 result.AlarmInfo = BundleKeyInfo.GetString("移动气爪升降电机失败");
@@ -241,7 +241,7 @@ namespace DriverLib.Engine
                         }
                         if (Math.Abs(maxGxis - gripperInfo.XWaitPos) > 0.1)
                         {
-                            SetCurrentMoveAxisNamesOfGripper(new[] { robot.GripperXName }, isSuspend: true);
+                            SetCurrentMoveAxisNamesOfGripper(new[] { robot.GripperXName }, true);
                             isSuccess = _grippersComp.MoveXAbsSync(robot.GripperName, gripperInfo.XWaitPos, 100, 0, 60);
                             if (!isSuccess)
                             {
@@ -286,10 +286,10 @@ namespace DriverLib.Engine
                     float standardY = standard.Y + distaneMeasure.Offset_Y;
                     // The moving-axis list is cleared with suspend enabled once. Each move below
                     // then registers the arm axes with suspend disabled.
-                    SetCurrentMoveAxisNames(Array.Empty<string>(), isSuspend: true);
+                    SetCurrentMoveAxisNames(Array.Empty<string>(), true);
                     for (int i = 0; i < cultures.Count; i++)
                     {
-                        SetCurrentMoveAxisNames(new[] { robot.RightArmName, robot.LeftArmName }, isSuspend: false);
+                        SetCurrentMoveAxisNames(new[] { robot.RightArmName, robot.LeftArmName }, false);
                         isSuccess = _axesComp.MoveAbsTwoAxesSync(robot.RightArmName, robot.LeftArmName,
                            cultures[i].X + standardX, cultures[i].Y + standardY, 100, fangXiang: true);
                         if (!isSuccess)
@@ -389,7 +389,7 @@ namespace DriverLib.Engine
                     {
                         // Unlike list mode, each grid move registers the arm axes with suspend
                         // enabled.
-                        SetCurrentMoveAxisNames(new[] { robot.RightArmName, robot.LeftArmName }, isSuspend: true);
+                        SetCurrentMoveAxisNames(new[] { robot.RightArmName, robot.LeftArmName }, true);
                         isSuccess = _axesComp.MoveAbsTwoAxesSync(robot.RightArmName, robot.LeftArmName,
                            reverse * cultures[i].X + standardX, cultures[i].Y + standardY, 100, fangXiang: true);
                         if (!isSuccess)

@@ -333,6 +333,22 @@ namespace DriverLib.Engine
         }
 
         /// <summary>
+        /// 对单轴置回零点
+        /// </summary>
+        public eEtcCode AxisHome(string axisName)
+        {
+            return eEtcCode.NormalOver;
+        }
+
+        /// <summary>
+        /// 清除报警状态
+        /// </summary>
+        public eEtcCode AxisAlarmReset(string axisName)
+        {
+            return eEtcCode.NormalOver;
+        }
+
+        /// <summary>
         /// 夹爪延x轴正方向移动指定距离
         /// </summary>
         public eEtcCode XMoveLeft(int armId, float distance)

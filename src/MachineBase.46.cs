@@ -1,7 +1,6 @@
 using DriverLibrary;
 using System;
 using System.Threading;
-using DriverManager;
 using Newtonsoft.Json;
 using System.Linq;
 using System.Threading.Tasks;

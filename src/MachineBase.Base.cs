@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Xml.Serialization;
 using System.Linq;
 
 namespace DriverLib.Engine
@@ -296,7 +295,7 @@ namespace DriverLib.Engine
                     // Only the other height axes that are not of the Unlimit type are driven to 0
                     // before the transfer.
                     var names = P.GetOtherHeightAxisNames.Select(n => _axesComp.GetAxis(n)).ToList();
-                    var beginTransit = names.FindAll(name => name.AxisType != HXAxisType.Unlimit);
+                    var beginTransit = names.FindAll(name => name.AxisType != AxisType.Unlimit);
                     if (beginTransit.Count > 0)
                     {
                         SetCurrentMoveAxisNames(beginTransit.Select(b => b.Name), true);
@@ -771,7 +770,7 @@ namespace DriverLib.Engine
                     }
 
                     var names = P.GetOtherHeightAxisNames.Select(n => _axesComp.GetAxis(n)).ToList();
-                    var beginTransit = names.FindAll(name => name.AxisType != HXAxisType.Unlimit);
+                    var beginTransit = names.FindAll(name => name.AxisType != AxisType.Unlimit);
                     if (beginTransit.Count > 0)
                     {
                         SetCurrentMoveTipNames(P.TipNames, true);

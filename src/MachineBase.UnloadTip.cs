@@ -176,7 +176,7 @@ namespace DriverLib.Engine
                 // check, so the gripper is always parked before the XY move.
                 if (!(Model != ModelType.X1 && Model != ModelType.Choice) || Model == ModelType.Choice_SH)
                 {
-                    HXAxis gripperZ = _grippersComp.Axes.First(p => p.Name == armXY.GripperZAxis);
+                    HXAxis gripperZ = _grippersComp.Axes.First(p => p.Name == armXY.GripperZAxisName);
                     float zNowG = gripperZ.NowPosition;
                     float yNowA = _axesComp.Axes.First(p => p.Name == armXY.PipetteYAxis).NowPosition;
                     // The pipette Y axis is brought back to 0 only when it sits at a positive
@@ -212,10 +212,10 @@ namespace DriverLib.Engine
                             isSuccess = _grippersComp.CheckObjectInHand(armXY.GripperSetName, false, out isExist, true);
                             if (isSuccess && isExist)
                             {
-                                HXAxis gripperAxis = _grippersComp.Axes.First(p => p.Name == armXY.GripperZAxis);
+                                HXAxis gripperAxis = _grippersComp.Axes.First(p => p.Name == armXY.GripperZAxisName);
                                 if (Math.Abs(gripperAxis.NowPosition) > 0.1)
                                 {
-                                    SetCurrentMoveAxisNamesOfGripper(new[] { armXY.GripperZAxis }, true);
+                                    SetCurrentMoveAxisNamesOfGripper(new[] { armXY.GripperZAxisName }, true);
                                     isSuccess = _grippersComp.StopToCoverByLimit(armXY.GripperSetName, 0f,
                                         100, 30f, 10);
                                     if (!isSuccess)
@@ -253,7 +253,7 @@ namespace DriverLib.Engine
                         // small Z offsets do not trigger a move.
                         if (Math.Abs(zNowG - hgFoundLimitAbsZ.HomeDistance) > 0.1)
                         {
-                            SetCurrentMoveAxisNamesOfGripper(new[] { armXY.GripperZAxis }, true);
+                            SetCurrentMoveAxisNamesOfGripper(new[] { armXY.GripperZAxisName }, true);
                             isSuccess = _grippersComp.StopToCoverByLimit(armXY.GripperSetName,
                                 hgFoundLimitAbsZ.HomeDistance,
                                 100, 0f, 60);

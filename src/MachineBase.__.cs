@@ -1,19 +1,11 @@
 using DriverLibrary;
-using Microsoft.Win32;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Converters;
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Xml.Serialization;
-using System.Xml.XPath;
-using DataRWDalDrive;
 
 namespace DriverLib.Engine
 {
@@ -43,10 +35,10 @@ namespace DriverLib.Engine
             CancellationTokenSource tokenSource = new CancellationTokenSource();
             // Clears the interrupt command before the watcher starts, so an interrupt left over
             // from an earlier call cannot stop this pick.
-            this.currentInterruptCammand = InterruptCammand.None;
+            currentInterruptCammand = InterruptCammand.None;
             // Logs the full input on entry. The matching leave log in finally records the result
             // for every exit.
-            Info.Instance.Detail("Pick enter = " + JsonConvert.SerializeObject(param));
+            WriteLog("Pick enter = " + JsonConvert.SerializeObject(param));
             // The height of the slow first stage of the lift after gripping. With XusAngle 50: 50
             // - 20 = 30 > 20, so Z moves at half speed to 30, then at full speed to YusGoDownPos.
             // With XusAngle 35: 35 - 20 = 15, which is not > 20, so the whole lift runs at half
@@ -845,7 +837,7 @@ namespace DriverLib.Engine
                     {
                         // This model parks homed axes through the tip component rather than the
                         // axis component, using the set's TipAxis list.
-                        SetCurrentMoveTipNames(yusAxisSet.TipAxis, true);
+                        SetCurrentMoveTipNames(new[] { yusAxisSet.TipAxis }, true);
                         isMoveOk = this._tipsComp.MoveAbsZ(yusAxisSet.TipAxis, Enumerable.Repeat(0f, yusAxisSet.TipAxis.Length).ToArray(), 100);
                         if (!CheckAndResponseInterruptSignal(result, out result))
                         {
@@ -1678,7 +1670,7 @@ namespace DriverLib.Engine
                 }
                 // Logs the final result for every exit, including early returns and caught
                 // exceptions.
-                Info.Instance.Detail("Pick leave = " + JsonConvert.SerializeObject(result));
+                WriteLog("Pick leave = " + JsonConvert.SerializeObject(result));
             }
         }
     }

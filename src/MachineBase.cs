@@ -14,7 +14,7 @@ namespace DriverLib.Engine
 {
     public partial class MachineBase : Singleton<MachineBase>, IDisposable
     {
-        protected Dictionary<string, Dictionary<Point, float>> globalCultureDistanceMap;
+        protected Dictionary<string, Dictionary<Point, float>> globalCultureDistanceMap = new Dictionary<string, Dictionary<Point, float>>();
         protected float globalCulturePlateDistance;
         protected float[] globalCulturePlateDistanceSampling;
         protected float localCulturePlateDistance;

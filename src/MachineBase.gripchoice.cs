@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Globalization;
 using System.Threading;
@@ -98,6 +97,9 @@ namespace DriverLib.Engine
 
         #region axis positions, names and arm geometry
 
+        /// <summary>The interrupt check of a monitor loop; the flag the caller passes does not change it.</summary>
+        protected bool CheckAndResponseInterruptSignal(HxResult hxResult, out HxResult hxResultNew, bool isMonitor) => CheckAndResponseInterruptSignal(hxResult, out hxResultNew);
+
         protected float GetCurrentAxisPosition(HXAxis axis) => axis.Position;
         protected float GetAxisCurrentPosition(HXAxis axis) => axis.Position;
         protected float GetAxisPos(HXAxis axis) => axis.Position;
@@ -126,9 +128,10 @@ namespace DriverLib.Engine
         }
 
         protected bool M4AxisMoveToPos(string axisName, float position, int speed, bool wait) => _axesComp.MoveAbsSingleSync(axisName, position, speed, wait);
-        protected bool M4GripperEqualWidthAndFingerMoveToPosition(string gripperName, float position, int speed) => _grippersComp.GripperGoTargetPos(gripperName, position, speed, 0f, 60);
+        protected bool M4AxisMoveToPos(string xName, string yName, float x, float y, int speed, bool wait) => _axesComp.MoveAbsSingleSync(xName, yName, x, y, speed, wait);
+        protected bool M4GripperEqualWidthAndFingerMoveToPosition(string gripperName, float position, int speed, float torque = 0f) => _grippersComp.GripperGoTargetPos(gripperName, position, speed, torque, 60);
         protected bool LAInitTipPickUpSpeedCfg_ssmo(AxesComp axes, string axisName, int mode, int speed, float acc, float dec, float t1, float t2) => axes.SetSpeed(axisName, speed);
-        protected bool ChangeAxisSpeedTest(AxesComp axes, IEnumerable<HXAxis> axisList, int speed) => axisList.All(a => a != null && axes.SetSpeed(a.Name, speed));
+        protected bool ChangeAxisSpeedTest(AxesComp axes, string axisName, int speed) => axes.SetSpeed(axisName, speed);
 
         /// <summary>Lifts the other height axes of arm 1 to their home (0) while a coating wipe runs.</summary>
         protected void MoveZToAxisSafePosition(CoatingMParamSH param)

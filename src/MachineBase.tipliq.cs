@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
@@ -107,6 +109,93 @@ namespace DriverLib.Engine
 
         protected bool MoveOneGripperToTarget(GrippersComp comp, string gripperName, float target, int speed, float timeOut, int releaseForce)
             => comp.Move(gripperName, target, speed, timeOut, releaseForce);
+
+        #endregion
+
+        #region LoadTip and Aspirate with the WH parameters (MachineBase.25, .27, .28)
+
+        protected void writeLog(string message) => Trace.WriteLine(message);
+
+        /// <summary>Height the pick first goes to, relative to each seat height, before the slow press.</summary>
+        protected float TipPicZTransitValue { get; set; } = -10f;
+
+        /// <summary>The seat of tip <paramref name="index"/> when tip 1 sits at <paramref name="first"/> (channel offsets of the tips unit).</summary>
+        protected Point3D tipsMLocationDict(Point3D first, int index) => _tipsComp.AbsToolCaliPosToAbsToolMechPos(first, index);
+
+        /// <summary>Present height of channel <paramref name="channel"/> (1-based) of the first arm.</summary>
+        protected float AxisFixZ(int channel)
+        {
+            string[] tips = _axesComp.GetAxisSet(1)?.Tips ?? new string[0];
+            return channel >= 1 && channel <= tips.Length ? _tipsComp.GetAxis(tips[channel - 1])?.Position ?? 0f : 0f;
+        }
+
+        /// <summary>Watchers that run beside a pick or aspirate: they answer pause and stop requests until cancelled.</summary>
+        protected void MonitorSignal() => WaitPause();
+        protected void MonitorInterruptSignal(CancellationToken token) => TaskWorking(token);
+        protected void CheckInterruptSignal(CancellationToken token) => TaskWorking(token);
+
+        #endregion
+
+        #region UnloadTip with the WH and SH parameters (MachineBase.34, MachineBase.UnloadTip)
+
+        protected void Info(string message) => Trace.WriteLine(message);
+        protected readonly LogWriter logger = new LogWriter();
+
+        /// <summary>The labware the machine works on, written to the history with each unload.</summary>
+        protected string currentHXLab = string.Empty;
+
+        /// <summary>An axis of the motion card or of the tips unit by name.</summary>
+        protected HXAxis isAxisByName(string name) => _axesComp.FindAxis(name) ?? _tipsComp.FindAxis(name);
+
+        /// <summary>The seat of tip board position <paramref name="position"/> when position 1 is at <paramref name="first"/>.</summary>
+        protected Point3D GetABoardPoint3D(Point3D first, int position) => _tipsComp.AbsToolCaliPosToAbsToolMechPos(first, position);
+
+        /// <summary>Where tip <paramref name="tipId"/> of the arm stands when tip 1 is at <paramref name="first"/>.</summary>
+        protected Point3D GetTipPosition(AxisSet arm, Point3D first, int tipId) => arm.GetTipPoint(first, tipId);
+
+        /// <summary>The tips the load position holds: one per channel of the first arm.</summary>
+        protected (int[] TipIds, int Arm) LoadPosition => (Enumerable.Range(1, _axesComp.GetAxisSet(1)?.Tips.Length ?? 0).ToArray(), 1);
+
+        protected const string DefaultMessageSplitString = ";";
+
+        /// <summary>Watcher beside an unload: answers pause and stop requests until cancelled.</summary>
+        protected void ExceptionHandling() => WaitPause();
+        protected void CancelToken(CancellationTokenSource cts) => cts?.Cancel();
+        protected Task CloseTask(Task task) => task.ContinueWith(t => t.Dispose());
+
+        protected string GetAlarmInfo_EquipmentUnSupportFunc() => nameof(GetAlarmInfo_EquipmentUnSupportFunc);
+        protected string GetAlarmInfo_ZSafePosMoveFail() => nameof(GetAlarmInfo_ZSafePosMoveFail);
+        protected string GetAlarmInfo_ScanAxisInZeroFail() => nameof(GetAlarmInfo_ScanAxisInZeroFail);
+        protected string GetAlarmInfo_GripperExecuteFail() => nameof(GetAlarmInfo_GripperExecuteFail);
+        protected string GetAlarmInfo_FullTrayZPosMoveFail() => nameof(GetAlarmInfo_FullTrayZPosMoveFail);
+        protected string GetAlarmInfo_SelectArmMoveFail() => nameof(GetAlarmInfo_SelectArmMoveFail);
+        protected string GetAlarmInfo_UnloadTipActionFail() => nameof(GetAlarmInfo_UnloadTipActionFail);
+        protected string GetAlarmInfo_DropTipFail() => nameof(GetAlarmInfo_DropTipFail);
+
+        #endregion
+
+        #region LoadTip with the SH parameters (MachineBase.Taskss.LoadTip)
+
+        /// <summary>Prefix of the SH pick-up alarms: the model that answered.</summary>
+        protected string GetAlarmhead() => Model + ":";
+
+        /// <summary>Where deck (channel) <paramref name="deck"/> picks: the source point moved by the channel's place on the arm, at that deck's Z.</summary>
+        protected Point3D ConvertSHTipPos(int armId, int startArea, int areaType, int resultArea, int deck, float[] heights, Point3D source)
+        {
+            AxisSet arm = _axesComp.GetAxisSet(ArmIds.FindIndex(id => id == armId) + 1);
+            Point3D point = arm != null ? arm.GetTipPoint(source, deck) : source;
+            return new Point3D(point.X, point.Y, heights[Math.Min(deck, heights.Length) - 1], point.R);
+        }
+
+        /// <summary>Before XY travel every Z of the arm rises to zero (its top).</summary>
+        protected bool MoveArmToInitial(List<AxisPos> axes) => _tipsComp.LiftTipByZero(2, 10000, false);
+
+        #endregion
+
+        #region UnloadTips, Coatingup (MachineBase.46)
+
+        /// <summary>Interrupt handlers of the running jobs, by arm.</summary>
+        protected readonly InterruptRegistry interrupt = new InterruptRegistry();
 
         #endregion
 

@@ -281,11 +281,11 @@ namespace DriverLib.Engine
                             ok = _grippersComp.CheckObjectInHand(axisSet.GripperId, false, out var inHand, true);      // 没有动作时才执行检查
                             if (ok & inHand)
                             {
-                                var fixedGripper = _grippersComp.Axes.First(A => A.Name == axisSet.GripperAxis);
+                                var fixedGripper = _grippersComp.Axes.First(A => A.Name == axisSet.GripperAxisName);
                                 var fixedGripperPosition = fixedGripper.CurrentPosValue;
                                 if (Math.Abs(fixedGripperPosition) > 0.1)       // 判断夹爪当前是否为0
                                 {
-                                    SetCurrentMoveAxisNamesOfGripper(new[] { axisSet.GripperAxis }, true);
+                                    SetCurrentMoveAxisNamesOfGripper(new[] { axisSet.GripperAxisName }, true);
                                     ok = _grippersComp.GripperAction(axisSet.GripperId, 0f, 100, 30f, 10);
                                     if (!ok)
                                     {
@@ -360,7 +360,7 @@ namespace DriverLib.Engine
                             if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
 
                             float distance = 0;
-                            ok = _distaneMeasuresComp.GetDistance(dmID, out distance, 5);
+                            ok = _distaneMeasuresComp.GetDistance(dmID, ref distance, 5);
                             if (!ok)
                             {
                                 ret.AlarmInfo = "【对镜头】高度传感器获取值异常！";        // 高度传感器异常

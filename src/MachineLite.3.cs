@@ -207,13 +207,13 @@ namespace DriverLib.Engine
 
 
                 // Arms are homed one after another, using positions 1 to ArmNum. AxisSetList is
-                // indexed from 0 here, hence id - 1.
+                // indexed by that 1-based position, as in HomeZ and LoadTip.
                 for (int id = 1; id <= ArmNum; id++)
                 {
                     InitArmMove(id, (cancelTokenSource));
 
                     var axisNames = iFunctionModule.GetArmAxisNames(_axesComp, id);
-                    AxisSet axisSetTmp = (AxisSet)_axesComp.AxisSetList[id - 1];
+                    AxisSet axisSetTmp = (AxisSet)_axesComp.AxisSetList[id];
 
                     if (axisSetTmp == null)
                     {
@@ -477,7 +477,7 @@ namespace DriverLib.Engine
                 #endregion
 
                 //枪头异常丢失检测 
-                bool ret = _tipsComp.CheckTipMound(iFunctionModule.GetTipAxisName(axisSetTmp), false, out isGriped);
+                bool ret = _tipsComp.CheckTipMound(iFunctionModule.GetTipAxisName(axisSetTmp), true, out isGriped);
                 // Before picking, the tip sensor must report no tip. If a tip is already present,
                 // or the check itself fails, the call aborts before motion starts.
                 if (!ret || isGriped == true)
@@ -492,7 +492,7 @@ namespace DriverLib.Engine
                 armTask = Task.Factory.StartNew(() =>MonitorArmMove(axisSetTmp, cancelTokenSource), cancelTokenSource.Token);
                 // The Z height is read before any move. The arm is first brought to tipsUnloadH
                 // only when it is above that height.
-                float currZ = iFunctionModule.GetCurrentPosition(axisSetTmp.Axes.First(w => w.Name == iFunctionModule.GetZAxisRealName(axisSetTmp)));
+                float currZ = iFunctionModule.GetCurrentPosition(axisSetTmp.Members.First(w => w.Name == iFunctionModule.GetZAxisRealName(axisSetTmp)));
                 if (currZ > param.tipsUnloadH)
                 {
                     // Rounding to 3 decimals plus the 0.01 margin skips tiny moves. For example,

@@ -67,7 +67,7 @@ namespace DriverLib.Engine
                 // FindIndex gives -1 for an ID not in ArmIds, so after the +1 the first listed ID
                 // selects AxisSets[1] and an unlisted ID selects AxisSets[0].
                 int armIndex = ArmIds.FindIndex(id => id == param.ImplementID) + 1;//识别机械臂
-                var mountedItems = _axesComp.AxisSets[armIndex];//识别挂载轴
+                var mountedItems = _axesComp.AxisSetList[armIndex];//识别挂载轴
                 if (mountedItems == null || armIndex > ArmNum)
                 {
                     jl.AlarmInfo = MultiLanguageConvert.SetUpUfailed; //加样机构名称错误

@@ -228,7 +228,7 @@ namespace DriverLib.Engine
             float drawZ = (float)Math.Round(param.zAxisVal, 2);
 
             AxisSet armAxis = _TipsComp.GetArmAxisById(armId);
-            string xAxisName = this._AxesComp.GetAxisByType("WELL_X");
+            string xAxisName = this._AxesComp.GetAxisByType("WELL_X").Name;
             double mixHeight = 0;
 
             DriverLibrary.HXAxis wellZAxis = ((List<DriverLibrary.HXAxis>)_AxesComp.GetAxesByMode("WELL_Z")).Find(e => e.Name == armAxis.AxisZ);
@@ -415,12 +415,12 @@ namespace DriverLib.Engine
                     {
                         // Dispensing into a well happens only if the well state for this X axis
                         // and position is true. Otherwise an exception is raised.
-                        if (this._LiquidsComp.GetWellState(this._AxesComp.GetAxisByType("WELL_X"), drawY, drawX))
+                        if (this._LiquidsComp.GetWellState(this._AxesComp.GetAxisByType("WELL_X").Name, drawY, drawX))
                         {
                             interruptSource.Token.ThrowIfCancellationRequested();
                             // The target height is the jet distance plus the well's liquid level
                             // plus moveDistancePos. For example, 2 + 30 + 1 = 33.
-                            float targetHeight = (param.jetDistanceMM + this._LiquidsComp.GetWellLiquidLevel(this._AxesComp.GetAxisByType("WELL_X"), drawY, drawX) + param.moveDistancePos);
+                            float targetHeight = (param.jetDistanceMM + this._LiquidsComp.GetWellLiquidLevel(this._AxesComp.GetAxisByType("WELL_X").Name, drawY, drawX) + param.moveDistancePos);
                             if (param.isMoveDown)
                             {
                                 var wellFactor = GetWellFactor(Resources.zZSTFxuK8Q(), drawY, drawX, wellZAxis.Name);
@@ -449,7 +449,7 @@ namespace DriverLib.Engine
                                         double penetrationDepth = Math.Max(param.S1_Z_penetration_mm, param.S1_Z_min_distance_mm);
                                         penetrationHeight = welldistance + penetrationDepth + param.SafeDistance;
                                     }
-                                    _LiquidsComp.OnMixSchemeByPenetration((string)_AxesComp.GetAxisByType("WELL_X"), drawY, drawX, param.armId, penetrationHeight);
+                                    _LiquidsComp.OnMixSchemeByPenetration((string)_AxesComp.GetAxisByType("WELL_X").Name, drawY, drawX, param.armId, penetrationHeight);
                                 }
                                 else
                                 {
@@ -466,7 +466,7 @@ namespace DriverLib.Engine
                                     if (param.mixByHeight)
                                     {
                                         // The mix height passed here is the cup height minus 100.
-                                        _LiquidsComp.OnMixSchemeByHeight((string)_AxesComp.GetAxisByType("WELL_X"), drawY, drawX, param.armId, penetrationHeight - 100);
+                                        _LiquidsComp.OnMixSchemeByHeight((string)_AxesComp.GetAxisByType("WELL_X").Name, drawY, drawX, param.armId, penetrationHeight - 100);
                                     }
                                     else
                                     {
@@ -508,7 +508,7 @@ namespace DriverLib.Engine
                             }
                             else
                             {
-                                _LiquidsComp.OnMixSchemeByWell((string)_AxesComp.GetAxisByType("WELL_X"), drawY, drawX, param.armId, mixHeight);
+                                _LiquidsComp.OnMixSchemeByWell((string)_AxesComp.GetAxisByType("WELL_X").Name, drawY, drawX, param.armId, mixHeight);
                                 // Unless useSetDistance is set, the previously aspirated volume is
                                 // dispensed instead of the requested distance.
                                 var actualDistance = param.useSetDistance ? distance : _aspiratedVolume;
@@ -518,7 +518,7 @@ namespace DriverLib.Engine
 
                             // Returns Y to the custom well's column 1 for S1_WELL_X or column 2
                             // otherwise, minus volumeCompnentFileName index 0 when one is set.
-                            _AxesComp.MoveToXYAndWaitArrive((float)Math.Round((_AxesComp.GetAxisByType("WELL_X") == "S1_WELL_X" ? GetCustomWells()[param.custWellId][1] : GetCustomWells()[param.custWellId][2]) - (string.IsNullOrWhiteSpace(param.volumeCompnentFileName) ? 0 : Double.Parse(param.volumeCompnentFileName.Split('&')[0])), 2), 0, speed, 5000, "WELL_Y");
+                            _AxesComp.MoveToXYAndWaitArrive((float)Math.Round((_AxesComp.GetAxisByType("WELL_X").Name == "S1_WELL_X" ? GetCustomWells()[param.custWellId][1] : GetCustomWells()[param.custWellId][2]) - (string.IsNullOrWhiteSpace(param.volumeCompnentFileName) ? 0 : Double.Parse(param.volumeCompnentFileName.Split('&')[0])), 2), 0, speed, 5000, "WELL_Y");
                         }
                         else
                         {

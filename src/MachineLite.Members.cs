@@ -22,8 +22,8 @@ namespace DriverLib.Engine
         protected TipsComp _TipsComp { get => _tipsComp; set => _tipsComp = value; }
         /// <summary>The language last applied by SetLanguage.</summary>
         protected string LanguageSet => Language;
-        /// <summary>The machine's name in messages: its software model type.</summary>
-        public string Name => ModelType;
+        /// <summary>The machine's name in messages: its class name.</summary>
+        public string Name => GetType().Name;
 
         protected string actionLogTitle = "MachineLite.";
         protected string _xAxisMode = "WELL_X";
@@ -55,7 +55,7 @@ namespace DriverLib.Engine
 
         /// <summary>Axis names of one arm as they are homed: Z first, then X and Y.</summary>
         protected string GetArmXAxisName(AxisSet armAxis, string xAxisMode)
-            => xAxisMode == "WELL_X" && !string.IsNullOrEmpty(armAxis.RoleAxis("WELL_X")) ? armAxis.RoleAxis("WELL_X") : armAxis.X;
+            => iFunctionModule.Role(armAxis, xAxisMode) ?? armAxis.X;
 
         /// <summary>Puts an arm's axes back in the idle state before it is homed.</summary>
         protected void InitArmMove(int armId, CancellationTokenSource token)
@@ -121,7 +121,7 @@ namespace DriverLib.Engine
         /// Opens the tip-exchange hole: the tip axis backs off by the release distance (code 1 or
         /// more) and must still hold its tip afterwards.
         /// </summary>
-        protected bool TipInterchangeHoleReleaseDetect(TipsComp tips, string tipAxis, int releaseCode, float releaseDistance, float detectSpeed)
+        protected bool TipInterchangeHoleReleaseDetect(TipsComp tips, string tipAxis, float releaseCode, float releaseDistance, float detectSpeed)
         {
             if (releaseCode <= 0 || releaseDistance <= 0 || detectSpeed <= 0) return false;
             var axis = tips.FindAxis(tipAxis);
@@ -143,35 +143,32 @@ namespace DriverLib.Engine
         }
 
         // Liquid arithmetic of the Lite jobs (heights in mm, volumes in uL).
-        protected static float Sum(float a, float b) => a + b;
+        protected static float Sum(params float[] values) => values.Sum();
         protected static float Difference(float a, float b) => a - b;
         /// <summary>Absolute height of an offset measured from a well's Z.</summary>
         protected static float Combine(float offset, float wellZ) => offset + wellZ;
         protected static float AddOffset(float value, float offset) => value + offset;
-        /// <summary>Height to volume through the well's factor (uL per mm).</summary>
-        protected static float ToVolume(float height, float factor) => height * factor;
-        /// <summary>Volume (or height) back to a Z position through the well's factor.</summary>
-        protected static float ToZPosition(float value, float factor) => factor == 0 ? value : value / factor;
+        /// <summary>Height to volume through the well's factor (height units per volume unit).</summary>
+        protected static float ToVolume(float height, float factor) => factor == 0 ? height : height / factor;
+        /// <summary>Volume back to a Z position through the same factor (the inverse of ToVolume).</summary>
+        protected static float ToZPosition(float value, float factor) => factor == 0 ? value : value * factor;
         protected static float ToZPosition(double value, float factor) => ToZPosition((float)value, factor);
 
         /// <summary>Jet offset of the dispense tip: the tip count's configured plunger offset.</summary>
-        protected float GetJetOffset() => _tipsComp?.Tips.FirstOrDefault()?.HostAxisPlace > 0 ? 0f : 0f;
+        protected float GetJetOffset() => LiteDeck.Load().JetOffset;
 
-        /// <summary>uL per mm of the well under (x, y): its cross-section from the deck's well diameter.</summary>
-        protected float GetWellFactor(string wellKey, float y, float x, string zAxisName)
-        {
-            float d = LiteDeck.WellDiameter;
-            return (float)(Math.PI * d * d / 4.0);
-        }
+        /// <summary>Height-per-volume factor of the well under (x, y), from the deck settings.</summary>
+        protected float GetWellFactor(string wellKey, float y, float x, string zAxisName) => LiteDeck.Load().WellFactor;
 
-        protected float GetMixFactor(string wellKey, float y, float x, string zAxisName, string xAxisName) => GetWellFactor(wellKey, y, x, zAxisName);
+        /// <summary>Height-per-volume factor used while mixing, from the deck settings.</summary>
+        protected float GetMixFactor(string wellKey, float y, float x, string zAxisName, string xAxisName) => LiteDeck.Load().MixFactor;
 
         /// <summary>Liquid height found by lowering Z until the level sensor trips: the deck's level at (x, y).</summary>
         protected float SurveyLiquidHeight(float y, float x, string zAxisName, string xAxisName)
             => _LiquidsComp.GetWellLiquidLevel(xAxisName, y, x);
 
         /// <summary>Bubble check along the given file's points: fails when the well holds no liquid.</summary>
-        protected void BubbleDetection(int armId, float x, float y, float liquidHeight, string fileName, string zAxisName, string xAxisName)
+        protected void BubbleDetection(int armId, double x, double y, float liquidHeight, string fileName, string zAxisName, string xAxisName)
         {
             if (liquidHeight <= 0) throw new Exception($"Bubble/EmptyWell arm{armId} ({x},{y})");
         }
@@ -210,16 +207,16 @@ namespace DriverLib.Engine
         }
 
         /// <summary>Custom vessels: id to (id, x for S1, x for S2).</summary>
-        protected Dictionary<int, float[]> GetCustomWells() => LiteDeck.CustomWells;
+        protected Dictionary<int, float[]> GetCustomWells() => LiteDeck.Load().CustomWells;
 
         /// <summary>Confirms the sample cup: the well holds liquid above the target height.</summary>
         protected bool IsMaterialConfirmed(double wellDistance, float targetHeight, float x, float y, int armId)
-            => _LiquidsComp.GetWellLiquidLevel(_AxesComp.GetAxisByType("WELL_X"), y, x) >= targetHeight;
+            => _LiquidsComp.GetWellLiquidLevel(_AxesComp.GetAxisByType("WELL_X").Name, y, x) >= targetHeight;
 
         /// <summary>Cup height at the point: its liquid level; the dispense Z is raised to it.</summary>
         protected double DetectSampleCup(float x, float y, float z, ref float dispenseDistance, ref float dispenseZ)
         {
-            float level = _LiquidsComp.GetWellLiquidLevel(_AxesComp.GetAxisByType("WELL_X"), y, x);
+            float level = _LiquidsComp.GetWellLiquidLevel(_AxesComp.GetAxisByType("WELL_X").Name, y, x);
             dispenseZ = Math.Max(dispenseZ, level);
             return level;
         }

@@ -54,10 +54,10 @@ namespace DriverLib.Engine
                     return result;
                 }
                 // FindIndex returns -1 for an unknown arm id, so ArmIndex is 1-based and becomes 0
-                // in that case. The key is then "Arm0", and that is rejected below only through
+                // in that case. Entry 0 is empty, and that is rejected below only through
                 // the null or ArmNum check.
                 int ArmIndex = ArmIds.FindIndex(x => x == param.ArmId) + 1;
-                var axisSet = (AxisSet)_axesComp["Arm" + ArmIndex.ToString()];
+                var axisSet = (AxisSet)_axesComp.AxesCollections[ArmIndex];
                 if (axisSet == null || ArmIndex > ArmNum)
                 {
                     result.AlarmInfo = "AxisSetNotExists".GetLanguageInfo();

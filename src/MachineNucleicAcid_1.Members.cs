@@ -58,10 +58,10 @@ namespace DriverLib.Engine
         internal static object FormatText(string format, object[] args) => string.Format(format, args);
         internal static int CountOf<T>(List<T> list) => list.Count;
         internal static float AbsValue(float value) => Math.Abs(value);
-        private void dwIn(string message) => WriteLog(message);
-        private void TraceLogInfo(string message) => WriteLog(message);
-        private void SendMessage(string message) => WriteLog(message);
-        private void WriteLog(object message) => WriteLog((string)message);
+        private void dwIn(string message) => base.WriteLog(message);
+        private void TraceLogInfo(string message) => base.WriteLog(message);
+        private void SendMessage(string message) => base.WriteLog(message);
+        private void WriteLog(object message) => base.WriteLog((string)message);
         /// <summary>The job log: called as Log(format, args) or as Log.Write / Log.MyLog(text).</summary>
         private NucleicAcidLog Log => (format, args) => WriteLog(args == null || args.Length == 0 ? format : string.Format(format, args));
         private HXAxis GetAxis(string name) => _axesComp.GetAxis(name);

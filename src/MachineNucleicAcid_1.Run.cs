@@ -69,7 +69,7 @@ namespace DriverLib.Engine
                 // ArmIds is searched with a zero-based index, and AxisSets is read one slot
                 // higher. A p not in ArmIds gives index 0.
                 int armIndex = ArmIds.FindIndex(item => (int)item == p) + 1;
-                AxisSet axis = _axesComp.AxisSets[armIndex] as DriverLibrary.AxisSet;
+                AxisSet axis = _axesComp.GetAxisSet(armIndex) as DriverLibrary.AxisSet;
                 if ((object)axis == null || armIndex > ArmNum)
                 {
                     retResult.AlarmInfo = Language.Resource("ArgsError");

@@ -207,26 +207,26 @@ namespace DriverLib.Engine
                 // Only the first tip's Z axis is range-checked, for safe, dispense and mix
                 // heights. Mix mode 0 or an unknown mode adds no mix height.
                 axisPossComp.Clear();
-                axisPossComp.Add(new AxisPos(axComp.ZAxes[p.TipIds[0] - 1], p.SafeZ));
-                axisPossComp.Add(new AxisPos(axComp.ZAxes[p.TipIds[0] - 1], p.DispenseZs[0]));
+                axisPossComp.Add(new AxisPos(axComp.TipZAxes[p.TipIds[0] - 1], p.SafeZ));
+                axisPossComp.Add(new AxisPos(axComp.TipZAxes[p.TipIds[0] - 1], p.DispenseZs[0]));
                 if (p.MixAspirateMode == 1)
                 {
                     // Mode 1 measures from the liquid surface and goes deeper by the offset. Mode
                     // 2 measures from the bottom and goes up by the offset. For example, with
                     // BottomZ 100 and offset 2, the target is 98.
-                    axisPossComp.Add(new AxisPos(axComp.ZAxes[p.TipIds[0] - 1], p.LiquidZ + p.MixAspirateOffset));
+                    axisPossComp.Add(new AxisPos(axComp.TipZAxes[p.TipIds[0] - 1], p.LiquidZ + p.MixAspirateOffset));
                 }
                 else if (p.MixAspirateMode == 2)
                 {
-                    axisPossComp.Add(new AxisPos(axComp.ZAxes[p.TipIds[0] - 1], p.BottomZ - p.MixAspirateOffset));
+                    axisPossComp.Add(new AxisPos(axComp.TipZAxes[p.TipIds[0] - 1], p.BottomZ - p.MixAspirateOffset));
                 }
                 if (p.MixDispenseMode == 1)
                 {
-                    axisPossComp.Add(new AxisPos(axComp.ZAxes[p.TipIds[0] - 1], p.LiquidZ + p.MixDispenseOffset));
+                    axisPossComp.Add(new AxisPos(axComp.TipZAxes[p.TipIds[0] - 1], p.LiquidZ + p.MixDispenseOffset));
                 }
                 else if (p.MixDispenseMode == 2)
                 {
-                    axisPossComp.Add(new AxisPos(axComp.ZAxes[p.TipIds[0] - 1], p.BottomZ - p.MixDispenseOffset));
+                    axisPossComp.Add(new AxisPos(axComp.TipZAxes[p.TipIds[0] - 1], p.BottomZ - p.MixDispenseOffset));
                 }
                 if (!this.CheckTipPosIsInRange(axisPossComp, _rs, out _rs))
                 {
@@ -246,15 +246,15 @@ namespace DriverLib.Engine
                 // finally block cancels it and waits for it on every exit path.
                 DispenseTask = Task.Factory.StartNew(() => MonitorInterruptSignal(cts.Token), cts.Token);
 
-                var tipAxisNames = p.TipIds.Select(i => _tipsComp.GetAxis(axComp.ZAxes[i - 1])).Select(a => a.Name);
+                var tipAxisNames = p.TipIds.Select(i => _tipsComp.GetAxis(axComp.TipZAxes[i - 1])).Select(a => a.Name);
 
                 #region==========抬起低于安全高度的枪头==========
-                List<HXAxis> zAxes = axComp.ZAxes.Select(n => _tipsComp.GetAxis(n)).ToList();
+                List<HXAxis> zAxes = axComp.TipZAxes.Select(n => _tipsComp.GetAxis(n)).ToList();
                 // This covers every Z axis on the arm, not just the tips in use. Any tip below
                 // SafeZ is raised before the arm moves in X/Y, so that no tip drags across the
                 // labware.
                 List<HXAxis> lowZAxes = zAxes.FindAll(a => a.GetPos() > p.SafeZ);
-                var lowTipNames = lowZAxes.Select(a => axComp.TipNames[Array.IndexOf(axComp.ZAxes, a.Name)]);
+                var lowTipNames = lowZAxes.Select(a => axComp.TipNames[Array.IndexOf(axComp.TipZAxes, a.Name)]);
                 if (lowZAxes.Count > 0)
                 {
                     _tipsComp.CheckSafeMoveZ(lowTipNames, Enumerable.Repeat(p.SafeZ, lowZAxes.Count()).ToArray(), out canMove, out blockedIndexes, out canLift, out height);
@@ -285,13 +285,13 @@ namespace DriverLib.Engine
                 #region==========机械爪避让==========
                 HXAxis GripperAxes = _grippersComp.Axes.First(a => a.Name == axComp.GripperRotateAxis);
                 float pos1 = GripperAxes.GetPos();
-                float pos2 = _axesComp.Axes.First(a => a.Name == axComp.GripperZAxis).GetPos();//判断z轴是否在原位
+                float pos2 = _axesComp.Axes.First(a => a.Name == axComp.GripperZAxisName).GetPos();//判断z轴是否在原位
                 // The gripper Z axis is homed only when it sits above 0 by more than 0.01. A
                 // negative position is left as it is.
                 if (pos2 > 0 && Math.Abs(pos2) > 0.01)//z轴不等于0
                 {
-                    SetCurrentMoveAxisNames(new string[] { axComp.GripperZAxis }, true);
-                    moveXy = _axesComp.MoveAbs(axComp.GripperZAxis, 0f, 100, true, 60);
+                    SetCurrentMoveAxisNames(new string[] { axComp.GripperZAxisName }, true);
+                    moveXy = _axesComp.MoveAbs(axComp.GripperZAxisName, 0f, 100, true, 60);
                     if (!moveXy)
                     {
                         _rs.AlarmInfo = (string)AssemblyInfo.GetSystemMsg_z_home_fail();  //alarm message z轴回零失败
@@ -810,7 +810,7 @@ namespace DriverLib.Engine
                     return _rs;
                 }
 
-                _rs.Result = moveXy ? ResultType.OK : ResultType.Fail;
+                _rs.Result = moveXy ? ResultType.Success : ResultType.Fail;
                 if (moveXy) _rs.AlarmCode = AlarmCodeType.NO_ALARM;
                 return _rs;
             }

@@ -181,7 +181,7 @@ namespace DriverLib.Engine
                 #endregion
 
                 #region 调整吸头及夹爪到安全位置
-                List<HXAxis> tipAxes = armAxisset.TipAxes.Select(_ => _tipsComp[_]).ToList();
+                List<HXAxis> tipAxes = armAxisset.TipAxes.Select(_ => (HXAxis)_tipsComp[_]).ToList();
                 // Only tip axes whose names contain the Translate(6376) text take part in the
                 // pre-move and the XY watcher.
                 var checkTipAxes = tipAxes.FindAll(_ => _.Name.Contains(Translate(6376)));

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using DriverLibrary;
+using DriverLib.Tools;
 using Newtonsoft.Json;
 using System.Threading;
 using System.Runtime.CompilerServices;
@@ -584,7 +585,7 @@ namespace DriverLib.Engine
                 }
                 // OK is reported only when the final lift succeeded. The alarm code is reset only
                 // in that case.
-                result.Result = res ? ResultType.OK : ResultType.Fail;
+                result.Result = res ? ResultType.Success : ResultType.Fail;
                 if (res)
                     result.AlarmCode = AlarmCodeType.Default;
             }

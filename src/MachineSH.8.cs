@@ -1,4 +1,5 @@
 using DriverLib.DataCenter;
+using DriverLib.Tools;
 using DriverLibrary;
 using System;
 using System.Collections.Generic;
@@ -7,7 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using static DriverLib.DataCenter.StationLayoutCommon;
-using static DriverLib.IDriveManager;
 
 namespace DriverLib.Engine
 {

@@ -522,17 +522,17 @@ namespace DriverLib.Engine
                         // velocityNow caches the last plunger speed sent. SetVelocity is only
                         // called when the speed actually changes between the aspirate and dispense
                         // phases.
-                        if (velocityNow != param.MixAspirateSpeed)
+                        if (velocityNow != param.mixAspirateSpeed)
                         {
                             SetCurrentMoveAxisNames(null, true);
-                            result = _tipsComp.SetVelocity(tipNames, param.MixAspirateSpeed, 0, 0);
+                            result = _tipsComp.SetVelocity(tipNames, param.mixAspirateSpeed, 0, 0);
                             if (!result)
                             {
                                 hxResult.AlarmInfo = TextManager.GetAlarmTypeString(HxCpAlarmType.OverRangeParameter) + "速度设置失败";
                                 return hxResult;
                             }
 
-                            velocityNow = param.MixAspirateSpeed;
+                            velocityNow = param.mixAspirateSpeed;
                         }
                         SetCurrentMoveAxisNames(tipNames, true);
                         result = _tipsComp.Aspirate(out tipErrors, tipNames,
@@ -591,17 +591,17 @@ namespace DriverLib.Engine
                                 return hxResult;
                         }
 
-                        if (velocityNow != param.MixDispenseSpeed)
+                        if (velocityNow != param.mixDispenseSpeed)
                         {
                             SetCurrentMoveAxisNames(null, true);
-                            result = _tipsComp.SetVelocity(tipNames, param.MixDispenseSpeed, 0, 0);
+                            result = _tipsComp.SetVelocity(tipNames, param.mixDispenseSpeed, 0, 0);
                             if (!result)
                             {
                                 hxResult.AlarmInfo = TextManager.GetAlarmTypeString(HxCpAlarmType.OverRangeParameter) + "速度设置失败";
                                 return hxResult;
                             }
 
-                            velocityNow = param.MixDispenseSpeed;
+                            velocityNow = param.mixDispenseSpeed;
                         }
                         SetCurrentMoveAxisNames(null, true);
                         result = _tipsComp.Dispense(out tipErrors, tipNames,

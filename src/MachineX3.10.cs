@@ -474,7 +474,7 @@ namespace DriverLib.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object NotInitializedText()
 		{
-			return Resources.NotInitialized();
+			return Resources.NotInitialized;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -486,7 +486,7 @@ namespace DriverLib.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object EmergencyStopText()
 		{
-			return Resources.EmergencyStop();
+			return Resources.EmergencyStop;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

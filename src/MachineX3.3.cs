@@ -38,7 +38,7 @@ namespace DriverLib.Engine
                     result.AlarmInfo = this.LoadLanguageByKey(Program.UNINTIALIZE);
                     return result;
                 }
-                if (this._axesComp == null || !this._axesComp.IsStatusOk(out var msg))
+                if (!this._axesComp.IsStatusOk(out var msg))
                 {
                     result.AlarmInfo = $"{this.LoadLanguageByKey(Program.HARDWARE)},{msg}";
                     return result;
@@ -96,7 +96,7 @@ namespace DriverLib.Engine
                     result.AlarmInfo = this.LoadLanguageByKey(Program.UNINTIALIZE);
                     return result;
                 }
-                if (this._supportsComp == null || !this._supportsComp.IsStatusOk(out var msg))
+                if (!this._supportsComp.IsStatusOk(out var msg))
                 {
                     result.AlarmInfo = $"{this.LoadLanguageByKey(Program.HARDWARE)},{msg}";
                     return result;
@@ -155,7 +155,7 @@ namespace DriverLib.Engine
                     result.AlarmInfo = this.LoadLanguageByKey(Program.UNINTIALIZE);
                     return result;
                 }
-                if (this._axesComp == null || !this._axesComp.IsStatusOk(out var msg))
+                if (!this._axesComp.IsStatusOk(out var msg))
                 {
                     result.AlarmInfo = $"{this.LoadLanguageByKey(Program.HARDWARE)},{msg}";
                     return result;

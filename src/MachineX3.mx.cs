@@ -60,13 +60,38 @@ namespace DriverLib.Engine
         private static string GetAxesName(DriverManager.AxesComp axes) => axes.Name;
         private static bool SetOutput(DriverManager.AxesComp axes, string name, bool value) => axes.SetDO(name, value);
         private static string SerializeResult(HxResult result) => Newtonsoft.Json.JsonConvert.SerializeObject(result);
-        private void WriteLog(object message) => WriteLog((string)message);
+        private void WriteLog(object message) => base.WriteLog((string)message);
+
+        // Helpers of the ADP jobs: the channel names of an arm, its tips and their plunger range.
+        internal static object FormatText(object format, object arg0) => string.Format((string)format, arg0);
+        internal static object GetTipNames(object axisSet) => ((AxisSet)axisSet).Tips;
+        internal static object GetZAxisNames(object axisSet) => ((AxisSet)axisSet).Tips;
+        internal static object GetTipAxis(object tips, object name) => ((DriverManager.TipsComp)tips).FindAxis((string)name);
+        internal static object GetTip(object tips, object name) => ((DriverManager.TipsComp)tips).GetTip((string)name);
+        /// <summary>The plunger (S) of a channel is the tip itself: its position is the volume it holds.</summary>
+        internal static object GetTipSAxis(object tip) => tip;
+        internal static float GetTipMaxPosition(object tip) => ((HXTip)tip).MaxVolume;
+        internal static float GetPosition(object tipSAxis) => ((HXTip)tipSAxis).Volume;
+
+        /// <summary>
+        /// Runs beside an ADP move while pause control is on: answers a pause already pending, then
+        /// ends (the job waits for it in its finally block).
+        /// </summary>
+        private void WatchControlPause(int armIndex, CancellationToken token)
+        {
+            if (!token.IsCancellationRequested)
+                WaitPause();
+        }
+
+        // Nothing in the tree says what the X3 sets up at construction beyond the base machine.
+        private void InitializeMachine() { }
+        private static void InitializeStatic() { }
 
         protected string LoadLanguageByKey(string key) => key;
 
-        protected void Debug(string message) => WriteLog(message);
+        protected void Debug(string message) => base.WriteLog(message);
 
-        protected void WriteLineToLog(string message) => WriteLog(message);
+        protected void WriteLineToLog(string message) => base.WriteLog(message);
 
         protected string TakeAxisNameMappingAsChinese(string[] names) => string.Join(",", names);
 

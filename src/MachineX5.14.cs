@@ -1,15 +1,9 @@
-using DriverLib.Core;
-using DriverLib.Engine.Machine.L8.CombinedFunction;
-using DriverLib.Engine.Machine.T8.CombinedFunction;
 using DriverLib.Engine.Machine.X5.CombinedFunction;
-using DriverLib.EngineOperation.Machine.L8.CombinedFunction;
-using DriverLib.EngineOperation.Machine.X5.CombinedFunction;
 using DriverLibrary;
 using DriverManager;
 using Newtonsoft.Json;
 using System.Linq;
 using System.Collections.Generic;
-using DriverLib.Engine.Machine.L8.PcrFunctionStatus;
 
 namespace DriverLib.Engine
 {

@@ -32,7 +32,7 @@ namespace DriverLib.Engine
         
         internal static object GetGripperComp(object e) => ((AxisSet) e).Gripper;
         internal static object GetGripperByType(object e, object o) => ((GrippersComp) e).GetGripperByType((string) o);
-        internal static int GetGripperInstallDirection(object e) => ((HXGripper) e).InstallDirection;
+        internal static int GetGripperInstallDirection(object e) => HXGripper.InstallDirection;
         
         internal static float GetYieldTipStartGrabRotatePos(object e) => ((HXGripper) e).YieldTipStartGrabRotatePos;
         

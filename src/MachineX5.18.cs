@@ -1,4 +1,3 @@
-using DriverLib.Helper;
 using DriverLibrary;
 using DriverLib.Engine;
 using DriverLib.Engine.Properties;

@@ -3,14 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using DriverLib.Device.CRE;
-using DriverLib.Device.Idex;
-using DriverLib.Device.SH;
-using DriverLib.Device.X5;
 using Newtonsoft.Json;
 using DriverLibrary;
 using System.Threading;
-using DriverLib.Device.CytomatHS;
 
 namespace DriverLib.Engine
 {

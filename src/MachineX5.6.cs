@@ -1,12 +1,6 @@
 using DataRWDalDrive;
-using DriverLib.Engine.ExternalHardware;
-using DriverLib.Engine.Hardware;
-using DriverLib.Engine.InternalHardware;
-using DriverLib.Engine.Model;
 using DriverLibrary;
 using DriverManager;
-using DriverManager.SystemEvents.DelEvents;
-using DriverManager.SystemEvents.DelEvents.DelParams;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

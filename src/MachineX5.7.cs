@@ -3,17 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using DriverLib.Tip;
-using DriverLib.DataCorrectionEntity;
-using DriverLib.Algolrithm;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using DriverLib;
 using DriverLibrary;
 using System.Runtime.CompilerServices;
-using DriverLib.Const;
 using DriverManager;
-using DriverLib.DriverData;
 
 namespace DriverLib.Engine
 {

@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using System.Linq;
 using System.Threading;
 using DriverLibrary;
-using DriverLibrary.Extension;
 using DriverLib.Engine.Machine.X5.CombinedFunction;
 using Newtonsoft.Json.Linq;
 using System.Threading.Tasks;

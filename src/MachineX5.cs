@@ -1,5 +1,4 @@
 using DataRWDalDrive;
-using DriverLib.Engine.Motor;
 using DriverLibrary;
 using Newtonsoft.Json;
 

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
-using static DriverLibrary.BaseCommand;
 namespace DriverLib.Engine
 {
     public partial class MachineX5 : MachineBase

@@ -1,4 +1,3 @@
-using DataRWDalDrive.Entity;
 using DriverLibrary;
 using Newtonsoft.Json;
 using System;

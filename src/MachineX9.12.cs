@@ -1,14 +1,9 @@
 using DriverLib;
-using DriverLib.Components;
 using Newtonsoft.Json;
 using System;
 using System.IO.Ports;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using System.Windows.Threading;
-using static DriverLib.Component;
-using Button = DriverLib.Components.Button;
-using LeftRightUpDown = DriverLib.Components.LeftRightUpDown;
 
 namespace DriverLib.Engine
 {

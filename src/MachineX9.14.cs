@@ -50,7 +50,7 @@ namespace DriverLib.Engine
             {
                 return -1;
             }
-            bool result = _tipsComp.CheckTipMound(channelId.Select(c => axisSet.AxisChoiceChannelS[c].Name), true, ref isTipMissing, ref checkedChannels);
+            bool result = _tipsComp.CheckTipMound(channelId.Select(c => axisSet.AxisChoiceChannelS[c]), true, out isTipMissing, out checkedChannels);
             // isExist is true when a tip is reported missing or fewer channels were checked than
             // requested, e.g. 8 requested and 7 checked.
             isExist = isTipMissing || checkedChannels.Count != channelId.Length;

@@ -1,8 +1,5 @@
 using DriverLib.Engine.Machine.X9;
 using DriverLib.Engine.Machine.X9.CombinedFunction;
-using DriverLib.Engine.Machine.X9.Params.ServParams;
-using DriverLib.Engine.Models;
-using DriverLib.Engine.Models.Params.ServParams;
 using DriverLib.Engine.Properties;
 using DriverLibrary;
 using DriverManager;
@@ -83,7 +80,7 @@ namespace DriverLib.Engine
         internal static int GetGripperInstallDirection(object e)
         {
             // The install direction is returned as a raw int, with no range check here.
-            return ((HXGripper)e).InstallDirection;
+            return HXGripper.InstallDirection;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -16,7 +16,7 @@ namespace DriverLib.Engine
 				DriverManager.AxesComp axesComp = this._axesComp;
 				if (axesComp != null)
 				{
-					axesComp.GetDO("X9PIO_DI07", ref state, returnStoredValue: false);
+					axesComp.GetDO("X9PIO_DI07", ref state, false);
 				}
 				return state;
 			}
@@ -31,7 +31,7 @@ namespace DriverLib.Engine
 				DriverManager.AxesComp axesComp = this._axesComp;
 				if (axesComp != null)
 				{
-					axesComp.GetDO("X9PIO_DI00", ref state, returnStoredValue: false);
+					axesComp.GetDO("X9PIO_DI00", ref state, false);
 				}
 				return state;
 			}
@@ -46,7 +46,7 @@ namespace DriverLib.Engine
 				DriverManager.AxesComp axesComp = this._axesComp;
 				if (axesComp != null)
 				{
-					axesComp.GetDO("X9PIO_DI00", ref state, returnStoredValue: false);
+					axesComp.GetDO("X9PIO_DI00", ref state, false);
 				}
 				return state;
 			}
@@ -61,7 +61,7 @@ namespace DriverLib.Engine
 				DriverManager.AxesComp axesComp = this._axesComp;
 				if (axesComp != null)
 				{
-					axesComp.GetDO("X9PIO_DI08", ref state, returnStoredValue: false);
+					axesComp.GetDO("X9PIO_DI08", ref state, false);
 				}
 				return state;
 			}
@@ -78,7 +78,7 @@ namespace DriverLib.Engine
 				DriverManager.AxesComp axesComp = this._axesComp;
 				if (axesComp != null)
 				{
-					axesComp.GetDO("X9PIO_RequestDI01", ref state, returnStoredValue: false);
+					axesComp.GetDO("X9PIO_RequestDI01", ref state, false);
 				}
 				return state;
 			}

@@ -7,7 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using DriverLibrary;
 using DriverManager;
-using DriverLib.Logger;
 using DriverLib.Engine.Machine.X9.CombinedFunction;
 using Newtonsoft.Json;
 

@@ -1,4 +1,3 @@
-using DriverLib.DataRWDalDrive;
 using DriverLibrary;
 
 using Newtonsoft.Json;

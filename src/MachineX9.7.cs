@@ -7,7 +7,6 @@ using System.Diagnostics;
 using DriverLibrary;
 using System.Threading;
 using DriverLib.Engine.Machine.X9.CombinedFunction;
-using DriverLib.Engine.Machine.X9.BasicFunction;
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine

@@ -3,7 +3,6 @@ using System.Windows;
 using DriverLib.Engine.Machine.X9.CombinedFunction;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using System.Windows.Shell;
 using System.Collections.Concurrent;
 using System.Diagnostics.Contracts;
 using System.Runtime.CompilerServices;

@@ -1,4 +1,3 @@
-using DriverLib.FrameModel;
 
 namespace DriverLib.Engine
 {

@@ -1,5 +1,4 @@
 using DataRWDalDrive;
-using DriverLib.Motion;
 using DriverLibrary;
 using Newtonsoft.Json;
 using System;

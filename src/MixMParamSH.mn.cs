@@ -7,16 +7,15 @@ namespace DriverLib.Engine
     // machines take.
     public partial class MixMParamSH
     {
-
+        [JsonIgnore] public int ArmId { get => armId; set => armId = value; }
         public float AirVolume { get; set; }
-        public string ArmId { get; set; }
         public float[] AspirateDepths { get; set; }
         public int[] AspirateHeightModes { get; set; }
         public float[] AspirateSpeeds { get; set; }
         public float[] AspirateXOffsets { get; set; }
         public float[] AspirateYOffsets { get; set; }
         public int ChannelCount { get; set; }
-        public float[] Channels { get; set; }
+        public int[] Channels { get; set; }
         public float[] DispenseDepths { get; set; }
         public int[] DispenseHeightModes { get; set; }
         public float[] DispenseSpeeds { get; set; }
@@ -25,7 +24,7 @@ namespace DriverLib.Engine
         public float FollowDistance { get; set; }
         public int FollowMode { get; set; }
         public float FollowRatio { get; set; }
-        public bool IsComplateMove { get; set; }
+        public int IsComplateMove { get; set; }
         public bool IsFollow { get; set; }
         public bool IsLiquidDetect { get; set; }
         public bool IsPlungerReset { get; set; }
@@ -36,7 +35,7 @@ namespace DriverLib.Engine
         public float LiqDetSensitivity { get; set; }
         public float LiqDetStartZ { get; set; }
         public float LiqDetThreshold { get; set; }
-        public float LiquidLevels { get; set; }
+        public float[] LiquidLevels { get; set; }
         public int MixTimes { get; set; }
         public float MixVolume { get; set; }
         public float[] Spacings { get; set; }

@@ -1,4 +1,5 @@
 using DriverLibrary;
+using DriverManager;
 using System;
 using System.Collections.Generic;
 using System.Linq;

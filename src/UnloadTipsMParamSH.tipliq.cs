@@ -1,3 +1,4 @@
+using DriverLibrary;
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine
@@ -13,7 +14,13 @@ namespace DriverLib.Engine
         [JsonIgnore] public float[] TipFixDepth { get => zAxisVal; set => zAxisVal = value; }
         [JsonIgnore] public float DestinationPosition { get => basezAxisVal; set => basezAxisVal = value; }
 
-        // Depth of the tip sensor check; it has no first name.
+        /// <summary>The first channel's position: X, Y and the first Z (UnloadTips).</summary>
+        [JsonIgnore] public Point3D startPoint => new Point3D(xAxisVal, yAxisVal, zAxisVal != null && zAxisVal.Length > 0 ? zAxisVal[0] : 0f);
+
+        // Values the unload jobs read that have no first name: the tip sensor depth, the Z speed
+        // and the kind of unload (2: per channel).
         public float TipSensorDepth { get; set; }
+        public float zSpeedVal { get; set; } = 100f;
+        public int workType { get; set; }
     }
 }

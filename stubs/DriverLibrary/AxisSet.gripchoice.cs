@@ -46,6 +46,11 @@ namespace DriverLibrary
         [JsonIgnore] public string[] Tip_Axis => Tips;
         [JsonIgnore] public string[] TipAxisNames => Tips;
         [JsonIgnore] public string[] Tool => Tips;
+        [JsonIgnore] public string[] PolygonTAxises => Tips;
+        [JsonIgnore] public string[] TipAxises => Tips;
+        [JsonIgnore] public string ToolZAxis => Tips.FirstOrDefault();
+        [JsonIgnore] public string TipBase_Axis => RoleAxis("TipBase");
+        [JsonIgnore] public string ArmZAxis => Z;
         [JsonIgnore] public string TipName => Tips.FirstOrDefault();
         [JsonIgnore] public string tipMoundName => Tips.FirstOrDefault();
         [JsonIgnore] public string Axis_Z_Name_Tips => Tips.FirstOrDefault();

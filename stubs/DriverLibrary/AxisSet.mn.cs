@@ -13,6 +13,8 @@ namespace DriverLibrary
         public string STip { get; set; }
         public string SecondMotor { get; set; }
         public string TZ { get; set; }
+        /// <summary>Z at or beyond which the arm's channel is pressed onto a tip in the rack.</summary>
+        public float TipPickZ { get; set; }
         [JsonIgnore] public string x { get => X; set => X = value; }
         [JsonIgnore] public string y { get => Y; set => Y = value; }
         [JsonIgnore] public string z { get => Z; set => Z = value; }
@@ -59,6 +61,7 @@ namespace DriverLibrary
         [JsonIgnore] public string[] TipsABC { get => Tips; set => Tips = value; }
         [JsonIgnore] public string[] tips { get => Tips; set => Tips = value; }
         [JsonIgnore] public string Name { get => name; set => name = value; }
+        [JsonIgnore] public int id { get => Id; set => Id = value; }
         public HXAxis GetAxisX() => GetAxis(X);
         public HXAxis GetAxisY() => GetAxis(Y);
         public HXAxis GetAxisZ() => GetAxis(Z);

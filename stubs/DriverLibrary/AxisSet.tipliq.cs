@@ -1,6 +1,7 @@
 // Stand-in for the maker's DriverLibrary.AxisSet: the names the base machine's tip and liquid jobs read.
 // The channel lists are the arm's Tips; single axes come from the arm's Roles (config/<ModelType>/);
-// gripper names read the gripper entries already kept. A role the model's config lacks gives null.
+// the gripper is named by its jaw axis (GripperAxisName), which is also how the grippers unit finds it.
+// A role the model's config lacks gives null.
 using System;
 using Newtonsoft.Json;
 
@@ -39,10 +40,10 @@ namespace DriverLibrary
         [JsonIgnore] public string PlateName => RoleAxis("Plate");
         [JsonIgnore] public string TipSensorAxis => RoleAxis("TipSensor");
 
-        [JsonIgnore] public string GripperName => Gripper;
-        [JsonIgnore] public string MainHand => Gripper;
-        [JsonIgnore] public string LoadGripperName => Gripper;
-        [JsonIgnore] public string GripperSetName => Gripper;
+        [JsonIgnore] public string GripperName => GripperAxisName;
+        [JsonIgnore] public string MainHand => GripperAxisName;
+        [JsonIgnore] public string LoadGripperName => GripperAxisName;
+        [JsonIgnore] public string GripperSetName => GripperAxisName;
         [JsonIgnore] public string GripperZ => GripperZAxisName;
         [JsonIgnore] public string AxisGripperZ => GripperZAxisName;
         [JsonIgnore] public string GripperZName => GripperZAxisName;

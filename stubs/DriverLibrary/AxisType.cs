@@ -11,6 +11,7 @@ namespace DriverLibrary
         CultTubeZ,
         X,
         Y,
-        Z
+        Z,
+        Up
     }
 }

@@ -40,7 +40,7 @@ namespace DriverLibrary
             {
                 JToken key = item["Name"] ?? item["Id"];
                 object known = list.Cast<object>().FirstOrDefault(o => key != null && Equals(JToken.FromObject(o.GetType().GetProperty(((JProperty)key.Parent).Name).GetValue(o)).ToString(), key.ToString()));
-                if (known != null) JsonConvert.PopulateObject(item.ToString(), known, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
+                if (known != null) JsonConvert.PopulateObject(item.ToString(), known);
                 else list.Add(item.ToObject(itemType));
             }
         }

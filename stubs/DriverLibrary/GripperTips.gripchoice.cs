@@ -4,5 +4,6 @@ namespace DriverLibrary
     public partial class GripperTips
     {
         public float BufferPos { get; set; }
+        public float ReadyWidth { get; set; }
     }
 }

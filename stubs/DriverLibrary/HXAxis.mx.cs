@@ -4,5 +4,7 @@ namespace DriverLibrary
     public partial class HXAxis
     {
         public float Lower => MinPos;
+        /// <summary>Force the axis last pressed with (a grip or press sets it; 0 when idle).</summary>
+        public float CurForce { get; set; }
     }
 }

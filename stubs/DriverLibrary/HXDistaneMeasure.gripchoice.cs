@@ -31,6 +31,7 @@ namespace DriverLibrary
         [JsonIgnore] public float DeadzoneDistance => MaxFlatness;
         public float ReferenceDistance { get; set; }
         [JsonIgnore] public float ADDITEMTRACK => ReferenceDistance;
+        [JsonIgnore] public float Distance => ReferenceDistance;
         [JsonIgnore] public float DetectDistanceOffset => ReferenceDistance;
         [JsonIgnore] public float HoraceShortRangeLS => ReferenceDistance;
         [JsonIgnore] public float ReducedHeightOfTheTipRelativeToTheMeasuringPoint => ReferenceDistance;
@@ -38,10 +39,10 @@ namespace DriverLibrary
         public int DelayTime { get; set; }
         public int MeasurePointType { get; set; }
         public int MeasurePointCount { get; set; }
-        public float MeasureStepX { get; set; }
+        public int MeasureStepX { get; set; }
         public float MeasureStepY { get; set; }
-        public float Width { get; set; }
-        public float Height { get; set; }
+        public int Width { get; set; }
+        public int Height { get; set; }
         public float Spacing { get; set; }
         public int mode { get; set; }
     }

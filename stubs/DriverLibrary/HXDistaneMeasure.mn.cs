@@ -12,6 +12,7 @@ namespace DriverLibrary
         public float SafeRange { get; set; }
         public float Y { get; set; }
         public float Tolerance { get; set; }
+        public float ZAxisOffset { get; set; }
         public string XAxisName { get; set; }
         public string YAxisName { get; set; }
         public string ZAxisName { get; set; }

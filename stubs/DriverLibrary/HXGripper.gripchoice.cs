@@ -70,6 +70,9 @@ namespace DriverLibrary
         public float XSafePos { get; set; }
         public float XWaitPos { get; set; }
         public float ZWaitPos { get; set; }
+        public float MaxDeleteID { get; set; }
+        public float ArmXForGripperPos { get; set; }
+        public float ArmZForGripperPos { get; set; }
         public float DishGripperPos { get; set; }
         public float DishHeight { get; set; }
         public float DishReadyPos { get; set; }

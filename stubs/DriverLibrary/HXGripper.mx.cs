@@ -10,5 +10,6 @@ namespace DriverLibrary
         public float YieldTipCenterGrabFBPos { get; set; }
         public float YieldStartAxisyPos { get; set; }
         public bool IsTightenAllowed { get; set; }
+        public float ReferenceTipOffsetY { get; set; }
     }
 }

@@ -4,6 +4,8 @@ namespace DriverLibrary
     public partial class HXTip
     {
         public string Name { get; set; }
+        /// <summary>The Z axis that carries the channel.</summary>
+        public string ZAxis { get; set; }
         public bool HasTip { get; set; }
         public int TipType { get; set; }
         public float Volume { get; set; }

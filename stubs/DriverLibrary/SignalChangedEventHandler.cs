@@ -1,11 +1,5 @@
-// Stand-in for the maker's DriverLibrary IO signal-changed event.
+// Stand-in for the maker's DriverLibrary IO signal-changed event delegate.
 namespace DriverLibrary
 {
     public delegate void SignalChangedEventHandler(object sender, SignalChangedEventArgs e);
-
-    public partial class SignalChangedEventArgs : System.EventArgs
-    {
-        public string Name { get; set; }
-        public bool Value { get; set; }
-    }
 }

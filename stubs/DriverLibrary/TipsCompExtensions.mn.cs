@@ -19,5 +19,19 @@ namespace DriverLibrary
             if (!ok) code = AlarmCodeType.Warning;
             return ok;
         }
+        /// <summary>Liquid detection in its ref form.</summary>
+        public static bool SOPALiqDet(this TipsComp comp, ref AlarmCodeType[] codes, System.Collections.Generic.IEnumerable<string> names, float speed, float threshold,
+            float[] startZ, float[] endZ, bool smallVolume, int volume, object liquidParam, bool largeVolume, object extra)
+        {
+            bool ok = comp.SOPALiqDet(out AlarmCodeType[] c, names, speed, threshold, startZ, endZ, smallVolume, volume, liquidParam, largeVolume, extra);
+            codes = c;
+            return ok;
+        }
+        /// <summary>IsMoveStop in its out form (the instance one hands the flag back by ref).</summary>
+        public static bool IsMoveStop(this AxesComp comp, HXAxis[] axes, out bool isStop, int timeout, int delay, bool stopWhenStatusOkEnable)
+        {
+            isStop = false;
+            return comp.IsMoveStop(axes, ref isStop, timeout, delay, stopWhenStatusOkEnable);
+        }
     }
 }

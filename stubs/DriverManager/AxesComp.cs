@@ -20,7 +20,6 @@ namespace DriverManager
         public WorkCarrierParam WorkCarrierParam { get; set; }
         /// <summary>Name of the output that, when configured and off, means the drive power (IGBT) is cut.</summary>
         public string IgbtOutput { get; set; }
-        public Point3D XYZB => new Point3D(Pos(AxisSets.FirstOrDefault()?.X), Pos(AxisSets.FirstOrDefault()?.Y), Pos(AxisSets.FirstOrDefault()?.Z));
         public Dictionary<string, HXAxis> AxesComponent => Axes.ToDictionary(a => a.Name);
 
         public event SignalChangedEventHandler SignalChangedEvent;

@@ -23,9 +23,9 @@ namespace DriverManager
         public bool AbsMoveAndWaitStop(string name, float position, int speed, bool wait, int timeout) => MoveAll(new[] { name }, new[] { position });
         public bool TwoAxisAbsMoveAndWaitStop(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
         public bool MoveAbsSingleSync(string name, float position) => MoveAll(new[] { name }, new[] { position });
-        public bool MoveAbsSingleSync(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
-        public bool MoveAbsSingleSync(IEnumerable<string> names, float[] positions, int speed, bool fangXiang = true, int timeout = 60) => MoveAll(names.ToArray(), positions);
-        public bool MoveAbsDoubleSync(string a1, string a2, float p1, float p2, int speed, bool wait = true) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool MoveAbsSingleSync(string a1, string a2, float p1, float p2, int speed = 100, bool wait = true) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool MoveAbsSingleSync(IEnumerable<string> names, float[] positions, int speed = 100, bool fangXiang = true, int timeout = 60) => MoveAll(names.ToArray(), positions);
+        public bool MoveAbsDoubleSync(string a1, string a2, float p1, float p2, int speed = 100, bool wait = true) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
         public bool MoveAbs(string name, float position, int speed = 100, bool wait = true) => MoveAll(new[] { name }, new[] { position });
         public bool MoveAbs(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
         public bool AbsMove(string name, float position, int speed, bool wait, int timeout) => MoveAll(new[] { name }, new[] { position });
@@ -47,6 +47,12 @@ namespace DriverManager
         public bool ProcessD2Tip(string a1, string a2, float p1, float p2) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
         public bool MOA(string a1, string a2, float p1, float p2) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
         public bool M(string name, float position, int speed, bool wait) => MoveAll(new[] { name }, new[] { position });
+        public bool M(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool M(string a1, string a2, string a3, float p1, float p2, float p3, int speed, bool wait) => MoveAll(new[] { a1, a2, a3 }, new[] { p1, p2, p3 });
+        public bool MoveAbsAll(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool AbsMove(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool AbsMoveStop(string a1, string a2, float p1, float p2, int speed = 100, bool onlyWaitPosStop = false) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool myMove(string a1, string a2, float p1, float p2) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
         public bool myMove(string a1, string a2, string a3, float p1, float p2, float p3, int speed, bool wait) => MoveAll(new[] { a1, a2, a3 }, new[] { p1, p2, p3 });
         public bool SetMove(string a1, string a2, float p1, float p2, int moveVelocity = 100, bool IsCheckSafePos = false) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
 
@@ -68,7 +74,7 @@ namespace DriverManager
         public bool SetMoveMode(string name, AxisMoveMode mode, int speed, float acc, float dec, float t1, float t2) => Has(name);
 
         /// <summary>Moves land at once, so no listed axis is still moving when it is asked.</summary>
-        public bool IsMoveStop(HXAxis[] axes, ref bool isMoving, int interval, int timeout, bool check)
+        public bool IsMoveStop(HXAxis[] axes, ref bool isMoving, int handleCount = 100, int sleepTime = 500, bool check = true)
         {
             isMoving = axes.Any(a => a != null && a.IsRun);
             return Connected && axes.All(a => a != null);

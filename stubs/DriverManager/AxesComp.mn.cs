@@ -26,14 +26,23 @@ namespace DriverManager
         public HXAxis GetAxisByType(string name) => FindAxis(name);
         public float getLocation(HXAxis axis) => axis.Position;
 
-        /// <summary>Stopped when no listed axis is running.</summary>
+        /// <summary>Moves land at once, so no listed axis is still moving: the flag (stopped abnormally) stays false.</summary>
         public bool IsMoveStop(HXAxis[] axes, ref bool isStop)
         {
-            isStop = axes.All(a => a != null && !a.IsRun);
+            isStop = axes.Any(a => a != null && a.IsRun);
             return Connected && axes.All(a => a != null);
         }
 
-        public bool LinkMove(string name, float position, int speed) => MoveAll(new[] { name }, new[] { position });
+        /// <summary>A Z move down to the arm's tip pick height (TipPickZ in config) presses a tip onto the arm's channel.</summary>
+        public bool LinkMove(string name, float position, int speed)
+        {
+            if (!MoveAll(new[] { name }, new[] { position })) return false;
+            var set = AxisSets.FirstOrDefault(s => s.Z == name && s.TipPickZ > 0 && position >= s.TipPickZ);
+            var tip = set == null ? null : Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic.Values.OfType<TipsComp>()
+                .Select(t => t.GetTip(set.TipAxisName)).FirstOrDefault(t => t != null);
+            if (tip != null && !tip.HasTip) { tip.HasTip = true; tip.Volume = 0; }
+            return true;
+        }
         public bool LinkMove(string a1, string a2, string a3, float p1, float p2, float p3, int speed, bool wait) => MoveAll(new[] { a1, a2, a3 }, new[] { p1, p2, p3 });
         public bool Move1AxisRelative(string name, float distance, int speed, bool wait) => MoveAxisRelative(name, distance);
         public bool Move2AxesAbsolute(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
@@ -71,5 +80,43 @@ namespace DriverManager
         public void SetMoveVelRatio(int ratio) { }
         public void SetZAxisWorkParam(int value) { }
         public void StopAsix(int armId) { StopMoveAll(); }
+
+        // ---- NucleicAcid_2 / mRNA forms ----
+        public string ComeX => Name;
+        public IEnumerable<AxisSet> axesGroup => AxisSets;
+        public AxesComp axesGruoups => this;
+        public void ClearError() => ResetAxisAlarm();
+        public void ClearStop() { IsEMGStop = false; }
+        public void UpdateStatus() { }
+        public AxisSet GetArmAxisSet(int armId) => GetAxisSet(armId);
+        public AxisSet GetAxisGroup(int armId) => GetAxisSet(armId);
+        /// <summary>The arm's lifting (Z) axis.</summary>
+        public string GetArmAxisName(int armId) { var s = GetAxisSet(armId); return s?.ArmZAxisName ?? s?.Z; }
+        public string[] GetTipAxes() => AxisSets.FirstOrDefault()?.TipZAxisNames ?? new string[0];
+        public HXAxis GetAxisByName(string name) => FindAxis(name);
+        public HXAxis GetAxisHX(string name) => FindAxis(name);
+        public HXAxis GetAxisWithName(string name) => FindAxis(name);
+        /// <summary>An axis or, failing that, an arm by its name.</summary>
+        public object GetByName(string name) => (object)FindAxis(name) ?? AxisSets.FirstOrDefault(s => s.name == name);
+        public string GetAxisNameByIndex(int index) => index >= 1 && index <= Axes.Count ? Axes[index - 1].Name : null;
+        /// <summary>Positions are kept in distance units, so a pulse count reads as the distance itself.</summary>
+        public float MotorPulseToDistance(int axisIndex, float pulses) => pulses;
+        public float GetRealDist(int axisIndex) => Axes.FirstOrDefault(a => a.AxisIndex == axisIndex)?.Position ?? 0f;
+        public bool APosMove(string name, float position, int speed) => MoveAll(new[] { name }, new[] { position });
+        public bool APosMove(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool MoveAbsAsync(string name, float position, int speed) => MoveAll(new[] { name }, new[] { position });
+        public bool MoveAbsLog(string name, float position, int speed) => MoveAll(new[] { name }, new[] { position });
+        public bool MovePosAsync(string name, float position, int speed) => MoveAll(new[] { name }, new[] { position });
+        public bool MoveAbsDist(string name, float position, float speed, bool wait, int timeout) => MoveAll(new[] { name }, new[] { position });
+        public bool MoveAbsT(string name, float position, int speed, bool wait, int timeout) => MoveAll(new[] { name }, new[] { position });
+        public bool MovePos(string name, float position, int speed, bool wait, int timeout) => MoveAll(new[] { name }, new[] { position });
+        public bool MoveAbsDistXY(string a1, string a2, float p1, float p2, float speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool MoveAbsXY(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool MovePosXZ(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool MoveRangeAbs(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool MoveRel(string name, float distance, int speed, bool wait) => MoveAxisRelative(name, distance);
+        public bool RPosMove(string name, float distance, float speed, bool wait) => MoveAxisRelative(name, distance);
+        public bool SetLamp(string name, bool on) => SetIO(name, on);
+        public bool WriteOutput(string name, bool on) => SetIO(name, on);
     }
 }

@@ -19,7 +19,7 @@ namespace DriverManager
         public AxisSet GetAxisSetById(int armId) => GetAxisSet(armId);
         public HXAxis GetAxisById(string name) => FindAxis(name);
 
-        public bool MoveAbs(string name, float position, int speed, bool wait, int timeout) => MoveAll(new[] { name }, new[] { position });
+        public bool MoveAbs(string name, float position, int speed, bool wait, int runningTimeout) => MoveAll(new[] { name }, new[] { position });
         public bool AxisPosMove(string name, float position, int speed, bool wait, int timeout) => MoveAll(new[] { name }, new[] { position });
         public bool MoveAxisAbs(string name, float position, int speed, bool wait, int timeout) => MoveAll(new[] { name }, new[] { position });
         public bool SinglyCoordinateMove(string name, float position, int speed, bool wait) => MoveAll(new[] { name }, new[] { position });

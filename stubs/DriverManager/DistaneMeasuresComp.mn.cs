@@ -7,6 +7,8 @@ namespace DriverManager
     public partial class DistaneMeasuresComp
     {
         public HXDistaneMeasure getObj(string name) => GetDistanceMeasureByType(name);
+        public HXDistaneMeasure Find(string name) => GetDistanceMeasureByType(name);
+        public HXDistaneMeasure GetHXDistaneMeasure(string name) => GetDistanceMeasureByType(name);
         public new HXDistaneMeasure this[string name] => GetDistanceMeasureByType(name);
 
         /// <summary>Fails for an unknown sensor or when disconnected; the reading follows the axes' positions.</summary>

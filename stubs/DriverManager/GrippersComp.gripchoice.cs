@@ -54,7 +54,7 @@ namespace DriverManager
         public bool MoveAbsG(string name, float position, int moveVelocity, float maxTorque, int waitTime) => MoveJaw(GetGripper(name), position);
         public bool MoveAbs(string name, float position, int speed = 100, float torque = 0) => MoveNamed(name, position);
         public bool MoveTo(string name, float position, int speed, float torque, int timeout) => MoveNamed(name, position);
-        public bool AbsMoveStop(string name, float position, int speed, float torque, int timeout) => MoveNamed(name, position);
+        public bool AbsMoveStop(string name, float position, int speed = 100, float torque = 0, int timeout = 60) => MoveNamed(name, position);
         public bool MoveAbsSync(string name, float position, int speed, float torque, int timeout) => MoveNamed(name, position);
         public bool MoveAbsNoCheck(string name, float position, int speed, float torque, int timeout) => MoveNamed(name, position);
         public bool M(string name, float position, int speed) => MoveNamed(name, position);

@@ -16,6 +16,37 @@ namespace DriverManager
         public bool AbsMove(string name, float position, int speed, float torque, int timeout) => Move(name, position);
         public bool MoveAxisAsync(string name, float position, int speed, float torque, int timeout) => Move(name, position);
         public bool GrabBoard(string name, float position, float speed, float torque, int timeout) => Grip(name, position, (int)speed, torque, timeout);
+        // ---- NucleicAcid_2 / mRNA forms ----
+        public HXGripper GetByName(string name) => GetGripper(name);
+        public HXGripper Find(int id) => GetGripper(id);
+        public HXGripper GetGripperByName(string name) => GetGripper(name);
+        public HXGripper GetRealGripperDevice(string name) => GetGripper(name);
+        /// <summary>The gripper of an arm (the arm's position in the list, 1-based).</summary>
+        public string GetGripperId(int armId) => GetGripper(armId)?.Name;
+        public string GetGripYAxisName(int armId) => GetGripper(armId) is HXGripper g && g.axesDisplacement.TryGetValue("Y", out string y) ? y : null;
+        public string GetGripZAxisName(int armId) => GetGripper(armId)?.ZAxisName;
+        public float MotorPulseToDistance(int axisIndex, float pulses) => pulses;
+        public void UpdateStatus() { }
+        public bool SetForce(string name, int force) => Connected && GetGripper(name) != null;
+        public bool SetAxisForce(string axisName, int force) => Connected && FindAxis(axisName) != null;
+        public bool GHomeAxis(string name, float position, int speed, float torque, int timeout) => HomeMove(name, timeout);
+        public bool ForceMove(string name, float position, int speed, float torque, int timeout) => Move(name, position);
+        public bool GMoveAbsT(string name, float position, int speed, float torque, int timeout) => Move(name, position);
+        public bool GripperMove(string name, float position, int speed, float torque, int timeout) => Move(name, position);
+        public bool MoveAbsDist(string name, float position, float speed, float torque, int timeout) => Move(name, position);
+        public bool MoveAbsTest(string name, float position, int speed, float torque, int timeout) => Move(name, position);
+        public bool MoveAbsolute(string name, float position, int speed, float torque, int timeout) => Move(name, position);
+        public bool MovePos(string name, float position, int speed, float torque, int timeout) => Move(name, position);
+        public bool MoveGrip(string name, float position, int speed, float torque, int timeout) => MoveGripper(name, position, speed, 0, timeout);
+        public bool MoveGripperRotate(string name, float angle, int speed, float torque, int timeout) => Rotate(name, angle, speed, torque, timeout);
+        /// <summary>Moves the gripper unit's lifting (Z) axis.</summary>
+        public bool MoveZ(string name, float position, int speed, float torque, int timeout) => GetGripper(name) is HXGripper g && MoveAxis(g.ZAxisName, position);
+        public bool MoveGripperZ(string name, float position, int speed, float torque, int timeout) => MoveZ(name, position, speed, torque, timeout);
+        public bool MoveAbsoluteZ(string name, float position, int speed, float torque, int timeout) => MoveZ(name, position, speed, torque, timeout);
+        public bool GripperMoveAbsZ(string name, float position, int speed, float torque, int timeout) => MoveZ(name, position, speed, torque, timeout);
+        /// <summary>Moves the gripper unit's Y axis (axesDisplacement["Y"]).</summary>
+        public bool MoveY(string name, float position, int speed, float torque, int timeout)
+            => GetGripper(name) is HXGripper g && g.axesDisplacement.TryGetValue("Y", out string y) && MoveAxis(y, position);
         public bool GrabPlate(string name, float position, float speed, float torque, int timeout) => Grip(name, position, (int)speed, torque, timeout);
     }
 }

@@ -16,7 +16,8 @@ namespace DriverManager
         public bool LaserOn { get; private set; }
 
         public new HXTip this[string name] => GetTip(name);
-        public HXTip GetTip(string name) => Tips.FirstOrDefault(t => t.Name == name);
+        /// <summary>A channel by its name, its Z axis or its plunger.</summary>
+        public HXTip GetTip(string name) => Tips.FirstOrDefault(t => t.Name == name) ?? Tips.FirstOrDefault(t => name != null && (t.ZAxis == name || t.Plunger == name));
         public HXTip GetTipByType(string type) => Tips.FirstOrDefault(t => t.TipType.ToString() == type);
         public HXAxis GetAxisByType(string type) => FindAxis(type);
 

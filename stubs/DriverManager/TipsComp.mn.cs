@@ -67,7 +67,6 @@ namespace DriverManager
         public bool SetTips(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
         public bool MoveAbsLth(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
         public bool MoveAbsZRowSpacing(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
-        public bool MoveTipsSpacing(float y, IEnumerable<AxisPosition> positions, int speed) => positions.All(p => MoveAxis(p.Name, p.Position));
         /// <summary>Each channel Z goes to z plus its own offset.</summary>
         public bool MoveTipAbsZ(float z, float[] offsets, int speed) => MoveChannels(TipZAxisNames, z, offsets, false);
 
@@ -119,10 +118,4 @@ namespace DriverManager
         public float[] SeparationDistance { get; set; } = new float[0];
     }
 
-    /// <summary>An axis target by name.</summary>
-    public partial class AxisPosition
-    {
-        public string Name { get; set; }
-        public float Position { get; set; }
-    }
 }

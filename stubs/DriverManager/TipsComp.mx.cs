@@ -5,5 +5,7 @@ namespace DriverManager
     {
         public void SetRackArr() { }
         public bool HomeInit() => Connected;
+        /// <summary>Sets the channel separation; the per-channel distances are not kept apart.</summary>
+        public bool MoveSeparationDistance(float distance, float[] distances, int timeout) => MoveSeparationDistance(distance, timeout);
     }
 }

@@ -26,6 +26,14 @@ namespace DriverLib.Tests
         }
 
         [Fact]
+        public void IsClassExistMatchesTheFullClassName()
+        {
+            System.Reflection.Assembly assembly = typeof(MachineBase).Assembly;
+            Assert.True(MethodAction.IsClassExist(assembly, "DriverLib.Engine.MachineBase"));
+            Assert.False(MethodAction.IsClassExist(assembly, "DriverLib.Engine.NoSuchMachine"));
+        }
+
+        [Fact]
         public void HomeHomesTheX1Axes()
         {
             MachineBase machine = Start();

@@ -1,0 +1,82 @@
+using DriverLib.Engine;
+using Xunit;
+
+namespace DriverLib.Tests
+{
+    /// <summary>Model X3 (issue 9): MachineX3 created from its software number as MethodAction does.</summary>
+    public class X3Tests
+    {
+        private static MachineBase Start(bool home = true)
+        {
+            SoftwareRow.Write("Engine.MachineX3", "X3");
+            var machine = (MachineBase)System.Reflection.Assembly.Load("DriverLib").CreateInstance("DriverLib.Engine.MachineX3");
+            Assert.Equal(ResultType.Success, machine.Initialize().Result);
+            Assert.Equal(ResultType.Success, machine.Connect().Result);
+            if (home) Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            return machine;
+        }
+
+        private static bool IO(string name) => Stand.Comp<DriverManager.AxesComp>("MotionCard").IO[name];
+
+        [Fact]
+        public void HomeHomesArmTipAndGripperAxes()
+        {
+            Stand.Axis("X")?.MoveTo(100);
+            MachineBase machine = Start();
+            Assert.True(Stand.Axis("X").IsHomed);
+            Assert.Equal(0f, Stand.Axis("X").Position);
+            Assert.True(Stand.Comp<DriverManager.TipsComp>("TipsMotionCard").FindAxis("Z4").IsHomed);
+            Assert.True(Stand.Comp<DriverManager.GrippersComp>("Gripper").FindAxis("G1").IsHomed);
+        }
+
+        [Fact]
+        public void FFUAndFloodlightSwitchTheirOutputs()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.FFU(1).Result);
+            Assert.True(IO("_machineX3.info2"));
+            Assert.Equal(ResultType.Success, machine.Floodlight(1, 2).Result);
+            Assert.True(IO("_machineX3.info46"));
+            Assert.Equal(ResultType.Success, machine.SterilizingLamp(1).Result);
+            Assert.True(IO("2946"));
+            Assert.Equal(ResultType.Success, machine.SterilizingLamp(0).Result);
+            Assert.False(IO("2946"));
+        }
+
+        [Fact]
+        public void FFUSpeedWritesInRangeAndRefusesOutOfRange()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.FFUSpeed(60).Result);
+            Assert.Equal(60, Stand.Comp<DriverManager.SupportsComp>("ADPComp").FFUSpeedPercent[1]);
+            HxResult bad = machine.FFUSpeed(101);
+            Assert.Equal(ResultType.Fail, bad.Result);
+            Assert.Equal("LayTipsMoveSpeed", bad.AlarmInfo);
+        }
+
+        [Fact]
+        public void ADPUnloadTipDropsTheNamedChannelsAndRefusesAnUnknownChannel()
+        {
+            MachineBase machine = Start();
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            foreach (var tip in tips.Tips) tip.HasTip = true;
+            Assert.Equal(ResultType.Success, machine.ADPUnloadTip(1, new[] { 1, 3 }).Result);
+            Assert.False(tips.GetTip("Z1").HasTip);
+            Assert.True(tips.GetTip("Z2").HasTip);
+            Assert.False(tips.GetTip("Z3").HasTip);
+            Assert.Equal(ResultType.Fail, machine.ADPUnloadTip(1, new[] { 5 }).Result);
+        }
+
+        [Fact]
+        public void ADPCheckTipReportsHeldTipsAndRefusesAnUnknownArm()
+        {
+            MachineBase machine = Start();
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            foreach (var tip in tips.Tips) tip.HasTip = false;
+            tips.GetTip("Z2").HasTip = true;
+            Assert.Equal(0, machine.ADPCheckTip(1, out bool exist, new[] { 1, 2 }));
+            Assert.True(exist);
+            Assert.Equal(-1, machine.ADPCheckTip(9, out bool none, new[] { 1 }));
+        }
+    }
+}
