@@ -1,3 +1,5 @@
+using Newtonsoft.Json;
+
 namespace DriverLib.Engine
 {
     // Members the base MultiChoice (MachineBase.2.cs) reads.
@@ -5,7 +7,7 @@ namespace DriverLib.Engine
     {
         public int Id { get; set; }
         public int[] ArmIds { get; set; }
-        public int ChannelCount { get => channelCount; set => channelCount = value; }
+        [JsonIgnore] public int ChannelCount { get => channelCount; set => channelCount = value; }
         public int[] TipPoses { get; set; }
         public float[] YPoses { get; set; }
         public float[] ZPoses { get; set; }

@@ -1,9 +1,11 @@
+using Newtonsoft.Json;
+
 namespace DriverLib.Engine
 {
     // Members the base Choice (MachineBase.31.cs, MachineBase.30.cs) reads.
     public partial class ChoiceMParam
     {
-        public int ArmId { get => armId; set => armId = value; }
+        [JsonIgnore] public int ArmId { get => armId; set => armId = value; }
         public int SpotNum { get; set; }
         public float PickPosX { get; set; }
         public float PickPosY { get; set; }
@@ -18,8 +20,8 @@ namespace DriverLib.Engine
         public int TipMoundId { get; set; }
         public float TipHighAtTipMound { get; set; }
         public float TipPosAtTipMound { get; set; }
-        public float X { get => xAxisVal; set => xAxisVal = value; }
-        public float Y { get => yAxisVal; set => yAxisVal = value; }
+        [JsonIgnore] public float X { get => xAxisVal; set => xAxisVal = value; }
+        [JsonIgnore] public float Y { get => yAxisVal; set => yAxisVal = value; }
         public float IncreaseZ { get; set; }
         public float IncreaseBufferPos { get; set; }
     }

@@ -1,9 +1,11 @@
+using Newtonsoft.Json;
+
 namespace DriverLib.Engine
 {
     // Members the base Choice(ChoiceMParamSH) (MachineBase.32.cs) reads.
     public partial class ChoiceMParamSH
     {
-        public int ArmId { get => armId; set => armId = value; }
+        [JsonIgnore] public int ArmId { get => armId; set => armId = value; }
         public float XAxis { get; set; }
         public float YAxis { get; set; }
         public float[] ZAxis { get; set; }

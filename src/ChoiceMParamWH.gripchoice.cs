@@ -1,9 +1,11 @@
+using Newtonsoft.Json;
+
 namespace DriverLib.Engine
 {
     // Members the base Choice(ChoiceMParamWH) (DriverLib.Engine.2.cs) reads.
     public partial class ChoiceMParamWH
     {
-        public int ArmId { get => armId; set => armId = value; }
+        [JsonIgnore] public int ArmId { get => armId; set => armId = value; }
         public float LDZ_POS_CAN_STRETCHING { get; set; }
         public float PARA_CHOICE_POSE_X { get; set; }
         public float PARA_CHOICE_POSE_Y { get; set; }

@@ -1,10 +1,12 @@
+using Newtonsoft.Json;
+
 namespace DriverLib.Engine
 {
     // Members the base Coating(CoatingMParam) versions read (MachineBase.10/.11/.8/.9.cs, DriverLib.Engine.RobotQuery.cs).
     public partial class CoatingMParam
     {
-        public int ArmId { get => armId; set => armId = value; }
-        public int ArmID { get => armId; set => armId = value; }
+        [JsonIgnore] public int ArmId { get => armId; set => armId = value; }
+        [JsonIgnore] public int ArmID { get => armId; set => armId = value; }
         public float Speed { get; set; }
         // MachineBase.10.cs
         public float WriteArea { get; set; }

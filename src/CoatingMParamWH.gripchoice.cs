@@ -1,9 +1,11 @@
+using Newtonsoft.Json;
+
 namespace DriverLib.Engine
 {
     // Members the base Coating(CoatingMParamWH) versions read (MachineBase.12/.13.cs, MachineBase_Z6_Coating.cs).
     public partial class CoatingMParamWH
     {
-        public float CoatingSpeed { get => coatingSpeed; set => coatingSpeed = value; }
+        [JsonIgnore] public float CoatingSpeed { get => coatingSpeed; set => coatingSpeed = value; }
         public float SafeHeight { get; set; }
         // MachineBase.12.cs
         public int tipsNum { get; set; }

@@ -1,9 +1,7 @@
-using DataRWDalDrive;
 using DriverLibrary;
-using DriverManager;
+using DriverLib.Tools;
 using Newtonsoft.Json;
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -699,7 +697,7 @@ namespace DriverLib.Engine
                 catch (Exception)
                 {
                 }
-                this.LogInfo(GetLangTextByKey("unload") + hxresult.ToJson());
+                LogInfo(GetLangTextByKey("unload") + hxresult.ToJson());
             }
         }
     }

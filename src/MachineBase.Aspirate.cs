@@ -1054,7 +1054,7 @@ namespace DriverLib.Engine
 
                 #endregion
 
-                result.Result = moveTipsResult1 ? ResultType.Done : ResultType.Busy;
+                result.Result = moveTipsResult1 ? ResultType.Success : ResultType.Fail;
                 if (moveTipsResult1) result.AlarmCode = AlarmCodeType.No_Alarm;
 
                 return result;

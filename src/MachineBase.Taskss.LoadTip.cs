@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using DriverLibrary;
 using Newtonsoft.Json;
 using System.Threading;
-using System.IO.Ports;
 
 #pragma warning disable CS0108 // Member hides inherited member; missing new keyword
 

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
 using DriverLibrary;
 using Newtonsoft.Json;
-using System.Diagnostics;
 
 namespace DriverLib.Engine
 {

@@ -192,6 +192,65 @@ namespace DriverLib.Engine
 
         #endregion
 
+        #region Aspirate with the SH parameters (MachineBase.Aspirate)
+
+        /// <summary>Waits the delay (ms) a step asks for after it.</summary>
+        protected void WaitDelay(int milliseconds) { if (milliseconds > 0) Thread.Sleep(milliseconds); }
+        protected void ReleaseToken(CancellationTokenSource cts) => cts?.Cancel();
+        protected void TaskFinishNicely(Task task) { try { task.Wait(); } catch (AggregateException) { } }
+
+        /// <summary>Watcher beside the SH aspirate: answers pause and stop requests.</summary>
+        protected void CheckTipAxisInDangerPos() => WaitPause();
+
+        protected string GetAlarmMsg(string key) => MessageLookup.Get(key);
+        protected string GetEmergencyInfo() => nameof(GetEmergencyInfo);
+
+        #endregion
+
+        #region Dispense with the WH parameters (MachineBase.23)
+
+        protected string GetLangTextByKey(string key) => MessageLookup.Get(key);
+        protected Point3D GetTipPoint(AxisSet arm, Point3D first, int tip) => arm.GetTipPoint(first, tip);
+
+        /// <summary>Watchers beside a dispense: they answer pause and stop requests until cancelled.</summary>
+        protected void DispenseMonitor(DispenseMParamWH param, CancellationToken token) => TaskWorking(token);
+        protected void DispenseMonitor(DispenseMParamSH param, CancellationToken token) => TaskWorking(token);
+
+        protected void OnDebugNotify(string message) => Trace.WriteLine(message);
+
+        protected string GetArmIdNotValidInfo() => nameof(GetArmIdNotValidInfo);
+        protected string GetDispenseFailInfo() => nameof(GetDispenseFailInfo);
+        protected string GetDispenseInfoText() => nameof(GetDispenseInfoText);
+        protected string GetEmgInfo() => nameof(GetEmgInfo);
+        protected string GetExceedTipMaxVolumeInfo() => nameof(GetExceedTipMaxVolumeInfo);
+        protected string GetGripperClampFailInfo() => nameof(GetGripperClampFailInfo);
+        protected string GetGripperRotateFailInfo() => nameof(GetGripperRotateFailInfo);
+        protected string GetGripperYMoveFailInfo() => nameof(GetGripperYMoveFailInfo);
+        protected string GetGripperZHomeFailInfo() => nameof(GetGripperZHomeFailInfo);
+        protected string GetHomeInfo() => nameof(GetHomeInfo);
+        protected string GetInitInfo() => nameof(GetInitInfo);
+        protected string GetMixAspirateFailInfo() => nameof(GetMixAspirateFailInfo);
+        protected string GetMixDispenseFailInfo() => nameof(GetMixDispenseFailInfo);
+        protected string GetMixMoveFailInfo() => nameof(GetMixMoveFailInfo);
+        protected string GetParamErrorInfo() => nameof(GetParamErrorInfo);
+        protected string GetSafeZInvalidInfo() => nameof(GetSafeZInvalidInfo);
+        protected string GetSetMixSpeedFailInfo() => nameof(GetSetMixSpeedFailInfo);
+        protected string GetSetSpeedFailInfo() => nameof(GetSetSpeedFailInfo);
+        protected string GetTipMountCheckInfo() => nameof(GetTipMountCheckInfo);
+        protected string GetTipVolumeNotEnoughInfo() => nameof(GetTipVolumeNotEnoughInfo);
+        protected string GetTouchOffXMoveFailInfo() => nameof(GetTouchOffXMoveFailInfo);
+        protected string GetTouchOffXReturnFailInfo() => nameof(GetTouchOffXReturnFailInfo);
+        protected string GetTouchOffYMoveFailInfo() => nameof(GetTouchOffYMoveFailInfo);
+        protected string GetTouchOffYReturnFailInfo() => nameof(GetTouchOffYReturnFailInfo);
+        protected string GetTouchOffZMoveFailInfo() => nameof(GetTouchOffZMoveFailInfo);
+        protected string GetUnSupportModelInfo() => nameof(GetUnSupportModelInfo);
+        protected string GetVolumeInvalidInfo() => nameof(GetVolumeInvalidInfo);
+        protected string GetXYMoveFailInfo() => nameof(GetXYMoveFailInfo);
+        protected string GetZMoveFailInfo() => nameof(GetZMoveFailInfo);
+        protected string GetZRiseFailInfo() => nameof(GetZRiseFailInfo);
+
+        #endregion
+
         #region UnloadTips, Coatingup (MachineBase.46)
 
         /// <summary>Interrupt handlers of the running jobs, by arm.</summary>

@@ -1,8 +1,6 @@
 using DriverLibrary;
-using DriverManager;
 using Newtonsoft.Json;
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;

@@ -1,5 +1,3 @@
-using DriverManager;
-using DataRWDalDrive;
 
 namespace DriverLib.Engine
 {

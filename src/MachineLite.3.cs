@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
-using Newtonsoft.Json;
 using DriverLibrary;
 using System.Reflection;
 using System.Threading;

@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using DataRWDalDrive;
 using DriverLibrary;
-using DriverManager;
 using Newtonsoft.Json;
 
 #endregion

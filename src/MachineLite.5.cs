@@ -6,7 +6,6 @@ using System.Threading;
 using DriverLibrary;
 using DriverManager;
 using Newtonsoft.Json;
-using DriverLib.Engine.Properties;
 
 namespace DriverLib.Engine
 {

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Threading;
 using DriverLibrary;
 using DriverManager;
-using DriverLib.Engine;
-using DriverLib.Engine.Properties;
 
 namespace DriverLib.Engine
 {

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
 using DriverLibrary;
 using DriverManager;
 using Newtonsoft.Json;

@@ -1,4 +1,5 @@
 using DriverLibrary;
+using DriverManager;
 
 namespace DriverLib.Engine
 {

@@ -622,7 +622,7 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 // Every failure path returns early, so by this point needSwitch is true and the
                 // step is reported OK with its alarm code cleared.
-                result.Result = needSwitch == true ? ResultType.OK : ResultType.Fail;
+                result.Result = needSwitch == true ? ResultType.Success : ResultType.Fail;
                 if (needSwitch)
                     result.AlarmCode = AlarmCodeType.NONE;
             }

@@ -389,7 +389,7 @@ public partial class MachineLite200 : MachineBase
             // ArmIds, and an unknown id becomes 0. The bound check below rejects positions past
             // ArmNum.
             var armId = ArmIds.FindIndex(p => p == param.armId) + 1;
-            var armAxis = GetAxisSet(armId);
+            var armAxis = _axesComp.GetAxisSet(armId);
             if (armAxis == null || armId > ArmNum)
             {
                 o.AlarmInfo = GetE("AxisNotFoundInfo");

@@ -113,7 +113,7 @@ namespace DriverLib.Engine
                 // a 1-based station number. For example, with ArmIds [5, 7] and Arm 7 the id is 2.
                 // An arm missing from ArmIds yields -1 + 1 = 0.
                 int id = this.ArmIds.FindIndex((int a) => a == param.Arm) + 1;
-                AxisSet axes = this.GetAxisSet(id);
+                AxisSet axes = this._axesComp.GetAxisSet(id);
                 if (axes == null || id > this.ArmNum)
                 {
                     result.AlarmInfo = this.GetUnNewInfo();
@@ -291,7 +291,7 @@ namespace DriverLib.Engine
                 // armId is overwritten with its 1-based position in ArmIds, with 0 when it is
                 // absent. The original value is not kept for later use.
                 armId = ArmIds.FindIndex((int a) => a == armId) + 1;
-                AxisSet axes = this.GetAxisSet(armId); //还原Robot真实的工位号
+                AxisSet axes = this._axesComp.GetAxisSet(armId); //还原Robot真实的工位号
                 if (axes == null)
                 {
                     result.AlarmInfo = this.GetUnNewInfo();
@@ -366,7 +366,7 @@ namespace DriverLib.Engine
                     return result;
                 }
                 armId = ArmIds.FindIndex((int a) => a == armId) + 1;
-                AxisSet axes = this.GetAxisSet(armId); //还原Robot真实的工位号
+                AxisSet axes = this._axesComp.GetAxisSet(armId); //还原Robot真实的工位号
                 if (axes == null)
                 {
                     result.AlarmInfo = this.GetUnNewInfo();
@@ -451,7 +451,7 @@ namespace DriverLib.Engine
                     return result;
                 }
                 armId = ArmIds.FindIndex((int a) => a == armId) + 1;
-                AxisSet axes = this.GetAxisSet(armId); //还原Robot真实的工位号
+                AxisSet axes = this._axesComp.GetAxisSet(armId); //还原Robot真实的工位号
                 if (axes == null)
                 {
                     result.AlarmInfo = this.GetUnNewInfo();

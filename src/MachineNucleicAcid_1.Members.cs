@@ -168,14 +168,6 @@ namespace DriverLib.Engine
         #endregion
     }
 
-    internal delegate void NucleicAcidLog(string format, params object[] args);
-
-    internal static class NucleicAcidLogExtensions
-    {
-        public static void Write(this NucleicAcidLog log, string message) => log(message);
-        public static void MyLog(this NucleicAcidLog log, string message) => log(message);
-    }
-
     /// <summary>The engine-language table of the NucleicAcid_1 choice: every text is its key.</summary>
     internal sealed class NucleicAcidMessages
     {

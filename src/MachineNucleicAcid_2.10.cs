@@ -315,7 +315,7 @@ namespace DriverLib.Engine
                 // First throws if no gripper axis short name starts with "open". The exception is
                 // caught below and reported as the alarm text.
                 var gripperAxis = this._grippersComp.Axes.First(w => w.ShortName.ToLower().StartsWith("open"));
-                this.SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperZAxis }, true);
+                this.SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperZAxisName }, true);
                 // The result is kept in isAxesMove1 and not checked here, so a failed open does
                 // not abort homing. It only decides later whether the gripper re-home step runs.
                 bool isAxesMove1 = isHomeTip = this._grippersComp.Move(axisSet.GripperName, gripperAxis.GetPositionMax(), 100, 100f, 10);
@@ -388,7 +388,7 @@ namespace DriverLib.Engine
                 {
                     //抓手归零
                     gripperAxis = this._grippersComp.Axes.First(w => w.ShortName.ToLower().StartsWith("open"));
-                    this.SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperZAxis }, true);
+                    this.SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperZAxisName }, true);
                     isHomeTip = this._grippersComp.Move(axisSet.GripperName, gripperAxis.GetPositionMax(), 100, 100f, 10);
                     if (!this.CheckAndResponseInterruptSignal(result, out result))
                         return result;

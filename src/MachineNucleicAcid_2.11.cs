@@ -109,15 +109,15 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(res, out res)) return res;
                     }
 
-                    HXAxis gripperZ = _grippersComp.Axes.First(a => a.Name == axisSet.GripperZAxis);
+                    HXAxis gripperZ = _grippersComp.Axes.First(a => a.Name == axisSet.GripperZAxisName);
                     // The gripper is raised 3 units past its safe position before X and Y move, so
                     // it clears the deck during horizontal travel.
                     float safeZ = gripperZ.SafePosition + 3f;
-                    SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperZAxis }, true);
+                    SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperZAxisName }, true);
                     ok = _grippersComp.MoveGripperZ(axisSet.GripperName, safeZ, 100, 100f, 10);
                     if (!ok)
                     {
-                        res.AlarmInfo = moveFailError.Replace("{0}", axisSet.GripperZAxis);
+                        res.AlarmInfo = moveFailError.Replace("{0}", axisSet.GripperZAxisName);
                         return res;
                     }
                     if (!CheckAndResponseInterruptSignal(res, out res)) return res;

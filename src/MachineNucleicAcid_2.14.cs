@@ -167,9 +167,9 @@ namespace DriverLib.Engine
                         return HxRes;
                 }
 
-                HXAxis gripperXAxis = _grippersComp.Axes.First(m => m.Id == axisSet.GripperXId);
+                HXAxis gripperXAxis = _grippersComp.Axes.First(m => m.Name == axisSet.GripperXId);
                 float gripperX = gripperXAxis.Position;
-                float currentY = _axesComp.Axes.First(m => m.Id == axisSet.AxisYId).Position;
+                float currentY = _axesComp.Axes.First(m => m.Name == axisSet.AxisYId).Position;
                 // Y is brought back to 0 only when it is positive, so a negative or near-zero Y is
                 // left where it is.
                 if (currentY > 0f && Math.Abs(currentY) > 0.01)
@@ -186,7 +186,7 @@ namespace DriverLib.Engine
                         return HxRes;
                 }
 
-                float currentZ = _axesComp.Axes.First(m => m.Id == axisSet.AxisZId).Position;
+                float currentZ = _axesComp.Axes.First(m => m.Name == axisSet.AxisZId).Position;
                 HXGripper hXGripper1 = (HXGripper)this._grippersComp.Find(axisSet.gripperId);
                 // The gripper is cleared from the path only when some point lies beyond the
                 // gripper's AvoidX. Otherwise the row stays clear of it.
@@ -200,7 +200,7 @@ namespace DriverLib.Engine
                         DosResult = this._grippersComp.CheckObjectInHand(axisSet.gripperId, false, ref DosBool, true);
                         if (DosResult & DosBool)
                         {
-                            HXAxis gripperZAxis = _grippersComp.Axes.First(m => m.Id == axisSet.GripperZId);
+                            HXAxis gripperZAxis = _grippersComp.Axes.First(m => m.Name == axisSet.GripperZId);
                             if (Math.Abs(gripperZAxis.Position) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new[] { axisSet.GripperZId }, true);

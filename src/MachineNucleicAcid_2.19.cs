@@ -60,7 +60,7 @@ namespace DriverLib.Engine
                 // what rejects it.
                 armId = ArmIds.FindIndex(t => t == armId) + 1;
                 // Arms not registered as an AxisSet are treated the same as an unknown arm.
-                AxisSet axisSet = _axesComp.Axes(armId) as AxisSet;
+                AxisSet axisSet = _axesComp.GetAxisSet(armId) as AxisSet;
                 if (axisSet == null)
                 {
                     res.AlarmInfo = LangResource.Instance.AbnormalArmRegisteredAxis();
@@ -197,7 +197,7 @@ namespace DriverLib.Engine
                     return res;
                 }
                 armId = ArmIds.FindIndex(t => t == armId) + 1;
-                AxisSet axisSet = _axesComp.Axes(armId) as AxisSet;
+                AxisSet axisSet = _axesComp.GetAxisSet(armId) as AxisSet;
                 if (axisSet == null)
                 {
                     res.AlarmInfo = LangResource.Instance.AbnormalArmRegisteredAxis();
@@ -324,7 +324,7 @@ namespace DriverLib.Engine
                 }
 
                 armId = ArmIds.FindIndex(t => t == armId) + 1;
-                AxisSet axisSet = _axesComp.Axes(armId) as AxisSet;
+                AxisSet axisSet = _axesComp.GetAxisSet(armId) as AxisSet;
                 if (axisSet == null)
                 {
                     res.AlarmInfo = LangResource.Instance.AbnormalArmRegisteredAxis();
@@ -462,7 +462,7 @@ namespace DriverLib.Engine
                 }
 
                 armId = ArmIds.FindIndex(t => t == armId) + 1;
-                AxisSet axisSet = _axesComp.Axes(armId) as AxisSet;
+                AxisSet axisSet = _axesComp.GetAxisSet(armId) as AxisSet;
                 if (axisSet == null)
                 {
                     res.AlarmInfo = LangResource.Instance.AbnormalArmRegisteredAxis();
@@ -480,7 +480,7 @@ namespace DriverLib.Engine
                 for (int i = 0; i < channelId.Length; i++)
                 {
                     // Volume limits come from the tip object for each channel, not from the axis.
-                    HXTip tip = _tipsComp.Tips(axisSet[channelId[i] - 1]) as HXTip;
+                    HXTip tip = _tipsComp.GetTip(axisSet[channelId[i] - 1]) as HXTip;
                     // S is a volume. The target is the current tip volume plus distance, checked
                     // only against MaxVolume. For example, volume 100 + distance 50 = 150, which
                     // is accepted when MaxVolume is 200. The method returns at the first channel
@@ -533,7 +533,7 @@ namespace DriverLib.Engine
                     }, moveTipCts.Token);
                 }
 
-                var axisList = channelId.Select(t => _tipsComp.Tips(axisSet[t - 1]));
+                var axisList = channelId.Select(t => _tipsComp.GetTip(axisSet[t - 1]));
                 // The moving axis names are recorded before aspirating or dispensing.
                 SetCurrentMoveAxisNames(axisList.Select(t => t.Name), true);
                 DriverLibrary.AlarmCodeType[] alarmCodeType = null;
@@ -589,7 +589,7 @@ namespace DriverLib.Engine
             // CheckTipMound succeeds.
             int ret = -1;
             armId = ArmIds.FindIndex(t => t == armId) + 1;
-            AxisSet axisSet = _axesComp.Axes(armId) as AxisSet;
+            AxisSet axisSet = _axesComp.GetAxisSet(armId) as AxisSet;
             // An arm past ArmNum is rejected as well as an unknown arm. Both give -1 with isExist
             // false.
             if (axisSet == null || armId > ArmNum)

@@ -126,7 +126,7 @@ namespace DriverLib.Engine
                 // waits on this task on every exit path.
                 task = Task.Factory.StartNew(delegate ()
                 {
-                    this.FlickerLightsByTick(20, MachineBase.SignalNames.MoveStop, cts.Token);
+                    this.FlickerLightsByTick(20, SignalNames.MoveStop, cts.Token);
                 }, cts.Token);
                 IEnumerable<string> tip_names = Enumerable.Select<int, string>(param.TipIndex, (int i) => axisSet.GetTipName(i));
                 List<HXAxis> z_axes = Enumerable.ToList<HXAxis>(Enumerable.Select<string, HXAxis>(axisSet.Axes, (string i) => this._axesComp.ItemByName(i)));

@@ -87,6 +87,30 @@ namespace DriverLib.Engine
         private void InitializeMachine() { }
         private static void InitializeStatic() { }
 
+        /// <summary>
+        /// Drop point of channel <paramref name="index"/> (1-based) of an arm: the start point
+        /// shifted by the arm's channel gap for each channel before it.
+        /// </summary>
+        protected Point3D GetPosByIndex(AxisSet axisSet, Point3D start, int index)
+            => new Point3D(start.X, start.Y + (index - 1) * axisSet.ChannelGap, start.Z);
+
+        /// <summary>
+        /// Flashes the signal light <paramref name="signal"/> (an output of that name) every
+        /// <paramref name="tick"/> ms until the token is cancelled, then leaves it off.
+        /// </summary>
+        protected void FlickerLightsByTick(int tick, SignalNames signal, CancellationToken token)
+        {
+            string output = signal.ToString();
+            bool on = false;
+            while (!token.IsCancellationRequested)
+            {
+                on = !on;
+                _axesComp?.SetDO(output, on);
+                token.WaitHandle.WaitOne(tick);
+            }
+            _axesComp?.SetDO(output, false);
+        }
+
         protected string LoadLanguageByKey(string key) => key;
 
         protected void Debug(string message) => base.WriteLog(message);

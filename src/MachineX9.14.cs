@@ -30,7 +30,7 @@ namespace DriverLib.Engine
             if (channelId != null)
             {
                 // Channel ids are translated before logging and lookup, so the log shows the
-                // translated values used to index AxisChoiceChannelS.
+                // translated values (1-based) used to index AxisChoiceChannelS.
                 channelId = ChannelTranslation.ChannelTransForm(channelId);
                 LogHelper.Info("ADPCheckTip channelId: " + string.Join<int>(",", channelId));
             }
@@ -50,7 +50,7 @@ namespace DriverLib.Engine
             {
                 return -1;
             }
-            bool result = _tipsComp.CheckTipMound(channelId.Select(c => axisSet.AxisChoiceChannelS[c]), true, out isTipMissing, out checkedChannels);
+            bool result = _tipsComp.CheckTipMound(channelId.Select(c => axisSet.AxisChoiceChannelS[c - 1]), true, out isTipMissing, out checkedChannels);
             // isExist is true when a tip is reported missing or fewer channels were checked than
             // requested, e.g. 8 requested and 7 checked.
             isExist = isTipMissing || checkedChannels.Count != channelId.Length;

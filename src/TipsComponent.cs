@@ -1,3 +1,4 @@
+// Not in the build yet: the NucleicAcid_2 model (issue 20) that uses these helpers does not compile so far.
 namespace DriverLib.Engine
 {
     /// <summary>

@@ -17,7 +17,7 @@ namespace DriverLibrary
         [JsonIgnore] public int Index => Id;
         [JsonIgnore] public string CAxes => X;
         [JsonIgnore] public string SAxes => Y;
-        [JsonIgnore] public string ZAxes => Z;
+        [JsonIgnore] public string ZAxes => Tips.FirstOrDefault();
         [JsonIgnore] public string BAxes => RoleAxis("B");
         [JsonIgnore] public string Jaw => GripperAxisName;
         [JsonIgnore] public string GAxes => Gripper;

@@ -12,6 +12,10 @@ namespace DriverLibrary
         X,
         Y,
         Z,
-        Up
+        Up,
+        BigKawasaki,
+        Denso,
+        Epson,
+        Yamaha
     }
 }

@@ -9,5 +9,7 @@ namespace DriverLibrary
             message = !Connected ? Name + ":Disconnected" : IsEMGStop ? Name + ":EMGStop" : "";
             return Connected && !IsEMGStop;
         }
+
+        public HXAxis ItemByName(string name) => FindAxis(name);
     }
 }

@@ -30,11 +30,15 @@ namespace DriverLibrary
         public float GetRealPos() => Position;
         public float GetCurPos() => Position;
 
+        /// <summary>Raised with the new position after each move (the tips on this axis listen).</summary>
+        public event System.Action<float> Moved;
+
         /// <summary>Lands at the target at once when it lies inside the configured range.</summary>
         public bool MoveTo(float position)
         {
             if (IsAlarm || position < MinPos || position > MaxPos) return false;
             Position = position;
+            Moved?.Invoke(position);
             return true;
         }
         public void Home()

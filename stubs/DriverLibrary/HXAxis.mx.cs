@@ -6,5 +6,11 @@ namespace DriverLibrary
         public float Lower => MinPos;
         /// <summary>Force the axis last pressed with (a grip or press sets it; 0 when idle).</summary>
         public float CurForce { get; set; }
+        /// <summary>False for a channel switched off in config; the jobs skip it.</summary>
+        public bool Usable { get; set; } = true;
+        /// <summary>"tip" for a pipetting channel's Z axis.</summary>
+        public string AxisControlType { get; set; }
+        public double PosActual => Position;
+        public float GetPositionWithDirection() => Position;
     }
 }

@@ -11,5 +11,13 @@ namespace DriverLibrary
         public float YieldStartAxisyPos { get; set; }
         public bool IsTightenAllowed { get; set; }
         public float ReferenceTipOffsetY { get; set; }
+        /// <summary>Arm X beyond which the gripper must be parked before the arm travels.</summary>
+        public float VacuumOnDo { get; set; }
+        public float GetVacuumOnDoWithDirection() => VacuumOnDo;
+        public float AxisZPosOnWork { get; set; }
+        public float GripperZOnWork { get; set; }
+        /// <summary>R beyond which the gripper is in the tip work area, and its safe R.</summary>
+        public float WorkAreaR { get; set; }
+        public float SafePosR { get; set; }
     }
 }

@@ -12,7 +12,15 @@ namespace DriverLibrary
         public float MaxVolume { get; set; }
         public float Position { get; set; }
         public float HostAxisPlace { get; set; }
+        /// <summary>Depth of the tip rack: a press of the channel's Z axis to it (or deeper) mounts a tip; 0 never does.</summary>
+        public float PickZ { get; set; }
         public string TipName => Name;
+
+        /// <summary>The channel's Z axis reached z.</summary>
+        public void PressTo(float z)
+        {
+            if (PickZ > 0 && z >= PickZ) HasTip = true;
+        }
         public HXTipState TipState => new HXTipState { Mounted = HasTip, VolumePosTheoretical = Volume };
     }
 }

@@ -4,5 +4,8 @@ namespace DriverLibrary
     public partial class HXTip
     {
         public int TipId { get; set; }
+        public float GetPositionWithDirection() => Position;
+        /// <summary>False for a channel switched off in config; the jobs skip it.</summary>
+        public bool Usable { get; set; } = true;
     }
 }

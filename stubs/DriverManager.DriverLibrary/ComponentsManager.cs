@@ -64,6 +64,10 @@ namespace DriverManager.DriverLibrary
                 if (comp is SupportsComp s) SupportsComp.CurrentInstance ??= s;
                 if (comp is DistaneMeasuresComp d) DistaneMeasuresComp.CurrentInstance ??= d;
             }
+            // A channel's tip is pressed on by its Z axis.
+            foreach (var tip in components.Values.OfType<TipsComp>().SelectMany(t => t.Tips))
+                if (tip.ZAxis != null && axes.TryGetValue(tip.ZAxis, out var z))
+                    z.Moved += tip.PressTo;
             var all = axes.Values.ToList();
             foreach (var comp in components.Values.OfType<AxesComp>())
                 foreach (var set in comp.AxisSets) set.Members = all;

@@ -10,6 +10,9 @@ namespace DriverManager
         public RobotArm Robot(int id) { var set = GetAxisSet(id); return set == null ? null : new RobotArm { Set = set }; }
         public void RobotReset() => ResetAxisAlarm();
         public bool MoveAbsSingleAsync(string name, float position, int speed) => MoveAxis(name, position);
+        public bool MoveAbsSCurve(string name, float position, int speed, bool wait, int timeout) => MoveAll(new[] { name }, new[] { position });
+        public bool MoveAbsSCurve(string name1, string name2, float position1, float position2, int speed, bool wait) => MoveAll(new[] { name1, name2 }, new[] { position1, position2 });
+        public bool ResetAxisZ(string name, float position, int speed, bool wait, int timeout) => MoveAll(new[] { name }, new[] { position });
         public void HomeAxesInit() { foreach (var a in Axes) a.IsHomed = false; }
     }
 }

@@ -78,5 +78,43 @@ namespace DriverLib.Tests
             Assert.True(exist);
             Assert.Equal(-1, machine.ADPCheckTip(9, out bool none, new[] { 1 }));
         }
+        private static LoadTipsMParamSH LoadParam(params int[] channels) => new LoadTipsMParamSH
+        {
+            armId = 1, channelId = channels, xAxisVal = 100, yAxisVal = 150, zAxisVal = new float[] { 90, 92, 94 },
+            basezAxisVal = 40, loadModel = 1, presstippower = 5, yChannelGapVal = 9, ElasticityFL = 10
+        };
+
+        [Fact]
+        public void LoadTipMountsTheRequestedChannelsOnlyAfterHome()
+        {
+            MachineBase machine = Start(home: false);
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            foreach (var tip in tips.Tips) tip.HasTip = false;
+            HxResult early = machine.LoadTip(LoadParam(1, 2, 3));
+            Assert.Equal(ResultType.Fail, early.Result);
+            Assert.Equal("milia039442812956646", early.AlarmInfo);
+            Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            Assert.Equal(ResultType.Success, machine.LoadTip(LoadParam(1, 2, 3)).Result);
+            Assert.True(tips.GetTip("Z1").HasTip && tips.GetTip("Z3").HasTip);
+            Assert.False(tips.GetTip("Z4").HasTip);
+            // A channel that already holds a tip is refused.
+            Assert.Equal(ResultType.Fail, machine.LoadTip(LoadParam(3)).Result);
+        }
+
+        [Fact]
+        public void UnloadTipDropsTheTipsAndRefusesADuplicateChannel()
+        {
+            MachineBase machine = Start();
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            foreach (var tip in tips.Tips) tip.HasTip = true;
+            var param = new UnloadTipsMParamSH { armId = 1, channelId = new[] { 1, 3 }, xAxisVal = 120, yAxisVal = 200, zAxisVal = new float[] { 80, 80 }, TipSafezPos = 20, WorkAxisZ = 30 };
+            Assert.Equal(ResultType.Success, machine.UnloadTip(param).Result);
+            Assert.False(tips.GetTip("Z1").HasTip);
+            Assert.True(tips.GetTip("Z2").HasTip);
+            Assert.Equal(120f, Stand.Axis("X").Position);
+            param.channelId = new[] { 2, 2 };
+            Assert.Equal(ResultType.Fail, machine.UnloadTip(param).Result);
+            Assert.True(tips.GetTip("Z2").HasTip);
+        }
     }
 }

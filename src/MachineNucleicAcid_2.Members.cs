@@ -1,0 +1,116 @@
+// Not in the build yet: the NucleicAcid_2 model (issue 20) that uses these helpers does not compile so far.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using DriverLibrary;
+using DriverManager;
+using Newtonsoft.Json;
+
+namespace DriverLib.Engine
+{
+    /// <summary>
+    /// The helpers the NucleicAcid_2 jobs call: message lookups (every text is its key, as in the other
+    /// message tables), logging, and the small motion and background steps, each as its callers use it.
+    /// </summary>
+    public partial class MachineNucleicAcid_2
+    {
+        #region Messages
+        private string GetAxisSetNullInfo() => MessageLookup.Get(nameof(GetAxisSetNullInfo));
+        private string GetBackInfo() => MessageLookup.Get(nameof(GetBackInfo));
+        private string GetDeviceDisconnectInfo() => MessageLookup.Get(nameof(GetDeviceDisconnectInfo));
+        private string GetEMGInfo() => MessageLookup.Get(nameof(GetEMGInfo));
+        private string GetEMGStopInfo() => MessageLookup.Get(nameof(GetEMGStopInfo));
+        private string GetGripperInstallTipFailInfo() => MessageLookup.Get(nameof(GetGripperInstallTipFailInfo));
+        private string GetHomeCommandInfo() => MessageLookup.Get(nameof(GetHomeCommandInfo));
+        private string GetHomeInfo() => MessageLookup.Get(nameof(GetHomeInfo));
+        private string GetHomeMoveFailInfo() => MessageLookup.Get(nameof(GetHomeMoveFailInfo));
+        private string GetInitInfo() => MessageLookup.Get(nameof(GetInitInfo));
+        private string GetInitializeInfo() => MessageLookup.Get(nameof(GetInitializeInfo));
+        private string GetInstanceAbnormalInfo() => MessageLookup.Get(nameof(GetInstanceAbnormalInfo));
+        private string GetIsEMGStopInfo() => MessageLookup.Get(nameof(GetIsEMGStopInfo));
+        private string GetLanguageInfo_Error() => MessageLookup.Get(nameof(GetLanguageInfo_Error));
+        private string GetLanguageInfo_HeightOutOfRange() => MessageLookup.Get(nameof(GetLanguageInfo_HeightOutOfRange));
+        private string GetLanguageInfo_T13_37_Moveinfo() => MessageLookup.Get(nameof(GetLanguageInfo_T13_37_Moveinfo));
+        private string GetLoadCommandIdInfo() => MessageLookup.Get(nameof(GetLoadCommandIdInfo));
+        private string GetLoadCommandInfo() => MessageLookup.Get(nameof(GetLoadCommandInfo));
+        private string GetMoveAlarmBDRobotInfo() => MessageLookup.Get(nameof(GetMoveAlarmBDRobotInfo));
+        private string GetMoveAlarmInfo() => MessageLookup.Get(nameof(GetMoveAlarmInfo));
+        private string GetMoveAlarmXAxisInfo() => MessageLookup.Get(nameof(GetMoveAlarmXAxisInfo));
+        private string GetMoveAlarmXYInfo() => MessageLookup.Get(nameof(GetMoveAlarmXYInfo));
+        private string GetMoveAlarmYCCetInfo() => MessageLookup.Get(nameof(GetMoveAlarmYCCetInfo));
+        private string GetMoveAlarmYCSInfo() => MessageLookup.Get(nameof(GetMoveAlarmYCSInfo));
+        private string GetMoveTipAlarmInfo() => MessageLookup.Get(nameof(GetMoveTipAlarmInfo));
+        private string GetMoveXAlarmInfo() => MessageLookup.Get(nameof(GetMoveXAlarmInfo));
+        private string GetMoveZAlarmInfo() => MessageLookup.Get(nameof(GetMoveZAlarmInfo));
+        private string GetParamInfo() => MessageLookup.Get(nameof(GetParamInfo));
+        private string GetParamName() => MessageLookup.Get(nameof(GetParamName));
+        private string GetParameterNumberRangeerror() => MessageLookup.Get(nameof(GetParameterNumberRangeerror));
+        private string GetPlateNumberAlarmInfo() => MessageLookup.Get(nameof(GetPlateNumberAlarmInfo));
+        private string GetPosAlarmInfo() => MessageLookup.Get(nameof(GetPosAlarmInfo));
+        private string GetRecordAndRecoveryInfo() => MessageLookup.Get(nameof(GetRecordAndRecoveryInfo));
+        private string GetSdkCallFailInfo() => MessageLookup.Get(nameof(GetSdkCallFailInfo));
+        private string GetSubLiquidZPositionInfo() => MessageLookup.Get(nameof(GetSubLiquidZPositionInfo));
+        private string GetSubSpeedInfo() => MessageLookup.Get(nameof(GetSubSpeedInfo));
+        private string GetTipLengthAlarmInfo() => MessageLookup.Get(nameof(GetTipLengthAlarmInfo));
+        private static string armIdError => MessageLookup.Get(nameof(armIdError));
+        private static string dropTipError => MessageLookup.Get(nameof(dropTipError));
+        private static string emgStopError => MessageLookup.Get(nameof(emgStopError));
+        private static string gripperRotateError => MessageLookup.Get(nameof(gripperRotateError));
+        private static string notInitializeError => MessageLookup.Get(nameof(notInitializeError));
+        private static string paramsMouldError => MessageLookup.Get(nameof(paramsMouldError));
+        private static string EmergInfo => MessageLookup.Get(nameof(EmergInfo));
+        private static string HomeInfo => MessageLookup.Get(nameof(HomeInfo));
+        private static string InitialInfo => MessageLookup.Get(nameof(InitialInfo));
+        /// <summary>"{0}" stands for the axes that failed to home or move.</summary>
+        private static string homeFailError => MessageLookup.Get(nameof(homeFailError)) + " {0}";
+        private static string moveFailError => MessageLookup.Get(nameof(moveFailError)) + " {0}";
+        private static string GetResourceStr(string key) => MessageLookup.Get(key);
+        private static string ReadInfoFromResource(string key) => MessageLookup.Get(key);
+        private const string COMMASEPARATE = ",";
+        /// <summary>The name of this model's debug log.</summary>
+        private const string DebgLogFile = "NucleicAcid_2";
+        #endregion
+
+        #region Background steps of the jobs
+        /// <summary>Watches for a stop request while a job runs: a Stop command halts the axes and ends the watch.</summary>
+        private void WaitForInterrupt(CancellationToken token)
+        {
+            while (!token.WaitHandle.WaitOne(50))
+            {
+                if (currentInterruptCammand == InterruptCammand.Stop)
+                {
+                    _axesComp?.StopMoveAll();
+                    return;
+                }
+            }
+        }
+        private void MonitorInterruptSignal(CancellationToken token) => WaitForInterrupt(token);
+        private void MonitorTipState(CancellationToken token) => WaitForInterrupt(token);
+        private void MonitorDispense(CancellationToken token) => WaitForInterrupt(token);
+        private void RespondInterruptSignal(CancellationToken token) => WaitForInterrupt(token);
+        private void MoveAxesCSTask(CancellationToken token) => WaitForInterrupt(token);
+        private void RunBackHomeMonitor(CancellationToken token) => WaitForInterrupt(token);
+        private void releaseCoreAxis(CancellationToken token) => WaitForInterrupt(token);
+        private void WatchInterruptSignal(CancellationTokenSource source) => WaitForInterrupt(source.Token);
+        private void Local01_RefreshTrajState(CancellationTokenSource source) => WaitForInterrupt(source.Token);
+        /// <summary>Takes the channel spacing from where the channels' Y axes stand.</summary>
+        private void _updateTipDynamicDistTask()
+        {
+            var ys = _tipsComp.TipsX.Select(a => a.Position).ToArray();
+            _tipsComp.tips.SeparationDistance = ys.Skip(1).Select((y, i) => y - ys[i]).ToArray();
+        }
+        private static void TerminateInterruptThread(CancellationTokenSource source) => Tools.CancelTokenSourceSafe(source);
+        private static void JoinCancelTaskTimeOut(CancellationTokenSource source) => source?.Cancel();
+        private static void DisposeTakeTask(Task task) => Tools.TaskHandle(task);
+        private bool IsInterruptRequested() => currentInterruptCammand != InterruptCammand.None;
+        #endregion
+
+        #region Logs
+        private void WriteLog(object message) => base.WriteLog((string)message);
+        private NucleicAcidLog Log => (format, args) => WriteLog(args == null || args.Length == 0 ? format : string.Format(format, args));
+        private void Local_WriteLog(string message) => base.WriteLog(message);
+        #endregion
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for the maker's DriverLibrary.AxisSet: the names the X3 rail arm uses for its axes (tip Z
+// axes, R axis, gripper axes, work Z axis), from config/<ModelType>/Components.json.
+using System.Linq;
+using Newtonsoft.Json;
+
+namespace DriverLibrary
+{
+    public partial class AxisSet
+    {
+        [JsonIgnore] public string[] AxisZNames => Tips;
+        [JsonIgnore] public string AxisZName => Z;
+        [JsonIgnore] public string AxisXName => X;
+        public string RAxis { get; set; }
+        public string ArmAxis { get; set; }
+        public string GripperRAxis { get; set; }
+        public string GripperXAxis { get; set; }
+        public string GripperAxisZName { get; set; }
+        public string WorkAxisZ { get; set; }
+        /// <summary>Distance between neighbouring channels of the arm.</summary>
+        public float ChannelGap { get; set; } = 9f;
+
+        /// <summary>Name of channel <paramref name="index"/> (1-based).</summary>
+        public string GetTipName(int index) => Tips[index - 1];
+    }
+}

@@ -1,0 +1,129 @@
+using DriverLib.Engine;
+using DriverLibrary;
+using DriverManager;
+using Xunit;
+
+namespace DriverLib.Tests
+{
+    /// <summary>Tip and liquid jobs of the base machine (issues 4 and 5), joined through MethodAction as the host does.</summary>
+    public class TipLiquidTests
+    {
+        private static MachineBase Start(bool tipOnP = true)
+        {
+            SoftwareRow.Write("ASPIPETTES", "X1");
+            MachineBase machine = MethodAction.Instance;
+            Assert.Equal(ResultType.Success, machine.Initialize().Result);
+            Assert.Equal(ResultType.Success, machine.Connect().Result);
+            Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            foreach (HXTip t in Tips.Tips) { t.HasTip = false; t.Volume = 0; }
+            Tips.FindAxis("P").Home();
+            if (tipOnP) Assert.True(Tips.MountTip("P"));
+            return machine;
+        }
+
+        private static TipsComp Tips => Stand.Comp<TipsComp>("TipsMotionCard");
+
+        private static AspirateMParam Aspirate(float volume) => new AspirateMParam
+        {
+            armId = 1, xAxisVal = 100, yAxisVal = 120, zAxisVal = 20, wellzAxisVal = 80, pAxisVal = volume,
+            aspirateSpeed = 50, aspirateAcceleration = 50, aspirateDeceleration = 50, aspirateEnterSpeed = 50, aspirateOutSpeed = 50,
+            isBeforeAir = true, beforeAirpAxisVal = 10,
+        };
+
+        private static DispenseMParam Dispense(float volume) => new DispenseMParam
+        {
+            armId = 1, xAxisVal = 200, yAxisVal = 120, zAxisVal = 20, wellzAxisVal = 60, pAxisVal = volume,
+            dispenseSpeed = 50, dispenseAcceleration = 50, dispenseDeceleration = 50, dispenseEnterSpeed = 50, dispenseOutSpeed = 50,
+        };
+
+        [Fact]
+        public void AspirateDrawsAirAndLiquidIntoTheTipAndRetracts()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.Aspirate(Aspirate(50)).Result);
+            Assert.Equal(60f, Tips.GetTip("P").Volume);
+            Assert.Equal(60f, Stand.Axis("P").Position);
+            Assert.Equal(100f, Stand.Axis("X").Position);
+            Assert.Equal(20f, Stand.Axis("Z").Position);
+        }
+
+        [Fact]
+        public void AspirateWithoutATipOrPastTheTipIsRefused()
+        {
+            MachineBase machine = Start(tipOnP: false);
+            Assert.Equal("2111", machine.Aspirate(Aspirate(50)).AlarmInfo);
+            Start();
+            Assert.Equal(ResultType.Fail, machine.Aspirate(Aspirate(400)).Result);
+            Assert.Equal(0f, Tips.GetTip("P").Volume);
+        }
+
+        [Fact]
+        public void DispenseGivesBackOnlyWhatTheTipHolds()
+        {
+            MachineBase machine = Start();
+            machine.Aspirate(Aspirate(50));
+            Assert.Equal(ResultType.Success, machine.Dispense(Dispense(30)).Result);
+            Assert.Equal(30f, Tips.GetTip("P").Volume);
+            Assert.Equal(20f, Stand.Axis("Z").Position);
+            Assert.StartsWith("DisDirectionDisAbnormal(100, 30)", machine.Dispense(Dispense(100)).AlarmInfo);
+        }
+
+        [Fact]
+        public void MixCyclesTheVolumeAndBlowsOutThePreAir()
+        {
+            MachineBase machine = Start();
+            var mix = new MixMParam
+            {
+                armId = 1, xAxisVal = 200, yAxisVal = 120, zAxisVal = 20, wellzAxisVal = 50, wellBottomzAxisVal = 90,
+                mixCount = 3, mixvolume = 40, beforeAirpAxisVal = 5,
+                mixAspiratePositionValue = 2, mixAspirateDistance = 5, mixDispensePositionValue = 1, mixDispenseDistance = 5,
+            };
+            Assert.Equal(ResultType.Success, machine.Mix(mix).Result);
+            Assert.Equal(0f, Tips.GetTip("P").Volume);
+            Assert.Equal(20f, Stand.Axis("Z").Position);
+            Assert.Equal("MixMachineModelIlleagl", machine.Mix(new MixMParamWH()).AlarmInfo);
+        }
+
+        [Fact]
+        public void WhFlavoursBelongToOtherModels()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Fail, machine.LoadTip(new LoadTipsMParamWH { armId = 1 }).Result);
+            Assert.Equal(ResultType.Fail, machine.UnloadTip(new UnloadTipsMParamWH { armId = 1 }).Result);
+            Assert.Equal(ResultType.Fail, machine.Aspirate(new AspirateMParamWH { armId = 1 }).Result);
+            Assert.True(Tips.GetTip("P").HasTip);
+        }
+
+        [Fact]
+        public void ManualMovesDriveXYAndTheGantryZAndStopAtTheRange()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.XMoveRight(1, 10).Result);
+            Assert.Equal(ResultType.Success, machine.ADPYMoveForward(1, 15).Result);
+            Assert.Equal(ResultType.Success, machine.ADPZDown(1, 5).Result);
+            Assert.Equal(10f, Stand.Axis("X").Position);
+            Assert.Equal(15f, Stand.Axis("Y").Position);
+            Assert.Equal(5f, Stand.Axis("Z").Position);
+            Assert.Equal(ResultType.Fail, machine.XMoveLeft(1, 50).Result);
+            Assert.Equal(10f, Stand.Axis("X").Position);
+        }
+
+        [Fact]
+        public void ADPCheckTipReportsEachChannel()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(0, machine.ADPCheckTip(1, out bool[] mounted, new[] { 1, 2 }));
+            Assert.Equal(new[] { true, false }, mounted);
+            Assert.Equal(-1, machine.ADPCheckTip(1, out mounted, null));
+        }
+
+        [Fact]
+        public void UnloadTipsLiftsZToTheBaseHeight()
+        {
+            MachineBase machine = Start();
+            machine.ADPZDown(1, 40);
+            Assert.True(machine.UnloadTips("{\"armId\":1,\"basezAxisVal\":10,\"workType\":0}").Result);
+            Assert.Equal(10f, Stand.Axis("Z").Position);
+        }
+    }
+}
