@@ -12,6 +12,9 @@ namespace DriverLib.Engine
         public float X_OffSet { get; set; }
         public float Y_OffSet { get; set; }
         public float Z { get; set; }
-        public int Z_OffSet { get; set; }
+        public float Z_OffSet { get; set; }
+
+        /// <summary>The parameter as JSON text: Choice logs it and reads its copy back from it.</summary>
+        public override string ToString() => Newtonsoft.Json.JsonConvert.SerializeObject(this);
     }
 }

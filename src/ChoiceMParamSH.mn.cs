@@ -1,3 +1,4 @@
+// Not in the build yet: the NucleicAcid_2 model (issue 20) that reads these names does not compile so far.
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine
@@ -11,16 +12,16 @@ namespace DriverLib.Engine
         public float AdditionalHeight { get; set; }
         public float AdditionalLength { get; set; }
         public float CheckTo { get; set; }
-        public float CultureDishName { get; set; }
+        public string CultureDishName { get; set; }
         public float[] HandlDist { get; set; }
         public float HandlZ { get; set; }
-        public float NSeat { get; set; }
-        public string[] Name { get; set; }
+        public int NSeat { get; set; }
+        public string Name { get; set; }
         public int[] Num { get; set; }
         public bool OneStepMode { get; set; }
         public float TrayAX { get; set; }
         public float TrayAY { get; set; }
         public float[] TrayAZ { get; set; }
-        public float UodCameraPoint { get; set; }
+        public string UodCameraPoint { get; set; }
     }
 }

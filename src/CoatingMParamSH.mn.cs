@@ -1,3 +1,4 @@
+// Not in the build yet: the NucleicAcid_2 model (issue 20) that reads these names does not compile so far.
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine
@@ -12,7 +13,7 @@ namespace DriverLib.Engine
         public int ArmIndex { get; set; }
         public int[] ClampCommandInit { get; set; }
         public string CultureName { get; set; }
-        public float CulturePosition { get; set; }
+        public string CulturePosition { get; set; }
         public int INumber { get; set; }
         public float InitX { get; set; }
         public float InitY { get; set; }
@@ -24,7 +25,7 @@ namespace DriverLib.Engine
         public float MixHeight { get; set; }
         public float SepSepDistance { get; set; }
         public float[] SeparationDistance { get; set; }
-        public float[] TipSpacing { get; set; }
+        public float TipSpacing { get; set; }
         public int TriggerModeWord { get; set; }
         public float ZHeight { get; set; }
     }

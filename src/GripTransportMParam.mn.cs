@@ -35,7 +35,7 @@ namespace DriverLib.Engine
         public string LeftOrRight { get; set; }
         public string MorS { get; set; }
         public int Num { get; set; }
-        public float DeviceName { get; set; }
+        public string DeviceName { get; set; }
         public int Direction { get; set; }
         public float FingerPressOffset { get; set; }
         public float FingerReleaseOffset { get; set; }
@@ -45,7 +45,7 @@ namespace DriverLib.Engine
         public float SafeZPos { get; set; }
         public float SafetyDownZPos { get; set; }
         public float SafetyUpZPosition { get; set; }
-        public float[] SeparationDistance { get; set; }
+        public float SeparationDistance { get; set; }
         public bool SwitchModeFromRailless2RailForGrippingOneTip { get; set; }
         public Point TargetPos { get; set; }
         public int TipType { get; set; }

@@ -1,3 +1,4 @@
+// Not in the build yet: the NucleicAcid_2 model (issue 20) that reads these names does not compile so far.
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine
@@ -9,15 +10,19 @@ namespace DriverLib.Engine
     {
 
         public float DirectAndSpacing { get; set; }
-        public float ParamsRefresh { get; set; }
-        public float SetCurrentPipsIntervalDistances { get; set; }
-        public float SetTipSeparationDistances { get; set; }
-        public float SetsTipZMoveTo { get; set; }
+        public float TipSeparationDistance { get; set; }
+        public float CurrentPipsIntervalDistance { get; set; }
+        public float[] TipZMoveTo { get; set; }
+        /// <summary>The spacing, first-channel Y and Z targets the load worked out from the channel points.</summary>
+        public void SetTipSeparationDistances(float value) => TipSeparationDistance = value;
+        public void SetCurrentPipsIntervalDistances(float value) => CurrentPipsIntervalDistance = value;
+        public void SetsTipZMoveTo(float[] value) => TipZMoveTo = value;
+        /// <summary>Brings the derived spacing into the per-gap spacings the load moves with.</summary>
+        public void ParamsRefresh() { if (TipSeparationDistance > 0 && TipSeparationDistances != null) for (int i = 0; i < TipSeparationDistances.Length; i++) TipSeparationDistances[i] = TipSeparationDistance; }
         public float StartX { get; set; }
         public float TarZ { get; set; }
         public int[] TipIndexs { get; set; }
         public float[] TipSeparationDistances { get; set; }
-        public float[] TipZMoveTo { get; set; }
         public TipsComponent[] TipsComponents { get; set; }
     }
 }

@@ -1,5 +1,4 @@
 using DriverLibrary;
-using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;

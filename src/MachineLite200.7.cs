@@ -1,9 +1,7 @@
-using DriverLib.Engine.Properties;
 using DriverLibrary;
 using DriverManager;
 using Newtonsoft.Json;
 using System;
-using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 

@@ -1,13 +1,10 @@
-using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
-using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using DriverLibrary;
 using AxisSet = DriverLibrary.AxisSet;
 using DriverManager;
-using DriverLib.Engine.Properties;
 
 namespace DriverLib.Engine
 {

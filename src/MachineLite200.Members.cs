@@ -1,11 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using DriverLibrary;
 using DriverManager;
-using Newtonsoft.Json;
 
 namespace DriverLib.Engine
 {

@@ -1254,7 +1254,7 @@ namespace DriverLib.Engine
                     }
                 }
 
-                rt.Result = IsMound ? ResultType.Finish : ResultType.Fail;
+                rt.Result = IsMound ? ResultType.Success : ResultType.Fail;
                 // On success, AlarmCode is reset to 0 even if a continue mode set it to 1 earlier.
                 if (IsMound) rt.AlarmCode = 0;
                 return rt;

@@ -111,6 +111,10 @@ namespace DriverLib.Engine
             _axesComp?.SetDO(output, false);
         }
 
+        // Helpers of Mix: an axis position and a channel fault code.
+        private static float AxisVal(HXAxis axis) => axis.Position;
+        private static AlarmCodeType ErrorCodeParse(int code) => (AlarmCodeType)code;
+
         protected string LoadLanguageByKey(string key) => key;
 
         protected void Debug(string message) => base.WriteLog(message);

@@ -1,4 +1,5 @@
 using System;
+using DriverLibrary;
 using System.Runtime.CompilerServices;
 
 #pragma warning disable IDE0060, IDE0066, CA1822

@@ -23,6 +23,9 @@ namespace DriverLib.Engine
         [JsonIgnore] public float DispenseHeightOffset { get => mixDispenseDistance; set => mixDispenseDistance = value; }
         [JsonIgnore] public float DispenseSpeed { get => mixDispenseSpeed; set => mixDispenseSpeed = value; }
 
+        /// <summary>The parameter as JSON: the SH mix logs it and reads its working copy back from it.</summary>
+        public override string ToString() => JsonConvert.SerializeObject(this);
+
         // Values the SH mix reads that have no first name.
         public float CirculatedSpeed { get; set; }
         public bool IsInvalid { get; set; }

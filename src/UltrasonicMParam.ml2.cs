@@ -13,7 +13,7 @@ namespace DriverLib.Engine
         public int MeasurementMode { get; set; }
         public float StartXposition { get; set; }
         public float StartYposition { get; set; }
-        public float[] XCoordinateArray { get; set; }
-        public float[] YCoordinateArray { get; set; }
+        public float[] XCoordinateArray { get; set; } = new float[0];
+        public float[] YCoordinateArray { get; set; } = new float[0];
     }
 }

@@ -12,7 +12,7 @@ namespace DriverLib.Engine
         public float Length { get; set; }
         public float[] MeasuringGroups { get; set; }
         public float[] MeasuringYs { get; set; }
-        public string[] Name { get; set; }
+        public string Name { get; set; }
         public float StartX { get; set; }
         public float StartY { get; set; }
         public float Width { get; set; }

@@ -1,3 +1,4 @@
+// Not in the build yet: the NucleicAcid_2 model (issue 20) that reads these names does not compile so far.
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine
@@ -8,7 +9,7 @@ namespace DriverLib.Engine
     public partial class UnloadTipsMParamSH
     {
 
-        public string ToJson { get; set; }
+        public string ToJson() => JsonConvert.SerializeObject(this);
         public bool isMoveAway { get; set; }
         public float moveAwayXDis { get; set; }
         public float moveAwayZDis { get; set; }

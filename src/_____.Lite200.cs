@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using DriverLibrary;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
-using System.Diagnostics.CodeAnalysis;
 
 namespace DriverLib.Engine
 {

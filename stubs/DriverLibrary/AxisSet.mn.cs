@@ -1,5 +1,6 @@
 // Stand-in for the maker's DriverLibrary.AxisSet: the role names the NucleicAcid_1/NucleicAcid_2/mRNA
 // machines read. Plain ones come from config/<ModelType>/Components.json; the others read the same value.
+using System.Linq;
 using Newtonsoft.Json;
 
 namespace DriverLibrary
@@ -12,7 +13,9 @@ namespace DriverLibrary
         public string A { get; set; }
         public string STip { get; set; }
         public string SecondMotor { get; set; }
-        public string TZ { get; set; }
+        /// <summary>The transfer Z axes (the first is the transfer arm's).</summary>
+        public string[] TZ { get; set; } = new string[0];
+        public bool TestOrigin { get; set; }
         /// <summary>Z at or beyond which the arm's channel is pressed onto a tip in the rack.</summary>
         public float TipPickZ { get; set; }
         [JsonIgnore] public string x { get => X; set => X = value; }
@@ -38,11 +41,11 @@ namespace DriverLibrary
         public string RailZAxis { get; set; }
         public string TipSAxis { get; set; }
         public string AxisXId { get; set; }
-        public int AxisYId { get; set; }
-        public int AxisZId { get; set; }
-        public int GripperXId { get; set; }
-        public int GripperZId { get; set; }
-        public int gripperId { get; set; }
+        public string AxisYId { get; set; }
+        public string AxisZId { get; set; }
+        public string GripperXId { get; set; }
+        public string GripperZId { get; set; }
+        public string gripperId { get; set; }
         /// <summary>The channels' Y (spacing) axes and Z axes, one per channel.</summary>
         public string[] TipYAxisNames { get; set; } = new string[0];
         public string[] TipZAxisNames { get; set; } = new string[0];
@@ -62,6 +65,8 @@ namespace DriverLibrary
         [JsonIgnore] public string[] tips { get => Tips; set => Tips = value; }
         [JsonIgnore] public string Name { get => name; set => name = value; }
         [JsonIgnore] public int id { get => Id; set => Id = value; }
+        /// <summary>The name of a channel by its position (0-based).</summary>
+        public string this[int index] => Tips[index];
         public HXAxis GetAxisX() => GetAxis(X);
         public HXAxis GetAxisY() => GetAxis(Y);
         public HXAxis GetAxisZ() => GetAxis(Z);
@@ -71,6 +76,6 @@ namespace DriverLibrary
         public string GetYMotorName() => Y;
         public string GetFirstMotorName() => Z;
         public string GetSecondMotorName() => SecondMotor;
-        public string GetTZMotorName() => TZ;
+        public string GetTZMotorName() => TZ.FirstOrDefault();
     }
 }

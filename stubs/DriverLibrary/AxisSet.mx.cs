@@ -16,6 +16,10 @@ namespace DriverLibrary
         public string GripperXAxis { get; set; }
         public string GripperAxisZName { get; set; }
         public string WorkAxisZ { get; set; }
+        [JsonIgnore] public string[] AllAxis => Tips;
+        public string GripperTransferAxis { get; set; }
+        public string GripperCorrectAxis { get; set; }
+        public string PitchAxis { get; set; }
         /// <summary>Distance between neighbouring channels of the arm.</summary>
         public float ChannelGap { get; set; } = 9f;
 

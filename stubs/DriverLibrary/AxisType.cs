@@ -16,6 +16,9 @@ namespace DriverLibrary
         BigKawasaki,
         Denso,
         Epson,
-        Yamaha
+        Yamaha,
+        Gripper,
+        GripperLeft,
+        TipLeft
     }
 }

@@ -22,6 +22,8 @@ namespace DriverLibrary
         public int AxisIndex { get; set; }
         public string ShortName { get; set; }
         public bool TestOrigin { get; set; }
+        /// <summary>Height the channels keep clear of this axis' carriage, from config.</summary>
+        public float TipAvoidHeight { get; set; }
         /// <summary>The last target sent to the axis; equal to the position, as every move lands at once.</summary>
         [JsonIgnore] public bool isSend => true;
         [JsonIgnore] public string name => Name;
@@ -38,9 +40,11 @@ namespace DriverLibrary
         [JsonIgnore] public float HomePosition => 0f;
         [JsonIgnore] public float SafePosition => SafePos;
         [JsonIgnore] public float UpperLimitValue => MaxPos;
+        [JsonIgnore] public float MaxPosition => MaxPos;
         [JsonIgnore] public float LimitPostive => MaxPos;
         public float GetCurrentPos() => Position;
         public float GetPositionMin() => MinPos;
+        public float GetPositionMax() => MaxPos;
         public float CurrentValue() => Position;
         public float GetAxisPosition() => Position;
     }

@@ -8,6 +8,7 @@ namespace DriverLibrary
         public float CurForce { get; set; }
         /// <summary>False for a channel switched off in config; the jobs skip it.</summary>
         public bool Usable { get; set; } = true;
+        public bool Enabled { get; set; } = true;
         /// <summary>"tip" for a pipetting channel's Z axis.</summary>
         public string AxisControlType { get; set; }
         public double PosActual => Position;

@@ -13,6 +13,11 @@ namespace DriverLibrary
         public float Y { get; set; }
         public float Tolerance { get; set; }
         public float ZAxisOffset { get; set; }
+        public float MeasurePosOffsetX { get; set; }
+        public float MeasurePosOffsetY { get; set; }
+        public float SensorStabilizationTime { get; set; }
+        public float AllowMeasurementDifferenceMax { get; set; }
+        public float AllowMaximumMeasureInterval { get; set; }
         public string XAxisName { get; set; }
         public string YAxisName { get; set; }
         public string ZAxisName { get; set; }

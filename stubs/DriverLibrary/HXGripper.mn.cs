@@ -63,9 +63,18 @@ namespace DriverLibrary
         public float zLowerLimit { get; set; }
         public float zUpperLimit { get; set; }
         /// <summary>Axis names of the gripper unit by role ("X", "Y", "Z").</summary>
-        public System.Collections.Generic.Dictionary<string, string> axesDisplacement { get; set; } = new System.Collections.Generic.Dictionary<string, string>();
+        public AxisRoleMap axesDisplacement { get; set; } = new AxisRoleMap();
         public System.Collections.Generic.Dictionary<string, string> axesClampClosed { get; set; } = new System.Collections.Generic.Dictionary<string, string>();
         [Newtonsoft.Json.JsonIgnore] public string gripperName { get => Name; set => Name = value; }
         [Newtonsoft.Json.JsonIgnore] public HXAxis gripAxis => new HXAxis { Name = AxisName };
+    }
+}
+
+namespace DriverLibrary
+{
+    /// <summary>Axis names by role; Values lists them in the configured order.</summary>
+    public partial class AxisRoleMap : System.Collections.Generic.Dictionary<string, string>
+    {
+        public new string[] Values => System.Linq.Enumerable.ToArray(base.Values);
     }
 }

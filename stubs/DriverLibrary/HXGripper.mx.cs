@@ -19,5 +19,15 @@ namespace DriverLibrary
         /// <summary>R beyond which the gripper is in the tip work area, and its safe R.</summary>
         public float WorkAreaR { get; set; }
         public float SafePosR { get; set; }
+        /// <summary>Gripper and gripper-Z positions for carrying a corrected object.</summary>
+        public float TransferPos { get; set; }
+        public float ObjectCorrectTransferPos { get; set; }
+        /// <summary>Resets the gripper's state (open, holding nothing) when <paramref name="isReset"/>.</summary>
+        public void Cx1(bool isReset)
+        {
+            if (!isReset) return;
+            IsOpen = true;
+            IsHolding = false;
+        }
     }
 }

@@ -4,6 +4,11 @@ namespace DriverLibrary
     public partial class HXTip
     {
         public int TipId { get; set; }
+        /// <summary>Code of the channel's last fault (0: none).</summary>
+        public int ErrorCode { get; set; }
+        /// <summary>Z at which the channel last found liquid.</summary>
+        public float DetectedZ { get; set; }
+        public float TipVol => MaxVolume;
         public float GetPositionWithDirection() => Position;
         /// <summary>False for a channel switched off in config; the jobs skip it.</summary>
         public bool Usable { get; set; } = true;

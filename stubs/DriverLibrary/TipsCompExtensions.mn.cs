@@ -1,4 +1,4 @@
-// Stand-in for the maker's TipsComp overloads for one channel that hand the alarm code back by ref,
+// Stand-in for the maker's TipsComp/AxesComp overloads that hand codes and flags back by ref,
 // as the NucleicAcid_1/NucleicAcid_2/mRNA machines call them.
 using DriverManager;
 
@@ -6,17 +6,17 @@ namespace DriverLibrary
 {
     public static partial class TipsCompExtensions
     {
-        /// <summary>One channel drawing a volume; the code is set only on failure.</summary>
-        public static bool Aspirate(this TipsComp comp, ref AlarmCodeType code, string name, float volume, bool isAir, bool isWait)
+        /// <summary>Several channels drawing (Aspirate) or giving back (Dispense) their volumes; follow settings are accepted.</summary>
+        public static bool Aspirate(this TipsComp comp, ref AlarmCodeType[] codes, System.Collections.Generic.IEnumerable<string> names, float[] volumes, bool follow, int followMode,
+            float followDistance, float followRatio, bool isDetect, bool isWait) => comp.Aspirate(ref codes, names, volumes, isDetect, isWait);
+        public static bool Aspirate(this TipsComp comp, ref AlarmCodeType[] codes, System.Collections.Generic.IEnumerable<string> names, float[] volumes, bool follow, bool isFollow,
+            float immersionDepth, float containerArea, bool isDetect, bool isWait) => comp.Aspirate(ref codes, names, volumes, isDetect, isWait);
+        public static bool Dispense(this TipsComp comp, ref AlarmCodeType[] codes, System.Collections.Generic.IEnumerable<string> names, float[] volumes, bool follow, int followMode,
+            float followDistance, float followRatio, float[] speeds, bool isWait)
         {
-            bool ok = comp.Aspirate(out string _, new[] { name }, new[] { volume }, false, isWait);
-            if (!ok) code = AlarmCodeType.Warning;
-            return ok;
-        }
-        public static bool Dispense(this TipsComp comp, ref AlarmCodeType code, string name, float volume, float speed, bool isWait)
-        {
-            bool ok = comp.Dispense(out string _, new[] { name }, new[] { volume }, new[] { speed }, isWait);
-            if (!ok) code = AlarmCodeType.Warning;
+            var list = System.Linq.Enumerable.ToList(names);
+            bool ok = comp.Dispense(out string failed, list, volumes, speeds ?? new float[list.Count], isWait);
+            codes = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(list, n => n == failed && !ok ? AlarmCodeType.Warning : AlarmCodeType.None));
             return ok;
         }
         /// <summary>Liquid detection in its ref form.</summary>
@@ -33,5 +33,7 @@ namespace DriverLibrary
             isStop = false;
             return comp.IsMoveStop(axes, ref isStop, timeout, delay, stopWhenStatusOkEnable);
         }
+        public static bool Dispense(this TipsComp comp, ref AlarmCodeType[] codes, System.Collections.Generic.IEnumerable<string> names, float[] volumes, bool follow, bool isFollow,
+            float immersionDepth, float containerArea, float[] speeds, bool isWait) => comp.Dispense(ref codes, names, volumes, follow, 0, immersionDepth, containerArea, speeds, isWait);
     }
 }

@@ -89,6 +89,7 @@ namespace DriverManager
         public void ClearStop() { IsEMGStop = false; }
         public void UpdateStatus() { }
         public AxisSet GetArmAxisSet(int armId) => GetAxisSet(armId);
+        public AxisSet GetAxisSet(uint armId) => GetAxisSet((int)armId);
         public AxisSet GetAxisGroup(int armId) => GetAxisSet(armId);
         /// <summary>The arm's lifting (Z) axis.</summary>
         public string GetArmAxisName(int armId) { var s = GetAxisSet(armId); return s?.ArmZAxisName ?? s?.Z; }
@@ -96,14 +97,21 @@ namespace DriverManager
         public HXAxis GetAxisByName(string name) => FindAxis(name);
         public HXAxis GetAxisHX(string name) => FindAxis(name);
         public HXAxis GetAxisWithName(string name) => FindAxis(name);
-        /// <summary>An axis or, failing that, an arm by its name.</summary>
-        public object GetByName(string name) => (object)FindAxis(name) ?? AxisSets.FirstOrDefault(s => s.name == name);
+        /// <summary>An axis or, failing that, an arm by its name (or "Arm" and its id); null when there is neither.</summary>
+        public DeviceRef GetByName(string name)
+        {
+            var axis = FindAxis(name);
+            var arm = axis == null ? AxisSets.FirstOrDefault(s => s.name == name || "Arm" + s.Id == name) : null;
+            return axis == null && arm == null ? null : new DeviceRef(axis, arm);
+        }
         public string GetAxisNameByIndex(int index) => index >= 1 && index <= Axes.Count ? Axes[index - 1].Name : null;
         /// <summary>Positions are kept in distance units, so a pulse count reads as the distance itself.</summary>
         public float MotorPulseToDistance(int axisIndex, float pulses) => pulses;
         public float GetRealDist(int axisIndex) => Axes.FirstOrDefault(a => a.AxisIndex == axisIndex)?.Position ?? 0f;
         public bool APosMove(string name, float position, int speed) => MoveAll(new[] { name }, new[] { position });
+        public bool APosMove(string name, float position, int speed, bool wait, int timeout) => MoveAll(new[] { name }, new[] { position });
         public bool APosMove(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool MoveAbsolute(string name, float position, int speed) => MoveAll(new[] { name }, new[] { position });
         public bool MoveAbsAsync(string name, float position, int speed) => MoveAll(new[] { name }, new[] { position });
         public bool MoveAbsLog(string name, float position, int speed) => MoveAll(new[] { name }, new[] { position });
         public bool MovePosAsync(string name, float position, int speed) => MoveAll(new[] { name }, new[] { position });
@@ -113,6 +121,7 @@ namespace DriverManager
         public bool MoveAbsDistXY(string a1, string a2, float p1, float p2, float speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
         public bool MoveAbsXY(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
         public bool MovePosXZ(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool MoveAbsolute(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
         public bool MoveRangeAbs(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
         public bool MoveRel(string name, float distance, int speed, bool wait) => MoveAxisRelative(name, distance);
         public bool RPosMove(string name, float distance, float speed, bool wait) => MoveAxisRelative(name, distance);

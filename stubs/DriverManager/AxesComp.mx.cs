@@ -13,6 +13,12 @@ namespace DriverManager
         public bool MoveAbsSCurve(string name, float position, int speed, bool wait, int timeout) => MoveAll(new[] { name }, new[] { position });
         public bool MoveAbsSCurve(string name1, string name2, float position1, float position2, int speed, bool wait) => MoveAll(new[] { name1, name2 }, new[] { position1, position2 });
         public bool ResetAxisZ(string name, float position, int speed, bool wait, int timeout) => MoveAll(new[] { name }, new[] { position });
+        public bool MoveAbsAxis(string name, float position, int speed, bool wait, int timeout) => MoveAll(new[] { name }, new[] { position });
+        public bool MoveAbsAxis(string name1, string name2, float position1, float position2, int speed, bool wait) => MoveAll(new[] { name1, name2 }, new[] { position1, position2 });
         public void HomeAxesInit() { foreach (var a in Axes) a.IsHomed = false; }
+        public void ReleaseHomeMove() { }
+        public Terminal terminal => new Terminal(this);
+        /// <summary>Switches the sterilizing lamp output (IO "Sterilize" in config).</summary>
+        public bool SetSterilize(bool on) => SetIO("Sterilize", on);
     }
 }

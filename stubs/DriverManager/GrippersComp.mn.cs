@@ -14,11 +14,13 @@ namespace DriverManager
         public float GetThickness(string name) => GetGripper(name)?.Thickness ?? 0f;
         public bool Home(string name, int timeout) => HomeMove(name, timeout);
         public bool AbsMove(string name, float position, int speed, float torque, int timeout) => Move(name, position);
-        public bool MoveAxisAsync(string name, float position, int speed, float torque, int timeout) => Move(name, position);
+        /// <summary>A gripper move with a holding force closes on what lies between the fingers (Grip); without force it only moves.</summary>
+        public bool MoveAxisAsync(string name, float position, int speed, float torque, int timeout)
+            => torque > 0 && GetGripper(name) != null ? Grip(name, position, speed, torque, timeout) : Move(name, position);
         public bool GrabBoard(string name, float position, float speed, float torque, int timeout) => Grip(name, position, (int)speed, torque, timeout);
         // ---- NucleicAcid_2 / mRNA forms ----
         public HXGripper GetByName(string name) => GetGripper(name);
-        public HXGripper Find(int id) => GetGripper(id);
+        public HXGripper Find(string name) => GetGripper(name);
         public HXGripper GetGripperByName(string name) => GetGripper(name);
         public HXGripper GetRealGripperDevice(string name) => GetGripper(name);
         /// <summary>The gripper of an arm (the arm's position in the list, 1-based).</summary>
@@ -29,6 +31,7 @@ namespace DriverManager
         public void UpdateStatus() { }
         public bool SetForce(string name, int force) => Connected && GetGripper(name) != null;
         public bool SetAxisForce(string axisName, int force) => Connected && FindAxis(axisName) != null;
+        public bool SetAxisForce(HXAxis axis, int force) => axis != null && SetAxisForce(axis.Name, force);
         public bool GHomeAxis(string name, float position, int speed, float torque, int timeout) => HomeMove(name, timeout);
         public bool ForceMove(string name, float position, int speed, float torque, int timeout) => Move(name, position);
         public bool GMoveAbsT(string name, float position, int speed, float torque, int timeout) => Move(name, position);
@@ -38,6 +41,7 @@ namespace DriverManager
         public bool MoveAbsolute(string name, float position, int speed, float torque, int timeout) => Move(name, position);
         public bool MovePos(string name, float position, int speed, float torque, int timeout) => Move(name, position);
         public bool MoveGrip(string name, float position, int speed, float torque, int timeout) => MoveGripper(name, position, speed, 0, timeout);
+        public bool MoveRotate(string name, float angle, int speed, float torque, int timeout) => Rotate(name, angle, speed, torque, timeout);
         public bool MoveGripperRotate(string name, float angle, int speed, float torque, int timeout) => Rotate(name, angle, speed, torque, timeout);
         /// <summary>Moves the gripper unit's lifting (Z) axis.</summary>
         public bool MoveZ(string name, float position, int speed, float torque, int timeout) => GetGripper(name) is HXGripper g && MoveAxis(g.ZAxisName, position);

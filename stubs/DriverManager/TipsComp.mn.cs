@@ -8,7 +8,8 @@ namespace DriverManager
 {
     public partial class TipsComp
     {
-        public List<HXTip> TipsAll => Tips;
+        /// <summary>All channels (Count and Length both give their number).</summary>
+        public TipList TipsAll => new TipList(Tips);
         public void EnableMotor() { }
         public bool Home(string name) => HomeAxes(new[] { name });
         public bool HomeMove(string name) => HomeAxes(new[] { name });
@@ -51,6 +52,25 @@ namespace DriverManager
         /// <summary>Spacing between neighbouring channels, as last set.</summary>
         public TipHead tips { get; } = new TipHead();
         public HXAxis Find(string name) => FindAxis(name);
+        /// <summary>Aspirate and dispense speeds of the named channels, as last set.</summary>
+        public Dictionary<string, float[]> ChannelSpeeds { get; } = new Dictionary<string, float[]>();
+        public bool SetVelocity(IEnumerable<string> names, float aspirateSpeed, float aspirateAcc, float aspirateDec, float dispenseSpeed, float dispenseAcc, float dispenseDec)
+        {
+            var list = names.ToList();
+            if (!Connected || list.Any(n => GetTip(n) == null)) return false;
+            foreach (var n in list) ChannelSpeeds[n] = new[] { aspirateSpeed, dispenseSpeed };
+            return true;
+        }
+        public bool MoveTipsSpacing(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
+        public bool MoveAbsZ(float z, float[] offsets, int speed) => MoveTipAbsZ(z, offsets, speed);
+        /// <summary>The Z axes of the given channels (1-based) go to z.</summary>
+        public bool MoveAbsZ(float z, int[] channels, int speed)
+        {
+            var axes = channels.Select(c => c >= 1 && c <= TipZAxisNames.Count ? TipZAxisNames[c - 1] : null).ToList();
+            return axes.All(a => a != null && CheckPosIsInRange(a, z)) && axes.All(a => MoveAxis(a, z));
+        }
+        public bool MoveAbsZ(IEnumerable<string> names, float[] positions, float speed) => MoveAbsZ(names, positions, (int)speed);
+        public Point3D GetCorrectedChannelPos(int channel, Point3D first, float[] spacings, bool reverse) => GetTipPoint(channel, first, spacings, reverse);
         public HXAxis GetAxisWithName(string name) => FindAxis(name);
         public HXAxis GetTipAxisByName(string name) => FindAxis(name);
         public HXAxis GetTiplth(string name) => FindAxis(name);
@@ -105,13 +125,23 @@ namespace DriverManager
             codes = list.Select(n => GetTip(n)?.HasTip == true ? AlarmCodeType.None : AlarmCodeType.LiquidDetectFailed).ToArray();
             return Connected && codes.All(c => c == AlarmCodeType.None);
         }
-        public bool SetAspirateCheckParam(IEnumerable<string> names, bool checkX, bool checkY, bool checkOffset, float x, float y, float offset) => Connected && names.All(n => GetTip(n) != null);
+        public bool SetAspirateCheckParam(IEnumerable<string> names, bool checkX, bool checkY, bool checkOffset, float[] x, float[] y, float[] offset) => Connected && names.All(n => GetTip(n) != null);
+        public bool SetDispenseCheckParam(IEnumerable<string> names, bool checkDispense, bool checkBubble, float[] bubbleLevels, float[] clotLevels) => Connected && names.All(n => GetTip(n) != null);
         public bool SetDispenseCheckParam(string name, bool checkEmpty, bool checkBlock, int emptyThreshold, int blockThreshold) => Connected && GetTip(name) != null;
     }
 }
 
 namespace DriverManager
 {
+    /// <summary>The channels of a TipsComp as a list whose number is also read as Length or as the list itself.</summary>
+    public partial class TipList : List<HXTip>
+    {
+        public TipList(IEnumerable<HXTip> tips) : base(tips) { }
+        public int Length => Count;
+        /// <summary>Read as a number, the list gives how many channels there are.</summary>
+        public static implicit operator int(TipList list) => list.Count;
+    }
+
     /// <summary>The spacing between neighbouring channels of the head.</summary>
     public partial class TipHead
     {

@@ -5,9 +5,15 @@ namespace DriverManager
     {
         public void SetRackArr() { }
         public bool HomeInit() => Connected;
+        public int Id { get; set; } = 1;
+        /// <summary>The channel axis names of an arm.</summary>
+        public string[] GetAxisNames(global::DriverLibrary.AxisSet set) => set?.Tips ?? new string[0];
         /// <summary>The Z axis the tips of the arm work at (config), and its move.</summary>
         public string WorkAxisZ { get; set; }
         public bool MoveWorkAxisZ(float position, int speed) => WorkAxisZ != null && CheckPosIsInRange(WorkAxisZ, position) && MoveAxis(WorkAxisZ, position);
+        /// <summary>The axis that sets the channel pitch (config), and its move.</summary>
+        public string PitchAxis { get; set; }
+        public bool MovePitch(float pitch, int speed) => PitchAxis != null && CheckPosIsInRange(PitchAxis, pitch) && MoveAxis(PitchAxis, pitch);
         /// <summary>Sets the channel separation; the per-channel distances are not kept apart.</summary>
         public bool MoveSeparationDistance(float distance, float[] distances, int timeout) => MoveSeparationDistance(distance, timeout);
     }

@@ -37,6 +37,16 @@ namespace DriverLib.Tests
         };
 
         [Fact]
+        public void LoadTipMountsThePipetteTipAndRefusesAChannelThatHoldsOne()
+        {
+            MachineBase machine = Start(tipOnP: false);
+            var load = new LoadTipsMParam { armId = 1, xAxisVal = 10, yAxisVal = 10, basezAxisVal = 20, zAxisVal = 60 };
+            Assert.Equal(ResultType.Success, machine.LoadTip(load).Result);
+            Assert.True(Tips.GetTip("P").HasTip);
+            Assert.Equal(ResultType.Fail, machine.LoadTip(load).Result);
+        }
+
+        [Fact]
         public void AspirateDrawsAirAndLiquidIntoTheTipAndRetracts()
         {
             MachineBase machine = Start();
@@ -85,13 +95,29 @@ namespace DriverLib.Tests
         }
 
         [Fact]
-        public void WhFlavoursBelongToOtherModels()
+        public void WhAndShFlavoursBelongToOtherModels()
         {
             MachineBase machine = Start();
-            Assert.Equal(ResultType.Fail, machine.LoadTip(new LoadTipsMParamWH { armId = 1 }).Result);
-            Assert.Equal(ResultType.Fail, machine.UnloadTip(new UnloadTipsMParamWH { armId = 1 }).Result);
+            Assert.Equal("MODEL_IS_ERROR", machine.LoadTip(new LoadTipsMParamWH { armId = 1 }).AlarmInfo);
+            Assert.Equal("CHOICEEACHDECKSTARTLOADTIP", machine.LoadTip(new LoadTipsMParamSH { armId = 1 }).AlarmInfo);
+            Assert.Equal("GetAlarmInfo_EquipmentUnSupportFunc", machine.UnloadTip(new UnloadTipsMParamWH { armId = 1 }).AlarmInfo);
+            Assert.Equal("LowApp_UnSupportModel", machine.UnloadTip(new UnloadTipsMParamSH { armId = 1 }).AlarmInfo);
             Assert.Equal(ResultType.Fail, machine.Aspirate(new AspirateMParamWH { armId = 1 }).Result);
+            Assert.Equal(ResultType.Fail, machine.Aspirate(new AspirateMParamSH { armId = 1 }).Result);
+            Assert.Equal(ResultType.Fail, machine.Dispense(new DispenseMParamWH { armId = 1 }).Result);
+            Assert.Equal(ResultType.Fail, machine.Dispense(new DispenseMParamSH { armId = 1 }).Result);
+            Assert.Equal(ResultType.Fail, machine.Mix(new MixMParamSH { armId = 1 }).Result);
             Assert.True(Tips.GetTip("P").HasTip);
+        }
+
+        [Fact]
+        public void ADPAspirateAndDispenseDriveThePipetteAxis()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.ADPAspirate(1, 20).Result);
+            Assert.Equal(20f, Stand.Axis("S").Position);
+            Assert.Equal(ResultType.Success, machine.ADPDispense(1, 20).Result);
+            Assert.Equal(0f, Stand.Axis("S").Position);
         }
 
         [Fact]
@@ -115,6 +141,15 @@ namespace DriverLib.Tests
             Assert.Equal(0, machine.ADPCheckTip(1, out bool[] mounted, new[] { 1, 2 }));
             Assert.Equal(new[] { true, false }, mounted);
             Assert.Equal(-1, machine.ADPCheckTip(1, out mounted, null));
+        }
+
+        [Fact]
+        public void ADPUnloadTipDropsTheTipOfTheGantryChannel()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.ADPUnloadTip(1).Result);
+            Assert.False(Tips.GetTip("P").HasTip);
+            Assert.Equal("AxisSetIsNull", machine.ADPUnloadTip(7).AlarmInfo);
         }
 
         [Fact]

@@ -116,5 +116,27 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Fail, machine.UnloadTip(param).Result);
             Assert.True(tips.GetTip("Z2").HasTip);
         }
+        [Fact]
+        public void MixRunsOverTheChannelsAndRefusesMoreThanTheTipHolds()
+        {
+            MachineBase machine = Start();
+            var param = new MixMParamSH
+            {
+                armId = 1, channelId = new[] { 1, 2 }, xAxisVal = 200, yAxisVal = 150, zAxisVal = new float[] { 100, 100 },
+                basezAxisVal = 20, mixvolume = 50, mixCount = 2, yChannelGapVal = 9, tipVolume = 200, wellzAxisVal = 110,
+                wellBottomzAxisVal = 150, mixAspiratePositionValue = 2, mixAspirateDistance = 5, mixDispensePositionValue = 2,
+                mixDispenseDistance = 5, sectionalArea = 50,
+                TubePlaneOffsets = new[] { new DriverLibrary.Point3D(0, 0, 0), new DriverLibrary.Point3D(0, 9, 0) }
+            };
+            foreach (var tip in Stand.Comp<DriverManager.TipsComp>("TipsMotionCard").Tips) tip.HasTip = true;
+            HxResult done = machine.Mix(param);
+            Assert.True(done.Result == ResultType.Success, done.AlarmInfo);
+            Assert.Equal(200f, Stand.Axis("X").Position);
+            Assert.Equal(9f, Stand.Comp<DriverManager.TipsComp>("TipsMotionCard").FindAxis("P").Position);
+            param.mixvolume = 500;
+            HxResult bad = machine.Mix(param);
+            Assert.Equal(ResultType.Fail, bad.Result);
+            Assert.Equal("Param VolTipCount(500)>BaseVolume(200)", bad.AlarmInfo);
+        }
     }
 }

@@ -1,0 +1,8 @@
+namespace DriverLibrary
+{
+    public partial class ArmAxes
+    {
+        /// <summary>The arm's axis set this view was taken from.</summary>
+        public static implicit operator AxisSet(ArmAxes axes) => axes?.set;
+    }
+}

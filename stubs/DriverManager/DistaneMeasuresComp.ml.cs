@@ -1,0 +1,7 @@
+namespace DriverManager
+{
+    public partial class DistaneMeasuresComp
+    {
+        public global::DriverLibrary.HXDistaneMeasure GetDistanceMeasureByName(string name) => GetDistanceMeasureByType(name);
+    }
+}
