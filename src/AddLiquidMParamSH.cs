@@ -10,7 +10,7 @@ namespace DriverLib.Engine
     /// Every setter raises PropertyChanged on each assignment, even when the new value equals the
     /// old one, so listeners must tolerate repeated notifications.
     /// </summary>
-    public class AddLiquidMParamSH : INotifyPropertyChanged
+    public partial class AddLiquidMParamSH : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 

@@ -1,4 +1,4 @@
-// Not in the build yet: the NucleicAcid_2 model (issue 20) that reads these names does not compile so far.
+// Not in the build yet: the NucleicAcid_2 / mRNA models (issues 20, 21) that read these names do not compile so far.
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine
@@ -87,5 +87,78 @@ namespace DriverLib.Engine
         public float ZInSpeed { get; set; }
         public float ZOutSpeed { get; set; }
         public float ZPosition { get; set; }
+        public bool AirAfterDetect { get; set; }
+        public int ArmID { get; set; }
+        public bool AspirateCheckEnabled { get; set; }
+        public float AspirateFlowRate { get; set; }
+        public float AverageZ { get; set; }
+        public float BottomZ { get; set; }
+        public int ChannelCount { get; set; }
+        public bool CheckAirEnabled { get; set; }
+        public float[] CheckAirThresholds { get; set; }
+        public bool CheckClotEnabled { get; set; }
+        public float[] CheckClotThresholds { get; set; }
+        public bool CheckEmptyEnabled { get; set; }
+        public float[] CheckEmptyThresholds { get; set; }
+        public bool ConditioningEnabled { get; set; }
+        public float ConditioningVolume { get; set; }
+        public float DetectErrorHandling { get; set; }
+        public float DetectMethod { get; set; }
+        public int DetectRetryTimes { get; set; }
+        public float DetectSensitivity { get; set; }
+        public float DispenseFlowRate { get; set; }
+        public int LeadingAirDelay { get; set; }
+        public bool LeadingAirEnabled { get; set; }
+        public float LeadingAirVolume { get; set; }
+        public float LimitZ { get; set; }
+        public bool LiquidDetectEnabled { get; set; }
+        public float[] MixAspirateFlowRates { get; set; }
+        public float[] MixAspirateOffsets { get; set; }
+        public float[] MixAspirateRefs { get; set; }
+        public float[] MixAspirateXPercents { get; set; }
+        public float[] MixAspirateYPercents { get; set; }
+        public int MixCycles { get; set; }
+        public float[] MixDispenseFlowRates { get; set; }
+        public float[] MixDispenseOffsets { get; set; }
+        public float[] MixDispenseRefs { get; set; }
+        public float[] MixDispenseXPercents { get; set; }
+        public float[] MixDispenseYPercents { get; set; }
+        public bool MixEnabled { get; set; }
+        public int MixPositionCount { get; set; }
+        public bool MixTrackLiquid { get; set; }
+        public bool MultiPositionEnabled { get; set; }
+        public int PositionCount { get; set; }
+        public float PositionX { get; set; }
+        public float[] PositionXPercents { get; set; }
+        public float PositionY { get; set; }
+        public float[] PositionYPercents { get; set; }
+        public bool PreExcessEnabled { get; set; }
+        public float PreExcessVolume { get; set; }
+        public int RunCount { get; set; }
+        public float SpecialSpeed { get; set; }
+        public float[] StartZ { get; set; }
+        public int StepID { get; set; }
+        public float StopFlowRate { get; set; }
+        public float SubmergeDepth { get; set; }
+        public int[] TipIDs { get; set; }
+        public float[] TipsSpacing { get; set; }
+        public float TopZ { get; set; }
+        public int TouchOffDelay { get; set; }
+        public float TouchOffDistance { get; set; }
+        public bool TouchOffEnabled { get; set; }
+        public int TouchOffMode { get; set; }
+        public float TouchOffXPercent { get; set; }
+        public float TouchOffYPercent { get; set; }
+        public int TrackLiquid { get; set; }
+        public float TrackingRatio { get; set; }
+        public int TrailingAirDelay { get; set; }
+        public bool TrailingAirEnabled { get; set; }
+        public float TrailingAirVolume { get; set; }
+        public float[] Volumes { get; set; }
+        public float WellDiameter { get; set; }
+        public float ZMAntAdvanceValue { get; set; }
+        public float ZMax { get; set; }
+        public float ZRetractSpeed { get; set; }
+        public float ZSpeed { get; set; }
     }
 }

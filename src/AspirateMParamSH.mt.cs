@@ -10,12 +10,7 @@ namespace DriverLib.Engine
         [JsonIgnore] public int ArmId { get => armId; set => armId = value; }
         [JsonIgnore] public int[] TipIds { get => channelId; set => channelId = value; }
         [JsonIgnore] public int TipCount { get => channelCount; set => channelCount = value; }
-        [JsonIgnore] public float PositionX { get => xAxisVal; set => xAxisVal = value; }
-        [JsonIgnore] public float PositionY { get => yAxisVal; set => yAxisVal = value; }
         [JsonIgnore] public float[] AspirateZList { get => zAxisVal; set => zAxisVal = value; }
-        [JsonIgnore] public float[] Volumes { get => pAxisVal; set => pAxisVal = value; }
-        [JsonIgnore] public float BottomZ { get => wellBottomzAxisVal; set => wellBottomzAxisVal = value; }
-        [JsonIgnore] public float TopZ { get => wellzAxisVal; set => wellzAxisVal = value; }
         [JsonIgnore] public float SafeZ { get => basezAxisVal; set => basezAxisVal = value; }
         [JsonIgnore] public int MixCount { get => mixCount; set => mixCount = value; }
         [JsonIgnore] public float MixAspirateOffset { get => mixAspirateDistance; set => mixAspirateDistance = value; }
@@ -38,7 +33,6 @@ namespace DriverLib.Engine
         public int TouchOffPosition { get; set; }
         public float TouchOffOffset { get; set; }
         public float TouchOffZOffset { get; set; }
-        public int TouchOffDelay { get; set; }
         public int OffsetSpeed { get; set; }
         public float OffsetComeSpeed { get; set; }
         public float RoundSpeed { get; set; }
@@ -47,7 +41,7 @@ namespace DriverLib.Engine
         /// <summary>True when a volume or a Z height is not a finite number.</summary>
         [JsonIgnore]
         public bool HasInvalidValue =>
-            (pAxisVal != null && pAxisVal.Any(v => float.IsNaN(v) || float.IsInfinity(v)))
+            (Volumes != null && Volumes.Any(v => float.IsNaN(v) || float.IsInfinity(v)))
             || (zAxisVal != null && zAxisVal.Any(v => float.IsNaN(v) || float.IsInfinity(v)));
     }
 }

@@ -1,4 +1,4 @@
-// Not in the build yet: the NucleicAcid_2 model (issue 20) that reads these names does not compile so far.
+// Not in the build yet: the NucleicAcid_2 / mRNA models (issues 20, 21) that read these names do not compile so far.
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine

@@ -1,4 +1,4 @@
-// Not in the build yet: the NucleicAcid_2 model (issue 20) that reads these names does not compile so far.
+// Not in the build yet: the NucleicAcid_2 / mRNA models (issues 20, 21) that read these names do not compile so far.
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine
@@ -82,5 +82,73 @@ namespace DriverLib.Engine
         public float Y { get; set; }
         public float ZDownSpeed { get; set; }
         public float ZUpSpeed { get; set; }
+        public float airGapVolume { get; set; }
+        public bool airPressureCheck { get; set; }
+        public float averageZ { get; set; }
+        public bool blowOutEnabled { get; set; }
+        public float blowOutVolume { get; set; }
+        public bool checkEnd { get; set; }
+        public float[] checkEndPoints { get; set; }
+        public bool checkStart { get; set; }
+        public float[] checkStartPoints { get; set; }
+        public int delayAfterDispense { get; set; }
+        public int delayBeforeDispense { get; set; }
+        public float detectEndHeight { get; set; }
+        public float detectSensitivity { get; set; }
+        public float detectStartHeight { get; set; }
+        public float detectThreshold { get; set; }
+        public bool dispenseAll { get; set; }
+        public bool dispenseCheck { get; set; }
+        public float[] dispenseHeights { get; set; }
+        public float dispenseVelocity { get; set; }
+        public float[] dispenseVolume { get; set; }
+        public float excessVolume { get; set; }
+        public float limitHeight { get; set; }
+        public bool liquidDetect { get; set; }
+        public int[] mixAspirateModes { get; set; }
+        public float[] mixAspirateOffsets { get; set; }
+        public float[] mixAspirateVelocity { get; set; }
+        public float[] mixAspirateXPercents { get; set; }
+        public float[] mixAspirateYPercents { get; set; }
+        public int[] mixDispenseModes { get; set; }
+        public float[] mixDispenseOffsets { get; set; }
+        public float[] mixDispenseVelocity { get; set; }
+        public float[] mixDispenseXPercents { get; set; }
+        public float[] mixDispenseYPercents { get; set; }
+        public bool mixEnabled { get; set; }
+        public bool mixFollowLiquid { get; set; }
+        public int mixOffsetModeX { get; set; }
+        public int mixOffsetModeY { get; set; }
+        public int mixStepCount { get; set; }
+        public float mixVolume { get; set; }
+        public int multiPointCount { get; set; }
+        public bool multiPointDispense { get; set; }
+        public float[] multiPointXPercents { get; set; }
+        public int[] multiPointYPercents { get; set; }
+        public float noLiquidAction { get; set; }
+        public int redetectCount { get; set; }
+        public float runState { get; set; }
+        public float safeHeight { get; set; }
+        public int tipCount { get; set; }
+        public int[] tipIDs { get; set; }
+        public float[] tipSpacing { get; set; }
+        public float touchDistance { get; set; }
+        public bool touchEnabled { get; set; }
+        public int touchMode { get; set; }
+        public float touchVelocity { get; set; }
+        public float touchWaitTime { get; set; }
+        public float touchXPercent { get; set; }
+        public float touchYPercent { get; set; }
+        public float trackingEnabled { get; set; }
+        public float trackingRatio { get; set; }
+        public float trackingSpeed { get; set; }
+        public bool useAirGap { get; set; }
+        public bool useExcessVolume { get; set; }
+        public float wellBottomHeight { get; set; }
+        public float wellTopHeight { get; set; }
+        public float xPosition { get; set; }
+        public float yPosition { get; set; }
+        public float zDownVelocity { get; set; }
+        public float zUpVelocity { get; set; }
     }
 }

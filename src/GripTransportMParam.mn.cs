@@ -59,5 +59,35 @@ namespace DriverLib.Engine
         public float ZOffset2 { get; set; }
         public float ZUpOffset { get; set; }
         public float loadFingerWaitTime { get; set; }
+        public float BarcodeScanDistance { get; set; }
+        public float GuanidinePos { get; set; }
+        public float GuanidineVolume { get; set; }
+        public bool HaveVariableOperationParams { get; set; }
+        public float MoveSpeed { get; set; }
+        public int NoPenetrateType { get; set; }
+        public float NozzleHeadHeight { get; set; }
+        public float PenetrateAngle { get; set; }
+        public int PlateType { get; set; }
+        public float RTiltingAngle { get; set; }
+        public bool SelectedTrays { get; set; }
+        public float TakeTipPositionStop { get; set; }
+        public float YTiltingAngle { get; set; }
+        public float YUpPos { get; set; }
+        public float ZDownPos { get; set; }
+        public float ZUpPos { get; set; }
+        public bool _IsCalibration { get; set; }
+        public float fAxisMoveSpeed { get; set; }
+        public float fAxisXOffset { get; set; }
+        public float fAxisXpulseValue { get; set; }
+        public float fAxisYOffset { get; set; }
+        public float fAxisYpulseValue { get; set; }
+        public float fGripperAxisXOffset { get; set; }
+        public float fGripperAxisXpos { get; set; }
+        public float fGripperOpeningDis { get; set; }
+        public int fPlaceDirection { get; set; }
+        public float fZAxisFinalHostPosition { get; set; }
+        public float fZAxisOffset { get; set; }
+        public float fZAxisPosition { get; set; }
+        public float strSeletcTrayInfo { get; set; }
     }
 }

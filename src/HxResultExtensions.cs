@@ -1,11 +1,10 @@
-// Not in the build yet: the NucleicAcid_2 model (issue 20) that calls it does not compile so far.
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine
 {
-    /// <summary>A job result written as JSON, as the NucleicAcid_2 logs write it.</summary>
+    /// <summary>Text form of a job result for the job logs.</summary>
     public static class HxResultExtensions
     {
-        public static string ToJson(this HxResult result) => JsonConvert.SerializeObject(result);
+        public static string ToStringEx(this HxResult result) => JsonConvert.SerializeObject(result);
     }
 }

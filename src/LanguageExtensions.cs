@@ -6,6 +6,6 @@ namespace DriverLib.Engine
     /// </summary>
     public static class LanguageExtensions
     {
-        public static string Msg(this string language, string key) => key;
+        public static string Msg(this string language, string key) => MessageLookup.Get(key);
     }
 }

@@ -1,4 +1,4 @@
-// Not in the build yet: the NucleicAcid_2 model (issue 20) that reads these names does not compile so far.
+// Not in the build yet: the NucleicAcid_2 / mRNA models (issues 20, 21) that read these names do not compile so far.
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine
@@ -24,5 +24,16 @@ namespace DriverLib.Engine
         public int[] TipIndexs { get; set; }
         public float[] TipSeparationDistances { get; set; }
         public TipsComponent[] TipsComponents { get; set; }
+        public float AveragePos { get; set; }
+        public int EngineArmID { get; set; }
+        public float LoadTPosition { get; set; }
+        public float[] LoadTipHeights { get; set; }
+        public int LoadTipMode { get; set; }
+        public float LoadTipZ { get; set; }
+        public int[] SourceIDs { get; set; }
+        public float StackTipsHeight { get; set; }
+        public float TipConeHeight { get; set; }
+        public int TipType { get; set; }
+        public float[] ValueGripperDeckZ { get; set; }
     }
 }

@@ -1,7 +1,5 @@
-using System.Linq;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
-using Newtonsoft.Json;
 using DriverLibrary;
 using AxisSet = DriverLibrary.AxisSet;
 using DriverManager;

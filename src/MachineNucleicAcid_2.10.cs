@@ -40,7 +40,7 @@ namespace DriverLib.Engine
                 // Connected part decides this branch.
                 if (this._axesComp == null || !this._axesComp.Connected)
                 {
-                    result.AlarmInfo = string.Format(GetDeviceDisconnectInfo(), "; ", MachineBase.GetMachineComponentInfo(this._axesComp));
+                    result.AlarmInfo = string.Format(GetDeviceDisconnectInfo(), "; ", GetMachineComponentInfo(this._axesComp));
                     return result;
                 }
                 bool isWrited = false;
@@ -107,7 +107,7 @@ namespace DriverLib.Engine
                 }
                 if (this._supportsComp == null || !this._supportsComp.Connected)
                 {
-                    result.AlarmInfo = string.Format(GetDeviceDisconnectInfo(), "; ", MachineBase.GetMachineComponentInfo(this._supportsComp));
+                    result.AlarmInfo = string.Format(GetDeviceDisconnectInfo(), "; ", GetMachineComponentInfo(this._supportsComp));
                     return result;
                 }
 
@@ -173,7 +173,7 @@ namespace DriverLib.Engine
                 }
                 if (this._axesComp == null || !this._axesComp.Connected)
                 {
-                    result.AlarmInfo = string.Format(GetDeviceDisconnectInfo(), "; ", MachineBase.GetMachineComponentInfo(this._axesComp));
+                    result.AlarmInfo = string.Format(GetDeviceDisconnectInfo(), "; ", GetMachineComponentInfo(this._axesComp));
                     return result;
                 }
                 bool isWrited = false;

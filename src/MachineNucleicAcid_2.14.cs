@@ -153,7 +153,7 @@ namespace DriverLib.Engine
                 // Only tips more than 0.01 away from DropOffsetZ are moved, so tips already at the
                 // safe height are not moved again.
                 List<HXAxis> fftemp2 = fftemp.FindAll(m => Math.Abs(m.Position - param.DropOffsetZ) > 0.01);
-                IEnumerable<string> useAxesIds = fftemp2.Select(m => m.Id);
+                IEnumerable<string> useAxesIds = fftemp2.Select(m => m.Name);
                 if (fftemp2.Count > 0)
                 {
                     SetCurrentMoveTipNames(useAxesIds, true);
@@ -204,7 +204,7 @@ namespace DriverLib.Engine
                             if (Math.Abs(gripperZAxis.Position) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new[] { axisSet.GripperZId }, true);
-                                DosResult = MoveAbs(_grippersComp as AxisSets, axisSet.gripperId, 0, 100, 30, 10);
+                                DosResult = MoveAbs(_grippersComp, axisSet.gripperId, 0, 100, 30, 10);
                                 if (!DosResult)
                                 {
                                     HxRes.AlarmInfo = Language.FixJawMoveZfail();

@@ -157,7 +157,7 @@ namespace DriverLib.Engine
                     return hxResult;
                 }
 
-                List<HXAxis> gripperTipZAxis = gripper.axesDisplacement.Values.Select(a => _grippersComp.GetAxis(a)).ToList();
+                List<HXAxis> gripperTipZAxis = gripper.axesDisplacement.Values.Select(a => _grippersComp.FindAxis(a)).ToList();
                 // Tip axes with isSend false are the ones that trigger the reset. When any such
                 // axis exists, all tip Z axes of the gripper are sent to 0 together.
                 List<HXAxis> remainingAxes = gripperTipZAxis.FindAll(y => y.isSend == false);

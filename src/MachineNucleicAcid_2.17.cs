@@ -1,3 +1,4 @@
+using DriverLibrary;
 using System;
 using System.Linq;
 

@@ -204,7 +204,7 @@ namespace DriverLib.Engine
                     return res;
                 }
                 // Y is read from the first axis of the arm's set.
-                var axisY = _tipsComp.Axes(axisSet[0]) as HXAxis;
+                var axisY = _tipsComp.FindAxis(axisSet[0]) as HXAxis;
 
                 List<AxisPos> tipPos = new List<AxisPos>();
                 // Y is moved as an absolute target: current position plus distance. For example,
@@ -257,7 +257,7 @@ namespace DriverLib.Engine
                 }
 
                 // The moving tip names are recorded before the move starts.
-                SetCurrentMoveTipNames(axisSet, true);
+                SetCurrentMoveTipNames(axisSet.Tips, true);
                 ret = _tipsComp.MoveAbsY(axisY.Pos + distance,
                                          Enumerable.Repeat(9.0f, _tipsComp.TipsAll.Count() - 1).ToArray(), 30);
                 if (!ret)
@@ -341,7 +341,7 @@ namespace DriverLib.Engine
                 float[] axisZ = new float[channelId.Length];
                 for (int i = 0; i < channelId.Length; i++)
                 {
-                    HXAxis axis = _tipsComp.Axes(axisSet[channelId[i] - 1]) as HXAxis;
+                    HXAxis axis = _tipsComp.FindAxis(axisSet[channelId[i] - 1]) as HXAxis;
                     // Each channel gets its own absolute Z target: its current position plus
                     // distance. For example, position 50.0 with distance -10.0 gives 40.0. The
                     // axisZ order follows the channelId order.

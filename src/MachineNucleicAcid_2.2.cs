@@ -166,7 +166,7 @@ namespace DriverLib.Engine
                             if (Math.Abs(gripperLHSSX.CurrPos) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new[] { drv1.Name }, true);
-                                isDriverSelected = _grippersComp.MoveAbs(protocol.currAxisSet.Z.Name, 0f, 100, 30.0f, waitEicTimeout: 10);
+                                isDriverSelected = _grippersComp.MoveAbs(protocol.currAxisSet.Z.Name, 0f, 100, 30.0f, 10);
                                 if (!isDriverSelected)
                                 {
                                     ret.AlarmInfo = this.GetMoveAlarmYCCetInfo();
@@ -198,7 +198,7 @@ namespace DriverLib.Engine
                         {
                             SetCurrentMoveAxisNamesOfGripper(new[] { drv.Name }, true);
                             isDriverSelected = _grippersComp.MoveAbs(protocol.currAxisSet.Z.Name, gripper.SX,
-                                100, 0.0f, waitEicTimeout: 60);
+                                100, 0.0f, 60);
                             if (!isDriverSelected)
                             {
                                 ret.AlarmInfo = this.GetMoveAlarmYCSInfo();

@@ -117,7 +117,7 @@ namespace DriverLib.Engine
         /// Reports the component's own connection flag. The sensor and axis commands in this class
         /// do not check it before use.
         /// </summary>
-        internal static bool Connected(ComponentBase comp) => comp.Connected;
+        internal static bool ComponentConnected(ComponentBase comp) => comp.Connected;
 
         internal static object BTZDisplayName()
         {

@@ -437,10 +437,10 @@ namespace DriverLib.Engine
                         success = _grippersComp.CheckObjectInHand(_axesSet.GripperName, false, ref isTipMound, true);
                         if (success & isTipMound)
                         {
-                            HXAxis gripperZAxis = _grippersComp.Axes.First(m => m.Name == _axesSet.GripperZAxis);
+                            HXAxis gripperZAxis = _grippersComp.Axes.First(m => m.Name == _axesSet.GripperZAxisName);
                             if (Math.Abs(gripperZAxis.CurrentPos) > 0.1)
                             {
-                                SetCurrentMoveAxisNamesOfGripper(new string[] { _axesSet.GripperZAxis }, true);
+                                SetCurrentMoveAxisNamesOfGripper(new string[] { _axesSet.GripperZAxisName }, true);
                                 success = _grippersComp.MoveZ(_axesSet.GripperName, 0f, 100, 30f, 10);
                                 if (!success)
                                 {

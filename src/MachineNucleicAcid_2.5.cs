@@ -153,7 +153,7 @@ namespace DriverLib.Engine
                     }
                 }, cts.Token);
 
-                List<HXAxis> SAxes = _axesComp.GetTipAxes().Select(n => _tipsComp.Axes(n)).ToList();
+                List<HXAxis> SAxes = _axesComp.GetTipAxes().Select(n => _tipsComp.FindAxis(n)).ToList();
                 // separator
                 List<HXAxis> UseSAxes = SAxes.FindAll(t => t.Name == "mountSeparationContainerDriveAxisX");
                 IEnumerable<string> SAxesName = UseSAxes.Select(t => t.Name);
@@ -346,7 +346,7 @@ namespace DriverLib.Engine
 
                 var hdist = param.HandlDist;
                 var sepDist = this._tipsComp.tips.SeparationDistance;
-                float tipZPos = (float)_tipsComp.Axes(axes.AName[param.Num[0] - 1]).XUserValue;
+                float tipZPos = (float)_tipsComp.FindAxis(axes.AName[param.Num[0] - 1]).XUserValue;
                 bool isDifferentSpacing = false;
                 for (int i = 0; i < hdist.Length; i++)
                 {

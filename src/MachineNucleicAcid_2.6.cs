@@ -209,7 +209,7 @@ namespace DriverLib.Engine
                     }
                 }
                 //夹爪是否异常
-                var gripper = _grippersComp.Axes.First((axis) => { return axis.Name == _axisSet.GripperAxis; });
+                var gripper = _grippersComp.Axes.First((axis) => { return axis.Name == _axisSet.GripperAxisName; });
                 var gripperHL = gripper.PosNow;
                 var liftPos = _axesComp.Axes.First(p => p.Name == _axisSet.Lift).PosNow;
                 // The lift is sent to 0 only when it is above 0 by more than 0.01. A negative
@@ -280,7 +280,7 @@ namespace DriverLib.Engine
                     }
                     if (Math.Abs(gripperHL - hxGripper.AvoidPos) > 0.1)
                     {
-                        SetCurrentMoveAxisNamesOfGripper(new string[] { _axisSet.GripperAxis }, true);
+                        SetCurrentMoveAxisNamesOfGripper(new string[] { _axisSet.GripperAxisName }, true);
                         cmResult = _grippersComp.MoveAbs(_axisSet.Gripper, hxGripper.AvoidPos, 100, 0, 60);
                         if (!cmResult)
                         {

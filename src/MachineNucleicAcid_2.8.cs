@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Diagnostics;
 using Newtonsoft.Json;
 using DriverLibrary;
+using DriverManager;
 using Newtonsoft.Json.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -80,9 +81,9 @@ namespace DriverLib.Engine
                 // ArmIds is searched for the requested arm and the position is made 1-based. An
                 // unknown arm gives FindIndex -1, which becomes 0, so the lookup and the ArmNum
                 // check below must reject it.
-                int armIndex = MachineBase.ArmIds.FindIndex(option => option == (int)param.ArmId) + 1;
+                int armIndex = ArmIds.FindIndex(option => option == (int)param.ArmId) + 1;
                 AxisSet axis = _axesComp.GetAxisGroup(armIndex);
-                if (axis == null || armIndex > MachineBase.ArmNum)
+                if (axis == null || armIndex > ArmNum)
                 {
                     res.AlarmInfo = SR.Get(SRID.Param_Error);
                     return res;

@@ -8,5 +8,18 @@ namespace DriverLib.Engine
     {
         protected static string RuntimeErrorNotInit() => nameof(RuntimeErrorNotInit);
         protected static string InstructionErrorSterilizer() => nameof(InstructionErrorSterilizer);
+        protected static string GetAxisSetErrInfo() => nameof(GetAxisSetErrInfo);
+        protected static string GetSupportsSetErrInfo() => nameof(GetSupportsSetErrInfo);
+        protected static string GetRequestInfoFromSocketFail() => nameof(GetRequestInfoFromSocketFail);
+
+        // The job log: each job writes its request on entry and its result on exit.
+        protected void LogInput(string message) => WriteLog("IN " + message);
+        protected void LogOutput(string message) => WriteLog("OUT " + message);
+
+        /// <summary>
+        /// Runs beside the homing sequence (started as a task, cancelled at its end): answers a
+        /// pause already pending, then ends.
+        /// </summary>
+        protected void Calibrate1000Escape() => WaitPause();
     }
 }

@@ -16,7 +16,7 @@ namespace DriverLib.Engine
     public partial class MachineX9 : MachineBase
     {
         /// <summary>
-        /// Switches the FFU: status equal to FFUStatus.Unknown disables output "Ffu_001", and any
+        /// Switches the FFU: status 0 disables output "Ffu_001", and any
         /// other value enables it. The result starts as Fail.
         /// </summary>
         public override HxResult FFU(int status)
@@ -42,7 +42,7 @@ namespace DriverLib.Engine
                     return result;
                 }
                 bool ret = true;
-                if (status == (int)FFUStatus.Unknown)
+                if (status == 0)
                 {
                     ret = _axesComp.SetEnabled("Ffu_001", false);
                 }
@@ -145,7 +145,7 @@ namespace DriverLib.Engine
                 }
 
                 bool ret = true;
-                if (status == (int)FFUStatus.Unknown)
+                if (status == 0)
                 {
                     ret = _axesComp.SetEnabled(FloodlightId, false);
                 }

@@ -1,4 +1,4 @@
-// Not in the build yet: the NucleicAcid_2 model (issue 20) that reads these names does not compile so far.
+// Not in the build yet: the NucleicAcid_2 / mRNA models (issues 20, 21) that read these names do not compile so far.
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine
@@ -51,5 +51,32 @@ namespace DriverLib.Engine
         public float[] ZBottoms { get; set; }
         public float ZLimit { get; set; }
         public float ZTop { get; set; }
+        public float[] ArmAspirateAmplitudes { get; set; }
+        public float[] ArmDispenseAmplitudes { get; set; }
+        public float[] AspirateZDistances { get; set; }
+        public int[] AspirateZModes { get; set; }
+        public float[] ChannelList { get; set; }
+        public float DetectEndZ { get; set; }
+        public int DetectMode { get; set; }
+        public float DetectSensitivity { get; set; }
+        public float DetectStartZ { get; set; }
+        public float[] DispenseZDistances { get; set; }
+        public int[] DispenseZModes { get; set; }
+        public float ErrorHandling { get; set; }
+        public bool IsTracking { get; set; }
+        public bool LiquidDetect { get; set; }
+        public float MixZ { get; set; }
+        public float PositionX { get; set; }
+        public float PositionY { get; set; }
+        public bool ReDetect { get; set; }
+        public int RunCount { get; set; }
+        public float SafeZ { get; set; }
+        public float ShakeRange { get; set; }
+        public float[] TipAspirateAmplitudes { get; set; }
+        public float TipCapacity { get; set; }
+        public float[] TipDispenseAmplitudes { get; set; }
+        public float[] TipOffsetList { get; set; }
+        public float[] TipOffsets { get; set; }
+        public float[] ZPositions { get; set; }
     }
 }

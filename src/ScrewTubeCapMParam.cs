@@ -7,7 +7,7 @@ namespace DriverLib.Engine
     /// checks and always raise PropertyChanged, even when the new value equals the old one. Bound
     /// views therefore refresh on every assignment.
     /// </summary>
-    public class ScrewTubeCapMParam : INotifyPropertyChanged
+    public partial class ScrewTubeCapMParam : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
         /// <summary>

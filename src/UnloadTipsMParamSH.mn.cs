@@ -1,4 +1,4 @@
-// Not in the build yet: the NucleicAcid_2 model (issue 20) that reads these names does not compile so far.
+// Not in the build yet: the NucleicAcid_2 / mRNA models (issues 20, 21) that read these names do not compile so far.
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine
@@ -19,5 +19,15 @@ namespace DriverLib.Engine
         public float[] tipSpacings { get; set; }
         public float xPos { get; set; }
         public float yPos { get; set; }
+        public int[] ArmIds { get; set; }
+        public float DistanceToSlot { get; set; }
+        public float Immersion { get; set; }
+        public int ImmersionNum { get; set; }
+        public float[] ImmersionVolume { get; set; }
+        public float[] Location { get; set; }
+        public float[] Offset { get; set; }
+        public float SafeVol { get; set; }
+        public float[] Volume { get; set; }
+        public bool isCheck { get; set; }
     }
 }

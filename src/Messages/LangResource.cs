@@ -16,9 +16,9 @@ namespace DriverLib.Engine
         public string YMoveForward => MessageLookup.Get(nameof(YMoveForward));
         public static string LoadMessage(MessageCode key, params object[] args) => MessageLookup.Get(key.ToString(), args);
         public string ADPSMoveRelative() => MessageLookup.Get(nameof(ADPSMoveRelative));
-        public string ADPUnloadTip() => MessageLookup.Get(nameof(ADPUnloadTip));
+        public string ADPUnloadTip => MessageLookup.Get(nameof(ADPUnloadTip));
         public string ADPYMoveRelative() => MessageLookup.Get(nameof(ADPYMoveRelative));
-        public string ADPZMoveRelative() => MessageLookup.Get(nameof(ADPZMoveRelative));
+        public string ADPZMoveRelative => MessageLookup.Get(nameof(ADPZMoveRelative));
         public string AbnormalArmRegisteredAxis() => MessageLookup.Get(nameof(AbnormalArmRegisteredAxis));
         public string ChannelNumberParameterError() => MessageLookup.Get(nameof(ChannelNumberParameterError));
         public string DeviceNotInitialize() => MessageLookup.Get(nameof(DeviceNotInitialize));
@@ -28,5 +28,15 @@ namespace DriverLib.Engine
         public string MoveTipFail() => MessageLookup.Get(nameof(MoveTipFail));
         public string OutMAxPosAlarmInfo() => MessageLookup.Get(nameof(OutMAxPosAlarmInfo));
         public string ParameterError() => MessageLookup.Get(nameof(ParameterError));
+    }
+
+    /// <summary>
+    /// The same messages of <see cref="LangResource"/> read in call form (<c>LangResource.Instance.ADPUnloadTip()</c>),
+    /// as some callers write them; each returns the property's key.
+    /// </summary>
+    internal static class LangResourceCallForm
+    {
+        internal static string ADPUnloadTip(this LangResource table) => table.ADPUnloadTip;
+        internal static string ADPZMoveRelative(this LangResource table) => table.ADPZMoveRelative;
     }
 }

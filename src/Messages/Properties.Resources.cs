@@ -8,6 +8,18 @@ namespace DriverLib.Engine.Properties
         /// <summary>The manager callers hand to localisation helpers; the table itself keeps no text.</summary>
         public static System.Resources.ResourceManager ResourceManager =>
             resourceManager ??= new System.Resources.ResourceManager(typeof(Resources).FullName, typeof(Resources).Assembly);
+        public static string MoveZAxisFailed => MessageLookup.Get(nameof(MoveZAxisFailed));
+        public static string TipMoundCheckFailed => MessageLookup.Get(nameof(TipMoundCheckFailed));
+        public static string AxisCountNotMatch => MessageLookup.Get(nameof(AxisCountNotMatch));
+        public static string GripperAxisHomeRunFailed => MessageLookup.Get(nameof(GripperAxisHomeRunFailed));
+        public static string GripperHasObj => MessageLookup.Get(nameof(GripperHasObj));
+        public static string MachineIsNotHome => MessageLookup.Get(nameof(MachineIsNotHome));
+        public static string MoveAxisOverLimit => MessageLookup.Get(nameof(MoveAxisOverLimit));
+        public static string PleaseInitilizeFirst => MessageLookup.Get(nameof(PleaseInitilizeFirst));
+        public static string ReplaceFailed => MessageLookup.Get(nameof(ReplaceFailed));
+        public static string ReplaceLineFailed => MessageLookup.Get(nameof(ReplaceLineFailed));
+        public static string ReplacedArmUp => MessageLookup.Get(nameof(ReplacedArmUp));
+        public static string TakeHDroping => MessageLookup.Get(nameof(TakeHDroping));
         public static string ADP_UNLOAD_TIP_PARAM => MessageLookup.Get(nameof(ADP_UNLOAD_TIP_PARAM));
         public static string ARM_OR_AXIS_NOT_FIND => MessageLookup.Get(nameof(ARM_OR_AXIS_NOT_FIND));
         public static string ApplicationIsExiting => MessageLookup.Get(nameof(ApplicationIsExiting));

@@ -20,6 +20,9 @@ namespace DriverLibrary
         public string GripperTransferAxis { get; set; }
         public string GripperCorrectAxis { get; set; }
         public string PitchAxis { get; set; }
+        /// <summary>The gripper's open/close axis of the X9 arm.</summary>
+        public string GripAxisName { get; set; }
+        [JsonIgnore] public int ArmId => Id;
         /// <summary>Distance between neighbouring channels of the arm.</summary>
         public float ChannelGap { get; set; } = 9f;
 

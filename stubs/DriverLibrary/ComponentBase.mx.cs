@@ -11,5 +11,7 @@ namespace DriverLibrary
         }
 
         public HXAxis ItemByName(string name) => FindAxis(name);
+        /// <summary>Sets the status light to "homing"; the component keeps no light state.</summary>
+        public bool SetLightHome() => Connected;
     }
 }

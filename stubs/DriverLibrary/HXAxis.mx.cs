@@ -9,6 +9,10 @@ namespace DriverLibrary
         /// <summary>False for a channel switched off in config; the jobs skip it.</summary>
         public bool Usable { get; set; } = true;
         public bool Enabled { get; set; } = true;
+        public string id => Name;
+        /// <summary>Address of the drive the axis sits on (the part of its name before the index).</summary>
+        public string Ip { get; set; }
+        public float SoftwareLimitNegative => MinPos;
         /// <summary>"tip" for a pipetting channel's Z axis.</summary>
         public string AxisControlType { get; set; }
         public double PosActual => Position;

@@ -19,6 +19,8 @@ namespace DriverLibrary
         /// <summary>R beyond which the gripper is in the tip work area, and its safe R.</summary>
         public float WorkAreaR { get; set; }
         public float SafePosR { get; set; }
+        /// <summary>Address of the drive of the gripper's axis.</summary>
+        public string AxisIp { get; set; }
         /// <summary>Gripper and gripper-Z positions for carrying a corrected object.</summary>
         public float TransferPos { get; set; }
         public float ObjectCorrectTransferPos { get; set; }

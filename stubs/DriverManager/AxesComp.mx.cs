@@ -17,6 +17,16 @@ namespace DriverManager
         public bool MoveAbsAxis(string name1, string name2, float position1, float position2, int speed, bool wait) => MoveAll(new[] { name1, name2 }, new[] { position1, position2 });
         public void HomeAxesInit() { foreach (var a in Axes) a.IsHomed = false; }
         public void ReleaseHomeMove() { }
+        /// <summary>Switches a named output (FFU, floodlight).</summary>
+        public bool SetEnabled(string output, bool on) => SetIO(output, on);
+        public bool IoWrite(string output, bool on) => SetIO(output, on);
+        /// <summary>The arm whose axes the following moves address.</summary>
+        public int CurrentArmId { get; private set; } = 1;
+        public void SwitchAxisSet(int armId) { CurrentArmId = armId; }
+        /// <summary>The axis set with this id, as the card reports it.</summary>
+        public object GetInfo(int id) => GetAxisSet(id);
+        /// <summary>Clears the axes' homed state before a homing run.</summary>
+        public void Init() { foreach (var a in Axes) a.IsHomed = false; }
         public Terminal terminal => new Terminal(this);
         /// <summary>Switches the sterilizing lamp output (IO "Sterilize" in config).</summary>
         public bool SetSterilize(bool on) => SetIO("Sterilize", on);

@@ -7,6 +7,23 @@ namespace DriverManager
     public partial class GrippersComp
     {
         public void HomeInit() { foreach (var a in Axes) a.IsHomed = false; }
+        /// <summary>Reads the object sensor of the gripper; the state is kept on the gripper.</summary>
+        public void GripperDetect(string axisName) { }
+        public object GetInfo(string name) => GetGripper(name);
+        /// <summary>Moves an axis of the gripper unit to a position (range checked).</summary>
+        public bool SetPos(string axisName, float position, int speed, int acc, int timeout) => CheckPosIsInRange(axisName, position) && MoveAxis(axisName, position);
+        /// <summary>Homes an axis of the gripper unit.</summary>
+        public bool SetPos(string axisName, int timeout) => HomeAxes(new[] { axisName });
+        /// <summary>Moves the gripper axis to its home-side position during homing.</summary>
+        public bool GripHomeMove(string name, float position, int speed, int acc, int timeout) => MoveGripperAxis(name, position);
+        /// <summary>True once the gripper's axis stands still without alarm.</summary>
+        public bool GripperMotionMonitor(string name, int timeout)
+        {
+            var axis = FindAxis(GetGripper(name)?.AxisName ?? name);
+            return Connected && axis != null && !axis.IsAlarm;
+        }
+        /// <summary>Homes the gripper axis and reports whether it reached home.</summary>
+        public bool GripHomeMoveMonitor(string axisName, int timeout) => HomeAxes(new[] { axisName });
         /// <summary>The gripper that works with one of these axes (by its name or axis name).</summary>
         public HXGripper GetGripper(string[] names) => names.Select(n => GetGripper(n)).FirstOrDefault(g => g != null) ?? Grippers.FirstOrDefault();
         /// <summary>Moves the gripper's Z (pin) axis of the gripper working with these axes.</summary>

@@ -1,4 +1,5 @@
 // Stand-in for the maker's DriverManager.TipsComp: homing set-up of the tip channels.
+using System.Linq;
 namespace DriverManager
 {
     public partial class TipsComp
@@ -6,6 +7,12 @@ namespace DriverManager
         public void SetRackArr() { }
         public bool HomeInit() => Connected;
         public int Id { get; set; } = 1;
+        /// <summary>Switches the channel X drive to the arm after homing.</summary>
+        public bool SwitchX() => Connected;
+        /// <summary>Reads the tip sensor of the channels; the state is kept on each tip.</summary>
+        public void TipDetect(string axisName) { }
+        /// <summary>True when no channel holds a tip.</summary>
+        public bool IsPipettorTipless() => Connected && Tips.All(t => !t.HasTip);
         /// <summary>The channel axis names of an arm.</summary>
         public string[] GetAxisNames(global::DriverLibrary.AxisSet set) => set?.Tips ?? new string[0];
         /// <summary>The Z axis the tips of the arm work at (config), and its move.</summary>
