@@ -236,7 +236,7 @@ namespace DriverLib.Engine
                 }
  
 
-                SetCurrentMoveTipNames(axisSet, true);
+                SetCurrentMoveTipNames(axisSet.Tips, true);
 
                 // The target is absolute: current position plus distance, e.g. 40.0 + 5.5 sends
                 // 45.5. The array holds 9.0 once per tip except one, e.g. 8 tips give 7 entries.

@@ -75,7 +75,8 @@ namespace DriverLib.Engine
         /// The Q variants pair a retry or failure with dropping the plate.
         /// </summary>
         RetryQ = 4,   // 重试并弃版
-        FailQ = 5    // 失败并弃版
+        FailQ = 5,    // 失败并弃版
+        Timeout = 6
     }
 
 

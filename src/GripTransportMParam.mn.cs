@@ -63,7 +63,6 @@ namespace DriverLib.Engine
         public float GuanidinePos { get; set; }
         public float GuanidineVolume { get; set; }
         public bool HaveVariableOperationParams { get; set; }
-        public float MoveSpeed { get; set; }
         public int NoPenetrateType { get; set; }
         public float NozzleHeadHeight { get; set; }
         public float PenetrateAngle { get; set; }

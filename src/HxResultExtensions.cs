@@ -6,5 +6,6 @@ namespace DriverLib.Engine
     public static class HxResultExtensions
     {
         public static string ToStringEx(this HxResult result) => JsonConvert.SerializeObject(result);
+        public static string LogInfor(this HxResult result) => JsonConvert.SerializeObject(result);
     }
 }

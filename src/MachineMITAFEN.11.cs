@@ -186,7 +186,7 @@ namespace DriverLib.Engine
                     {
                         lock (monitector_diod)
                         {
-                            Monitor.Wait(monitector_diod);
+                            System.Threading.Monitor.Wait(monitector_diod);
 
                             switch (MachineBase.currentInterruptCammand)
                             {

@@ -16,7 +16,7 @@ namespace DriverLib.Engine
             result.Information = Lang.GetString("MachineSupplier.Abort.Interrupt") + interruptCammand.ToString();
             // Starts as Fail, so an exception returns Fail with AlarmInfo set.
             result.Result = ResultType.Fail;
-            this.WriteLine($"{Lang.GetString(MachineBase.LogCategoryINSTAN)}{interruptCammand}、 {isImmediatelyPause}、   {timeoutSeconds} ");
+            this.WriteLine($"{Lang.GetString(LogCategoryINSTAN)}{interruptCammand}、 {isImmediatelyPause}、   {timeoutSeconds} ");
             try
             {
                 if (this.isRunning)
@@ -85,7 +85,7 @@ namespace DriverLib.Engine
             finally
             {
                 // Every outcome is logged, exceptions included.
-                this.WriteLine(Lang.GetString(MachineBase.LogCategoryIndex) + ResultJsonSerializer.Serialize(result));
+                this.WriteLine(Lang.GetString(LogCategoryIndex) + ResultJsonSerializer.Serialize(result));
             }
         }
     }

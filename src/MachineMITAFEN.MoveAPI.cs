@@ -123,7 +123,7 @@ namespace DriverLib.Engine
                     task = Task.Factory.StartNew(() => SetControlEnabled(), cancellationTokenSource.Token);
                 // Homes the Manipulator axis of this arm's set, passing 60 to GoHome; false maps
                 // to ManipulatorHomeFail.
-                bool b = grippersComp.GoHome((int)(axisSet.Manipulator), 60);
+                bool b = grippersComp.GoHome(axisSet.Manipulator, 60);
                 if (!b) { hxResult.AlarmInfo = DriverLib.Engine.Properties.Resources.ManipulatorHomeFail; return hxResult; }
 
                 hxResult.Result = ResultType.Success;
@@ -178,7 +178,7 @@ namespace DriverLib.Engine
                     task = Task.Factory.StartNew(() => SetControlEnabled(), cancellationTokenSource.Token);
                 // Same flow as GripperHome, but homes the GripperGrip axis; a failure also reports
                 // ManipulatorHomeFail.
-                bool b = grippersComp.GoHome((int)(axisSet.GripperGrip), 60);
+                bool b = grippersComp.GoHome(axisSet.GripperGrip, 60);
                 if (!b) { hxResult.AlarmInfo = DriverLib.Engine.Properties.Resources.ManipulatorHomeFail; return hxResult; }
 
                 hxResult.Result = ResultType.Success;
@@ -233,7 +233,7 @@ namespace DriverLib.Engine
                     task = Task.Factory.StartNew(() => SetControlEnabled(), cancellationTokenSource.Token);
                 // Homes the GripperRotate axis with the same gripper selection and the same 60
                 // passed to GoHome.
-                bool b = grippersComp.GoHome((int)(axisSet.GripperRotate), 60);
+                bool b = grippersComp.GoHome(axisSet.GripperRotate, 60);
                 if (!b) { hxResult.AlarmInfo = DriverLib.Engine.Properties.Resources.ManipulatorHomeFail; return hxResult; }
 
                 hxResult.Result = ResultType.Success;

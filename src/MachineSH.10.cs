@@ -1,4 +1,3 @@
-using DriverLib.Engine.Properties;
 using DriverLibrary;
 using DriverManager;
 using System;

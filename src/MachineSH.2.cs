@@ -1,7 +1,5 @@
 namespace DriverLib.Engine
 {
-	using System.Collections.Concurrent;
-	using DriverManager;
 	
 	/// <summary>
 	/// 矩阵华驱动

@@ -1,4 +1,3 @@
-using DriverLib.DataCenter;
 using DriverLib.Tools;
 using DriverLibrary;
 using System;

@@ -1,12 +1,7 @@
-using DataRWDalDrive;
-using DriverLib;
-using DriverLib.Engine;
-using DriverLib.Engine.Properties;
 using DriverLibrary;
 using DriverManager;
 using Newtonsoft.Json;
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;

@@ -115,6 +115,13 @@ namespace DriverLib.Engine
         private static float AxisVal(HXAxis axis) => axis.Position;
         private static AlarmCodeType ErrorCodeParse(int code) => (AlarmCodeType)code;
 
+        /// <summary>Runs beside a pick: writes the arm and gripper positions to the log once.</summary>
+        private void logTask()
+        {
+            if (_axesComp != null)
+                Debug(string.Join(",", _axesComp.Axes.Select(a => a.Name + "=" + a.Position)));
+        }
+
         protected string LoadLanguageByKey(string key) => key;
 
         protected void Debug(string message) => base.WriteLog(message);

@@ -69,5 +69,17 @@ namespace DriverLib.Engine
         protected static float GripAxesMinPos(HXAxis axis) => axis.MinPos;
         /// <summary>A gripper can be opened before homing when it holds nothing.</summary>
         protected static bool IsGripperReady(HXGripper gripper) => gripper != null && !gripper.IsHolding;
+        /// <summary>The text of a message in the machine's language: Chinese for zh-CN, English otherwise.</summary>
+        protected string L(string english, string chinese) => Language == "zh-CN" ? chinese : english;
+
+        /// <summary>
+        /// Runs beside an ADP move while pause control is on: answers a pause already pending, then
+        /// ends (the job cancels it and waits for it).
+        /// </summary>
+        protected void CheckEStopActionTask(System.Threading.CancellationTokenSource source)
+        {
+            if (!source.IsCancellationRequested)
+                WaitPause();
+        }
     }
 }

@@ -55,9 +55,8 @@ namespace DriverLib.Engine
                     break;
                 }
 
-                // Each requested channel is offset by the arm's AxisChoiceChannelZ, so channel 2
-                // on an arm whose base is 8 is checked as 10.
-                bRet = _tipsComp.CheckTipMound(channelId.Select(i => axes.AxisChoiceChannelZ + i), true,
+                // Each requested channel (1-based) is looked up in the arm's AxisChoiceChannelZ names.
+                bRet = _tipsComp.CheckTipMound(channelId.Select(i => axes.AxisChoiceChannelZ[i - 1]), true,
                     ref bTipMount, ref whichCh);
 
                 // Tips count as present if the check reports mounted or if fewer channels come

@@ -1,5 +1,6 @@
 using DataRWDalDrive;
 using DriverLibrary;
+using DriverManager;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

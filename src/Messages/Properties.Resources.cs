@@ -20,6 +20,15 @@ namespace DriverLib.Engine.Properties
         public static string ReplaceLineFailed => MessageLookup.Get(nameof(ReplaceLineFailed));
         public static string ReplacedArmUp => MessageLookup.Get(nameof(ReplacedArmUp));
         public static string TakeHDroping => MessageLookup.Get(nameof(TakeHDroping));
+        public static string ManipulatorHome => MessageLookup.Get(nameof(ManipulatorHome));
+        public static string InitializeFirst => MessageLookup.Get(nameof(InitializeFirst));
+        public static string EMGAlarmInfo => MessageLookup.Get(nameof(EMGAlarmInfo));
+        public static string NoFoundInstrument => MessageLookup.Get(nameof(NoFoundInstrument));
+        public static string ManipulatorHomeFail => MessageLookup.Get(nameof(ManipulatorHomeFail));
+        public static string YMoveR => MessageLookup.Get(nameof(YMoveR));
+        public static string YMoveRFail => MessageLookup.Get(nameof(YMoveRFail));
+        public static string InfoNotSupport => MessageLookup.Get(nameof(InfoNotSupport));
+        public static string InfoNotInitialized => MessageLookup.Get(nameof(InfoNotInitialized));
         public static string ADP_UNLOAD_TIP_PARAM => MessageLookup.Get(nameof(ADP_UNLOAD_TIP_PARAM));
         public static string ARM_OR_AXIS_NOT_FIND => MessageLookup.Get(nameof(ARM_OR_AXIS_NOT_FIND));
         public static string ApplicationIsExiting => MessageLookup.Get(nameof(ApplicationIsExiting));
@@ -160,6 +169,10 @@ namespace DriverLib.Engine.Properties
         public static string belowwellzaxiszero => MessageLookup.Get(nameof(belowwellzaxiszero));
         public static string blank1000 => MessageLookup.Get(nameof(blank1000));
         public static string mountTipBlankFirst => MessageLookup.Get(nameof(mountTipBlankFirst));
+        public static string bVadGd7UhJ() => MessageLookup.Get(nameof(bVadGd7UhJ));
+        public static string u4DdTeIIOT() => MessageLookup.Get(nameof(u4DdTeIIOT));
+        public static string s3YCe7FeCY() => MessageLookup.Get(nameof(s3YCe7FeCY));
+        public static string TsZTVW9QHn() => MessageLookup.Get(nameof(TsZTVW9QHn));
         public static string A0qTlVrDSC() => MessageLookup.Get(nameof(A0qTlVrDSC));
         public static string A6l9VvAKX6() => MessageLookup.Get(nameof(A6l9VvAKX6));
         public static string AxisSetMissing() => MessageLookup.Get(nameof(AxisSetMissing));

@@ -22,6 +22,8 @@ namespace DriverLibrary
         public string PitchAxis { get; set; }
         /// <summary>The gripper's open/close axis of the X9 arm.</summary>
         public string GripAxisName { get; set; }
+        [JsonIgnore] public string MainTipName => Tips.FirstOrDefault();
+        public string GripperUpDownAxisName { get; set; }
         [JsonIgnore] public int ArmId => Id;
         /// <summary>Distance between neighbouring channels of the arm.</summary>
         public float ChannelGap { get; set; } = 9f;

@@ -1,3 +1,4 @@
+// Stand-in for the maker's DriverLibrary.HXDistaneMeasure: the Lite200 distance sensor's settings and reading.
 namespace DriverLibrary
 {
     // The Lite200 machine's distance sensor settings, read from config with the sensor.

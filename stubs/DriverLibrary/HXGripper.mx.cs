@@ -21,6 +21,16 @@ namespace DriverLibrary
         public float SafePosR { get; set; }
         /// <summary>Address of the drive of the gripper's axis.</summary>
         public string AxisIp { get; set; }
+        /// <summary>Positions of the X3 pick (config): clamp limits, safe Z band, parking of the W and T axes.</summary>
+        public float GripperClampPos { get; set; }
+        public float XClampPos { get; set; }
+        public float SafeZMovePos { get; set; }
+        public float SafeZMoveRange { get; set; }
+        public float HighestPos { get; set; }
+        public float ZMovePos { get; set; }
+        public float SafeTongsPos { get; set; }
+        /// <summary>True when the gripper has its own up/down axis (AxisSet.GripperUpDownAxisName).</summary>
+        public bool UpAndDownModule { get; set; }
         /// <summary>Gripper and gripper-Z positions for carrying a corrected object.</summary>
         public float TransferPos { get; set; }
         public float ObjectCorrectTransferPos { get; set; }

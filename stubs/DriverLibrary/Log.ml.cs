@@ -1,3 +1,4 @@
+// Stand-in for the maker's DriverLibrary.Log: the info line of the Lite machine, to the trace output.
 using System.Diagnostics;
 
 namespace DriverLibrary

@@ -1,3 +1,4 @@
+// Stand-in for the maker's DriverManager.AxesComp: the Lite and Lite200 machines' motion and IO calls, in memory.
 using System;
 using System.Collections.Generic;
 using System.Linq;

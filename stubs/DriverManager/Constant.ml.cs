@@ -1,3 +1,4 @@
+// Stand-in for the maker's DriverManager.Constant: output names of the Lite200 work cell.
 namespace DriverManager
 {
     public static partial class Constant

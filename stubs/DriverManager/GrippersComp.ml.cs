@@ -1,3 +1,4 @@
+// Stand-in for the maker's DriverManager.GrippersComp: lookup of a gripper by its name or axis (Lite200).
 using System.Linq;
 
 namespace DriverManager

@@ -51,7 +51,15 @@ namespace DriverManager
         public bool HomeZ(IEnumerable<string> names) => HomeAxes(names);
         public bool SetMachineMode(MachineMode mode) { Mode = mode; return Connected; }
         public bool MoveAbsZ(string name, float position, int speed) => MoveAxis(name, position);
-        public bool CurTipPtp(string name) => MoveAxis(name, 0f);
+        /// <summary>Runs the ejector of the channel with that name (or Z axis or plunger): its tip drops.</summary>
+        public bool CurTipPtp(string name)
+        {
+            var tip = GetTip(name);
+            if (!Connected || tip == null) return false;
+            tip.HasTip = false;
+            tip.Volume = 0;
+            return true;
+        }
         public bool ActivateHighAccuracyLaser(string name) { LaserOn = FindAxis(name) != null; return LaserOn; }
         public Point3D GetCorrectedChannelPos(int channel, Point3D point, float tipLength) => new Point3D(point.X, point.Y, point.Z - tipLength);
         public bool MoveSeparationDistance(float distance, int timeout) { SeparationDistance = distance; return Connected; }

@@ -1,3 +1,4 @@
+// Stand-in for the maker's DriverManager.TipsComp: the Lite and Lite200 machines' tip-channel calls, in memory.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

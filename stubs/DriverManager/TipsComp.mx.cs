@@ -1,5 +1,6 @@
 // Stand-in for the maker's DriverManager.TipsComp: homing set-up of the tip channels.
 using System.Linq;
+using DriverLibrary;
 namespace DriverManager
 {
     public partial class TipsComp
@@ -7,6 +8,14 @@ namespace DriverManager
         public void SetRackArr() { }
         public bool HomeInit() => Connected;
         public int Id { get; set; } = 1;
+        public HXTip GetTipValue(string name) => GetTip(name);
+
+        /// <summary>The channel axes of the tips component are T-value axes (they may carry a magnet).</summary>
+        [System.Runtime.Serialization.OnDeserialized]
+        internal void MakeChannelAxes(System.Runtime.Serialization.StreamingContext context)
+        {
+            Axes = Axes.Select(a => a as AxisTValue ?? Newtonsoft.Json.Linq.JObject.FromObject(a).ToObject<AxisTValue>()).Cast<HXAxis>().ToList();
+        }
         /// <summary>Switches the channel X drive to the arm after homing.</summary>
         public bool SwitchX() => Connected;
         /// <summary>Reads the tip sensor of the channels; the state is kept on each tip.</summary>

@@ -39,7 +39,8 @@ namespace DriverLib.Tests
             machine.FFU(1);
             HxResult result = machine.Anemograph(1);
             Assert.Equal(ResultType.Success, result.Result);
-            Assert.Equal(Support.AnemographPerSpeed * 100, float.Parse(result.Details[0]), 3);
+            Assert.Equal(Support.AnemographPerSpeed * Support.FFUSpeedPercent[1], float.Parse(result.Details[0]), 3);
+            Assert.True(float.Parse(result.Details[0]) > 0);
             machine.FFU(0);
             Assert.Equal(0f, float.Parse(machine.Anemograph(1).Details[0]));
         }

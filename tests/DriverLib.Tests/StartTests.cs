@@ -53,6 +53,24 @@ namespace DriverLib.Tests
             Assert.Equal("HomeNullParam", result.Information);
         }
 
+        [Fact]
+        public void HomeZHomesTheArmZ()
+        {
+            MachineBase machine = Start();
+            Stand.Axis("Z").Position = 50;
+            Assert.Equal(ResultType.Success, machine.HomeZ(1).Result);
+            Assert.Equal(0f, Stand.Axis("Z").Position);
+        }
+
+        [Fact]
+        public void HomeZWithUnknownArmFails()
+        {
+            MachineBase machine = Start();
+            HxResult result = machine.HomeZ(7);
+            Assert.Equal(ResultType.Fail, result.Result);
+            Assert.Equal("Db.Skat.2009", result.Information);
+        }
+
         [Theory]
         [InlineData(InterruptCammand.Puse)]
         [InlineData(InterruptCammand.Resume)]
@@ -89,7 +107,7 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.ManualDispose().Result);
             Assert.False(machine.Connected);
             Assert.Contains("MotionCard:Disconnected", machine.GetConnectInfo());
-            Assert.Equal(ResultType.Fail, machine.Home(new HomeMParam()).Result);
+            Assert.Equal(ResultType.Fail, machine.HomeZ(1).Result);
         }
     }
 }

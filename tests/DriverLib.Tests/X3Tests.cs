@@ -138,5 +138,21 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Fail, bad.Result);
             Assert.Equal("Param VolTipCount(500)>BaseVolume(200)", bad.AlarmInfo);
         }
+        [Fact]
+        public void PickChecksHomeAndMaterialSizeBeforeMoving()
+        {
+            MachineBase machine = Start(home: false);
+            var param = new GripTransportMParam { xAxisVal = 300, yAxisVal = 100, zAxisVal = 50, basezAxisVal = 120, gripSpeed = 50, gripModel = 1, objectWidth = 30, aviod_offset_z = 5, StartPos = 100, EndPos = 150 };
+            Assert.Equal("hx000068", machine.Pick(param).AlarmInfo);
+            Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            param.objectWidth = 0;
+            HxResult result = machine.Pick(param);
+            Assert.Equal(ResultType.Fail, result.Result);
+            Assert.Equal("hx000046str000003", result.AlarmInfo);
+            // The pick height may not lie below the lowest position.
+            param.objectWidth = 30;
+            param.zAxisVal = 130;
+            Assert.Equal("hx000069", machine.Pick(param).AlarmInfo);
+        }
     }
 }

@@ -1,0 +1,11 @@
+// Not in the build yet: the NucleicAcid_2 model (issue 20) that calls it does not compile so far.
+using Newtonsoft.Json;
+
+namespace DriverLib.Engine
+{
+    /// <summary>A job result written as JSON, as the NucleicAcid_2 logs write it.</summary>
+    public static class HxResultJsonExtensions
+    {
+        public static string ToJson(this HxResult result) => JsonConvert.SerializeObject(result);
+    }
+}

@@ -1,0 +1,8 @@
+// Message members of MachineBase that its machines read (base.LanguageInformation("key")); each returns its key.
+namespace DriverLib.Engine
+{
+    public partial class MachineBase
+    {
+        protected string LanguageInformation(string key) => MessageLookup.Get(key);
+    }
+}

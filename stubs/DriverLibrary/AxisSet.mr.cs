@@ -1,0 +1,20 @@
+// Stand-in for the maker's DriverLibrary.AxisSet: the role names the mRNA machine reads, from config/mRNA/Components.json.
+namespace DriverLibrary
+{
+    public partial class AxisSet
+    {
+        /// <summary>The Z axes homed first.</summary>
+        public string[] Keys { get; set; } = new string[0];
+        /// <summary>The track axes, homed in name order.</summary>
+        public string[] TrkList { get; set; } = new string[0];
+        /// <summary>The channel axes that travel with this set (the first is checked against its range).</summary>
+        public string[] OtherParams { get; set; } = new string[0];
+        public string[] CarrierNeedles { get; set; } = new string[0];
+        public string ParentAxis { get; set; }
+        public string CarrierX { get; set; }
+        public string CarrierZ { get; set; }
+        public string CarrierR { get; set; }
+        public string CarrierGripper { get; set; }
+        public string CarrierGripperZ { get; set; }
+    }
+}
