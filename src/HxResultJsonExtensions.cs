@@ -1,4 +1,3 @@
-// Not in the build yet: the NucleicAcid_2 model (issue 20) that calls it does not compile so far.
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine

@@ -1,4 +1,3 @@
-// Not in the build yet: the NucleicAcid_2 / mRNA models (issues 20, 21) that read these names do not compile so far.
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine

@@ -1,4 +1,5 @@
 using DriverLibrary;
+using DriverManager;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -158,8 +159,8 @@ namespace DriverLib.Engine
                 if (mixPosPos > 0
                     && (Math.Abs(mixPosPos) > 0.01))
                 {
-                    SetCurrentMoveAxisNames(new string[] { axisSet.ArmAxis.First() }, true);
-                    bRet = _axesComp.MoveAxisAbsoluteDecelerate(axisSet.ArmAxis.First(), 0, 100, true, 60);
+                    SetCurrentMoveAxisNames(new string[] { axisSet.ArmAxis }, true);
+                    bRet = _axesComp.MoveAxisAbsoluteDecelerate(axisSet.ArmAxis, 0, 100, true, 60);
                     if (!bRet)
                     {
                         result.AlarmInfo = _langDict[1060];

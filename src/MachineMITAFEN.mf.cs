@@ -50,7 +50,51 @@ namespace DriverLib.Engine
             public const bool DiSSigVacuumOn = true;
         }
 
+        /// <summary>Failure keys of the tip unloading jobs; GetValue() gives the key's text.</summary>
+        internal enum plcConnInfo
+        {
+            TipNotInitialized, TipNotHomed, EMGStopForAxes, ArmNotFound, ADPTipMountHightLarger,
+            UnloadTipSearchMountError, TipSensorBoxStateWrong
+        }
+
+        // UnloadTip's points, read from its parameter: the stripper's X/Y, the tip's mount (lift) height
+        // (base z), the unload height (z) and, when a second pull is asked for, the pull offsets.
+        protected static float ADPPickupPosX(UnloadTipsMParam param) => param.xAxisVal;
+        protected static float ADPPickupPosY(UnloadTipsMParam param) => param.yAxisVal;
+        protected static float ADPTipsMountChannel(UnloadTipsMParam param) => param.basezAxisVal;
+        protected static float TipMountHeight(UnloadTipsMParam param) => param.basezAxisVal;
+        protected static float AttachRelativeHeight(UnloadTipsMParam param) => param.zAxisVal;
+        protected static bool IsHeightError(UnloadTipsMParam param) => param.isPullTip;
+        protected static float TipAttchXPosX(UnloadTipsMParam param) => param.pull_offset_x;
+        protected static float TipAttchYPosZ(UnloadTipsMParam param) => param.pull_offset_y;
+        protected static float TipAttchXPosZ(UnloadTipsMParam param) => param.pull_offset_z;
+
+        /// <summary>Watches the emergency stop while a tip job runs: a stop raises the EmgStop interrupt.</summary>
+        protected void errStopMonitor(CancellationToken token)
+        {
+            while (!token.IsCancellationRequested)
+            {
+                if (isEMGStop) currentInterruptCammand = InterruptCammand.EmgStop;
+                token.WaitHandle.WaitOne(100);
+            }
+        }
+
+        /// <summary>Numbered texts of the Mix job (a message table: each gives its number).</summary>
+        protected readonly NumberedTexts _langDict = new NumberedTexts();
+        protected sealed class NumberedTexts
+        {
+            public string this[int key] => MessageLookup.Get(key.ToString());
+        }
+
+        /// <summary>Keeps the interrupt handling running while Mix works, until the token is cancelled.</summary>
+        protected void TaskMethodUpdate(CancellationToken token) => HandleInterruptCammand(token);
+
         protected string MoveCommandFailedStr(string axisName, float distance, string alarmCode)
             => string.Concat(MessageLookup.Get(nameof(MoveCommandFailedStr)), " ", axisName, " ", distance.ToString(), " ", alarmCode);
+    }
+
+    internal static class MITAFENMessageExtensions
+    {
+        public static string GetValue(this MachineMITAFEN.plcConnInfo key) => MessageLookup.Get(key.ToString());
     }
 }

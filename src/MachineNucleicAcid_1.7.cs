@@ -154,7 +154,7 @@ namespace DriverLib.Engine
 
                 // 检查夹爪内是否有物料
                 ret = _grippersComp.CheckObjectInHand(txMotor.ApplicationName, false, ref isObject, true);
-                if (!ret || isObject)
+                if (!ret || !isObject)
                 {
                     hxresult.AlarmInfo = ResManager.GetString("GripperHaveObject");
                     return hxresult;

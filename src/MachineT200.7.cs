@@ -1,5 +1,4 @@
 using DriverLibrary;
-using DriverLibrary.TaskPool;
 using DriverManager;
 using Newtonsoft.Json;
 using System;
@@ -7,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using static DriverLibrary.TaskPool.TaskPoolClient;
 
 
 namespace DriverLib.Engine

@@ -30,19 +30,6 @@ namespace DriverLibrary
         [JsonIgnore] public string Axis_R { get => LiteRole("R"); set => SetLiteRole("R", value); }
         [JsonIgnore] public string ZAxisName2 { get => LiteRole("Z2") ?? Z; set => SetLiteRole("Z2", value); }
         [JsonIgnore] public string ZAxisName3 { get => LiteRole("Z3") ?? Z; set => SetLiteRole("Z3", value); }
-        // The Elisa machine's arm roles.
-        [JsonIgnore] public string[] GripperAxisNames => (LiteRole("GripperAxes") ?? "").Split(',', System.StringSplitOptions.RemoveEmptyEntries);
-        [JsonIgnore] public string GripperClawAxisName => LiteRole("GripperClaw");
-        [JsonIgnore] public string GripperTAxisName => LiteRole("GripperT");
-        [JsonIgnore] public string GripperWidthAxis => LiteRole("GripperWidth");
-        [JsonIgnore] public string PipAxisName => LiteRole("Pip");
-        [JsonIgnore] public string PlateAxisName => LiteRole("Plate");
-        [JsonIgnore] public string ReleaseAxisName => LiteRole("Release");
-        [JsonIgnore] public string RotaryAxisName => LiteRole("Rotary");
-        [JsonIgnore] public string SecondYAxisName => LiteRole("SecondY");
-        /// <summary>The arm's key in messages: its id.</summary>
-        [JsonIgnore] public string Key => Id.ToString();
-
         /// <summary>Robot brand names an arm's settings carry (Lite200 GetAxisSet).</summary>
         public string BigKawasaki { get; set; }
         public string Denso { get; set; }

@@ -16,5 +16,6 @@ namespace DriverLibrary
         public string CarrierR { get; set; }
         public string CarrierGripper { get; set; }
         public string CarrierGripperZ { get; set; }
+        public string GripperWringAxisName { get; set; }
     }
 }

@@ -8,5 +8,6 @@ namespace DriverLibrary
         [JsonIgnore] public float dPosition => Position;
         [JsonIgnore] public HXAxisState AxisState => new HXAxisState { IsAlarm = IsAlarm, State = IsAlarm ? 2 : IsRun ? 1 : 0 };
         public double GetPosi() => Position;
+        [JsonIgnore] public HXAxis Status => this;
     }
 }

@@ -27,24 +27,10 @@ namespace DriverLibrary
         public bool IsSpan { get; set; }
         /// <summary>Highest position the axis may be sent to in normal work.</summary>
         public float SafeMaxPos { get; set; }
-
-        // The Elisa machine's axis settings.
-        public int IndexInDriver { get; set; }
-        public bool IsEnableDblGripper { get; set; }
-        public float ReferIndexDistance { get; set; }
-        public float WZero0Pos { get; set; }
-        public float ZeroOpenW { get; set; }
-        public HXAxisParam AxisParam { get; set; } = new HXAxisParam();
         public float GetSpeed() => Speed;
         public void ResetAxisAlarm() => IsAlarm = false;
 
         /// <summary>Moves to the position when it is inside the axis's range.</summary>
         public bool MoveToPositionAndWaitArrive(float position, float speed) => MoveTo(position);
-    }
-
-    /// <summary>An axis's driver parameters.</summary>
-    public partial class HXAxisParam
-    {
-        public float ZeroPosOffset { get; set; }
     }
 }

@@ -8,5 +8,9 @@ namespace DriverLibrary
         public float DefaultPos { get; set; }
         public float SafeDefaultPos { get; set; }
         [JsonIgnore] public float MinPosition => MinPos;
+        /// <summary>The axis' top (retracted) position.</summary>
+        public float UpPoint { get; set; }
+        public double GetPosNew() => Position;
+        public float GetUpPoint() => UpPoint;
     }
 }

@@ -6,5 +6,14 @@ namespace DriverLibrary
         public bool IsEnableInfrared { get; set; }
         public float YieldEndAxisxPos { get; set; }
         public float YieldEndAxisyPos { get; set; }
+        /// <summary>The kind of gripper (see GripType).</summary>
+        public int GripType { get; set; }
+        public float OpenPos { get; set; }
+        public float ZOnGripperAxis { get; set; }
+        public float YOnGripperAxis { get; set; }
+        public float BottomZWithTip { get; set; }
+        public float GetZOnGripperAxis() => ZOnGripperAxis;
+        public float GetYOnGripperAxis() => YOnGripperAxis;
+        public float GetBottomZWithTip() => BottomZWithTip;
     }
 }

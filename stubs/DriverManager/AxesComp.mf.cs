@@ -9,6 +9,10 @@ namespace DriverManager
         public bool CombAxisMove(string a1, string a2, string a3, float p1, float p2, float p3, int speed, bool wait) => MoveAll(new[] { a1, a2, a3 }, new[] { p1, p2, p3 });
         /// <summary>True when every named input reads the given state.</summary>
         public bool ResponseSG(string[] names, bool state) => names.All(n => GetIO(n, out bool v) && v == state);
+        /// <summary>Writes a digital output: any value other than 0 switches it on.</summary>
+        public bool DO(string name, int value, bool wait) => SetIO(name, value != 0);
+        public bool MoveAxisAbsoluteDecelerate(string name, float position, int speed, bool wait, int timeout) => MoveAxis(name, position);
+        public bool SliderYMoveToAbsoluteLocation(string slider, string y, float ps, float py, int speed, bool wait) => MoveAll(new[] { slider, y }, new[] { ps, py });
         public bool RMove(string name, float distance, int timeout, bool wait) => MoveAxisRelative(name, distance);
         public bool axisMoveRelative(string name, float distance, int speed, bool wait) => MoveAxisRelative(name, distance);
         public bool SetVelocity(string name, float speed, float acceleration, float deceleration) => FindAxis(name) != null;

@@ -88,7 +88,8 @@ namespace DriverManager
         {
             var g = GetGripper(name);
             if (g == null || !Connected) return false;
-            inHand = g.IsHolding;
+            // inHand tells whether the hand is in the asked state (holding for true, empty for false).
+            inHand = g.IsHolding == state;
             return true;
         }
     }

@@ -11,5 +11,8 @@ namespace DriverManager
         public bool HomePosition(string name, int timeout) => HomeMove(name, timeout);
         public bool SetPosition(string name, float position, int speedRatio, float torque, int timeout) => Move(name, position, speedRatio);
         public HXGripper GetHxGripper(string name) => GetGripper(name);
+        public object GetOneComponentByKey(string name) => GetGripper(name);
+        /// <summary>Turns the gripper's wring to an angle.</summary>
+        public bool Wring(string name, float angle, int speed, float torque, int timeout) => Rotate(name, angle, speed, torque, timeout);
     }
 }

@@ -8,6 +8,14 @@ namespace DriverManager
     {
         /// <summary>Opens the channel's tip holder: the channel must exist.</summary>
         public bool OpenTipLeftAxles(string name) => Connected && GetTip(name) != null;
+        /// <summary>The liquid volume last set for each channel's well (kept for liquid following).</summary>
+        [JsonIgnore] public System.Collections.Generic.Dictionary<string, float> CurLiquidVolumes { get; } = new System.Collections.Generic.Dictionary<string, float>();
+        public bool SetCurLiquidVolume(string name, float volume, float a, float b)
+        {
+            if (!Connected || GetTip(name) == null) return false;
+            CurLiquidVolumes[name] = volume;
+            return true;
+        }
         [JsonIgnore] public AxesComp AxesComp => new AxesComp { Name = Name, Connected = Connected, Axes = Axes };
     }
 }

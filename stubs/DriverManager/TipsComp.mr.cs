@@ -16,5 +16,7 @@ namespace DriverManager
             if (TipZAxisNames.Any(n => !CheckPosIsInRange(n, position))) return false;
             return TipZAxisNames.All(n => MoveAxis(n, position));
         }
+        /// <summary>Moves the channels' Y axes: the first to y, the others by the spacings.</summary>
+        public bool MoveTip(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
     }
 }

@@ -154,5 +154,15 @@ namespace DriverLib.Tests
             param.zAxisVal = 130;
             Assert.Equal("hx000069", machine.Pick(param).AlarmInfo);
         }
+        [Fact]
+        public void HomeZHomesTheChannelAxesOfArmOneAndRefusesAnUnknownArm()
+        {
+            MachineBase machine = Start();
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            tips.FindAxis("Z2").MoveTo(50);
+            Assert.Equal(ResultType.Success, machine.HomeZ(1).Result);
+            Assert.Equal(0f, tips.FindAxis("Z2").Position);
+            Assert.Equal(ResultType.Fail, machine.HomeZ(7).Result);
+        }
     }
 }

@@ -1,0 +1,35 @@
+// Stand-in for the maker's DriverManager.AxesComp: the members the T400 machine (MachineT400) calls.
+// Moves land at once on the simulated axes (checked against their configured range).
+using System.Collections.Generic;
+using System.Linq;
+using DriverLibrary;
+
+namespace DriverManager
+{
+    public partial class AxesComp
+    {
+        public string ConfigName => Name;
+        public bool isinitialize => Connected;
+        public List<AxisSet> Sets => AxisSets;
+        public List<AxisSet> ArmsAll => AxisSets;
+        public List<AxisSet> ArmighandsAxesSets => AxisSets;
+        public AxisSet GetSet(int index) => AxisSets.ElementAtOrDefault(index);
+        public object GetAxesByID(int armId) => GetAxisSet(armId);
+        public void ClearAxesErrors() => ResetAxisAlarm();
+        public void OpenAllAxes() { }
+        public bool SetAxesDO(string name, bool value) => SetIO(name, value);
+        public bool MoveAbsNoWait(string name, float position, int speed, bool wait, int timeout) => Checked(new[] { name }, new[] { position });
+        public bool MoveAbsXYNoWait(string x, string y, float px, float py, int speed, bool wait) => Checked(new[] { x, y }, new[] { px, py });
+        public bool MoveAbsMultiAxis(string a1, string a2, float p1, float p2, int speed, bool wait) => Checked(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool MoveAbsByAxisName(string name, float position, int speed, bool wait, int timeout) => Checked(new[] { name }, new[] { position });
+        public bool MoveAxisTo(string name, float position, int speed, bool wait, int timeout) => Checked(new[] { name }, new[] { position });
+        public bool MoveAxesPosNoAliveCheck(string name, float position, int speed, bool wait, int timeout) => Checked(new[] { name }, new[] { position });
+        public bool GoToAbsolutePosition(string name, float position, int speed, bool wait, int timeout) => Checked(new[] { name }, new[] { position });
+        /// <summary>Moves the Y axis of the arm with this name.</summary>
+        public bool MoveAbsY(string armName, float position, int speed, bool wait)
+        {
+            var set = AxisSets.FirstOrDefault(s => s.Name == armName || s.Id.ToString() == armName);
+            return set != null && Checked(new[] { set.Y }, new[] { position });
+        }
+    }
+}

@@ -1,0 +1,148 @@
+using System.Linq;
+using DriverLib.Engine;
+using Xunit;
+
+namespace DriverLib.Tests
+{
+    /// <summary>Model SH (issue 14): MachineSH created from its software number as MethodAction does; it runs as Choice_SH.</summary>
+    public class SHTests
+    {
+        private static MachineBase Start(bool home = true)
+        {
+            SoftwareRow.Write("Engine.MachineSH", "Choice_SH");
+            var machine = (MachineBase)System.Reflection.Assembly.Load("DriverLib").CreateInstance("DriverLib.Engine.MachineSH");
+            Assert.Equal(ResultType.Success, machine.Initialize().Result);
+            Assert.Equal(ResultType.Success, machine.Connect().Result);
+            if (home) Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            return machine;
+        }
+
+        private static DriverManager.TipsComp Tips => Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+        private static bool IO(string name) => Stand.Comp<DriverManager.AxesComp>("MotionCard").IO[name];
+
+        private static LoadTipsMParamSH LoadTwo() => new LoadTipsMParamSH
+        {
+            armId = 1, xAxisVal = 100, yAxisVal = 50, zAxisVal = new[] { 120f }, channelId = new[] { 1, 2 }, basezAxisVal = 20,
+            ZSafety = 30, TipPickUpRow = 1, TipCountPerColumn = 1, TipOffsetInColumn = 1,
+        };
+
+        private static AspirateMParamSH AspirateTwo() => new AspirateMParamSH
+        {
+            armId = 1, channelId = new[] { 1, 2 }, Volumes = new[] { 50f, 80f }, zAxisVal = new[] { 100f, 100f }, PositionX = 120, PositionY = 60,
+            TopZ = 90, BottomZ = 110, basezAxisVal = 20, yChannelGapVal = 9, OffsetSpeed = 100, OffsetComeSpeed = 100,
+        };
+
+        [Fact]
+        public void HomeHomesAxesAndOpensBothGrippersFromTheirOrigin()
+        {
+            Stand.Axis("XAXIS")?.MoveTo(100);
+            MachineBase machine = Start();
+            Assert.Equal(0f, Stand.Axis("XAXIS").Position);
+            Assert.True(Stand.Axis("YAXIS").IsHomed);
+            var grippers = Stand.Comp<DriverManager.GrippersComp>("Gripper");
+            Assert.Equal(7f, grippers.GetGripper("MAGNETH_GRIPPER").Position);
+            Assert.Equal(9f, grippers.GetGripper("WAFER_GRIPPER").Position);
+            Assert.True(IO("ODPump"));
+            Assert.Equal(ResultType.Success, machine.HomeZ(1).Result);
+        }
+
+        [Fact]
+        public void JobsBeforeHomeAndOnAnUnknownArmAreRefused()
+        {
+            MachineBase machine = Start(home: false);
+            Assert.Equal(ResultType.Fail, machine.Aspirate(AspirateTwo()).Result);
+            machine.Home(new HomeMParam());
+            LoadTipsMParamSH bad = LoadTwo();
+            bad.armId = 7;
+            HxResult result = machine.LoadTip(bad);
+            Assert.Equal(ResultType.Fail, result.Result);
+            Assert.Equal("3302", result.AlarmInfo);
+        }
+
+        [Fact]
+        public void LoadTipMountsTheChosenChannelsAndADPCheckTipSeesThem()
+        {
+            MachineBase machine = Start();
+            foreach (var tip in Tips.Tips) tip.HasTip = false;
+            Assert.Equal(ResultType.Success, machine.LoadTip(LoadTwo()).Result);
+            Assert.True(Tips.GetTip("Tip1").HasTip && Tips.GetTip("Tip2").HasTip);
+            Assert.False(Tips.GetTip("Tip3").HasTip);
+            Assert.Equal(0, machine.ADPCheckTip(1, out bool exist, new[] { 1, 2 }));
+            Assert.True(exist);
+            Assert.Equal(-1, machine.ADPCheckTip(9, out bool none, new[] { 1 }));
+        }
+
+        [Fact]
+        public void AspirateDispenseAndMixMoveLiquidPerChannel()
+        {
+            MachineBase machine = Start();
+            foreach (var tip in Tips.Tips) { tip.HasTip = false; tip.Volume = 0; }
+            machine.LoadTip(LoadTwo());
+            Assert.Equal(ResultType.Success, machine.Aspirate(AspirateTwo()).Result);
+            Assert.Equal(50f, Tips.GetTip("Tip1").Volume);
+            Assert.Equal(80f, Tips.GetTip("Tip2").Volume);
+
+            var dispense = new DispenseMParamSH
+            {
+                armId = 1, channelId = new[] { 1, 2 }, Volumes = new[] { 30f, 30f }, zAxisVal = new[] { 95f, 95f }, xAxisVal = 220, yAxisVal = 60,
+                mixzAxisVal = 90, wellBottomzAxisVal = 110, SafeZ = 20, yChannelGapVal = 9, ZSpeed = 100,
+            };
+            Assert.Equal(ResultType.Success, machine.Dispense(dispense).Result);
+            Assert.Equal(20f, Tips.GetTip("Tip1").Volume);
+            Assert.Equal(50f, Tips.GetTip("Tip2").Volume);
+
+            var mix = new MixMParamSH
+            {
+                armId = 1, channelId = new[] { 1, 2 }, xAxisVal = 220, yAxisVal = 60, zAxisVal = new[] { 100f, 100f }, wellzAxisVal = 90, basezAxisVal = 20,
+                mixvolume = 20, mixCount = 2, yChannelGapVal = 9, tipVolume = 20, preShakeDir = 1, shakeOffset = 2, siftingDir = 2, siftingOffset = 2,
+            };
+            Assert.Equal(ResultType.Success, machine.Mix(mix).Result);
+            Assert.Equal(220f, Stand.Axis("XAXIS").Position);
+            mix.preShakeDir = 0;
+            Assert.Equal(ResultType.Fail, machine.Mix(mix).Result);
+        }
+
+        [Fact]
+        public void UnloadTipDropsOneHolderAndADPUnloadTipDropsTheRest()
+        {
+            MachineBase machine = Start();
+            machine.LoadTip(LoadTwo());
+            var unload = new UnloadTipsMParamSH
+            {
+                armId = 1, channelId = new[] { 1 }, xAxisVal = 300, yAxisVal = 80, zAxisVal = new[] { 60f }, basezAxisVal = 20, yChannelGapVal = 9,
+                holderposz = new double[] { 60, 60, 60, 60 },
+            };
+            Assert.Equal(ResultType.Success, machine.UnloadTip(unload).Result);
+            Assert.False(Tips.GetTip("Tip1").HasTip);
+            Assert.True(Tips.GetTip("Tip2").HasTip);
+            unload.channelId = new[] { 2 };
+            Assert.Equal(ResultType.Fail, machine.UnloadTip(unload).Result);
+            Assert.Equal(ResultType.Success, machine.ADPUnloadTip(1, new[] { 2 }).Result);
+            Assert.False(Tips.GetTip("Tip2").HasTip);
+        }
+
+        [Fact]
+        public void PlaceWithNothingInHandIsRefused()
+        {
+            MachineBase machine = Start();
+            var param = new GripTransportMParam { xAxisVal = 200, yAxisVal = 100, zAxisVal = 80, basezAxisVal = 10, gripSpeed = 100, gripperpowerVal = 50, objectWidth = 80 };
+            Assert.Equal("AlarmTip_7101", machine.Place(param).AlarmInfo);
+        }
+
+        [Fact]
+        public void FFUFloodlightAndLampSwitchTheirOutputsAndFFUSpeedIsKept()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.FFU(1).Result);
+            Assert.True(IO("FFU_DEVICE"));
+            Assert.Equal(ResultType.Success, machine.Floodlight(1).Result);
+            Assert.True(IO("ILLUMINANT"));
+            Assert.Equal(ResultType.Success, machine.SterilizingLamp(1).Result);
+            Assert.True(IO("UVLamp"));
+            Assert.Equal(ResultType.Success, machine.SterilizingLamp(0).Result);
+            Assert.False(IO("UVLamp"));
+            Assert.Equal(ResultType.Success, machine.FFUSpeed(60).Result);
+            Assert.Equal(60, Stand.Comp<DriverManager.SupportsComp>("ADPComp").FFUSpeedPercent[1]);
+        }
+    }
+}
