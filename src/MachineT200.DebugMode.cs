@@ -380,7 +380,7 @@ namespace DriverLib.Engine
                 // Z already at or below DownOffset is not moved here.
                 if (zPosNow > param.DownOffset && Math.Abs(zPosNow - param.DownOffset) > 0.01)
                 {
-                    MachineBase.SetCurrentMoveAxisNames(new string[] { mcAxis.AxisZCtrlNm }, true);
+                    SetCurrentMoveAxisNames(new string[] { mcAxis.AxisZCtrlNm }, true);
                     ret = this._axesComp.AxisMove(mcAxis.AxisZCtrlNm, param.DownOffset, 100, true, 60);
                     if (!ret)
                     {
@@ -394,7 +394,7 @@ namespace DriverLib.Engine
                 // Negative positions are left as they are.
                 if (tipPosNow > 0.0f && Math.Abs(tipPosNow) > 0.01)
                 {
-                    MachineBase.SetCurrentMoveAxisNames(new string[] { mcAxis.TipCtrlNm }, true);
+                    SetCurrentMoveAxisNames(new string[] { mcAxis.TipCtrlNm }, true);
                     ret = this._axesComp.AxisMove(mcAxis.TipCtrlNm, 0f, 100, true, 60);
                     if (!ret)
                     {
@@ -410,7 +410,7 @@ namespace DriverLib.Engine
                     return result;
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
-                MachineBase.SetCurrentMoveAxisNames(new string[] { mcAxis.AxisXCtrlNm, mcAxis.AxisYCtrlNm, mcAxis.AxisZCtrlNm }, true);
+                SetCurrentMoveAxisNames(new string[] { mcAxis.AxisXCtrlNm, mcAxis.AxisYCtrlNm, mcAxis.AxisZCtrlNm }, true);
                 // X, Y and Z move together at speed 100 to 10 below the pick height. The last 10
                 // units are then covered separately at the slower speed of 20 in the next move.
                 ret = this._axesComp.AxisMove(mcAxis.AxisXCtrlNm, mcAxis.AxisYCtrlNm, mcAxis.AxisZCtrlNm, param.x, param.y, param.NzzOffset - 10, 100, true);
@@ -421,7 +421,7 @@ namespace DriverLib.Engine
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 //移动到指定z轴尖头高度
-                MachineBase.SetCurrentMoveAxisNames(new string[] { mcAxis.AxisZCtrlNm }, true);
+                SetCurrentMoveAxisNames(new string[] { mcAxis.AxisZCtrlNm }, true);
                 ret = this._axesComp.AxisMove(mcAxis.AxisZCtrlNm, param.NzzOffset, 20, true, 60);
                 if (!ret)
                 {
@@ -429,7 +429,7 @@ namespace DriverLib.Engine
                     return result;
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
-                MachineBase.SetCurrentMoveAxisNames(new string[] { mcAxis.AxisZCtrlNm }, true);
+                SetCurrentMoveAxisNames(new string[] { mcAxis.AxisZCtrlNm }, true);
                 // After the pick, Z returns to DownOffset so the second presence check is made at
                 // the safe height.
                 ret = this._axesComp.AxisMove(mcAxis.AxisZCtrlNm, param.DownOffset, 100, true, 60);

@@ -6,6 +6,7 @@ using Newtonsoft.Json;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using DriverLibrary;
+using DriverManager;
 
 namespace DriverLib.Engine
 {

@@ -95,7 +95,7 @@ namespace DriverLib.Engine
                 float gripperZCurrentPos = 0f;
 
                 List<HXAxis> Tipaxes = AxColl.TipsZ.Select(this.GetDeviceName).ToList();
-                List<HXAxis> tipAxesNotHome = Tipaxes.FindAll(axis => !axis.Home);
+                List<HXAxis> tipAxesNotHome = Tipaxes.FindAll(axis => !axis.IsHomed);
                 if (tipAxesNotHome.Count > 0)
                 {
                     this.SetCurrentMoveTipNames(AxColl.TipsZ, true);
@@ -301,7 +301,7 @@ namespace DriverLib.Engine
                         this.Sleep(this.GetValueWithUnit(distaneMeasure, DistaneMeasureEnum.DelayForReadingMillisecond));
                         float res = 0;
                         // Every reading passes AddCount 5 to GetDistance.
-                        hommingResult = this._distaneMeasuresComp.GetDistance(distaneMeasureName, ref res, AddCount: 5);
+                        hommingResult = this._distaneMeasuresComp.GetDistance(distaneMeasureName, ref res, 5);
                         if (!hommingResult)
                         {
                             result.AlarmInfo = this.GetDistanceMeasureFailError();
@@ -406,7 +406,7 @@ namespace DriverLib.Engine
                         }
                         this.Sleep(this.GetValueWithUnit(distaneMeasure, DistaneMeasureEnum.DelayForReadingMillisecond));
                         float res = 0;
-                        hommingResult = _distaneMeasuresComp.GetDistance(distaneMeasureName, ref res, AddCount: 5);
+                        hommingResult = _distaneMeasuresComp.GetDistance(distaneMeasureName, ref res, 5);
                         if (!hommingResult)
                         {
                             result.AlarmInfo = this.GetDistanceMeasureFailError();

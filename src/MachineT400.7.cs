@@ -1,4 +1,5 @@
 using DriverLibrary;
+using DriverManager.DataObj;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

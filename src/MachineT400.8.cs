@@ -200,7 +200,7 @@ namespace DriverLib.Engine
 				{
 					this.MonitorMix(param, cancellationTokenSource);
 				}, cancellationTokenSource.Token);
-				IEnumerable<string> source2 = param.desenable.Select((int i) => this._tipsComp.TipsAll[i - 1]).Select((HXAxis a) => a.name);
+				IEnumerable<string> source2 = param.desenable.Select((int i) => this._tipsComp.TipsAll[i - 1]).Select((HXTip a) => a.Name);
 				List<HXAxis> zAxes = axisSet.TipsZ.Select((string name) => this._tipsComp.GetAxis(name)).ToList<HXAxis>();
 				// Any Z axis above stipzpos, on any channel and not only the enabled ones, is
 				// brought down to stipzpos before the arm moves in X.
@@ -237,7 +237,7 @@ namespace DriverLib.Engine
 					if (!this.CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult;
 				}
 				float pvalue3 = this._axesComp.Axes.First((HXAxis a) => a.name == axisSet.AxisY).AxisLocation.pvalue;
-				HXGripper hxgripper = this._grippersComp.Grippers(axisSet.Gripper);
+				HXGripper hxgripper = this._grippersComp.GetGripper(axisSet.Gripper);
 				// Past the gripper's AvoidX the gripper and arm Y must be parked at their avoid
 				// positions first. Gripper Z is raised only when CheckObjectInHand succeeds, the
 				// check passes and isGriped is false.

@@ -149,11 +149,11 @@ namespace DriverLib.Engine
                 // X limits are checked before the Z entries are added to the tip list, so an X
                 // failure returns before any tip check runs.
                 if (!CheckAxisPosIsInRange(check_axisPos_list, result, out result)) return result;
-                check_tipPos_list.Add(new AxisPos(cardAxis.Z[param.OuterArmIndexList[0] - 1], param.GetBoundingBoxZ()));
+                check_tipPos_list.Add(new AxisPos(cardAxis.TipZAxisNames[param.OuterArmIndexList[0] - 1], param.GetBoundingBoxZ()));
                 // The deepest planned Z is only known at this point when no plate height is
                 // measured. In the SiteType branch SpeedList is recalculated later and checked
                 // again before any descent.
-                if (!param.SiteType) check_tipPos_list.Add(new AxisPos(cardAxis.Z[param.OuterArmIndexList[0] - 1], param.SpeedList.Max()));
+                if (!param.SiteType) check_tipPos_list.Add(new AxisPos(cardAxis.TipZAxisNames[param.OuterArmIndexList[0] - 1], param.SpeedList.Max()));
                 if (!CheckTipPosIsInRange(check_tipPos_list, result, out result)) return result;
 
                 // 检测取针盒有无针头
@@ -172,11 +172,11 @@ namespace DriverLib.Engine
 
                 // 抬针
                 string[] tipNames = param.OuterArmIndexList.Select(i => cardAxis.Tips[i - 1]).ToArray();
-                var hxz_axes = cardAxis.Z.Select(i => (HXAxis)_axesComp[i]).ToList();
+                var hxz_axes = cardAxis.TipZAxisNames.Select(i => (HXAxis)_axesComp[i]).ToList();
                 // Only Z axes that report IsOrigin are raised to the safe bounding-box height. The
                 // other Z axes are left where they are.
                 var hxz_axes_free = hxz_axes.FindAll(a => a.IsOrigin);
-                var hxz_axes_freeNames = hxz_axes_free.Select(a => cardAxis.Tips[Array.IndexOf(cardAxis.Z, a.Name)]);
+                var hxz_axes_freeNames = hxz_axes_free.Select(a => cardAxis.Tips[Array.IndexOf(cardAxis.TipZAxisNames, a.Name)]);
 
                 if (hxz_axes_free.Count() > 0)
                 {
@@ -222,10 +222,10 @@ namespace DriverLib.Engine
                         isSuccess = _grippersComp.CheckObjectInHand(cardAxis.Gripper, false, ref CheckResult, true);
                         if (isSuccess && CheckResult)
                         {
-                            var firstGrip2 = _grippersComp.Axes.First(a => a.Name == cardAxis.GripperAxis);
+                            var firstGrip2 = _grippersComp.Axes.First(a => a.Name == cardAxis.GripperAxisName);
                             if (Math.Abs(firstGrip2.CurrentPosition) > 0.1)
                             {
-                                SetCurrentMoveAxisNamesOfGripper(new string[] { cardAxis.GripperAxis }, true);
+                                SetCurrentMoveAxisNamesOfGripper(new string[] { cardAxis.GripperAxisName }, true);
                                 isSuccess = _grippersComp.MoveAbs(cardAxis.Gripper, 0, 100, 30, 10);
                                 if (!isSuccess)
                                 {
@@ -358,7 +358,7 @@ namespace DriverLib.Engine
                 // SpeedList may have changed during measurement, so the deepest target is checked
                 // again, this time against the first Z axis.
                 check_tipPos_list = new List<AxisPos>();
-                check_tipPos_list.Add(new AxisPos(cardAxis.Z[0], param.SpeedList.Max()));
+                check_tipPos_list.Add(new AxisPos(cardAxis.TipZAxisNames[0], param.SpeedList.Max()));
                 if (!CheckTipPosIsInRange(check_tipPos_list, result, out result)) return result;
 
 

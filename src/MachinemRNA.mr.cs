@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
+using DriverLibrary;
 using DriverManager;
+using DriverLib.Engine.Machine.X5.CombinedFunction;
 
 namespace DriverLib.Engine
 {
@@ -51,6 +54,47 @@ namespace DriverLib.Engine
             if (currentInterruptCammand == InterruptCammand.Stop)
                 _axesComp?.StopMoveAll();
         }
+    }
+
+    public partial class MachinemRNA
+    {
+        /// <summary>Channel numbers as the caller counts them, turned into the head's numbering.</summary>
+        private static int[] ConvertTipIDs(int[] ids) => ids == null ? new int[0] : ChannelTranslation.ChannelTransForm(ids);
+        /// <summary>The spacings between neighbouring channels, turned into the head's order (it counts channels the other way).</summary>
+        private static float[] ConvertTipSpacings(float[] spacings) => spacings == null ? new float[0] : spacings.Reverse().ToArray();
+        /// <summary>Logs the load heights the job was given.</summary>
+        private void CheckTipHeights(float[] heights) => DriverLog.WriteLog("LoadTipHeights " + string.Join(",", heights ?? new float[0]));
+        /// <summary>The span of the selected channels: the spacings between the first and the last of them.</summary>
+        private static float GetCurrentTipsLength(int[] sources, float[] spacings)
+        {
+            if (sources == null || sources.Length == 0 || spacings == null) return 0f;
+            int first = sources.Min(), last = sources.Max();
+            float length = 0f;
+            for (int i = first - 1; i < last - 1 && i < spacings.Length; i++) length += spacings[i];
+            return length;
+        }
+        /// <summary>The target point of one channel: the shared entry point (the head moves its channels together).</summary>
+        private static Point3D SelectNumber(Point3D entry, int channel) => new Point3D(entry.X, entry.Y, entry.Z, entry.R);
+        private HXAxis SelectAxes(string name) => _tipsComp.FindAxis(name);
+        private static string SelectAxisName(HXAxis axis) => axis.Name;
+        /// <summary>Turns a channel name into the number the alarms report.</summary>
+        private TipStringTranslator tipstrans => new TipStringTranslator(_tipsComp);
+        /// <summary>Watches for a Stop command while a tip job runs: it halts the axes.</summary>
+        private void ObjectIsInHandTest() => _SetAxisStateActionAsync();
+    }
+
+    /// <summary>Channel names as the alarms report them: the channel's number.</summary>
+    internal sealed class TipStringTranslator
+    {
+        private readonly TipsComp tips;
+        public TipStringTranslator(TipsComp tips) { this.tips = tips; }
+        public string TipStringFormat(string name) => tips?.GetTip(name)?.Id.ToString() ?? name;
+    }
+
+    /// <summary>Log of the mRNA tip jobs.</summary>
+    internal static class DriverLog
+    {
+        public static void WriteLog(string message) => Trace.WriteLine(message);
     }
 
     /// <summary>Texts of the mRNA status-lamp job; each returns its key.</summary>

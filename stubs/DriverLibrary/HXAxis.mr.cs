@@ -10,7 +10,7 @@ namespace DriverLibrary
         [JsonIgnore] public float MinPosition => MinPos;
         /// <summary>The axis' top (retracted) position.</summary>
         public float UpPoint { get; set; }
-        public double GetPosNew() => Position;
+        public float GetPosNew() => Position;
         public float GetUpPoint() => UpPoint;
     }
 }

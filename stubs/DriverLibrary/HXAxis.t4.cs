@@ -6,6 +6,8 @@ namespace DriverLibrary
     public partial class HXAxis
     {
         public int HomeRank { get; set; }
+        public bool IsBeltless { get; set; }
+        public float DefaultPosition { get; set; }
         public bool IsEnable { get; set; } = true;
         [JsonIgnore] public float CurMPosition => Position;
         [JsonIgnore] public float CommandPosition => Position;
@@ -14,5 +16,15 @@ namespace DriverLibrary
         [JsonIgnore] public HXAxis AxisLocation => this;
         [JsonIgnore] public string AxesName => Name;
         public float GetAxisCurrentPosition() => Position;
+        /// <summary>The axis stands away from its safe position, so a Z move is needed to bring it there.</summary>
+        [JsonIgnore] public bool ZmoveRequired => System.Math.Abs(Position - SafePos) > 0.01f;
+        /// <summary>The axis has found its origin (homed).</summary>
+        [JsonIgnore] public bool IsOrigin => IsHomed;
+    }
+
+    public partial class HXAxisLimit
+    {
+        /// <summary>Read as a number, the limit is its forward (upper) end.</summary>
+        public static implicit operator float(HXAxisLimit limit) => limit.Forward;
     }
 }

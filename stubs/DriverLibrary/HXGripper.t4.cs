@@ -18,6 +18,8 @@ namespace DriverLibrary
         public float DefaultY { get; set; }
         public float FBPos { get; set; }
         public float LengthSeparation { get; set; }
+        /// <summary>The gripper's own length below its mount (mm).</summary>
+        public float Length { get; set; }
         public float GliperPosition { get; set; }
         public bool HasZAxis { get; set; }
         public bool HasSensor { get; set; }

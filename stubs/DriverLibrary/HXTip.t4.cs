@@ -8,6 +8,7 @@ namespace DriverLibrary
         public float MaxPos { get; set; }
         public float DetectedHeight { get; set; }
         [JsonIgnore] public float CurPos => Position;
+        public float GetAxisCurrentPosition() => Position;
         [JsonIgnore] public int ID => Id;
         [JsonIgnore] public HXTip Liquid => this;
     }

@@ -6,6 +6,7 @@ namespace DriverLibrary
         DEBUG,
         Info,
         Warn,
-        Error
+        Error,
+        Trace
     }
 }

@@ -9,5 +9,6 @@ namespace DriverLibrary
         public float StartZ { get; set; }
         public float EndZ { get; set; }
         public float MaxZ { get; set; }
+        public Point3D Clone() => new Point3D(X, Y, Z, R) { StartZ = StartZ, EndZ = EndZ, MaxZ = MaxZ };
     }
 }

@@ -13,6 +13,8 @@ namespace DriverManager
         /// <summary>Writes a named output; fails for a name the config does not list.</summary>
         public bool WriteIOBit(string name, bool value) => SetIO(name, value);
         public bool SetDigitalValue(string name, bool value) => SetIO(name, value);
+        /// <summary>Starts an absolute move of one axis (it lands at once).</summary>
+        public bool AbsMove(string name, float position, int speed) => MoveAxis(name, position);
         public AxisSet GetAxes(int armId) => GetAxisSet(armId);
         public bool Stop() => StopMoveAll();
         /// <summary>Offsets are not simulated: nothing to reset.</summary>

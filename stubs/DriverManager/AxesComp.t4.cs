@@ -12,7 +12,8 @@ namespace DriverManager
         public bool isinitialize => Connected;
         public List<AxisSet> Sets => AxisSets;
         public List<AxisSet> ArmsAll => AxisSets;
-        public List<AxisSet> ArmighandsAxesSets => AxisSets;
+        /// <summary>The arms by their 1-based position in the config.</summary>
+        public Dictionary<int, AxisSet> ArmighandsAxesSets => AxisSets.Select((s, i) => (s, i)).ToDictionary(p => p.i + 1, p => p.s);
         public AxisSet GetSet(int index) => AxisSets.ElementAtOrDefault(index);
         public object GetAxesByID(int armId) => GetAxisSet(armId);
         public void ClearAxesErrors() => ResetAxisAlarm();
@@ -25,11 +26,7 @@ namespace DriverManager
         public bool MoveAxisTo(string name, float position, int speed, bool wait, int timeout) => Checked(new[] { name }, new[] { position });
         public bool MoveAxesPosNoAliveCheck(string name, float position, int speed, bool wait, int timeout) => Checked(new[] { name }, new[] { position });
         public bool GoToAbsolutePosition(string name, float position, int speed, bool wait, int timeout) => Checked(new[] { name }, new[] { position });
-        /// <summary>Moves the Y axis of the arm with this name.</summary>
-        public bool MoveAbsY(string armName, float position, int speed, bool wait)
-        {
-            var set = AxisSets.FirstOrDefault(s => s.Name == armName || s.Id.ToString() == armName);
-            return set != null && Checked(new[] { set.Y }, new[] { position });
-        }
+        /// <summary>Moves the named axis (an arm is named by its head axis).</summary>
+        public bool MoveAbsY(string name, float position, int speed, bool wait) => Checked(new[] { name }, new[] { position });
     }
 }

@@ -9,7 +9,8 @@ namespace DriverManager
         public void ClearAxesErrors() => ResetAxisAlarm();
         public HXGripper GetComponent(string name) => GetGripper(name);
         public object GetComponentById(string name) => GetGripper(name);
-        public object GetDevice(string name) => (object)GetGripper(name) ?? FindAxis(name);
+        /// <summary>A gripper by name, else one of the unit's axes as a single-axis device.</summary>
+        public object GetDevice(string name) => (object)GetGripper(name) ?? (FindAxis(name) is HXAxis a ? new HXSingleAxis(a, this) : null);
         public object GetGrip(string name) => GetGripper(name);
         public bool GotoSpeed(string name, float position, int speed, float torque, int timeout) => Move(name, position, speed);
         public bool MoveAbsNoWait(string name, float position, int speed, float torque, int timeout) => Move(name, position, speed);

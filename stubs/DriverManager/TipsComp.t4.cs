@@ -33,6 +33,12 @@ namespace DriverManager
         public Point3D GetTransformPointByTip(int tipId, Point3D point, float speed) => GetTransformPointAtMechPhase(tipId, point, tips.SeparationDistance, false);
         /// <summary>The Z positions of the given channels (1-based).</summary>
         public float[] GetAxisPosesForTips(int[] tipIds) => tipIds.Select(i => i >= 1 && i <= TipZAxisNames.Count ? FindAxis(TipZAxisNames[i - 1])?.Position ?? 0f : 0f).ToArray();
+        public Point3D GetTipPosition(int tipId, Point3D first, float[] spacings, bool reverse) => GetTipPoint(tipId, first, spacings, reverse);
+        /// <summary>Aspirate with liquid following: the channels take in the volumes (TipsComp.tipliq).</summary>
+        public bool Aspirate(ref AlarmCodeType[] codes, IEnumerable<string> names, float[] volumes, bool isLiquidDetect, float submergeDepth, float followDistance, float followFactor, bool isWait, bool isAsync)
+            => Aspirate(ref codes, names, volumes, isLiquidDetect, isWait);
+        public bool Dispense(ref AlarmCodeType[] codes, IEnumerable<string> names, float[] volumes, bool isLiquidDetect, float submergeDepth, float followDistance, float followFactor, float[] blowOut, bool isWait)
+            => Dispense(ref codes, names, volumes, blowOut, isWait);
         public bool MoveYWithSeparation(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
         public bool MoveAbs(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
         public bool MoveAbsR(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);

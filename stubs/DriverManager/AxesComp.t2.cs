@@ -1,0 +1,17 @@
+// Stand-in for the maker's DriverManager.AxesComp: members the T200 machine calls (drive enable, arm lookup, moves).
+using System.Linq;
+using DriverLibrary;
+
+namespace DriverManager
+{
+    public partial class AxesComp
+    {
+        public bool DrivesEnabled { get; private set; } = true;
+        public bool EnableDrive(bool enable) { DrivesEnabled = enable; return Connected; }
+        public AxisSet FindAxisSet(int armId) => GetAxisSet(armId);
+        public bool AxisMove(string name, float position, int speed, bool wait, int timeout) => MoveAxis(name, position);
+        public bool AxisMove(string x, string y, string z, float xPos, float yPos, float zPos, int speed, bool wait) =>
+            MoveAll(new[] { x, y, z }, new[] { xPos, yPos, zPos });
+        public bool MoveLinear(string x, string y, float xPos, float yPos, int speed, bool wait) => MoveToXY(x, y, xPos, yPos, speed, wait);
+    }
+}
