@@ -223,7 +223,7 @@ namespace DriverLib.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetGripperByType(object grippers, object type) => ((DriverManager.GrippersComp)grippers).GetGripperByType((string)type);
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static int GetGripperInstallDirection(object gripper) => ((DriverLibrary.HXGripper)gripper).InstallDirection;
+        internal static int GetGripperInstallDirection(object gripper) => DriverLibrary.HXGripper.InstallDirection;
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static float GetYieldTipStartGrabRotatePos(object gripper) => ((DriverLibrary.HXGripper)gripper).YieldTipStartGrabRotatePos;
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using System.Threading;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using static DriverLib.Engine.Machine.GlobalConfig;
 using static DriverLib.Engine.MachineBase;
 
 namespace DriverLib.Engine

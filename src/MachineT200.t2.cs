@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using DriverManager;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
@@ -23,6 +25,27 @@ namespace DriverLib.Engine
         private void Watching_Monitor(CancellationToken token) => MonitorInterruptSignal(token);
         private void FinishWacth(CancellationTokenSource source) => source.Cancel();
         private void CheckWatchTask(Task task) => task.Wait();
+
+        // The interlocked gantry axes DistanceMeasure drives: arm 1's X and Y.
+        private string[] Interlocking_Axes => new[] { _axesComp?.GetAxisSet(1)?.X, _axesComp?.GetAxisSet(1)?.Y };
+
+        // Largest reading DistanceMeasure accepts: the longest range of the distance sensors.
+        private float _maxDistance => _distaneMeasuresComp?.Measures.Select(m => m.MaxRange).DefaultIfEmpty(0f).Max() ?? 0f;
+
+        private void WatchInterruptSignal(CancellationToken token) => MonitorInterruptSignal(token);
+
+        // Moves one axis, or X and Y together, to a position; the axes refuse targets outside
+        // their range, so tipRange (keep the tip inside the range) holds.
+        private bool XYZAxesMoveToPostion(AxesComp comp, string axis, float position, bool tipRange = true) =>
+            comp.MoveAbsSingleSync(axis, position, 100);
+        private bool XYZAxesMoveToPostion(AxesComp comp, string xAxis, string yAxis, float x, float y, bool tipRange = true) =>
+            comp.MoveToXY(xAxis, yAxis, x, y, 100);
+
+        // Ultrasonic sensor start (Choice_SH only): it succeeds when the sensors are connected.
+        private HxResult US_Initialize() => new HxResult
+        {
+            Result = _distaneMeasuresComp != null && _distaneMeasuresComp.Connected ? ResultType.Success : ResultType.Fail
+        };
 
         // Job log line (Choice).
         private void Log(string message) => LogInformation(message);

@@ -32,7 +32,7 @@ namespace DriverLib.Engine
             LogHelper.Log("Place" + KeyValuePairToString(param));
 
             // Clear any pending interrupt command left over from an earlier operation.
-            MachineBase.currentInterruptCammand = Enums.InterruptCammand.None;
+            MachineBase.currentInterruptCammand = InterruptCammand.None;
             System.Threading.CancellationTokenSource cancelToken = new System.Threading.CancellationTokenSource();
             try
             {
@@ -129,7 +129,7 @@ namespace DriverLib.Engine
                 #region 将两个轴都移至安全高度
                 // Start the interrupt listener before any motion. The finally block cancels it and
                 // waits for it, so it never outlives this call.
-                t1 = MachineBase.AcceptInterruptSignal(this.GetType(), a_GrippingInterrupt, cancelToken.Token);
+                t1 = AcceptInterruptSignal(this.GetType(), a_GrippingInterrupt, cancelToken.Token);
 
                 // The object must be reported in hand before placing; otherwise the place fails
                 // with GripperHasObj.

@@ -122,6 +122,23 @@ namespace DriverLib.Engine
                 Debug(string.Join(",", _axesComp.Axes.Select(a => a.Name + "=" + a.Position)));
         }
 
+        // Helpers of Place: the request text, the interrupt listener and its handler.
+        private static string KeyValuePairToString(object value) => Newtonsoft.Json.JsonConvert.SerializeObject(value);
+
+        /// <summary>Handler of an interrupt during a place: stops the gripper unit.</summary>
+        private void a_GrippingInterrupt() => _grippersComp?.StopMoveAll();
+
+        /// <summary>
+        /// Starts the interrupt listener of a job: when an interrupt command is pending it runs the
+        /// handler once; the job cancels the token and waits for it.
+        /// </summary>
+        protected static System.Threading.Tasks.Task AcceptInterruptSignal(Type machineType, Action handler, CancellationToken token)
+            => System.Threading.Tasks.Task.Factory.StartNew(() =>
+            {
+                if (!token.IsCancellationRequested && currentInterruptCammand != InterruptCammand.None)
+                    handler();
+            }, token);
+
         protected string LoadLanguageByKey(string key) => key;
 
         protected void Debug(string message) => base.WriteLog(message);

@@ -362,7 +362,7 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(Result, out Result)) { return Result; }
                 }
 
-                HXAxis gripperAxis = _grippersComp.Axes.First(x => x.Name == axisSet.GripperAxis);
+                HXAxis gripperAxis = _grippersComp.Axes.First(x => x.Name == axisSet.GripperAxisName);
                 float gripperPosition = gripperAxis.Position;
                 HXAxis armZAxis = _axesComp.Axes.First(x => x.Name == axisSet.ZAxis);
                 // The arm Z axis is sent home if it sits more than 0.01 away, before X moves.
@@ -378,7 +378,7 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(Result, out Result)) { return Result; }
                 }
                 HXGripper gripper = _grippersComp.GetGripper(axisSet.Gripper);
-                HXAxis gripperCheckAxis = _grippersComp.Axes.First(x => x.Name == axisSet.GripperAxis);
+                HXAxis gripperCheckAxis = _grippersComp.Axes.First(x => x.Name == axisSet.GripperAxisName);
                 // A gripper with Direction 3 counts positions below SafePosition as out of safe.
                 // Any other direction counts positions above it.
                 bool gripperOutOfSafe = gripper.Direction == 3 ? gripperCheckAxis.Position < gripper.SafePosition : gripperCheckAxis.Position > gripper.SafePosition;
@@ -400,10 +400,10 @@ namespace DriverLib.Engine
                         t = _grippersComp.CheckObjectInHand(axisSet.Gripper, false, out detected, true);
                         if (t & detected)
                         {
-                            HXAxis gripperZAxis = _grippersComp.Axes.First(x => x.Name == axisSet.GripperZAxis);
+                            HXAxis gripperZAxis = _grippersComp.Axes.First(x => x.Name == axisSet.GripperZAxisName);
                             if (Math.Abs(gripperZAxis.Position) > 0.1)
                             {
-                                SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperZAxis }, true);
+                                SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperZAxisName }, true);
                                 t = _grippersComp.MoveAbsZ(axisSet.Gripper, 0f, 100, 30f, 10);
                                 if (!t)
                                 {
@@ -434,7 +434,7 @@ namespace DriverLib.Engine
                     {
                         if (Math.Abs(gripperPosition - gripper.HomePosition) > 0.1)
                         {
-                            SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperAxis }, true);
+                            SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperAxisName }, true);
                             t = _grippersComp.MoveAbs(axisSet.Gripper, gripper.HomePosition, 100, 0f, 60);
                             if (!t)
                             {
@@ -1241,7 +1241,7 @@ namespace DriverLib.Engine
                         return Result;
                     }
                 }
-                Result.Result = t ? ResultType.Succeed : ResultType.Fail;
+                Result.Result = t ? ResultType.Success : ResultType.Fail;
                 if (t)
                     Result.AlarmCode = AlarmCodeType.NoError;
                 return Result;

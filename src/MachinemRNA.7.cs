@@ -1359,7 +1359,7 @@ namespace DriverLib.Engine
                         return result;
                     }
                 }
-                result.Result = isSuccessed ? ResultType.OK : ResultType.Fail;
+                result.Result = isSuccessed ? ResultType.Success : ResultType.Fail;
                 if (isSuccessed)
                 {
                     result.AlarmCode = AlarmCodeType.AlarmCode0;

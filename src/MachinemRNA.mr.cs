@@ -83,6 +83,51 @@ namespace DriverLib.Engine
         private void ObjectIsInHandTest() => _SetAxisStateActionAsync();
     }
 
+    public partial class MachinemRNA
+    {
+        /// <summary>The tip offset of the first channel used (channels are 1-based; none given counts as 0).</summary>
+        private static float GetTipOffsetZ(int[] channels, float[] offsets)
+            => channels != null && channels.Length > 0 && offsets != null && channels[0] >= 1 && channels[0] <= offsets.Length ? offsets[channels[0] - 1] : 0f;
+        /// <summary>The point of one channel: the job's X plus the channel's offset, its Y, and the channel's Z (or the first Z).</summary>
+        private static Point3D GetChannelPoint(MixMParamSH param, int channel)
+        {
+            float dx = param.TipOffsets != null && channel >= 1 && channel <= param.TipOffsets.Length ? param.TipOffsets[channel - 1] : 0f;
+            int i = param.Channels == null ? -1 : System.Array.IndexOf(param.Channels, channel);
+            float z = param.ZPositions == null || param.ZPositions.Length == 0 ? 0f : param.ZPositions[i >= 0 && i < param.ZPositions.Length ? i : 0];
+            return new Point3D(param.PositionX + dx, param.PositionY, z, 0f);
+        }
+        /// <summary>The point of one channel at a shared point: the head moves its channels together.</summary>
+        private static Point3D GetChannelPoint(Point3D point, int channel) => new Point3D(point.X, point.Y, point.Z, point.R);
+        /// <summary>Watches for a Stop command while Mix runs: it halts the axes and ends the watch.</summary>
+        private void MixMonitor(MixMParamSH param, CancellationTokenSource source)
+        {
+            while (!source.Token.WaitHandle.WaitOne(50))
+            {
+                if (currentInterruptCammand == InterruptCammand.Stop)
+                {
+                    _axesComp?.StopMoveAll();
+                    return;
+                }
+            }
+        }
+    }
+
+    public partial class MachinemRNA
+    {
+        /// <summary>Below this reading (kPa) a channel's air pressure counts as released after a dispense.</summary>
+        private const float AirPressPressureMinValue = 1f;
+        /// <summary>Alarm text for an arm id the machine does not have.</summary>
+        private string CORAssemblytBlockParm => MessageLookup.Get(nameof(CORAssemblytBlockParm));
+        /// <summary>Reports a step of a running job to the log.</summary>
+        private void RunningStatusChanged(string status) => LogTraceInfo(status);
+        /// <summary>Values to two decimals, as a new array.</summary>
+        private static float[] RoundArray(float[] values) => values?.Select(v => (float)Math.Round(v, 2)).ToArray();
+        /// <summary>Rounds the values to two decimals in place.</summary>
+        private static void RoundValues(float[] values) { for (int i = 0; values != null && i < values.Length; i++) values[i] = (float)Math.Round(values[i], 2); }
+        /// <summary>The span of the selected channels: the spacings between the first and the last of them.</summary>
+        private static float GetSpacingOffset(int[] tipIds, float[] spacings) => GetCurrentTipsLength(tipIds, spacings);
+    }
+
     /// <summary>Channel names as the alarms report them: the channel's number.</summary>
     internal sealed class TipStringTranslator
     {

@@ -17,5 +17,11 @@ namespace DriverLibrary
         public string CarrierGripper { get; set; }
         public string CarrierGripperZ { get; set; }
         public string GripperWringAxisName { get; set; }
+        /// <summary>The arm's X axis and the axis its Mix/Dispense treat as Y (Roles "X1", "X2").</summary>
+        [Newtonsoft.Json.JsonIgnore] public string X1 => RoleAxis("X1");
+        [Newtonsoft.Json.JsonIgnore] public string X2 => RoleAxis("X2");
+        [Newtonsoft.Json.JsonIgnore] public string[] TipYs => TipYAxisNames;
+        [Newtonsoft.Json.JsonIgnore] public string[] TipZs => TipZAxisNames;
+        public string GripperFinger { get; set; }
     }
 }

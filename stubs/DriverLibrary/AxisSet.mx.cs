@@ -24,6 +24,9 @@ namespace DriverLibrary
         public string GripAxisName { get; set; }
         [JsonIgnore] public string MainTipName => Tips.FirstOrDefault();
         public string GripperUpDownAxisName { get; set; }
+        /// <summary>The gripper's Z1 axis and the arm X axis the X3 place parks.</summary>
+        public string Z1AxisName { get; set; }
+        [JsonIgnore] public string _X => X;
         [JsonIgnore] public int ArmId => Id;
         /// <summary>Distance between neighbouring channels of the arm.</summary>
         public float ChannelGap { get; set; } = 9f;

@@ -7,14 +7,14 @@ namespace DriverLibrary
 {
     public partial class AxisSet
     {
-        /// <summary>The channels' Y axes, in channel order (config).</summary>
-        public string[] TipsY { get; set; } = new string[0];
+        /// <summary>The channels' Y axes, in channel order (TipYAxisNames in config).</summary>
+        [JsonIgnore] public string[] TipsY { get => TipYAxisNames; set => TipYAxisNames = value; }
         [JsonIgnore] public string[] TipYNames => TipsY;
         [JsonIgnore] public string[] TipsZ => Tips;
         [JsonIgnore] public string[] TipZNames => Tips;
         [JsonIgnore] public string[] TipZAxesNames => Tips;
         [JsonIgnore] public string[] ZAxesNames => new[] { Z };
-        [JsonIgnore] public string[] AxisNames => AllAxisNames.ToArray();
+        [JsonIgnore] public string[] AxisNames => TipsY;
         [JsonIgnore] public string[] GripperNames => new[] { Gripper };
         [JsonIgnore] public string JawAxisName => GripperAxisName;
         [JsonIgnore] public string AxisUName => RoleAxis("U");

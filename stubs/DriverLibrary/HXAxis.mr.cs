@@ -12,5 +12,6 @@ namespace DriverLibrary
         public float UpPoint { get; set; }
         public float GetPosNew() => Position;
         public float GetUpPoint() => UpPoint;
+        public float PositionCurrent() => Position;
     }
 }

@@ -10,6 +10,10 @@ namespace DriverLibrary
         public bool Usable { get; set; } = true;
         public bool Enabled { get; set; } = true;
         public string id => Name;
+        /// <summary>Moving direction of the axis (1: opens the gripper), from config.</summary>
+        public int Direction { get; set; }
+        /// <summary>A channel axis that must be lifted clear before the gripper travels.</summary>
+        public bool IsTransparent { get; set; }
         /// <summary>Address of the drive the axis sits on (the part of its name before the index).</summary>
         public string Ip { get; set; }
         public float SoftwareLimitNegative => MinPos;

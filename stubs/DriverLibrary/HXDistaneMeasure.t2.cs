@@ -4,6 +4,10 @@ namespace DriverLibrary
 {
     public partial class HXDistaneMeasure
     {
+        [Newtonsoft.Json.JsonIgnore] public float X_Offset => OffsetX;
+        [Newtonsoft.Json.JsonIgnore] public float Y_Offset => OffsetY;
+        /// <summary>Largest spread (max - min) of readings a measurement accepts.</summary>
+        [Newtonsoft.Json.JsonIgnore] public float DistanceDifference => MaxFlatness;
         public float ReadDistance()
         {
             var axes = DriverManager.AxesComp.CurrentInstance;

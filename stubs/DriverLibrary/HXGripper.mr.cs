@@ -15,5 +15,11 @@ namespace DriverLibrary
         public float GetZOnGripperAxis() => ZOnGripperAxis;
         public float GetYOnGripperAxis() => YOnGripperAxis;
         public float GetBottomZWithTip() => BottomZWithTip;
+        public float GripZero { get; set; }
+        public float FixGripPosX { get; set; }
+        public float FixGripPosY { get; set; }
+        public float FixGripPosZ { get; set; }
+        /// <summary>The gripper's parked position.</summary>
+        public float HomePosition { get; set; }
     }
 }

@@ -31,6 +31,17 @@ namespace DriverLibrary
         public float SafeTongsPos { get; set; }
         /// <summary>True when the gripper has its own up/down axis (AxisSet.GripperUpDownAxisName).</summary>
         public bool UpAndDownModule { get; set; }
+        [Newtonsoft.Json.JsonIgnore] public string name => Name;
+        /// <summary>Place settings of the X3 gripper (config): Z1 axis present, home Z, X/Y limits.</summary>
+        public int _Z1Axis { get; set; }
+        public string[] TipNames { get; set; } = new string[0];
+        public float ZHomePos { get; set; }
+        public float XMinPos { get; set; }
+        public float XMaxPos { get; set; }
+        public float XMidPos { get; set; }
+        public float YMidPos { get; set; }
+        public float XZeroExtremePos { get; set; }
+        public float ZZeroExtremePos { get; set; }
         /// <summary>Gripper and gripper-Z positions for carrying a corrected object.</summary>
         public float TransferPos { get; set; }
         public float ObjectCorrectTransferPos { get; set; }

@@ -31,5 +31,9 @@ namespace DriverManager
             isPositionError = axis.Position < axis.MinPos || axis.Position > axis.MaxPos;
             return true;
         }
+        public object GetCompItem(string name) => FindAxis(name);
+        public object GetCompItem(int armId) => GetAxisSet(armId);
+        public bool SimpleMove(string name, float position, int speed, bool wait, int timeout) => MoveAxis(name, position);
+        public bool MoveXYZ(string xName, string yName, float x, float y, int speed, bool wait) => MoveToXY(xName, yName, x, y, speed, wait);
     }
 }

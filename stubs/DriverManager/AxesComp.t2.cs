@@ -12,6 +12,8 @@ namespace DriverManager
         public bool AxisMove(string name, float position, int speed, bool wait, int timeout) => MoveAxis(name, position);
         public bool AxisMove(string x, string y, string z, float xPos, float yPos, float zPos, int speed, bool wait) =>
             MoveAll(new[] { x, y, z }, new[] { xPos, yPos, zPos });
+        /// <summary>Switches the named output (FFU, lamps).</summary>
+        public bool SetParameterValue(string name, bool value) => SetIO(name, value);
         public bool MoveLinear(string x, string y, float xPos, float yPos, int speed, bool wait) => MoveToXY(x, y, xPos, yPos, speed, wait);
     }
 }

@@ -11,10 +11,10 @@ namespace DriverManager
         public string ConfigName => Name;
         public bool isinitialize => Connected;
         public List<AxisSet> Sets => AxisSets;
-        public List<AxisSet> ArmsAll => AxisSets;
-        /// <summary>The arms by their 1-based position in the config.</summary>
-        public Dictionary<int, AxisSet> ArmighandsAxesSets => AxisSets.Select((s, i) => (s, i)).ToDictionary(p => p.i + 1, p => p.s);
-        public AxisSet GetSet(int index) => AxisSets.ElementAtOrDefault(index);
+        /// <summary>The arms addressed from 1 (their position in the config); [0] holds no arm.</summary>
+        public AxisSet[] ArmsAll => new AxisSet[] { null }.Concat(AxisSets).ToArray();
+        public AxisSet[] ArmighandsAxesSets => ArmsAll;
+        public AxisSet GetSet(int index) => ArmsAll.ElementAtOrDefault(index);
         public object GetAxesByID(int armId) => GetAxisSet(armId);
         public void ClearAxesErrors() => ResetAxisAlarm();
         public void OpenAllAxes() { }

@@ -5,7 +5,8 @@ namespace DriverManager
     {
         public enum RenleBex_Axe_Name
         {
-            Gantry_U
+            // The gantry Z lift bus: the Interrupt it is sent as stops the running moves (Stop).
+            Gantry_U = 3
         }
     }
 }

@@ -35,15 +35,7 @@ namespace DriverManager
             g.IsHolding = position > g.MoveRange[0];
             return true;
         }
-        public bool MoveGripper(string name, float position, int speed, int acc, int timeout)
-        {
-            var g = GetGripper(name);
-            if (g == null || (g.AxisName != null && !MoveAxis(g.AxisName, position))) return false;
-            g.Position = position;
-            g.IsOpen = position <= g.MoveRange[0];
-            if (g.IsOpen) g.IsHolding = false;
-            return true;
-        }
+        public bool MoveGripper(string name, float position, int speed, int acc, int timeout) => MoveJaw(GetGripper(name), position);
         public bool Move(string name, float position, int speedRatio = 100, float index = 0, double timeoutSeconds = 60)
             => GetGripper(name) != null ? MoveGripper(name, position, speedRatio, 0, (int)timeoutSeconds) : MoveAxis(name, position);
         public bool CurAxePtp(string name, float position, decimal speed, float torque, int timeout) => Move(name, position);

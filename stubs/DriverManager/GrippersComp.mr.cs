@@ -14,5 +14,7 @@ namespace DriverManager
         public object GetOneComponentByKey(string name) => GetGripper(name);
         /// <summary>Turns the gripper's wring to an angle.</summary>
         public bool Wring(string name, float angle, int speed, float torque, int timeout) => Rotate(name, angle, speed, torque, timeout);
+        public object GetCompItem(string name) => GetGripper(name);
+        public bool SimpleMove(string name, float position, int speed, float torque, int timeout) => Move(name, position, speed);
     }
 }

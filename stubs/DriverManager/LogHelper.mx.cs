@@ -12,5 +12,7 @@ namespace DriverManager
             try { source.Cancel(); } catch (System.ObjectDisposedException) { }
             source.Dispose();
         }
+
+        public static void Log(string message) => System.Diagnostics.Trace.WriteLine(message);
     }
 }

@@ -18,5 +18,9 @@ namespace DriverManager
         }
         /// <summary>Moves the channels' Y axes: the first to y, the others by the spacings.</summary>
         public bool MoveTip(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
+        public object GetCompItem(string name) => GetTip(name);
+        /// <summary>Moves the channels' Y axes: the first to y, the others by the spacings.</summary>
+        public bool MoveAbsXY(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
+        public global::DriverLibrary.Point3D CalcTipPoint(int channel, global::DriverLibrary.Point3D first, float[] spacings, bool reverse) => GetTipPoint(channel, first, spacings, reverse);
     }
 }

@@ -9,6 +9,11 @@ namespace DriverManager
         public bool HomeInit() => Connected;
         public int Id { get; set; } = 1;
         public HXTip GetTipValue(string name) => GetTip(name);
+        public HXAxis GetAxisByName(HXAxis axis) => FindAxis(axis?.Name);
+        /// <summary>The lowest current Z of the given channel axes.</summary>
+        public float GetMinZHomePosOfGripper(System.Collections.Generic.List<HXAxis> axes) => axes.Count == 0 ? 0f : axes.Min(a => a.Position);
+        /// <summary>Moves every channel to the given height.</summary>
+        public bool HomeRun(float height, int speed) => MoveAbsZ(height, speed);
 
         /// <summary>The channel axes of the tips component are T-value axes (they may carry a magnet).</summary>
         [System.Runtime.Serialization.OnDeserialized]

@@ -14,6 +14,15 @@ namespace DriverLib.Tests
         {
             SoftwareInformationDB.Save(new SoftwareInformation { software_device_number = softwareNumber, ModelType = modelType });
         }
+
+        /// <summary>Writes the row and lets MethodAction create the machine for it anew, as a host started
+        /// with that row would get it (one test process joins several models in turn).</summary>
+        public static DriverLib.Engine.MachineBase Join(string softwareNumber, string modelType)
+        {
+            Write(softwareNumber, modelType);
+            typeof(DriverLib.Engine.MethodAction).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            return DriverLib.Engine.MethodAction.Instance = DriverLib.Engine.MethodAction.GetInstance();
+        }
     }
 }
 

@@ -10,8 +10,7 @@ namespace DriverLib.Tests
     {
         private static MachineBase Start(bool tipOnP = true)
         {
-            SoftwareRow.Write("ASPIPETTES", "X1");
-            MachineBase machine = MethodAction.Instance;
+            MachineBase machine = SoftwareRow.Join("ASPIPETTES", "X1");
             Assert.Equal(ResultType.Success, machine.Initialize().Result);
             Assert.Equal(ResultType.Success, machine.Connect().Result);
             Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);

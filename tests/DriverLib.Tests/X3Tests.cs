@@ -164,5 +164,18 @@ namespace DriverLib.Tests
             Assert.Equal(0f, tips.FindAxis("Z2").Position);
             Assert.Equal(ResultType.Fail, machine.HomeZ(7).Result);
         }
+        [Fact]
+        public void PlaceRefusesAnEmptyGripperAndCarriesAHeldObjectToTheTarget()
+        {
+            MachineBase machine = Start();
+            var gripper = Stand.Comp<DriverManager.GrippersComp>("Gripper").GetGripper("Gripper");
+            var param = new GripTransportMParam { xAxisVal = 300, yAxisVal = 100, zAxisVal = 30, gripSpeed = 50, gripModel = 1, spreadVal = 5, HHeight = 40, VHeight = 60 };
+            gripper.IsHolding = false;
+            Assert.Equal("GripperHasObj", machine.Place(param).AlarmInfo);
+            gripper.IsHolding = true;
+            HxResult placed = machine.Place(param);
+            Assert.True(placed.Result == ResultType.Success, placed.AlarmInfo);
+            Assert.Equal(300f, Stand.Axis("X").Position);
+        }
     }
 }

@@ -1,0 +1,9 @@
+// Stand-in piece for DriverManager.TipsComp (Elisa): homing every axis of the tip component.
+using System.Linq;
+namespace DriverManager
+{
+    public partial class TipsComp
+    {
+        public bool Home() => HomeAxes(Axes.Select(a => a.Name));
+    }
+}
