@@ -99,7 +99,7 @@ namespace DriverLib.Engine
                 // With no gripper fitted the list stays empty and the range check below is given
                 // nothing to check.
                 if (leftGripper.HasGripper)
-                    axisPoses.Add(new AxisPos(xAxis.GripperAxis, param.Position_GrippingArm_X));
+                    axisPoses.Add(new AxisPos(xAxis.GripperAxis?.Name, param.Position_GrippingArm_X));
                 if (!CheckGripperPosIsInRange(axisPoses, result, out result))
                 {
                     return result;
@@ -361,7 +361,7 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                if (_axesComp == null || !_axesComp.IsConnect())
+                if (_axesComp == null || !_axesComp.IsConnect)
                 {
                     result.AlarmInfo = LanguagesHelper.FindString(Lang,nameof(LanguagesString.DriverLib_MachineT200_EH2WfH3a)) +$"{_axesComp.GetAlarmInfo()}";// "_axesComp.isConnect()失败。"
                     return result;

@@ -47,6 +47,15 @@ namespace DriverLib.Engine
             Result = _distaneMeasuresComp != null && _distaneMeasuresComp.Connected ? ResultType.Success : ResultType.Fail
         };
 
+        // The machine's language, for LanguagesHelper.FindString (one store: MachineBase.Language).
+        private string Lang => Language;
+
+        // Prefix of a job's information text.
+        private string GetAlarmInfo() => MessageLookup.Get(nameof(GetAlarmInfo));
+
+        // Seconds Place's alarm watchdog runs (the moves' own limit).
+        private int _timeOut = 60;
+
         // Job log line (Choice).
         private void Log(string message) => LogInformation(message);
 

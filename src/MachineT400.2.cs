@@ -290,7 +290,7 @@ namespace DriverLib.Engine
                 }
                 float[] moveDistanceTmps = param.TipDistances;
                 float[] separationDistances = _tipsComp.tips.SeparationDistance;
-                float g_zpos = _tipsComp[armAxisSet.TipYNames[param.Tips[0] - 1]].GetAxisCurrentPosition();
+                float g_zpos = _tipsComp.GetAxis(armAxisSet.TipYNames[param.Tips[0] - 1]).GetAxisCurrentPosition();
                 bool isDistanceChanged = false;
                 for (int i = 0; i < moveDistanceTmps.Length; i++)
                 {

@@ -14,6 +14,10 @@ namespace DriverLibrary
         public string TipCtrlNm { get; set; }
         /// <summary>The tip channel (tip mound) the arm works with.</summary>
         public string ActiveTipMoundNm { get; set; }
+        /// <summary>The chamber's Y and Z axes and the gripper's up-down axis (Place).</summary>
+        public string ChamberAxisY { get; set; }
+        public string ChamberAxisZ { get; set; }
+        public string GripperUpDownAxis { get; set; }
         [JsonIgnore] public string TipMoundName { get => ActiveTipMoundNm; set => ActiveTipMoundNm = value; }
     }
 }

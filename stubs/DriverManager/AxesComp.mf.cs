@@ -19,5 +19,9 @@ namespace DriverManager
         public bool MoveToXYAsync(string xName, string yName, float x, float y, int timeout) => MoveToXY(xName, yName, x, y, 100, false);
         /// <summary>Shakes the shaker axis in place for the given time: it must exist and not be in alarm.</summary>
         public bool MoveShaker2(string name, float speed, float duration) => FindAxis(name) is var a && a != null && !a.IsAlarm && Connected;
+        // Aspirate/Dispense moves: an absolute single-axis move, a relative one, and X/Y together.
+        public bool MoveSRelatively(string name, float position, int speed, bool wait, int timeout) => MoveAxis(name, position);
+        public bool MoveRelatively(string name, float distance, int speed, bool wait) => MoveAxisRelative(name, distance);
+        public bool MoveXOZAxis(string xName, string yName, float x, float y, int speed, bool wait) => MoveToXY(xName, yName, x, y, speed, wait);
     }
 }

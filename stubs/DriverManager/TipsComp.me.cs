@@ -7,3 +7,11 @@ namespace DriverManager
         public bool Home() => HomeAxes(Axes.Select(a => a.Name));
     }
 }
+namespace DriverManager
+{
+    public partial class TipsComp
+    {
+        /// <summary>The named axis with its current state.</summary>
+        public global::DriverLibrary.HXAxis CurrentAxisStatus(string name) => FindAxis(name);
+    }
+}
