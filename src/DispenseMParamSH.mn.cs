@@ -135,7 +135,7 @@ namespace DriverLib.Engine
         public bool touchEnabled { get; set; }
         public int touchMode { get; set; }
         public float touchVelocity { get; set; }
-        public float touchWaitTime { get; set; }
+        public int touchWaitTime { get; set; }
         public float touchXPercent { get; set; }
         public float touchYPercent { get; set; }
         public float trackingEnabled { get; set; }

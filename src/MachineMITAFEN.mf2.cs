@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Threading;
 using DriverLibrary;
+using DriverManager;
 
 namespace DriverLib.Engine
 {
@@ -51,12 +52,62 @@ namespace DriverLib.Engine
         /// </summary>
         protected bool MachineLLT()
         {
-            foreach (string name in currentMoveTipNames ?? new System.Collections.Generic.List<string>())
+            foreach (string name in currentMoveAxisNamesOfTip)
             {
                 var tip = _tipsComp?.GetTip(name);
                 if (tip != null && tip.HasTip && tip.Volume > 0f) return true;
             }
             return false;
+        }
+
+        // Dispense: failure texts (message keys, each giving its own name) and numbered texts.
+        protected string DispenseTitle() => MessageLookup.Get(nameof(DispenseTitle));
+        protected string NotInitializedMessage() => MessageLookup.Get(nameof(NotInitializedMessage));
+        protected string NotHomedMessage() => MessageLookup.Get(nameof(NotHomedMessage));
+        protected string EmergencyStopMessage() => MessageLookup.Get(nameof(EmergencyStopMessage));
+        protected string ArmNotFoundMessage() => MessageLookup.Get(nameof(ArmNotFoundMessage));
+        protected string LiquidLevelOutOfRangeMessage() => MessageLookup.Get(nameof(LiquidLevelOutOfRangeMessage));
+        protected string ParamErrorMessage() => MessageLookup.Get(nameof(ParamErrorMessage));
+        protected string ZPosErrorMessage() => MessageLookup.Get(nameof(ZPosErrorMessage));
+        protected string UnsupportedModeMessage() => MessageLookup.Get(nameof(UnsupportedModeMessage));
+        protected string TipNotMountedMessage() => MessageLookup.Get(nameof(TipNotMountedMessage));
+        protected string MoveToSafeHeightFailedMessage() => MessageLookup.Get(nameof(MoveToSafeHeightFailedMessage));
+        protected string MoveXYFailedMessage() => MessageLookup.Get(nameof(MoveXYFailedMessage));
+        protected string MoveZFailedMessage() => MessageLookup.Get(nameof(MoveZFailedMessage));
+        protected string SetDispenseSpeedFailedMessage() => MessageLookup.Get(nameof(SetDispenseSpeedFailedMessage));
+        protected string DispenseFailedMessage() => MessageLookup.Get(nameof(DispenseFailedMessage));
+        protected string MoveToWasherFailedMessage() => MessageLookup.Get(nameof(MoveToWasherFailedMessage));
+        protected string WasherAspirateFailedMessage() => MessageLookup.Get(nameof(WasherAspirateFailedMessage));
+        protected string WasherDispenseFailedMessage() => MessageLookup.Get(nameof(WasherDispenseFailedMessage));
+        protected string SetWasherSpeedFailedMessage() => MessageLookup.Get(nameof(SetWasherSpeedFailedMessage));
+        protected string PreAspirateMoveFailedMessage() => MessageLookup.Get(nameof(PreAspirateMoveFailedMessage));
+        protected string PreAspirateMoveZFailedMessage() => MessageLookup.Get(nameof(PreAspirateMoveZFailedMessage));
+        protected string PreAspirateMoveXFirstFailedMessage() => MessageLookup.Get(nameof(PreAspirateMoveXFirstFailedMessage));
+        protected string PreAspirateMoveXSecondFailedMessage() => MessageLookup.Get(nameof(PreAspirateMoveXSecondFailedMessage));
+        protected string PreAspirateMoveYFirstFailedMessage() => MessageLookup.Get(nameof(PreAspirateMoveYFirstFailedMessage));
+        protected string PreAspirateMoveYSecondFailedMessage() => MessageLookup.Get(nameof(PreAspirateMoveYSecondFailedMessage));
+        protected string PumpSafeMoveFailedMessage() => MessageLookup.Get(nameof(PumpSafeMoveFailedMessage));
+        protected string GetString(int key) => MessageLookup.Get(key.ToString());
+        protected void Log(string message) => AddLog(message);
+
+        // Dispense: moves and outputs through the given component.
+        protected bool MoveAbs(AxesComp axes, string name, float position, int speed, bool wait, int timeout) => axes.MoveSRelatively(name, position, speed, wait, timeout);
+        protected bool MoveRel(AxesComp axes, string name, float distance, int speed, bool wait) => axes.MoveRelatively(name, distance, speed, wait);
+        protected bool MoveXY(AxesComp axes, string xName, string yName, float x, float y, int speed, bool wait) => axes.MoveXOZAxis(xName, yName, x, y, speed, wait);
+        protected bool SetDO(AxesComp axes, string name, bool value) => axes.SetDO(name, value);
+
+        /// <summary>Sets the pump channel's dispense speed and its pitch-off (suck-back) stroke.</summary>
+        protected bool Dispense(TipsComp tips, string name, float speed, float pitchOffVolume, float pitchOffSpeed)
+            => tips.SetSpeed(name, speed, pitchOffSpeed, pitchOffSpeed) && tips.GetTip(name) != null && pitchOffVolume >= 0f;
+
+        /// <summary>The dispenser's run state the host reads (set around the dispense steps).</summary>
+        protected int DispenserState { get; private set; }
+        protected void ChangeState(int state) => DispenserState = state;
+
+        /// <summary>Looks once at the emergency stop while Dispense starts: a stop raises the EmgStop interrupt.</summary>
+        protected void StopAction()
+        {
+            if (isEMGStop) currentInterruptCammand = InterruptCammand.EmgStop;
         }
     }
 }

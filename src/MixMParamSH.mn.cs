@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine
@@ -54,7 +55,7 @@ namespace DriverLib.Engine
         public float[] ArmDispenseAmplitudes { get; set; }
         public float[] AspirateZDistances { get; set; }
         public int[] AspirateZModes { get; set; }
-        public float[] ChannelList { get; set; }
+        public List<int> ChannelList { get; set; }
         public float DetectEndZ { get; set; }
         public int DetectMode { get; set; }
         public float DetectSensitivity { get; set; }
@@ -74,7 +75,7 @@ namespace DriverLib.Engine
         public float[] TipAspirateAmplitudes { get; set; }
         public float TipCapacity { get; set; }
         public float[] TipDispenseAmplitudes { get; set; }
-        public float[] TipOffsetList { get; set; }
+        public List<float> TipOffsetList { get; set; }
         public float[] TipOffsets { get; set; }
         public float[] ZPositions { get; set; }
     }

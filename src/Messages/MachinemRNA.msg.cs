@@ -72,6 +72,7 @@ namespace DriverLib.Engine
         private string tipNotMounted => MessageLookup.Get(nameof(tipNotMounted));
         private string useSOPDetectionNoLiquid => MessageLookup.Get(nameof(useSOPDetectionNoLiquid));
 
+        private string Res(string key) => MessageLookup.Get(key);
         private string GetText(int code) => MessageLookup.Get(code.ToString());
         private string GetModeInfo(int code) => MessageLookup.Get(code.ToString());
         /// <summary>A message put together from several codes: the codes, in order.</summary>

@@ -17,5 +17,7 @@ namespace DriverManager
             return true;
         }
         [JsonIgnore] public AxesComp AxesComp => new AxesComp { Name = Name, Connected = Connected, Axes = Axes };
+            /// <summary>The highest liquid level on the named channel's plate: the level last set for it, else 0.</summary>
+        public float GetHihtestLiquidLevelInMicroPlates(string name) => CurLiquidVolumes.TryGetValue(name, out float v) ? v : 0f;
     }
 }
