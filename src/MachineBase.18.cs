@@ -374,8 +374,8 @@ namespace DriverLib.Engine
                         _tipsComp?.StopGroupMove();
                         _tipsComp2?.StopGroupMove();
 
-                        responsed_signal.Set();
                         stop_signal.Set();
+                        responsed_signal.Set();
                         currentInterruptCammand = InterruptCammand.None;
                     }
                     else if (currentInterruptCammand == InterruptCammand.Resume)
