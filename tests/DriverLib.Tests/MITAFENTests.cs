@@ -120,6 +120,38 @@ namespace DriverLib.Tests
         }
 
         [Fact]
+        public void AspirateDrawsAirAndSampleIntoTheArmsTipAndRefusesANegativeVolume()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.LoadTip(Load(20, 60)).Result);
+            var param = new AspirateMParam { armId = 1, xAxisVal = 50, yAxisVal = 100, basezAxisVal = 20, zAxisVal = 40, pAxisVal = 100,
+                aspirateSpeed = 10, aspirateAcceleration = 10, aspirateDeceleration = 10, aspirateEnterSpeed = 20, aspirateOutSpeed = 40,
+                isBeforeAir = true, beforeAirpAxisVal = 10, isKnockWall = true, knockDirection = 1, knockSpeed = 20, knockWellxOryAxisVal = 2 };
+            Assert.Equal(ResultType.Success, machine.Aspirate(param).Result);
+            Assert.Equal(50f, Stand.Axis("X").Position);
+            Assert.Equal(20f, Stand.Axis("Z").Position);
+            Assert.Equal(110f, Tips.GetTip("P").Volume);
+            param.pAxisVal = -5;
+            Assert.Equal("吸液参数不可小于0！", machine.Aspirate(param).AlarmInfo);
+        }
+
+        [Fact]
+        public void DispenseGivesBackUpToTheArmsLevelAndRefusesAHigherLevel()
+        {
+            MachineBase machine = Start();
+            Tips.GetTip("P").HasTip = true;
+            Tips.GetTip("P").Volume = 100;
+            Assert.True(Stand.Axis("X").MoveTo(50) && Stand.Axis("P").MoveTo(100));
+            var param = new DispenseMParam { armId = 1, xAxisVal = 50, yAxisVal = 100, zAxisVal = 40, basezAxisVal = 20, pAxisVal = 40,
+                dispenseSpeed = 10, dispenseEnterSpeed = 20, dispenseOutSpeed = 40, PitchOffVolume = 2, PitchOffSpeed = 5 };
+            Assert.Equal(ResultType.Success, machine.Dispense(param).Result);
+            Assert.Equal(60f, Tips.GetTip("P").Volume);
+            Assert.Equal(20f, Stand.Axis("Z").Position);
+            param.pAxisVal = 100;
+            Assert.Equal("LiquidLevelOutOfRangeMessage5278", machine.Dispense(param).AlarmInfo);
+        }
+
+        [Fact]
         public void InterruptWithNothingRunningSucceedsAtOnce()
         {
             MachineBase machine = Start();
