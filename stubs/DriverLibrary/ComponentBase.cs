@@ -1,7 +1,13 @@
 // Stand-in for the maker's DriverLibrary.ComponentBase: a named hardware component simulated in memory.
 // Its axes, IO names and settings are filled from config/<ModelType>/Components.json by ComponentsManager.
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json;
 using System.Collections.Generic;
+using System.Collections;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
+using System;
 
 namespace DriverLibrary
 {
@@ -85,5 +91,76 @@ namespace DriverLibrary
         public bool SetOutport(int index, bool value) => SetIO(Name + "." + index, value);
         public bool GetDO(string name, ref bool value, bool isRead = true) { bool ok = GetIO(name, out bool v); value = v; return ok; }
         public bool GetDI(string name, out bool value) => GetIO(name, out value);
+    
+
+        public HXAxis GetFirstAxisByName(string name) => FindAxis(name);
+    
+
+        /// <summary>True while connected and not in emergency stop; otherwise the message names the fault.</summary>
+        public bool IsStatusOk(out string message)
+        {
+            message = !Connected ? Name + ":Disconnected" : IsEMGStop ? Name + ":EMGStop" : "";
+            return Connected && !IsEMGStop;
+        }
+
+        public HXAxis ItemByName(string name) => FindAxis(name);
+        /// <summary>Sets the status light to "homing"; the component keeps no light state.</summary>
+        public bool SetLightHome() => Connected;
+
+        /// <summary>
+        /// A part of the component by key: an arm's axis set by id (motion card), a gripper by name
+        /// (gripper unit), an axis view by name; otherwise the axis of that name.
+        /// </summary>
+        public T GetComponentValue<T>(object key) where T : class
+        {
+            if (typeof(T) == typeof(Axis)) return FindAxis(key as string) is HXAxis a ? (T)(object)new Axis(a) : null;
+            if (typeof(T) == typeof(AxisSet) && this is global::DriverManager.AxesComp axes && key is int id) return axes.GetAxisSet(id) as T;
+            if (typeof(T) == typeof(HXGripper) && this is global::DriverManager.GrippersComp grippers) return grippers.GetGripper(key as string) as T;
+            return FindAxis(key as string) as T;
+        }
+    
+
+        [OnDeserialized]
+        internal void ApplyTipLiquidSettings(StreamingContext context)
+        {
+            string model = null;
+            try { model = DataRWDalDrive.DataBase.SoftwareInformationDB.GetSoftwareInformationLast()?.ModelType; }
+            catch (IOException) { }
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", model ?? string.Empty, "TipLiquid.json");
+            if (model == null || Name == null || !File.Exists(file)) return;
+            if (!(JObject.Parse(File.ReadAllText(file))[Name] is JObject section)) return;
+            foreach (JProperty setting in section.Properties())
+            {
+                var property = GetType().GetProperty(setting.Name);
+                if (property == null) continue;
+                if (setting.Value is JArray items && property.GetValue(this) is IList list && items.All(i => i is JObject))
+                    MergeList(list, items, property.PropertyType.GetGenericArguments().FirstOrDefault());
+                else
+                    property.SetValue(this, setting.Value.ToObject(property.PropertyType));
+            }
+        }
+
+        private static void MergeList(IList list, JArray items, Type itemType)
+        {
+            foreach (JObject item in items)
+            {
+                JToken key = item["Name"] ?? item["Id"];
+                object known = list.Cast<object>().FirstOrDefault(o => key != null && Equals(JToken.FromObject(o.GetType().GetProperty(((JProperty)key.Parent).Name).GetValue(o)).ToString(), key.ToString()));
+                if (known != null) JsonConvert.PopulateObject(item.ToString(), known);
+                else list.Add(item.ToObject(itemType));
+            }
+        }
+    
+    
+
+        public bool WriteIOOutput(string name, bool value) => SetIO(name, value);
+        public bool WriteMRegister(string name, bool value) => SetIO(name, value);
+        public bool GetDiControlLampStatus(string name, ref bool value) => GetDO(name, ref value);
+        public bool GetDiControlFfuStatus(string name, ref bool value) => GetDO(name, ref value);
+        public bool ClearAxErr() => ResetAxisAlarm();
+        public bool ClearSensorErr() => ResetAxisAlarm();
+        public void ClearTipCheckState() { }
+        public string GetName() => Name;
+    
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the maker's DriverLibrary.DeviceBase: process-wide device settings (speed, emergency stop).
+using System.Threading;
+
 namespace DriverLibrary
 {
     public partial class DeviceBase
@@ -8,5 +10,13 @@ namespace DriverLibrary
         public static float GlobalSpeed { get; set; } = 10f;
         public static EmgStopType EMGStopType { get; set; } = EmgStopType.Stop;
         public static bool IsEMGStop { get; set; }
+    
+
+        public static void ClearCancellationTokenSource(CancellationTokenSource cts)
+        {
+            try { cts?.Cancel(); cts?.Dispose(); }
+            catch (System.ObjectDisposedException) { }
+        }
+    
     }
 }

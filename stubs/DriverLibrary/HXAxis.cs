@@ -1,4 +1,10 @@
 // Stand-in for the maker's DriverLibrary.HXAxis: one motor axis kept in memory (position, range, state).
+using Newtonsoft.Json;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System;
+
 namespace DriverLibrary
 {
     public partial class HXAxis
@@ -46,5 +52,261 @@ namespace DriverLibrary
             Position = 0;
             IsHomed = true;
         }
+    
+
+        public int Index { get; set; }
+        public AxisFunctionRole Role { get; set; }
+        public bool ArmYForGripper { get; set; }
+        public bool ArmZMoveForGripper { get; set; }
+        public bool isOnArm { get; set; }
+        public bool IsAxisX2 { get; set; }
+        public bool IsGripperEqualWidth { get; set; }
+        public bool IsGripperWidth { get; set; }
+
+        [JsonIgnore] public HXAxis AxisDef => this;
+        [JsonIgnore] public float CurPosition => Position;
+        [JsonIgnore] public float CurPoint => Position;
+        [JsonIgnore] public float CurrentPosValue => Position;
+        [JsonIgnore] public float CurrentPosition => Position;
+        [JsonIgnore] public float Range => MaxPos - MinPos;
+        [JsonIgnore] public float SoftLimitMax => MaxPos;
+        [JsonIgnore] public float SoftLimitMin => MinPos;
+        public float GetCurrentPosition() => Position;
+        public float GetCurPosition() => Position;
+        public float GetActualPosition() => Position;
+        public bool HasTag(AxisType type) => AxisType == type;
+        public float GetCurrentValue() => Position;
+
+        /// <summary>The arm whose X, Y, Z, tips or roles name this axis.</summary>
+        private AxisSet Arm => DriverManager.AxesComp.CurrentInstance?.AxisSets.FirstOrDefault(s =>
+            s.X == Name || s.Y == Name || s.Z == Name || s.R == Name || s.Tips.Contains(Name) || s.Roles.ContainsValue(Name));
+        public string GetXName() => Arm?.X;
+        public string GetYName() => Arm?.Y;
+        public string GetZName() => Arm?.Z;
+        public string GetName() => Arm?.Tips.FirstOrDefault();
+        public string GetXOfGripperName() => Arm?.GripperXAxisName;
+        public string GetGripperName() => Arm?.Gripper;
+    
+
+        [JsonIgnore] public float dPosition => Position;
+        [JsonIgnore] public HXAxisState AxisState => new HXAxisState { IsAlarm = IsAlarm, State = IsAlarm ? 2 : IsRun ? 1 : 0 };
+        public double GetPosi() => Position;
+        [JsonIgnore] public HXAxis Status => this;
+    
+
+        public string Mode { get; set; }
+        public int SlotId { get; set; }
+        /// <summary>Lowest Z the level sensor may drive to.</summary>
+        public float VoltageLimit { get; set; }
+        public float Speed { get; set; } = 100;
+        [JsonIgnore] public string NodeName => Name;
+        [JsonIgnore] public float OriginalPos => OriginalPosition;
+        [JsonIgnore] public float CurPostion => Position;
+        [JsonIgnore] public HXAxis HXDevice => this;
+
+        public float GetPosition() => Position;
+        [JsonIgnore] public float AbsPos => Position;
+        [JsonIgnore] public float CurCmdPosition => Position;
+        /// <summary>Speed the axis is moving at: zero once a move has landed.</summary>
+        [JsonIgnore] public float Velocity => IsRun ? Speed : 0f;
+        /// <summary>The gripper's span (opening) axis.</summary>
+        public bool IsSpan { get; set; }
+        /// <summary>Highest position the axis may be sent to in normal work.</summary>
+        public float SafeMaxPos { get; set; }
+        public float GetSpeed() => Speed;
+        public void ResetAxisAlarm() => IsAlarm = false;
+
+        /// <summary>Moves to the position when it is inside the axis's range.</summary>
+        public bool MoveToPositionAndWaitArrive(float position, float speed) => MoveTo(position);
+    
+
+        /// <summary>Set in config for axes that belong to a gripper.</summary>
+        public bool IsForGripper { get; set; }
+        /// <summary>Role flags of the axis, from config.</summary>
+        public HXAxisTag Tag { get; set; } = new HXAxisTag();
+        [JsonIgnore] public float Pos => Position;
+        [JsonIgnore] public float CurrentPos => Position;
+        [JsonIgnore] public float CurrentPrecent => Position;
+        [JsonIgnore] public float ActualLocation => Position;
+        [JsonIgnore] public float AxisRange => MaxPos;
+        [JsonIgnore] public HXAxis Dgn => this;
+        [JsonIgnore] public HXAxis AxisStatus => this;
+        [JsonIgnore] public HXAxisLimit Limit => new HXAxisLimit { Forward = MaxPos, Backward = MinPos };
+        /// <summary>Motor index of the axis on its card, from config.</summary>
+        public int AxisIndex { get; set; }
+        public string ShortName { get; set; }
+        public bool TestOrigin { get; set; }
+        /// <summary>Height the channels keep clear of this axis' carriage, from config.</summary>
+        public float TipAvoidHeight { get; set; }
+        /// <summary>The last target sent to the axis; equal to the position, as every move lands at once.</summary>
+        [JsonIgnore] public bool isSend => true;
+        [JsonIgnore] public string name => Name;
+        [JsonIgnore] public float RealPos => Position;
+        [JsonIgnore] public float RealSend => Position;
+        [JsonIgnore] public float MachinePosition => Position;
+        [JsonIgnore] public float MeasuredPos => Position;
+        [JsonIgnore] public float CurrPos => Position;
+        [JsonIgnore] public float AxisCurTargetPos => Position;
+        [JsonIgnore] public float AxisCurPos => Position;
+        [JsonIgnore] public float PosNow => Position;
+        [JsonIgnore] public double XUserValue => Position;
+        [JsonIgnore] public float HomePos => 0f;
+        [JsonIgnore] public float HomePosition => 0f;
+        [JsonIgnore] public float SafePosition => SafePos;
+        [JsonIgnore] public float UpperLimitValue => MaxPos;
+        [JsonIgnore] public float MaxPosition => MaxPos;
+        [JsonIgnore] public float LimitPostive => MaxPos;
+        public float GetCurrentPos() => Position;
+        public float GetPositionMin() => MinPos;
+        public float GetPositionMax() => MaxPos;
+        public float CurrentValue() => Position;
+        public float GetAxisPosition() => Position;
+    
+
+        public float DefaultPos { get; set; }
+        public float SafeDefaultPos { get; set; }
+        [JsonIgnore] public float MinPosition => MinPos;
+        /// <summary>The axis' top (retracted) position.</summary>
+        public float UpPoint { get; set; }
+        public float GetPosNew() => Position;
+        public float GetUpPoint() => UpPoint;
+        public float PositionCurrent() => Position;
+    
+
+        /// <summary>Physical role letter of the axis (X, Y, Z, R ...), from config.</summary>
+        public string Physics { get; set; }
+        public AxisType Type { get; set; }
+        public Unit Unit { get; set; } = Unit.mm;
+        /// <summary>Origin offset of the axis in its own unit, from config.</summary>
+        public float Origin { get; set; }
+        [JsonIgnore] public float Max => MaxPos;
+        [JsonIgnore] public float PosMax => MaxPos;
+        [JsonIgnore] public float PosMin => MinPos;
+        [JsonIgnore] public float curPos => Position;
+        public float GetPos() => Position;
+        public float GetFactPos() => Position;
+        public double GetRawPos() => Position;
+    
+
+        public float Lower => MinPos;
+        /// <summary>Force the axis last pressed with (a grip or press sets it; 0 when idle).</summary>
+        public float CurForce { get; set; }
+        /// <summary>False for a channel switched off in config; the jobs skip it.</summary>
+        public bool Usable { get; set; } = true;
+        public bool Enabled { get; set; } = true;
+        public string id => Name;
+        /// <summary>Moving direction of the axis (1: opens the gripper), from config.</summary>
+        public int Direction { get; set; }
+        /// <summary>A channel axis that must be lifted clear before the gripper travels.</summary>
+        public bool IsTransparent { get; set; }
+        /// <summary>Address of the drive the axis sits on (the part of its name before the index).</summary>
+        public string Ip { get; set; }
+        public float SoftwareLimitNegative => MinPos;
+        /// <summary>"tip" for a pipetting channel's Z axis.</summary>
+        public string AxisControlType { get; set; }
+        public double PosActual => Position;
+        public float GetPositionWithDirection() => Position;
+    
+
+        /// <summary>Axis number on its card (config).</summary>
+        public int Id { get; set; }
+        [JsonIgnore] public int AxisId => Id;
+        [JsonIgnore] public float TargetPos => Position;
+        [JsonIgnore] public float NowPosition => Position;
+        public float GetCmdPos() => Position;
+        /// <summary>False only when the config marks the axis as not fitted.</summary>
+        public bool IsAvailbleInDevice { get; set; } = true;
+        /// <summary>The move sensor pin reads on while the axis is out of its home position.</summary>
+        [JsonIgnore] public PinState.State MoveSensorPinState => Position == 0 ? PinState.State.Off : PinState.State.On;
+
+        public bool GoAbs(float position, float speed = 100) => MoveTo(position);
+        public bool GoAbs(float position, Action done, CancellationToken token)
+        {
+            if (token.IsCancellationRequested || !MoveTo(position)) return false;
+            done?.Invoke();
+            return true;
+        }
+        /// <summary>A channel's XY target: the axis takes the first coordinate it is given.</summary>
+        public bool GoAbs(float[] positions, Action done, CancellationToken token)
+            => positions != null && positions.Length > 0 && GoAbs(positions[0], done, token);
+        public bool Initial(CancellationToken token)
+        {
+            if (token.IsCancellationRequested || IsAlarm) return false;
+            Home();
+            return true;
+        }
+    
+    
+
+        [Newtonsoft.Json.JsonIgnore] public string IndexInDriver => Name;
+        public float ReferIndexDistance { get; set; }
+    
+
+        /// <summary>Speed table of the axis by speed step (config "ConstInfo": {"Speeds": [...]}).</summary>
+        public HXAxisConstInfo ConstInfo { get; set; } = new HXAxisConstInfo();
+        [JsonIgnore] public bool LLIEnabled { get; private set; }
+        public bool EnableLLI(bool enable) { LLIEnabled = enable; return true; }
+        /// <summary>Moves land at once: done unless the axis is in alarm.</summary>
+        public bool IsMoveDone() => !IsAlarm;
+    
+
+        public Dictionary<string, float> NamedPositions { get; set; } = new Dictionary<string, float>();
+        /// <summary>The upper software limit (the range's top).</summary>
+        [Newtonsoft.Json.JsonIgnore] public float SoftwarePosLimitMinus => MaxPos;
+        public bool GetAlarmState() => IsAlarm;
+        public float FindPosByName(string name) => name != null && NamedPositions.TryGetValue(name, out float p) ? p : 0f;
+    
+
+        public int HomeRank { get; set; }
+        public bool IsBeltless { get; set; }
+        public float DefaultPosition { get; set; }
+        public bool IsEnable { get; set; } = true;
+        [JsonIgnore] public float CurMPosition => Position;
+        [JsonIgnore] public float CommandPosition => Position;
+        [JsonIgnore] public float GetAxisPos => Position;
+        [JsonIgnore] public float pvalue => Position;
+        [JsonIgnore] public HXAxis AxisLocation => this;
+        [JsonIgnore] public string AxesName => Name;
+        public float GetAxisCurrentPosition() => Position;
+        /// <summary>The axis stands away from its safe position, so a Z move is needed to bring it there.</summary>
+        [JsonIgnore] public bool ZmoveRequired => System.Math.Abs(Position - SafePos) > 0.01f;
+        /// <summary>The axis has found its origin (homed).</summary>
+        [JsonIgnore] public bool IsOrigin => IsHomed;
+    
+    }
+
+    // The Lite machine's view of an axis: its mode (WELL_X, WELL_Z, TIP_Z...), slot and limits come from
+    // config; positions are the simulated position.
+
+    public partial class HXAxisTag
+    {
+        public bool IsZAxis { get; set; }
+        public bool IsDToepeningAxis { get; set; }
+    }
+
+    public partial class HXAxisLimit
+    {
+        public float Forward { get; set; }
+        public float Backward { get; set; }
+    }
+
+}
+namespace DriverLibrary
+{
+    public partial class HXAxis
+    {
+        /// <summary>The grip position of a gripper axis (config).</summary>
+        public float JYGRIP { get; set; }
+    }
+
+    public partial class HXAxisConstInfo
+    {
+        public float[] Speeds { get; set; } = new float[0];
+    }
+
+    public partial class HXAxisLimit
+    {
+        /// <summary>Read as a number, the limit is its forward (upper) end.</summary>
+        public static implicit operator float(HXAxisLimit limit) => limit.Forward;
     }
 }

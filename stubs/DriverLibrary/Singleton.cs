@@ -1,4 +1,5 @@
 // Stand-in for the maker's DriverLibrary.Singleton<T>: one lazily created instance per type.
+
 namespace DriverLibrary
 {
     public partial class Singleton<T> where T : class, new()
@@ -20,5 +21,10 @@ namespace DriverLibrary
                 return _instance;
             }
         }
+    
+
+        /// <summary>An axis lands at once, so its commanded and actual positions are both its position.</summary>
+        protected float GetPosition(HXAxis axis, EnumPositionType type) => axis.Position;
+    
     }
 }

@@ -6,5 +6,10 @@ namespace DriverLibrary
     public static partial class TypeExtensions
     {
         public static string GetRatedName(this Type type) => type.Name;
+    
+
+        public static float DAbs(this float value) => System.Math.Abs(value);
+        public static float GetAbs(this float value) => System.Math.Abs(value);
+    
     }
 }

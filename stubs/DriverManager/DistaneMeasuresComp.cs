@@ -1,8 +1,8 @@
 // Stand-in for the maker's DriverManager.DistaneMeasuresComp: the distance sensors, with settings from
 // config/<ModelType>/Components.json.
+using DriverLibrary;
 using System.Collections.Generic;
 using System.Linq;
-using DriverLibrary;
 
 namespace DriverManager
 {
@@ -13,5 +13,43 @@ namespace DriverManager
         public List<HXDistaneMeasure> Measures { get; set; } = new List<HXDistaneMeasure>();
 
         public HXDistaneMeasure GetDistanceMeasureByType(string type) => Measures.FirstOrDefault(m => m.Name == type);
+    
+
+        public bool IsValid => Connected;
+        public Dictionary<string, HXDistaneMeasure> HXdistaneMeasures => Measures.ToDictionary(m => m.Name);
+        public HXDistaneMeasure DistaneMeasures(string name) => GetDistanceMeasureByType(name);
+        public HXDistaneMeasure FindDistanceMeasure(string name) => GetDistanceMeasureByType(name);
+        public HXDistaneMeasure GetDistaneMeasure(string name) => GetDistanceMeasureByType(name);
+        public T Get<T>(string name) where T : class => GetDistanceMeasureByType(name) as T;
+        public object GetAxisSet(string name) => GetDistanceMeasureByType(name);
+        public object GetDevice(string name) => GetDistanceMeasureByType(name);
+        public object GetTag(string name) => GetDistanceMeasureByType(name);
+        public object SelectedObject(string name) => GetDistanceMeasureByType(name);
+        public object GetFromId(string id) => Measures.FirstOrDefault(m => m.Id == id);
+        public bool GetDistance(string name, ref float distance) => GetDistance(name, ref distance, 1);
+    
+
+        public global::DriverLibrary.HXDistaneMeasure GetDistanceMeasureByName(string name) => GetDistanceMeasureByType(name);
+    
+
+        public HXDistaneMeasure getObj(string name) => GetDistanceMeasureByType(name);
+        public HXDistaneMeasure Find(string name) => GetDistanceMeasureByType(name);
+        public HXDistaneMeasure GetHXDistaneMeasure(string name) => GetDistanceMeasureByType(name);
+        public new HXDistaneMeasure this[string name] => GetDistanceMeasureByType(name);
+
+        /// <summary>Fails for an unknown sensor or when disconnected; the reading follows the axes' positions.</summary>
+        public bool GetDistance(string name, ref float distance, int retry)
+        {
+            var m = GetDistanceMeasureByType(name);
+            if (m == null || !Connected) return false;
+            float Pos(string axis) => FindAxis(axis)?.Position ?? 0f;
+            distance = m.Read(Pos(m.XAxisName), Pos(m.YAxisName), Pos(m.ZAxisName));
+            return true;
+        }
+    
+    
+
+        public HXDistaneMeasure GetAxisByName(string name) => GetDistanceMeasureByType(name);
+    
     }
 }

@@ -1,8 +1,8 @@
 // Stand-in for the maker's DriverManager.SupportsComp: the support unit (FFU fans, sterilizing and flood
 // lamps, anemograph, outputs). Each unit keeps the state it was set to; the anemograph reads the wind
 // the running FFU makes (config AnemographPerSpeed m/s per speed percent).
-using System.Collections.Generic;
 using DriverLibrary;
+using System.Collections.Generic;
 
 namespace DriverManager
 {
@@ -49,5 +49,33 @@ namespace DriverManager
         public bool GetFloodlightStatus(int id, ref bool on) { if (!Lamp(id)) return false; on = FloodlightOn.TryGetValue(id, out bool v) && v; return true; }
         /// <summary>Output id is the floodlight of that id.</summary>
         public new bool SetOutport(int id, bool value) { if (!Lamp(id)) return false; FloodlightOn[id] = value; return true; }
+    
+
+        /// <summary>Variable n holds the speed of FFU n.</summary>
+        public bool WriteVariableInt(int index, int value) => SetFFUSpeed(index, value);
+    
+
+        public bool IsConnect => Connected;
+        public bool SetSpeed(int id, int speed) => SetFFUSpeed(id, speed);
+    
+
+        public bool Enabled => Connected;
+        public string FFUDeviceName { get; set; } = "FFU_DEVICE";
+        public bool SetFFUSpeed(string name, int speed) => name == FFUDeviceName && SetFFUSpeed(1, speed);
+    
+
+        public Dictionary<int, int> Analog { get; } = new Dictionary<int, int>();
+        public AnalogWriter WriteAnalog() => new AnalogWriter(this);
+        /// <summary>Runs FFU <paramref name="id"/> at <paramref name="speed"/> percent.</summary>
+        public bool set_Mode(int id, int speed) => SetFFUSpeed(id, speed);
+        /// <summary>Sets the PWM duty (percent) that drives FFU <paramref name="id"/>.</summary>
+        public bool SetPWMWidth(int id, int speed) => SetFFUSpeed(id, speed);
+    
+    
+
+        public string ConfigName => Name;
+        /// <summary>Sets the FFU's speed percent (0 stops it), as FFUDO does.</summary>
+        public bool SetAxisFFUHZ(int id, int speed) => FFUDO(id, speed);
+    
     }
 }
