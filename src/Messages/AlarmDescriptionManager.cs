@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class AlarmDescriptionManager
+    internal static partial class AlarmDescriptionManager
     {
         public static string XMLDesc => MessageLookup.Get(nameof(XMLDesc));
     }

@@ -1,13 +1,13 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal sealed class AlarmHelper
+    internal sealed partial class AlarmHelper
     {
         private static readonly AlarmHelper Shared = new AlarmHelper();
         private AlarmHelper() { }
         public static AlarmHelper Instance => Shared;
         public CurrentLanguageAlarmsTable CurrentLanguageAlarms => CurrentLanguageAlarmsTable.Shared;
-        public sealed class CurrentLanguageAlarmsTable
+        public sealed partial class CurrentLanguageAlarmsTable
         {
             internal static readonly CurrentLanguageAlarmsTable Shared = new CurrentLanguageAlarmsTable();
             private CurrentLanguageAlarmsTable() { }

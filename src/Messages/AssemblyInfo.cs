@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class AssemblyInfo
+    internal static partial class AssemblyInfo
     {
         public static string GetEnginMsg_arm_no_exist() => MessageLookup.Get(nameof(GetEnginMsg_arm_no_exist));
         public static string GetEnginMsg_emg_stop() => MessageLookup.Get(nameof(GetEnginMsg_emg_stop));

@@ -1,9 +1,9 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class CamStackLanguage
+    internal static partial class CamStackLanguage
     {
-        public static class CamStackLanguageType
+        public static partial class CamStackLanguageType
         {
             public static string types1 => MessageLookup.Get(nameof(types1));
             public static string types2 => MessageLookup.Get(nameof(types2));

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class CommonInfo_Manager
+    internal static partial class CommonInfo_Manager
     {
         public static string AxisMoveFailed => MessageLookup.Get(nameof(AxisMoveFailed));
         public static string MachineAxisNoExist => MessageLookup.Get(nameof(MachineAxisNoExist));

@@ -1,9 +1,9 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class Core
+    internal static partial class Core
     {
-        public static class LangCS
+        public static partial class LangCS
         {
             public static string str_Instrument_Failed => MessageLookup.Get(nameof(str_Instrument_Failed));
             public static string str_Is_Not_Connect => MessageLookup.Get(nameof(str_Is_Not_Connect));

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class CurrentLanguageInfo
+    internal static partial class CurrentLanguageInfo
     {
         public static string CommandExecuteFailed => MessageLookup.Get(nameof(CommandExecuteFailed));
         public static string CommandParameterError => MessageLookup.Get(nameof(CommandParameterError));

@@ -2,9 +2,9 @@
 namespace DriverLib.Engine
 {
     /// <summary>Message table read as <c>DLL.Common.Instance().GetString("key")</c>; it returns the key.</summary>
-    internal static class DLL
+    internal static partial class DLL
     {
-        public sealed class Common
+        public sealed partial class Common
         {
             private static readonly Common Shared = new Common();
             private Common() { }

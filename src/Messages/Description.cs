@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class Description
+    internal static partial class Description
     {
         public static string MC10028 => MessageLookup.Get(nameof(MC10028));
         public static string MC10163 => MessageLookup.Get(nameof(MC10163));

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class EngineLanguage
+    internal static partial class EngineLanguage
     {
         public static string _R轴复位失败 => MessageLookup.Get(nameof(_R轴复位失败));
         public static string _分料机构取料数据异常_ => MessageLookup.Get(nameof(_分料机构取料数据异常_));

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class Engine_RM
+    internal static partial class Engine_RM
     {
         public static string CM_DistanceMeasureIsNull => MessageLookup.Get(nameof(CM_DistanceMeasureIsNull));
         public static string Coating => MessageLookup.Get(nameof(Coating));

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class ErrorInfo
+    internal static partial class ErrorInfo
     {
         public static string AXIS_NOT_FOUND => MessageLookup.Get(nameof(AXIS_NOT_FOUND));
         public static string CHANNEL_HAS_TIP => MessageLookup.Get(nameof(CHANNEL_HAS_TIP));

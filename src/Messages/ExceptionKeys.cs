@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class ExceptionKeys
+    internal static partial class ExceptionKeys
     {
         public static string ALLAXIS => MessageLookup.Get(nameof(ALLAXIS));
         public static string FFU_DEVICE => MessageLookup.Get(nameof(FFU_DEVICE));

@@ -2,7 +2,7 @@
 namespace DriverLib.Engine
 {
     /// <summary>Message table read as <c>GlobalConfig.GlobalTable("Message.X")</c>; it returns the key.</summary>
-    internal static class GlobalConfig
+    internal static partial class GlobalConfig
     {
         public static string GlobalTable(string key) => MessageLookup.Get(key);
     }

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class GlobalLanguage
+    internal static partial class GlobalLanguage
     {
         public static string GetContent(string key) => MessageLookup.Get(key);
     }

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class HXErrorCodeID
+    internal static partial class HXErrorCodeID
     {
         public static string 急停报警 => MessageLookup.Get(nameof(急停报警));
         public static string 放枪头位置参数错误 => MessageLookup.Get(nameof(放枪头位置参数错误));

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class HxLanguageResource
+    internal static partial class HxLanguageResource
     {
         public static string Get(string key) => MessageLookup.Get(key);
     }

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class HxString
+    internal static partial class HxString
     {
         public static string ArmId => MessageLookup.Get(nameof(ArmId));
         public static string CantDispenseMixViodCubage => MessageLookup.Get(nameof(CantDispenseMixViodCubage));

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class I18N
+    internal static partial class I18N
     {
         public static string Translate(int key) => MessageLookup.Get(key.ToString());
     }

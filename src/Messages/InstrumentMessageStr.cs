@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class InstrumentMessageStr
+    internal static partial class InstrumentMessageStr
     {
         public static string ActionIdStr => MessageLookup.Get(nameof(ActionIdStr));
         public static string AspirateDynamicLiquidStr => MessageLookup.Get(nameof(AspirateDynamicLiquidStr));

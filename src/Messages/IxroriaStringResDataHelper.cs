@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal sealed class IxroriaStringResDataHelper
+    internal sealed partial class IxroriaStringResDataHelper
     {
         private static readonly IxroriaStringResDataHelper Shared = new IxroriaStringResDataHelper();
         private IxroriaStringResDataHelper() { }

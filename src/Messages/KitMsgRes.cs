@@ -1,17 +1,17 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class KitMsgRes
+    internal static partial class KitMsgRes
     {
         public static string CodeToMsg(string key) => MessageLookup.Get(key);
-        public static class M0000
+        public static partial class M0000
         {
             public static string EMGStop => MessageLookup.Get(nameof(EMGStop));
             public static string Mount => MessageLookup.Get(nameof(Mount));
             public static string NoHome => MessageLookup.Get(nameof(NoHome));
             public static string NoInit => MessageLookup.Get(nameof(NoInit));
         }
-        public static class M5000
+        public static partial class M5000
         {
             public static string ErrTipInSolu => MessageLookup.Get(nameof(ErrTipInSolu));
             public static string HighSuckWaterHeigh => MessageLookup.Get(nameof(HighSuckWaterHeigh));

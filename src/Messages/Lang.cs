@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class Lang
+    internal static partial class Lang
     {
         public static string ArmIdError => MessageLookup.Get(nameof(ArmIdError));
         public static string AxisSetNotExist => MessageLookup.Get(nameof(AxisSetNotExist));
@@ -95,9 +95,9 @@ namespace DriverLib.Engine
         public static string xMoveInitPosErr => MessageLookup.Get(nameof(xMoveInitPosErr));
         public static string xMoveWaitErr => MessageLookup.Get(nameof(xMoveWaitErr));
         public static string GetString(string key) => MessageLookup.Get(key);
-        public static class Resources
+        public static partial class Resources
         {
-            public static class Localization
+            public static partial class Localization
             {
                 public static string AirPressure => MessageLookup.Get(nameof(AirPressure));
                 public static string AppearTipGripStateError => MessageLookup.Get(nameof(AppearTipGripStateError));

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal sealed class LangCore
+    internal sealed partial class LangCore
     {
         private static readonly LangCore Shared = new LangCore();
         private LangCore() { }

@@ -1,9 +1,9 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class LangPack
+    internal static partial class LangPack
     {
-        public static class CurrentLanguageContent
+        public static partial class CurrentLanguageContent
         {
             public static string ArmIDError => MessageLookup.Get(nameof(ArmIDError));
             public static string EMGStop => MessageLookup.Get(nameof(EMGStop));

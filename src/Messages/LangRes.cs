@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class LangRes
+    internal static partial class LangRes
     {
         public static string AxisMoveError => MessageLookup.Get(nameof(AxisMoveError));
         public static string AxisSetNotFound => MessageLookup.Get(nameof(AxisSetNotFound));

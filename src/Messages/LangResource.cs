@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal sealed class LangResource
+    internal sealed partial class LangResource
     {
         private static readonly LangResource Shared = new LangResource();
         private LangResource() { }
@@ -34,7 +34,7 @@ namespace DriverLib.Engine
     /// The same messages of <see cref="LangResource"/> read in call form (<c>LangResource.Instance.ADPUnloadTip()</c>),
     /// as some callers write them; each returns the property's key.
     /// </summary>
-    internal static class LangResourceCallForm
+    internal static partial class LangResourceCallForm
     {
         internal static string ADPUnloadTip(this LangResource table) => table.ADPUnloadTip;
         internal static string ADPZMoveRelative(this LangResource table) => table.ADPZMoveRelative;

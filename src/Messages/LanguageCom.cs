@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class LanguageCom
+    internal static partial class LanguageCom
     {
         public static string GetLanguageValueByKey(string key, string defaultText) => MessageLookup.Get(key);
     }

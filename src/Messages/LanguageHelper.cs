@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class LanguageHelper
+    internal static partial class LanguageHelper
     {
         public static string GetText(string key) => MessageLookup.Get(key);
         public static string Load() => MessageLookup.Get(nameof(Load));

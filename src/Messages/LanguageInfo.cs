@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class LanguageInfo
+    internal static partial class LanguageInfo
     {
         public static string CD_CallMsg => MessageLookup.Get(nameof(CD_CallMsg));
         public static string CD_CheckParamFail => MessageLookup.Get(nameof(CD_CheckParamFail));

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class LanguageLoader
+    internal static partial class LanguageLoader
     {
         public static string GetLanguage(string key) => MessageLookup.Get(key);
     }

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal sealed class LanguageManager
+    internal sealed partial class LanguageManager
     {
         private static readonly LanguageManager Shared = new LanguageManager();
         private LanguageManager() { }

@@ -5,7 +5,7 @@ namespace DriverLib.Engine
     /// Messages the machine classes read through <c>Language</c>, which in those classes is MachineBase's
     /// string property naming the current language. The lookups hang on that string; each returns its key.
     /// </summary>
-    internal static class LanguageMessages
+    internal static partial class LanguageMessages
     {
         extension(string language)
         {
@@ -51,14 +51,14 @@ namespace DriverLib.Engine
             public ResourcesTable Resources => ResourcesTable.Shared;
             public ValueTable Value => ValueTable.Shared;
         }
-        internal sealed class CommonInfo_ManagerTable
+        internal sealed partial class CommonInfo_ManagerTable
         {
             internal static readonly CommonInfo_ManagerTable Shared = new CommonInfo_ManagerTable();
             private CommonInfo_ManagerTable() { }
             public string Mix => MessageLookup.Get(nameof(Mix));
             public string MixManager_MixLiquidVolumeLowerThanInterval => MessageLookup.Get(nameof(MixManager_MixLiquidVolumeLowerThanInterval));
         }
-        internal sealed class ResourcesTable
+        internal sealed partial class ResourcesTable
         {
             internal static readonly ResourcesTable Shared = new ResourcesTable();
             private ResourcesTable() { }
@@ -69,7 +69,7 @@ namespace DriverLib.Engine
             public string Global_SetStatusFailed => MessageLookup.Get(nameof(Global_SetStatusFailed));
             public string Gobal_CommandFailedPleaseHangUpAndResetInstrument => MessageLookup.Get(nameof(Gobal_CommandFailedPleaseHangUpAndResetInstrument));
         }
-        internal sealed class ValueTable
+        internal sealed partial class ValueTable
         {
             internal static readonly ValueTable Shared = new ValueTable();
             private ValueTable() { }
@@ -78,7 +78,7 @@ namespace DriverLib.Engine
             public string 组件未实例化 => MessageLookup.Get(nameof(组件未实例化));
             public string 賦能指令異常 => MessageLookup.Get(nameof(賦能指令異常));
             public 初始化Table 初始化 => 初始化Table.Shared;
-            public sealed class 初始化Table
+            public sealed partial class 初始化Table
             {
                 internal static readonly 初始化Table Shared = new 初始化Table();
                 private 初始化Table() { }

@@ -1,9 +1,9 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class LanguageResource
+    internal static partial class LanguageResource
     {
-        public static class Result
+        public static partial class Result
         {
             public static string ArgumentError => MessageLookup.Get(nameof(ArgumentError));
             public static string ArmMoveFailed => MessageLookup.Get(nameof(ArmMoveFailed));

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class LanguageResources
+    internal static partial class LanguageResources
     {
         public static string ArmIdError => MessageLookup.Get(nameof(ArmIdError));
         public static string AspirateFailed => MessageLookup.Get(nameof(AspirateFailed));

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal sealed class LanguageService
+    internal sealed partial class LanguageService
     {
         private static readonly LanguageService Shared = new LanguageService();
         private LanguageService() { }

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class LanguageStrRes
+    internal static partial class LanguageStrRes
     {
         public static string ArmErrorSMove => MessageLookup.Get(nameof(ArmErrorSMove));
         public static string ArmErrorUnload => MessageLookup.Get(nameof(ArmErrorUnload));

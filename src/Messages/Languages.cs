@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal sealed class Languages
+    internal sealed partial class Languages
     {
         private static readonly Languages Shared = new Languages();
         private Languages() { }

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class LanguagesHelper
+    internal static partial class LanguagesHelper
     {
         public static string FindString(object language, string key) => MessageLookup.Get(key);
     }

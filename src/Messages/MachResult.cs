@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class MachResult
+    internal static partial class MachResult
     {
         public static string ERROR_EMGSTOP_STATE => MessageLookup.Get(nameof(ERROR_EMGSTOP_STATE));
         public static string HOME_MOVE_FAILED => MessageLookup.Get(nameof(HOME_MOVE_FAILED));

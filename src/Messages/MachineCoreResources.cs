@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class MachineCoreResources
+    internal static partial class MachineCoreResources
     {
         public static string AxesMoveError => MessageLookup.Get(nameof(AxesMoveError));
         public static string AxesPreMoveError => MessageLookup.Get(nameof(AxesPreMoveError));

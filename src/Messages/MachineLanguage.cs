@@ -1,9 +1,9 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class MachineLanguage
+    internal static partial class MachineLanguage
     {
-        public static class MachineLanguageType
+        public static partial class MachineLanguageType
         {
             public static string MachineLanguageType10 => MessageLookup.Get(nameof(MachineLanguageType10));
             public static string MachineLanguageType9 => MessageLookup.Get(nameof(MachineLanguageType9));

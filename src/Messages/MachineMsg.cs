@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class MachineMsg
+    internal static partial class MachineMsg
     {
         public static string CHECK_OBJECT_IN_HAND_FAILED => MessageLookup.Get(nameof(CHECK_OBJECT_IN_HAND_FAILED));
         public static string CLOSE_CAP_FAILED => MessageLookup.Get(nameof(CLOSE_CAP_FAILED));

@@ -5,7 +5,7 @@ namespace DriverLib.Engine
     /// The one lookup behind every message table: a message is its key. Arguments a caller formats
     /// into a message are appended after the key so that nothing the caller reports is lost.
     /// </summary>
-    internal static class MessageLookup
+    internal static partial class MessageLookup
     {
         internal static string Get(string key, params object[] args)
         {

@@ -1,9 +1,9 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class Msgs
+    internal static partial class Msgs
     {
-        public static class x9_msg
+        public static partial class x9_msg
         {
             public static string Device_Not_Home => MessageLookup.Get(nameof(Device_Not_Home));
             public static string Device_Not_Init => MessageLookup.Get(nameof(Device_Not_Init));

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class MultiLanguageConvert
+    internal static partial class MultiLanguageConvert
     {
         public static string ArmTooLow => MessageLookup.Get(nameof(ArmTooLow));
         public static string ChannelInsufficientLiquid => MessageLookup.Get(nameof(ChannelInsufficientLiquid));

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class Multilingual
+    internal static partial class Multilingual
     {
         public static string GetString(string key) => MessageLookup.Get(key);
     }

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine.Properties
 {
-    internal class Resources
+    internal partial class Resources
     {
         private static System.Resources.ResourceManager resourceManager;
         protected Resources() { }
@@ -367,11 +367,11 @@ namespace DriverLib.Engine.Properties
         public static string z9IdENOYc5() => MessageLookup.Get(nameof(z9IdENOYc5));
         public static string zZSTFxuK8Q() => MessageLookup.Get(nameof(zZSTFxuK8Q));
         public static string zZrT8QC8pJ() => MessageLookup.Get(nameof(zZrT8QC8pJ));
-        public static class AppResource
+        public static partial class AppResource
         {
             public static string Get(AppResKey key, params object[] args) => MessageLookup.Get(key.ToString(), args);
         }
-        public static class Resources_zh_CN
+        public static partial class Resources_zh_CN
         {
             public static string MELRETIX_Error001 => MessageLookup.Get(nameof(MELRETIX_Error001));
             public static string MELRETIX_Error002 => MessageLookup.Get(nameof(MELRETIX_Error002));

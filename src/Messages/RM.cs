@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class RM
+    internal static partial class RM
     {
         public static string GetString(string key) => MessageLookup.Get(key);
     }

@@ -1,9 +1,9 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class Res
+    internal static partial class Res
     {
-        public static class AlarmResource
+        public static partial class AlarmResource
         {
             public static string MOTOR_HOME_FAILED => MessageLookup.Get(nameof(MOTOR_HOME_FAILED));
             public static string SAMPLEINPUTINHAND_NAME => MessageLookup.Get(nameof(SAMPLEINPUTINHAND_NAME));
@@ -16,7 +16,7 @@ namespace DriverLib.Engine
             public static string XCSERIALPORT_DISABLE => MessageLookup.Get(nameof(XCSERIALPORT_DISABLE));
             public static string XCSERIALPORT_NOTEXIST => MessageLookup.Get(nameof(XCSERIALPORT_NOTEXIST));
         }
-        public static class FunctionResource
+        public static partial class FunctionResource
         {
             public static string IDS_STATUS_INVALID => MessageLookup.Get(nameof(IDS_STATUS_INVALID));
             public static string NOTINITIALIZE => MessageLookup.Get(nameof(NOTINITIALIZE));

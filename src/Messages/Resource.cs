@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class Resource
+    internal static partial class Resource
     {
         public static string Axes => MessageLookup.Get(nameof(Axes));
         public static string Connect => MessageLookup.Get(nameof(Connect));
@@ -27,7 +27,7 @@ namespace DriverLib.Engine
         public static string Result => MessageLookup.Get(nameof(Result));
         public static string Start => MessageLookup.Get(nameof(Start));
         public static string UnknownDropTipFailAlarm => MessageLookup.Get(nameof(UnknownDropTipFailAlarm));
-        public sealed class PromptMessage
+        public sealed partial class PromptMessage
         {
             private static readonly PromptMessage Shared = new PromptMessage();
             private PromptMessage() { }

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class Resource1
+    internal static partial class Resource1
     {
         public static string AspiratingVol_less_0 => MessageLookup.Get(nameof(AspiratingVol_less_0));
         public static string MixVol_over_tip => MessageLookup.Get(nameof(MixVol_over_tip));

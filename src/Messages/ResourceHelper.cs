@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class ResourceHelper
+    internal static partial class ResourceHelper
     {
         public static string LogTipsFilenameCallFunction => MessageLookup.Get(nameof(LogTipsFilenameCallFunction));
         public static string LogTipsFilenameCallFunctionIn => MessageLookup.Get(nameof(LogTipsFilenameCallFunctionIn));

@@ -5,7 +5,7 @@ namespace DriverLib.Engine
     /// The same table as <see cref="Properties.Resources"/>, for files in DriverLib.Engine that name
     /// <c>Resources</c> without importing DriverLib.Engine.Properties. It adds no members.
     /// </summary>
-    internal sealed class Resources : Properties.Resources
+    internal sealed partial class Resources : Properties.Resources
     {
         private Resources() { }
     }

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class SD_Str
+    internal static partial class SD_Str
     {
         public static string Clips_Move_Z_Error => MessageLookup.Get(nameof(Clips_Move_Z_Error));
         public static string Grip_Open => MessageLookup.Get(nameof(Grip_Open));

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class SH_LanguageHelper
+    internal static partial class SH_LanguageHelper
     {
         public static string GetStringALanguage(int key) => MessageLookup.Get(key.ToString());
     }

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class S_Str
+    internal static partial class S_Str
     {
         public static string End_Method_LoadTip_B_A => MessageLookup.Get(nameof(End_Method_LoadTip_B_A));
         public static string Grippers_Move_Z_Error => MessageLookup.Get(nameof(Grippers_Move_Z_Error));

@@ -2,7 +2,7 @@
 namespace DriverLib.Engine
 {
     /// <summary>Message lookups the code calls on a key string; each returns the key.</summary>
-    internal static class StringMessageExtensions
+    internal static partial class StringMessageExtensions
     {
         public static string GetLanguageInfo(this string key) => MessageLookup.Get(key);
         public static string GetLocalString(this string key) => MessageLookup.Get(key);

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class StringResource
+    internal static partial class StringResource
     {
         public static string Localize_Arm => MessageLookup.Get(nameof(Localize_Arm));
         public static string Localize_ArmIDError => MessageLookup.Get(nameof(Localize_ArmIDError));

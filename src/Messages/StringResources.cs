@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class StringResources
+    internal static partial class StringResources
     {
         public static string ArmID_Tip => MessageLookup.Get(nameof(ArmID_Tip));
         public static string Dilution_Dispense_Error => MessageLookup.Get(nameof(Dilution_Dispense_Error));

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class StringTable
+    internal static partial class StringTable
     {
         public static string Get(int key) => MessageLookup.Get(key.ToString());
     }

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal sealed class Strings
+    internal sealed partial class Strings
     {
         private static readonly Strings Shared = new Strings();
         private Strings() { }

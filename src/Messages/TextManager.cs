@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class TextManager
+    internal static partial class TextManager
     {
         public static string GetAlarmTypeString(System.Enum key) => MessageLookup.Get(key?.ToString());
     }

@@ -3,7 +3,7 @@
 #pragma warning disable CS8981
 namespace DriverLib.Engine
 {
-    internal static class language
+    internal static partial class language
     {
         public static string StrArmMoveAbsZFail => MessageLookup.Get(nameof(StrArmMoveAbsZFail));
         public static string StrArmNotSioRegister => MessageLookup.Get(nameof(StrArmNotSioRegister));

@@ -1,7 +1,7 @@
 // Message table the engine reads; every member returns its key (no message text is kept here).
 namespace DriverLib.Engine
 {
-    internal static class language_UI
+    internal static partial class language_UI
     {
         public static string ENGINE_EMERGENCESTOP => MessageLookup.Get(nameof(ENGINE_EMERGENCESTOP));
         public static string ENGINE_GRIPCLOSEFAIL => MessageLookup.Get(nameof(ENGINE_GRIPCLOSEFAIL));

@@ -3,7 +3,7 @@
 #pragma warning disable CS8981
 namespace DriverLib.Engine
 {
-    internal static class resource
+    internal static partial class resource
     {
         public static string GetString(string key) => MessageLookup.Get(key);
     }

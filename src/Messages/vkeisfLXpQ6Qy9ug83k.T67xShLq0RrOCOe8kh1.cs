@@ -2,7 +2,7 @@
 namespace DriverLib.Engine.vkeisfLXpQ6Qy9ug83k
 {
     /// <summary>Runtime start-up hook the code calls; there is nothing to start, so it does nothing.</summary>
-    internal static class T67xShLq0RrOCOe8kh1
+    internal static partial class T67xShLq0RrOCOe8kh1
     {
         internal static void g2YyIMRzSIsZ0() { }
     }
