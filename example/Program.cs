@@ -65,8 +65,10 @@ namespace Example
             if (parameters != null && parameters["type"] != null && parameters["value"] != null)
             {
                 string typeName = (string)parameters["type"];
-                MethodInfo method = methods.First(m => m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.Name == typeName);
-                return method.Invoke(method.IsStatic ? null : machine, new[] { parameters["value"].ToObject(method.GetParameters()[0].ParameterType) });
+                // The type may be a model's own parameter class derived from the job's parameter type.
+                Type type = machine.GetType().Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
+                MethodInfo method = methods.First(m => m.GetParameters().Length == 1 && (m.GetParameters()[0].ParameterType.Name == typeName || type != null && m.GetParameters()[0].ParameterType.IsAssignableFrom(type)));
+                return method.Invoke(method.IsStatic ? null : machine, new[] { parameters["value"].ToObject(type ?? method.GetParameters()[0].ParameterType) });
             }
             // "overload": ["Int32", "Boolean[]", ...] names the parameter types where overloads differ in them.
             if (parameters?["overload"] is JArray overload)

@@ -153,7 +153,7 @@ namespace DriverLib.Engine
         public float TrailingAirVolume { get; set; }
         public float[] Volumes { get; set; }
         public float WellDiameter { get; set; }
-        public float ZMAntAdvanceValue { get; set; }
+        public float[] ZMAntAdvanceValue { get; set; }
         public float ZMax { get; set; }
         public float ZRetractSpeed { get; set; }
         public float ZSpeed { get; set; }

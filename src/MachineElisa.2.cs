@@ -153,7 +153,7 @@ namespace DriverLib.Engine
                 }
                 // The span axis needs at least 9 between tips. Any smaller spacing is rejected
                 // before anything moves.
-                if (paramD.TipSpacing < 9)
+                if (paramD.yChannelGapVal < 9)
                 {
                     result.AlarmInfo = DispenseValueIsIllegal() + "(Technology.Length < 9)";
                     return result;
@@ -486,7 +486,7 @@ namespace DriverLib.Engine
                     }
                 }
 
-                float tipSpacing = paramD.TipSpacing;
+                float tipSpacing = paramD.yChannelGapVal;
                 float currentSpacing = _tipsComp.GetAxis(currentAxisSet.SpanAxisName).CurrentPosition;
                 // The span only moves when it differs from the request by more than 0.01.
                 if (Math.Abs(currentSpacing - tipSpacing) > 0.01)
@@ -772,7 +772,7 @@ namespace DriverLib.Engine
                     for (int i = 0; i < alarms.Length; i++)
                     {
                         if ((int)alarms[i] != 0)
-                            result.Details.Add(this._tipsComp.GetTip(airTips.ElementAt(i)).Channel.Index.ToString());
+                            result.Details.Add(this._tipsComp.GetTip(airTips.ElementAt(i)).Channel.ToString());
                     }
                     return result;
                 }
@@ -839,7 +839,7 @@ namespace DriverLib.Engine
                                     for (int k = 0; k < alarms.Length; k++)
                                     {
                                         if ((int)alarms[k] != 0)
-                                            result.Details.Add(this._tipsComp.GetTip(airTips.ElementAt(k)).Channel.Index.ToString());
+                                            result.Details.Add(this._tipsComp.GetTip(airTips.ElementAt(k)).Channel.ToString());
                                     }
                                     return result;
                                 }
@@ -867,7 +867,7 @@ namespace DriverLib.Engine
                                     for (int k = 0; k < alarms.Length; k++)
                                     {
                                         if ((int)alarms[k] != 0)
-                                            result.Details.Add(this._tipsComp.GetTip(airTips.ElementAt(k)).Channel.Index.ToString());
+                                            result.Details.Add(this._tipsComp.GetTip(airTips.ElementAt(k)).Channel.ToString());
                                     }
                                     return result;
                                 }
@@ -942,7 +942,7 @@ namespace DriverLib.Engine
                                 for (int k = 0; k < alarms.Length; k++)
                                 {
                                     if ((int)alarms[k] != 0)
-                                        result.Details.Add(this._tipsComp.GetTip(airTips.ElementAt(k)).Channel.Index.ToString());
+                                        result.Details.Add(this._tipsComp.GetTip(airTips.ElementAt(k)).Channel.ToString());
                                 }
                                 return result;
                             }
@@ -1013,7 +1013,7 @@ namespace DriverLib.Engine
                                 for (int k = 0; k < alarms.Length; k++)
                                 {
                                     if ((int)alarms[k] != 0)
-                                        result.Details.Add(this._tipsComp.GetTip(airTips.ElementAt(k)).Channel.Index.ToString());
+                                        result.Details.Add(this._tipsComp.GetTip(airTips.ElementAt(k)).Channel.ToString());
                                 }
                                 return result;
                             }

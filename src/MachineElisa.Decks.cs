@@ -68,7 +68,7 @@ namespace DriverLib.Engine
                 }
                 // Z grows downward here, since a larger value is lower. The safe height must not
                 // lie below the first requested depth.
-                if (param.SafeZ > param.Z[0])
+                if (param.SafeZ > param.zAxisVal[0])
                 {
                     result.AlarmInfo = Lang.SafeZError;
                     return result;
@@ -78,13 +78,13 @@ namespace DriverLib.Engine
                     result.AlarmInfo = Lang.ParamError + "[str700]";
                     return result;
                 }
-                Point3D basePoint = new Point3D(param.X, param.Y, param.Z[0], 0f);
+                Point3D basePoint = new Point3D(param.X, param.Y, param.zAxisVal[0], 0f);
                 Point3D[] tipPoints = param.TipIds.Select(id => GetTipTargetPoint(axisSet, basePoint, id)).ToArray();
                 // X is the mean of the per-tip targets. For example, tips at 10 and 19 give X =
                 // 14.5. Y comes from the first tip, so all tips are assumed to share one Y.
                 param.X = tipPoints.Select(p => p.X).Average();
                 param.Y = tipPoints[0].Y;
-                param.Z = tipPoints.Select(p => p.Z).ToArray();
+                param.zAxisVal = tipPoints.Select(p => p.Z).ToArray();
                 Log.Info("[str7254]" + JsonConvert.SerializeObject(param));
 
                 List<AxisPos> axisPosList = new List<AxisPos>();
@@ -97,8 +97,8 @@ namespace DriverLib.Engine
                 axisPosList.Clear();
                 // Only the first tip's Z axis is range-checked, using both the deepest target
                 // (Z.Max) and SafeZ. The other tips rely on sharing its limits.
-                axisPosList.Add(new AxisPos(axisSet.ZAxes[param.TipIds[0] - 1], param.Z.Max()));
-                axisPosList.Add(new AxisPos(axisSet.ZAxes[param.TipIds[0] - 1], param.SafeZ));
+                axisPosList.Add(new AxisPos(axisSet.ZAxisNames[param.TipIds[0] - 1], param.zAxisVal.Max()));
+                axisPosList.Add(new AxisPos(axisSet.ZAxisNames[param.TipIds[0] - 1], param.SafeZ));
                 if (!CheckTipPosIsInRange(axisPosList, result, out result))
                 {
                     return result;
@@ -110,11 +110,11 @@ namespace DriverLib.Engine
                 askInterruptTask = Task.Factory.StartNew(() => AskInterrupt(askInterruptCts.Token), askInterruptCts.Token);
 
                 IEnumerable<string> tipNames = param.TipIds.Select(id => axisSet.Tips[id - 1]);
-                List<HXAxis> tipZAxes = axisSet.ZAxes.Select(name => _tipsComp.GetAxis(name)).ToList();
+                List<HXAxis> tipZAxes = axisSet.ZAxisNames.Select(name => _tipsComp.GetAxis(name)).ToList();
                 // Every tip below SafeZ is raised before the arm moves, not only the tips being
                 // unloaded, so that no lowered tip is dragged across the deck.
                 List<HXAxis> lowTipAxes = tipZAxes.FindAll(axis => axis.Position > param.SafeZ);
-                IEnumerable<string> lowTipNames = lowTipAxes.Select(axis => axisSet.Tips[Array.IndexOf(axisSet.ZAxes, axis.Name)]);
+                IEnumerable<string> lowTipNames = lowTipAxes.Select(axis => axisSet.Tips[Array.IndexOf(axisSet.ZAxisNames, axis.Name)]);
                 if (lowTipAxes.Count > 0)
                 {
                     _tipsComp.CheckSafeMoveZ(lowTipNames, Enumerable.Repeat(param.SafeZ, lowTipAxes.Count).ToArray(), ref isSafe, ref unsafeIndexes, ref canMoveAllTips, ref allTipsZ);
@@ -163,7 +163,7 @@ namespace DriverLib.Engine
                 HXAxis gripperWidthAxis = _grippersComp.Axes.First(a => a.Name == axisSet.GripperWidthAxis);
                 // Gripper type 3 is unsafe when narrower than SafeWidth. Every other type is
                 // unsafe when wider than it.
-                bool gripperNotSafe = gripper.Type == 3 ? gripperWidthAxis.Position < gripper.SafeWidth : gripperWidthAxis.Position > gripper.SafeWidth;
+                bool gripperNotSafe = (int)gripper.Type == 3 ? gripperWidthAxis.Position < gripper.SafeWidth : gripperWidthAxis.Position > gripper.SafeWidth;
                 HXAxis xAxis = _axesComp.GetAxis(axisSet.XAxis);
                 HXAxis gripperYAxis = _axesComp.GetAxis(axisSet.GripperYAxis);
                 // The 0.01 margin keeps float noise from triggering a move when the axis already
@@ -183,10 +183,10 @@ namespace DriverLib.Engine
                         ok = _grippersComp.CheckObjectInHand(axisSet.GripperName, false, ref detected, true);
                         if (ok & detected)
                         {
-                            HXAxis gripperZAxis = _grippersComp.Axes.First(a => a.Name == axisSet.GripperZAxis);
+                            HXAxis gripperZAxis = _grippersComp.Axes.First(a => a.Name == axisSet.GripperZAxisName);
                             if (Math.Abs(gripperZAxis.Position) > 0.1)
                             {
-                                SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperZAxis }, true);
+                                SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperZAxisName }, true);
                                 ok = _grippersComp.MoveZ(axisSet.GripperName, 0f, 100, 30f, 10);
                                 if (!ok)
                                 {
@@ -274,11 +274,11 @@ namespace DriverLib.Engine
                 // If the selected tips cannot descend on their own, the fallback moves every tip
                 // using the Z values returned in allTipsZ. When neither is possible, the command
                 // aborts before any contact.
-                _tipsComp.CheckSafeMoveZ(tipNames, param.Z, ref isSafe, ref unsafeIndexes, ref canMoveAllTips, ref allTipsZ);
+                _tipsComp.CheckSafeMoveZ(tipNames, param.zAxisVal, ref isSafe, ref unsafeIndexes, ref canMoveAllTips, ref allTipsZ);
                 if (isSafe)
                 {
                     SetCurrentMoveTipNames(tipNames, true);
-                    ok = _tipsComp.MoveAbsZ(tipNames, param.Z, 100);
+                    ok = _tipsComp.MoveAbsZ(tipNames, param.zAxisVal, 100);
                 }
                 else if (canMoveAllTips)
                 {
@@ -335,7 +335,7 @@ namespace DriverLib.Engine
                         SetCurrentMoveTipNames(tipNames, true);
                         // The ShakeZ offset is added to each tip's own depth, so a positive value
                         // pushes deeper under the downward Z convention.
-                        ok = _tipsComp.MoveAbsZ(tipNames, param.Z.Select(z => z + param.ShakeZ).ToArray(), 30);
+                        ok = _tipsComp.MoveAbsZ(tipNames, param.zAxisVal.Select(z => z + param.ShakeZ).ToArray(), 30);
                         if (!ok)
                         {
                             result.AlarmInfo = Lang.ShakeZFailed;

@@ -76,35 +76,35 @@ namespace DriverLib.Engine
 
                 // Each required axis must resolve to an AxisSet. A missing one refuses the place
                 // with the same alarm text.
-                AxisSet _axis_get_fd = _axesComp.GetAxis(axisTypes.get_fd.ToString()) as AxisSet;
+                AxisSet _axis_get_fd = _axesComp.GetAxisSet(axisTypes.get_fd.ToString()) as AxisSet;
                 if (_axis_get_fd == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
                     return result;
                 }
 
-                AxisSet _axis_get_xTbm = _axesComp.GetAxis(axisTypes.get_xTbm.ToString()) as AxisSet;
+                AxisSet _axis_get_xTbm = _axesComp.GetAxisSet(axisTypes.get_xTbm.ToString()) as AxisSet;
                 if (_axis_get_xTbm == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
                     return result;
                 }
 
-                AxisSet _axis_get_yg = _axesComp.GetAxis(axisTypes.get_yg.ToString()) as AxisSet;
+                AxisSet _axis_get_yg = _axesComp.GetAxisSet(axisTypes.get_yg.ToString()) as AxisSet;
                 if (_axis_get_yg == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
                     return result;
                 }
 
-                AxisSet _axis_get_ModuleGrip = _axesComp.GetAxis(axisTypes.get_ModuleGrip.ToString()) as AxisSet;
+                AxisSet _axis_get_ModuleGrip = _axesComp.GetAxisSet(axisTypes.get_ModuleGrip.ToString()) as AxisSet;
                 if (_axis_get_ModuleGrip == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
                     return result;
                 }
 
-                AxisSet _axis_get_gm = _axesComp.GetAxis(axisTypes.get_gm.ToString()) as AxisSet;
+                AxisSet _axis_get_gm = _axesComp.GetAxisSet(axisTypes.get_gm.ToString()) as AxisSet;
                 if (_axis_get_gm == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
@@ -141,7 +141,7 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                HXAxis _get_drumahssembly = _axesComp.GetAxis((int)_axis_get_fd.AxisIDs.First()) as HXAxis;
+                HXAxis _get_drumahssembly = _axesComp.GetAxisById((int)_axis_get_fd.AxisIDs.First()) as HXAxis;
 
                 // When both Y is below 130 and Z is below 200, placing is allowed only if the
                 // shaker has reached its pick position through ShakerMove. The drum axis must also
@@ -505,7 +505,7 @@ namespace DriverLib.Engine
                 }
 
                 // The fd axis must resolve to an AxisSet before the shaker is moved.
-                AxisSet _axis_shaker = _axesComp.GetAxis(AxisType.fd.ToString()) as AxisSet;
+                AxisSet _axis_shaker = _axesComp.GetAxisSet(AxisType.fd.ToString()) as AxisSet;
                 if (_axis_shaker == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
@@ -513,7 +513,7 @@ namespace DriverLib.Engine
                 }
                 #endregion
 
-                if (shakerRunning_signal.WaitOne(1))
+                if (!shakerRunning_signal.WaitOne(1))
                 {
                     result.AlarmInfo = $"Shaker was move ,please wait move'done!";
                     return result;

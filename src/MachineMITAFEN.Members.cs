@@ -193,6 +193,73 @@ namespace DriverLib.Engine
         {
             if (isEMGStop) currentInterruptCammand = InterruptCammand.EmgStop;
         }
+
+        // Pick's points, read from its parameter: the pick X/Y, the Z it lowers to (top) and the Z it
+        // retracts to (base z), the part's size across the jaws, the jaws' squeeze on each side, the centre
+        // gripper's opening, the speed and the grip force.
+        protected static float GetPickX(GripTransportMParam param) => param.xAxisVal;
+        protected static float GetPickY(GripTransportMParam param) => param.yAxisVal;
+        protected static float GetTopZ(GripTransportMParam param) => param.zAxisVal;
+        protected static float GetRetractZ(GripTransportMParam param) => param.basezAxisVal;
+        protected static float GetShakeHeight(GripTransportMParam param) => param.objectWidth;
+        protected static float GetPickOffsetZ(GripTransportMParam param) => param.squeezeVal;
+        protected static float GetGripperWidth(GripTransportMParam param) => param.spreadVal;
+        protected static float GetPickZSpeed(GripTransportMParam param) => param.gripSpeed;
+        protected static float GetPickAndPlaceForce(GripTransportMParam param) => param.gripperpowerVal;
+
+        // The pick gripper's settings: its jaw opening at home and widest opening, and how many jaws it works with.
+        protected static float GetGripperHeight(HXGripper gripper) => gripper.GetHomeLength();
+        protected static float GetGripperPickHeight(HXGripper gripper) => gripper.GetMax();
+        protected static int GetGripperCount(HXGripper gripper) => gripper.GripperCount;
+
+        /// <summary>The connection state text (GetConnectInfo) Pick reports when an axis set is missing.</summary>
+        protected string mConnectInfo => GetConnectInfo();
+        /// <summary>Prefix of Pick's alarm texts (a message key giving its own name).</summary>
+        protected string AlarmPrefix => MessageLookup.Get(nameof(AlarmPrefix));
+
+        /// <summary>How many points the liquid-adding arm with that pump number can drive: its pump count (config).</summary>
+        protected int GetPumpLimit(int pumpId) => _axesComp.GetPump(ArmIds.FindIndex(o => o == pumpId) + 1)?.Pumps.Length ?? 0;
+
+        /// <summary>The machine's local text table (message keys).</summary>
+        internal LocalTexts ToText() => new LocalTexts();
+
+        /// <summary>Looks once at the emergency stop while AddLiquid starts: a stop raises the EmgStop interrupt.</summary>
+        protected void EMGMonitor() => StopAction();
+
+        /// <summary>An axis' absolute position.</summary>
+        protected static float GetAbsPos(HXAxis axis) => axis.Position;
+
+        /// <summary>A component's state for an alarm text: its name and whether it is connected.</summary>
+        protected static string GetModuleStatus(ComponentBase component) => component == null ? "null" : component.Name + ":" + (component.Connected ? "Connected" : "Disconnected");
+
+        /// <summary>Starts the tube transfer of OpenTubeCap: logs the tube and cap targets it works to.</summary>
+        protected void innerBeginTransfer(ScrewTubeCapMParam param)
+            => NavigatorDevice.Trace(string.Format("Transfer tube ({0}, {1}) cap ({2}, {3})", param.X, param.Y, param.X2, param.Y2));
+
+        /// <summary>Place's interrupt watcher waits on this lock until it is pulsed.</summary>
+        protected readonly object monitector_diod = new object();
+
+        /// <summary>Answers an interrupt while Place runs: the gripper and axes moving now are stopped.</summary>
+        protected void Gripper_EatTrash_MonitorAction(CancellationToken token)
+        {
+            if (token.IsCancellationRequested) return;
+            _grippersComp?.StopMove(currentMoveAxisNamesOfGripper);
+            _axesComp?.StopMove(currentMoveAxisNames);
+        }
+
+        /// <summary>Cancels the watcher's token and wakes the watcher, so its loop ends.</summary>
+        protected void InterruptSingalSource_Cancel(CancellationTokenSource source)
+        {
+            source.Cancel();
+            lock (monitector_diod) System.Threading.Monitor.PulseAll(monitector_diod);
+        }
+
+        /// <summary>Frees the watcher task once it has ended.</summary>
+        protected void InterruptTask_Dispose(System.Threading.Tasks.Task task)
+        {
+            task.Wait(1000);
+            task.Dispose();
+        }
     
     }
 

@@ -45,7 +45,7 @@ namespace DriverLib.Engine
         /// <summary>
         /// 抓瓶手摇匀相关的等待锁
         /// </summary>
-        protected ManualResetEvent shakerRunning_signal;
+        protected ManualResetEvent shakerRunning_signal = new ManualResetEvent(true);
 
         #endregion
 

@@ -324,7 +324,7 @@ namespace DriverLib.Engine
 
                 // The plate is moved to InitialPosZ only when it is more than 0.01 away from it.
                 float plateZ = param.InitialPosZ;
-                float curPlateZ = ((HXAxis)_tipsComp[setMix.PlateAxisName]).CurPosition;
+                float curPlateZ = _tipsComp.GetAxis(setMix.PlateAxisName).CurPosition;
                 if (Math.Abs(curPlateZ - plateZ) > 0.01)
                 {
                     ret = _tipsComp.Move(plateZ, 100);

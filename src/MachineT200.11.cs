@@ -4,11 +4,8 @@ using System.Linq;
 using System.IO;
 
 using System.Threading;
-using Newtonsoft.Json;
 
-using DriverLib.Engine.Properties;
 using DriverLibrary;
-using DriverManager;
 
 namespace DriverLib.Engine
 {

@@ -1,10 +1,8 @@
-using DriverLib;
 using DriverLibrary;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
@@ -65,7 +63,7 @@ namespace DriverLib.Engine
                 // with it picks the arm, and the id is 1-based. If nothing matches, FindIndex
                 // returns -1, so id becomes 0 and the axis lookup searches names for "0".
                 int id = ArmIds.FindIndex(t => (t & index) > 0) + 1;
-                var axis = _axesComp.Axes.FirstOrDefault(t => t.m_name.Contains(id.ToString())) as AxisSet;
+                var axis = _axesComp.AxisSets.FirstOrDefault(t => t.m_name.Contains(id.ToString())) as AxisSet;
                 if (axis == null || id > ArmNum) { result.AlarmInfo = LanguageInformation("AXisNameError"); return result; }
                 // The geometry must satisfy CoatingLengthY <= CoatingLength <=
                 // CoatingLengthY2OrPitch2, and no length or the width may be zero. For example, 5,
@@ -99,7 +97,7 @@ namespace DriverLib.Engine
                 }
                 if (!CheckAxisPosIsInRange(axisPoses, result, out result)) return result;
 
-                Adsorption = _tipsComp.CheckTipMound(GetTipAxisNames(axis)[0], true, ref AdB);
+                Adsorption = _tipsComp.CheckTipMound(GetTipAxisNames(axis)[3], true, ref AdB);
                 if (!Adsorption || !AdB)
                 {
                     result.AlarmInfo = LanguageInformation("NotMakeTipOrTipIfMountingError");
@@ -301,7 +299,7 @@ namespace DriverLib.Engine
                 if (!Adsorption) { result.AlarmInfo = LanguageInformation("MoveError"); return result; }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
-                Adsorption = _tipsComp.CheckTipMound(GetTipAxisNames(axis)[0], true, ref AdB);
+                Adsorption = _tipsComp.CheckTipMound(GetTipAxisNames(axis)[3], true, ref AdB);
                 if (!Adsorption || !AdB)
                 {
                     result.AlarmInfo = LanguageInformation("NotMakeTipOrTipIfMountingError");

@@ -1,6 +1,4 @@
 using DriverLibrary;
-using DriverManager;
-using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,7 +54,7 @@ namespace DriverLib.Engine
                 // or fails the ArmNum test below. Example: ArmIds {3, 5} with ArmId 5 gives index
                 // 2.
                 int armIndex = ArmIds.FindIndex(t => t == param.ArmId) + 1;
-                AxisSet axisSetObj = this._axesComp.AxisSets[armIndex] as AxisSet;
+                AxisSet axisSetObj = this._axesComp.AxisSetList[armIndex] as AxisSet;
                 // The null test runs before ArmNum is compared, and the index is already used on
                 // the line above, so an index past the end of AxisSets throws there and ends in
                 // the catch block rather than here.
@@ -283,7 +281,7 @@ namespace DriverLib.Engine
                     return result;
                 }
                 int armIndex = this.ArmIds.FindIndex(c => c == armId) + 1;
-                AxisSet axisSetObj = _axesComp.AxisSets[armIndex] as AxisSet;
+                AxisSet axisSetObj = _axesComp.AxisSetList[armIndex] as AxisSet;
                 // Unlike UnloadTip, there is no ArmNum test here, and channelId is used only in
                 // the log and the result text; every channel is released through V.
                 if (axisSetObj == null)
@@ -364,7 +362,7 @@ namespace DriverLib.Engine
                     return result;
                 }
                 int armIndex = this.ArmIds.FindIndex(c => c == armId) + 1;
-                AxisSet axisSetObj = _axesComp.AxisSets[armIndex] as AxisSet;
+                AxisSet axisSetObj = _axesComp.AxisSetList[armIndex] as AxisSet;
                 if (axisSetObj == null)
                 {
                     result.AlarmInfo = Const_ArmAxisNotFound;
@@ -450,7 +448,7 @@ namespace DriverLib.Engine
                     return result;
                 }
                 int armIndex = this.ArmIds.FindIndex(c => c == armId) + 1;
-                AxisSet axisSetObj = _axesComp.AxisSets[armIndex] as AxisSet;
+                AxisSet axisSetObj = _axesComp.AxisSetList[armIndex] as AxisSet;
                 if (axisSetObj == null)
                 {
                     result.AlarmInfo = Const_ArmAxisNotFound;

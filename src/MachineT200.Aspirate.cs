@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using System.Threading.Tasks;
 using DriverLibrary;
-using DriverLib.Engine;
 using System.Threading;
 
 namespace DriverLib.Engine
@@ -506,7 +504,7 @@ namespace DriverLib.Engine
                 }
                 // bResult here is the result of the last step that ran. All earlier failures have
                 // already returned.
-                result.Result = bResult ? ResultType.Successful : ResultType.Fail;
+                result.Result = bResult ? ResultType.Success : ResultType.Fail;
                 if (bResult) result.AlarmCode = AlarmCodeType.ALARM_CODE_OK;
             }
             catch (Exception ex)

@@ -62,5 +62,61 @@ namespace DriverLib.Engine
         // The distances recorded for a distance-constant key (null when none were).
         private Dictionary<Point, float> GetDistanceConstKeyItem(string key) =>
             key != null && globalCultureDistanceMap.TryGetValue(key, out var item) ? item : null;
+
+        // Axis names of an arm: X, Y, Z and the plunger (V) of its active tip channel.
+        private static string X(DriverLibrary.AxisSet set) => set.X;
+        private static string Y(DriverLibrary.AxisSet set) => set.Y;
+        private static string Z(DriverLibrary.AxisSet set) => set.Z;
+        private static string V(DriverLibrary.AxisSet set) => set.ActiveTipMoundNm;
+
+        // The tip jobs' interrupt watcher: it watches until its source is cancelled.
+        private void CheckInterrupt(CancellationTokenSource source) => MonitorInterruptSignal(source.Token);
+        private void RequestInterrupt(CancellationTokenSource source) => source.Cancel();
+
+        // Text of a parameter/alarm key.
+        private string GetParamDesc(string key) => MessageLookup.Get(key);
+        // Mix's job log (entry parameters, final result).
+        private void ShowLastPackageComment(string text) => LogInformation(text);
+        private string GetJsonFromObject(object value) => Newtonsoft.Json.JsonConvert.SerializeObject(value);
+        // Mix's confirmation watcher: it watches the interrupt signal until its source is cancelled.
+        private void detectConfirmation(CancellationTokenSource source) => MonitorInterruptSignal(source.Token);
+        private void CancelDetectConfirm(CancellationTokenSource source) => source.Cancel();
+        // One axis, or two together, to absolute positions.
+        private bool SingleAxisMoveAbs(AxesComp comp, string axis, float position, int speed, bool wait, int timeout) =>
+            comp.MoveAbsSingleSync(axis, position, speed, wait, timeout);
+        private bool MultiAxisMoveAbs(AxesComp comp, string axis1, string axis2, float position1, float position2, int speed, bool wait) =>
+            comp.MoveAbsSingleSync(axis1, axis2, position1, position2, speed, wait);
+
+        // The tip's axes of an arm: X, Y, Z and the tip channel.
+        private static string[] GetTipAxisNames(DriverLibrary.AxisSet set) => new[] { set.X, set.Y, set.Z, set.ActiveTipMoundNm };
+        // Coating's stop watcher: it watches the interrupt signal until cancelled.
+        private void StopMotionByStopSignal(CancellationToken token) => MonitorInterruptSignal(token);
+
+        // Aspirate's axes of an arm: X, Y, Z, the second (index) Z and the pipette (tip channel).
+        private static string xAxisName(DriverLibrary.AxisSet set) => set.X;
+        private static string yAxisName(DriverLibrary.AxisSet set) => set.Y;
+        private static string zAxisName(DriverLibrary.AxisSet set) => set.Z;
+        private static string z1AxisName(DriverLibrary.AxisSet set) => set.Z2AxisName;
+        private static string pipetteAxisName(DriverLibrary.AxisSet set) => set.ActiveTipMoundNm;
+        // Aspirate's interrupt watcher and its stop.
+        private void InterruptDetec(CancellationTokenSource source) => MonitorInterruptSignal(source.Token);
+        private void StopWait(CancellationTokenSource source) => source.Cancel();
+
+        // Dispense: the dispenser's serial port, the homing-exception listener (the in-memory axes
+        // raise none) and its stop.
+        private readonly SerialPortComp _serialPortComp = new SerialPortComp();
+        private void HomeAxisListenException() => LogInformation(nameof(HomeAxisListenException));
+        private void StopHomeAction(CancellationTokenSource source) => source?.Cancel();
+
+        // The components under the names MachineT200.11 reads.
+        private AxesComp axesComp => _axesComp;
+        private GrippersComp grippersComp => _grippersComp;
+        private void WriteSysLogs(string message) => LogInformation(message);
+        // Watches the gripper's state after its start: the in-memory gripper answers at once, so it logs that state.
+        private void CurrentStateDetectionThread(DriverLibrary.HXGripper gripper) => LogInformation(gripper.Name + (gripper.IsHolding ? " holding" : " empty"));
+        // Press positions of the tip-head gripper: the press target, kept within its limit (the second value).
+        private static float GetSingleZhengYa(float position, float limit) => System.Math.Min(position, limit);
+        private static float GetResultZhengYa(float position, float limit) => System.Math.Min(position, limit);
+        private static float GetPressSinglezhengya(float position, float limit) => System.Math.Min(position, limit);
     }
 }

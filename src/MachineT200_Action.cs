@@ -1,4 +1,3 @@
-using DriverLib;
 using DriverLibrary;
 using System;
 using System.Collections.Generic;

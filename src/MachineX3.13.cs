@@ -1,15 +1,10 @@
 using DriverLibrary;
 using System.Diagnostics;
 using System;
-using DriverManager;
 using System.Collections.Generic;
 using DataRWDalDrive.Records;
 using DataRWDalDrive.DalDrivers;
 using DriverLibrary.Device.BarcodeIO;
-using DriverLibrary.Device.BarcodeIO.ScanOverRS232;
-using DriverLibrary.Device.Camera;
-using DriverLibrary.Device.CameraIO;
-using DriverLibrary.Device.HotelIO;
 using DriverLibrary.Device.ZMotionIO;
 using DriverLibrary.ParameterManager;
 using System.Linq;

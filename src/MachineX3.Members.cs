@@ -119,7 +119,7 @@ namespace DriverLib.Engine
         private void logTask()
         {
             if (_axesComp != null)
-                Debug(string.Join(",", _axesComp.Axes.Select(a => a.Name + "=" + a.Position)));
+                this.Debug(string.Join(",", _axesComp.Axes.Select(a => a.Name + "=" + a.Position)));
         }
 
         // Helpers of Place: the request text, the interrupt listener and its handler.
@@ -140,8 +140,6 @@ namespace DriverLib.Engine
             }, token);
 
         protected string LoadLanguageByKey(string key) => key;
-
-        protected void Debug(string message) => base.WriteLog(message);
 
         protected void WriteLineToLog(string message) => base.WriteLog(message);
 
@@ -190,5 +188,14 @@ namespace DriverLib.Engine
             int i = Math.Min(Array.IndexOf(p.Index1_6, channel), p.Positions.Length - 1);
             return new Point3D(p.Pos[0], p.Pos[1] + (channel - 1) * p.yChannelGapVal, p.Positions[Math.Max(i, 0)]);
         }
+    }
+
+    /// <summary>
+    /// The X3 jobs' debug log line (called as this.Debug, so inside the class the name Debug still
+    /// means System.Diagnostics.Debug).
+    /// </summary>
+    internal static class MachineX3Log
+    {
+        public static void Debug(this MachineX3 machine, string message) => machine.WriteLog(message);
     }
 }

@@ -152,7 +152,7 @@ namespace DriverLib.Engine
                 var tipZAxes = axesComp.TIP_Z.Select(name => _axesComp.GetAxis(name)).ToList();
                 // Any Z axis below tipSafeZ is lifted to that height first, so a tip is not
                 // dragged across the deck when X or Y moves.
-                var tipZAxesInHand = tipZAxes.FindAll(t => t.PositionCurrent > tipSafeZ);
+                var tipZAxesInHand = tipZAxes.FindAll(t => t.PositionCurrent() > tipSafeZ);
                 var tipZAxesInHandName = tipZAxesInHand.Select(x => x.Name);
                 if (tipZAxesInHand.Count() > 0)
                 {

@@ -1,3 +1,4 @@
+using System.Linq;
 namespace DriverLib.Engine
 {
     /// <summary>
@@ -21,5 +22,80 @@ namespace DriverLib.Engine
         /// pause already pending, then ends.
         /// </summary>
         protected void Calibrate1000Escape() => WaitPause();
+        /// <summary>
+        /// Runs beside DistanceMeasure while the tips and axes clear the sensor's path (started as a
+        /// task, cancelled at its end): resets the grippers unless the job already ended.
+        /// </summary>
+        protected void ThreadResetGripper(System.Threading.CancellationTokenSource source)
+        {
+            if (!source.IsCancellationRequested) _grippersComp.GripperResetAll();
+        }
+
+        /// <summary>
+        /// Files the pictures of a measured rack under its class code. The machine here has no
+        /// camera, so only the request is logged.
+        /// </summary>
+        protected HxResult AchieveMonitorPic(string classCode)
+        {
+            LogInput("AchieveMonitorPic:" + classCode);
+            return new HxResult { Result = ResultType.Success, Information = classCode };
+        }
+        protected static string GetMachineNotInitializeInfo() => nameof(GetMachineNotInitializeInfo);
+        protected static string GetMachineNotEmgstopInfo() => nameof(GetMachineNotEmgstopInfo);
+        protected static string GetAxesNullInfo() => nameof(GetAxesNullInfo);
+        protected static string GetMachineOperNoTackDataInfo() => nameof(GetMachineOperNoTackDataInfo);
+        protected static string GetMachineOperFalure() => nameof(GetMachineOperFalure);
+        protected static string GetMachineLimitPositionException() => nameof(GetMachineLimitPositionException);
+
+        /// <summary>The log the ADP jobs write at once on entry and exit.</summary>
+        protected DriverLibrary.LogWriter LogNotifyImmediately { get; } = new DriverLibrary.LogWriter();
+
+        /// <summary>Ends what runs under the source's token, then frees the source.</summary>
+        protected static void SafeDisposeCanceller(System.Threading.CancellationTokenSource source)
+        {
+            if (source == null) return;
+            try { source.Cancel(); } catch (System.ObjectDisposedException) { }
+            source.Dispose();
+        }
+
+        /// <summary>Runs beside an ADP move while pause is enabled: answers interrupts until the move ends.</summary>
+        protected void MonitorMachineOperState(System.Threading.CancellationTokenSource source) => TaskWorking(source.Token);
+        /// <summary>Runs beside Choice (its state is the job's cancellation token): answers interrupts until the job ends.</summary>
+        private void MonitorEMGStop(object state) => TaskWorking((System.Threading.CancellationToken)state);
+        // LoadTip: the host counts channels and lists per-channel values in its own order; the head's
+        // order is the reverse (ChannelTranslation).
+        protected static int[] ConvertChannels(int[] channels) => Machine.X5.CombinedFunction.ChannelTranslation.ChannelTransForm(channels);
+        protected static float[] ConvertSeparations(float[] separations) => Machine.X5.CombinedFunction.ChannelTranslation.ArrayReversal(separations);
+        /// <summary>Per-channel heights reordered in place to the head's channel order.</summary>
+        protected static void ConvertTargetZs(float[] targetZs) { if (targetZs != null) System.Array.Reverse(targetZs); }
+        /// <summary>Y distance from the first chosen channel to the last, by the given spacings.</summary>
+        protected static float GetSeparationOffset(int[] channels, float[] separations)
+            => Machine.X5.CombinedFunction.ChannelTranslation.GetSelectedChannelDistance(channels, separations);
+        /// <summary>Where channel (1-based) stands when the first channel is at target: moved in Y by the head's spacings.</summary>
+        protected DriverLibrary.Point3D GetChannelPosition(DriverLibrary.AxisSet axisSet, DriverLibrary.Point3D target, int channel)
+            => _tipsComp.tips.GetPoint(channel, target);
+        /// <summary>An axis' current position.</summary>
+        protected static float gripe_Value(DriverLibrary.HXAxis axis) => axis.Position;
+        // UnloadTip: the host's channel order and spacings turned to the arm's (ChannelTranslation).
+        protected static int[] ToArmOrder(int[] channels) => Machine.X5.CombinedFunction.ChannelTranslation.ChannelTransForm(channels);
+        protected static float[] ToArmOrder(float[] separations) => Machine.X5.CombinedFunction.ChannelTranslation.ArrayReversal(separations);
+        protected static float GetArmOffsetY(int[] channels, float[] separations) => GetSeparationOffset(channels, separations);
+        protected DriverLibrary.Point3D GetChannelPoint(DriverLibrary.Point3D basePoint, int channel) => _tipsComp.tips.GetPoint(channel, basePoint);
+        protected void OutputLog(string message) => WriteLog(message);
+        /// <summary>Runs beside UnloadTip until the call ends; it waits for the cancel UnloadTip sends in finally.</summary>
+        protected void MonitorUnloadTip(UnloadTipsMParamSH param, System.Threading.CancellationToken token) => token.WaitHandle.WaitOne();
+        // MultiChoice
+        protected void LogToFile(string message) => WriteLog(message);
+        protected static void WaitTaskDone(System.Threading.Tasks.Task task) => task?.Wait();
+        /// <summary>Runs beside MultiChoice until the job ends: answers interrupts.</summary>
+        protected void ERRRelease(System.Threading.CancellationToken token) => TaskWorking(token);
+        /// <summary>Raises the arm's channel index (0-based) by dz from where it stands.</summary>
+        protected HxResult MoveZToP0(DriverLibrary.AxisSet axis, int index, float dz)
+        {
+            string name = axis.TipNames.ElementAtOrDefault(index);
+            var z = name == null ? null : _tipsComp.GetAxis(name);
+            bool ok = z != null && _tipsComp.MoveAbsOne(name, z.Position - dz, 100);
+            return new HxResult { Result = ok ? ResultType.Success : ResultType.Fail, AlarmInfo = ok ? null : nameof(MoveZToP0) };
+        }
     }
 }

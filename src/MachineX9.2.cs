@@ -250,7 +250,7 @@ namespace DriverLib.Engine
                 if (!CheckTipPosIsInRange(axisPos, tm, out tm)) return tm;
                 var higths = param.StationSpacings;
                 var dist = _tipsComp.tips.SeparationDistance;
-                var tipPos = _tipsComp[tAxis.TipYAxes[param.TipIds[0] - 1]].ownAxis.GetPosMmM();
+                var tipPos = _tipsComp.FindAxis(tAxis.TipYAxes[param.TipIds[0] - 1]).ownAxis.GetPosMmM();
                 bool isNeedAdjustTip = false;
                 // Spacing is reapplied if any configured station spacing differs from the current
                 // separation by more than 0.1 mm; dist must hold at least as many entries as

@@ -128,6 +128,34 @@ namespace DriverLib.Engine
         private static float GetSpacingOffset(int[] tipIds, float[] spacings) => GetCurrentTipsLength(tipIds, spacings);
     }
 
+    public partial class MachinemRNA
+    {
+        /// <summary>Channel numbers as the caller counts them, each turned into the head's numbering in place, so Volumes and StartZ still pair with them.</summary>
+        private static int[] NormalizeTipIds(int[] ids) => ids?.Select(id => ChannelTranslation.ChannelTransForm(new[] { id })[0]).ToArray();
+        /// <summary>The spacings turned into the head's order (as LoadTip does).</summary>
+        private static float[] NormalizeSpacing(float[] spacings) => ConvertTipSpacings(spacings);
+        /// <summary>Rounds the values to two decimals in place (as Dispense does).</summary>
+        private static void CheckArray(float[] values) => RoundValues(values);
+        /// <summary>The span of the selected channels: the spacings between the first and the last of them.</summary>
+        private static float GetTipsYOffset(int[] tipIds, float[] spacings) => GetCurrentTipsLength(tipIds, spacings);
+        /// <summary>A channel's number as the alarm details list it.</summary>
+        private static string ChannelLabel(string channel) => channel;
+        /// <summary>A channel id as the alarm details list it.</summary>
+        private static string TipName(int channel) => channel.ToString();
+        /// <summary>Watches for a Stop command while Aspirate runs: it halts the axes and ends the watch.</summary>
+        private void AimTip(CancellationToken token)
+        {
+            while (!token.WaitHandle.WaitOne(50))
+            {
+                if (currentInterruptCammand == InterruptCammand.Stop)
+                {
+                    _axesComp?.StopMoveAll();
+                    return;
+                }
+            }
+        }
+    }
+
     /// <summary>Channel names as the alarms report them: the channel's number.</summary>
     internal sealed class TipStringTranslator
     {

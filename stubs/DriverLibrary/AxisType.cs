@@ -19,6 +19,17 @@ namespace DriverLibrary
         Yamaha,
         Gripper,
         GripperLeft,
-        TipLeft
+        TipLeft,
+        fd,
+        xTbm,
+        yg,
+        ModuleGrip,
+        gm,
+        Grip_1,
+        shaker,
+        CLX,
+        CLZ,
+        CLC,
+        TubeZ2
     }
 }

@@ -29,7 +29,7 @@ namespace DriverLibrary
         public bool IsGripperGrabAxis { get; set; }
         public bool IsGripperRotateAxis { get; set; }
 
-        public float CurPos => Position;
+        public float CurPos { get => Position; set => Position = value; }
         public float ActualPosition => Position;
         public float MaxDist => MaxPos;
         public float FsLimit => MaxPos;

@@ -168,7 +168,7 @@ namespace DriverManager
         /// <summary>A gripper move with a holding force closes on what lies between the fingers (Grip); without force it only moves.</summary>
         public bool MoveAxisAsync(string name, float position, int speed, float torque, int timeout)
             => torque > 0 && GetGripper(name) != null ? Grip(name, position, speed, torque, timeout) : Move(name, position);
-        public bool GrabBoard(string name, float position, float speed, float torque, int timeout) => Grip(name, position, (int)speed, torque, timeout);
+        public bool GrabBoard(string name, float position, float speed, float torque, int timeout) => MoveJaw(GetGripper(name), position);
         // ---- NucleicAcid_2 / mRNA forms ----
         public HXGripper GetByName(string name) => GetGripper(name);
         public HXGripper Find(string name) => GetGripper(name);
@@ -202,7 +202,7 @@ namespace DriverManager
         /// <summary>Moves the gripper unit's Y axis (axesDisplacement["Y"]).</summary>
         public bool MoveY(string name, float position, int speed, float torque, int timeout)
             => GetGripper(name) is HXGripper g && g.axesDisplacement.TryGetValue("Y", out string y) && MoveAxis(y, position);
-        public bool GrabPlate(string name, float position, float speed, float torque, int timeout) => Grip(name, position, (int)speed, torque, timeout);
+        public bool GrabPlate(string name, float position, float speed, float torque, int timeout) => MoveJaw(GetGripper(name), position);
     
 
         /// <summary>Offsets are not simulated: nothing to reset.</summary>

@@ -76,6 +76,76 @@ namespace DriverLib.Tests
         }
 
         [Fact]
+        public void UnloadTipDropsTheNamedTipsAndLiftsThemToSafeZ()
+        {
+            MachineBase machine = Start(home: true);
+            machine.LoadTip(Rack(1, 2));
+            var unload = new UnloadTipsMParamSH { armId = 1, channelId = new[] { 2 }, X = 300, Y = 80, zAxisVal = new[] { 100f }, SafeZ = 20, Span = 5 };
+            Assert.Equal("ParamError[str700]", machine.UnloadTip(unload).AlarmInfo);
+            unload.Span = 9;
+            Assert.Equal(ResultType.Success, machine.UnloadTip(unload).Result);
+            Assert.True(Tips.GetTip("Z1").HasTip);
+            Assert.False(Tips.GetTip("Z2").HasTip);
+            Assert.Equal(20f, Tips.FindAxis("Z2").Position);
+            Assert.Equal(89f, Stand.Axis("Y").Position);
+        }
+
+        [Fact]
+        public void MixRaisesThePlateMixesAtTheWellsAndLiftsToSafeHeight()
+        {
+            MachineBase machine = Start(home: true);
+            machine.LoadTip(Rack(1, 2));
+            var mix = new MixMParamSH
+            {
+                arm = 1, channelId = new[] { 1, 2 }, xAxisVal = 200, yAxisVal = 100, zAxisVal = new[] { 110f, 110f }, basezAxisVal = 20, MixVolume = 100, mixCount = 3,
+                AirVolume = 10, InitialPosZ = 5, DispenseMode = 2, MixDispenseMode = 2, FirstSecondVolume = 5, MixFirstSecondVolume = 5,
+            };
+            Assert.Contains("9mm", machine.Mix(mix).AlarmInfo);
+            mix.InitialPosZ = 12;
+            Assert.Equal(ResultType.Success, machine.Mix(mix).Result);
+            Assert.Equal(12f, Tips.FindAxis("PL").Position);
+            Assert.Equal(200f, Stand.Axis("X").Position);
+            Assert.Equal(20f, Tips.FindAxis("Z2").Position);
+            Assert.Equal(0f, Tips.GetTip("Z1").Volume);
+        }
+
+        [Fact]
+        public void DispenseDrawsEachChannelsVolumeOutAndRefusesMoreThanTheTipHolds()
+        {
+            MachineBase machine = Start(home: true);
+            machine.LoadTip(Rack(1, 2));
+            foreach (string tip in new[] { "Z1", "Z2" }) { Tips.GetTip(tip).Volume = 80; Tips.FindAxis(Tips.GetTip(tip).Plunger).MoveTo(80); }
+            var dispense = new DispenseMParamSH
+            {
+                armId = 1, channelId = new[] { 1, 2 }, X = 250, Y = 120, zAxisVal = new[] { 100f, 100f }, SourceMaterialVolume = new[] { 90f, 30f }, SourceHeight = 20,
+                yChannelGapVal = 9, SourceTopZ = 80, SourceBottomZ = 120, SourceBaseZ = 120, SpeedOfAspirateMaterial = 50, SpeedOfDispenseMaterial = 80,
+                SpeedOfPartialAspirateMaterial = 50, SourceWellLiquidLevelScanningSpeed = 50, SourceWellLeaveSpeed = 50,
+            };
+            Assert.Equal("SourceHeightIsOutOfRangeNew(90,80)", machine.Dispense(dispense).AlarmInfo);
+            dispense.SourceMaterialVolume = new[] { 50f, 30f };
+            Assert.Equal(ResultType.Success, machine.Dispense(dispense).Result);
+            Assert.Equal(30f, Tips.GetTip("Z1").Volume);
+            Assert.Equal(50f, Tips.GetTip("Z2").Volume);
+            Assert.Equal(20f, Tips.FindAxis("Z1").Position);
+            Assert.Equal(250f, Stand.Axis("X").Position);
+        }
+
+        [Fact]
+        public void PlaceCarriesTheHeldPlateToThePointAndReleasesIt()
+        {
+            MachineBase machine = Start(home: true);
+            var place = new GripTransportMParam { xAxisVal = 300, yAxisVal = 150, zAxisVal = 120, basezAxisVal = 30, gripSpeed = 100, GXPulse = 25, GripDistance = 10, OpenMode = 1, OpenOffset = 1 };
+            Assert.Equal("ChkObjFail", machine.Place(place).AlarmInfo);
+            var gripper = Stand.Comp<DriverManager.GrippersComp>("Gripper").GetGripper("Gripper");
+            gripper.IsHolding = true;
+            HxResult placed = machine.Place(place);
+            Assert.Equal(ResultType.Success, placed.Result);
+            Assert.False(gripper.IsHolding);
+            Assert.Equal(37f, Stand.Comp<DriverManager.GrippersComp>("Gripper").FindAxis("GX").Position);
+            Assert.Equal(300f, Stand.Axis("X").Position);
+        }
+
+        [Fact]
         public void FFUFFUSpeedAndFloodlightDriveTheirOutputs()
         {
             MachineBase machine = Start(home: true);

@@ -151,6 +151,93 @@ namespace DriverLib.Tests
             Assert.Equal("LiquidLevelOutOfRangeMessage5278", machine.Dispense(param).AlarmInfo);
         }
 
+        private static DriverManager.GrippersComp Gripper => Stand.Comp<DriverManager.GrippersComp>("Gripper");
+
+        private static GripTransportMParam_MITAFEN PlaceParam(float positionGripper) => new GripTransportMParam_MITAFEN
+        {
+            position_Gripper = positionGripper, eatVal = 2, xPos_eat = 50, xPos = 120, yPos = 100, zPos = 150, gripPos = 15, axisSpeed_Global = 80, speed_terrace = 50
+        };
+
+        [Fact]
+        public void PickClosesTheRightJawOnThePartOnlyOnceTheShakerStandsInPickPosition()
+        {
+            MachineBase machine = Start();
+            Gripper.GetGripper("gm").IsHolding = false;
+            Assert.True(Gripper.FindAxis("gm").MoveTo(0));
+            var pick = new GripTransportMParam { xAxisVal = 100, yAxisVal = 150, zAxisVal = 120, basezAxisVal = 40, objectWidth = 50, squeezeVal = 2, spreadVal = 20, gripSpeed = 50 };
+            Assert.Equal("Can't pick because position relative to back Gripper !", machine.Pick(pick).AlarmInfo);
+            Assert.Equal(ResultType.Success, machine.ShakerMove(0, 50).Result);
+            Assert.Equal(ResultType.Success, machine.Pick(pick).Result);
+            // Closed at part size - jaw opening at home - 2 x squeeze: 50 - 30 - 4.
+            Assert.Equal(16f, Gripper.FindAxis("gm").Position);
+            Assert.True(Gripper.GetGripper("gm").IsHolding);
+            Assert.Equal(40f, Stand.Axis("ModuleGrip").Position);
+            Assert.Equal(100f, Stand.Axis("xTbm").Position);
+        }
+
+        [Fact]
+        public void PlaceOpensTheJawPastTheHeldPositionAndRefusesAStrokeOutOfRange()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.ShakerMove(0, 50).Result);
+            Assert.True(Gripper.FindAxis("gm").MoveTo(16));
+            Gripper.GetGripper("gm").IsHolding = true;
+            // Stroke 20 - 60 + 4 is below zero.
+            Assert.Equal("Input position_Gripper [not] in range.", machine.Place(PlaceParam(20)).AlarmInfo);
+            Assert.Equal(ResultType.Success, machine.Place(PlaceParam(50)).Result);
+            Assert.Equal(24f, Gripper.FindAxis("gm").Position);
+            Assert.False(Gripper.GetGripper("gm").IsHolding);
+            Assert.Equal(50f, Stand.Axis("ModuleGrip").Position);
+        }
+
+        [Fact]
+        public void AFailedShakerMoveLeavesTheShakerOutOfPickPositionForPlace()
+        {
+            MachineBase machine = Start();
+            Gripper.GetGripper("gm").IsHolding = true;
+            Assert.Equal(ResultType.Success, machine.ShakerMove(30, 50).Result);
+            Assert.Equal(30f, Stand.Axis("shaker").Position);
+            Assert.Equal("Shaker move to angle failed,Action have during!", machine.ShakerMove(120, 50).AlarmInfo);
+            Assert.StartsWith("The Py or Pz position must greater than 130", machine.Place(PlaceParam(50)).AlarmInfo);
+        }
+
+        [Fact]
+        public void AddLiquidRunsEachPumpOnceAtItsStopAndRefusesMorePointsThanPumps()
+        {
+            MachineBase machine = Start();
+            float p1 = Stand.Axis("1").Position, p2 = Stand.Axis("2").Position, p3 = Stand.Axis("3").Position;
+            // The first two points lie within 1 of each other, so the head stops twice: pumps 1 and 2 at (100, 50), pump 3 at (200, 80).
+            var param = new AddLiquidMParamSH { armId = 1, xAxisVal = new[] { 100f, 100.5f, 200f }, yAxisVal = new[] { 50f, 50.4f, 80f }, channelId = new[] { 1, 2, 3 }, speed = 150 };
+            Assert.Equal(ResultType.Success, machine.AddLiquid(param).Result);
+            Assert.Equal(new[] { p1 + 150, p2 + 150, p3 + 150 }, new[] { Stand.Axis("1").Position, Stand.Axis("2").Position, Stand.Axis("3").Position });
+            Assert.Equal(200f, Stand.Axis("X").Position);
+            Assert.Equal(80f, Stand.Axis("Y").Position);
+            param.xAxisVal = new[] { 100f, 120f, 140f, 160f };
+            Assert.Equal("xunifanyi.com|25545", machine.AddLiquid(param).AlarmInfo);
+        }
+
+        [Fact]
+        public void OpenTubeCapHoldsTheTubeAndDropsTheCapAndRefusesACapGripperAwayFromTheSameSlot()
+        {
+            MachineBase machine = Start();
+            var cap = Stand.Comp<DriverManager.GrippersComp>("Gripper2").GetGripper("TubeZ2");
+            cap.IsHolding = Gripper.GetGripper("tg").IsHolding = false;
+            ScrewTubeCapMParam Param(int slot) => new ScrewTubeCapMParam { xAxisVal = 100, yAxisVal = 120, zAxisVal = 100, basezAxisVal = 20, x2AxisVal = 50, y2AxisVal = 40,
+                slotNo = slot, tubeDiameter = 16, capDiameter = 20, tubePushDistance = 1, tubeExpandDistance = 2, capPushDistance = 1, capExpandDistance = 2,
+                capScrewSpeed = 50, capScrewAngle = new[] { 360f, 360f }, tubeScrewPitch = 2 };
+            // Slot 0 is where the cap gripper last went (none yet), so its X must already be within half a cap of X2.
+            Assert.True(Stand.Axis("CX").MoveTo(0));
+            Assert.Equal("夹爪位置异常: X2", machine.OpenTubeCap(Param(0)).AlarmInfo);
+            Assert.Equal(ResultType.Success, machine.OpenTubeCap(Param(1)).Result);
+            // The tube point is shifted by the cap gripper's offset (2, 1); the tube jaw closes at 16 - 10 - 2 x 1.
+            Assert.Equal(102f, Stand.Axis("X").Position);
+            Assert.Equal(121f, Stand.Axis("Y").Position);
+            Assert.Equal(4f, Gripper.FindAxis("tg").Position);
+            Assert.True(Gripper.GetGripper("tg").IsHolding);
+            Assert.False(cap.IsHolding);
+            Assert.Equal(20f, Stand.Axis("Z").Position);
+        }
+
         [Fact]
         public void InterruptWithNothingRunningSucceedsAtOnce()
         {

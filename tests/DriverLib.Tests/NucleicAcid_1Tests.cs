@@ -170,7 +170,7 @@ namespace DriverLib.Tests
         }
 
         [Fact]
-        public void PickGripsAPlateAndPlaceNeedsOne()
+        public void PickGripsAPlateAndPlaceLetsItGo()
         {
             MachineBase machine = Start();
             var pick = new GripTransportMParam { xAxisVal = 200, yAxisVal = 100, zAxisVal = 30, basezAxisVal = 60, SpitZ = 40, GripperOffset = 2, gripSpeed = 50, DelayTime = 1 };
@@ -179,6 +179,8 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.Pick(pick).Result);
             Assert.True(Stand.Comp<GrippersComp>("Gripper").GetGripper("Z1").IsHolding);
             Assert.Equal("GripperHaveObject", machine.Pick(pick).AlarmInfo);
+            Assert.Equal(ResultType.Success, machine.Place(place).Result);
+            Assert.False(Stand.Comp<GrippersComp>("Gripper").GetGripper("Z1").IsHolding);
         }
 
         [Fact]

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using DriverLib.Engine;
 using DriverManager;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace DriverLib.Tests
@@ -22,7 +24,7 @@ namespace DriverLib.Tests
             MachineBase machine = Start();
             Assert.Equal(typeof(MachineNucleicAcid_2), machine.GetType());
             Assert.True(Stand.Axis("RZ").IsHomed);
-            Assert.True(Stand.Comp<TipsComp>("TipsMotionCard").FindAxis("C2").IsHomed);
+            Assert.True(Stand.Comp<TipsComp>("TipsMotionCard").FindAxis("tip2").IsHomed);
         }
 
         [Fact]
@@ -58,6 +60,7 @@ namespace DriverLib.Tests
             MachineBase machine = Start();
             Assert.Equal(ResultType.Success, machine.ADPYHome(1, new[] { 1, 2 }).Result);
             Assert.Equal(ResultType.Success, machine.ADPZHome(1, new[] { 1, 2 }).Result);
+            Assert.Equal(ResultType.Success, machine.ADPSHome(1, new[] { 1, 2 }).Result);
             Assert.Equal(ResultType.Success, machine.ADPUnloadTip(1, new[] { 1, 2 }).Result);
             Assert.Equal("InfoNotSupport", machine.ADPZAlarmReset(1, new[] { 1 }).AlarmInfo);
         }
@@ -78,6 +81,153 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.FFUSpeed(60).Result);
             Assert.Equal(ResultType.Success, machine.Floodlight(1, 1).Result);
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(1, 1).Result);
+        }
+
+        private static T P<T>(string json) => JsonConvert.DeserializeObject<T>(json);
+        private static TipsComp Tips => Stand.Comp<TipsComp>("TipsMotionCard");
+        private static GrippersComp Grippers => Stand.Comp<GrippersComp>("Gripper");
+
+        private static LoadTipsMParamSH Load => P<LoadTipsMParamSH>("{armId:1,TipIndexs:[1,2],TipZMoveTo:[120,120],TarZ:20,TipSeparationDistances:[9,9,9],DirectAndSpacing:9,StartX:100," +
+            "TipsComponents:[{TipGroupYName:'Y1',TipGroupZName:'Z1',TipRGripperName:'S1'}]}");
+
+        /// <summary>Homed, with tips on channels 1 and 2 only.</summary>
+        private static MachineBase StartWithTips()
+        {
+            MachineBase machine = Start();
+            Tips.Tips.ForEach(t => { t.HasTip = false; t.Volume = 0; });
+            Assert.Equal(ResultType.Success, machine.LoadTip(Load).Result);
+            return machine;
+        }
+
+        [Fact]
+        public void LoadTipMountsTheAskedChannelsAndRefusesChannelsThatHoldTips()
+        {
+            MachineBase machine = StartWithTips();
+            Assert.True(Tips.GetTip("tip2").HasTip);
+            Assert.False(Tips.GetTip("tip3").HasTip);
+            Assert.Equal(20f, Tips.FindAxis("tip1").Position);
+            Assert.Equal("CheckTipMound", machine.LoadTip(Load).AlarmInfo);
+        }
+
+        [Fact]
+        public void UnloadTipDropsTheTipsAtTheGivenX()
+        {
+            MachineBase machine = StartWithTips();
+            var param = P<UnloadTipsMParamSH>("{armId:1,tipIndexs:[1,2],xPos:300,yPos:100,tipAfterPositions:[120,120],safeZPos:20,tipSpacings:[9,9,9]}");
+            Assert.Equal(ResultType.Success, machine.UnloadTip(param).Result);
+            Assert.False(Tips.GetTip("tip1").HasTip);
+            Assert.Equal(300f, Stand.Axis("X1").Position);
+        }
+
+        private static AspirateMParamSH Aspirate => P<AspirateMParamSH>("{CollectionId:1,TipsIndex:[1,2],TipSpacing:[9,9,9],XPosition:250,YPosition:100,ZPosition:20," +
+            "SubLiquidZPosition:[120,120],MaxZPosition:150,Volume:[100,100],ZInSpeed:50,ZOutSpeed:50,TravelZMoveSpeed:100,TravelZAccSpeed:100,TravelZDecSpeed:100}");
+
+        [Fact]
+        public void AspirateDrawsIntoEachChannelAndChecksItsSpeeds()
+        {
+            Assert.Equal("GetBackInfo", Start(false).Aspirate(Aspirate).AlarmInfo);
+            MachineBase machine = StartWithTips();
+            Assert.Equal(ResultType.Success, machine.Aspirate(Aspirate).Result);
+            Assert.Equal(100f, Tips.GetTip("tip2").Volume);
+            AspirateMParamSH bad = Aspirate;
+            bad.TravelZAccSpeed = 0;
+            Assert.Equal("GetParamNameMELRETIX_Error007", machine.Aspirate(bad).AlarmInfo);
+        }
+
+        [Fact]
+        public void DispenseGivesBackThePartAsked()
+        {
+            MachineBase machine = StartWithTips();
+            Assert.Equal(ResultType.Success, machine.Aspirate(Aspirate).Result);
+            var param = P<DispenseMParamSH>("{armId:1,Channels:[1,2],ChannelCount:2,Volumes:[60,60],TipSpacing:[9,9,9],X:260,Y:100,SafeZ:20,DispenseZ:[110,110]," +
+                "WellTopZ:90,WellBottomZ:130,WellMaxZ:130,ZDownSpeed:50,ZUpSpeed:50,VelocityStart:10,VelocityStop:10,Acc:10}");
+            Assert.Equal(ResultType.Success, machine.Dispense(param).Result);
+            Assert.Equal(40f, Tips.GetTip("tip1").Volume);
+        }
+
+        [Fact]
+        public void MixRunsAtTheWellAndNeedsChannels()
+        {
+            MachineBase machine = StartWithTips();
+            var param = P<MixMParamSH>("{armId:1,Channels:[1,2],Spacings:[9,9,9],X:270,Y:100,TravelHeight:20,ZBottoms:[120,120],ZTop:90,ZLimit:130,MixVolume:40,MixTimes:2," +
+                "StepCount:1,AspirateHeightModes:[2],AspirateDepths:[5],DispenseHeightModes:[1],DispenseDepths:[10],AspirateSpeeds:[50],DispenseSpeeds:[50]," +
+                "AspirateXOffsets:[0],AspirateYOffsets:[0],DispenseXOffsets:[0],DispenseYOffsets:[0]}");
+            Assert.Equal(ResultType.Success, machine.Mix(param).Result);
+            Assert.Equal(270f, Stand.Axis("X1").Position);
+            param.Channels = new int[0];
+            param.ZBottoms = new float[] { 120 };
+            Assert.StartsWith("ParamError", machine.Mix(param).AlarmInfo);
+        }
+
+        [Fact]
+        public void ChoiceBacksOffToTheTrayHeightAndNeedsACheckHeight()
+        {
+            MachineBase machine = StartWithTips();
+            var param = P<ChoiceMParamSH>("{armId:1,Name:'dish1',CheckTo:1,HandlDist:[5,5],TrayAX:100,TrayAY:50,TrayAZ:[120],Num:[1,2]}");
+            Assert.Equal(ResultType.Success, machine.Choice(param).Result);
+            Assert.Equal(120f, Tips.FindAxis("tip2").Position);
+            param.CheckTo = 0;
+            Assert.Equal("dish1;MT30186", machine.Choice(param).AlarmInfo);
+        }
+
+        [Fact]
+        public void MultiChoiceVisitsEachPointAndNeedsAnInsertDepth()
+        {
+            MachineBase machine = StartWithTips();
+            var param = P<ChoiceByArrayMParamSH>("{Id:1,InsertDepth:5,ArrayX:[150,160],ArrayY:[100,100],ArrayZ:[110,110],TipIds:[1,2],SeparationDistance:[9,9,9],DropOffsetZ:20,DelayTime:1}");
+            Assert.Equal(ResultType.Success, machine.MultiChoice(param).Result);
+            param.InsertDepth = 0;
+            Assert.EndsWith("InsertDepth", machine.MultiChoice(param).AlarmInfo);
+        }
+
+        [Fact]
+        public void CoatingRunsAtTheStartPoint()
+        {
+            MachineBase machine = StartWithTips();
+            var param = P<CoatingMParamSH>("{ArmIndex:1,TriggerModeWord:0,ClampCommandInit:[1,2],InitYDistance:10,SepSepDistance:5,MaxYDistance:20,InitZ:1," +
+                "SeparationDistance:[9,9,9],InitX:150,InitY:100,AbsAxisZ:[100,100],ZHeight:20,InsertZSpeed:50}");
+            Assert.Equal(ResultType.Success, machine.Coating(param).Result);
+            Assert.Equal(150f, Stand.Axis("X1").Position);
+        }
+
+        [Fact]
+        public void DistanceMeasureReadsThePlateAndChecksTheSpread()
+        {
+            MachineBase machine = Start();
+            var flat = P<UltrasonicMParam>("{BoardType:1,Name:'p1',StartX:150,StartY:50,MeasuringGroups:[0,10,20],MeasuringYs:[0,5,10]}");
+            Assert.Equal(new List<string> { "105", "105", "105" }, machine.DistanceMeasure(flat).Details);
+            var edge = P<UltrasonicMParam>("{BoardType:1,Name:'p2',StartX:260,StartY:50,MeasuringGroups:[0,40],MeasuringYs:[0,0]}");
+            Assert.Equal("DiffBetweenFixs", machine.DistanceMeasure(edge).AlarmInfo);
+        }
+
+        [Fact]
+        public void PullAndPressRejectsPlateNumberZero()
+        {
+            var param = P<PullAndPressMParamSH>("{armId:1,channelId:[1,0],zAxisVal:[110,110],yAxisVal:100,Preparation3ListSH:[150],pull_offset_x:5,press_offset_z:10,basezAxisVal:20}");
+            Assert.Equal("GetPlateNumberAlarmInfo", Start().PullAndPress(param).AlarmInfo);
+        }
+
+        [Fact]
+        public void PickGripsAndPlaceReleases()
+        {
+            MachineBase machine = Start();
+            Grippers.GetGripper("S1").IsHolding = false;
+            var pick = P<GripTransportMParam>("{TargetPos:{X:200,Y:100},SafetyUpZPosition:60,SafetyDownZPos:30,ZInlet:40,FingerPressOffset:2,FingerReleaseOffset:5,TipType:1,Velocity:50,loadFingerWaitTime:1}");
+            var place = P<GripTransportMParam>("{DeviceName:'S1',Direction:1,SeparationDistance:2,XPos:300,YPos:120,ZPos:40,SafeZPos:20,Value4:30,Velocity:50}");
+            Assert.Equal(ResultType.Success, machine.Pick(pick).Result);
+            Assert.True(Grippers.GetGripper("S1").IsHolding);
+            Assert.Equal(ResultType.Success, machine.Place(place).Result);
+            Assert.False(Grippers.GetGripper("S1").IsHolding);
+        }
+
+        [Fact]
+        public void GripperRotatesForwardAndBack()
+        {
+            var machine = (MachineNucleicAcid_2)Start();
+            Assert.Equal(ResultType.Success, machine.GripperRotateForward(30, 1).Result);
+            Assert.Equal(-30f, Grippers.FindAxis("GR").Position);
+            Assert.Equal(ResultType.Success, machine.GripperRotateReverse(30, 1).Result);
+            Assert.Equal(0f, Grippers.FindAxis("GR").Position);
         }
     }
 }

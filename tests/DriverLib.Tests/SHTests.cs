@@ -122,6 +122,21 @@ namespace DriverLib.Tests
         }
 
         [Fact]
+        public void PickOpensOverThePartClosesToTheGripGapAndLifts()
+        {
+            MachineBase machine = Start();
+            var param = new GripTransportMParam { xAxisVal = 200, yAxisVal = 100, zAxisVal = 80, basezAxisVal = 10, gripSpeed = 100, DownL = 60, GripGap = 50, GripZError = 1, XFrontStandbyPos = 20 };
+            Assert.Equal("MESSAGE_PARAMIS00", machine.Pick(param).AlarmInfo);
+            param.gripperpowerVal = 50;
+            Assert.Equal(ResultType.Success, machine.Pick(param).Result);
+            var gripper = Stand.Comp<DriverManager.GrippersComp>("Gripper").GetGripper("WAFER_GRIPPER");
+            Assert.True(gripper.IsHolding);
+            Assert.Equal(28f, gripper.Position);
+            Assert.Equal(10f, Stand.Axis("GZ").Position);
+            Assert.Equal(20f, Stand.Axis("TX").Position);
+        }
+
+        [Fact]
         public void PlaceWithNothingInHandIsRefused()
         {
             MachineBase machine = Start();

@@ -136,5 +136,183 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(0).Result);
             Assert.False(io["UV1"]);
         }
+
+        private static AspirateMParam Draw(float start) => new AspirateMParam { armId = 1, xAxisVal = 200, yAxisVal = 100, basezAxisVal = start,
+            zAxisVal = 90, wellzAxisVal = 70, wellBottomzAxisVal = 95, pAxisVal = 20, aspirateEnterSpeed = 50, aspirateAcceleration = 10,
+            aspirateDeceleration = 10, aspirateOutSpeed = 50, isBeforeAir = true, beforeAirpAxisVal = 3, isMix = true, mixCount = 2,
+            mixvolume = 5, mixAspiratePositionValue = 1, mixAspirateDistance = 10, mixDispensePositionValue = 2, mixDispenseDistance = 5,
+            mixAspirateSpeed = 30, mixDispenseSpeed = 40, isAfterAir = true, afterAirpAxisVal = 2 };
+
+        [Fact]
+        public void AspirateTakesAirMixesAndDrawsAndRefusesAStartBelowTheAspirateHeight()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.LoadTip(Pick(1, 85)).Result);
+            Assert.Equal(ResultType.Success, machine.Aspirate(Draw(10)).Result);
+            Assert.Equal(25f, Tip("P1").Volume);
+            Assert.Equal(10f, Stand.Axis("Z").Position);
+            Assert.Equal("Liquid1AspirateExceedLiquid1Volume", machine.Aspirate(Draw(95)).AlarmInfo);
+        }
+
+        [Fact]
+        public void DispenseChecksTheNeedleDrawsAndDotsThenReturnsToTheSafeHeight()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.LoadTip(Pick(1, 85)).Result);
+            var param = new DispenseMParam { armId = 1, xAxisVal = 210, yAxisVal = 110, zAxisVal = 60, basezAxisVal = 10, pAxisVal = 15,
+                dispenseEnterSpeed = 40, dispenseSpeed = 30, dispenseOutSpeed = 50, beforeAirpAxisVal = 2, mixCount = 1, mixvolume = 4,
+                DotSpace = 3, mixAspiratePositionValue = 1, mixAspirateDistance = 2, mixDispensePositionValue = 2, mixDispenseDistance = 1,
+                wellzAxisVal = 50, EtalonHeight = 40, AspirateDownZ = 55 };
+            Assert.Equal(ResultType.Success, machine.Dispense(param).Result);
+            Assert.Equal(40f, Tip("P1").Volume);
+            Assert.Equal(10f, Stand.Axis("Z").Position);
+            param.dispenseDelay = 5;
+            Assert.Equal("Str396_AspirateWaitNotLongerThanAspirateUpZRemainTime", machine.Dispense(param).AlarmInfo);
+        }
+
+        [Fact]
+        public void MixCyclesTheTipAndNeedsATipAndACycleCount()
+        {
+            MachineBase machine = Start();
+            var param = new MixMParam { armId = 1, xAxisVal = 220, yAxisVal = 90, basezAxisVal = 10, wellzAxisVal = 60, wellBottomzAxisVal = 95,
+                mixCount = 3, mixvolume = 8, beforeAirpAxisVal = 2, mixAspiratePositionValue = 2, mixAspirateDistance = 4,
+                mixDispensePositionValue = 1, mixDispenseDistance = 6, mixHeight = 8, blowHeight = 10 };
+            Assert.Equal("NeedLoadTips", machine.Mix(param).AlarmInfo);
+            Assert.Equal(ResultType.Success, machine.LoadTip(Pick(1, 85)).Result);
+            Assert.Equal(ResultType.Success, machine.Mix(param).Result);
+            Assert.Equal(10d, Stand.Comp<DriverManager.TipsComp>("TipsMotionCard").ProportionVolumes["P1"]);
+            Assert.Equal(220f, Stand.Axis("X").Position);
+            Assert.Equal(10f, Stand.Axis("Z").Position);
+            param.mixCount = 0;
+            Assert.Equal("MustSetCircleNumberAndCircleSpeed", machine.Mix(param).AlarmInfo);
+        }
+
+        [Fact]
+        public void CoatingTracesTheRingsAndRefusesAnInnerWidthAboveTheOuter()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.LoadTip(Pick(1, 85)).Result);
+            var param = new CoatingMParam { armId = 1, coatingShape = 1, xAxisVal = 300, yAxisVal = 150, zAxisVal = 80, basezAxisVal = 20,
+                coatingTipsOutWidth = 6, coatingTipsInWidth = 2, rangeVal = 8, currentLengthOfTip = 1, coatingSpeed = 20 };
+            Assert.Equal(ResultType.Success, machine.Coating(param).Result);
+            Assert.Equal(20f, Stand.Axis("Z").Position);
+            Assert.Equal(303f, Stand.Axis("X").Position);
+            param.coatingTipsInWidth = 7;
+            Assert.Equal("CoatingParamError", machine.Coating(param).AlarmInfo);
+        }
+
+        [Fact]
+        public void UnloadTipReleasesAtTheRackAndRefusesASafeHeightBelowIt()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.LoadTip(Pick(1, 85)).Result);
+            var param = new UnloadTipsMParam { armId = 1, xAxisVal = 120, yAxisVal = 60, zAxisVal = 10, basezAxisVal = 15 };
+            Assert.Equal("Const_MAchinePosError", machine.UnloadTip(param).AlarmInfo);
+            param.zAxisVal = 70; param.isPullTip = true; param.pull_offset_x = 5;
+            Assert.Equal(ResultType.Success, machine.UnloadTip(param).Result);
+            Assert.False(Tip("P1").HasTip);
+            Assert.Equal(125f, Stand.Axis("X").Position);
+            Assert.Equal(15f, Stand.Axis("Z").Position);
+        }
+
+        [Fact]
+        public void ADPUnloadTipReleasesTheArmsChannelOnly()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.LoadTip(Pick(1, 85)).Result);
+            Assert.Equal(ResultType.Success, machine.LoadTip(Pick(2, 85)).Result);
+            Assert.Equal(ResultType.Success, machine.ADPUnloadTip(2, new[] { 1 }).Result);
+            Assert.False(Tip("P2").HasTip);
+            Assert.True(Tip("P1").HasTip);
+            Assert.Equal("Const_ArmAxisNotFound", machine.ADPUnloadTip(5).AlarmInfo);
+        }
+
+        [Fact]
+        public void PickGripsThePlateOnceAndRefusesATravelHeightBelowThePickDepth()
+        {
+            MachineBase machine = Start();
+            var gripper = Stand.Comp<DriverManager.GrippersComp>("Gripper").GetGripper("Gripper");
+            gripper.IsHolding = false;
+            var param = new GripTransportMParam { Velocity = 50, YusGoDownPos = 70, XusAngle = 60, YusMoveSpace = 150, Yus音MoveSpace = 100,
+                OpenClip = 1, ThicknessOffset = 0.5f, ThicknessOpenOffset = 1, ReferenceAxisPosition = 100 };
+            Assert.Equal(ResultType.Fail, machine.Pick(param).Result);
+            param.YusGoDownPos = 10;
+            Assert.Equal(ResultType.Success, machine.Pick(param).Result);
+            Assert.True(gripper.IsHolding);
+            Assert.Equal(10f, Stand.Axis("Z").Position);
+            Assert.Equal(100f, Stand.Axis("Y2").Position);
+            Assert.Equal("取料检测传感器未ON", machine.Pick(param).AlarmInfo);
+        }
+
+        private static DriverLibrary.HXGripper Head() => Stand.Comp<DriverManager.GrippersComp>("Gripper").GetGripper("Gripper1");
+
+        // The tip-head axes at their yield positions (0), as an earlier test may have left them elsewhere.
+        private static MachineBase StartHead()
+        {
+            MachineBase machine = Start();
+            foreach (string axis in new[] { "GRAB", "GFB", "GUD1", "GROT" }) Stand.Axis(axis).MoveTo(0);
+            return machine;
+        }
+
+        [Fact]
+        public void LoadNeedsAnExistingSettingsFileAndResetAlwaysAnswersTrue()
+        {
+            MachineBase machine = Start();
+            Assert.True(machine.Load(System.IO.Path.Combine(System.AppContext.BaseDirectory, "config", "T200", "Config.xml"), "T200"));
+            Assert.False(machine.Load("", "T200"));
+            Assert.True(machine.Reset());
+        }
+
+        [Fact]
+        public void GripperOutToHomeParksTheHeadAxesAndRunsTheWrittenCommand()
+        {
+            MachineBase machine = StartHead();
+            Stand.Axis("GFB").MoveTo(30);
+            var param = new GripperParam { armId = 1, volTeGrip = 24, grabTime = 500 };
+            ResponseMessage<int> done = machine.Gripper_OutToHome(param);
+            Assert.True(done.Done);
+            Assert.Equal(0f, Stand.Axis("GFB").Position);
+            Assert.Equal(24f, Head().WrittenAction[1]);
+            param.armId = 3;
+            Assert.Equal("Get Gripper by type error", machine.Gripper_OutToHome(param).ErrorMessage);
+        }
+
+        [Fact]
+        public void ResetGripPositionSendsGrabOutAndRefusesAnotherParameterType()
+        {
+            MachineBase machine = StartHead();
+            Assert.Equal("Gripper inits over,message:done", machine.ResetGripPosition(new GripperParam { armId = 1, OutdexMair = 35 }).ErrorMessage);
+            Assert.Equal(35f, Stand.Axis("GRAB").Position);
+            Assert.Equal(-2, machine.ResetGripPosition(new MixMParam()).ErrorCode);
+        }
+
+        [Fact]
+        public void MixTipStepsTheGrabAxisAndNeedsTheHeadAtItsYieldPositions()
+        {
+            MachineBase machine = StartHead();
+            var nozzles = new System.Collections.Generic.List<System.Tuple<float, float>>();
+            for (int i = 0; i < 12; i++) nozzles.Add(System.Tuple.Create(i == 7 ? 2f : 0f, 0f));
+            var param = new MixMParam { armId = 1, nozzleInterval = nozzles, mixTimes = 2, speed = 100, mixHeight = -2 };
+            Assert.True(machine.MixTip(param).Done);
+            Assert.Equal(255f, Stand.Axis("GRAB").Position, 3);
+            Assert.Equal(16f, Stand.Axis("Z").Position);
+            Assert.Equal(-4, machine.MixTip(param).ErrorCode);
+        }
+
+        [Fact]
+        public void LoadTipHeadPressesTheUsedNozzlesAndMarksTheirFeedback()
+        {
+            MachineBase machine = StartHead();
+            var nozzles = new System.Collections.Generic.List<System.Tuple<float, float>>();
+            for (int i = 0; i < 12; i++) nozzles.Add(System.Tuple.Create(4f, 3f));
+            var param = new LoadTipsMParam { armId = 1, speed = 100, acc = 100, nozzleInterval = nozzles, usedTips = { 0, 4 },
+                pressSize = new float[] { 20 }, grabSinglePosition = new float[] { 10, 30 } };
+            Assert.Equal("LoadTips over", machine.LoadTipHead(param).ErrorMessage);
+            Assert.Equal(new[] { 1, 0, 0, 0, 1 }, param.tipFeedback[..5]);
+            Assert.Equal(8f, Stand.Axis("GRAB").Position);
+            Assert.Equal(12f, Stand.Axis("GUD1").Position);
+            param.platformOffset = 1;
+            Assert.Equal("LoadTips error,platformOffset must be zero", machine.LoadTipHead(param).ErrorMessage);
+        }
     }
 }

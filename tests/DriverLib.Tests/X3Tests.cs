@@ -177,5 +177,71 @@ namespace DriverLib.Tests
             Assert.True(placed.Result == ResultType.Success, placed.AlarmInfo);
             Assert.Equal(300f, Stand.Axis("X").Position);
         }
+
+        [Fact]
+        public void PickGripsWhenTheJawStandsWiderThanTheGripTarget()
+        {
+            MachineBase machine = Start();
+            var gripper = Stand.Comp<DriverManager.GrippersComp>("Gripper").GetGripper("Gripper");
+            gripper.IsHolding = false;
+            var param = new GripTransportMParam { xAxisVal = 300, yAxisVal = 100, zAxisVal = 50, basezAxisVal = 120, gripSpeed = 50, gripModel = 1, squeezeVal = 2, objectWidth = 30, aviod_offset_z = 5, StartPos = 100, EndPos = 150, TongsPos = 54 };
+            HxResult picked = machine.Pick(param);
+            Assert.True(picked.Result == ResultType.Success, picked.AlarmInfo);
+            Assert.True(gripper.IsHolding);
+            Assert.Equal(40f, Stand.Comp<DriverManager.GrippersComp>("Gripper").FindAxis("G1").Position);
+            // A second pick is refused: the gripper already holds something.
+            Assert.Equal("hx000053", machine.Pick(param).AlarmInfo);
+        }
+
+        private static DispenseMParamSH ScanParam(int tipState, int dataId) => new DispenseMParamSH
+        {
+            yChannelGapVal = 9, basezAxisIdx = "2", pos200 = new DriverLibrary.Point3D(100, 50, 20), pos1000 = new DriverLibrary.Point3D(120, 50, 25),
+            dataId = dataId, tipState = tipState, detectTime = 5, tipType = "600760", doFunctionTest = true
+        };
+
+        [Fact]
+        public void ExcuteActionsWithScanReadsTheCodeAndSavesItsRecord()
+        {
+            var machine = (MachineX3)Start();
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            tips.FindAxis("Z2").MoveTo(50);
+            machine.Ph3Param = ScanParam(tipState: 6, dataId: 1);
+            machine.ExcuteActions(true);
+            // This overload only logs the channels; the camera reads the code at the check level.
+            Assert.Equal(50f, tips.FindAxis("Z2").Position);
+            Assert.True(IO("XDI23"));
+            var record = DataRWDalDrive.DalDrivers.DensityCheckDal.Instance.Get(1);
+            Assert.True(record.Result);
+            Assert.Equal("600760T70001BOX0001PRD000001C9", record.Code);
+            Assert.Equal("BOX0001", record.BoxSN);
+            // All tips at once: the camera stays where it is; row 2 asks for the checksum timing.
+            machine.Ph3Param = ScanParam(tipState: DriverLibrary.Device.ZMotionIO.XMotionConfig.HDIsTip_all, dataId: 2);
+            machine.ExcuteActions(true);
+            record = DataRWDalDrive.DalDrivers.DensityCheckDal.Instance.Get(2);
+            Assert.Equal("PRD000001", record.ProductSN);
+            Assert.True(record.ScanRetDist >= 100);
+        }
+
+        [Fact]
+        public void ExcuteActionsThroughTheBaseParksTheChannelsAndStopsWhenChannelOneCannotLift()
+        {
+            MachineBase machine = Start();
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            Stand.Comp<DriverManager.AxesComp>("MotionCard").IO["XDI23"] = false;
+            // Channel 1 (the first 1000 tip) is lifted by Z_Rest_Pos from home: the move is refused
+            // and the list ends before the camera trigger.
+            ((MachineX3)machine).Ph3Param = ScanParam(tipState: 1, dataId: 99);
+            machine.ExcuteActions();
+            Assert.False(IO("XDI23"));
+            tips.FindAxis("Z2").MoveTo(50);
+            tips.FindAxis("Z3").MoveTo(60);
+            tips.FindAxis("Z4").MoveTo(70);
+            ((MachineX3)machine).Ph3Param = ScanParam(tipState: 6, dataId: 99);
+            machine.ExcuteActions();
+            Assert.Equal(0f, tips.FindAxis("Z2").Position);
+            Assert.Equal(0f, tips.FindAxis("Z3").Position);
+            Assert.Equal(70f, tips.FindAxis("Z4").Position);
+            Assert.True(IO("XDI23"));
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using DriverLib.Engine;
 using Xunit;
 
@@ -8,8 +9,7 @@ namespace DriverLib.Tests
     {
         private static MachineBase Start()
         {
-            SoftwareRow.Write("Engine.MachineX5", "X5");
-            var machine = (MachineBase)System.Reflection.Assembly.Load("DriverLib").CreateInstance("DriverLib.Engine.MachineX5");
+            MachineBase machine = SoftwareRow.Join("Engine.MachineX5", "X5");
             Assert.Equal(ResultType.Success, machine.Initialize().Result);
             Assert.Equal(ResultType.Success, machine.Connect().Result);
             return machine;
@@ -89,6 +89,100 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.FFUSpeed(60).Result);
             Assert.Equal(60, Stand.Comp<DriverManager.SupportsComp>("ADPComp").FFUSpeedPercent[1]);
             Assert.Equal("ParametersIllegal", machine.FFUSpeed(101).AlarmInfo);
+        }
+
+        [Fact]
+        public void DistanceMeasureReadsTheRackPointsAndStopsAtAPointOffTheRack()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            var rack = new UltrasonicMParam { ClassCode = "R", UltrasonicMeasureMode = 1, ScanPointXStart = 150, ScanPointYStart = 100,
+                RackChangeScanPoint = new float[] { 0, 50, 100 }, ScanPointHeight = new float[] { 0, 0, 20 } };
+            HxResult result = machine.DistanceMeasure(rack);
+            Assert.Equal(ResultType.Success, result.Result);
+            Assert.Equal(new[] { "50.0", "49.0", "49.0" }, result.Details);
+            Assert.Equal(260f, Stand.Axis("AX0:1").Position);
+            rack.RackChangeScanPoint = new float[] { 0, -100 };
+            rack.ScanPointHeight = new float[] { 0, 0 };
+            Assert.Equal("MachineX5_DistanceOutOfRange", machine.DistanceMeasure(rack).AlarmInfo);
+        }
+
+        [Fact]
+        public void ADPUnloadTipDropsTheNamedChannelsAndRefusesAChannelOutOfRange()
+        {
+            MachineBase machine = Start();
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            foreach (var tip in tips.Tips) tip.HasTip = true;
+            Assert.Equal(ResultType.Success, machine.ADPUnloadTip(1, new[] { 1, 3 }).Result);
+            Assert.Equal(new[] { false, true, false, true }, tips.Tips.Select(t => t.HasTip).ToArray());
+            Assert.Equal("GetMachineOperFalure", machine.ADPUnloadTip(1, new[] { 2, 7 }).AlarmInfo);
+            Assert.Equal("GetAxesNullInfo", machine.ADPUnloadTip(5, new[] { 1 }).AlarmInfo);
+        }
+
+        [Fact]
+        public void ChoiceLowersTheChosenChannelsAndRefusesChannelsWithoutTips()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            foreach (var tip in tips.Tips) tip.HasTip = false;
+            var param = new ChoiceMParamSH { armId = 1, score = 2, tipsPosarr = new[] { 1, 2 }, TipsSeparation = new float[] { 9, 9, 9 },
+                PositionX = 150, PositionY = 100, PositionZs = new float[] { 30, 30 }, OffsetX = 2, OffsetY = 1 };
+            Assert.Equal("ExistGunTipDir:1,2", machine.Choice(param).AlarmInfo);
+            tips.GetTip("1").HasTip = tips.GetTip("2").HasTip = true;
+            Assert.Equal(ResultType.Success, machine.Choice(param).Result);
+            Assert.Equal(152f, Stand.Axis("AX0:1").Position);
+            Assert.Equal(new[] { 101f, 110f, 119f, 128f }, new[] { "Y1", "Y2", "Y3", "Y4" }.Select(n => tips.FindAxis(n).Position).ToArray());
+        }
+
+        [Fact]
+        public void LoadTipMountsTheTranslatedChannelsAndRefusesChannelsThatHoldTips()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            foreach (var tip in tips.Tips) tip.HasTip = false;
+            var param = new LoadTipsMParamSH { armId = 1, channelId = new[] { 1, 2 }, xAxisVal = 120, yAxisVal = 60,
+                zAxisVal = new float[] { 90, 90, 90, 90 }, yChannelUnequalGapVal = new float[] { 9, 9, 9 }, loadModel = (int)PrewetTipMode.Shake };
+            Assert.Equal(ResultType.Success, machine.LoadTip(param).Result);
+            // Host channels 1 and 2 are the head's channels 4 and 3.
+            Assert.Equal(new[] { false, false, true, true }, tips.Tips.Select(t => t.HasTip).ToArray());
+            Assert.Equal(120f, Stand.Axis("AX0:1").Position);
+            Assert.StartsWith("Tip_Waste_On_Deck", machine.LoadTip(param).AlarmInfo);
+        }
+
+        [Fact]
+        public void UnloadTipDropsTheTranslatedChannelsAndRefusesAChannelOutOfRange()
+        {
+            MachineBase machine = Start();
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            foreach (var tip in tips.Tips) tip.HasTip = true;
+            var param = new UnloadTipsMParamSH { armId = 1, channelId = new[] { 1, 5 }, X = 100, Y = 80, zAxisVal = new float[] { 80, 80 },
+                yChannelUnequalGapVal = new float[] { 9, 9, 9 }, NeedScrape = true, ScrapeOffsetX = 5, ScrapeLiftZ = 10 };
+            Assert.Equal("ChannelInvalid", machine.UnloadTip(param).AlarmInfo);
+            param.channelId = new[] { 1, 2 };
+            Assert.Equal(ResultType.Success, machine.UnloadTip(param).Result);
+            // Host channels 1 and 2 are the head's channels 4 and 3; the scrape leaves X at 105.
+            Assert.Equal(new[] { true, true, false, false }, tips.Tips.Select(t => t.HasTip).ToArray());
+            Assert.Equal(105f, Stand.Axis("AX0:1").Position);
+        }
+
+        [Fact]
+        public void MultiChoiceVisitsEachSamplePointAndRefusesArraysOfUnequalLength()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            foreach (var tip in tips.Tips) tip.HasTip = true;
+            var param = new ChoiceByArrayMParamSH { armId = 1, channelId = new[] { 1, 2 }, xAxisVal = new float[] { 150 },
+                yAxisVal = new float[] { 100, 100 }, zAxisVal = new float[] { 60, 65 }, SeparationDistance = new float[] { 9, 9, 9 },
+                currentLengthOfTip = 50, xAxisOffsetVal = 2 };
+            Assert.Equal("参数数组长度不一致", machine.MultiChoice(param).AlarmInfo);
+            param.xAxisVal = new float[] { 150, 180 };
+            Assert.Equal(ResultType.Success, machine.MultiChoice(param).Result);
+            // The last point's X plus the mix offset; channel 2's Y axis stands at the point's Y.
+            Assert.Equal(182f, Stand.Axis("AX0:1").Position);
+            Assert.Equal(100f, tips.FindAxis("Y2").Position);
         }
     }
 }

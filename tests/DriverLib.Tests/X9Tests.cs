@@ -1,4 +1,5 @@
 using DriverLib.Engine;
+using System.Linq;
 using Xunit;
 
 namespace DriverLib.Tests
@@ -112,6 +113,86 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.FFUSpeed(60).Result);
             Assert.Equal(60, Stand.Comp<DriverManager.SupportsComp>("ADPComp").FFUSpeedPercent[1]);
             Assert.Equal("ParameterError", machine.FFUSpeed(101).AlarmInfo);
+        }
+
+        private static MachineBase Homed()
+        {
+            MachineBase machine = Start();
+            foreach (var tip in Stand.Comp<DriverManager.TipsComp>("TipsMotionCard").Tips) tip.HasTip = false;
+            Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            return machine;
+        }
+
+        private static LoadTipsMParamSH Load(float retract) => new LoadTipsMParamSH
+        {
+            armId = 1, channelId = new[] { 1, 2 }, xAxisVal = 150, yAxisVal = 100, zAxisVal = new float[] { 80, 60 },
+            yChannelUnequalGapVal = new float[] { 9, 9, 9, 9, 9, 9, 9 }, basezAxisVal = retract, loadModel = 3,
+        };
+
+        [Fact]
+        public void LoadTipMountsTheMirroredChannelsAndRefusesARetractBelowThePress()
+        {
+            MachineBase machine = Homed();
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            Assert.Equal("Value_Beyond", machine.LoadTip(Load(70)).AlarmInfo);
+            Assert.Equal(ResultType.Success, machine.LoadTip(Load(10)).Result);
+            // Channels 1 and 2 are the head's 8 and 7.
+            Assert.Equal(new[] { "Z7", "Z8" }, tips.Tips.Where(t => t.HasTip).Select(t => t.Name));
+            Assert.Equal(10f, tips.FindAxis("Z7").Position);
+            Assert.Equal(150f, Stand.Axis("X").Position);
+        }
+
+        [Fact]
+        public void ChoiceLowersTheChosenChannelsAtTheStationAndRefusesZeroBoards()
+        {
+            MachineBase machine = Homed();
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            tips.GetTip("Z7").HasTip = tips.GetTip("Z8").HasTip = true;
+            var param = new ChoiceMParamSH { armId = 1, BoardCount = 2, StationSpacings = new float[] { 9, 9 }, StartX = 100, StartY = 50,
+                PosZ = new float[] { 60, 60 }, TipIds = new[] { 7, 8 }, SafeZ = 10, OffsetX = 5 };
+            Assert.Equal(ResultType.Success, machine.Choice(param).Result);
+            Assert.Equal(105f, Stand.Axis("X").Position);
+            Assert.Equal(50f, tips.FindAxis("TY1").Position);
+            Assert.Equal(59f, tips.FindAxis("TY2").Position);
+            Assert.Equal(10f, tips.FindAxis("Z8").Position);
+            param.BoardCount = 0;
+            Assert.Equal(ResultType.Fail, machine.Choice(param).Result);
+        }
+
+        [Fact]
+        public void UnloadTipDropsTheMirroredChannelsOnly()
+        {
+            MachineBase machine = Homed();
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            foreach (var tip in tips.Tips) tip.HasTip = true;
+            var param = new UnloadTipsMParamSH { armId = 1, channelId = new[] { 1, 2 }, xAxisVal = 120, yAxisVal = 80, zAxisVal = new float[] { 50, 55 },
+                yChannelUnequalGapVal = new float[] { 9, 9, 9, 9, 9, 9, 9 }, SafeZPos = 5 };
+            Assert.Equal(ResultType.Success, machine.UnloadTip(param).Result);
+            Assert.Equal(new[] { "Z7", "Z8" }, tips.Tips.Where(t => !t.HasTip).Select(t => t.Name));
+            foreach (var tip in tips.Tips) tip.HasTip = false;
+        }
+
+        [Fact]
+        public void DistanceMeasureReadsEachPointAndRefusesUnpairedPoints()
+        {
+            MachineBase machine = Homed();
+            var param = new UltrasonicMParam { latticeName = "Plate96", ultrasonicObjectType = 1, objectCenterXVal = 150, objectCenterYVal = 40,
+                objectDividePointXVal = new float[] { 40, 80, 120 }, objectDividePointYVal = new float[] { 30, 30 } };
+            Assert.Equal("Calibration Points Not Match Rows And Colouns.", machine.DistanceMeasure(param).AlarmInfo);
+            param.objectDividePointYVal = new float[] { 30, 30, 60 };
+            HxResult result = machine.DistanceMeasure(param);
+            Assert.Equal(ResultType.Success, result.Result);
+            // Halved points plus the sensor offset: X 180, 200, 220 over a 100 mm and a 98 mm block.
+            Assert.Equal(new[] { "50", "52", "52" }, result.Details);
+            Assert.Equal(220f, Stand.Axis("X").Position);
+        }
+
+        [Fact]
+        public void MixRefusesWithTheChannelCount()
+        {
+            HxResult result = Start().Mix(new MixMParamSH { ChannelCount = 3 });
+            Assert.Equal(ResultType.Fail, result.Result);
+            Assert.StartsWith("通道数3", result.Information);
         }
     }
 }

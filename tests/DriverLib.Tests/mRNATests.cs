@@ -10,8 +10,9 @@ namespace DriverLib.Tests
 
         private static MachineBase Start(bool home = true)
         {
-            SoftwareRow.Write("Engine.MachinemRNA", "mRNA");
-            var machine = (MachineBase)System.Reflection.Assembly.Load("DriverLib").CreateInstance("DriverLib.Engine.MachinemRNA");
+            SoftwareRow.Write("none", "none"); // the stand-in devices are read afresh, so no test sees another's tips
+            _ = DriverLibrary.Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic;
+            MachineBase machine = SoftwareRow.Join("Engine.MachinemRNA", "mRNA");
             Assert.Equal(ResultType.Success, machine.Initialize().Result);
             Assert.Equal(ResultType.Success, machine.Connect().Result);
             if (home) Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
@@ -126,6 +127,67 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Fail, machine.LoadTip(param).Result);
             param.SourceIDs = new[] { 1, 5 };
             Assert.Equal("309", machine.LoadTip(param).AlarmInfo);
+        }
+
+        private static MachineBase StartWithTips()
+        {
+            MachineBase machine = Start();
+            var load = new LoadTipsMParamSH { EngineArmID = 1, SourceIDs = new[] { 1, 2 }, ValueGripperDeckZ = new[] { 9f, 9f, 9f },
+                LoadTipHeights = new[] { 120f, 120f }, StackTipsHeight = 20f, TipType = 3, LoadTipZ = 100f, LoadTPosition = 150f };
+            Assert.Equal(ResultType.Success, machine.LoadTip(load).Result); // channels 1, 2 are the head's C4, C3
+            return machine;
+        }
+
+        private static AspirateMParamSH AspirateParam() => new AspirateMParamSH { ArmID = 1, StepID = 7, TipIDs = new[] { 1, 2 }, TipsSpacing = new[] { 9f, 9f, 9f },
+            Volumes = new[] { 100f, 150f }, StartZ = new[] { 60f, 60f }, PositionX = 150f, PositionY = 90f, TopZ = 50f, BottomZ = 110f, LimitZ = 100f, ZMax = 20f,
+            AspirateFlowRate = 100f, DispenseFlowRate = 100f, StopFlowRate = 50f, ZSpeed = 50f, ZRetractSpeed = 50f };
+
+        [Fact]
+        public void AspirateFillsTheTranslatedChannelsAndRefusesVolumesOfAnotherLength()
+        {
+            MachineBase machine = StartWithTips();
+            AspirateMParamSH param = AspirateParam();
+            param.Volumes = new[] { 100f };
+            Assert.Equal("AspirateParamPrefix670", machine.Aspirate(param).AlarmInfo);
+            Assert.Equal(0f, Tips.GetTip("C4").Volume);
+            Assert.Equal(ResultType.Success, machine.Aspirate(AspirateParam()).Result);
+            Assert.Equal(100f, Tips.GetTip("C4").Volume);
+            Assert.Equal(150f, Tips.GetTip("C3").Volume);
+            Assert.Equal(150f, Stand.Axis("X1").Position);
+        }
+
+        [Fact]
+        public void DispenseEmptiesItsChannelsByTheirVolumesAndRefusesALowSafeHeight()
+        {
+            MachineBase machine = StartWithTips();
+            Assert.Equal(ResultType.Success, machine.Aspirate(AspirateParam()).Result);
+            var param = new DispenseMParamSH { armId = 1, tipIDs = new[] { 3, 4 }, tipSpacing = new[] { 9f, 9f, 9f }, dispenseVolume = new[] { 60f, 80f },
+                dispenseHeights = new[] { 70f, 70f }, xPosition = 160f, yPosition = 90f, safeHeight = 80f, wellTopHeight = 50f, wellBottomHeight = 110f,
+                limitHeight = 100f, dispenseVelocity = 100f, dispenseAcceleration = 100f, dispenseDeceleration = 100f, zDownVelocity = 50f, zUpVelocity = 50f };
+            Assert.Equal("safeHeightError", machine.Dispense(param).AlarmInfo);
+            param.safeHeight = 20f;
+            Assert.Equal(ResultType.Success, machine.Dispense(param).Result);
+            Assert.Equal(90f, Tips.GetTip("C3").Volume);
+            Assert.Equal(20f, Tips.GetTip("C4").Volume);
+            Assert.Equal(160f, Stand.Axis("X1").Position);
+        }
+
+        [Fact]
+        public void MixReturnsToTheSafeHeightAndRefusesChannelsWithoutTips()
+        {
+            MachineBase machine = Start();
+            var param = new MixMParamSH { armId = 1, Channels = new[] { 3, 4 }, TipOffsets = new[] { 0f, 0f, 0f }, ZPositions = new[] { 80f, 80f }, SafeZ = 20f, MixZ = 90f,
+                wellBottomzAxisVal = 110f, AirVolume = 10f, MixVolume = 100f, MixTimes = 2, StepCount = 1, AspirateZModes = new[] { 1 }, DispenseZModes = new[] { 2 },
+                AspirateZDistances = new[] { 5f }, DispenseZDistances = new[] { 2f }, AspirateSpeeds = new[] { 100f }, DispenseSpeeds = new[] { 100f },
+                ArmAspirateAmplitudes = new[] { 50f }, ArmDispenseAmplitudes = new[] { -50f }, TipAspirateAmplitudes = new[] { 0f }, TipDispenseAmplitudes = new[] { 0f },
+                ShakeRange = 10f, PositionX = 150f, PositionY = 60f, TipCapacity = 1000f };
+            Assert.StartsWith("MachineBase_Mix1:", machine.Mix(param).AlarmInfo);
+            machine = StartWithTips();
+            Assert.Equal(ResultType.Success, machine.Mix(param).Result);
+            Assert.Equal(20f, Tips.FindAxis("C3").Position);
+            Assert.Equal(20f, Tips.FindAxis("C4").Position);
+            Assert.Equal(0f, Tips.GetTip("C3").Volume);
+            Assert.Equal(150f, Stand.Axis("X1").Position);
         }
     }
 }

@@ -5,7 +5,7 @@ namespace DriverLib.Engine.Machine.X9.CombinedFunction
     /// <summary>
     /// 通道出液换算
     /// </summary>
-    public static class ChannelTranslation
+    public static partial class ChannelTranslation
     {
         /// <summary>
         /// The static constructor runs once, before any member of this class is first used, so the

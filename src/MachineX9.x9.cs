@@ -1,0 +1,105 @@
+using System;
+using System.Linq;
+using System.Threading;
+using DriverLibrary;
+
+namespace DriverLib.Engine
+{
+    /// <summary>
+    /// Members the X9 jobs call that no first-commit piece of the class declares, written from their callers.
+    /// </summary>
+    public partial class MachineX9
+    {
+        /// <summary>Runs beside the Choice moves: answers pause/resume/stop until the job cancels it.</summary>
+        protected void MonitorChoice(ChoiceMParamSH param, CancellationTokenSource source) => HandleInterruptCammand(source.Token);
+
+        /// <summary>After a failed arm or gripper move: stops the axes the job was moving and names them.</summary>
+        protected string WaitMotStopped()
+        {
+            var names = currentMoveAxisNames.Union(currentMoveAxisNamesOfGripper).ToList();
+            _axesComp?.StopMove(currentMoveAxisNames);
+            _grippersComp?.StopMove(currentMoveAxisNamesOfGripper);
+            return MessageLookup.Get(nameof(WaitMotStopped)) + ":" + string.Join(",", names);
+        }
+
+        /// <summary>After a failed channel move: stops the channel axes the job was moving and names them.</summary>
+        protected string WaitTipMotStopped()
+        {
+            var names = currentMoveAxisNamesOfTip.ToList();
+            _tipsComp?.StopMove(names);
+            return MessageLookup.Get(nameof(WaitTipMotStopped)) + ":" + string.Join(",", names);
+        }
+
+        /// <summary>After a failed finger move: clears the gripper's axis alarms and names the failure.</summary>
+        protected string ResetGripper()
+        {
+            bool reset = _grippersComp != null && _grippersComp.ResetAxisAlarm();
+            return MessageLookup.Get(nameof(ResetGripper)) + ":" + (reset ? "reset" : "not reset");
+        }
+
+        /// <summary>
+        /// Where channel tipId (1-based) finds its station from the start point: X and Z of the start,
+        /// the channel's Y after the current spacings, and the head's base Y (the first channel's) in R.
+        /// </summary>
+        protected Point3D GetFindPosition(AxisSet set, int tipId, Point3D start)
+        {
+            var p = _tipsComp.GetTipPoint(tipId, start, _tipsComp.tips.SeparationDistance, IsReverseY);
+            p.R = start.Y;
+            return p;
+        }
+
+        /// <summary>
+        /// The point of channel tipId (1-based) above the measured plate: the arm's current X, the channel's
+        /// current Y, and the plate height given in the offset's Z.
+        /// </summary>
+        protected Point3D GetMeasurePosition(AxisSet set, int tipId, Point3D offset)
+        {
+            float x = _axesComp.FindAxis(set.XAxisName)?.Position ?? 0f;
+            string yName = tipId >= 1 && tipId <= set.TipYAxes.Length ? set.TipYAxes[tipId - 1] : null;
+            float y = yName == null ? 0f : _tipsComp.FindAxis(yName)?.Position ?? 0f;
+            return new Point3D(x + offset.X, y + offset.Y, offset.Z, 0);
+        }
+
+        /// <summary>The channel's lowering height at a measured point.</summary>
+        protected static float GetTipHeight(Point3D point) => point.Z;
+
+        /// <summary>Heights are driven to 0.01 mm, the tolerance the jobs compare positions with.</summary>
+        protected static float AdjustTipHeight(float height) => (float)Math.Round(height, 2);
+
+        /// <summary>Message of the X9 jobs by number, as the message tables give it: its key.</summary>
+        protected string GetErrorInfo(int id) => MessageLookup.Get(id.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        protected string GetErrorInfo(int id, string detail) => GetErrorInfo(id) + detail;
+        protected string GetIsInitializeInfo() => MessageLookup.Get(nameof(GetIsInitializeInfo));
+        protected string GetIsEMGStopInfo() => MessageLookup.Get(nameof(GetIsEMGStopInfo));
+
+        /// <summary>The channel names of the head, channel n at n - 1.</summary>
+        protected System.Collections.Generic.List<string> TipMoundList => _tipsComp.Tips.Select(t => t.Name).ToList();
+
+        /// <summary>Runs beside the UnloadTip moves: answers pause/resume/stop until the job cancels it.</summary>
+        protected void ExecSafeFallArmToTipPosAction(int armId, int[] tips, CancellationToken token) => HandleInterruptCammand(token);
+
+        /// <summary>The smallest channel spacing LoadTip accepts: the head's minimum separation.</summary>
+        protected float MinLoadTipVolumeLimit => X9Tools.GetSafeZPos();
+
+        /// <summary>Runs beside LoadTip: answers a pause already pending, then ends (the job cancels it).</summary>
+        protected void WatchInterruptSignal() => WaitPause();
+
+        protected string NoIni => MessageLookup.Get(nameof(NoIni));
+        protected string NoHome => MessageLookup.Get(nameof(NoHome));
+        protected string Stop => MessageLookup.Get(nameof(Stop));
+        protected string NoDistanceMeasureTab => MessageLookup.Get(nameof(NoDistanceMeasureTab));
+
+        /// <summary>Every axis of the machine's components by name.</summary>
+        protected System.Collections.Generic.Dictionary<string, HXAxis> AxisDict
+            => new ComponentBase[] { _axesComp, _tipsComp, _grippersComp }.Where(c => c != null).SelectMany(c => c.Axes)
+                .GroupBy(a => a.Name).ToDictionary(g => g.Key, g => g.First());
+
+        /// <summary>Clears the alarms of every gripper axis; fails when cancelled first or the grippers are not connected.</summary>
+        protected HxResult InitAllGripper(CancellationTokenSource source)
+        {
+            bool ok = !source.IsCancellationRequested && _grippersComp != null && _grippersComp.ResetAxisAlarm();
+            return new HxResult { Information = nameof(InitAllGripper), Result = ok ? ResultType.Success : ResultType.Fail,
+                AlarmInfo = ok ? null : MessageLookup.Get(nameof(InitAllGripper)) };
+        }
+    }
+}

@@ -1,0 +1,48 @@
+// Stand-in for the maker's DriverLibrary.AxisSet: the X5 arm's tip Z axes and gripper rotation axis under their X5 names.
+using Newtonsoft.Json;
+
+namespace DriverLibrary
+{
+    public partial class AxisSet
+    {
+        [JsonIgnore] public string[] ZTipNames => Tips;
+        [JsonIgnore] public string GripperR => AxisGrabRotate;
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Choice: the gripper's jaw (travel), its forward/back (away) axis, the powered Z on the arm and the gripper's Z.
+    public partial class AxisSet
+    {
+        [JsonIgnore] public string GripperTravelAxis => AxisGrab;
+        [JsonIgnore] public string GripperAwayAxis => AxisGrabFB;
+        [JsonIgnore] public string PowerZAxis => AxisGrabUD;
+        [JsonIgnore] public string GripperPowerAxis => GripperZAxisName;
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 LoadTip: the arm X, the channels' Y and Z names, the gripper, its Z and clamp, the gripper Z on the arm (A) and the arm Y (B).
+    public partial class AxisSet
+    {
+        [JsonIgnore] public string TIP_X => X;
+        [JsonIgnore] public string[] TIP_Y => TipsY;
+        [JsonIgnore] public string[] TIP_Z => Tips;
+        [JsonIgnore] public string GRIPPER => Gripper;
+        [JsonIgnore] public string GRIPPER_Z => GripperZAxisName;
+        [JsonIgnore] public string GRIPPER_CLAMP => AxisGrab;
+        [JsonIgnore] public string BIG_A => AxisGrabUD;
+        [JsonIgnore] public string BIG_B => Y;
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 UnloadTip: the gripper's hold (jaw) axis.
+    public partial class AxisSet
+    {
+        [JsonIgnore] public string GripperHoldAxisName => AxisGrab;
+    }
+}

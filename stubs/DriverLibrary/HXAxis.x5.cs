@@ -1,0 +1,26 @@
+// Stand-in for the maker's DriverLibrary.HXAxis (X5 members): the position the axis was last sent to.
+namespace DriverLibrary
+{
+    public partial class HXAxis
+    {
+        public float GetTargetPos() => Position;
+    }
+}
+
+namespace DriverLibrary
+{
+    public partial class HXAxis
+    {
+        /// <summary>The axis' position in machine coordinates.</summary>
+        [Newtonsoft.Json.JsonIgnore] public float MachinePos => Position;
+    }
+}
+
+namespace DriverLibrary
+{
+    public partial class HXAxis
+    {
+        /// <summary>The axis is in error (its alarm).</summary>
+        [Newtonsoft.Json.JsonIgnore] public bool ERR => IsAlarm;
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for the maker's DriverLibrary.HXGripper: the lift height and safe Y the X9 jobs read (config).
+namespace DriverLibrary
+{
+    public partial class HXGripper
+    {
+        public float LiftPos { get; set; }
+        [Newtonsoft.Json.JsonIgnore] public float SafeYPos => SafeYPosition;
+        /// <summary>Gripper X above (below, with HoldingMode 3) HholdingLv is out of its parking place.</summary>
+        public int HoldingMode { get; set; }
+        public float HholdingLv { get; set; }
+        /// <summary>Arm X and Y beyond which the gripper must be cleared before tips are loaded.</summary>
+        public float TipLen { get; set; }
+        public float TipLine { get; set; }
+        /// <summary>Parking position of the gripper jaw.</summary>
+        public float GrpprperInitPos { get; set; }
+        /// <summary>Reach within which the jaw can close without clearing; the gripper travel target and jaw rest position (config).</summary>
+        public float MaxGripperCloseDistance { get; set; }
+        public float XLen { get; set; }
+        public float InitPos { get; set; }
+        /// <summary>Arm X beyond which the jaw is opened before picking tips, and the jaw's open position (config).</summary>
+        public float SafeLength { get; set; }
+        public float OpenPosition { get; set; }
+    }
+}

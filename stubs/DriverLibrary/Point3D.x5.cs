@@ -1,0 +1,9 @@
+// Stand-in for the maker's DriverLibrary.Point3D (X5 MultiChoice): a channel's point with the Y of the head's first and last channel.
+namespace DriverLibrary
+{
+    public partial class Point3D
+    {
+        public float FirstTipPos { get; set; }
+        public float LastTipPos { get; set; }
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for the maker's DriverManager.AxesComp: its tree of axis views (X5 jobs): element 0 is the card's root, which carries no arm, then one view per configured arm.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace DriverManager
+{
+    public partial class AxesComp
+    {
+        public List<global::DriverLibrary.ArmAxes> RootArray
+            => new global::DriverLibrary.ArmAxes[] { null }.Concat(AxisSets.Select(s => new global::DriverLibrary.ArmAxes(s))).ToList();
+    }
+}
+
+namespace DriverManager
+{
+    public partial class AxesComp
+    {
+        public bool MoveAbsEx(string name, float position, int speed, bool wait, int timeout) => MoveAbs(name, position, speed, wait, timeout);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class AxesComp
+    {
+        public object FindChannel(string name) => FindAxis(name);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class AxesComp
+    {
+        public bool MoveAbsOne(string name, float position, int speed, bool wait, int timeout) => MoveAbs(name, position, speed, wait, timeout);
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the maker's DriverManager.GrippersComp: the clamp move of the X9 gripper.
+namespace DriverManager
+{
+    public partial class GrippersComp
+    {
+        public bool MoveAbsClamp(string name, float position, int speed, float torque, int timeout) => MoveAbs(name, position, speed, torque);
+        /// <summary>A gripper by its name or jaw axis, else an axis.</summary>
+        public object FetchDevice(string name) => (object)GetGripper(name) ?? FindAxis(name);
+        public bool RotateGripperOut(string name, float angle, int speed, float torque, int timeout) => MoveRotateAbsSync(name, angle, speed, torque, timeout);
+        public object AxesSet(string name) => GetGripper(name);
+    }
+}
