@@ -6,7 +6,7 @@ namespace DriverLib.Engine
     /// Pairs an axis name with a target position; both setters stay public, so callers may change
     /// either value after construction.
     /// </summary>
-    public class AxisPos
+    public partial class AxisPos
     {
         public string AxisName { get; set; }
         public float Pos { get; set; }

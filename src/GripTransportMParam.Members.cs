@@ -91,7 +91,7 @@ namespace DriverLib.Engine
         public int NoPenetrateType { get; set; }
         public float NozzleHeadHeight { get; set; }
         public float PenetrateAngle { get; set; }
-        public int PlateType { get; set; }
+        public string PlateType { get; set; }
         public float RTiltingAngle { get; set; }
         public bool SelectedTrays { get; set; }
         public float TakeTipPositionStop { get; set; }
@@ -112,7 +112,7 @@ namespace DriverLib.Engine
         public float fZAxisFinalHostPosition { get; set; }
         public float fZAxisOffset { get; set; }
         public float fZAxisPosition { get; set; }
-        public float strSeletcTrayInfo { get; set; }
+        public string strSeletcTrayInfo { get; set; }
     
 
         [JsonIgnore] public float BiaxialXGrip { get => xAxisVal; set => xAxisVal = value; }

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using DataRWDalDrive;
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine

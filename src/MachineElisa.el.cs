@@ -100,8 +100,8 @@ namespace DriverLib.Engine
 
         private void WriteLog(LogType type, string message) => WriteLog(type + " " + message);
 
-        /// <summary>The barcode watcher beside the pick: the interrupt handler loop, until cancelled.</summary>
-        private void ReadBarcodeAndShowInfo(CancellationToken token) => HandleInterruptCammand(token);
+        /// <summary>The barcode watcher beside the pick; this machine has no reader set up, so it waits for the pick to end.</summary>
+        private void ReadBarcodeAndShowInfo(CancellationToken token) => token.WaitHandle.WaitOne();
 
         /// <summary>The channel number (1-based) shown for a channel's name.</summary>
         private string ConvertTipName(string tip) => (_tipsComp.Tips.FindIndex(t => t.Name == tip) + 1).ToString();

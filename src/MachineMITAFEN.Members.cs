@@ -1,5 +1,7 @@
 
 using DriverLibrary;
+using System.Linq;
+using System.Collections.Generic;
 using DriverManager;
 using System.ComponentModel;
 using System.Reflection;
@@ -235,6 +237,42 @@ namespace DriverLib.Engine
         /// <summary>Starts the tube transfer of OpenTubeCap: logs the tube and cap targets it works to.</summary>
         protected void innerBeginTransfer(ScrewTubeCapMParam param)
             => NavigatorDevice.Trace(string.Format("Transfer tube ({0}, {1}) cap ({2}, {3})", param.X, param.Y, param.X2, param.Y2));
+
+        // CloseTubeCap: the gripper axes moving now by axis object, the screw-drive motor kind, the
+        // background emergency-stop watch, one screw turn and the move note.
+        protected void SetCurrentMoveAxisNamesOfGripper(IEnumerable<HXAxis> axes, bool isClear)
+            => SetCurrentMoveAxisNamesOfGripper(axes.Select(a => a?.Name), isClear);
+        protected static bool IsScrew(int motorType) => motorType == 2;
+        protected void MonitorCloseTubeCap(ScrewTubeCapMParam param, CancellationToken token) => errStopMonitor(token);
+
+        /// <summary>Turns the clip set's rotate axis to the target; true when the tube is still held (the sensor signal kept).</summary>
+        protected bool MoveScrewAxis(AxisSet clipAxisSet, float target)
+        {
+            bool held = false;
+            return _grippersComp.MoveTo(clipAxisSet.Rotate, target, 100, 0f, 60)
+                && _grippersComp.CheckObjectInHand(clipAxisSet.Gripper, true, ref held, true) && held;
+        }
+
+        protected void SetCurrentMoveInfo(string info) => WriteLog(info);
+
+        /// <summary>True when one of the gripper targets lies outside its axis' range.</summary>
+        protected bool CheckAxisPosIsOutOfRange(List<AxisPos> axisPos) => axisPos.Any(p => !_grippersComp.CheckPosIsInRange(p.AxisName, p.Pos));
+
+        // Home: the components under the names it uses, and the watch that runs beside it.
+        protected GrippersComp GrippersComp => _grippersComp;
+        protected TipsComp TipsComp => _tipsComp;
+        protected TipsComp TipsComp2 => _tipsComp2;
+        protected GripperUnits GrippersComp2 => new GripperUnits(_grippersComp2);
+        protected void up_protection(CancellationToken token) => errStopMonitor(token);
+
+        /// <summary>The second gripper component seen by its gripper units.</summary>
+        protected sealed class GripperUnits
+        {
+            private readonly GrippersComp comp;
+            public GripperUnits(GrippersComp comp) { this.comp = comp; }
+            public IEnumerable<Gripper> Grippers => comp.GripUnits;
+            public object GetGripByName(string name) => comp.GetGripByName(name);
+        }
 
         /// <summary>Place's interrupt watcher waits on this lock until it is pulsed.</summary>
         protected readonly object monitector_diod = new object();

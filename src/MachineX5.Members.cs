@@ -97,5 +97,7 @@ namespace DriverLib.Engine
             bool ok = z != null && _tipsComp.MoveAbsOne(name, z.Position - dz, 100);
             return new HxResult { Result = ok ? ResultType.Success : ResultType.Fail, AlarmInfo = ok ? null : nameof(MoveZToP0) };
         }
+        /// <summary>Runs beside Place until the job ends: answers interrupts (the load door is watched by the host).</summary>
+        protected void WaitForLoadDoorOpening(System.Threading.CancellationToken token) => TaskWorking(token);
     }
 }

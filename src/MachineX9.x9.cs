@@ -101,5 +101,39 @@ namespace DriverLib.Engine
             return new HxResult { Information = nameof(InitAllGripper), Result = ok ? ResultType.Success : ResultType.Fail,
                 AlarmInfo = ok ? null : MessageLookup.Get(nameof(InitAllGripper)) };
         }
+
+        /// <summary>Message of the X9 MultiChoice by key, as the message tables give it: its key.</summary>
+        protected static string BaseString(string key) => MessageLookup.Get(key);
+
+        /// <summary>Writes a line of the X9 MultiChoice to the machine log.</summary>
+        protected void Log(string message) => WriteLog(message);
+
+        /// <summary>Runs beside MultiChoice: answers a pause already pending, then ends (the job cancels it).</summary>
+        protected void MachineInitialize() => WaitPause();
+
+        // Messages of the X9 Coating, as the message tables give them: their keys.
+        protected string GetCoatingInfo() => MessageLookup.Get(nameof(GetCoatingInfo));
+        protected string GetCoatingStartLogs() => MessageLookup.Get(nameof(GetCoatingStartLogs));
+        protected string GetCoatingLogs() => MessageLookup.Get(nameof(GetCoatingLogs));
+        protected string GetDriveErrText() => MessageLookup.Get(nameof(GetDriveErrText));
+        protected string GetHomeErrText() => MessageLookup.Get(nameof(GetHomeErrText));
+        protected string GetEMGErrText() => MessageLookup.Get(nameof(GetEMGErrText));
+        protected string GetArmNoExistInfo() => MessageLookup.Get(nameof(GetArmNoExistInfo));
+        protected string GetParamInfo() => MessageLookup.Get(nameof(GetParamInfo));
+        protected string GetProductNameEmptyInfo() => MessageLookup.Get(nameof(GetProductNameEmptyInfo));
+        protected string GetPlateLocationZInfo() => MessageLookup.Get(nameof(GetPlateLocationZInfo));
+        protected string GetTipMoundError() => MessageLookup.Get(nameof(GetTipMoundError));
+        protected string GetHomeErrInfo() => MessageLookup.Get(nameof(GetHomeErrInfo));
+        protected string GetZMoveError() => MessageLookup.Get(nameof(GetZMoveError));
+        protected string GetOtherErrInfo() => MessageLookup.Get(nameof(GetOtherErrInfo));
+        protected string GetRLRWMoveError() => MessageLookup.Get(nameof(GetRLRWMoveError));
+        protected string GetGripperZMoveError() => MessageLookup.Get(nameof(GetGripperZMoveError));
+        protected string GetBaseDeviceIdException() => MessageLookup.Get(nameof(GetBaseDeviceIdException));
+        protected string GetDistaneMeasureError() => MessageLookup.Get(nameof(GetDistaneMeasureError));
+        protected string GetProductLogTest() => MessageLookup.Get(nameof(GetProductLogTest));
+        protected string GetProductPipettingZs() => MessageLookup.Get(nameof(GetProductPipettingZs));
+        protected string GetTipMovUPError() => MessageLookup.Get(nameof(GetTipMovUPError));
+        protected string GetMovError() => MessageLookup.Get(nameof(GetMovError));
+        protected string GetTipMovError() => MessageLookup.Get(nameof(GetTipMovError));
     }
 }

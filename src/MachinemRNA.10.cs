@@ -8,6 +8,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using DataRWDalDrive;
 using DriverLibrary;
+using DriverManager;
+using MachineModelType = DriverLib.Engine.ModelType;
 
 namespace DriverLib.Engine
 {

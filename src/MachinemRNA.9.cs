@@ -1,7 +1,6 @@
 using DriverLibrary;
 using System;
 using System.Collections.Generic;
-using System.IO.Ports;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;

@@ -156,6 +156,49 @@ namespace DriverLib.Engine
         }
     }
 
+    public partial class MachinemRNA
+    {
+        /// <summary>Cancels the camera work a pick starts beside its moves.</summary>
+        private CancellationTokenSource tokenSourceCommonCamera = new CancellationTokenSource();
+        /// <summary>The camera work of a pick: the machine has no camera here, so it only logs.</summary>
+        private void goRun() => LogTraceInfo("camera work");
+    }
+
+    public partial class MachinemRNA
+    {
+        /// <summary>The machine's model (the Place texts differ for Matrix32).</summary>
+        private ModelType machineModel => Model;
+        /// <summary>The log of the Place steps.</summary>
+        private readonly StepLog rsLog = new StepLog();
+        /// <summary>The gripper an arm's axis set places with.</summary>
+        private static string GetAxisNameByGripperType(AxisSet axisSet) => axisSet.GripperName;
+        /// <summary>Watches for a Stop command while Place runs: it halts the axes and ends the watch.</summary>
+        private void AutoCheckPlateHaveObject(CancellationTokenSource source)
+        {
+            while (!source.Token.WaitHandle.WaitOne(50))
+            {
+                if (currentInterruptCammand == InterruptCammand.Stop)
+                {
+                    _axesComp?.StopMoveAll();
+                    return;
+                }
+            }
+        }
+    }
+
+    /// <summary>Log of the mRNA Place steps.</summary>
+    internal sealed class StepLog
+    {
+        public string GetLogContent(string step, string detail) => step + " " + detail;
+        public void WriteLogAsync(string content) => Trace.WriteLine(content);
+    }
+
+    internal static class FloatExtensions
+    {
+        /// <summary>The absolute value (the pick and place compare distances with it).</summary>
+        public static float Abs(this float value) => Math.Abs(value);
+    }
+
     /// <summary>Channel names as the alarms report them: the channel's number.</summary>
     internal sealed class TipStringTranslator
     {

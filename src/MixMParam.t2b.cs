@@ -24,15 +24,9 @@ namespace DriverLib.Engine
         [JsonIgnore] public float Volume2 { get => blowHeight; set => blowHeight = value; }
         /// <summary>The liquid (mound/volume) check is on.</summary>
         public bool IsOpenCheckMound() => isSurvey;
-    }
-}
 
-namespace DriverLib.Engine
-{
-    // What MixTip (MachineT200.11) reads: the nozzle points (x, y), the number of mix steps and the
-    // wait after each slot (ms), the speed, and the grab press position with its limit.
-    public partial class MixMParam
-    {
+        // What MixTip (MachineT200.11) reads: the nozzle points (x, y), the number of mix steps and the
+        // wait after each slot (ms), the speed, and the grab press position with its limit.
         public System.Collections.Generic.List<System.Tuple<float, float>> nozzleInterval { get; set; } = new System.Collections.Generic.List<System.Tuple<float, float>>();
         public int mixTimes { get; set; }
         public int mixTime { get; set; }

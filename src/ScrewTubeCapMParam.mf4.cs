@@ -29,6 +29,26 @@ namespace DriverLib.Engine
         [JsonIgnore] public float UnitInterval { get => capScrewSpeed; set => capScrewSpeed = value; }
         [JsonIgnore] public float[] Steps { get => capScrewAngle; set => capScrewAngle = value; }
         [JsonIgnore] public float TubeInteval { get => tubeScrewPitch; set => tubeScrewPitch = value; }
+        // The names CloseTubeCap reads them under.
+        [JsonIgnore] public float TubeX { get => xAxisVal; set => xAxisVal = value; }
+        [JsonIgnore] public float TubeY { get => yAxisVal; set => yAxisVal = value; }
+        [JsonIgnore] public float CapZ { get => zAxisVal; set => zAxisVal = value; }
+        [JsonIgnore] public float CapX { get => x2AxisVal; set => x2AxisVal = value; }
+        [JsonIgnore] public float CapY { get => y2AxisVal; set => y2AxisVal = value; }
+        [JsonIgnore] public int TubeIndex { get => slotNo; set => slotNo = value; }
+        [JsonIgnore] public int TubeRackIndex { get => tubeRackNo; set => tubeRackNo = value; }
+        [JsonIgnore] public int TubeColIndex { get => tubeCol; set => tubeCol = value; }
+        [JsonIgnore] public float TubeGripSpace { get => tubePushDistance; set => tubePushDistance = value; }
+        [JsonIgnore] public float TubeReleaseSpace { get => tubeExpandDistance; set => tubeExpandDistance = value; }
+        [JsonIgnore] public float CapGripSpace { get => capPushDistance; set => capPushDistance = value; }
+        [JsonIgnore] public float CapReleaseSpace { get => capExpandDistance; set => capExpandDistance = value; }
+        [JsonIgnore] public float ScrewAngle { get => capScrewSpeed; set => capScrewSpeed = value; }
+        [JsonIgnore] public float[] TravelList { get => capScrewAngle; set => capScrewAngle = value; }
+        [JsonIgnore] public float ZTravel { get => tubeScrewPitch; set => tubeScrewPitch = value; }
+        /// <summary>The cap gripper already holds the cap (kept by OpenTubeCap): the cap pick is skipped.</summary>
+        public bool AutoMove { get; set; }
+        /// <summary>The plate's heights (taken from calibration when the plate is known).</summary>
+        public float[] PlateHeight { get; set; }
         /// <summary>Keep the cap in the cap gripper after opening (else it is dropped).</summary>
         public bool KeepCap { get; set; }
         /// <summary>The plate the tube stands in, and its Z offset (taken from calibration when the plate is known).</summary>

@@ -46,3 +46,12 @@ namespace DriverLibrary
         [JsonIgnore] public string GripperHoldAxisName => AxisGrab;
     }
 }
+
+namespace DriverLibrary
+{
+    // X5 Place: the channels' claw (Y spacing) axes.
+    public partial class AxisSet
+    {
+        [JsonIgnore] public string[] TipXClawNames => TipsY;
+    }
+}

@@ -25,5 +25,6 @@ namespace DriverLibrary
         [Newtonsoft.Json.JsonIgnore] public string gripperAxis => GripperAxisName;
         [Newtonsoft.Json.JsonIgnore] public string xy => Z;
         [Newtonsoft.Json.JsonIgnore] public string ztec => AxisGrabFB;
+        [Newtonsoft.Json.JsonIgnore] public string RLRWAxisName => AxisGrabFB;
     }
 }

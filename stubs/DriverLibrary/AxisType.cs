@@ -30,6 +30,8 @@ namespace DriverLibrary
         CLX,
         CLZ,
         CLC,
-        TubeZ2
+        TubeZ2,
+        SolenoidGripper102,
+        OscillatingShaker
     }
 }

@@ -24,3 +24,16 @@ namespace DriverLibrary
         [Newtonsoft.Json.JsonIgnore] public bool ERR => IsAlarm;
     }
 }
+
+namespace DriverLibrary
+{
+    // X5 Place: the axis' device reading, its settings (the axis itself), its travel limits and its origin offset.
+    public partial class HXAxis
+    {
+        public float GetCurrentDeviceValue() => Position;
+        [Newtonsoft.Json.JsonIgnore] public HXAxis Config => this;
+        [Newtonsoft.Json.JsonIgnore] public float LowerLimit => MinPos;
+        [Newtonsoft.Json.JsonIgnore] public float UpperLimit => MaxPos;
+        public float OriginOffset { get; set; }
+    }
+}

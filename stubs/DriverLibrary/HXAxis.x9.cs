@@ -11,5 +11,10 @@ namespace DriverLibrary
         [Newtonsoft.Json.JsonIgnore] public string ID => Name;
         /// <summary>Number of the gripper the axis carries (0: none; config).</summary>
         public int GripperID { get; set; }
+        /// <summary>The axis's motion state: its current velocity (0 unless it runs).</summary>
+        [Newtonsoft.Json.JsonIgnore] public HXAxisState MotionState => new HXAxisState { IsAlarm = IsAlarm, State = IsAlarm ? 2 : IsRun ? 1 : 0, currentVelocity = Velocity };
+        [Newtonsoft.Json.JsonIgnore] public float ArmZPos => Position;
+        /// <summary>A channel axis away from its top (0) is brought along before the arm moves.</summary>
+        [Newtonsoft.Json.JsonIgnore] public bool ArmZEnabled => Position > 0f;
     }
 }

@@ -12,15 +12,4 @@ namespace DriverLibrary
         public void SetDefaultChanelFromFile() { }
         public CameraPicture TakePictrue(string path, int channel) => new CameraPicture { Image = new CameraImage { Rows = ImageRows, TipOffset = TipOffset } };
     }
-
-    public partial class CameraPicture
-    {
-        public CameraImage Image { get; set; }
-    }
-
-    public partial class CameraImage
-    {
-        public int Rows { get; set; }
-        public int TipOffset { get; set; }
-    }
 }

@@ -11,5 +11,7 @@ namespace DriverLibrary
         public float MaxVar { get; set; }
         public float PlateRange { get; set; }
         [Newtonsoft.Json.JsonIgnore] public float distance => OffsetZ;
+        /// <summary>Z offset of the sensor's objective from the channel (config).</summary>
+        public float ObjectiveOffsetsZ { get; set; }
     }
 }

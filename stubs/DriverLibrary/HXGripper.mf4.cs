@@ -14,5 +14,7 @@ namespace DriverLibrary
         public int GripperCount { get; set; } = 1;
         /// <summary>Second (small-object) reference width of the jaws (config); X is the first.</summary>
         public float XL { get; set; }
+        [Newtonsoft.Json.JsonIgnore] public float WidthMm => X;
+        [Newtonsoft.Json.JsonIgnore] public float MinWidthMm => XL;
     }
 }

@@ -48,3 +48,21 @@ namespace DriverLibrary
         public float ClampPos { get; set; }
     }
 }
+
+namespace DriverLibrary
+{
+    // X5 Place (config): where the tube rack side begins on the gripper axis and on Y, the arm X/Y the gripper parks at,
+    // the jaw's distance that keeps clear of the tips, the jaw thickness, and the release widths of the bottom and top rack.
+    public partial class HXGripper
+    {
+        public float XTubeBulksideDistance { get; set; }
+        public float YTubeBulksideDistance { get; set; }
+        public float XAxisLowerLimit { get; set; }
+        public float YAxisLowerLimit { get; set; }
+        public float TipAvoidDistance { get; set; }
+        public float JawThickness { get; set; }
+        public bool hasTop { get; set; }
+        public float BottomPlaceInfo { get; set; }
+        public float TopPlaceInfo { get; set; }
+    }
+}

@@ -20,5 +20,9 @@ namespace DriverLibrary
         /// <summary>Arm X beyond which the jaw is opened before picking tips, and the jaw's open position (config).</summary>
         public float SafeLength { get; set; }
         public float OpenPosition { get; set; }
+        /// <summary>Arm X beyond which the gripper is parked before coating; its arm-side park position and jaw width (config).</summary>
+        public float MinDistance { get; set; }
+        public float DistanceToArm { get; set; }
+        public float Width { get; set; }
     }
 }

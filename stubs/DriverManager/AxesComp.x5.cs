@@ -34,3 +34,14 @@ namespace DriverManager
         public bool MoveAbsOne(string name, float position, int speed, bool wait, int timeout) => MoveAbs(name, position, speed, wait, timeout);
     }
 }
+
+namespace DriverManager
+{
+    public partial class AxesComp
+    {
+        public bool xyMoveAbs(string x, string y, float px, float py, int speed, bool wait) => MoveAbsXY(x, y, px, py, speed, wait);
+        public object GetItem(string name) => FindAxis(name);
+        /// <summary>The arm's axis set by its id.</summary>
+        public object GetItemByIndex(int index) => GetAxisSet(index);
+    }
+}

@@ -15,5 +15,6 @@ namespace DriverManager
         public object FetchDevice(string name) => FindAxis(name);
         public global::DriverLibrary.AxisSet ArmXYAxisSetInfo(int armId) => GetAxisSet(armId);
         public object AxesSet(int armId) => GetAxisSet(armId);
+        public bool MoveAbsZ(string name, float position, int speed, bool wait, int timeout) => MoveAxis(name, position);
     }
 }

@@ -7,5 +7,6 @@ namespace DriverManager
         public object GetComponent(string name) => GetDistanceMeasureByType(name);
         /// <summary>A sensor by its id, else by its name.</summary>
         public object AxesSet(string id) => (object)System.Linq.Enumerable.FirstOrDefault(Measures, m => m.Id == id) ?? GetDistanceMeasureByType(id);
+        public global::DriverLibrary.HXDistaneMeasure GetUnit(string name) => GetDistanceMeasureByType(name);
     }
 }

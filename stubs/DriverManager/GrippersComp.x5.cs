@@ -36,3 +36,20 @@ namespace DriverManager
         public bool MoveAbsOne(string name, float position, int speed, float torque, int timeout) => MoveGripper(name, position, speed, torque, timeout);
     }
 }
+
+namespace DriverManager
+{
+    public partial class GrippersComp
+    {
+        public object GetItem(string name) => GetGripper(name);
+        /// <summary>The jaw opens under force control to a position, letting go of what it held; the force is not simulated.</summary>
+        public bool MoveForceAbsolute(string name, float position, int force, int speed, int timeout)
+        {
+            var g = GetGripper(name);
+            if (g == null || !MoveGripper(name, position, speed, 0, timeout)) return false;
+            g.IsOpen = true;
+            g.IsHolding = false;
+            return true;
+        }
+    }
+}

@@ -8,5 +8,6 @@ namespace DriverManager
         public object FetchDevice(string name) => (object)GetGripper(name) ?? FindAxis(name);
         public bool RotateGripperOut(string name, float angle, int speed, float torque, int timeout) => MoveRotateAbsSync(name, angle, speed, torque, timeout);
         public object AxesSet(string name) => GetGripper(name);
+        public bool Move(string name, float position, int speed, int synType, int Timeout) => Move(name, position, speed, 0f, Timeout);
     }
 }

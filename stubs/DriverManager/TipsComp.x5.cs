@@ -67,3 +67,14 @@ namespace DriverManager
         }
     }
 }
+
+namespace DriverManager
+{
+    public partial class TipsComp
+    {
+        /// <summary>An axis of the card by name (the group name is not used here).</summary>
+        public object GetItem(string group, string name) => FindAxis(name);
+        /// <summary>The channels' claw (Y) axes: the first at position, the others spaced by spacings.</summary>
+        public bool MoveToTargetXOrClaw(float position, float[] spacings, int speed) => MoveAbsY(position, spacings, speed);
+    }
+}

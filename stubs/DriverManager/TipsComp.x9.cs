@@ -33,5 +33,9 @@ namespace DriverManager
         /// <summary>The channel's Z goes down to z; a channel that reaches its rack's depth takes a tip.</summary>
         public bool PickTip(string name, float z, int speed) => GetTip(name) != null && MoveAxis(GetTip(name).ZAxis ?? name, z);
         public bool CheckTipMound(string name) => GetTip(name)?.HasTip ?? false;
+        /// <summary>The point of channel id (1-based) when the first channel is at the given point (TipsComp.GetTipPoint).</summary>
+        public global::DriverLibrary.Point3D Point3D2TipPosXYZ(int id, global::DriverLibrary.Point3D first, float[] spacings, bool reverse) => GetTipPoint(id, first, spacings, reverse);
+        /// <summary>The channel's axis by name.</summary>
+        public global::DriverLibrary.HXAxis GetGripper(string name) => FindAxis(name);
     }
 }

@@ -141,7 +141,22 @@ namespace DriverLib.Tests
             HxResult placed = machine.Place(place);
             Assert.Equal(ResultType.Success, placed.Result);
             Assert.False(gripper.IsHolding);
-            Assert.Equal(37f, Stand.Comp<DriverManager.GrippersComp>("Gripper").FindAxis("GX").Position);
+            Assert.Equal(37f, Stand.Comp<DriverManager.GrippersComp>("Gripper").FindAxis("GY").Position);
+            Assert.Equal(300f, Stand.Axis("X").Position);
+        }
+
+        [Fact]
+        public void PickClosesTheJawsOnTheTubeAndNeedsARandomOffset()
+        {
+            MachineBase machine = Start(home: true);
+            var pick = new GripTransportMParam { xAxisVal = 300, yAxisVal = 150, zAxisVal = 120, basezAxisVal = 30, gripSpeed = 100, SourceTubeZSafe = 60,
+                DestinationTubeGripperJawsDistance = 5, TipGripperDistance = 2, GripperOpenDistance = 3 };
+            Assert.Contains("RandomOffsetRangeX", machine.Pick(pick).AlarmInfo);
+            pick.RandomOffsetRangeX = 1;
+            Assert.Equal(ResultType.Success, machine.Pick(pick).Result);
+            var grippers = Stand.Comp<DriverManager.GrippersComp>("Gripper");
+            Assert.True(grippers.GetGripper("Gripper").IsHolding);
+            Assert.Equal(35f, grippers.FindAxis("GY").Position);
             Assert.Equal(300f, Stand.Axis("X").Position);
         }
 

@@ -239,6 +239,30 @@ namespace DriverLib.Tests
         }
 
         [Fact]
+        public void CloseTubeCapScrewsTheHeldCapOnAndReleasesBothOrRefusesWithoutATube()
+        {
+            MachineBase machine = Start();
+            var cap = Stand.Comp<DriverManager.GrippersComp>("Gripper2").GetGripper("TubeZ2");
+            cap.IsHolding = false;
+            Assert.True(Stand.Comp<DriverManager.GrippersComp>("Gripper2").FindAxis("TubeZ2").MoveTo(0));
+            var param = new ScrewTubeCapMParam { xAxisVal = 100, yAxisVal = 120, zAxisVal = 100, basezAxisVal = 20, x2AxisVal = 60, y2AxisVal = 40,
+                slotNo = 2, tubeDiameter = 16, capDiameter = 20, tubePushDistance = 1, tubeExpandDistance = 2, capPushDistance = 1, capExpandDistance = 2,
+                capScrewSpeed = 50, capScrewAngle = new[] { 30f, 30f }, tubeScrewPitch = 2 };
+            Gripper.GetGripper("tg").IsHolding = false;
+            Assert.Equal("CHECK_OBJECT_IN_HAND_FAILED tg", machine.CloseTubeCap(param).AlarmInfo);
+            Assert.True(Gripper.FindAxis("tg").MoveTo(4));
+            Gripper.GetGripper("tg").IsHolding = true;
+            Assert.Equal(ResultType.Success, machine.CloseTubeCap(param).Result);
+            // Both grippers let go at the end: the cap jaw back at 0, the tube jaw open at 16 - 10 + 2 x 2.
+            Assert.Equal(0f, Stand.Comp<DriverManager.GrippersComp>("Gripper2").FindAxis("TubeZ2").Position);
+            Assert.False(cap.IsHolding);
+            Assert.Equal(10f, Gripper.FindAxis("tg").Position);
+            Assert.False(Gripper.GetGripper("tg").IsHolding);
+            Assert.Equal(20f, Stand.Axis("Z").Position);
+            Assert.Equal(60f, Stand.Axis("CX").Position);
+        }
+
+        [Fact]
         public void InterruptWithNothingRunningSucceedsAtOnce()
         {
             MachineBase machine = Start();

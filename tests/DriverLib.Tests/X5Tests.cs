@@ -184,5 +184,23 @@ namespace DriverLib.Tests
             Assert.Equal(182f, Stand.Axis("AX0:1").Position);
             Assert.Equal(100f, tips.FindAxis("Y2").Position);
         }
+
+        [Fact]
+        public void PlaceReleasesTheTubeAtThePlacePointAndRefusesAnEmptyGripper()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            var gripper = Stand.Comp<DriverManager.GrippersComp>("Gripper").GetGripper("Gripper");
+            gripper.IsHolding = false;
+            var param = new GripTransportMParam { xAxisVal = 300, yAxisVal = 150, zAxisVal = 120, basezAxisVal = 10, gripSpeed = 80,
+                HighBulkPlacePos = 60, GSFromBulkBottom = 3, PlaceAndGripAlias = 1, OffsetY = 2 };
+            Assert.Equal("There is no tube in transport lower grippers!", machine.Place(param).AlarmInfo);
+            gripper.IsHolding = true;
+            HxResult result = machine.Place(param);
+            Assert.True(result.Result == ResultType.Success, result.AlarmInfo);
+            Assert.False(gripper.IsHolding);
+            Assert.Equal(300f, Stand.Axis("AX0:1").Position);
+            Assert.Equal(10f, Stand.Axis("AZ0:1").Position);
+        }
     }
 }

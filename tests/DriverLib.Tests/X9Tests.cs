@@ -194,5 +194,22 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Fail, result.Result);
             Assert.StartsWith("通道数3", result.Information);
         }
+
+        [Fact]
+        public void MultiChoiceBringsEachChannelOverItsPointAndRefusesAZeroTipLength()
+        {
+            MachineBase machine = Homed();
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            tips.GetTip("Z7").HasTip = tips.GetTip("Z8").HasTip = true;
+            var param = new ChoiceByArrayMParamSH { armId = 1, TipIds = new[] { 7, 8 }, xAxisVal = new float[] { 200, 230 }, yAxisVal = new float[] { 100, 120 },
+                zAxisVal = new float[] { 160, 160 }, yChannelUnequalGapVal = new float[] { 9, 9, 9, 9, 9, 9, 9 }, basezAxisVal = 10 };
+            Assert.Equal("ParamError, TipLen", machine.MultiChoice(param).AlarmInfo);
+            param.currentLengthOfTip = 30;
+            Assert.Equal(ResultType.Success, machine.MultiChoice(param).Result);
+            // The last point: channel 8 over Y 120 (the head's base 57 plus seven 9 mm gaps).
+            Assert.Equal(57f, tips.FindAxis("TY1").Position);
+            Assert.Equal(120f, tips.FindAxis("TY8").Position);
+            Assert.Equal(10f, tips.FindAxis("Z8").Position);
+        }
     }
 }
