@@ -66,7 +66,7 @@ namespace DriverLib.Engine
                     return result;
                 }
                 // Waits at most 1 ms, so this check never blocks the caller.
-                if (shakerRunning_signal.WaitOne(1))
+                if (!shakerRunning_signal.WaitOne(1))
                 {
                     result.AlarmInfo = $"{nameof(Shake)} Interrupted, Shaker is already running.";
                     return result;

@@ -219,7 +219,7 @@ namespace DriverLib.Engine
                 // on every exit path.
                 monitorTask = Task.Factory.StartNew(() => MonitorPowerStatus(cancellationTokenSource.Token), cancellationTokenSource.Token);
 
-                IEnumerable<string> tips = param.TipsLocation.Select(t => _tipsComp.TipsAll[t].Name);
+                IEnumerable<string> tips = param.TipsLocation.Select(t => _tipsComp.TipsAll[t - 1].Name);
 
                 List<HXAxis> axis = axisSet.TipAxisNames.Select(t => _axesComp.GetAxis(t)).ToList();//all axs
 

@@ -99,5 +99,15 @@ namespace DriverLib.Engine
         }
         /// <summary>Runs beside Place until the job ends: answers interrupts (the load door is watched by the host).</summary>
         protected void WaitForLoadDoorOpening(System.Threading.CancellationToken token) => TaskWorking(token);
+        // Coating
+        /// <summary>Text lookup: like the message tables it returns the key it is given.</summary>
+        protected static string GetLanguageResource(string key) => key;
+        /// <summary>Number of channels of the head.</summary>
+        protected int tipsMaxNum => _tipsComp.TipsAll.Count;
+        protected float ShieldDistanceOfOnce => _tipsComp.ShieldDistanceOfOnce;
+        /// <summary>Each channel's point: its X/Y offset on the head (config).</summary>
+        protected ConfigComp _ConfigComp => new ConfigComp(_tipsComp.Tips.Select(t => new Point(t.OffsetX, t.OffsetY)));
+        /// <summary>Runs beside Coating until the job ends: answers interrupts.</summary>
+        protected void MonitorPowerStatus(System.Threading.CancellationToken token) => TaskWorking(token);
     }
 }

@@ -170,8 +170,8 @@ namespace DriverLib.Engine
         private ModelType machineModel => Model;
         /// <summary>The log of the Place steps.</summary>
         private readonly StepLog rsLog = new StepLog();
-        /// <summary>The gripper an arm's axis set places with.</summary>
-        private static string GetAxisNameByGripperType(AxisSet axisSet) => axisSet.GripperName;
+        /// <summary>The gripper an arm's axis set places with: it carries the set's name, as Pick finds it.</summary>
+        private static string GetAxisNameByGripperType(AxisSet axisSet) => axisSet.Name;
         /// <summary>Watches for a Stop command while Place runs: it halts the axes and ends the watch.</summary>
         private void AutoCheckPlateHaveObject(CancellationTokenSource source)
         {

@@ -20,8 +20,8 @@ namespace DriverLib.Engine
         [JsonIgnore] public int CloseTip { get => mixDispensePositionValue; set => mixDispensePositionValue = value; }
         [JsonIgnore] public float MixCircles { get => mixAspirateDistance; set => mixAspirateDistance = value; }
         [JsonIgnore] public float TireCircles { get => mixDispenseDistance; set => mixDispenseDistance = value; }
-        [JsonIgnore] public float Volume { get => mixHeight; set => mixHeight = value; }
-        [JsonIgnore] public float Volume2 { get => blowHeight; set => blowHeight = value; }
+        public float Volume { get; set; }
+        public float Volume2 { get; set; }
         /// <summary>The liquid (mound/volume) check is on.</summary>
         public bool IsOpenCheckMound() => isSurvey;
 

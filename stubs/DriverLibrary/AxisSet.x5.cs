@@ -55,3 +55,15 @@ namespace DriverLibrary
         [JsonIgnore] public string[] TipXClawNames => TipsY;
     }
 }
+
+namespace DriverLibrary
+{
+    // X5 Coating: the gripper's forward/back (transpose) axis and the arm's Z (push) axis; the gripper's own Z (timer, Y height).
+    public partial class AxisSet
+    {
+        [JsonIgnore] public string TransposeAxisName => AxisGrabFB;
+        [JsonIgnore] public string PushAxis => AxisGrabUD;
+        [JsonIgnore] public string TimerAxisName => GripperZAxisName;
+        [JsonIgnore] public string GripperAxisYName => GripperZAxisName;
+    }
+}

@@ -26,5 +26,7 @@ namespace DriverLibrary
         [Newtonsoft.Json.JsonIgnore] public string xy => Z;
         [Newtonsoft.Json.JsonIgnore] public string ztec => AxisGrabFB;
         [Newtonsoft.Json.JsonIgnore] public string RLRWAxisName => AxisGrabFB;
+        /// <summary>The arm axes a transport uses: Z, Y, X (config).</summary>
+        public string[] AllUseAxis { get; set; } = new string[0];
     }
 }

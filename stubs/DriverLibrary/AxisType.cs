@@ -32,6 +32,9 @@ namespace DriverLibrary
         CLC,
         TubeZ2,
         SolenoidGripper102,
-        OscillatingShaker
+        OscillatingShaker,
+        DRIVE_X,
+        DRIVE_Y,
+        TIP_Z
     }
 }

@@ -37,3 +37,13 @@ namespace DriverLibrary
         public float OriginOffset { get; set; }
     }
 }
+
+namespace DriverLibrary
+{
+    // X5 Coating: what the axis carries (config), and its position in machine coordinates.
+    public partial class HXAxis
+    {
+        public HXAxisType TypeEnt { get; set; }
+        [Newtonsoft.Json.JsonIgnore] public float ActualCoordinate => Position;
+    }
+}

@@ -16,5 +16,11 @@ namespace DriverLibrary
         [Newtonsoft.Json.JsonIgnore] public float ArmZPos => Position;
         /// <summary>A channel axis away from its top (0) is brought along before the arm moves.</summary>
         [Newtonsoft.Json.JsonIgnore] public bool ArmZEnabled => Position > 0f;
+        /// <summary>Read as a number, an axis gives its position.</summary>
+        public static explicit operator float(HXAxis axis) => axis.Position;
+        /// <summary>Reference position of the axis, its number on its card, and its travel (the upper limit).</summary>
+        public float ReferencePos { get; set; }
+        public int SerialNo { get; set; }
+        [Newtonsoft.Json.JsonIgnore] public float EncUnitsPerUser => MaxPos;
     }
 }

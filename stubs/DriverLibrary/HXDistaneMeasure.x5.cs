@@ -30,3 +30,14 @@ namespace DriverLibrary
         public float DistanceOffset { get; set; }
     }
 }
+
+namespace DriverLibrary
+{
+    // X5 Coating (config): the camera's Z offset and the size of the area it sees.
+    public partial class HXDistaneMeasure
+    {
+        public float Zoffset { get; set; }
+        public float AreaLenth { get; set; }
+        public float AreaWidth { get; set; }
+    }
+}

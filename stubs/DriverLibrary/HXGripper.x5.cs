@@ -66,3 +66,14 @@ namespace DriverLibrary
         public float TopPlaceInfo { get; set; }
     }
 }
+
+namespace DriverLibrary
+{
+    // X5 Coating (config): arm X beyond which the gripper is in the way, the arm Z it is pushed to, the gripper Z it is raised to.
+    public partial class HXGripper
+    {
+        public float WorkingDistance { get; set; }
+        public float PushDistance { get; set; }
+        public float HeightY { get; set; }
+    }
+}

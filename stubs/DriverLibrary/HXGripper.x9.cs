@@ -24,5 +24,17 @@ namespace DriverLibrary
         public float MinDistance { get; set; }
         public float DistanceToArm { get; set; }
         public float Width { get; set; }
+        // Place geometry of the X9 gripper (config): reference Y, heights and distances that decide which
+        // axes are cleared first, the safe distance above a reference, the feed heights of the two
+        // material kinds, whether the jaw works reversed, and the cup it carries.
+        public float ReferenceY1 { get; set; }
+        public float ReferenceHeight1 { get; set; }
+        public float ReferenceDis1 { get; set; }
+        public float ReferencePitch33 { get; set; }
+        public float SafeDis { get; set; }
+        public float vacutpl { get; set; }
+        public float lmoffset { get; set; }
+        public bool IsReversed { get; set; }
+        public GripperCup cup { get; set; } = new GripperCup();
     }
 }

@@ -7,5 +7,7 @@ namespace DriverLibrary
     {
         [Newtonsoft.Json.JsonIgnore] public HXAxis ownAxis => Singleton<global::DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic.Values
             .OfType<global::DriverManager.TipsComp>().Select(c => c.FindAxis(ZAxis ?? Name)).FirstOrDefault(a => a != null);
+        /// <summary>Read as a number, a channel gives its position.</summary>
+        public static explicit operator float(HXTip tip) => tip.Position;
     }
 }

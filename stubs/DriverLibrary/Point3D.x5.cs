@@ -7,3 +7,12 @@ namespace DriverLibrary
         public float LastTipPos { get; set; }
     }
 }
+
+namespace DriverLibrary
+{
+    public partial class Point3D
+    {
+        /// <summary>X5 Coating: the Y of the head's last channel.</summary>
+        public float D { get; set; }
+    }
+}

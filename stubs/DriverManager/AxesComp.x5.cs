@@ -45,3 +45,11 @@ namespace DriverManager
         public object GetItemByIndex(int index) => GetAxisSet(index);
     }
 }
+
+namespace DriverManager
+{
+    public partial class AxesComp
+    {
+        public global::DriverLibrary.AxisSet GetAxisSetByArmId(int armId) => GetAxisSet(armId);
+    }
+}

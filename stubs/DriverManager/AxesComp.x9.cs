@@ -16,5 +16,6 @@ namespace DriverManager
         public global::DriverLibrary.AxisSet ArmXYAxisSetInfo(int armId) => GetAxisSet(armId);
         public object AxesSet(int armId) => GetAxisSet(armId);
         public bool MoveAbsZ(string name, float position, int speed, bool wait, int timeout) => MoveAxis(name, position);
+        public object GetAxisReal(string name) => FindAxis(name);
     }
 }

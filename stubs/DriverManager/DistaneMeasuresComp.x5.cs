@@ -14,3 +14,11 @@ namespace DriverManager
         public object GetModule(string name) => GetDistanceMeasureByType(name);
     }
 }
+
+namespace DriverManager
+{
+    public partial class DistaneMeasuresComp
+    {
+        public object GetAll(string name) => GetDistanceMeasureByType(name);
+    }
+}

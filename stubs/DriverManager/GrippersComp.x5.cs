@@ -53,3 +53,11 @@ namespace DriverManager
         }
     }
 }
+
+namespace DriverManager
+{
+    public partial class GrippersComp
+    {
+        public object GetGripperByID(string name) => GetGripper(name);
+    }
+}

@@ -9,5 +9,6 @@ namespace DriverManager
         public bool RotateGripperOut(string name, float angle, int speed, float torque, int timeout) => MoveRotateAbsSync(name, angle, speed, torque, timeout);
         public object AxesSet(string name) => GetGripper(name);
         public bool Move(string name, float position, int speed, int synType, int Timeout) => Move(name, position, speed, 0f, Timeout);
+        public bool MoveAbsPlace(string name, float position, int speed, float torque, int timeout) => MoveAbs(name, position, speed, torque);
     }
 }

@@ -78,3 +78,18 @@ namespace DriverManager
         public bool MoveToTargetXOrClaw(float position, float[] spacings, int speed) => MoveAbsY(position, spacings, speed);
     }
 }
+
+namespace DriverManager
+{
+    public partial class TipsComp
+    {
+        /// <summary>How far the channels rise for each shield stroke while coating (config).</summary>
+        public float ShieldDistanceOfOnce { get; set; }
+        /// <summary>Where the head stands when channel (1-based) is over point: the point with the first channel's Y, D the last channel's Y.</summary>
+        public object GetActualObjectHeight(int channel, global::DriverLibrary.Point3D point, float[] spacings, bool reverse)
+        {
+            var at = (global::DriverLibrary.Point3D)GetTipInfoFromPos(channel, point, spacings, reverse);
+            return new global::DriverLibrary.Point3D(point.X, at.FirstTipPos, point.Z, point.R) { D = at.LastTipPos };
+        }
+    }
+}

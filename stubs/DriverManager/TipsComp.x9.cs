@@ -37,5 +37,7 @@ namespace DriverManager
         public global::DriverLibrary.Point3D Point3D2TipPosXYZ(int id, global::DriverLibrary.Point3D first, float[] spacings, bool reverse) => GetTipPoint(id, first, spacings, reverse);
         /// <summary>The channel's axis by name.</summary>
         public global::DriverLibrary.HXAxis GetGripper(string name) => FindAxis(name);
+        public string[] GetTipNames(global::DriverLibrary.AxisSet set) => set.Tips;
+        public bool MoveAbsPitch(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
     }
 }

@@ -263,6 +263,35 @@ namespace DriverLib.Tests
         }
 
         [Fact]
+        public void HomeParksTheGantryZAtItsSafeHeightsEjectsTheTipsAndRefusesWithoutItsGripperUnits()
+        {
+            MachineBase machine = Start();
+            Tips.GetTip("P").HasTip = true;
+            var units = Stand.Comp<DriverManager.GrippersComp>("Gripper2").GripUnits;
+            var grip1 = units[0];
+            units.RemoveAt(0);
+            try { Assert.Equal("NOT_F_GRIPPER_ARMS", machine.Home(new HomeMParam()).AlarmInfo); }
+            finally { units.Insert(0, grip1); }
+            Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            Assert.Equal(10f, Stand.Axis("Z1").Position);
+            Assert.Equal(15f, Stand.Axis("Z2").Position);
+            Assert.False(Tips.GetTip("P").HasTip);
+            bool grip = false, relax = true;
+            Stand.Comp<DriverManager.AxesComp>("MotionCard").GetDO(DOMDefine.DIO_BoosterGripState, ref grip);
+            Stand.Comp<DriverManager.AxesComp>("MotionCard").GetDO(DOMDefine.DIO_BoosterRelaxState, ref relax);
+            Assert.True(grip && !relax);
+        }
+
+        [Fact]
+        public void ShakeRunsOnceTheShakerIsFreeAndRefusesAZeroSpeed()
+        {
+            MachineBase machine = Start();
+            Assert.Equal("Invalid args speed, time", machine.Shake(0, 3).AlarmInfo);
+            Assert.Equal(ResultType.Success, machine.Shake(50, 3).Result);
+            Assert.Equal(ResultType.Success, machine.Shake(50, 3).Result);
+        }
+
+        [Fact]
         public void InterruptWithNothingRunningSucceedsAtOnce()
         {
             MachineBase machine = Start();

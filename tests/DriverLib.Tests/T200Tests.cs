@@ -176,7 +176,7 @@ namespace DriverLib.Tests
             MachineBase machine = Start();
             var param = new MixMParam { armId = 1, xAxisVal = 220, yAxisVal = 90, basezAxisVal = 10, wellzAxisVal = 60, wellBottomzAxisVal = 95,
                 mixCount = 3, mixvolume = 8, beforeAirpAxisVal = 2, mixAspiratePositionValue = 2, mixAspirateDistance = 4,
-                mixDispensePositionValue = 1, mixDispenseDistance = 6, mixHeight = 8, blowHeight = 10 };
+                mixDispensePositionValue = 1, mixDispenseDistance = 6, Volume = 8, Volume2 = 10 };
             Assert.Equal("NeedLoadTips", machine.Mix(param).AlarmInfo);
             Assert.Equal(ResultType.Success, machine.LoadTip(Pick(1, 85)).Result);
             Assert.Equal(ResultType.Success, machine.Mix(param).Result);

@@ -202,5 +202,21 @@ namespace DriverLib.Tests
             Assert.Equal(300f, Stand.Axis("AX0:1").Position);
             Assert.Equal(10f, Stand.Axis("AZ0:1").Position);
         }
+
+        [Fact]
+        public void CoatingRunsOverThePointAndRefusesASpeedAboveTheArea()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            foreach (var tip in tips.Tips) tip.HasTip = true;
+            var param = new CoatingMParamSH { armId = 1, channelId = new[] { 1, 2 }, xAxisVal = 200, yAxisVal = 100, zAxisVal = new float[] { 50, 50 },
+                coatingShape = 2, F_Area = 10, F_Speed = 15, Accmut = 20, Diameters = 3, yChannelUnequalGapVal = new float[] { 9, 9, 9 } };
+            Assert.Equal("FSpeedError", machine.Coating(param).AlarmInfo);
+            param.F_Speed = 5;
+            Assert.Equal(ResultType.Success, machine.Coating(param).Result);
+            Assert.Equal(200f, Stand.Axis("AX0:1").Position);
+            Assert.Equal(0f, tips.FindAxis("1").Position);
+        }
     }
 }

@@ -211,5 +211,22 @@ namespace DriverLib.Tests
             Assert.Equal(120f, tips.FindAxis("TY8").Position);
             Assert.Equal(10f, tips.FindAxis("Z8").Position);
         }
+
+        [Fact]
+        public void CoatingPressesEachPlateAndRefusesARepeatedPlate()
+        {
+            MachineBase machine = Homed();
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            tips.GetTip("Z1").HasTip = tips.GetTip("Z2").HasTip = true;
+            var param = new CoatingMParamSH { armId = 1, channelId = new[] { 1, 1 }, xAxisVal = 200, yAxisVal = 30, zAxisVal = new float[] { 50, 52 },
+                yChannelUnequalGapVal = new float[] { 9, 9, 9, 9, 9, 9, 9 }, basezAxisVal = 40, CoatingAreaXIn = 10, CoatingAreaYIn = 5, CoatingAreaXOut = 20 };
+            Assert.Equal("GetParamInfo", machine.Coating(param).AlarmInfo);
+            param.channelId = new[] { 1, 2 };
+            Assert.Equal(ResultType.Success, machine.Coating(param).Result);
+            // The arm stands over the first plate; both channels are back at the first plate's head position (its Y, 30).
+            Assert.Equal(200f, Stand.Axis("X").Position);
+            Assert.Equal(30f, tips.FindAxis("Z1").Position);
+            Assert.Equal(30f, tips.FindAxis("Z2").Position);
+        }
     }
 }
