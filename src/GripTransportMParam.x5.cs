@@ -24,3 +24,27 @@ namespace DriverLib.Engine
         public int PlaceAndGripAlias { get; set; }
     }
 }
+
+namespace DriverLib.Engine
+{
+    // X5 Pick: the item point (arm X, Y, the Z band ItemY1..ItemY2 and its offset), the gripper Y at the item and above it,
+    // the jaw's gap and the item size class, the safe distance and the gripper Y tilt.
+    public partial class GripTransportMParam
+    {
+        public float ItemX { get; set; }
+        public float ItemY { get; set; }
+        public float ItemY1 { get; set; }
+        public float ItemY2 { get; set; }
+        public float ItemY2Offset { get; set; }
+        public float ItemYTop { get; set; }
+        public float ItemZ { get; set; }
+        public float ItemZTop { get; set; }
+        public float ItemSZ { get; set; }
+        /// <summary>Below 3: the small opening; otherwise the large one.</summary>
+        public int ItemZNum { get; set; }
+        public float ItemZDistance { get; set; }
+        /// <summary>Gap kept while carrying; 0 is refused.</summary>
+        public float TransportSafeDistance { get; set; }
+        public float AngleZ { get; set; }
+    }
+}

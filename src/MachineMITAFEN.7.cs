@@ -3,8 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using DriverLibrary;
 using System.Threading;
-using System.Runtime.CompilerServices;
-using DriverLib.Engine;
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine

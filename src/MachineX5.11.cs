@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Threading;
 using DriverLibrary;
+using DriverManager;
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine

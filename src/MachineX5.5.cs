@@ -1692,8 +1692,8 @@ namespace DriverLib.Engine
                         return result;
                     }
                 }
-                // Pass depends on the last motion succeeding. AlarmCode is reset only on a pass.
-                result.Result = isCheckTip ? ResultType.Pass : ResultType.Fail;
+                // Success depends on the last motion succeeding. AlarmCode is reset only then.
+                result.Result = isCheckTip ? ResultType.Success : ResultType.Fail;
                 if (isCheckTip) result.AlarmCode = AlarmCodeType.NONE;
                 return result;
             }

@@ -270,7 +270,7 @@ namespace DriverLib.Engine
                 }
 
                 var grip = (HXGripper)_grippersComp.GetValue(axes.Gripper);
-                var gripZAxis = _grippersComp.Axes.First(axis => axis.Name == axes.GripperZAxis);
+                var gripZAxis = _grippersComp.Axes.First(axis => axis.Name == axes.GripperZAxis?.Name);
                 // The sign of the gripper safe-height test depends on the direction: Direction 3
                 // counts "below SafeZ" as a smaller value, the others as a larger one.
                 var gripIsRange = grip.Direction == 3 ? GetCurrentPos(gripZAxis) < grip.SafeZ : GetCurrentPos(gripZAxis) > grip.SafeZ;

@@ -109,5 +109,26 @@ namespace DriverLib.Engine
         protected ConfigComp _ConfigComp => new ConfigComp(_tipsComp.Tips.Select(t => new Point(t.OffsetX, t.OffsetY)));
         /// <summary>Runs beside Coating until the job ends: answers interrupts.</summary>
         protected void MonitorPowerStatus(System.Threading.CancellationToken token) => TaskWorking(token);
+        // Mix: channels and per-channel heights turned to the head's order (as LoadTip), values rounded for the log.
+        protected static int[] SortChannels(int[] channels) => ConvertChannels(channels);
+        protected static void NormalizeValues(float[] values) => ConvertTargetZs(values);
+        protected static float[] RoundValues(float[] values) => values?.Select(v => (float)System.Math.Round(v, 2)).ToArray();
+        protected static float GetChannelOffset(int[] channels, float[] separations) => GetSeparationOffset(channels, separations);
+        protected static float GetCurrentPos(DriverLibrary.HXAxis axis) => axis.Position;
+        /// <summary>Runs beside Mix until the job ends: answers interrupts.</summary>
+        protected void BackgroundMonitoringInterrupt(System.Threading.CancellationToken token) => TaskWorking(token);
+        // Dispense
+        protected void LogSimple(string message) => WriteLog(message);
+        protected static int[] ReverseIndexes(int[] channels) => ConvertChannels(channels);
+        /// <summary>The values in reverse order (a new array).</summary>
+        protected static float[] ReverseArray(float[] values) => values?.Reverse().ToArray();
+        protected static float GetGroupYOffset(int[] channels, float[] separations) => GetSeparationOffset(channels, separations);
+        /// <summary>Channel number (1-based) of the named tip, 0 when unknown.</summary>
+        protected int GetChannelNumber(string tipName) => _tipsComp.Tips.FindIndex(t => t.Name == tipName) + 1;
+        /// <summary>A head channel number given back as the host's number.</summary>
+        protected static string TranslateChannel(string channel)
+            => int.TryParse(channel, out int n) ? Machine.X5.CombinedFunction.ChannelTranslation.ChannelTransForm(new[] { n })[0].ToString() : channel;
+        /// <summary>Started beside Dispense with no token of its own: answers a pause already pending, then ends.</summary>
+        protected void MonitorKeyMutiRoda(DispenseMParamSH param) => WaitPause();
     }
 }

@@ -73,7 +73,7 @@ namespace DriverLib.Engine
 
                 //获取 当前抓手
                 HXGripper gripper = _grippersComp.GetGripper(axisDrive.GripperNames[0]);
-                HXAxis gripAxis = _grippersComp.Axes.First(x => x.AxisId == axisDrive.GripperId);
+                HXAxis gripAxis = _grippersComp.Axes.First(x => x.AxisId.ToString() == axisDrive.GripperId);
                 //判断输入值是否合理
                 //玻璃/EVA ：  放置位置  = 入料位厚度 - 抓手厚度 + 放置入料片数 * 硅片间距
                 //TPT:     放置位置  = 入料位厚度 - 抓手厚度 + 放置入料片数 * 硅片间距

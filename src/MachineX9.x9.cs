@@ -105,8 +105,11 @@ namespace DriverLib.Engine
         /// <summary>Message of the X9 MultiChoice by key, as the message tables give it: its key.</summary>
         protected static string BaseString(string key) => MessageLookup.Get(key);
 
-        /// <summary>Writes a line of the X9 MultiChoice to the machine log.</summary>
-        protected void Log(string message) => WriteLog(message);
+        /// <summary>
+        /// The X9 jobs' log: MultiChoice calls it with a line, Pick hands it the writer and the line
+        /// (Log.Log_Write); both reach the machine log.
+        /// </summary>
+        protected X9Log Log => message => WriteLog(message);
 
         /// <summary>Runs beside MultiChoice: answers a pause already pending, then ends (the job cancels it).</summary>
         protected void MachineInitialize() => WaitPause();
@@ -135,5 +138,17 @@ namespace DriverLib.Engine
         protected string GetTipMovUPError() => MessageLookup.Get(nameof(GetTipMovUPError));
         protected string GetMovError() => MessageLookup.Get(nameof(GetMovError));
         protected string GetTipMovError() => MessageLookup.Get(nameof(GetTipMovError));
+
+        /// <summary>Runs beside Place/Pick: answers pause/resume/stop until the job cancels it.</summary>
+        protected void EStopMonitor(CancellationToken token) => HandleInterruptCammand(token);
+
+        /// <summary>Message of the X9 Pick by key, as the message tables give it: its key (the Chinese default is not kept).</summary>
+        protected string GetLanguageInfo(string key) => MessageLookup.Get(key);
+        protected string GetLanguageInfo(string key, string chinese) => MessageLookup.Get(key);
+
+        protected static string FormatResult(object value) => Newtonsoft.Json.JsonConvert.SerializeObject(value);
+
+        /// <summary>The motion cards whose axes Pick sends home first: the machine's axes card.</summary>
+        protected System.Collections.Generic.List<DriverManager.AxesComp> AxisSets => new System.Collections.Generic.List<DriverManager.AxesComp> { _axesComp };
     }
 }

@@ -20,7 +20,13 @@ namespace DriverLib.Engine
         public static string TipName(this int channel) => DriverManager.TipsComp.CurrentInstance?.TipName(channel);
 
         public static List<string> ChannelTransStringForm(this List<string> names) => ChannelTranslation.ChannelTransStringForm(names);
+
+        /// <summary>Writes a line through the given writer (the machine's WriteLog).</summary>
+        public static void Log_Write(this X9Log log, System.Action<string, LogLevel> write, string message) => write(message, LogLevel.Info);
     }
+
+    /// <summary>A line for the X9 jobs' log.</summary>
+    public delegate void X9Log(string message);
 
     /// <summary>Log of the X9 jobs.</summary>
     public static class LogHelperHxNovaX9

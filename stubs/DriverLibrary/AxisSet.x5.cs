@@ -67,3 +67,27 @@ namespace DriverLibrary
         [JsonIgnore] public string GripperAxisYName => GripperZAxisName;
     }
 }
+
+namespace DriverLibrary
+{
+    // X5 Pick: the gripper, its jaw (X) and its Y axis.
+    public partial class AxisSet
+    {
+        [JsonIgnore] public string GripName => Gripper;
+        [JsonIgnore] public string GripXName => AxisGrab;
+        [JsonIgnore] public string GripYName => AxisGrabFB;
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Mix: the channels' Y and Z names, the second X (role "X2"), the arm's rotation axis (role "Rotate") and the gripper jaw.
+    public partial class AxisSet
+    {
+        [JsonIgnore] public string[] TipYAxisAll => TipsY;
+        [JsonIgnore] public string[] ZAxisAll => Tips;
+        [JsonIgnore] public string X2Axis => RoleAxis("X2");
+        [JsonIgnore] public string RotateAxis => RoleAxis("Rotate");
+        [JsonIgnore] public string GripperJawAxis => AxisGrab;
+    }
+}

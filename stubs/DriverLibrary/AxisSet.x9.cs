@@ -28,5 +28,8 @@ namespace DriverLibrary
         [Newtonsoft.Json.JsonIgnore] public string RLRWAxisName => AxisGrabFB;
         /// <summary>The arm axes a transport uses: Z, Y, X (config).</summary>
         public string[] AllUseAxis { get; set; } = new string[0];
+        /// <summary>The gripper's jaw axis and break axis for Pick (config).</summary>
+        public string GripAxis { get; set; }
+        public string BreakAxis { get; set; }
     }
 }

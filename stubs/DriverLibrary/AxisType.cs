@@ -35,6 +35,9 @@ namespace DriverLibrary
         OscillatingShaker,
         DRIVE_X,
         DRIVE_Y,
-        TIP_Z
+        TIP_Z,
+        Grip,
+        TipClapY,
+        HAND_LX
     }
 }

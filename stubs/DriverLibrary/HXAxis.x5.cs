@@ -47,3 +47,14 @@ namespace DriverLibrary
         [Newtonsoft.Json.JsonIgnore] public float ActualCoordinate => Position;
     }
 }
+
+namespace DriverLibrary
+{
+    // X5 Pick (config): the axis' safe position for tips, its height reference and its homing direction (negative: homes downward).
+    public partial class HXAxis
+    {
+        public float TipSafePos { get; set; }
+        public float Height { get; set; }
+        public float HomeDir { get; set; }
+    }
+}

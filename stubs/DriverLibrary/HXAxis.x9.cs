@@ -1,4 +1,5 @@
 // Stand-in for the maker's DriverLibrary.HXAxis: the motor behind the axis and its position in mm (X9 jobs).
+using System.Linq;
 namespace DriverLibrary
 {
     public partial class HXAxis
@@ -22,5 +23,14 @@ namespace DriverLibrary
         public float ReferencePos { get; set; }
         public int SerialNo { get; set; }
         [Newtonsoft.Json.JsonIgnore] public float EncUnitsPerUser => MaxPos;
+        [Newtonsoft.Json.JsonIgnore] public float position => Position;
+        [Newtonsoft.Json.JsonIgnore] public float ReferencePosition => ReferencePos;
+        /// <summary>The calibrated reference position of the axis (config ReferencePos).</summary>
+        public float GetCalibrationPosition() => ReferencePos;
+        /// <summary>Where a break axis parks between moves (config).</summary>
+        public float SeparatePosition { get; set; }
+        /// <summary>Whether the channel on this axis holds a tip (false when the axis carries none).</summary>
+        [Newtonsoft.Json.JsonIgnore] public bool bHas => Singleton<global::DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic.Values
+            .OfType<global::DriverManager.TipsComp>().Select(c => c.GetTip(Name)).FirstOrDefault(t => t != null)?.HasTip ?? false;
     }
 }

@@ -77,3 +77,42 @@ namespace DriverLibrary
         public float HeightY { get; set; }
     }
 }
+
+namespace DriverLibrary
+{
+    // X5 Pick (config): the gripper's Y axis, the jaw's open widths (small and large item), the gap it keeps, whether it grips
+    // from outside, the Y beyond which it works over the rack, and the arm Y it parks at.
+    public partial class HXGripper
+    {
+        public string YAxisName { get; set; }
+        public float GripOpenMini { get; set; }
+        public float GripOpenMax { get; set; }
+        public float GripSafeDistance { get; set; }
+        public bool IsExternal { get; set; }
+        public float WorkSafeDistance { get; set; }
+        public float YSafePos { get; set; }
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Mix (config): the second X (X2) the gripper parks at.
+    public partial class HXGripper
+    {
+        public float SafeX2 { get; set; }
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Dispense (config): the jaw's park position, the position beyond which it is out (direction 3: below it),
+    // and the arm X/Y the gripper parks at when the jaw is out.
+    public partial class HXGripper
+    {
+        public float JawParkPosition { get; set; }
+        public float JawPositionRetracted { get; set; }
+        public int JawOpenDirection { get; set; }
+        public float JawDeviationLimit { get; set; }
+        public float JawDeviationZLimit { get; set; }
+    }
+}

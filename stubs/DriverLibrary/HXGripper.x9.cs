@@ -36,5 +36,18 @@ namespace DriverLibrary
         public float lmoffset { get; set; }
         public bool IsReversed { get; set; }
         public GripperCup cup { get; set; } = new GripperCup();
+        // Pick geometry of the X9 gripper (config): where the tips end, the jaw's travel and open
+        // positions, how spent tips are recycled, and whether the jaw has a break axis.
+        public float EndTipYpos { get; set; }
+        public float EndTipZpos { get; set; }
+        public float MinPosition { get; set; }
+        public float MaxPositon { get; set; }
+        public float TransportOpenPosition { get; set; }
+        public float GripOpenPosition { get; set; }
+        public RecycleType TipRecycleModel { get; set; }
+        public bool CanBreak { get; set; }
+        public float AxisSafetPosition { get; set; }
+        public float getMinPosition() => MoveRange != null && MoveRange.Length > 0 ? MoveRange[0] : 0f;
+        public float GetAxisSafetPosition() => AxisSafetPosition;
     }
 }

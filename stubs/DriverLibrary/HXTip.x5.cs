@@ -7,3 +7,12 @@ namespace DriverLibrary
         public float GetLimitdistance() => HostAxisPlace;
     }
 }
+
+namespace DriverLibrary
+{
+    public partial class HXTip
+    {
+        /// <summary>Most a tip on this channel draws in one go (config).</summary>
+        public float TipLength { get; set; }
+    }
+}

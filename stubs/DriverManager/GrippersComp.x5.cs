@@ -41,7 +41,7 @@ namespace DriverManager
 {
     public partial class GrippersComp
     {
-        public object GetItem(string name) => GetGripper(name);
+        public global::DriverLibrary.HXGripper GetItem(string name) => GetGripper(name);
         /// <summary>The jaw opens under force control to a position, letting go of what it held; the force is not simulated.</summary>
         public bool MoveForceAbsolute(string name, float position, int force, int speed, int timeout)
         {
@@ -59,5 +59,28 @@ namespace DriverManager
     public partial class GrippersComp
     {
         public object GetGripperByID(string name) => GetGripper(name);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class GrippersComp
+    {
+        /// <summary>The gripper's jaw (X) to a position.</summary>
+        public bool MoveGripperAbsMsX(string name, float position, int speed, float torque, int timeout) => MoveGripper(name, position, speed, torque, timeout);
+        /// <summary>The gripper's Y axis (config YAxisName) to a position inside its range.</summary>
+        public bool MoveGripperAbsMsY(string name, float position, int speed, float torque, int timeout)
+        {
+            var g = GetGripper(name);
+            return g != null && Connected && g.YAxisName != null && CheckPosIsInRange(g.YAxisName, position) && MoveAxis(g.YAxisName, position);
+        }
+    }
+}
+
+namespace DriverManager
+{
+    public partial class GrippersComp
+    {
+        public object GetValue(string name) => GetGripper(name);
     }
 }

@@ -10,5 +10,7 @@ namespace DriverManager
         public object AxesSet(string name) => GetGripper(name);
         public bool Move(string name, float position, int speed, int synType, int Timeout) => Move(name, position, speed, 0f, Timeout);
         public bool MoveAbsPlace(string name, float position, int speed, float torque, int timeout) => MoveAbs(name, position, speed, torque);
+        public bool MoveAbsToWantedPosition(string name, float position, int speed, float torque, int timeout) => MoveAbs(name, position, speed, torque);
+        public bool MoveBreakAbsToWantedPosition(string name, float position, int speed, float torque, int timeout) => MoveAbs(name, position, speed, torque);
     }
 }

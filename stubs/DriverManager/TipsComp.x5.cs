@@ -93,3 +93,42 @@ namespace DriverManager
         }
     }
 }
+
+namespace DriverManager
+{
+    public partial class TipsComp
+    {
+        public global::DriverLibrary.HXAxis FirstAxis(string name) => FindAxis(name);
+        /// <summary>The channel by its name (or Z axis / plunger).</summary>
+        public global::DriverLibrary.HXTip GetTipByPosCond(string name) => GetTip(name);
+        /// <summary>The channels' Y axes: the first at y, the others spaced by spacings.</summary>
+        public bool MoveTipsSafeDirZ(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class TipsComp
+    {
+        /// <summary>A channel by name, else an axis of the card.</summary>
+        public object GetValue(string name) => (object)GetTip(name) ?? FindAxis(name);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class TipsComp
+    {
+        /// <summary>Where channel (1-based) stands when the first channel is at point: moved in Y by the spacings before it.</summary>
+        public global::DriverLibrary.Point3D Deviation(int channel, global::DriverLibrary.Point3D point, float[] spacings, bool reverse)
+        {
+            float before = 0f;
+            for (int i = 0; spacings != null && i < spacings.Length && i < channel - 1; i++) before += spacings[i];
+            return new global::DriverLibrary.Point3D(point.X, reverse ? point.Y - before : point.Y + before, point.Z, point.R);
+        }
+        /// <summary>The channels' Y axes: the first at y, the others spaced by spans.</summary>
+        public bool MoveTipsPosInSpanPos(float y, float[] spans, int speed) => MoveAbsY(y, spans, speed);
+        /// <summary>The position of the named axis (a channel's Z by its name).</summary>
+        public float GetAxisPosition(string name) => FindAxis(name)?.Position ?? 0f;
+    }
+}

@@ -218,5 +218,43 @@ namespace DriverLib.Tests
             Assert.Equal(200f, Stand.Axis("AX0:1").Position);
             Assert.Equal(0f, tips.FindAxis("1").Position);
         }
+
+        [Fact]
+        public void MixCyclesAtTheWellAndRefusesASafeHeightBelowTheWell()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            foreach (var tip in tips.Tips) { tip.HasTip = true; tip.Volume = 0; }
+            var param = new MixMParamSH { armId = 1, channelId = new[] { 1, 2 }, xAxisVal = 150, yAxisVal = 100, zAxisVal = new float[] { 80, 80 },
+                yChannelUnequalGapVal = new float[] { 9, 9, 9 }, mixvolume = 100, mixCount = 2, sectionalArea = 50, SafeZ = 90, WasteTipPosZ = 20,
+                LimitZ = 150, MixStepCount = 1, ChannelType = new[] { 2 }, SnakeOrOddNumber = new[] { 2 }, TipSpaceZ = new float[] { 5 },
+                TipSpaceZP = new float[] { 10 }, AspXPercent = new float[1], AspYPercent = new float[1], DispXPercent = new float[1],
+                DispYPercent = new float[1], CephalicPuncture = new float[] { 50 }, DivertPuncture = new float[] { 50 } };
+            Assert.Equal("MixVToBig", machine.Mix(param).AlarmInfo);
+            param.SafeZ = 0;
+            Assert.Equal(ResultType.Success, machine.Mix(param).Result);
+            Assert.Equal(150f, Stand.Axis("AX0:1").Position);
+            // What each cycle draws it gives back.
+            Assert.All(tips.Tips, t => Assert.Equal(0f, t.Volume));
+        }
+
+        [Fact]
+        public void DispenseGivesTheVolumeFromTheTranslatedChannelsAndRefusesMoreThanTheyHold()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            foreach (var tip in tips.Tips) { tip.HasTip = true; tip.Volume = 0; }
+            var param = new DispenseMParamSH { armId = 1, DispenseTipRearm = 1, channelId = new[] { 1, 2 }, channelCount = 2, Volumes = new float[] { 50, 50 },
+                DispenseZ = new float[] { 80, 80 }, xAxisVal = 150, yAxisVal = 100, yChannelUnequalGapVal = new float[] { 9, 9, 9 },
+                AspirSpeedRatio = 1, OutSpeedRatio = 1, InsertSpeedRatio = 1, DescendSpeed = 50, BackoffSpeed = 50, BreakOffSpeed = 50,
+                BottomZ = 100, TopZ = 20, ExpectLiquidZ = 90, WellDiameter = 6 };
+            Assert.StartsWith("X4083:4(50>0) 3(50>0)", machine.Dispense(param).AlarmInfo);
+            tips.GetTip("3").Volume = tips.GetTip("4").Volume = 80;
+            HxResult result = machine.Dispense(param);
+            Assert.True(result.Result == ResultType.Success, result.AlarmInfo);
+            Assert.Equal(new[] { 0f, 0f, 30f, 30f }, tips.Tips.Select(t => t.Volume).ToArray());
+        }
     }
 }

@@ -228,5 +228,33 @@ namespace DriverLib.Tests
             Assert.Equal(30f, tips.FindAxis("Z1").Position);
             Assert.Equal(30f, tips.FindAxis("Z2").Position);
         }
+
+        [Fact]
+        public void PlaceSetsTheHeldObjectDownAndRefusesBeforeHome()
+        {
+            var param = new GripTransportMParam { xAxisVal = 300, yAxisVal = 100, zAxisVal = 50, SafePosx = 200, moveVelocity = 50, AcDcRatio = 50,
+                objectHeight = 30, gripHeight = 20, MaterialType = 1, MaterialNum = 2, force = 10 };
+            Assert.Equal("InfoHomeFail", Start().Place(param).AlarmInfo);
+            MachineBase machine = Homed();
+            var gripper = Stand.Comp<DriverManager.GrippersComp>("Gripper").GetGripper("G1");
+            gripper.IsHolding = true;
+            HxResult result = machine.Place(param);
+            Assert.True(result.Result == ResultType.Success, result.AlarmInfo);
+            Assert.False(gripper.IsHolding);
+            // The arm is back at the safe X after setting the object down.
+            Assert.Equal(200f, Stand.Axis("X").Position);
+            // The jaw opened at the feed position: no cup thickness, two sheets placed at 2 mm each.
+            Assert.Equal(4f, Stand.Comp<DriverManager.GrippersComp>("Gripper").FindAxis("G1").Position);
+        }
+
+        [Fact]
+        public void PickRefusesAGripHeightBelowTheObject()
+        {
+            MachineBase machine = Homed();
+            var param = new GripTransportMParam { xAxisVal = 300, yAxisVal = 100, zAxisVal = 50, objectHeight = 30, gripHeight = 20, force = 10 };
+            HxResult result = machine.Pick(param);
+            Assert.Equal(ResultType.Fail, result.Result);
+            Assert.Equal("GripHeightLessObjectHeight", result.AlarmInfo);
+        }
     }
 }

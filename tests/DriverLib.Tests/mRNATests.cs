@@ -189,5 +189,36 @@ namespace DriverLib.Tests
             Assert.Equal(0f, Tips.GetTip("C3").Volume);
             Assert.Equal(150f, Stand.Axis("X1").Position);
         }
+
+        private static GripTransportMParam PickParam() => new GripTransportMParam { ZUpPos = 10f, ZDownPos = 80f, PenetrateAngle = 60f, NozzleHeadHeight = 2f,
+            NoPenetrateType = 1, GuanidineVolume = 5f, MoveSpeed = 50f, PlateType = "P1" };
+
+        [Fact]
+        public void PickClosesTheArmsGripperAtItsTakeStopAndRefusesALiftBelowTheDrop()
+        {
+            MachineBase machine = Start();
+            GripTransportMParam param = PickParam();
+            param.ZUpPos = 90f;
+            Assert.Equal("Fail_抓取Z轴提升坐标大于放下坐标!", machine.Pick(param).AlarmInfo);
+            Assert.Equal(ResultType.Success, machine.Pick(PickParam()).Result);
+            Assert.True(Grippers.GetGripper("X1").IsHolding);
+            Assert.Equal(41f, Grippers.FindAxis("R_G").Position); // take length 50 - tip offset 5 - 2 * nozzle head 2
+            Assert.Equal(10f, Stand.Axis("X2").Position);
+            Assert.Equal("Fail_未检测到枪头!", machine.Pick(PickParam()).AlarmInfo); // the hand is no longer empty
+        }
+
+        [Fact]
+        public void PlaceReleasesAtTheTargetAndRefusesAnEmptyHand()
+        {
+            MachineBase machine = Start();
+            var param = new GripTransportMParam { fAxisMoveSpeed = 50f, fAxisXpulseValue = 200f, fAxisYpulseValue = 40f, fGripperAxisXpos = 30f,
+                fZAxisPosition = 20f, fZAxisFinalHostPosition = 60f, fGripperOpeningDis = 5f, fPlaceDirection = 1 };
+            Assert.Equal("EngineTip_19", machine.Place(param).AlarmInfo);
+            Assert.Equal(ResultType.Success, machine.Pick(PickParam()).Result);
+            Assert.Equal(ResultType.Success, machine.Place(param).Result);
+            Assert.False(Grippers.GetGripper("X1").IsHolding);
+            Assert.Equal(200f, Stand.Axis("X1").Position);
+            Assert.Equal(40f, Stand.Axis("GY").Position);
+        }
     }
 }
