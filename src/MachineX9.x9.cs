@@ -150,5 +150,39 @@ namespace DriverLib.Engine
 
         /// <summary>The motion cards whose axes Pick sends home first: the machine's axes card.</summary>
         protected System.Collections.Generic.List<DriverManager.AxesComp> AxisSets => new System.Collections.Generic.List<DriverManager.AxesComp> { _axesComp };
+
+        // Messages of the X9 Dispense, as the message tables give them: their keys.
+        protected string GetAspirateAirPressureErrorInfo() => MessageLookup.Get(nameof(GetAspirateAirPressureErrorInfo));
+        protected string GetAxisMoveToSafePosInfo() => MessageLookup.Get(nameof(GetAxisMoveToSafePosInfo));
+        protected string GetCheckParamInfo() => MessageLookup.Get(nameof(GetCheckParamInfo));
+        protected string GetDispenseParamWrongInfo() => MessageLookup.Get(nameof(GetDispenseParamWrongInfo));
+        protected string GetDispenseVolumeOutOfRangeInfo() => MessageLookup.Get(nameof(GetDispenseVolumeOutOfRangeInfo));
+        protected string GetDispenseZAxisHeightErrorInfo() => MessageLookup.Get(nameof(GetDispenseZAxisHeightErrorInfo));
+        protected string GetEMGStopInfo() => MessageLookup.Get(nameof(GetEMGStopInfo));
+        protected string GetGripperObjmoveErrorInfo() => MessageLookup.Get(nameof(GetGripperObjmoveErrorInfo));
+        protected string GetMixVelocityFailInfo() => MessageLookup.Get(nameof(GetMixVelocityFailInfo));
+        protected string GetNotDefineInfo() => MessageLookup.Get(nameof(GetNotDefineInfo));
+        protected string GetNotHomeInfo() => MessageLookup.Get(nameof(GetNotHomeInfo));
+        protected string GetNotInitializeInfo() => MessageLookup.Get(nameof(GetNotInitializeInfo));
+        protected string GetObjMove2SafeHeightErrorInfo() => MessageLookup.Get(nameof(GetObjMove2SafeHeightErrorInfo));
+        protected string GetParallelObjJudgeInMaxLengthInfo() => MessageLookup.Get(nameof(GetParallelObjJudgeInMaxLengthInfo));
+        protected string GetSOPALiquidDetErrorInfo() => MessageLookup.Get(nameof(GetSOPALiquidDetErrorInfo));
+        protected string GetShouldNotInstallTipInfo() => MessageLookup.Get(nameof(GetShouldNotInstallTipInfo));
+        protected string GetSopaHeightConflictDetectInfo() => MessageLookup.Get(nameof(GetSopaHeightConflictDetectInfo));
+        protected string GetStopDispenseOscErrorInfo() => MessageLookup.Get(nameof(GetStopDispenseOscErrorInfo));
+        protected string GetTipDispenseErrorInfo() => MessageLookup.Get(nameof(GetTipDispenseErrorInfo));
+        protected string GetTipDispenseFailInfo() => MessageLookup.Get(nameof(GetTipDispenseFailInfo));
+        protected string GetTipDispenseVelocityFailInfo() => MessageLookup.Get(nameof(GetTipDispenseVelocityFailInfo));
+        protected string GetTipMoveToSafePosInfo() => MessageLookup.Get(nameof(GetTipMoveToSafePosInfo));
+        protected string GetTipQuickCheckMoveInfo() => MessageLookup.Get(nameof(GetTipQuickCheckMoveInfo));
+        protected string GetTipsPosIsLimitErrorInfo() => MessageLookup.Get(nameof(GetTipsPosIsLimitErrorInfo));
+        protected string GetTouchTipMoveBackFailInfo() => MessageLookup.Get(nameof(GetTouchTipMoveBackFailInfo));
+        protected string GetTouchTipMoveFailInfo() => MessageLookup.Get(nameof(GetTouchTipMoveFailInfo));
+        protected string GetTouchTipMoveOutFailInfo() => MessageLookup.Get(nameof(GetTouchTipMoveOutFailInfo));
+        protected string GetXMoveToDstFailInfo() => MessageLookup.Get(nameof(GetXMoveToDstFailInfo));
+        protected string GetXmoveTimeoutInfo() => MessageLookup.Get(nameof(GetXmoveTimeoutInfo));
+        protected string GetYBCXmoveFailInfo() => MessageLookup.Get(nameof(GetYBCXmoveFailInfo));
+        protected string GetZMoveToDispensePosFailInfo() => MessageLookup.Get(nameof(GetZMoveToDispensePosFailInfo));
+        protected string GetZMoveToStopPointFailInfo() => MessageLookup.Get(nameof(GetZMoveToStopPointFailInfo));
     }
 }
