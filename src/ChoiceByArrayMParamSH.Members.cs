@@ -59,6 +59,43 @@ namespace DriverLib.Engine
         // Wraps each tip index into 1..tipCount, the tips in use.
         public void modDeliveryWellIndex(int tipCount) { if (TipsIndexs == null || tipCount <= 0) return; for (int i = 0; i < TipsIndexs.Length; i++) TipsIndexs[i] = (TipsIndexs[i] - 1) % tipCount + 1; }
     
+    
+
+        [JsonIgnore] public int ArmId { get => armId; set => armId = value; }
+        /// <summary>One sample point (X, Y, Z) per entry of TipNames (channels, 1-based).</summary>
+        [JsonIgnore] public float[] SampleBottlePosX { get => xAxisVal; set => xAxisVal = value; }
+        [JsonIgnore] public float[] SampleBottlePosY { get => yAxisVal; set => yAxisVal = value; }
+        [JsonIgnore] public float[] SampleBottlePosZ { get => zAxisVal; set => zAxisVal = value; }
+        [JsonIgnore] public int[] TipNames { get => channelId; set => channelId = value; }
+        [JsonIgnore] public int TipCount { get => channelCount; set => channelCount = value; }
+        [JsonIgnore] public float Z_SafePos { get => basezAxisVal; set => basezAxisVal = value; }
+        [JsonIgnore] public float TipMaxLength { get => currentLengthOfTip; set => currentLengthOfTip = value; }
+        [JsonIgnore] public float MixOffsetX { get => xAxisOffsetVal; set => xAxisOffsetVal = value; }
+        [JsonIgnore] public float MixOffsetY { get => yAxisOffsetVal; set => yAxisOffsetVal = value; }
+        public int CommandIndex { get; set; }
+        /// <summary>True: the heights come from the culture dish measured under CultureDishName.</summary>
+        public bool UseCultureDish { get; set; }
+        public float[] DishSeparation { get; set; }
+        /// <summary>Added to every sample height.</summary>
+        public float TailUpDeltaZ { get; set; }
+    
+
+        /// <summary>Pick points, one per entry of TipIds.</summary>
+        [JsonIgnore] public float[] X { get => xAxisVal; set => xAxisVal = value; }
+        [JsonIgnore] public float[] Y { get => yAxisVal; set => yAxisVal = value; }
+        [JsonIgnore] public float[] Z { get => zAxisVal; set => zAxisVal = value; }
+        [JsonIgnore] public int Count { get => channelCount; set => channelCount = value; }
+        [JsonIgnore] public float[] TipSeparationDistance { get => yChannelUnequalGapVal; set => yChannelUnequalGapVal = value; }
+        [JsonIgnore] public string CultureDish { get => latticeName; set => latticeName = value; }
+        [JsonIgnore] public float TipLen { get => currentLengthOfTip; set => currentLengthOfTip = value; }
+        [JsonIgnore] public float Safeheight { get => basezAxisVal; set => basezAxisVal = value; }
+        [JsonIgnore] public float TipDelta { get => zPressDownVal; set => zPressDownVal = value; }
+        [JsonIgnore] public int PickTipDelayTime { get => choiceAfterDelay; set => choiceAfterDelay = value; }
+        /// <summary>2: pick the next point while the last pick is being confirmed.</summary>
+        [JsonIgnore] public int PickMode { get => choiceActionMode; set => choiceActionMode = value; }
+        [JsonIgnore] public float PickTipXAxisForward { get => xAxisOffsetVal; set => xAxisOffsetVal = value; }
+        [JsonIgnore] public float PickTipTecForward { get => yAxisOffsetVal; set => yAxisOffsetVal = value; }
+    
     }
 
     // Members the base MultiChoice (MachineBase.2.cs) reads.

@@ -54,6 +54,46 @@ namespace DriverLib.Engine
         public float[] TipZs { get; set; }
         public int[] Tips { get; set; }
     
+    
+
+        /// <summary>Number of channels chosen; 0 is refused.</summary>
+        public int score { get; set; }
+        /// <summary>Chosen channels, 1-based.</summary>
+        public int[] tipsPosarr { get; set; } = new int[0];
+        /// <summary>Spacing between neighbouring channels; a negative one is refused.</summary>
+        public float[] TipsSeparation { get; set; } = new float[0];
+        /// <summary>Point of the first channel, and the lowering height of each chosen channel.</summary>
+        public float PositionX { get; set; }
+        public float PositionY { get; set; }
+        public float[] PositionZs { get; set; } = new float[0];
+        /// <summary>True: heights are taken from the measurement kept under LayoutName.</summary>
+        public bool isCanDowning { get; set; }
+        public string LayoutName { get; set; }
+        /// <summary>Written by the job: the mean height and the first channel's Y.</summary>
+        public float TipPitch { get; set; }
+        public float FirstTipY { get; set; }
+    
+
+        /// <summary>Number of substrate guide boards; 0 is refused.</summary>
+        public int BoardCount { get; set; }
+        /// <summary>Spacing of the stations under the channels; a 0 is refused.</summary>
+        public float[] StationSpacings { get; set; }
+        public float StartX { get; set; }
+        public float StartY { get; set; }
+        /// <summary>Lowering height per selected channel (the first seeds the find point).</summary>
+        public float[] PosZ { get; set; }
+        /// <summary>Selected channels, 1-based.</summary>
+        public int[] TipIds { get; set; }
+        public float SafeZ { get; set; }
+        public bool UseDistanceMeasure { get; set; }
+        /// <summary>Plate type, the key of the configured culture-dish distances.</summary>
+        public string PlateType { get; set; }
+        /// <summary>Dwell at the lowered height, in milliseconds.</summary>
+        public int DelayTime { get; set; }
+        /// <summary>Written by the job: mean find height and the first find point's Y.</summary>
+        public float AverageZ { get; set; }
+        public float FindPosY { get; set; }
+    
     }
 
     // Members the base Choice(ChoiceMParamSH) (MachineBase.32.cs) reads.

@@ -1,4 +1,5 @@
 // Values the T400 machine (MachineT400) reads from this parameter.
+using DriverLibrary;
 using Newtonsoft.Json;
 
 namespace DriverLib.Engine
@@ -274,6 +275,217 @@ namespace DriverLib.Engine
         public float zAcceleration { get; set; }
         public float zSpeed { get; set; }
     
+    
+
+        /// <summary>The arm (its id in ArmIds) and the selected channels (1-based).</summary>
+        [JsonIgnore] public int Type { get => armId; set => armId = value; }
+        [JsonIgnore] public int[] AxesIndex { get => channelId; set => channelId = value; }
+        /// <summary>Working Z of each channel (written back with the per-tip and detected levels).</summary>
+        [JsonIgnore] public float[] SourceMaterialVolumeOffset { get => zAxisVal; set => zAxisVal = value; }
+        public float[] SourceMaterialVolume { get; set; }
+        public bool SourceXYZIsNull { get; set; }
+        public int ExecuteState { get; set; }
+        public int tipsNum { get; set; }
+        public bool IsAsFillUp { get; set; }
+        public bool IsUseAirGap { get; set; }
+        public float AirGapVolume { get; set; }
+        public bool IsUseTrailingAirGap { get; set; }
+        public float TrailingAirGapVolume { get; set; }
+        public bool DispenseEnableSecondAir { get; set; }
+        public float SecondAirVolume { get; set; }
+        /// <summary>Travel height, and the well's top, bottom and base Z.</summary>
+        public float SourceHeight { get; set; }
+        public float SourceTopZ { get; set; }
+        public float SourceBottomZ { get; set; }
+        public float SourceBaseZ { get; set; }
+        public bool IsUseLLD { get; set; }
+        public bool IsUsepLLD { get; set; }
+        public int LLDMode { get; set; }
+        public float LLDSensitivity { get; set; }
+        public int ScanHeightFifoNum { get; set; }
+        public float SourceOffsetDistancePrecision { get; set; }
+        public float SourceOffsetDistanceForSetSensitivity { get; set; }
+        public float SourceWellLiquidLevelScanningSpeed { get; set; }
+        public float SourceWellLeaveSpeed { get; set; }
+        public int LiquidFollowMode { get; set; }
+        public float LiquidFollowRatio { get; set; }
+        public bool IsUseMix { get; set; }
+        public float MixMaxVolume { get; set; }
+        public float SourceMixOffsetDistance { get; set; }
+        public bool EnabledGoUpStep { get; set; }
+        /// <summary>Height modes (1: from the top, 2: from the bottom, other: the liquid level) and their offsets.</summary>
+        public int SourceGoUpStepHeight { get; set; }
+        public int PostDispenseGoUpStepHeight { get; set; }
+        public float PostDispenseGoUpSetp { get; set; }
+        public float PostDispenseSetpHeight { get; set; }
+        public float SourceDistanceWithOffset { get; set; }
+        public float SourceHeightWithOffset { get; set; }
+        public float SpeedOfAspirateMaterial { get; set; }
+        public float SpeedOfDispenseMaterial { get; set; }
+        public float SpeedOfPartialAspirateMaterial { get; set; }
+        public float SpeedOfMixAspirate { get; set; }
+        public float SpeedOfMixDispense { get; set; }
+        public bool IsUseDynamicDispense { get; set; }
+        public bool IsUseSourceTipAirGap { get; set; }
+        public float[] SourceTipAirGap { get; set; }
+        public bool IsUseSourceTipMoveDown { get; set; }
+        public float[] SourceTipMoveDown { get; set; }
+        public bool TouchTip { get; set; }
+        public int TouchTipPosition { get; set; }
+        public float TouchTipSpeed { get; set; }
+        public float SourceOffsetDistanceForTouchTip { get; set; }
+        /// <summary>Waits (ms) after the velocity set, after the dispense and between step-up moves.</summary>
+        public int WaitTimeOnSOPALiqScan { get; set; }
+        public int DispenseTipStandbyTimeoutMs { get; set; }
+        public int PostDispenseTimeOut { get; set; }
+    
+
+        /// <summary>Tip type (as text) whose channel Z gives the base height of the scan points.</summary>
+        public string basezAxisIdx { get; set; }
+        public Point3D pos200 { get; set; } = new Point3D();
+        public Point3D pos1000 { get; set; } = new Point3D();
+        public float zOffsetChoice200 { get; set; }
+        public float zOffsetChoice1000 { get; set; }
+        /// <summary>Row of the density-check table the scan fills.</summary>
+        public int dataId { get; set; }
+        /// <summary>Channels to scan, one bit each (bit i is channel i + 1), or XMotionConfig.HDIsTip_all.</summary>
+        public int tipState { get; set; }
+        /// <summary>Camera frame time in ms.</summary>
+        public int detectTime { get; set; }
+        public string tipType { get; set; }
+        public bool doFunctionTest { get; set; }
+    
+
+        /// <summary>Channels (1-based) that dispense, and the point of the first.</summary>
+        [JsonIgnore] public int[] GroupIndex { get => channelId; set => channelId = value; }
+        [JsonIgnore] public float Current_X { get => xAxisVal; set => xAxisVal = value; }
+        [JsonIgnore] public float Current_Y { get => yAxisVal; set => yAxisVal = value; }
+        [JsonIgnore] public float[] TipSpacings { get => yChannelUnequalGapVal; set => yChannelUnequalGapVal = value; }
+        /// <summary>1 once the channels were turned to the head's order.</summary>
+        public int ChannelOrder { get; set; }
+        public int StepIndex { get; set; }
+        /// <summary>Arm the channels belong to (its id).</summary>
+        public int DispenseTipRearm { get; set; }
+        /// <summary>Well heights: top, bottom is BottomZ, the expected liquid surface, and the detection end.</summary>
+        public float TopZ { get; set; }
+        public float ExpectLiquidZ { get; set; }
+        public float DetectEndZ { get; set; }
+        public int DetectMode { get; set; }
+        public float DetectSensitivity { get; set; }
+        public float LiquidDetThreshold { get; set; }
+        public bool UseDispenseThreshold { get; set; }
+        /// <summary>What channels without liquid do (1..5).</summary>
+        public int DetectFailAction { get; set; }
+        /// <summary>Speeds: down, back off, break off; aspirate/out/insert ratios; liquid following ratio.</summary>
+        public float DescendSpeed { get; set; }
+        public float BackoffSpeed { get; set; }
+        public float BreakOffSpeed { get; set; }
+        public float AspirSpeedRatio { get; set; }
+        public float OutSpeedRatio { get; set; }
+        public float InsertSpeedRatio { get; set; }
+        public float FollowRatio { get; set; }
+        /// <summary>Air drawn before and after the liquid.</summary>
+        public bool IsLeadingAir { get; set; }
+        public float LeadingAirVolume { get; set; }
+        public bool IsTrailingAir { get; set; }
+        public float TrailingAirVolume { get; set; }
+        /// <summary>Checks while dispensing: liquid and air, the volumes checked, retry and the pressure band.</summary>
+        public bool DispenseCheckEnable { get; set; }
+        public bool LiquidCheckEnable { get; set; }
+        public bool AirCheckEnable { get; set; }
+        public float[] DispenseDetVolumeArrary { get; set; }
+        public float[] AirDetQuantityInDispense { get; set; }
+        public bool AirDetReTry { get; set; }
+        public bool IsDDrPUM { get; set; }
+        public bool WaitPressureStable { get; set; }
+        public float PressureStableRange { get; set; }
+        public int PreDispenseDelay { get; set; }
+        public int PostDispenseDelay { get; set; }
+        /// <summary>Several dispense points across the well (percent of its radius).</summary>
+        public bool IsMultiPointDispense { get; set; }
+        public int DispensePointCount { get; set; }
+        public float[] DispenseXRatios { get; set; } = new float[0];
+        public float[] DispenseYRatios { get; set; } = new float[0];
+        /// <summary>Touching the wall afterwards.</summary>
+        public bool TipTouchEnable { get; set; }
+        public int TipTouchMode { get; set; }
+        public float TipTouchOffset { get; set; }
+        public float TipTouchSpeed { get; set; }
+        public int TipTouchDelay { get; set; }
+        public float TipTouchXRatio { get; set; }
+        public float TipTouchYRatio { get; set; }
+        /// <summary>Mixing after the dispense, per step.</summary>
+        public int MixStepCount { get; set; }
+        public bool IsMixFollow { get; set; }
+        public float MixMoveX { get; set; }
+        public float MixMoveY { get; set; }
+        public int[] MixAspiratePositionTypes { get; set; } = new int[0];
+        public int[] MixDispensePositionTypes { get; set; } = new int[0];
+        public float[] MixAspirateOffsets { get; set; } = new float[0];
+        public float[] MixDispenseOffsets { get; set; } = new float[0];
+        public float[] MixAspirateSpeeds { get; set; } = new float[0];
+        public float[] MixDispenseSpeeds { get; set; } = new float[0];
+        public float[] MixAspirateXRatios { get; set; } = new float[0];
+        public float[] MixAspirateYRatios { get; set; } = new float[0];
+        public float[] MixDispenseXRatios { get; set; } = new float[0];
+        public float[] MixDispenseYRatios { get; set; } = new float[0];
+        /// <summary>Written by the job: the mean X and each channel's Z of the dispense points.</summary>
+        public float OutCoordinateX { get; set; }
+        public float[] OutCoordinateZ { get; set; }
+    
+
+        public bool AddLeadingAirGap { get; set; }
+        public bool AddTrailingAirGap { get; set; }
+        public float AverageTipZ { get; set; }
+        public float[] ClotThresholds { get; set; }
+        public float ContainerBottomZ { get; set; }
+        public float ContainerDiameter { get; set; }
+        public float ContainerTopZ { get; set; }
+        public bool DispenseAll { get; set; }
+        public float DispenseBreakOffSpeed { get; set; }
+        public float DispenseFlowRate { get; set; }
+        public float[] DispenseHeights { get; set; }
+        public float DispenseStopSpeed { get; set; }
+        public float[] EmptyThresholds { get; set; }
+        public bool EnableClotDetect { get; set; }
+        public bool EnableDispenseCheck { get; set; }
+        public bool EnableEmptyDetect { get; set; }
+        public bool EnableLiquidDetect { get; set; }
+        public bool EnableLiquidFollow { get; set; }
+        public bool EnableMix { get; set; }
+        public bool EnableMultiPoint { get; set; }
+        public bool EnableTouchTip { get; set; }
+        public float FollowXOffset { get; set; }
+        public float FollowYOffset { get; set; }
+        public float LiquidDetectLimitZ { get; set; }
+        public int LiquidDetectMode { get; set; }
+        public int LiquidDetectRetryTimes { get; set; }
+        public float LiquidDetectSensitivity { get; set; }
+        public float LiquidDetectStartZ { get; set; }
+        public int LiquidFailMode { get; set; }
+        public float LiquidFollowDistance { get; set; }
+        public float MaxDepthZ { get; set; }
+        public int[] MixAspiratePositionModes { get; set; }
+        public float[] MixAspirateXPercents { get; set; }
+        public float[] MixAspirateYPercents { get; set; }
+        public int[] MixDispensePositionModes { get; set; }
+        public float[] MixDispenseXPercents { get; set; }
+        public float[] MixDispenseYPercents { get; set; }
+        public bool MixFollowLiquid { get; set; }
+        public float PressureRecoverValue { get; set; }
+        public float SafeReferenceZ { get; set; }
+        public int TaskId { get; set; }
+        public int TipOrder { get; set; }
+        public float[] TipZs { get; set; }
+        public int[] Tips { get; set; }
+        public int TouchTipDelay { get; set; }
+        public float TouchTipDistance { get; set; }
+        public int TouchTipMode { get; set; }
+        public float VolumePerMillimeter { get; set; }
+        public bool WaitPressureRecover { get; set; }
+        public float ZMoveSpeed { get; set; }
+        public float ZRetractSpeed { get; set; }
+    
     }
 
     // Names the NucleicAcid_1 / NucleicAcid_2 / mRNA machines read. An alias reads and writes
@@ -285,4 +497,8 @@ namespace DriverLib.Engine
 
     // Second names that MachineBase.Dispense(DispenseMParamSH) reads; each one reads and writes
     // the property of the first name, so there is one store per value.
+
+    // Names MachineElisa.Dispense reads (a source-well pipetting step: move, optional LLD, dispense,
+    // mix, step-up and touch tip). An alias reads and writes the first-commit member (one store per
+    // value); the others are values only this machine takes.
 }

@@ -185,6 +185,92 @@ namespace DriverLib.Engine
         public float TargetPositionY { get; set; }
         public float TargetPositionZ { get; set; }
     
+    
+
+        /// <summary>The place point: arm X, arm Y, the place depth (Z) and the safe height.</summary>
+        [JsonIgnore] public float GripDeckGap { get => xAxisVal; set => xAxisVal = value; }
+        [JsonIgnore] public float InResetOutGap { get => yAxisVal; set => yAxisVal = value; }
+        [JsonIgnore] public float FinishByPass { get => zAxisVal; set => zAxisVal = value; }
+        [JsonIgnore] public float SafeGap { get => basezAxisVal; set => basezAxisVal = value; }
+        /// <summary>Gripper axis target while carrying, the extra width it opens by, and the XY offset of the approach point.</summary>
+        public float GXPulse { get; set; }
+        public float GripWidth { get; set; }
+        public float GripXPos { get; set; }
+        public float GripZPos { get; set; }
+        /// <summary>Height above the place depth from which the last approach is made (0: a fixed 20).</summary>
+        public float GripDistance { get; set; }
+        /// <summary>Release: below 3 the first open width, else the second; the offset is added per jaw.</summary>
+        public float OpenMode { get; set; }
+        public float OpenOffset { get; set; }
+
+        // MachineElisa.Pick: the tube point (X, Y, depth Z and its safe Z), the gripper Y safe
+        // position, the speed, the jaw distances and the collet drop/pick offsets.
+        [JsonIgnore] public float DestinationTubeX { get => xAxisVal; set => xAxisVal = value; }
+        [JsonIgnore] public float DestinationTubeY { get => yAxisVal; set => yAxisVal = value; }
+        [JsonIgnore] public float DestinationTubeZ { get => zAxisVal; set => zAxisVal = value; }
+        [JsonIgnore] public float DestinationTubeZSafe { get => basezAxisVal; set => basezAxisVal = value; }
+        [JsonIgnore] public float GripperV { get => gripSpeed; set => gripSpeed = value; }
+        public float SourceTubeZSafe { get; set; }
+        public float DestinationTubeGripperJawsDistance { get; set; }
+        public float TipGripperDistance { get; set; }
+        public float GripperOpenDistance { get; set; }
+        /// <summary>Passed as the last argument of the closing move; must not be 0.</summary>
+        public float RandomOffsetRangeX { get; set; }
+        public bool IsGripperFirst { get; set; }
+        public float ColletDropHeight { get; set; }
+        public float ColletDropXDistance { get; set; }
+        public float ColletDropYDistance { get; set; }
+        public float ColletPickHeight { get; set; }
+    
+
+        /// <summary>Arm X and Y of the place point.</summary>
+        [JsonIgnore] public float TransferPlacePositionZ { get => xAxisVal; set => xAxisVal = value; }
+        [JsonIgnore] public float TransferGripPositionY { get => yAxisVal; set => yAxisVal = value; }
+        /// <summary>Arm Z: the place depth and the safe height.</summary>
+        [JsonIgnore] public float GetFeedbackForceMax { get => zAxisVal; set => zAxisVal = value; }
+        [JsonIgnore] public float GetFeedbackForceMin { get => basezAxisVal; set => basezAxisVal = value; }
+        /// <summary>Speed of the moves.</summary>
+        [JsonIgnore] public float Pressure { get => gripSpeed; set => gripSpeed = value; }
+        /// <summary>Gripper axis position over the rack, and the offsets added to it and to arm X.</summary>
+        public float HighBulkPlacePos { get; set; }
+        public float OffsetGripper { get; set; }
+        public float OffsetX { get; set; }
+        /// <summary>Gap the jaw opens by beyond the tube on each side.</summary>
+        public float GSFromBulkBottom { get; set; }
+        /// <summary>Below 3: the bottom rack; otherwise the top rack.</summary>
+        public int PlaceAndGripAlias { get; set; }
+    
+
+        [JsonIgnore] public float Posx { get => xAxisVal; set => xAxisVal = value; }
+        [JsonIgnore] public float Posy { get => yAxisVal; set => yAxisVal = value; }
+        [JsonIgnore] public float PosZ { get => zAxisVal; set => zAxisVal = value; }
+        [JsonIgnore] public float gripWidth { get => objectWidth; set => objectWidth = value; }
+        /// <summary>Speed of the gripper moves, and the arm speed ratio (acceleration/deceleration) of the arm moves.</summary>
+        public int moveVelocity { get; set; }
+        public float AcDcRatio { get; set; }
+        /// <summary>X the arm retreats to before approaching Posx; not beyond Posx.</summary>
+        public float SafePosx { get; set; }
+        public float axisYpos { get; set; }
+        public float axisZpos { get; set; }
+        public float objectHeight { get; set; }
+        public float gripHeight { get; set; }
+        public float gripLength { get; set; }
+        public float gripOffset { get; set; }
+        public float force { get; set; }
+        public float breakDistance { get; set; }
+        public float releaseDistance { get; set; }
+        public float xOffset { get; set; }
+        public float yOffset { get; set; }
+        public float zOffset { get; set; }
+        public float IncreaseX { get; set; }
+        public float IncreaseY { get; set; }
+        public float ExcessY { get; set; }
+        public float PitchD { get; set; }
+        public float ThicknessMaterialSource { get; set; }
+        /// <summary>Below 3: glass/EVA; otherwise TPT; and the number of sheets already placed.</summary>
+        public int MaterialType { get; set; }
+        public int MaterialNum { get; set; }
+    
     }
 
     // Second name that MachineBase.Transfer reads: the transport kind (1 swing, 2 up/down) is the grip model.
@@ -203,4 +289,32 @@ namespace DriverLib.Engine
 
     // Names MachineT200.Place reads. An alias reads and writes the existing member (one store per
     // value); the others are values only this machine takes.
+
+    // Names MachineElisa.Place reads. An alias reads and writes the first-commit member (one store
+    // per value); the others are values only this machine takes.
+
+}
+
+namespace DriverLib.Engine
+{
+    // X5 Pick: the item point (arm X, Y, the Z band ItemY1..ItemY2 and its offset), the gripper Y at the item and above it,
+    // the jaw's gap and the item size class, the safe distance and the gripper Y tilt.
+    public partial class GripTransportMParam
+    {
+        public float ItemX { get; set; }
+        public float ItemY { get; set; }
+        public float ItemY1 { get; set; }
+        public float ItemY2 { get; set; }
+        public float ItemY2Offset { get; set; }
+        public float ItemYTop { get; set; }
+        public float ItemZ { get; set; }
+        public float ItemZTop { get; set; }
+        public float ItemSZ { get; set; }
+        /// <summary>Below 3: the small opening; otherwise the large one.</summary>
+        public int ItemZNum { get; set; }
+        public float ItemZDistance { get; set; }
+        /// <summary>Gap kept while carrying; 0 is refused.</summary>
+        public float TransportSafeDistance { get; set; }
+        public float AngleZ { get; set; }
+    }
 }

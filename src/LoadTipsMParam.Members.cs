@@ -1,5 +1,7 @@
 
 using Newtonsoft.Json;
+using System.Collections.Generic;
+using System;
 
 namespace DriverLib.Engine
 {
@@ -50,6 +52,18 @@ namespace DriverLib.Engine
         [JsonIgnore] public float NzzOffset { get => zAxisVal; set => zAxisVal = value; }
         [JsonIgnore] public float DownOffset { get => basezAxisVal; set => basezAxisVal = value; }
     
+    
+
+        public float platformOffset { get; set; }
+        public int isHaveMachine { get; set; }
+        public int speed { get; set; }
+        public int acc { get; set; }
+        public List<Tuple<float, float>> nozzleInterval { get; set; } = new List<Tuple<float, float>>();
+        public List<int> usedTips { get; set; } = new List<int>();
+        public int[] tipFeedback { get; set; } = new int[12];
+        public float[] pressSize { get; set; } = new float[1];
+        public float[] grabSinglePosition { get; set; } = new float[2];
+    
     }
 
     // Second names that MachineBase.LoadTip(LoadTipsMParam) reads; each one reads and writes the
@@ -72,4 +86,9 @@ namespace DriverLib.Engine
 
     // LoadTipHead (MachineT200.11) takes a LoadTipsMParam as its MParam. Second names that
     // MachineT200.LoadTip reads: each reads and writes the property of the first name.
+
+    // What LoadTipHead (MachineT200.11) reads: the platform offset (must be 0), whether a machine
+    // does the loading (0: the gripper does), speed and acceleration, the nozzle points (x, y) of the
+    // 12 nozzles, the tips to load and each nozzle's feedback (1 loaded), the press size and the grab
+    // press position with its limit.
 }

@@ -743,6 +743,14 @@ namespace DriverLib.Engine
             => param == null || param.desenable == null || param.desenable.Length == 0
                || param.zpos == null || param.zpos.Length < param.desenable.Length;
     
+    
+
+        /// <summary>
+        /// Builds and runs the machine's action sequence (the scan of the product under the camera).
+        /// The base machine has none; a model with a scan overrides it.
+        /// </summary>
+        public virtual void ExcuteActions() { }
+    
     }
 
     /// <summary>

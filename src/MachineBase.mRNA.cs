@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
 using static DriverLib.Engine.Machine.X5.CombinedFunction.ChannelTranslation;
-using Newtonsoft.Json.Linq;
 
 
 namespace DriverLib.Engine

@@ -1,15 +1,13 @@
-using System;
+
+using DriverLibrary.Device.ZMotionIO;
+using DriverLibrary;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using DriverLibrary;
+using System;
 
 namespace DriverLib.Engine
 {
-    /// <summary>
-    /// Members the X3 jobs call that no part of the class declares: its message keys (each
-    /// returns its own name, as the message tables do), the IO names of its status bits, its
-    /// axis roles and the small helpers its jobs share.
-    /// </summary>
     public partial class MachineX3
     {
         /// <summary>Message keys of the X3 jobs' failures.</summary>
@@ -188,7 +186,53 @@ namespace DriverLib.Engine
             int i = Math.Min(Array.IndexOf(p.Index1_6, channel), p.Positions.Length - 1);
             return new Point3D(p.Pos[0], p.Pos[1] + (channel - 1) * p.yChannelGapVal, p.Positions[Math.Max(i, 0)]);
         }
+    
+
+        /// <summary>The parameter of the scan sequence; the host sets it before ExcuteActions.</summary>
+        public DispenseMParamSH Ph3Param { get; set; }
+
+        /// <summary>Axis set of the scan: arm 1, which names the channel axes and the grab axes.</summary>
+        protected AxisSet _hotelAxisSet => _axesComp?.GetComponentValue<AxisSet>(1);
+
+        /// <summary>The card whose soft digital inputs trigger the camera: the motion card.</summary>
+        protected DriverManager.AxesComp _dipcomp => _axesComp;
+
+        /// <summary>Distance a channel Z is lifted back by before a scan (nothing in the tree gives another value).</summary>
+        protected float Z_Rest_Pos = 10f;
+
+        private readonly object _mtx = new object();
+        protected CancellationTokenSource _cancellationScanTipSource = new CancellationTokenSource();
+        protected CancellationTokenSource _cancellationScanSource = new CancellationTokenSource();
+
+        /// <summary>Set when an interrupt must be handled at the next cancel check of a scan.</summary>
+        public bool IsInterrupting { get; set; }
+
+        /// <summary>
+        /// Runs the steps of an action list in order; the first step that does not succeed ends the
+        /// list, and its code is returned.
+        /// </summary>
+        protected ErrCode ExecuteActionList(List<ActionBase> actionList)
+        {
+            for (int i = 0; i < actionList.Count; i++)
+            {
+                ErrCode code = actionList[i].Execute();
+                if (code != ErrCode.Success)
+                {
+                    WriteLog("ExecuteActionList: step " + (i + 1) + " (" + actionList[i].GetType().Name + ") " + code);
+                    return code;
+                }
+            }
+            return ErrCode.Success;
+        }
+    
     }
+
+    /// <summary>
+    /// Members the X3 jobs call that no part of the class declares: its message keys (each
+    /// returns its own name, as the message tables do), the IO names of its status bits, its
+    /// axis roles and the small helpers its jobs share.
+    /// </summary>
+
 
     /// <summary>
     /// The X3 jobs' debug log line (called as this.Debug, so inside the class the name Debug still
@@ -198,4 +242,6 @@ namespace DriverLib.Engine
     {
         public static void Debug(this MachineX3 machine, string message) => machine.WriteLog(message);
     }
+
+    /// <summary>Members the X3 scan sequence (ExcuteActions) calls that no part of the class declares.</summary>
 }

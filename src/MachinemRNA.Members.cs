@@ -1,18 +1,17 @@
-using System;
+
+using DriverLib.Engine.Machine.X5.CombinedFunction;
+using DriverLibrary;
+using DriverManager;
+using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Threading;
-using DriverLibrary;
-using DriverManager;
-using DriverLib.Engine.Machine.X5.CombinedFunction;
+using System;
 
 namespace DriverLib.Engine
 {
-    /// <summary>
-    /// The helpers the mRNA jobs call: logging, message lookups (every text is its key, as in the other
-    /// message tables), the result flag of the step sequences and the background watch of a move.
-    /// </summary>
     public partial class MachinemRNA
     {
         /// <summary>The outcome of the last device step of HomeZ.</summary>
@@ -54,7 +53,68 @@ namespace DriverLib.Engine
             if (currentInterruptCammand == InterruptCammand.Stop)
                 _axesComp?.StopMoveAll();
         }
+    
+
+        /// <summary>The arm the head and its grabbers ride on: the machine's first arm.</summary>
+        private AxisSet CurrentArm => _axesComp?.GetArmAxisSet(1);
+        /// <summary>The arm's X axis, moved to line the head up with the main grabber.</summary>
+        private string curAxes => CurrentArm?.X;
+        /// <summary>The gripper-card X axis of the arm.</summary>
+        private string curXName => CurrentArm?.GripperXAxisName;
+        private string GetXName() => CurrentArm?.X;
+        private string GetYName() => CurrentArm?.Y;
+        private string GetZName() => CurrentArm?.Z;
+
+        /// <summary>A value as the log shows it (JSON).</summary>
+        private static string ToStr(object value) => JsonConvert.SerializeObject(value);
+
+        /// <summary>The position of the named axis on the motion card, else on the tips card.</summary>
+        private float GetAxisPosition(string axisName) => (_axesComp?.FindAxis(axisName) ?? _tipsComp?.FindAxis(axisName))?.Position ?? 0f;
+        /// <summary>The position of a gripper's jaw axis.</summary>
+        private float GetAxisPosition(HXGripper gripper) => _grippersComp?.FindAxis(gripper?.AxisName)?.Position ?? gripper?.Position ?? 0f;
+
+        /// <summary>The channels of a tip list, by name, as the current moving tips.</summary>
+        private void SetCurrentMoveTipNames(TipList tips, bool isClearOthers) => base.SetCurrentMoveTipNames(tips?.Select(t => t.Name).ToList(), isClearOthers);
+
+        /// <summary>Whether every axis of the list is on the motion card and not in alarm.</summary>
+        private bool CheckAxis(List<AxisPos> axisPos) => axisPos.All(p => _axesComp.FindAxis(p.AxisName) is HXAxis a && !a.IsAlarm);
+
+        /// <summary>Moves Z and Y of the arm together to their absolute targets.</summary>
+        private static bool XYZAxesAbsMove(AxesComp axesComp, string zName, string yName, float zPos, float yPos, int speed, bool wait)
+            => axesComp.AbsMove(zName, yName, zPos, yPos, speed, wait);
+        /// <summary>Moves an X axis to an absolute target without taking the move lock.</summary>
+        private static bool AxesMoveAbsXWithOutLock(AxesComp axesComp, string xName, float position, int speed, bool wait, int timeout)
+            => axesComp.AbsMove(xName, position, speed, wait, timeout);
+        /// <summary>Moves an X axis by a distance from where it stands, without taking the move lock.</summary>
+        private static bool AxesMoveRelXWithOutLock(AxesComp axesComp, string xName, float distance, int speed, bool wait, int timeout)
+        {
+            HXAxis axis = axesComp.FindAxis(xName);
+            return axis != null && axesComp.AbsMove(xName, axis.Position + distance, speed, wait, timeout);
+        }
+
+        /// <summary>Homes the arm's gripper once the given task (if any) is done, unless the token is cancelled first.</summary>
+        private void GripperHoming(Task before, CancellationToken token)
+        {
+            before?.Wait(token);
+            if (token.IsCancellationRequested) return;
+            string gripper = CurrentArm?.Gripper;
+            if (gripper != null) _grippersComp.HomeGripper(gripper, 60);
+        }
+
+        /// <summary>Ends the background work of a job and stops every axis, whether or not a move is still running.</summary>
+        private void EmergencyStop_Anyway(CancellationTokenSource source)
+        {
+            source?.Cancel();
+            _axesComp?.StopMoveAll();
+        }
+    
     }
+
+    /// <summary>
+    /// The helpers the mRNA jobs call: logging, message lookups (every text is its key, as in the other
+    /// message tables), the result flag of the step sequences and the background watch of a move.
+    /// </summary>
+
 
     public partial class MachinemRNA
     {
@@ -241,4 +301,8 @@ namespace DriverLib.Engine
         }
     }
 
+    /// <summary>
+    /// The helpers UnloadTip (MachineBase.mRNA.cs) calls: the arm it works with (the machine's first arm), its axis names,
+    /// the moves it makes without the move lock, the gripper homing it runs beside its moves and the stop at its end.
+    /// </summary>
 }

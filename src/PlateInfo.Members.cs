@@ -1,11 +1,8 @@
+
 using System.Collections.Generic;
 
 namespace DriverLib.Engine
 {
-    /// <summary>
-    /// The rest of PlateInfo, as its callers use it: the plate calibration read from Config.xml
-    /// (heights, hole positions, holders) and the teach points.
-    /// </summary>
     public partial class PlateInfo
     {
         public int Id { get; set; }
@@ -39,5 +36,22 @@ namespace DriverLib.Engine
 
         /// <summary>A plate with no id (0), used until a real plate is known.</summary>
         public static PlateInfo DefaultInstance() => new PlateInfo();
+    
+
+        /// <summary>The calibrated plate's name and its Z offset (OpenTubeCap takes the offset of the plate of that name).</summary>
+        public string PlateName { get; set; }
+        public float OffsetZ { get; set; }
+        [Newtonsoft.Json.JsonIgnore] public string Name { get => PlateName; set => PlateName = value; }
+    
+
+        /// <summary>The plate's calibration sensors: the presence sensors of its holders.</summary>
+        public string[] CorrectDO { get => HolderNames; set => HolderNames = value; }
+        public string[] DIAllCalibration { get => HolderNames; set => HolderNames = value; }
+    
     }
+
+    /// <summary>
+    /// The rest of PlateInfo, as its callers use it: the plate calibration read from Config.xml
+    /// (heights, hole positions, holders) and the teach points.
+    /// </summary>
 }

@@ -70,6 +70,43 @@ namespace DriverLib.Engine
         public int RowEnd { get; set; }
         public float RowStart { get; set; }
     
+    
+
+        /// <summary>Key under which the readings are kept (globalCultureDistanceMap).</summary>
+        public string ClassCode { get; set; }
+        /// <summary>1: a rack is on the deck and the points are given; otherwise a grid is scanned.</summary>
+        public int UltrasonicMeasureMode { get; set; }
+        public float ScanPointXStart { get; set; }
+        public float ScanPointYStart { get; set; }
+        /// <summary>Rack mode: the points' X and Y offsets from the start, paired by index.</summary>
+        public float[] RackChangeScanPoint { get; set; } = new float[0];
+        public float[] ScanPointHeight { get; set; } = new float[0];
+        /// <summary>1: pictures are taken while the rack is measured.</summary>
+        public int IsAchieveAllPic { get; set; }
+        /// <summary>Grid mode: rows, columns, left/top margins and X/Y spacing (GetMeasurePoint's order).</summary>
+        public float MeasurementPointNum { get; set; }
+        public float MeasurementRowNum { get; set; }
+        public float MeasureRowDis { get; set; }
+        public float MeasureMentColNum { get; set; }
+        public float MeasureColDis { get; set; }
+        public float MeasurementPointDistance { get; set; }
+    
+
+        /// <summary>Plate (tray) type: the key the readings are stored under.</summary>
+        [JsonIgnore] public string TrayType { get => latticeName; set => latticeName = value; }
+        /// <summary>1: measure the listed points; otherwise a grid over the plate.</summary>
+        [JsonIgnore] public int culture { get => ultrasonicObjectType; set => ultrasonicObjectType = value; }
+        [JsonIgnore] public float PosX { get => objectCenterXVal; set => objectCenterXVal = value; }
+        [JsonIgnore] public float PosY { get => objectCenterYVal; set => objectCenterYVal = value; }
+        [JsonIgnore] public float[] WidthRows { get => objectDividePointXVal; set => objectDividePointXVal = value; }
+        [JsonIgnore] public float[] LengthCouloms { get => objectDividePointYVal; set => objectDividePointYVal = value; }
+        [JsonIgnore] public float Rows { get => BL; set => BL = value; }
+        [JsonIgnore] public float Columns { get => BW; set => BW = value; }
+        [JsonIgnore] public float RowSpace { get => EL; set => EL = value; }
+        [JsonIgnore] public float ColumnSpace { get => EW; set => EW = value; }
+        [JsonIgnore] public float RowMargin { get => WL; set => WL = value; }
+        [JsonIgnore] public float ColumnMargin { get => WW; set => WW = value; }
+    
     }
 
     // Members the base DistanceMeasure(UltrasonicMParam) (MachineBase.4.cs) reads.

@@ -33,6 +33,17 @@ namespace DriverLib.Engine
         public float JzzDelt_z { get; set; }
         public bool sameJzzpos { get; set; }
     
+    
+
+        [JsonIgnore] public float AX { get => xAxisVal; set => xAxisVal = value; }
+        [JsonIgnore] public float AY { get => yAxisVal; set => yAxisVal = value; }
+        [JsonIgnore] public float AZ { get => zAxisVal; set => zAxisVal = value; }
+        [JsonIgnore] public float SafeZ { get => basezAxisVal; set => basezAxisVal = value; }
+        [JsonIgnore] public bool IsInit { get => isPullTip; set => isPullTip = value; }
+        [JsonIgnore] public float offsetX { get => pull_offset_x; set => pull_offset_x = value; }
+        [JsonIgnore] public float offsetY { get => pull_offset_y; set => pull_offset_y = value; }
+        [JsonIgnore] public float offsetZ { get => pull_offset_z; set => pull_offset_z = value; }
+    
     }
 
     // Second names that MachineBase.UnloadTip(UnloadTipsMParam) reads; each one reads and writes
@@ -47,4 +58,6 @@ namespace DriverLib.Engine
 
     // Settings the Lite200 machine (MachineLite200) reads from this parameter. A second name of a
     // value that already has a store reads and writes that store.
+
+    // Names the T200 machine's UnloadTip reads: the rack position, the safe height and the pull-off offset.
 }

@@ -21,7 +21,7 @@ namespace DriverLib.Engine
         public float Immersion { get; set; }
         public int ImmersionNum { get; set; }
         public float[] ImmersionVolume { get; set; }
-        public float[] Location { get; set; }
+        public Point3D[] Location { get; set; }
         public float[] Offset { get; set; }
         public float SafeVol { get; set; }
         public float[] Volume { get; set; }
@@ -87,6 +87,46 @@ namespace DriverLib.Engine
         public float Y { get; set; }
         public float Z { get; set; }
     
+    
+
+        public int Id { get; set; }
+        public float Span { get; set; }
+        public bool IsShake { get; set; }
+        public float ShakeX { get; set; }
+        public float ShakeY { get; set; }
+        public float ShakeZ { get; set; }
+    
+
+        [JsonIgnore] public int ChannelCount { get => channelCount; set => channelCount = value; }
+        /// <summary>Channels (1-based) whose tips are dropped.</summary>
+        [JsonIgnore] public int[] tipChannels { get => channelId; set => channelId = value; }
+        /// <summary>Drop height of each channel.</summary>
+        [JsonIgnore] public float[] Zs { get => zAxisVal; set => zAxisVal = value; }
+        [JsonIgnore] public float[] SeplistFixingArmCollect { get => yChannelUnequalGapVal; set => yChannelUnequalGapVal = value; }
+        /// <summary>After the drop: X moved by ScrapeOffsetX while the channels rise by ScrapeLiftZ.</summary>
+        public bool NeedScrape { get; set; }
+        public float ScrapeOffsetX { get; set; }
+        public float ScrapeLiftZ { get; set; }
+        /// <summary>Written by the job: mean Y and per-channel positions of the drop points.</summary>
+        public float AverageY { get; set; }
+        public float[] TipYs { get; set; }
+    
+
+        [JsonIgnore] public float XPos { get => xAxisVal; set => xAxisVal = value; }
+        [JsonIgnore] public float YPos { get => yAxisVal; set => yAxisVal = value; }
+        [JsonIgnore] public float[] ZPos { get => zAxisVal; set => zAxisVal = value; }
+        /// <summary>Channels (1-based) whose tips are dropped.</summary>
+        [JsonIgnore] public int[] TipsPosInDisk { get => channelId; set => channelId = value; }
+        [JsonIgnore] public float[] SeparationDistance { get => yChannelUnequalGapVal; set => yChannelUnequalGapVal = value; }
+        /// <summary>Height the channels are raised to before and after the drop; not above the lowest ZPos.</summary>
+        public float SafeZPos { get; set; }
+        /// <summary>Second press: X shifted by PosIterOffset when IsPosIterPerform is set.</summary>
+        public bool IsPosIterPerform { get; set; }
+        public float PosIterOffset { get; set; }
+        /// <summary>Written by the job: mean and per-channel positions of the drop points.</summary>
+        public float TipsAverageZ { get; set; }
+        public float[] TipsYPos { get; set; }
+    
     }
 
     // Names the NucleicAcid_1 / NucleicAcid_2 / mRNA machines read. An alias reads and writes
@@ -101,4 +141,7 @@ namespace DriverLib.Engine
 
     // Second names that MachineBase.UnloadTip(UnloadTipsMParamSH) reads; each one reads and
     // writes the property of the first name, so there is one store per value.
+
+    // Values MachineElisa.UnloadTip reads: the request id, the channel span, and the shake after
+    // the drop (offsets from the unload point).
 }

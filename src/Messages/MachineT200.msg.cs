@@ -3,6 +3,8 @@ namespace DriverLib.Engine
 {
     public partial class MachineT200
     {
+        private string EMGStopKeyState => MessageLookup.Get(nameof(EMGStopKeyState));
+        private string MoveAxisAspiratePosition => MessageLookup.Get(nameof(MoveAxisAspiratePosition));
         private string Const_ArmAxisNotFound => MessageLookup.Get(nameof(Const_ArmAxisNotFound));
         private string Const_ArmMoveTimeOutDetails => MessageLookup.Get(nameof(Const_ArmMoveTimeOutDetails));
         private string Const_AxisMoveTimeout => MessageLookup.Get(nameof(Const_AxisMoveTimeout));

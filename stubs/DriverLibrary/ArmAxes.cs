@@ -39,5 +39,16 @@ namespace DriverLibrary
         public string StokeUnitName => Role("StokeUnit");
         public string StokePushName => Role("StokePush");
     
+    
+
+        /// <summary>The set's first axis by card number (AxisIDs).</summary>
+        public static explicit operator HXAxis(ArmAxes axes)
+            => axes == null ? null : axes.set.Members.FirstOrDefault(a => axes.set.AxisIDs.Length > 0 && a.Id == axes.set.AxisIDs[0]);
+    
+
+        public string[] TipName => set.TipsY;
+        public string[] TipNames => set.Tips;
+        public string[] TipsNames => set.Tips;
+    
     }
 }

@@ -484,7 +484,208 @@ namespace DriverLibrary
         [JsonIgnore] public string TipDiskGripperName => Roles != null && Roles.TryGetValue("TipDiskGripper", out var n) ? n : null;
         [JsonIgnore] public string AsepricOpenGripperName => Roles != null && Roles.TryGetValue("AsepricOpen", out var n) ? n : null;
     
+    
+
+        [Newtonsoft.Json.JsonIgnore] public string GripperWidthAxis => RoleAxis("GripperWidth");
+    
+
+        public int[] AxisIDs { get; set; } = new int[0];
+        /// <summary>The set's axes (AxisNames, config "TipYAxisNames").</summary>
+        [Newtonsoft.Json.JsonIgnore] public List<HXAxis> AAxes
+        {
+            get
+            {
+                List<HXAxis> all = Members.Count > 0 ? Members : DriverManager.AxesComp.CurrentInstance?.AxisSets.FirstOrDefault()?.Members ?? Members;
+                return AxisNames.Select(n => all.FirstOrDefault(a => a.Name == n)).ToList();
+            }
+        }
+        /// <summary>Names of the pump axes of a liquid-adding arm (config "Pumps"), by pump number.</summary>
+        public string[] Pumps { get; set; } = new string[0];
+        /// <summary>The key of the set's gripper in its component.</summary>
+        [Newtonsoft.Json.JsonIgnore] public string GripperKey => Gripper;
+        /// <summary>The set's rotate axis (config role "Rotate").</summary>
+        [Newtonsoft.Json.JsonIgnore] public string Rotate => Roles != null && Roles.TryGetValue("Rotate", out string name) ? name : null;
+        public string GetX() => X;
+        public string GetY() => Y;
+        /// <summary>The arm's C axis (config role "CLC").</summary>
+        public string GetCLC() => Roles != null && Roles.TryGetValue("CLC", out string name) ? name : null;
+    
+
+        public string GripperWidthAxisName { get; set; }
+        public string RotateAxisName { get; set; }
+    
+
+        /// <summary>Physical axis 0 (X) and 2 (Z) of the arm, as the axes card holds them.</summary>
+        [JsonIgnore] public HXAxis Phys0 => GetAxis(X);
+        [JsonIgnore] public HXAxis Phys2 => GetAxis(Z);
+        /// <summary>The Mix axes: checking X/Y/Z (the arm's), the detecting Z (the tip channel) and the clean X (role CleanX).</summary>
+        [JsonIgnore] public string AxisCheckingXName => X;
+        [JsonIgnore] public string AxisCheckingYName => Y;
+        [JsonIgnore] public string AxisCheckingZName => Z;
+        [JsonIgnore] public string AxisDetectZName => ActiveTipMoundNm;
+        [JsonIgnore] public string AxisCleanAcislX => RoleAxis("CleanX");
+        [JsonIgnore] public string m_name => name;
+        /// <summary>The arm's X, Y, Z and second Z axes.</summary>
+        [JsonIgnore] public HXAxis[] Axises => new[] { X, Y, Z, Z2AxisName }.Select(GetAxis).ToArray();
+        /// <summary>Dispense's B (Y-side) axis and the second Z (Zb); A is the X-side axis.</summary>
+        public string B { get; set; }
+        public string Zb { get; set; }
+    
+
+        [JsonIgnore] public string[] ZTipNames => Tips;
+        [JsonIgnore] public string GripperR => AxisGrabRotate;
+    
+
+        [Newtonsoft.Json.JsonIgnore] public string GripperYName => RoleAxis("GripperY");
+        [Newtonsoft.Json.JsonIgnore] public string GripperClampName => GripperAxisName;
+        [Newtonsoft.Json.JsonIgnore] public string ArmXAxisName => X;
+        /// <summary>The arm's up/down axis the X9 head hangs on, parked at 0 before the arm travels.</summary>
+        [Newtonsoft.Json.JsonIgnore] public string TipXAxisName => Z;
+        [Newtonsoft.Json.JsonIgnore] public string GripperRAxisName => AxisGrabRotate;
+        /// <summary>The arm axes parked before a measurement (first: lifted to 0; second: gripper travel) (config).</summary>
+        public string[] Axis { get; set; } = new string[0];
+        /// <summary>Gripper jaw axis, jaw width axis, gripper travel axis (an arm axis) and gripper name (config).</summary>
+        public string[] Grippers { get; set; } = new string[0];
+        [Newtonsoft.Json.JsonIgnore] public string ArmName => X;
+        [Newtonsoft.Json.JsonIgnore] public string[] TipsName => TipZAxisNames;
+        [Newtonsoft.Json.JsonIgnore] public string[] TipsZName => Tips;
+        // The X9 head under the names MultiChoice uses: its Y (spacing) and Z axes, the gripper (jaw
+        // axis and gripper name), the arm's up/down axis and the gripper travel axis.
+        [Newtonsoft.Json.JsonIgnore] public string[] tec => TipYAxisNames;
+        [Newtonsoft.Json.JsonIgnore] public string[] tip => TipZAxisNames;
+        [Newtonsoft.Json.JsonIgnore] public string gripper => GripperAxisName;
+        [Newtonsoft.Json.JsonIgnore] public string gripperHead => GripperAxisName;
+        [Newtonsoft.Json.JsonIgnore] public string gripperAxis => GripperAxisName;
+        [Newtonsoft.Json.JsonIgnore] public string xy => Z;
+        [Newtonsoft.Json.JsonIgnore] public string ztec => AxisGrabFB;
+        [Newtonsoft.Json.JsonIgnore] public string RLRWAxisName => AxisGrabFB;
+        /// <summary>The arm axes a transport uses: Z, Y, X (config).</summary>
+        public string[] AllUseAxis { get; set; } = new string[0];
+        /// <summary>The gripper's jaw axis and break axis for Pick (config).</summary>
+        public string GripAxis { get; set; }
+        public string BreakAxis { get; set; }
+    
+    
+
+        /// <summary>The loaded arm whose X, Y or Z is this axis (null when none is).</summary>
+        public static explicit operator AxisSet(HXAxis axis)
+            => axis == null ? null : DriverManager.AxesComp.CurrentInstance?.AxisSets.FirstOrDefault(s => s.X == axis.Name || s.Y == axis.Name || s.Z == axis.Name);
+    
     }
 
     // Axis names of the Lite machine's arm: each is the arm's axis of that role in config (Roles).
+
+}
+namespace DriverLibrary
+{
+    // The Elisa mix's gripper turn axis, second Y (gripper Y travel) and plate lift (Roles in config).
+    public partial class AxisSet
+    {
+        [Newtonsoft.Json.JsonIgnore] public string GripperTAxisName => RoleAxis("GripperT");
+        [Newtonsoft.Json.JsonIgnore] public string SecondYAxisName => RoleAxis("SecondY");
+        [Newtonsoft.Json.JsonIgnore] public string PlateAxisName => RoleAxis("Plate");
+    }
+}
+namespace DriverLibrary
+{
+    // The Elisa place: the arm's rotary axis, the gripper release axis, the pipetting lock axis and
+    // the gripper axes (Roles / GripperAxes in config).
+    public partial class AxisSet
+    {
+        [Newtonsoft.Json.JsonIgnore] public string RotaryAxisName => RoleAxis("Rotary");
+        [Newtonsoft.Json.JsonIgnore] public string ReleaseAxisName => RoleAxis("Release");
+        [Newtonsoft.Json.JsonIgnore] public string PipAxisName => RoleAxis("Pip");
+        public string[] GripperAxisNames { get; set; } = new string[0];
+    }
+}
+namespace DriverLibrary
+{
+    // The Elisa pick's drop axis (role "Drop" in config).
+    public partial class AxisSet
+    {
+        [Newtonsoft.Json.JsonIgnore] public string DropAxisName => RoleAxis("Drop");
+    }
+
+}
+
+namespace DriverLibrary
+{
+    // X5 Choice: the gripper's jaw (travel), its forward/back (away) axis, the powered Z on the arm and the gripper's Z.
+    public partial class AxisSet
+    {
+        [JsonIgnore] public string GripperTravelAxis => AxisGrab;
+        [JsonIgnore] public string GripperAwayAxis => AxisGrabFB;
+        [JsonIgnore] public string PowerZAxis => AxisGrabUD;
+        [JsonIgnore] public string GripperPowerAxis => GripperZAxisName;
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 LoadTip: the arm X, the channels' Y and Z names, the gripper, its Z and clamp, the gripper Z on the arm (A) and the arm Y (B).
+    public partial class AxisSet
+    {
+        [JsonIgnore] public string TIP_X => X;
+        [JsonIgnore] public string[] TIP_Y => TipsY;
+        [JsonIgnore] public string[] TIP_Z => Tips;
+        [JsonIgnore] public string GRIPPER => Gripper;
+        [JsonIgnore] public string GRIPPER_Z => GripperZAxisName;
+        [JsonIgnore] public string GRIPPER_CLAMP => AxisGrab;
+        [JsonIgnore] public string BIG_A => AxisGrabUD;
+        [JsonIgnore] public string BIG_B => Y;
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 UnloadTip: the gripper's hold (jaw) axis.
+    public partial class AxisSet
+    {
+        [JsonIgnore] public string GripperHoldAxisName => AxisGrab;
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Place: the channels' claw (Y spacing) axes.
+    public partial class AxisSet
+    {
+        [JsonIgnore] public string[] TipXClawNames => TipsY;
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Coating: the gripper's forward/back (transpose) axis and the arm's Z (push) axis; the gripper's own Z (timer, Y height).
+    public partial class AxisSet
+    {
+        [JsonIgnore] public string TransposeAxisName => AxisGrabFB;
+        [JsonIgnore] public string PushAxis => AxisGrabUD;
+        [JsonIgnore] public string TimerAxisName => GripperZAxisName;
+        [JsonIgnore] public string GripperAxisYName => GripperZAxisName;
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Pick: the gripper, its jaw (X) and its Y axis.
+    public partial class AxisSet
+    {
+        [JsonIgnore] public string GripName => Gripper;
+        [JsonIgnore] public string GripXName => AxisGrab;
+        [JsonIgnore] public string GripYName => AxisGrabFB;
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Mix: the channels' Y and Z names, the second X (role "X2"), the arm's rotation axis (role "Rotate") and the gripper jaw.
+    public partial class AxisSet
+    {
+        [JsonIgnore] public string[] TipYAxisAll => TipsY;
+        [JsonIgnore] public string[] ZAxisAll => Tips;
+        [JsonIgnore] public string X2Axis => RoleAxis("X2");
+        [JsonIgnore] public string RotateAxis => RoleAxis("Rotate");
+        [JsonIgnore] public string GripperJawAxis => AxisGrab;
+    }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the maker's DriverLibrary cancellation helper: cancels a source and waits for its task.
-using System;
-using System.Threading;
 using System.Threading.Tasks;
+using System.Threading;
+using System;
 
 namespace DriverLibrary
 {
@@ -12,5 +12,12 @@ namespace DriverLibrary
             source.Cancel();
             try { task?.Wait(); } catch (AggregateException) { }
         }
+    
+
+        public static void SafeCancel(this CancellationTokenSource source)
+        {
+            try { source?.Cancel(); } catch (ObjectDisposedException) { }
+        }
+    
     }
 }

@@ -273,6 +273,92 @@ namespace DriverLibrary
         /// <summary>The axis has found its origin (homed).</summary>
         [JsonIgnore] public bool IsOrigin => IsHomed;
     
+    
+
+        /// <summary>Upper end of the axis's working width (the open width limit of a gripper axis, the rotary span).</summary>
+        public float WZero0Pos { get; set; }
+        /// <summary>Open width at zero; 0 marks a gripper axis whose travel needs the tips raised first.</summary>
+        public float ZeroOpenW { get; set; }
+        /// <summary>Set for the second axis of a double gripper.</summary>
+        public bool IsEnableDblGripper { get; set; }
+        /// <summary>The axis's parameters (the Elisa pick reads its zero offset through them).</summary>
+        [Newtonsoft.Json.JsonIgnore] public HXAxis AxisParam => this;
+        public float ZeroPosOffset { get; set; }
+    
+
+        [JsonIgnore] public float CmdPosition => Position;
+        [JsonIgnore] public float EncPosition => Position;
+        /// <summary>Distance from the axis' zero.</summary>
+        [JsonIgnore] public float ZeroPos => Position;
+        /// <summary>Highest current the axis' motor may draw while moving (config).</summary>
+        public float MovingCurrent { get; set; }
+        /// <summary>The axis' present status (its motor settings).</summary>
+        [JsonIgnore] public HXAxisCurStatus CurStatus => new HXAxisCurStatus { MovingCurrent = MovingCurrent };
+        /// <summary>The motor kind (config; 2: screw drive) and the speed setting of the axis (config).</summary>
+        public int MotorType { get; set; }
+        /// <summary>Offset of the axis' zero from its home switch (config).</summary>
+        public float ZeroOffsetPos { get; set; }
+        public float Sps { get; set; }
+        /// <summary>The axis' position in millimetres (positions are kept in millimetres).</summary>
+        public static float UnitToMillimeter(HXAxis axis) => axis.Position;
+        /// <summary>An axis is written as its name.</summary>
+        public override string ToString() => Name;
+        /// <summary>An axis compared with a name: the axis has that name.</summary>
+        public static bool operator ==(string name, HXAxis axis) => name == null ? axis is null : name == axis?.Name;
+        public static bool operator !=(string name, HXAxis axis) => !(name == axis);
+    
+
+        private string alias;
+        [Newtonsoft.Json.JsonIgnore] public float AxisPosition => Position;
+        [Newtonsoft.Json.JsonIgnore] public float CurrentMachinePos => Position;
+        public string Alias { get => alias ?? Name; set => alias = value; }
+        [Newtonsoft.Json.JsonIgnore] public HXAxisSetting AxisSetting => new HXAxisSetting { LogicMachineRange = MaxPos, OrignPos = HomePosition, LimitNegPosValue = MinPos };
+    
+
+        public float ToptionalPosition() => Position;
+        public float CurrentAxisPosition() => Position;
+        [Newtonsoft.Json.JsonIgnore] public string m_name => Name;
+        [Newtonsoft.Json.JsonIgnore] public float ActualPos => Position;
+    
+
+        public float MaxSpeed { get; set; }
+        public float Acc2 { get; set; }
+        public Point3D GrabPoint { get; set; }
+    
+
+        public float GetTargetPos() => Position;
+    
+
+        [Newtonsoft.Json.JsonIgnore] public HXAxis ownAxis => this;
+        public float GetPosMmM() => Position;
+        /// <summary>Feedback position in the deck frame: where the axis stands.</summary>
+        [Newtonsoft.Json.JsonIgnore] public float FdbkPosInCoord => Position;
+        /// <summary>The axis's id: its name.</summary>
+        [Newtonsoft.Json.JsonIgnore] public string ID => Name;
+        /// <summary>Number of the gripper the axis carries (0: none; config).</summary>
+        public int GripperID { get; set; }
+        /// <summary>The axis's motion state: its current velocity (0 unless it runs).</summary>
+        [Newtonsoft.Json.JsonIgnore] public HXAxisState MotionState => new HXAxisState { IsAlarm = IsAlarm, State = IsAlarm ? 2 : IsRun ? 1 : 0, currentVelocity = Velocity };
+        [Newtonsoft.Json.JsonIgnore] public float ArmZPos => Position;
+        /// <summary>A channel axis away from its top (0) is brought along before the arm moves.</summary>
+        [Newtonsoft.Json.JsonIgnore] public bool ArmZEnabled => Position > 0f;
+        /// <summary>Read as a number, an axis gives its position.</summary>
+        public static explicit operator float(HXAxis axis) => axis.Position;
+        /// <summary>Reference position of the axis, its number on its card, and its travel (the upper limit).</summary>
+        public float ReferencePos { get; set; }
+        public int SerialNo { get; set; }
+        [Newtonsoft.Json.JsonIgnore] public float EncUnitsPerUser => MaxPos;
+        [Newtonsoft.Json.JsonIgnore] public float position => Position;
+        [Newtonsoft.Json.JsonIgnore] public float ReferencePosition => ReferencePos;
+        /// <summary>The calibrated reference position of the axis (config ReferencePos).</summary>
+        public float GetCalibrationPosition() => ReferencePos;
+        /// <summary>Where a break axis parks between moves (config).</summary>
+        public float SeparatePosition { get; set; }
+        /// <summary>Whether the channel on this axis holds a tip (false when the axis carries none).</summary>
+        [Newtonsoft.Json.JsonIgnore] public bool bHas => Singleton<global::DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic.Values
+            .OfType<global::DriverManager.TipsComp>().Select(c => c.GetTip(Name)).FirstOrDefault(t => t != null)?.HasTip ?? false;
+        [Newtonsoft.Json.JsonIgnore] public string HxAxisName => Name;
+    
     }
 
     // The Lite machine's view of an axis: its mode (WELL_X, WELL_Z, TIP_Z...), slot and limits come from
@@ -308,5 +394,71 @@ namespace DriverLibrary
     {
         /// <summary>Read as a number, the limit is its forward (upper) end.</summary>
         public static implicit operator float(HXAxisLimit limit) => limit.Forward;
+    }
+
+    public partial class HXAxisCurStatus
+    {
+        public float MovingCurrent { get; set; }
+    }
+
+    /// <summary>An axis's settings.</summary>
+    public partial class HXAxisSetting
+    {
+        public float LogicMachineRange { get; set; }
+        public float OrignPos { get; set; }
+        public float LimitNegPosValue { get; set; }
+    }
+
+}
+
+namespace DriverLibrary
+{
+    public partial class HXAxis
+    {
+        /// <summary>The axis' position in machine coordinates.</summary>
+        [Newtonsoft.Json.JsonIgnore] public float MachinePos => Position;
+    }
+}
+
+namespace DriverLibrary
+{
+    public partial class HXAxis
+    {
+        /// <summary>The axis is in error (its alarm).</summary>
+        [Newtonsoft.Json.JsonIgnore] public bool ERR => IsAlarm;
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Place: the axis' device reading, its settings (the axis itself), its travel limits and its origin offset.
+    public partial class HXAxis
+    {
+        public float GetCurrentDeviceValue() => Position;
+        [Newtonsoft.Json.JsonIgnore] public HXAxis Config => this;
+        [Newtonsoft.Json.JsonIgnore] public float LowerLimit => MinPos;
+        [Newtonsoft.Json.JsonIgnore] public float UpperLimit => MaxPos;
+        public float OriginOffset { get; set; }
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Coating: what the axis carries (config), and its position in machine coordinates.
+    public partial class HXAxis
+    {
+        public HXAxisType TypeEnt { get; set; }
+        [Newtonsoft.Json.JsonIgnore] public float ActualCoordinate => Position;
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Pick (config): the axis' safe position for tips, its height reference and its homing direction (negative: homes downward).
+    public partial class HXAxis
+    {
+        public float TipSafePos { get; set; }
+        public float Height { get; set; }
+        public float HomeDir { get; set; }
     }
 }

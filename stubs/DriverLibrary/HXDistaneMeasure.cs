@@ -116,7 +116,62 @@ namespace DriverLibrary
         public float GetOffsetX() => ChannelPosOffsetX;
         public float GetOffsetY() => ChannelPosOffsetY;
     
+    
+
+        public float SizeX { get; set; }
+        public float SizeY { get; set; }
+        public float DistanceTS { get; set; }
+    
+
+        /// <summary>Largest reading accepted when no rack is on the deck (config).</summary>
+        public float MaxDistanceNoRack { get; set; }
+        [JsonIgnore] public HXDistaneMeasure Sensor => this;
+        /// <summary>Each GetDistance computes a fresh reading from the axes, so no old result is kept to clear.</summary>
+        public void ResetResult() { }
+    
+
+        [Newtonsoft.Json.JsonIgnore] public float Offset => OffsetZ;
+        [Newtonsoft.Json.JsonIgnore] public float DistanceX => OffsetX;
+        [Newtonsoft.Json.JsonIgnore] public float DistanceY => OffsetY;
+        public int MeasureDelay { get; set; }
+        /// <summary>Largest spread (max - min) of one measurement, and largest reading on a plate.</summary>
+        public float MaxVar { get; set; }
+        public float PlateRange { get; set; }
+        [Newtonsoft.Json.JsonIgnore] public float distance => OffsetZ;
+        /// <summary>Z offset of the sensor's objective from the channel (config).</summary>
+        public float ObjectiveOffsetsZ { get; set; }
+    
     }
 
     // The Lite200 machine's distance sensor settings, read from config with the sensor.
+
+}
+
+namespace DriverLibrary
+{
+    public partial class HXDistaneMeasure
+    {
+        /// <summary>The reading at the axes' current positions.</summary>
+        public double GetDistance() => ReadDistance();
+    }
+}
+
+namespace DriverLibrary
+{
+    public partial class HXDistaneMeasure
+    {
+        /// <summary>Offset of the calibrating tip from the sensor's reading (config).</summary>
+        public float DistanceOffset { get; set; }
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Coating (config): the camera's Z offset and the size of the area it sees.
+    public partial class HXDistaneMeasure
+    {
+        public float Zoffset { get; set; }
+        public float AreaLenth { get; set; }
+        public float AreaWidth { get; set; }
+    }
 }

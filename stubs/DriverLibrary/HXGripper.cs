@@ -2,6 +2,8 @@
 // its configured positions.
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using System.Linq;
+using System;
 
 namespace DriverLibrary
 {
@@ -387,6 +389,228 @@ namespace DriverLibrary
         public float Min { get; set; }
         public float MinZ { get; set; }
     
+    
+
+        /// <summary>Widest (narrowest for type 3) jaw opening at which the arm may travel.</summary>
+        public float SafeWidth { get; set; }
+        /// <summary>The X and gripper-Y window and the rotation the gripper keeps clear at.</summary>
+        public float SafeXMin { get; set; }
+        public float SafeXMax { get; set; }
+        public float SafeYMin { get; set; }
+        public float SafeYMax { get; set; }
+        public float SafeAngle { get; set; }
+        /// <summary>The Elisa mix's gripper references: close method (3: closes towards smaller), the turn
+        /// position of a waste tip, the servo X, the horizontal (Y) distance, the waste (Euphon) XY and the staging position.</summary>
+        public int CloseMethod { get; set; }
+        public float TipsEuphonPos { get; set; }
+        public float XLeftGripServoOffset { get; set; }
+        public float HorizontalDistance { get; set; }
+        public float EuphonPosX { get; set; }
+        public float EuphonPosY { get; set; }
+        public float StagingPos { get; set; }
+        /// <summary>The Elisa dispense's rotation check: direction 3 is safe above the position, any other below it.</summary>
+        public int RotateDirection { get; set; }
+        public float SafeRotatePosition { get; set; }
+        /// <summary>The Elisa place: enabled, the open widths and their zero, the switch position of the
+        /// gripper axis and its parking kind, the Y limit of the rotary side and the rotary bypass.</summary>
+        public bool Enable { get; set; } = true;
+        public float FfirstOpenW { get; set; }
+        public float FsecondOpenW { get; set; }
+        public float Z0P0 { get; set; }
+        public float SwitchPos { get; set; }
+        public Enums.ParkingAxisType ParkingAxesType { get; set; }
+        public float MinY { get; set; }
+        public float RotaryBypass { get; set; }
+        /// <summary>The Elisa pick: the jaw's closed (MinPos) and open (MaxPos) references and their offset,
+        /// the Y chuck position and its direction (3: reversed), the drop switch, the XY band
+        /// (TzStart..TzSafe, TyStart..TySafe) and the crossing offset.</summary>
+        public float MinPos { get; set; }
+        public float MaxPos { get; set; }
+        public float Offset { get; set; }
+        public float CurChuck { get; set; }
+        public int DirectToPosDirection { get; set; }
+        public float DropdownPos { get; set; }
+        public float TzStart { get; set; }
+        public float TzSafe { get; set; }
+        public float TyStart { get; set; }
+        public float TySafe { get; set; }
+        public float CurToPreOffset { get; set; }
+        /// <summary>The gripper's jaw axis.</summary>
+        public static explicit operator HXAxis(HXGripper gripper) => gripper == null ? null : global::DriverManager.GrippersComp.CurrentInstance?.FindAxis(gripper.AxisName);
+    
+
+        /// <summary>The way the jaw travels to home (config).</summary>
+        public GripperDirection HomeDirection { get; set; }
+        /// <summary>Jaw opening at home (config).</summary>
+        public float HomeLength { get; set; }
+        public float GetHomeLength() => HomeLength;
+        /// <summary>Widest jaw opening: the top of the move range.</summary>
+        public float GetMax() => MoveRange[MoveRange.Length - 1];
+        /// <summary>How many jaws the gripper unit works with (config).</summary>
+        public int GripperCount { get; set; } = 1;
+        /// <summary>Second (small-object) reference width of the jaws (config); X is the first.</summary>
+        public float XL { get; set; }
+        [Newtonsoft.Json.JsonIgnore] public float WidthMm => X;
+        [Newtonsoft.Json.JsonIgnore] public float MinWidthMm => XL;
+    
+
+        public float FixedPos { get; set; }
+        public float GripWidth { get; set; }
+        public int GripperPierceType { get; set; }
+        public float YNoPenetratePos { get; set; }
+        public float RNoPenetratePos { get; set; }
+        public float PierceTipYWaitPos { get; set; }
+        public float PierceTipYDownPos { get; set; }
+        public float PierceTipRWaitPos { get; set; }
+        public float PierceTipRDownPos { get; set; }
+        public float GripperTipYPierceSafeDis { get; set; }
+        public float GripperTipRPierceSafeDis { get; set; }
+        public float GripperTakeTipLength { get; set; }
+        public float GripperRelativeBarcodeDistance { get; set; }
+        public float GripperOffsetTip { get; set; }
+        public bool GripperIsGuanidineArip { get; set; }
+        public string GuanidineAxisName { get; set; }
+        /// <summary>The channel axes bound to this gripper.</summary>
+        public string[] BoundAxisNames { get; set; } = new string[0];
+        public float ReleaseMachinePos { get; set; }
+        public float SafeXMachinePos { get; set; }
+        public float PlaceFingerDistance { get; set; }
+        public float AvoidDistance { get; set; }
+        public float VerticalOpenPos { get; set; }
+        public float HorizontalOpenPos { get; set; }
+        public bool IsVertical { get; set; }
+        /// <summary>The gripper's kind (3: its X counts the other way), as GripType.</summary>
+        public int CheckIsVertical() => GripType;
+        [Newtonsoft.Json.JsonIgnore] public HXAxis GripperAxis => new HXAxis { Name = AxisName };
+        [Newtonsoft.Json.JsonIgnore] public HXAxis GuanidineAxis => new HXAxis { Name = GuanidineAxisName };
+        /// <summary>The bound channel axes, mapped.</summary>
+        public IEnumerable<TResult> Select<TResult>(Func<HXAxis, TResult> selector) => BoundAxisNames.Select(n => selector(new HXAxis { Name = n }));
+    
+
+        /// <summary>The arm (axis set id) the gripper works with (config).</summary>
+        public int AxisSetId { get; set; }
+        public float YieldAxisGrabPositiontoPos { get; set; }
+        public float YieldAxisGrabFBtoPos { get; set; }
+        public float YieldAxisGrabUDtoPos { get; set; }
+        public float YieldAxisZtoPos { get; set; }
+        public HXCamera Camera { get; set; } = new HXCamera();
+
+        [JsonIgnore] public Dictionary<string, object> machineAdapter => new Dictionary<string, object>
+        {
+            [GlobalAxisName.DefaultAxisSet] = DriverManager.AxesComp.CurrentInstance?.GetAxisSet(AxisSetId)
+        };
+        private AxisSet Arm => DriverManager.AxesComp.CurrentInstance?.GetAxisSet(AxisSetId);
+        [JsonIgnore] public HXAxis Axis_Y => Arm?.GetAxis(Arm.Y);
+        [JsonIgnore] public HXAxis Axis_Z => Arm?.GetAxis(Arm.Z);
+        [JsonIgnore] public HXAxis Axis_Grab => Arm?.GetAxis(Arm.AxisGrab);
+        [JsonIgnore] public HXAxis Axis_GrabFB => Arm?.GetAxis(Arm.AxisGrabFB);
+        [JsonIgnore] public HXAxis Axis_GrabUD => Arm?.GetAxis(Arm.AxisGrabUD);
+        [JsonIgnore] public HXAxis Axis_Rotate => Arm?.GetAxis(Arm.AxisGrabRotate);
+
+        // The command channel: a written action runs when started; the response answers the last start.
+        [JsonIgnore] public bool ReadWritePoint { get; private set; }
+        [JsonIgnore] public float[] WrittenAction { get; private set; }
+        [JsonIgnore] public bool CommandWritten { get; private set; }
+        private bool started;
+        public void SetGripperReadWritePoint(bool value) => ReadWritePoint = value;
+        public void SetGripperAction(bool grip, float volTeGrip, float grabTime, float a, float b, float c, float d, float e, float f,
+            float force1, float force2, float force3, float force4)
+            => WrittenAction = new[] { grip ? 1f : 0f, volTeGrip, grabTime, a, b, c, d, e, f, force1, force2, force3, force4 };
+        public void WriteGripperType2DefaultCmd() => CommandWritten = false;
+        public GripperWriteResult WriteGripperType2()
+        {
+            CommandWritten = WrittenAction != null && !ReadWritePoint;
+            return new GripperWriteResult { Done = CommandWritten };
+        }
+        public void Start() => started = true;
+        public (bool, int, string) GripResponse()
+        {
+            bool done = started;
+            started = false;
+            return done ? (true, 0, "done") : (false, -1, "not started");
+        }
+    
+
+        public float ParkPosX { get; set; }
+        public float ParkPosR { get; set; }
+    
+
+        public float LiftPos { get; set; }
+        [Newtonsoft.Json.JsonIgnore] public float SafeYPos => SafeYPosition;
+        /// <summary>Gripper X above (below, with HoldingMode 3) HholdingLv is out of its parking place.</summary>
+        public int HoldingMode { get; set; }
+        public float HholdingLv { get; set; }
+        /// <summary>Arm X and Y beyond which the gripper must be cleared before tips are loaded.</summary>
+        public float TipLen { get; set; }
+        public float TipLine { get; set; }
+        /// <summary>Parking position of the gripper jaw.</summary>
+        public float GrpprperInitPos { get; set; }
+        /// <summary>Reach within which the jaw can close without clearing; the gripper travel target and jaw rest position (config).</summary>
+        public float MaxGripperCloseDistance { get; set; }
+        public float XLen { get; set; }
+        public float InitPos { get; set; }
+        /// <summary>Arm X beyond which the jaw is opened before picking tips, and the jaw's open position (config).</summary>
+        public float SafeLength { get; set; }
+        public float OpenPosition { get; set; }
+        /// <summary>Arm X beyond which the gripper is parked before coating; its arm-side park position and jaw width (config).</summary>
+        public float MinDistance { get; set; }
+        public float DistanceToArm { get; set; }
+        public float Width { get; set; }
+        // Place geometry of the X9 gripper (config): reference Y, heights and distances that decide which
+        // axes are cleared first, the safe distance above a reference, the feed heights of the two
+        // material kinds, whether the jaw works reversed, and the cup it carries.
+        public float ReferenceY1 { get; set; }
+        public float ReferenceHeight1 { get; set; }
+        public float ReferenceDis1 { get; set; }
+        public float ReferencePitch33 { get; set; }
+        public float SafeDis { get; set; }
+        public float vacutpl { get; set; }
+        public float lmoffset { get; set; }
+        public bool IsReversed { get; set; }
+        public GripperCup cup { get; set; } = new GripperCup();
+        // Pick geometry of the X9 gripper (config): where the tips end, the jaw's travel and open
+        // positions, how spent tips are recycled, and whether the jaw has a break axis.
+        public float EndTipYpos { get; set; }
+        public float EndTipZpos { get; set; }
+        public float MinPosition { get; set; }
+        public float MaxPositon { get; set; }
+        public float TransportOpenPosition { get; set; }
+        public float GripOpenPosition { get; set; }
+        public RecycleType TipRecycleModel { get; set; }
+        public bool CanBreak { get; set; }
+        public float AxisSafetPosition { get; set; }
+        public float getMinPosition() => MoveRange != null && MoveRange.Length > 0 ? MoveRange[0] : 0f;
+        public float GetAxisSafetPosition() => AxisSafetPosition;
+        /// <summary>Dispense clearance of the X9 gripper (config): arm X and Y it parks at, and the gripper Z above which it is out of the way.</summary>
+        public float PosInHand { get; set; }
+        public float currentOffset { get; set; }
+        public float maxPos { get; set; }
+        /// <summary>The gripper's mounting kind: 3 reverses its height comparison (Direction).</summary>
+        public int hxGripperGetType() => Direction;
+    
+    
+
+        public AxisGripperType type { get; set; }
+        public bool isMainAxis { get; set; }
+        public float LeadScrew { get; set; } = 1f;
+        public float PositionPlaceTip { get; set; }
+
+        /// <summary>Alarm when its axis is in alarm, Initialized once its axis is homed.</summary>
+        [JsonIgnore]
+        public AxisGripperStateType workState
+        {
+            get
+            {
+                var axis = DriverManager.GrippersComp.CurrentInstance?.FindAxis(AxisName);
+                if (axis == null) return AxisGripperStateType.UnInitialized;
+                return axis.IsAlarm ? AxisGripperStateType.Alarm : axis.IsHomed ? AxisGripperStateType.Initialized : AxisGripperStateType.UnInitialized;
+            }
+        }
+
+        /// <summary>The loaded gripper whose jaw axis is this gripper-card axis (null when none is).</summary>
+        public static explicit operator HXGripper(HXAxis axis)
+            => axis == null ? null : DriverManager.GrippersComp.CurrentInstance?.GetGripperByAxisName(axis.Name);
+    
     }
 
 }
@@ -397,5 +621,115 @@ namespace DriverLibrary
     public partial class AxisRoleMap : System.Collections.Generic.Dictionary<string, string>
     {
         public new string[] Values => System.Linq.Enumerable.ToArray(base.Values);
+    }
+
+}
+
+namespace DriverLibrary
+{
+    // X5 Choice (config): arm X beyond which the gripper is in the tips' way, the powered Z's parked height, the jaw's release position.
+    public partial class HXGripper
+    {
+        public float LowerLimit { get; set; }
+        public float UpperLimit { get; set; }
+        public float ReleasePosition { get; set; }
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 LoadTip (config): the clamp position that keeps it clear of the tips, and its direction (3: closing lowers the position).
+    public partial class HXGripper
+    {
+        public float ClampSafePosition { get; set; }
+        public int ClampDirection { get; set; }
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 UnloadTip (config): the rotation beyond which the gripper is in the tips' way (Direction 3: below it).
+    public partial class HXGripper
+    {
+        public float AngleLimit { get; set; }
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 MultiChoice (config): arm X beyond which the gripper is in the way, the arm Z it is then raised to, the jaw's clamp position.
+    public partial class HXGripper
+    {
+        public float Range { get; set; }
+        public float SpaceHeight { get; set; }
+        public float ClampPos { get; set; }
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Place (config): where the tube rack side begins on the gripper axis and on Y, the arm X/Y the gripper parks at,
+    // the jaw's distance that keeps clear of the tips, the jaw thickness, and the release widths of the bottom and top rack.
+    public partial class HXGripper
+    {
+        public float XTubeBulksideDistance { get; set; }
+        public float YTubeBulksideDistance { get; set; }
+        public float XAxisLowerLimit { get; set; }
+        public float YAxisLowerLimit { get; set; }
+        public float TipAvoidDistance { get; set; }
+        public float JawThickness { get; set; }
+        public bool hasTop { get; set; }
+        public float BottomPlaceInfo { get; set; }
+        public float TopPlaceInfo { get; set; }
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Coating (config): arm X beyond which the gripper is in the way, the arm Z it is pushed to, the gripper Z it is raised to.
+    public partial class HXGripper
+    {
+        public float WorkingDistance { get; set; }
+        public float PushDistance { get; set; }
+        public float HeightY { get; set; }
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Pick (config): the gripper's Y axis, the jaw's open widths (small and large item), the gap it keeps, whether it grips
+    // from outside, the Y beyond which it works over the rack, and the arm Y it parks at.
+    public partial class HXGripper
+    {
+        public string YAxisName { get; set; }
+        public float GripOpenMini { get; set; }
+        public float GripOpenMax { get; set; }
+        public float GripSafeDistance { get; set; }
+        public bool IsExternal { get; set; }
+        public float WorkSafeDistance { get; set; }
+        public float YSafePos { get; set; }
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Mix (config): the second X (X2) the gripper parks at.
+    public partial class HXGripper
+    {
+        public float SafeX2 { get; set; }
+    }
+}
+
+namespace DriverLibrary
+{
+    // X5 Dispense (config): the jaw's park position, the position beyond which it is out (direction 3: below it),
+    // and the arm X/Y the gripper parks at when the jaw is out.
+    public partial class HXGripper
+    {
+        public float JawParkPosition { get; set; }
+        public float JawPositionRetracted { get; set; }
+        public int JawOpenDirection { get; set; }
+        public float JawDeviationLimit { get; set; }
+        public float JawDeviationZLimit { get; set; }
     }
 }

@@ -114,6 +114,26 @@ namespace DriverLibrary
         [JsonIgnore] public int ID => Id;
         [JsonIgnore] public HXTip Liquid => this;
     
+    
+
+        [Newtonsoft.Json.JsonIgnore] public int TipIndex => Id;
+        /// <summary>The channel's state (the Elisa dispense reads its current volume through it).</summary>
+        [Newtonsoft.Json.JsonIgnore] public HXTip Status => this;
+    
+
+        [Newtonsoft.Json.JsonIgnore] public float AxisLength => MaxVolume;
+        [Newtonsoft.Json.JsonIgnore] public int Channel => Index;
+    
+
+        public float GetTargetPos() => Position;
+        public float GetLimitdistance() => HostAxisPlace;
+    
+
+        [Newtonsoft.Json.JsonIgnore] public HXAxis ownAxis => Singleton<global::DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic.Values
+            .OfType<global::DriverManager.TipsComp>().Select(c => c.FindAxis(ZAxis ?? Name)).FirstOrDefault(a => a != null);
+        /// <summary>Read as a number, a channel gives its position.</summary>
+        public static explicit operator float(HXTip tip) => tip.Position;
+    
     }
 
     public partial class HXTipConfig
@@ -134,5 +154,15 @@ namespace DriverLibrary
     public partial class HXTipConfig
     {
         [JsonIgnore] public int Channel => Index;
+    }
+
+}
+
+namespace DriverLibrary
+{
+    public partial class HXTip
+    {
+        /// <summary>Most a tip on this channel draws in one go (config).</summary>
+        public float TipLength { get; set; }
     }
 }

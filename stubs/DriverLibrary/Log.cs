@@ -28,5 +28,12 @@ namespace DriverLibrary
         public static void WriteLine(string message) => System.Diagnostics.Trace.WriteLine(message);
         public static void WriteLog(string source, string format, object[] args) => System.Diagnostics.Trace.WriteLine(source + " " + (args == null || args.Length == 0 ? format : string.Format(format, args)));
     
+    
+
+        public static partial class NLogHelper
+        {
+            public static void writertc(string message) => System.Diagnostics.Trace.WriteLine(message);
+        }
+    
     }
 }

@@ -19,5 +19,9 @@ namespace DriverLibrary
         public static void DebugFormat(string format, params object[] args) =>
             System.Diagnostics.Trace.WriteLine(args == null || args.Length == 0 ? format : string.Format(format, args));
     
+    
+
+        public static void SaveLog(string message) => System.Diagnostics.Trace.WriteLine(message);
+    
     }
 }

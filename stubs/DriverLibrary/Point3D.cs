@@ -43,5 +43,27 @@ namespace DriverLibrary
         public float MaxZ { get; set; }
         public Point3D Clone() => new Point3D(X, Y, Z, R) { StartZ = StartZ, EndZ = EndZ, MaxZ = MaxZ };
     
+    
+
+        public float TipY { get; set; }
+        public float BaseY { get; set; }
+    
+
+        public float FirstTipPos { get; set; }
+        public float LastTipPos { get; set; }
+    
+
+        [Newtonsoft.Json.JsonIgnore] public float w { get => R; set => R = value; }
+    
+    }
+
+}
+
+namespace DriverLibrary
+{
+    public partial class Point3D
+    {
+        /// <summary>X5 Coating: the Y of the head's last channel.</summary>
+        public float D { get; set; }
     }
 }

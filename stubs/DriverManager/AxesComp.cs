@@ -583,8 +583,213 @@ namespace DriverManager
         /// <summary>Moves the named axis (an arm is named by its head axis).</summary>
         public bool MoveAbsY(string name, float position, int speed, bool wait) => Checked(new[] { name }, new[] { position });
     
+    
+
+        public bool MoveTo_XY(string xName, string yName, float x, float y, int speed, bool wait) => MoveAll(new[] { xName, yName }, new[] { x, y });
+        public HXAxis GetAxisById(int id) => Axes.FirstOrDefault(a => a.Id == id);
+        /// <summary>The name of the first axis (AxisIDs) of the set with that Id.</summary>
+        public string GetAxisName(int setId) => GetAxisSet(setId) is AxisSet s && s.AxisIDs.Length > 0 ? GetAxisById(s.AxisIDs[0])?.Name : null;
+        public bool ChangeDO(string name, bool value) => SetDO(name, value);
+        public object Find(string name) => FindAxis(name);
+        public bool Home() => HomeAll();
+        /// <summary>Closes the vacuum valves (there are none in memory to hold open).</summary>
+        public bool ValveOff() => Connected;
+        public AxisSet GetAxisSetByName(string name) => GetAxisSet(name);
+        /// <summary>The gantry axis of that kind (each is named as its kind).</summary>
+        public XAxis GetAxesByType(Definition.AxisType type) => FindAxis(type.ToString()) is HXAxis axis ? new XAxis(axis) : null;
+        public bool SetXSPos(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool IsInitialized() => Connected;
+        public string GetInitInfo() => Name + ":" + (Connected ? "Connected" : "Disconnected");
+        /// <summary>Shakes the axis for the time: it swings about its position and comes back to it.</summary>
+        public bool Shake(string name, float speed, float time) => Connected && !IsEMGStop && FindAxis(name) is HXAxis axis && !axis.IsAlarm;
+        public bool SingleMove(string name, float position, int speed, bool wait, int timeout) => MoveAll(new[] { name }, new[] { position });
+        public bool LineMove(string x, string y, float px, float py, int speed, bool wait) => MoveAll(new[] { x, y }, new[] { px, py });
+        /// <summary>Sets an axis' speed: the axis must exist and the speed be a number not below zero.</summary>
+        public bool SetAxisSpeed(string name, float speed, float acc, float dec) => FindAxis(name) != null && speed >= 0f;
+        public bool MoveXY(string x, string y, float px, float py, int speed) => MoveAll(new[] { x, y }, new[] { px, py });
+        public bool SetSpeed(string name, float speed, float acc, float dec) => FindAxis(name) != null && speed >= 0f;
+
+        /// <summary>The liquid-adding arm by its number (1-based): the n-th axis set with pumps.</summary>
+        public AxisSet GetPump(int armNo) => armNo >= 1 ? AxisSets.Where(s => s.Pumps.Length > 0).ElementAtOrDefault(armNo - 1) : null;
+
+        /// <summary>
+        /// Runs the named pumps of the arm with that Id, each by its amount: every name must be one of
+        /// the arm's pumps, and each pump axis advances by its amount within its range.
+        /// </summary>
+        public bool MovePump(IEnumerable<string> names, float[] amounts, int armId)
+        {
+            AxisSet arm = GetAxisSet(armId);
+            string[] list = names.ToArray();
+            if (!Connected || IsEMGStop || arm == null || list.Length != amounts.Length || list.Any(n => !arm.Pumps.Contains(n))) return false;
+            for (int i = 0; i < list.Length; i++)
+                if (!MoveAxisRelative(list[i], amounts[i])) return false;
+            return true;
+        }
+    
+
+        public bool StartMoveAbs(string name, float position, int speed) => Move(name, position, speed);
+        public bool MoveRel(string name, float distance, float speed, bool wait) => MoveAxisRelative(name, distance);
+        public bool MoveAbs(string name, float position, float speed, bool wait, int runningTimeout) => MoveAll(new[] { name }, new[] { position });
+        public bool MoveAbs(string a1, string a2, float p1, float p2, float speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public object GetSingleAxesInfo(int id) => GetAxisSet(id);
+        public object GetSingleAxesInfo(string name) => FindAxis(name);
+    
+
+        public bool AbsoluteMove(string name, double position, int speed, bool wait, int timeout) => MoveAxis(name, (float)position);
+        /// <summary>The multi-axis (interpolated) side of the card: the same axes.</summary>
+        public AxesComp MultiAxesComp => this;
+        public bool AbsoluteMove(string x, string y, string z, float px, float py, float pz, int speed, bool wait) => MoveAll(new[] { x, y, z }, new[] { px, py, pz });
+        public bool LineAbsoluteMove(string x, string y, string z, float px, float py, float pz, int speed, bool wait) => MoveAll(new[] { x, y, z }, new[] { px, py, pz });
+        /// <summary>The arm at a 1-based position of the arm list (null when there is none).</summary>
+        public AxisSet GetAxesSetByArmIndex(int index) => AxisSetList[index];
+        public bool MoveAbsoulte(string name, float position, int speed, bool wait) => MoveAxis(name, position);
+        public bool MoveAbsoulte(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool MoveAbsoulte(string a1, string a2, string a3, float p1, float p2, float p3, int speed, bool wait) => MoveAll(new[] { a1, a2, a3 }, new[] { p1, p2, p3 });
+        /// <summary>Contour (merged) moves: the preparation names the major axis; each step lands at once.</summary>
+        public bool ContourInterpolationPrepareStep(string name, int mode, int speed, float acc, int dec, float t1, float t2) => Has(name);
+        public bool ContourInterpolationMove(string xName, string yName, float x, float y) => MoveAll(new[] { xName, yName }, new[] { x, y });
+        public bool SetMove(string name, int speed) => Has(name);
+        /// <summary>An arm by its name (for example Arm1Tips).</summary>
+        public AxisSet AxisSet(string name) => AxisSets.FirstOrDefault(s => s.name == name);
+        public bool AbsMov(string name, float position, int speed, bool wait, int timeout) => MoveAxis(name, position);
+        public bool AbsMov(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
+        public bool RelMov(string name, float distance, int speed, bool wait) => MoveAxisRelative(name, distance);
+        public AxisSet GetArm(int index) => AxisSetList[index];
+        public bool MoveAbsZ(string name, float position, int speed, bool wait) => MoveAxis(name, position);
+        public bool MoveAbsA(string name, float position, int speed, bool wait) => MoveAxis(name, position);
+        public bool MoveRelSync(System.Collections.Generic.List<string> names, System.Collections.Generic.List<float> distances, int speed)
+            => names.Count == distances.Count && MoveAll(names.ToArray(), names.Select((n, i) => (FindAxis(n)?.Position ?? 0f) + distances[i]).ToArray());
+        /// <summary>Absolute moves of several axes; answers (code, done): 0 when done.</summary>
+        public (int, bool) MoveMultiAbs(System.Collections.Generic.List<(string axisName, float value)> targets, int speed)
+        {
+            bool done = MoveAll(targets.Select(t => t.axisName).ToArray(), targets.Select(t => t.value).ToArray());
+            return (done ? 0 : ReturnCode, done);
+        }
+    
+
+        public List<global::DriverLibrary.ArmAxes> RootArray
+            => new global::DriverLibrary.ArmAxes[] { null }.Concat(AxisSets.Select(s => new global::DriverLibrary.ArmAxes(s))).ToList();
+    
+
+        public global::DriverLibrary.AxisSet GetSC(int armId) => GetAxisSet(armId);
+        /// <summary>Moves land at once: true when none of the axes is still running; isAlarm when one is in alarm.</summary>
+        public bool IsMoveStop(global::DriverLibrary.HXAxis[] axes, out bool isAlarm, int millSecond)
+        {
+            isAlarm = axes.Any(a => a == null || a.IsAlarm);
+            return axes.All(a => a != null && !a.IsRun);
+        }
+        public object FetchDevice(string name) => FindAxis(name);
+        public global::DriverLibrary.AxisSet ArmXYAxisSetInfo(int armId) => GetAxisSet(armId);
+        public object AxesSet(int armId) => GetAxisSet(armId);
+        public bool MoveAbsZ(string name, float position, int speed, bool wait, int timeout) => MoveAxis(name, position);
+        public object GetAxisReal(string name) => FindAxis(name);
+        public object GetComponent(int armId) => GetAxisSet(armId);
+        public bool MoveAbsToWantedPosition(string name, float position, int speed, bool wait, int timeout) => MoveAxis(name, position);
+        /// <summary>Two axes (Z, Y) to their targets; neither moves when one target is out of range.</summary>
+        public bool MoveAbsToTarget(string z, string y, float zPos, float yPos, int speed, bool wait)
+            => CheckPosIsInRange(z, zPos) && CheckPosIsInRange(y, yPos) && MoveAxis(z, zPos) && MoveAxis(y, yPos);
+        /// <summary>Each axis to its target (a missing target is 0); stops when the token is cancelled.</summary>
+        public bool MoveAbsAll(float[] positions, System.Collections.Generic.IEnumerable<global::DriverLibrary.HXAxis> axes, System.Threading.CancellationToken movingInterruptSignal = default)
+        {
+            int i = 0;
+            foreach (var a in axes)
+            {
+                if (movingInterruptSignal.IsCancellationRequested || !MoveAxis(a.Name, i < positions.Length ? positions[i] : 0f)) return false;
+                i++;
+            }
+            return true;
+        }
+        /// <summary>An axis by name, else an arm by its component name "XYZ" + arm id.</summary>
+        public object GetComponent(string name) => (object)FindAxis(name) ?? AxisSets.FirstOrDefault(s => "XYZ" + s.Id == name);
+        public bool AsyncMoveAbs(string name, float position, int speed) => MoveAxis(name, position);
+        public bool SyncMoveAbs(string name, float position, int speed, bool wait, int timeout) => MoveAxis(name, position);
+        /// <summary>X and Y to their targets; neither moves when one target is out of range.</summary>
+        public bool SyncMoveAbsXY(string x, string y, float px, float py, int speed, bool wait)
+            => CheckPosIsInRange(x, px) && CheckPosIsInRange(y, py) && MoveAxis(x, px) && MoveAxis(y, py);
+    
+    
+
+        public bool AxisMoveAbs(string name, float position, int speed) => AbsMove(name, position, speed, true, 60);
+    
     }
 
     // The Lite machine's motion calls. Every move checks that its axes exist and that the targets are
     // inside their ranges before any axis moves, then lands at once; speeds and timeouts are not used.
+
+}
+
+namespace DriverManager
+{
+    public partial class AxesComp
+    {
+        public bool MoveAbsEx(string name, float position, int speed, bool wait, int timeout) => MoveAbs(name, position, speed, wait, timeout);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class AxesComp
+    {
+        public object FindChannel(string name) => FindAxis(name);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class AxesComp
+    {
+        public bool MoveAbsOne(string name, float position, int speed, bool wait, int timeout) => MoveAbs(name, position, speed, wait, timeout);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class AxesComp
+    {
+        public bool xyMoveAbs(string x, string y, float px, float py, int speed, bool wait) => MoveAbsXY(x, y, px, py, speed, wait);
+        public object GetItem(string name) => FindAxis(name);
+        /// <summary>The arm's axis set by its id.</summary>
+        public object GetItemByIndex(int index) => GetAxisSet(index);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class AxesComp
+    {
+        public global::DriverLibrary.AxisSet GetAxisSetByArmId(int armId) => GetAxisSet(armId);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class AxesComp
+    {
+        public global::DriverLibrary.AxisSet GetItem(int armId) => GetAxisSet(armId);
+        public global::DriverLibrary.HXAxis FirstAxis(string name) => FindAxis(name);
+        /// <summary>Moves when every target is inside its axis' range; false otherwise.</summary>
+        public bool TryMoveAbsZ(string name, float position, int speed, bool wait, int timeout) => MoveAbs(name, position, speed, wait, timeout);
+        public bool TryMoveAbsXYZ(string x, string y, float px, float py, int speed, bool wait) => MoveAbsXY(x, y, px, py, speed, wait);
+        /// <summary>Watches the grippers' air pressure until the token ends; the pressure is not simulated.</summary>
+        public void CheckAxisGrippersAirPressure(System.Threading.CancellationToken token, string message) => token.WaitHandle.WaitOne();
+    }
+}
+
+namespace DriverManager
+{
+    public partial class AxesComp
+    {
+        public global::DriverLibrary.AxisSet GetValue(int armId) => GetAxisSet(armId);
+        public object GetValue(string name) => FindAxis(name);
+        public bool MoveAbsZxy(string x, string x2, float px, float px2, int speed, bool wait) => MoveAbsXY(x, x2, px, px2, speed, wait);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class AxesComp
+    {
+        public global::DriverLibrary.HXAxis GetHXAxis(string name) => FindAxis(name);
+        public bool Move2D(string x, string y, float px, float py, int speed, bool wait) => MoveAbsXY(x, y, px, py, speed, wait);
+    }
 }

@@ -51,5 +51,36 @@ namespace DriverManager
 
         public HXDistaneMeasure GetAxisByName(string name) => GetDistanceMeasureByType(name);
     
+    
+
+        public HXDistaneMeasure GetArm(string key) => Measures.FirstOrDefault(m => m.Name == key);
+    
+
+        public global::DriverLibrary.HXDistaneMeasure GetAnchorByName(string name) => GetDistanceMeasureByType(name);
+    
+
+        public global::DriverLibrary.HXDistaneMeasure GetDistance(string name) => GetDistanceMeasureByType(name);
+        public object GetComponent(string name) => GetDistanceMeasureByType(name);
+        /// <summary>A sensor by its id, else by its name.</summary>
+        public object AxesSet(string id) => (object)System.Linq.Enumerable.FirstOrDefault(Measures, m => m.Id == id) ?? GetDistanceMeasureByType(id);
+        public global::DriverLibrary.HXDistaneMeasure GetUnit(string name) => GetDistanceMeasureByType(name);
+    
+    }
+
+}
+
+namespace DriverManager
+{
+    public partial class DistaneMeasuresComp
+    {
+        public object GetModule(string name) => GetDistanceMeasureByType(name);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class DistaneMeasuresComp
+    {
+        public object GetAll(string name) => GetDistanceMeasureByType(name);
     }
 }

@@ -358,6 +358,88 @@ namespace DriverManager
             return Move(name, (g != null ? g.Position : a.Position) + distance, speed);
         }
     
+    
+
+        /// <summary>Resets the gripper: it homes, opens and drops what it held.</summary>
+        public bool Home(string name, float position, int speed, float torque, int timeout) => HomeGripper(name, timeout);
+        /// <summary>The jaw, and the Y (lift) axis, of the gripper at a 0-based position.</summary>
+        public bool MoveAbs(int index, float position, int speed, float torque, int timeout)
+            => index >= 0 && index < Grippers.Count && Move(Grippers[index].Name, position, speed);
+        public bool MoveAbsY(int index, float position, int speed, float torque, int timeout)
+            => index >= 0 && index < Grippers.Count && Grippers[index].AxisYName != null && MoveAxis(Grippers[index].AxisYName, position);
+        public HXGripper FindGripperByName(string name) => GetGripper(name);
+        /// <summary>Moves the gripper's claw (jaw) to the position.</summary>
+        public bool MoveClaw(string name, float position, int speed, float torque, int timeout) => Move(name, position, speed);
+    
+
+        /// <summary>The gripper named by the motion card's axis set with that Id.</summary>
+        public string GetGripperName(int setId) => AxesComp.CurrentInstance?.GetAxisSet(setId)?.Gripper;
+
+        /// <summary>A gripper axis by its axis object: the component's own axis of that name.</summary>
+        public HXAxis GetAxis(HXAxis axis) => axis == null ? null : FindAxis(axis.Name);
+        /// <summary>Turns the gripper working on that axis to the angle.</summary>
+        public bool Rotate(HXAxis axis, float angle, float speed) => axis != null && Rotate(GetGripperByAxisName(axis.Name)?.Name, angle, (int)speed, 0f, 60);
+
+        /// <summary>Drives the gripper (or axis) of that name to the position.</summary>
+        public bool BackZero(string name, float position, int speed, float torque, int timeout) => MoveNamed(name, position);
+        /// <summary>Moves land at once, so the wait ends at once: true when the gripper's axis stands at its origin.</summary>
+        public bool WaitAxisInOrigin(string name, int timeout)
+        {
+            HXAxis axis = FindAxis(GetGripper(name)?.AxisName ?? name);
+            return Connected && axis != null && System.Math.Abs(axis.Position) <= 0.01f;
+        }
+        /// <summary>The axis' sensor signal: present once the axis has stopped, which it has (moves land at once).</summary>
+        public bool WaitSensorSignal(string name, int timeout) => Connected && FindAxis(name) != null;
+
+        /// <summary>The gripper units (each a named group of axes, config "GripUnits").</summary>
+        public List<Gripper> GripUnits { get; set; } = new List<Gripper>();
+        public object GetGripByName(string name) => GetGripper(name);
+        /// <summary>Opens every gripper: each lets go of what it held.</summary>
+        public bool GrabOpen()
+        {
+            foreach (var g in Grippers) { g.IsOpen = true; g.IsHolding = false; }
+            return Connected;
+        }
+        /// <summary>Closes the gripper working on that axis to the position.</summary>
+        public bool CloseGripperToPos(HXAxis axis, float position, int speedrate = 100, int gripspeed = 100) => axis != null && FindAxis(axis.Name) != null && MoveNamed(axis.Name, position);
+        /// <summary>The gripper or axis is ready: it is known here and the component is connected.</summary>
+        public bool CheckCondition(string name, int timeout) => Connected && (GetGripper(name) != null || FindAxis(name) != null);
+
+        /// <summary>Reads the gripping sensor once: whether the hand is in the asked state (holding for true).</summary>
+        public bool CheckGripperSensorInGripping(string name, bool state, ref bool inGripping, bool withWarning, CancellationToken token)
+        {
+            if (token.IsCancellationRequested) return false;
+            return CheckObjectInHand(name, state, ref inGripping, withWarning);
+        }
+    
+
+        public bool MoveAbsRotate(string name, float angle, int speed, float torque, int timeout) => MoveRotate(GetGripper(name), angle);
+        public bool MoveAbsWidth(string name, float width, int speed, float torque, int timeout) => MoveJaw(GetGripper(name), width);
+        public bool OpenGripper(string name, float position, int speed, int torque, int timeout) => MoveNamed(name, position);
+        public object GetSingleGripper(string name) => GetGripper(name);
+        public bool MoveAbs(string name, float position, float speed, float torque) => MoveNamed(name, position);
+        public bool MoveAbs(string name, float position, float speed, float torque, int timeout) => MoveNamed(name, position);
+    
+
+        public bool MoveAbsEx(string name, float position, int speed, float torque, int timeout) => Move(name, position, speed);
+        public bool StopMove(string name, float position, int speed, float torque, int timeout) => MoveAbsZ(name, position, speed, torque, timeout);
+    
+
+        public bool MoveAbsClamp(string name, float position, int speed, float torque, int timeout) => MoveAbs(name, position, speed, torque);
+        /// <summary>A gripper by its name or jaw axis, else an axis.</summary>
+        public object FetchDevice(string name) => (object)GetGripper(name) ?? FindAxis(name);
+        public bool RotateGripperOut(string name, float angle, int speed, float torque, int timeout) => MoveRotateAbsSync(name, angle, speed, torque, timeout);
+        public object AxesSet(string name) => GetGripper(name);
+        public bool Move(string name, float position, int speed, int synType, int Timeout) => Move(name, position, speed, 0f, Timeout);
+        public bool MoveAbsPlace(string name, float position, int speed, float torque, int timeout) => MoveAbs(name, position, speed, torque);
+        public bool MoveAbsToWantedPosition(string name, float position, int speed, float torque, int timeout) => MoveAbs(name, position, speed, torque);
+        public bool MoveBreakAbsToWantedPosition(string name, float position, int speed, float torque, int timeout) => MoveAbs(name, position, speed, torque);
+        public bool MoveJaw(string name, float position, int speed, float torque, int timeout) => GetGripper(name) != null && MoveJaw(GetGripper(name), position);
+    
+    
+
+        public bool AxisMoveAbs(string name, float position, int speed, float torque, int timeout) => Move(name, position, speed, 0, timeout);
+    
     }
 
 }
@@ -376,5 +458,83 @@ namespace DriverManager
             return axis != null && MoveNamed(name, axis.MaxPos);
         }
         public bool MoveGrab(string name, float position, int speed, float torque, int timeout) => MoveNamed(name, position);
+    }
+
+}
+
+namespace DriverManager
+{
+    public partial class GrippersComp
+    {
+        /// <summary>A gripper by name, else an axis of the card.</summary>
+        public object FindChannel(string name) => (object)GetGripper(name) ?? FindAxis(name);
+        /// <summary>The jaw (hold) axis to a position.</summary>
+        public bool MoveHoldAbs(string name, float position, int speed, float torque, int timeout) => MoveGripper(name, position, speed, torque, timeout);
+        /// <summary>The gripper's rotation axis to an angle; needs a known gripper and the angle inside the axis' range.</summary>
+        public bool MoveAngleAbs(string name, float angle, int speed, float torque, int timeout)
+        {
+            var g = GetGripper(name);
+            if (g == null || !Connected || g.RotateAxisName == null || !CheckPosIsInRange(g.RotateAxisName, angle) || !MoveAxis(g.RotateAxisName, angle)) return false;
+            g.Angle = angle;
+            return true;
+        }
+    }
+}
+
+namespace DriverManager
+{
+    public partial class GrippersComp
+    {
+        public object GetModule(string name) => GetGripper(name);
+        /// <summary>The jaw of the gripper (by its name or its jaw axis) to a position.</summary>
+        public bool MoveAbsOne(string name, float position, int speed, float torque, int timeout) => MoveGripper(name, position, speed, torque, timeout);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class GrippersComp
+    {
+        public global::DriverLibrary.HXGripper GetItem(string name) => GetGripper(name);
+        /// <summary>The jaw opens under force control to a position, letting go of what it held; the force is not simulated.</summary>
+        public bool MoveForceAbsolute(string name, float position, int force, int speed, int timeout)
+        {
+            var g = GetGripper(name);
+            if (g == null || !MoveGripper(name, position, speed, 0, timeout)) return false;
+            g.IsOpen = true;
+            g.IsHolding = false;
+            return true;
+        }
+    }
+}
+
+namespace DriverManager
+{
+    public partial class GrippersComp
+    {
+        public object GetGripperByID(string name) => GetGripper(name);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class GrippersComp
+    {
+        /// <summary>The gripper's jaw (X) to a position.</summary>
+        public bool MoveGripperAbsMsX(string name, float position, int speed, float torque, int timeout) => MoveGripper(name, position, speed, torque, timeout);
+        /// <summary>The gripper's Y axis (config YAxisName) to a position inside its range.</summary>
+        public bool MoveGripperAbsMsY(string name, float position, int speed, float torque, int timeout)
+        {
+            var g = GetGripper(name);
+            return g != null && Connected && g.YAxisName != null && CheckPosIsInRange(g.YAxisName, position) && MoveAxis(g.YAxisName, position);
+        }
+    }
+}
+
+namespace DriverManager
+{
+    public partial class GrippersComp
+    {
+        public object GetValue(string name) => GetGripper(name);
     }
 }

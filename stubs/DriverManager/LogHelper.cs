@@ -36,5 +36,12 @@ namespace DriverManager
 
         public static void StateInfo(string message) => System.Diagnostics.Trace.WriteLine(message);
     
+    
+
+        public static void info(string message) => Info(message);
+    
+
+        public static global::DriverLibrary.LogWriter logHelper { get; } = new global::DriverLibrary.LogWriter();
+    
     }
 }

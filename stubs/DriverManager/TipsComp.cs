@@ -689,6 +689,126 @@ namespace DriverManager
         /// <summary>All channel Z axes go to z; the spacings stay as set.</summary>
         public bool ChangeMechPhaseZ(float z, float[] spacings, int speed) => MoveTipAbsZ(z, new float[0], speed);
     
+    
+
+        /// <summary>Moves the plate lift (config PlateAxis) to the position.</summary>
+        public bool Move(float position, int speed) => MovePlateAbs(position, speed);
+    
+
+        /// <summary>The tip slots: named axis sets whose Tips name their channels.</summary>
+        public List<AxisSet> TipsSlots { get; set; } = new List<AxisSet>();
+
+        /// <summary>Ejects the tips of every channel.</summary>
+        public bool EjectTip()
+        {
+            if (!Connected) return false;
+            foreach (var tip in Tips) { tip.HasTip = false; tip.Volume = 0; }
+            return true;
+        }
+
+        /// <summary>Ejects the tips of the slot's channels.</summary>
+        public bool EjectTip(string slot)
+        {
+            AxisSet set = TipsSlots.FirstOrDefault(s => s.Name == slot);
+            if (!Connected || set == null) return false;
+            foreach (var tip in Tips.Where(t => set.Tips.Contains(t.Name))) { tip.HasTip = false; tip.Volume = 0; }
+            return true;
+        }
+    
+
+        public HXTip GetUseTip(string name) => GetTip(name);
+        public HXTip TipByName(string name) => GetTip(name);
+        /// <summary>The position of a channel's Z axis.</summary>
+        public float GetAxisPos(HXTip tip) => tip == null ? 0f : FindAxis(tip.Name)?.Position ?? 0f;
+        public IEnumerable<HXAxis> GetValidAxes => Axes;
+        /// <summary>The channels' Z axes to z (first channel), the others offset by the spacings.</summary>
+        public bool MoveZ(float z, float[] spacings) => MoveChannels(TipZAxisNames, z, spacings, true);
+        /// <summary>Where channel id stands when it is at point: its own Y (TipY) and the first channel's Y (BaseY), the head spaced by spacings.</summary>
+        public Point3D GetCurrentTipsPoints(int id, Point3D point, float[] spacings, bool reverse)
+        {
+            float before = 0f;
+            for (int i = 0; i < id - 1 && spacings != null && i < spacings.Length; i++) before += spacings[i];
+            return new Point3D(point.X, point.Y, point.Z, point.R) { TipY = point.Y, BaseY = point.Y - before };
+        }
+    
+
+        /// <summary>Releases (ejects) the tip held by the channel.</summary>
+        public bool ReleaseControl(string name) => Connected && UnloadTip(name);
+        /// <summary>Volume the channel's proportional (plunger) drive is set to, per channel.</summary>
+        public System.Collections.Generic.Dictionary<string, double> ProportionVolumes { get; } = new System.Collections.Generic.Dictionary<string, double>();
+        public bool SetProportionVolume(string name, double volume, float a, float b)
+        {
+            if (!Connected || GetTip(name) == null || volume < 0) return false;
+            ProportionVolumes[name] = volume;
+            return true;
+        }
+        /// <summary>Needle check at a height: the channel must hold its tip.</summary>
+        public bool CheckATip(string name, float etalonZ, float velocity, float pressure) => Connected && (GetTip(name)?.HasTip ?? false);
+    
+
+        public global::DriverLibrary.HXTip GetTipByType(int type) => Tips.FirstOrDefault(t => t.TipType == type);
+    
+
+        public object GetComponent(string name) => (object)FindAxis(name) ?? GetTip(name);
+        /// <summary>The channels' Y axes go to y (first channel), the others spaced by spacings.</summary>
+        public bool MoveRelZ(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
+    
+
+        /// <summary>The head to y with the given gaps; gaps not given keep their current value (the head always has one gap fewer than channels).</summary>
+        public bool MoveSeperationTips(float y, float[] spacings, int speed)
+        {
+            int gaps = System.Math.Max(spacings.Length, TipYAxisNames.Count - 1);
+            var all = new float[gaps];
+            for (int i = 0; i < gaps; i++)
+                all[i] = i < spacings.Length ? spacings[i] : i < tips.SeparationDistance.Length ? tips.SeparationDistance[i] : 0f;
+            return MoveAbsY(y, all, speed);
+        }
+        public object FetchDevice(string name) => FindAxis(name);
+        /// <summary>The channel name behind a tip, Z axis or plunger name (the channel itself when none matches).</summary>
+        public string NameStringTransZ(string name, int mode) => GetTip(name)?.Name ?? name;
+        /// <summary>
+        /// Head coordinates of a deck point for channel tipId (1-based): X, Y, Z of the point, and in w the
+        /// head's base Y (the first channel's) that puts this channel at the point's Y with the given gaps.
+        /// </summary>
+        public object TransferFromOP(int tipId, global::DriverLibrary.Point3D point, float[] spacings, bool reverse)
+        {
+            float before = 0f;
+            for (int i = 0; i < tipId - 1 && spacings != null && i < spacings.Length; i++) before += spacings[i];
+            return new global::DriverLibrary.Point3D(point.X, point.Y, point.Z, point.Y + (reverse ? before : -before));
+        }
+        /// <summary>As above with the head's current gaps (the culture dish does not change the geometry).</summary>
+        public object TransferFromOP(int tipId, global::DriverLibrary.Point3D point, string cultureDish) => TransferFromOP(tipId, point, tips.SeparationDistance, false);
+        /// <summary>The channel head's Y (spacing) axis of that name.</summary>
+        public global::DriverLibrary.HXAxis UTC(string name) => FindAxis(name);
+        public bool MoveAbsTEC(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
+        /// <summary>The channel's Z goes down to z; a channel that reaches its rack's depth takes a tip.</summary>
+        public bool PickTip(string name, float z, int speed) => GetTip(name) != null && MoveAxis(GetTip(name).ZAxis ?? name, z);
+        public bool CheckTipMound(string name) => GetTip(name)?.HasTip ?? false;
+        /// <summary>The point of channel id (1-based) when the first channel is at the given point (TipsComp.GetTipPoint).</summary>
+        public global::DriverLibrary.Point3D Point3D2TipPosXYZ(int id, global::DriverLibrary.Point3D first, float[] spacings, bool reverse) => GetTipPoint(id, first, spacings, reverse);
+        /// <summary>The channel's axis by name.</summary>
+        public global::DriverLibrary.HXAxis GetGripper(string name) => FindAxis(name);
+        public string[] GetTipNames(global::DriverLibrary.AxisSet set) => set.Tips;
+        public bool MoveAbsPitch(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
+        /// <summary>The point of channel tipNo (1-based) when the first channel is at the given point (GetTipPoint).</summary>
+        public object TipCoord(int tipNo, global::DriverLibrary.Point3D first, float[] spacings, bool reverse) => GetTipPoint(tipNo, first, spacings, reverse);
+    
+    
+
+        /// <summary>The Z axis of the channel (config TipZAxisNames, in channel order).</summary>
+        public HXAxis GetTipMoveAxis(HXTip tip)
+        {
+            int i = Tips.IndexOf(tip);
+            return i >= 0 && i < TipZAxisNames.Count ? FindAxis(TipZAxisNames[i]) : null;
+        }
+
+        /// <summary>Every channel's Z goes to z, then the channels spread by the spacings from the first channel's Y.</summary>
+        public bool MoveAbsZSEP(float z, float[] spacings, int speed)
+        {
+            float y = TipYAxisNames.Count > 0 ? FindAxis(TipYAxisNames[0])?.Position ?? 0f : 0f;
+            return MoveTipAbsZ(z, null, speed) && MoveAbsY(y, spacings, speed);
+        }
+    
     }
 
     // The Lite machine's single-channel tip calls: they act on the tip of the arm last selected by
@@ -720,5 +840,136 @@ namespace DriverManager
     {
         /// <summary>The named axis with its current state.</summary>
         public global::DriverLibrary.HXAxis CurrentAxisStatus(string name) => FindAxis(name);
+    }
+
+}
+
+namespace DriverManager
+{
+    public partial class TipsComp
+    {
+        public bool MoveAbsEx(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
+    }
+
+    public partial class TipHead
+    {
+        /// <summary>The point of channel index (1-based): start moved in Y by the spacings of the channels before it.</summary>
+        public global::DriverLibrary.Point3D GetPoint(int index, global::DriverLibrary.Point3D start)
+        {
+            float dy = 0f;
+            for (int i = 0; i < index - 1 && i < SeparationDistance.Length; i++) dy += SeparationDistance[i];
+            return new global::DriverLibrary.Point3D(start.X, start.Y + dy, start.Z, start.R);
+        }
+    }
+}
+
+namespace DriverManager
+{
+    public partial class TipsComp
+    {
+        /// <summary>Highest Z (and spacing) the head accepts (config).</summary>
+        public float SystemMaxZ { get; set; }
+        /// <summary>The uploader that hands the machine's run data to the host.</summary>
+        [Newtonsoft.Json.JsonIgnore] public UpLoadMachine upLoadMachine { get; } = new UpLoadMachine();
+    }
+}
+
+namespace DriverManager
+{
+    public partial class TipsComp
+    {
+        public object FindChannel(string name) => FindAxis(name);
+        public bool MoveSeparation(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class TipsComp
+    {
+        /// <summary>One channel's Z axis to z.</summary>
+        public bool MoveAbsOne(string name, float z, int speed) => MoveAbsZ(name, z, speed);
+        /// <summary>The channels' Y axes with the last one at lastY and the others spaced before it.</summary>
+        public bool MoveAbsOne(float lastY, float[] spacings, int speed)
+            => MoveAbsY(lastY - (spacings == null ? 0f : System.Linq.Enumerable.Sum(spacings)), spacings, speed);
+        /// <summary>Where the head stands when channel (1-based) is at point: the point, with the Y of its first and last channel.</summary>
+        public object GetTipInfoFromPos(int channel, global::DriverLibrary.Point3D point, float[] spacings, bool reverse = false)
+        {
+            float before = 0f, all = 0f;
+            for (int i = 0; spacings != null && i < spacings.Length; i++) { if (i < channel - 1) before += spacings[i]; all += spacings[i]; }
+            float first = reverse ? point.Y + before : point.Y - before;
+            return new global::DriverLibrary.Point3D(point.X, point.Y, point.Z, point.R) { FirstTipPos = first, LastTipPos = reverse ? first - all : first + all };
+        }
+    }
+}
+
+namespace DriverManager
+{
+    public partial class TipsComp
+    {
+        /// <summary>An axis of the card by name (the group name is not used here).</summary>
+        public object GetItem(string group, string name) => FindAxis(name);
+        /// <summary>The channels' claw (Y) axes: the first at position, the others spaced by spacings.</summary>
+        public bool MoveToTargetXOrClaw(float position, float[] spacings, int speed) => MoveAbsY(position, spacings, speed);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class TipsComp
+    {
+        /// <summary>How far the channels rise for each shield stroke while coating (config).</summary>
+        public float ShieldDistanceOfOnce { get; set; }
+        /// <summary>Where the head stands when channel (1-based) is over point: the point with the first channel's Y, D the last channel's Y.</summary>
+        public object GetActualObjectHeight(int channel, global::DriverLibrary.Point3D point, float[] spacings, bool reverse)
+        {
+            var at = (global::DriverLibrary.Point3D)GetTipInfoFromPos(channel, point, spacings, reverse);
+            return new global::DriverLibrary.Point3D(point.X, at.FirstTipPos, point.Z, point.R) { D = at.LastTipPos };
+        }
+    }
+}
+
+namespace DriverManager
+{
+    public partial class TipsComp
+    {
+        public global::DriverLibrary.HXAxis FirstAxis(string name) => FindAxis(name);
+        /// <summary>The channel by its name (or Z axis / plunger).</summary>
+        public global::DriverLibrary.HXTip GetTipByPosCond(string name) => GetTip(name);
+        /// <summary>The channels' Y axes: the first at y, the others spaced by spacings.</summary>
+        public bool MoveTipsSafeDirZ(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class TipsComp
+    {
+        /// <summary>A channel by name, else an axis of the card.</summary>
+        public object GetValue(string name) => (object)GetTip(name) ?? FindAxis(name);
+    }
+}
+
+namespace DriverManager
+{
+    public partial class TipsComp
+    {
+        /// <summary>Where channel (1-based) stands when the first channel is at point: moved in Y by the spacings before it.</summary>
+        public global::DriverLibrary.Point3D Deviation(int channel, global::DriverLibrary.Point3D point, float[] spacings, bool reverse)
+        {
+            float before = 0f;
+            for (int i = 0; spacings != null && i < spacings.Length && i < channel - 1; i++) before += spacings[i];
+            return new global::DriverLibrary.Point3D(point.X, reverse ? point.Y - before : point.Y + before, point.Z, point.R);
+        }
+        /// <summary>The channels' Y axes: the first at y, the others spaced by spans.</summary>
+        public bool MoveTipsPosInSpanPos(float y, float[] spans, int speed) => MoveAbsY(y, spans, speed);
+        /// <summary>The position of the named axis (a channel's Z by its name).</summary>
+        public float GetAxisPosition(string name) => FindAxis(name)?.Position ?? 0f;
+    }
+
+    public partial class TipHead
+    {
+        /// <summary>The gripper-card grabber of each channel (1-based channel i uses entry i-1).</summary>
+        public string[] grippers_ids { get; set; } = new string[0];
     }
 }

@@ -256,5 +256,23 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Fail, result.Result);
             Assert.Equal("GripHeightLessObjectHeight", result.AlarmInfo);
         }
+
+        [Fact]
+        public void DispenseGivesEachChannelsVolumeAndRefusesMoreThanATipHolds()
+        {
+            MachineBase machine = Homed();
+            var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+            tips.GetTip("Z7").HasTip = tips.GetTip("Z8").HasTip = true;
+            DispenseMParamSH Param() => new DispenseMParamSH { armId = 1, channelCount = 2, Tips = new[] { 7, 8 }, Volumes = new float[] { 50, 60 },
+                DispenseHeights = new float[] { 60, 60 }, yChannelUnequalGapVal = new float[] { 9, 9, 9, 9, 9, 9, 9 }, X = 250, Y = 120,
+                ContainerTopZ = 20, ContainerBottomZ = 90, MaxDepthZ = 95, SafeZ = 10, ZMoveSpeed = 50, ZRetractSpeed = 50,
+                DispenseFlowRate = 100, DispenseStopSpeed = 50, DispenseBreakOffSpeed = 50, VolumePerMillimeter = 10 };
+            Assert.Equal("GetIndexPoisitionIsNotInRangeInfo[8:60/0;7:50/0;]\n", machine.Dispense(Param()).AlarmInfo);
+            tips.GetTip("Z7").Volume = tips.GetTip("Z8").Volume = 100;
+            HxResult result = machine.Dispense(Param());
+            Assert.True(result.Result == ResultType.Success, result.AlarmInfo);
+            Assert.Equal(50f, tips.GetTip("Z7").Volume);
+            Assert.Equal(40f, tips.GetTip("Z8").Volume);
+        }
     }
 }

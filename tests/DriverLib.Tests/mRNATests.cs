@@ -220,5 +220,21 @@ namespace DriverLib.Tests
             Assert.Equal(200f, Stand.Axis("X1").Position);
             Assert.Equal(40f, Stand.Axis("GY").Position);
         }
+
+        [Fact]
+        public void UnloadTipDropsTheTipsOfTheGivenChannelsAndRefusesChannelZero()
+        {
+            MachineBase machine = StartWithTips(); // tips on the head's C4, C3
+            var param = new UnloadTipsMParamSH { ArmId = 1, ArmIds = new[] { 0, 2 }, Immersion = 20f, ImmersionNum = 5, ImmersionVolume = new[] { 0f }, SafeVol = 50f,
+                Volume = new[] { 9f, 9f, 9f }, Offset = new[] { 100f, 100f }, DistanceToSlot = 5f, isCheck = true,
+                Location = new[] { new DriverLibrary.Point3D(150f, 90f, 100f), new DriverLibrary.Point3D(150f, 99f, 110f) } };
+            Assert.Equal("str_areYouWantToAddTipsOnTheDevice", machine.UnloadTip(param).AlarmInfo);
+            Assert.True(Tips.GetTip("C4").HasTip);
+            param.ArmIds = new[] { 1, 2 }; // grippers_ids: channels 1, 2 are the head's C4, C3
+            Assert.Equal(ResultType.Success, machine.UnloadTip(param).Result);
+            Assert.False(Tips.GetTip("C4").HasTip || Tips.GetTip("C3").HasTip);
+            Assert.Equal(20f, Tips.FindAxis("C4").Position); // raised back to Immersion
+            Assert.Equal(155f, Stand.Axis("X1").Position); // first location's X + DistanceToSlot
+        }
     }
 }
