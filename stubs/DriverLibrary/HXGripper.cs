@@ -578,6 +578,8 @@ namespace DriverLibrary
         public float GripOpenPosition { get; set; }
         public RecycleType TipRecycleModel { get; set; }
         public bool CanBreak { get; set; }
+        /// <summary>The axis that moves the gripper's break (config).</summary>
+        public string BreakAxisName { get; set; }
         public float AxisSafetPosition { get; set; }
         public float getMinPosition() => MoveRange != null && MoveRange.Length > 0 ? MoveRange[0] : 0f;
         public float GetAxisSafetPosition() => AxisSafetPosition;

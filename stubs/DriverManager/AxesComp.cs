@@ -54,6 +54,8 @@ namespace DriverManager
 
         public bool Move(string name, float position, int speedRatio = 100, bool isAbs = true, double timeoutSeconds = 60)
             => isAbs ? MoveAxis(name, position) : MoveAxisRelative(name, position);
+        /// <summary>The positional form: an absolute move; whether to wait is moot, as moves land at once.</summary>
+        public bool Move(string name, float position, int speedRatio, bool wait, int timeout) => MoveAxis(name, position);
         public bool MoveAbsSingleSync(string name, float position, int speed, bool wait = true, int timeout = 60) => MoveAxis(name, position);
         public bool MoveRelSingleSync(string name, float distance, int speed, bool wait = true) => MoveAxisRelative(name, distance);
         public bool MoveRelative(string name, float distance, int speed, bool wait = true) => MoveAxisRelative(name, distance);
@@ -683,7 +685,8 @@ namespace DriverManager
         public object AxesSet(int armId) => GetAxisSet(armId);
         public bool MoveAbsZ(string name, float position, int speed, bool wait, int timeout) => MoveAxis(name, position);
         public object GetAxisReal(string name) => FindAxis(name);
-        public object GetComponent(int armId) => GetAxisSet(armId);
+        /// <summary>The card's component at that place (0-based) in its list of axis sets (config order).</summary>
+        public object GetComponent(int index) => AxisSets.ElementAtOrDefault(index);
         public bool MoveAbsToWantedPosition(string name, float position, int speed, bool wait, int timeout) => MoveAxis(name, position);
         /// <summary>Two axes (Z, Y) to their targets; neither moves when one target is out of range.</summary>
         public bool MoveAbsToTarget(string z, string y, float zPos, float yPos, int speed, bool wait)

@@ -433,7 +433,9 @@ namespace DriverManager
         public bool Move(string name, float position, int speed, int synType, int Timeout) => Move(name, position, speed, 0f, Timeout);
         public bool MoveAbsPlace(string name, float position, int speed, float torque, int timeout) => MoveAbs(name, position, speed, torque);
         public bool MoveAbsToWantedPosition(string name, float position, int speed, float torque, int timeout) => MoveAbs(name, position, speed, torque);
-        public bool MoveBreakAbsToWantedPosition(string name, float position, int speed, float torque, int timeout) => MoveAbs(name, position, speed, torque);
+        /// <summary>The named gripper's break axis (config BreakAxisName) to the position.</summary>
+        public bool MoveBreakAbsToWantedPosition(string name, float position, int speed, float torque, int timeout)
+            => GetGripper(name)?.BreakAxisName is string axis && MoveAxis(axis, position);
         public bool MoveJaw(string name, float position, int speed, float torque, int timeout) => GetGripper(name) != null && MoveJaw(GetGripper(name), position);
     
     

@@ -344,7 +344,13 @@ namespace DriverManager
             return true;
         }
         public bool MoveTipsSpacing(float y, float[] spacings, int speed) => MoveAbsY(y, spacings, speed);
-        public bool MoveAbsZ(float z, float[] offsets, int speed) => MoveTipAbsZ(z, offsets, speed);
+        /// <summary>Every channel Z to z, the channels spaced by the given gaps.</summary>
+        public bool MoveAbsZ(float z, float[] spacings, int speed)
+        {
+            if (!MoveChannels(TipZAxisNames, z, null, false)) return false;
+            tips.SeparationDistance = spacings.ToArray();
+            return true;
+        }
         /// <summary>The Z axes of the given channels (1-based) go to z.</summary>
         public bool MoveAbsZ(float z, int[] channels, int speed)
         {

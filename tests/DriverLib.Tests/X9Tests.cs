@@ -210,6 +210,7 @@ namespace DriverLib.Tests
             Assert.Equal(57f, tips.FindAxis("TY1").Position);
             Assert.Equal(120f, tips.FindAxis("TY8").Position);
             Assert.Equal(10f, tips.FindAxis("Z8").Position);
+            Assert.Equal(230f, Stand.Axis("X").Position);
         }
 
         [Fact]
@@ -248,13 +249,22 @@ namespace DriverLib.Tests
         }
 
         [Fact]
-        public void PickRefusesAGripHeightBelowTheObject()
+        public void PickClosesOnTheObjectAndRefusesAGripHeightBelowIt()
         {
             MachineBase machine = Homed();
-            var param = new GripTransportMParam { xAxisVal = 300, yAxisVal = 100, zAxisVal = 50, objectHeight = 30, gripHeight = 20, force = 10 };
+            var param = new GripTransportMParam { xAxisVal = 300, yAxisVal = 100, zAxisVal = 50, objectHeight = 30, gripHeight = 20, force = 10,
+                objectWidth = 2, axisYpos = 100, axisZpos = 40, gripLength = 2, moveVelocity = 50 };
             HxResult result = machine.Pick(param);
             Assert.Equal(ResultType.Fail, result.Result);
             Assert.Equal("GripHeightLessObjectHeight", result.AlarmInfo);
+            param.gripHeight = 40;
+            result = machine.Pick(param);
+            Assert.True(result.Result == ResultType.Success, result.AlarmInfo);
+            var grippers = Stand.Comp<DriverManager.GrippersComp>("Gripper");
+            Assert.True(grippers.GetGripper("1").IsHolding);
+            // A narrow object closes the jaw to the gripper's widest position less twice the grip length: 40 - 2 * 2.
+            Assert.Equal(36f, grippers.GetGripper("1").Position);
+            Assert.Equal(100f, Stand.Axis("Y2").Position);
         }
 
         [Fact]
