@@ -106,7 +106,7 @@ namespace DriverLib.Engine
                 moveAbsAxisPosList.Add(new AxisPos(_tipsComp.TipsZ[protocol.param.Preparation1ListSH[0] - 1].Name, protocol.param.Preparation4ListSH.Max() + protocol.param.PullToTendSpace));
                 moveAbsAxisPosList.Add(new AxisPos(_tipsComp.TipsZ[protocol.param.Preparation1ListSH[0] - 1].Name, protocol.param.TipsDeviceLocationZbySH));
                 if (!CheckTipPosIsInRange(moveAbsAxisPosList, ret, out ret)) return ret;
-                var moveTipsNameArray = protocol.param.Preparation1ListSH.Select(p => p.ToString()); ;
+                var moveTipsNameArray = protocol.param.Preparation1ListSH.Select(p => _tipsComp.TipsZ[p - 1].Name); ;
                 //开启抓手压力异步控制
                 PWMTask = Task.Factory.StartNew(protocol.PWMControl, protocol.cts.Token);
                 //获取Z轴总成序列

@@ -20,7 +20,8 @@ namespace DriverManager
 
         public List<HXGripper> GetList() => Grippers;
         public HXGripper GetGripper(int index) => index >= 1 && index <= Grippers.Count ? Grippers[index - 1] : null;
-        public HXGripper GetGripper(string name) => Grippers.FirstOrDefault(g => g.Name == name || g.AxisName == name);
+        /// <summary>A gripper by its name, its jaw axis, or the arm Z axis it rides on (config axesDisplacement "Z").</summary>
+        public HXGripper GetGripper(string name) => Grippers.FirstOrDefault(g => g.Name == name || g.AxisName == name || g.axesDisplacement.TryGetValue("Z", out string z) && z == name);
         public HXGripper GetGripperByType(string type) => GetGripper(type);
         public HXGripper GetGripperByAxisName(string axisName) => Grippers.FirstOrDefault(g => g.AxisName == axisName);
         public object GetAxis(string name) => (object)GetGripper(name) ?? FindAxis(name);

@@ -201,6 +201,18 @@ namespace DriverLib.Tests
         }
 
         [Fact]
+        public void PullAndPressOpensTheArmsGripperPullsXAndRestsTheChannels()
+        {
+            MachineBase machine = Start();
+            Grippers.MoveAxis("GRIP", 30);
+            var param = P<PullAndPressMParamSH>("{armId:1,channelId:[1,2],zAxisVal:[110,110],yAxisVal:100,Preparation3ListSH:[150],pull_offset_x:5,press_offset_z:10,basezAxisVal:20}");
+            Assert.Equal(ResultType.Success, machine.PullAndPress(param).Result);
+            Assert.Equal(0f, Grippers.FindAxis("GRIP").Position);
+            Assert.Equal(155f, Stand.Axis("X1").Position);
+            Assert.Equal(20f, Tips.FindAxis("tip2").Position);
+        }
+
+        [Fact]
         public void PullAndPressRejectsPlateNumberZero()
         {
             var param = P<PullAndPressMParamSH>("{armId:1,channelId:[1,0],zAxisVal:[110,110],yAxisVal:100,Preparation3ListSH:[150],pull_offset_x:5,press_offset_z:10,basezAxisVal:20}");
