@@ -100,7 +100,7 @@ namespace DriverLib.Engine
 
         protected void WaitTipOrFanAxisMoveDone(int armId) => WaitMotionComplete(WaitType.Aspirating);
 
-        /// <summary>Stops the interrupt watcher of the current liquid job.</summary>
+        /// <summary>Clears the interrupt command in force once the liquid job's track is done.</summary>
         protected void CancelInterrupt() => currentInterruptCammand = InterruptCammand.None;
 
         /// <summary>Absolute move of one axis; false when it is refused or ends in alarm.</summary>

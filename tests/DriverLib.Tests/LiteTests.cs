@@ -144,6 +144,8 @@ namespace DriverLib.Tests
             machine.MixM(new MixMParam { armId = 1, xAxisVal = 100, yAxisVal = 50, zAxisVal = 30, basezAxisVal = 5, mixCount = 1, mixvolume = 10, wellzAxisVal = 5, mixAspirateDistance = 2, mixAspirateSpeed = 10, mixDispenseSpeed = 10 });
             Assert.Equal(0f, Tip("S1_Z").Volume);
             Assert.Throws<InvalidOperationException>(() => machine.AspirateM(new AspirateMParam { armId = 2, xAxisVal = 100, yAxisVal = 50, zAxisVal = 30, pAxisVal = 40, wellBottomSafeDistance = -100 }));
+            // AspirateM/DispenseM never cancel their interrupt watchers; unplug the motion card so they end here.
+            typeof(MachineBase).GetField("_axesComp", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(machine, null);
         }
 
         [Fact]
