@@ -20,6 +20,8 @@ namespace DriverLibrary
         public List<HXAxis> Axes { get; set; } = new List<HXAxis>();
         /// <summary>Digital outputs/inputs by name; only names listed in the config exist.</summary>
         public Dictionary<string, bool> IO { get; set; } = new Dictionary<string, bool>();
+        /// <summary>Status inputs/outputs by name, each naming the output it follows (config/<ModelType>/Components.follows.json).</summary>
+        public Dictionary<string, string> Follows { get; set; } = new Dictionary<string, string>();
 
         public string CardName => Name;
         public bool IsConnected => Connected;
@@ -82,6 +84,7 @@ namespace DriverLibrary
         public bool GetIO(string name, out bool value)
         {
             value = false;
+            if (name != null && Follows.TryGetValue(name, out string followed)) name = followed;
             if (!Connected || name == null || !IO.ContainsKey(name)) return false;
             value = IO[name];
             return true;

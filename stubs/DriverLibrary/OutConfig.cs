@@ -3,7 +3,7 @@ namespace DriverLibrary
 {
     public static partial class OutConfig
     {
-        public const string FFUOut = "FFUOut";
-        public const string LightOut = "LightOut";
+        public const string FFUOut = "FFU";
+        public const string LightOut = "Floodlight";
     }
 }

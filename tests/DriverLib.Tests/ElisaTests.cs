@@ -165,12 +165,12 @@ namespace DriverLib.Tests
         {
             MachineBase machine = Start(home: true);
             Assert.Equal(ResultType.Success, machine.FFU(1).Result);
-            Assert.True(Stand.Comp<DriverManager.AxesComp>("MotionCard").IO["OutputFanPin"]);
+            Assert.True(machine.FFUStatus);
             Assert.Equal(ResultType.Success, machine.FFUSpeed(60).Result);
             Assert.Equal(60, Stand.Comp<DriverManager.InstrumentSupportsComponent>("ADPComp").FanSpeeds[1]);
             Assert.Equal(ResultType.Fail, machine.FFUSpeed(101).Result);
             Assert.Equal(ResultType.Success, machine.Floodlight(1).Result);
-            Assert.True(Stand.Comp<DriverManager.AxesComp>("MotionCard").IO["OutputFloodlightPin"]);
+            Assert.True(machine.FloodlightStatus);
         }
 
         [Fact]
@@ -178,9 +178,9 @@ namespace DriverLib.Tests
         {
             MachineBase machine = Start();
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(1).Result);
-            Assert.True(Stand.Comp<DriverManager.AxesComp>("MotionCard").IO["M2946"]);
+            Assert.True(machine.SterilizingLampStatus);
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(0).Result);
-            Assert.False(Stand.Comp<DriverManager.AxesComp>("MotionCard").IO["M2946"]);
+            Assert.False(machine.SterilizingLampStatus);
         }
     }
 }

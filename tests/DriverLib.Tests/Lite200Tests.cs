@@ -20,7 +20,6 @@ namespace DriverLib.Tests
         }
 
         private static DriverLibrary.HXTip Tip(string name) => Stand.Comp<DriverManager.TipsComp>("TipsMotionCard").GetTip(name);
-        private static bool IO(string name) => Stand.Comp<DriverManager.AxesComp>("MotionCard").IO[name];
         private static LoadTipsMParam Dish(int arm) => new LoadTipsMParam { armId = arm, yPosForStockDish = 120, zPosForStockDish = 40, safeMinPosOfTip = 10, safeMaxPosOfTip = 80 };
 
         [Fact]
@@ -162,11 +161,11 @@ namespace DriverLib.Tests
         {
             MachineLite200 machine = Start();
             Assert.Equal(ResultType.Success, machine.FFU(1).Result);
-            Assert.True(IO("YL_FFu_On"));
+            Assert.True(machine.FFUStatus);
             Assert.Equal(ResultType.Success, machine.Floodlight(1).Result);
-            Assert.True(IO("YL_PointLed_On"));
+            Assert.True(machine.FloodlightStatus);
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(1).Result);
-            Assert.True(IO("YL_UV_On"));
+            Assert.True(machine.SterilizingLampStatus);
         }
     }
 }

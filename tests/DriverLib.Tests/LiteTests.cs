@@ -22,7 +22,6 @@ namespace DriverLib.Tests
         }
 
         private static DriverLibrary.HXTip Tip(string name) => Stand.Comp<DriverManager.TipsComp>("TipsMotionCard").GetTip(name);
-        private static bool IO(string name) => Stand.Comp<DriverManager.AxesComp>("MotionCard").IO[name];
         private static LoadTipsMParam Rack(int arm) => new LoadTipsMParam { armId = arm, tipsX = 100, tipsY = 50, tipsHeighestH = 80, tipsUnloadH = 20 };
 
         [Fact]
@@ -192,11 +191,11 @@ namespace DriverLib.Tests
         {
             MachineLite machine = Start();
             Assert.Equal(ResultType.Success, machine.FFU(1).Result);
-            Assert.True(IO("ExtraIO.Y29"));
+            Assert.True(machine.FFUStatus);
             Assert.Equal(ResultType.Success, machine.Floodlight(1).Result);
-            Assert.True(IO("ExtraIO.Y21"));
+            Assert.True(machine.FloodlightStatus);
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(1).Result);
-            Assert.True(IO("UvOn"));
+            Assert.True(machine.SterilizingLampStatus);
         }
     }
 }

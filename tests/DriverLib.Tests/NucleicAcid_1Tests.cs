@@ -198,7 +198,7 @@ namespace DriverLib.Tests
             MachineBase machine = Start();
             HxResult result = output == "2980" ? machine.FFU(1) : machine.Floodlight(1, 1);
             Assert.Equal(ResultType.Success, result.Result);
-            Assert.True(Stand.Comp<AxesComp>("MotionCard").IO[output]);
+            Assert.True(output == "2980" ? machine.FFUStatus : machine.FloodlightStatus);
         }
 
         [Fact]
@@ -206,7 +206,7 @@ namespace DriverLib.Tests
         {
             MachineBase machine = Start();
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(1, 1).Result);
-            Assert.True(Stand.Comp<AxesComp>("MotionCard").IO["uvcontrol"]);
+            Assert.True(machine.SterilizingLampStatus);
         }
     }
 }

@@ -78,9 +78,12 @@ namespace DriverLib.Tests
         {
             MachineBase machine = Start();
             Assert.Equal(ResultType.Success, machine.FFU(1).Result);
+            Assert.True(machine.FFUStatus);
             Assert.Equal(ResultType.Success, machine.FFUSpeed(60).Result);
             Assert.Equal(ResultType.Success, machine.Floodlight(1, 1).Result);
+            Assert.True(machine.FloodlightStatus);
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(1, 1).Result);
+            Assert.True(machine.SterilizingLampStatus);
         }
 
         private static T P<T>(string json) => JsonConvert.DeserializeObject<T>(json);

@@ -103,13 +103,12 @@ namespace DriverLib.Tests
         public void FFUAndFloodlightSwitchTheirOutputs()
         {
             MachineBase machine = Start(home: false);
-            var io = Stand.Comp<DriverManager.AxesComp>("MotionCard").IO;
             Assert.Equal(ResultType.Success, machine.FFU(1).Result);
-            Assert.True(io["FFU"]);
+            Assert.True(machine.FFUStatus);
             Assert.Equal(ResultType.Success, machine.FFU(0).Result);
-            Assert.False(io["FFU"]);
+            Assert.False(machine.FFUStatus);
             Assert.Equal(ResultType.Success, machine.Floodlight(1, 1).Result);
-            Assert.True(io["Perspective"]);
+            Assert.True(machine.FloodlightStatus);
         }
             [Fact]
         public void PlaceHandsThePlateOverAndRefusesAnEmptyGripper()
@@ -130,11 +129,10 @@ namespace DriverLib.Tests
         public void SterilizingLampSwitchesUV1()
         {
             MachineBase machine = Start(home: false);
-            var io = Stand.Comp<DriverManager.AxesComp>("MotionCard").IO;
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(1).Result);
-            Assert.True(io["UV1"]);
+            Assert.True(machine.SterilizingLampStatus);
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(0).Result);
-            Assert.False(io["UV1"]);
+            Assert.False(machine.SterilizingLampStatus);
         }
 
         private static AspirateMParam Draw(float start) => new AspirateMParam { armId = 1, xAxisVal = 200, yAxisVal = 100, basezAxisVal = start,

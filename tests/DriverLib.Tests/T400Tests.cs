@@ -29,7 +29,6 @@ namespace DriverLib.Tests
 
         private static T P<T>(string json) => JsonConvert.DeserializeObject<T>(json);
         private static TipsComp Tips => Stand.Comp<TipsComp>("TipsMotionCard");
-        private static bool IO(string name) => Stand.Comp<AxesComp>("MotionCard").IO[name];
 
         private const string Load = "{ 'ArmID': 1, 'HolderIDs': [1, 2], 'HolderIds_Info': [[1, 2, 3, 4], [1, 2, 3, 4]], 'HeadZHeights': [150, 150], 'ZSpace': 20, 'NewTipsOffsetY': [9, 9, 9], 'WorkingMode': 2 }";
         private const string Asp = "{ 'ArmID': 1, 'TipIDs': [1, 2], 'AspVolumes': [50, 60], 'SucceedSurfaceX': 100, 'SucceedSurfaceY': 50, 'SucceedSurfaceZs': [60, 60], 'StartZBeforeAspirator': 20, 'BottomZ': 90, 'MaxZ': 95, 'SeparationDistances': [9, 9], 'AspV': 100, 'AspA': 100, 'AspD': 100, 'DetectSpeed': 10, 'DetectAcc': 10, 'FollowDepth': 2, 'CrossArea': 30, 'WellDiameter': 6, 'RetryTimes': 1 }";
@@ -157,11 +156,11 @@ namespace DriverLib.Tests
         {
             MachineBase machine = Start();
             Assert.Equal(ResultType.Success, machine.FFU(1).Result);
-            Assert.True(IO("FFUOut"));
+            Assert.True(machine.FFUStatus);
             Assert.Equal(ResultType.Success, machine.Floodlight(1).Result);
-            Assert.True(IO("LightOut"));
+            Assert.True(machine.FloodlightStatus);
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(1).Result);
-            Assert.True(IO("XUVLightLeft"));
+            Assert.True(machine.SterilizingLampStatus);
             Assert.Equal(ResultType.Success, machine.FFUSpeed(60).Result);
             Assert.Equal(60, Stand.Comp<SupportsComp>("ADPComp").FFUSpeedPercent[1]);
             Assert.Equal("SpeedOutOfRange", machine.FFUSpeed(150).AlarmInfo);

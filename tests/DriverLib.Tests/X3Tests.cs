@@ -34,13 +34,13 @@ namespace DriverLib.Tests
         {
             MachineBase machine = Start();
             Assert.Equal(ResultType.Success, machine.FFU(1).Result);
-            Assert.True(IO("_machineX3.info2"));
+            Assert.True(machine.FFUStatus);
             Assert.Equal(ResultType.Success, machine.Floodlight(1, 2).Result);
-            Assert.True(IO("_machineX3.info46"));
+            Assert.True(machine.FloodlightStatus);
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(1).Result);
-            Assert.True(IO("2946"));
+            Assert.True(machine.SterilizingLampStatus);
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(0).Result);
-            Assert.False(IO("2946"));
+            Assert.False(machine.SterilizingLampStatus);
         }
 
         [Fact]

@@ -60,11 +60,10 @@ namespace DriverLib.Tests
         public void SterilizingLampSwitchesItsOutput()
         {
             MachineBase machine = Start();
-            var io = Stand.Comp<DriverManager.AxesComp>("MotionCard").IO;
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(1).Result);
-            Assert.True(io["Sterilize"]);
+            Assert.True(machine.SterilizingLampStatus);
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(0).Result);
-            Assert.False(io["Sterilize"]);
+            Assert.False(machine.SterilizingLampStatus);
         }
         [Fact]
         public void HomeHomesTheArmAndHomeZRefusesAnUnknownArm()
@@ -81,11 +80,10 @@ namespace DriverLib.Tests
         public void FFUFloodlightAndFFUSpeedSwitchTheirOutputs()
         {
             MachineBase machine = Start();
-            var io = Stand.Comp<DriverManager.AxesComp>("MotionCard").IO;
             Assert.Equal(ResultType.Success, machine.FFU(1).Result);
-            Assert.True(io["NJYF"]);
+            Assert.True(machine.FFUStatus);
             Assert.Equal(ResultType.Success, machine.Floodlight(1).Result);
-            Assert.True(io["NJYDG"]);
+            Assert.True(machine.FloodlightStatus);
             Assert.Equal(ResultType.Success, machine.FFUSpeed(60).Result);
             Assert.Equal(60, Stand.Comp<DriverManager.SupportsComp>("ADPComp").FFUSpeedPercent[1]);
             Assert.Equal("ParametersIllegal", machine.FFUSpeed(101).AlarmInfo);

@@ -61,11 +61,10 @@ namespace DriverLib.Tests
         public void SterilizingLampSwitchesItsOutput()
         {
             MachineBase machine = Start();
-            var io = Stand.Comp<DriverManager.AxesComp>("MotionCard").IO;
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(1).Result);
-            Assert.True(io["sterilizing_lamp"]);
+            Assert.True(machine.SterilizingLampStatus);
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(0).Result);
-            Assert.False(io["sterilizing_lamp"]);
+            Assert.False(machine.SterilizingLampStatus);
         }
         [Fact]
         public void ADPUnloadTipDropsTwoChannelsAndRefusesChannelNine()
@@ -105,11 +104,10 @@ namespace DriverLib.Tests
         public void FFUFloodlightAndFFUSpeedSwitchTheirOutputs()
         {
             MachineBase machine = Start();
-            var io = Stand.Comp<DriverManager.AxesComp>("MotionCard").IO;
             Assert.Equal(ResultType.Success, machine.FFU(1).Result);
-            Assert.True(io["Ffu_001"]);
+            Assert.True(machine.FFUStatus);
             Assert.Equal(ResultType.Success, machine.Floodlight(1, 2).Result);
-            Assert.True(io["Floodlight_001"]);
+            Assert.True(machine.FloodlightStatus);
             Assert.Equal(ResultType.Success, machine.FFUSpeed(60).Result);
             Assert.Equal(60, Stand.Comp<DriverManager.SupportsComp>("ADPComp").FFUSpeedPercent[1]);
             Assert.Equal("ParameterError", machine.FFUSpeed(101).AlarmInfo);

@@ -21,7 +21,6 @@ namespace DriverLib.Tests
 
         private static DriverManager.TipsComp Tips => Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
         private static DriverManager.GrippersComp Grippers => Stand.Comp<DriverManager.GrippersComp>("Gripper");
-        private static bool IO(string name) => Stand.Comp<DriverManager.AxesComp>("MotionCard").IO[name];
 
         [Fact]
         public void HomeHomesChannelsTracksAndGripper()
@@ -100,15 +99,15 @@ namespace DriverLib.Tests
         {
             MachineBase machine = Start();
             Assert.Equal(ResultType.Success, machine.FFU(1).Result);
-            Assert.True(IO(S + "8681"));
+            Assert.True(machine.FFUStatus);
             Assert.Equal(ResultType.Success, machine.FFUSpeed(60).Result);
             Assert.Equal(60, Stand.Comp<DriverManager.SupportsComp>("ADPComp").FFUSpeedPercent[1]);
             Assert.Equal(ResultType.Success, machine.Floodlight(1).Result);
-            Assert.True(IO(S + "7342"));
+            Assert.True(machine.FloodlightStatus);
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(1).Result);
-            Assert.True(IO("YL"));
+            Assert.True(machine.SterilizingLampStatus);
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(0).Result);
-            Assert.False(IO("YL"));
+            Assert.False(machine.SterilizingLampStatus);
         }
 
         [Fact]
