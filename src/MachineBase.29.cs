@@ -121,8 +121,7 @@ namespace DriverLib.Engine
         /// <returns>操作结果</returns>
         public virtual HxResult Transfer(GripTransportMParam param)
         {
-            // An unrecognized Type falls through and returns this Fail result with no AlarmInfo
-            // set.
+            // An unrecognized Type falls through and returns this Fail result.
             var result = new HxResult
             {
                 Result = ResultType.Fail
@@ -155,6 +154,7 @@ namespace DriverLib.Engine
                 return result;
             }
 
+            result.AlarmInfo = HxResources.GetText("ParameterError");
             return result;
         }
     }

@@ -119,7 +119,10 @@ namespace DriverLib.Engine
         {
             var result = new HxResult { Information = nameof(HandUpOrDown), Result = ResultType.Fail };
             if (_grippersComp == null || !_grippersComp.AbsoluteHubMove(GripperName(), param.zAxisVal, (int)param.gripSpeed, 0, 60))
+            {
+                result.AlarmInfo = HxResources.GetText("OperationFailed");
                 return result;
+            }
             result.Result = ResultType.Success;
             return result;
         }

@@ -367,7 +367,9 @@ namespace DriverLibrary
         [JsonIgnore] public string[] VisualTipAxes => Tips;
         [JsonIgnore] public string[] _RegularAxes => Tips;
         [JsonIgnore] public string[] Axes => Tips;
-        [JsonIgnore] public string[] AxisChoiceChannelU => Tips;
+        /// <summary>The outputs a channel's tip eject switches in turn (config); the tip names where none are given.</summary>
+        public string[] AxisChoiceChannelU { get => channelU ?? Tips; set => channelU = value; }
+        private string[] channelU;
 
         [JsonIgnore] public string ZName => Z;
         [JsonIgnore] public string ArmXName => X;

@@ -82,7 +82,13 @@ namespace DriverManager
             return true;
         }
 
-        public void InitAxesComp(int armId, string path, Action<object> callback, bool canPing) { Initialize(); }
+        /// <summary>Takes the card's axes, IO and arm axis sets as the component manager loads them from config/&lt;ModelType&gt;/.</summary>
+        public void InitAxesComp(int armId, string path, Action<object> callback, bool canPing)
+        {
+            if (Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic.Values.OfType<AxesComp>().FirstOrDefault() is AxesComp loaded)
+            { Name = loaded.Name; IgbtOutput = loaded.IgbtOutput; Axes = loaded.Axes; IO = loaded.IO; AxisSets = loaded.AxisSets; }
+            Initialize();
+        }
         public EngineMessage Executing(object param) => new EngineMessage { Type = DataType.StateReport, Message = "Executing" };
         public bool GrabFallBackZero() => HomeAxes(Axes.Where(a => a.Name == Axistype.AxisGrab.ToString()).Select(a => a.Name));
         public List<EngineMessage> AxisMovePlus(string axis, string direction, double distance)

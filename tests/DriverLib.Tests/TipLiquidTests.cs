@@ -15,7 +15,7 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.Connect().Result);
             Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
             foreach (HXTip t in Tips.Tips) { t.HasTip = false; t.Volume = 0; }
-            Tips.FindAxis("P").Home();
+            Tips.FindAxis("S").Home();
             if (tipOnP) Assert.True(Tips.MountTip("P"));
             return machine;
         }
@@ -51,7 +51,7 @@ namespace DriverLib.Tests
             MachineBase machine = Start();
             Assert.Equal(ResultType.Success, machine.Aspirate(Aspirate(50)).Result);
             Assert.Equal(60f, Tips.GetTip("P").Volume);
-            Assert.Equal(60f, Stand.Axis("P").Position);
+            Assert.Equal(60f, Stand.Axis("S").Position);
             Assert.Equal(100f, Stand.Axis("X").Position);
             Assert.Equal(20f, Stand.Axis("Z").Position);
         }
