@@ -93,6 +93,16 @@ namespace DriverLib.Tests
         }
 
         [Fact]
+        public void InitMachineLoadsTheCardFromTheModelConfig()
+        {
+            MachineBase machine = Start();
+            machine.InitMachine(1);
+            Assert.Equal(ResultType.Success, machine.Move(60, 40).Result);
+            Assert.Equal(60f, Stand.Axis("X").Position);
+            Assert.Equal(ResultType.Fail, machine.Move(900, 40).Result);
+        }
+
+        [Fact]
         public void MoveSafetyPositionGoesToTheConfiguredPoint()
         {
             MachineBase machine = Start();

@@ -90,7 +90,8 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.Transfer(new GripTransportMParam { gripModel = 2, zAxisVal = 40 }).Result);
             string z = Grippers.GetGripper("Gripper").ZAxisName;
             Assert.Equal(40f, GripperAxis(z).Position);
-            Assert.Equal(ResultType.Fail, machine.Transfer(new GripTransportMParam { gripModel = 2, zAxisVal = 900 }).Result);
+            Assert.Equal("OperationFailed", machine.Transfer(new GripTransportMParam { gripModel = 2, zAxisVal = 900 }).AlarmInfo);
+            Assert.Equal("ParameterError", machine.Transfer(new GripTransportMParam { gripModel = 3 }).AlarmInfo);
         }
 
         [Fact]
@@ -111,6 +112,21 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.GripperRotateForward(45).Result);
             Assert.Equal(ResultType.Success, machine.GripperRotateReverse(15).Result);
             Assert.Equal(30f, GripperAxis("GR").Position);
+            Assert.Equal(ResultType.Success, machine.GripperRotateHome(1).Result);
+            Assert.Equal(0f, GripperAxis("GR").Position);
+        }
+
+        [Fact]
+        public void GripperHomeAndGrabHomeBringTheJawToZero()
+        {
+            MachineBase machine = StartHomed();
+            machine.GripperOpen(30);
+            Assert.Equal(ResultType.Success, machine.GripperHome(1).Result);
+            Assert.Equal(0f, GripperAxis("G1").Position);
+            machine.GripperOpen(20);
+            Assert.Equal(ResultType.Success, machine.GripperGrabHome(1).Result);
+            Assert.Equal(0f, GripperAxis("G1").Position);
+            Assert.Equal("GripperAxisNotExist", machine.GripperGrabHome(7).AlarmInfo);
         }
 
         [Fact]

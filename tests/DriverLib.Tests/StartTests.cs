@@ -38,7 +38,7 @@ namespace DriverLib.Tests
             MachineBase machine = Start();
             Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
             Assert.True(Stand.Axis("X").IsHomed);
-            Assert.True(Stand.Axis("P").IsHomed);
+            Assert.True(Stand.Axis("S").IsHomed);
             // After homing, the gripper lift is parked 10 above the Z home distance.
             Assert.Equal(10f, Stand.Axis("XS").Position);
         }

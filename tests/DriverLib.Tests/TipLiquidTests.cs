@@ -43,6 +43,13 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.LoadTip(load).Result);
             Assert.True(Tips.GetTip("P").HasTip);
             Assert.Equal(ResultType.Fail, machine.LoadTip(load).Result);
+            // Above the gripper's safe height the gripper closes on its own Z; the tip mounts only at the eject depth.
+            Start(tipOnP: false);
+            Assert.Equal(ResultType.Fail, machine.LoadTip(new LoadTipsMParam { armId = 1, xAxisVal = 60, yAxisVal = 10, basezAxisVal = 20, zAxisVal = 40 }).Result);
+            Assert.False(Tips.GetTip("P").HasTip);
+            Assert.Equal(ResultType.Success, machine.LoadTip(new LoadTipsMParam { armId = 1, xAxisVal = 60, yAxisVal = 10, basezAxisVal = 20, zAxisVal = 60 }).Result);
+            Assert.Equal(80f, Stand.Axis("OtherZ").Position);
+            Assert.StartsWith("DisDirectionDisAbnormal(30, 0)", machine.Dispense(Dispense(30)).AlarmInfo);
         }
 
         [Fact]
@@ -117,6 +124,9 @@ namespace DriverLib.Tests
             Assert.Equal(20f, Stand.Axis("S").Position);
             Assert.Equal(ResultType.Success, machine.ADPDispense(1, 20).Result);
             Assert.Equal(0f, Stand.Axis("S").Position);
+            // S is the channel's plunger: Aspirate drives the same axis.
+            Assert.Equal(ResultType.Success, machine.Aspirate(Aspirate(50)).Result);
+            Assert.Equal(60f, Stand.Axis("S").Position);
         }
 
         [Fact]
@@ -140,6 +150,11 @@ namespace DriverLib.Tests
             Assert.Equal(0, machine.ADPCheckTip(1, out bool[] mounted, new[] { 1, 2 }));
             Assert.Equal(new[] { true, false }, mounted);
             Assert.Equal(-1, machine.ADPCheckTip(1, out mounted, null));
+            Assert.Equal(0, machine.ADPCheckTip(1, out bool one));
+            Assert.True(one);
+            Tips.GetTip("P").HasTip = false;
+            Assert.Equal(0, machine.ADPCheckTip(1, out one));
+            Assert.False(one);
         }
 
         [Fact]
@@ -158,6 +173,10 @@ namespace DriverLib.Tests
             machine.ADPZDown(1, 40);
             Assert.True(machine.UnloadTips("{\"armId\":1,\"basezAxisVal\":10,\"workType\":0}").Result);
             Assert.Equal(10f, Stand.Axis("Z").Position);
+            // workType 2 runs the channel's eject: the channel axis ends at the base height, Z at home.
+            Assert.True(machine.UnloadTips("{\"armId\":1,\"basezAxisVal\":10,\"workType\":2,\"xAxisVal\":100,\"zAxisVal\":[80]}").Result);
+            Assert.Equal(10f, Stand.Axis("P").Position);
+            Assert.Equal(0f, Stand.Axis("Z").Position);
         }
     }
 }
