@@ -86,7 +86,7 @@ namespace DriverManager
         public void InitAxesComp(int armId, string path, Action<object> callback, bool canPing)
         {
             if (Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic.Values.OfType<AxesComp>().FirstOrDefault() is AxesComp loaded)
-            { Name = loaded.Name; IgbtOutput = loaded.IgbtOutput; Axes = loaded.Axes; IO = loaded.IO; AxisSets = loaded.AxisSets; }
+            { Name = loaded.Name; IgbtOutput = loaded.IgbtOutput; Axes = loaded.Axes; IO = loaded.IO; Follows = loaded.Follows; AxisSets = loaded.AxisSets; }
             Initialize();
         }
         public EngineMessage Executing(object param) => new EngineMessage { Type = DataType.StateReport, Message = "Executing" };
