@@ -94,7 +94,8 @@ namespace DriverManager
             HXAxis axis = g.AxisName != null ? FindAxis(g.AxisName) : null;
             float current = axis != null ? axis.Position : g.Position;
             if (axis != null && !MoveAxis(axis.Name, position)) return false;
-            if (position < current) { g.IsOpen = false; g.IsHolding = axis == null || position > axis.MinPos; }
+            // Closing short of the jaw's end grips a part; a part already held stays held when the jaw closes further.
+            if (position < current) { g.IsOpen = false; g.IsHolding = g.IsHolding || axis == null || position > axis.MinPos; }
             else if (position > current) { g.IsOpen = true; g.IsHolding = false; }
             g.Position = position;
             return true;

@@ -158,16 +158,17 @@ namespace DriverLib.Tests
             position_Gripper = positionGripper, eatVal = 2, xPos_eat = 50, xPos = 120, yPos = 100, zPos = 150, gripPos = 15, axisSpeed_Global = 80, speed_terrace = 50
         };
 
+        private static GripTransportMParam PickParam => new GripTransportMParam { xAxisVal = 100, yAxisVal = 150, zAxisVal = 120, basezAxisVal = 40, objectWidth = 50, squeezeVal = 2, spreadVal = 20, gripSpeed = 50 };
+
         [Fact]
         public void PickClosesTheRightJawOnThePartOnlyOnceTheShakerStandsInPickPosition()
         {
             MachineBase machine = Start();
             Gripper.GetGripper("gm").IsHolding = false;
             Assert.True(Gripper.FindAxis("gm").MoveTo(0));
-            var pick = new GripTransportMParam { xAxisVal = 100, yAxisVal = 150, zAxisVal = 120, basezAxisVal = 40, objectWidth = 50, squeezeVal = 2, spreadVal = 20, gripSpeed = 50 };
-            Assert.Equal("Can't pick because position relative to back Gripper !", machine.Pick(pick).AlarmInfo);
+            Assert.Equal("Can't pick because position relative to back Gripper !", machine.Pick(PickParam).AlarmInfo);
             Assert.Equal(ResultType.Success, machine.ShakerMove(0, 50).Result);
-            Assert.Equal(ResultType.Success, machine.Pick(pick).Result);
+            Assert.Equal(ResultType.Success, machine.Pick(PickParam).Result);
             // Closed at part size - jaw opening at home - 2 x squeeze: 50 - 30 - 4.
             Assert.Equal(16f, Gripper.FindAxis("gm").Position);
             Assert.True(Gripper.GetGripper("gm").IsHolding);
@@ -176,15 +177,18 @@ namespace DriverLib.Tests
         }
 
         [Fact]
-        public void PlaceOpensTheJawPastTheHeldPositionAndRefusesAStrokeOutOfRange()
+        public void PlaceAfterAPickOpensTheJawPastTheHeldPositionAndRefusesAStrokeOutOfRange()
         {
             MachineBase machine = Start();
+            Gripper.GetGripper("gm").IsHolding = false;
             Assert.Equal(ResultType.Success, machine.ShakerMove(0, 50).Result);
-            Assert.True(Gripper.FindAxis("gm").MoveTo(16));
-            Gripper.GetGripper("gm").IsHolding = true;
+            Assert.Equal(ResultType.Success, machine.Pick(PickParam).Result);
             // Stroke 20 - 60 + 4 is below zero.
             Assert.Equal("Input position_Gripper [not] in range.", machine.Place(PlaceParam(20)).AlarmInfo);
-            Assert.Equal(ResultType.Success, machine.Place(PlaceParam(50)).Result);
+            // Grip position 0 closes the holding jaw to its end first: the part stays in it.
+            var place = PlaceParam(50);
+            place.gripPos = 0;
+            Assert.Equal(ResultType.Success, machine.Place(place).Result);
             Assert.Equal(24f, Gripper.FindAxis("gm").Position);
             Assert.False(Gripper.GetGripper("gm").IsHolding);
             Assert.Equal(50f, Stand.Axis("ModuleGrip").Position);
