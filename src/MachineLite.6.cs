@@ -107,6 +107,7 @@ namespace DriverLib.Engine
 
                                 _AxesComp.MoveToXYAndWaitArrive(item.y, item.x, (int)speed, (int)speed, xAxisName);
                             }
+                            _aspiratedVolume = distance * track.Count;
 
                             // The interrupt watcher is cancelled only after every track point has
                             // been aspirated. The non-survey branch never calls this.
@@ -168,6 +169,7 @@ namespace DriverLib.Engine
                             {
                                 _TipsComp.AspirateEx(distance, $"{distance}", "0", 6000);
                             }
+                            _aspiratedVolume = distance;
                             interruptSource.Token.ThrowIfCancellationRequested();
                             _AxesComp.MoveToWellZAndWaitArrive((float)Math.Round(zAxisVal, 2), 8000, wellZAxis.NodeName);
                             interruptSource.Token.ThrowIfCancellationRequested();
@@ -919,9 +921,7 @@ namespace DriverLib.Engine
             if (this.Connected == false)
                 throw new Exception($"{Resources.bn9C3PvuAM()}，{this.Name}");
             DriverLibrary.HXAxis tipZAxis = ((List<DriverLibrary.HXAxis>)_AxesComp.GetAxesByMode("TIP_Z")).Find(e => e.SlotId == param.slotId);
-            // Here X and Y are passed in the opposite argument order from the arm moves that take
-            // Y first.
-            _AxesComp.MoveToXYAndWaitArrive(param.xAxisVal, param.yAxisVal, 2048, 2048, AxisNames.TipX);
+            _AxesComp.MoveToXYAndWaitArrive(param.yAxisVal, param.xAxisVal, 2048, 2048, AxisNames.TipX);
             // S1/S2_Z 上限检测
             if (tipZAxis.Name.Contains("S1_Z") || tipZAxis.Name.Contains("S2_Z"))
             {
@@ -936,7 +936,7 @@ namespace DriverLib.Engine
             {
                 _TipsComp.TipBlineLoad(param.slotId, tipZAxis.NodeName);
             }
-            _AxesComp.MoveToXYAndWaitArrive(param.xAxisVal, param.yAxisVal, 2048, 2048, AxisNames.TipX);
+            _AxesComp.MoveToXYAndWaitArrive(param.yAxisVal, param.xAxisVal, 2048, 2048, AxisNames.TipX);
         }
         /// <summary>
         /// 卸载Tip盒
@@ -950,7 +950,7 @@ namespace DriverLib.Engine
                 throw new Exception($"{Resources.bn9C3PvuAM()}，{this.Name}");
             // If no TIP_Z axis has this slot id, tipZAxis is null and the Name check below throws.
             DriverLibrary.HXAxis tipZAxis = ((List<DriverLibrary.HXAxis>)_AxesComp.GetAxesByMode("TIP_Z")).Find(e => e.SlotId == param.slotId);
-            _AxesComp.MoveToXYAndWaitArrive(param.xAxisVal, param.yAxisVal, 2048, 2048, AxisNames.TipX);
+            _AxesComp.MoveToXYAndWaitArrive(param.yAxisVal, param.xAxisVal, 2048, 2048, AxisNames.TipX);
             // S1/S2_Z 上限检测
             if (tipZAxis.Name.Contains("S1_Z") || tipZAxis.Name.Contains("S2_Z"))
             {
@@ -964,7 +964,7 @@ namespace DriverLib.Engine
             {
                 _TipsComp.TipBlineUnLoad(param.slotId, tipZAxis.NodeName);
             }
-            _AxesComp.MoveToXYAndWaitArrive(param.xAxisVal, param.yAxisVal, 2048, 2048, AxisNames.TipX);
+            _AxesComp.MoveToXYAndWaitArrive(param.yAxisVal, param.xAxisVal, 2048, 2048, AxisNames.TipX);
         }
         /// <summary>
         /// 单通道复位报警

@@ -71,11 +71,11 @@ namespace DriverLib.Engine
                 // moves below.
                 _axesComp.SetCurrentArm(armIndex);
                 _axesComp.SetArmPos(4);
-                // The capacity is taken from the tip type mounted on this arm. First throws if no
+                // The volume the tip mounted on this arm holds is what it can give. First throws if no
                 // tip has that name, and the catch turns that into a failed result.
                 float minVol = 0, maxVol = 0, allTipPlusVol = GetDepositVolByRowCol(_tipsComp.TipsAll.First(x => x.Name == curAxisSet.TipName));
-                // When this option is on, both the minimum and the maximum equal the full tip
-                // capacity, and the over-range check is skipped.
+                // When this option is on, both the minimum and the maximum equal all the tip
+                // holds, and the over-range check is skipped.
                 if (isDisableOutofKongfu(curParam))
                     minVol = maxVol = allTipPlusVol;
                 else
@@ -85,8 +85,8 @@ namespace DriverLib.Engine
                     if (isEnableSecondContainer(curParam))
                         minVol += GetSecondContainerOffsetVol(curParam);
                     // The maximum is the container offsets plus the mix deposit volume. It may
-                    // exceed the tip capacity by at most 1.0, for example max 201 against a
-                    // capacity of 200 passes and 201.5 fails.
+                    // exceed what the tip holds by at most 1.0, for example max 201 against
+                    // 200 held passes and 201.5 fails.
                     maxVol = minVol + GetMixDepositVol(curParam);
                     if (maxVol - allTipPlusVol > 1.0f)
                     {
@@ -272,7 +272,7 @@ namespace DriverLib.Engine
                 // dispense.
                 Thread.Sleep(GetDispensePreDelay(curParam));
                 SetCurrentMoveAxisNames(new string[] { curAxisSet.TipName }, true);
-                // The volume dispensed is maxVol, which is either the full tip capacity or the
+                // The volume dispensed is maxVol, which is either all the tip holds or the
                 // container offsets plus the mix deposit volume.
                 needSwitch = _tipsComp.Dispense(ref alarmCode, curAxisSet.TipName, maxVol, 0, false);
                 if (!needSwitch)

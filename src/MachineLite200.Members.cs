@@ -148,8 +148,8 @@ namespace DriverLib.Engine
 
         protected static float CurrentAxisPos(HXAxis axis) => axis.Position;
         protected static float GetCurrentPhysicalPositionbyAxisName(HXAxis axis) => axis.Position;
-        /// <summary>Volume a tip can still take: its maximum less what it holds.</summary>
-        protected static float GetDepositVolByRowCol(HXTip tip) => tip.MaxVolume - tip.Volume;
+        /// <summary>Volume the tip holds: what a dispense can give.</summary>
+        protected static float GetDepositVolByRowCol(HXTip tip) => tip.Volume;
 
         // Motion helpers: a move is refused (false) when an axis is unknown, a target is outside
         // its range, or the emergency stop is pressed; it lands at once otherwise.

@@ -37,13 +37,12 @@ namespace DriverManager
         public HXDistaneMeasure GetHXDistaneMeasure(string name) => GetDistanceMeasureByType(name);
         public new HXDistaneMeasure this[string name] => GetDistanceMeasureByType(name);
 
-        /// <summary>Fails for an unknown sensor or when disconnected; the reading follows the axes' positions.</summary>
+        /// <summary>Fails for an unknown sensor or when disconnected; the reading follows the motion card's axis positions.</summary>
         public bool GetDistance(string name, ref float distance, int retry)
         {
             var m = GetDistanceMeasureByType(name);
             if (m == null || !Connected) return false;
-            float Pos(string axis) => FindAxis(axis)?.Position ?? 0f;
-            distance = m.Read(Pos(m.XAxisName), Pos(m.YAxisName), Pos(m.ZAxisName));
+            distance = m.ReadDistance();
             return true;
         }
     

@@ -19,8 +19,9 @@ namespace DriverManager
         public bool LaserOn { get; private set; }
 
         public new HXTip this[string name] => GetTip(name);
-        /// <summary>A channel by its name, its Z axis or its plunger.</summary>
-        public HXTip GetTip(string name) => Tips.FirstOrDefault(t => t.Name == name) ?? Tips.FirstOrDefault(t => name != null && (t.ZAxis == name || t.Plunger == name));
+        /// <summary>A channel by its name, its Z axis or its plunger, else the channel of the arm whose X, Y or Z axis that is.</summary>
+        public HXTip GetTip(string name) => ChannelNamed(name) ?? ChannelNamed(Axes_?.AxisSets.FirstOrDefault(s => name != null && new[] { s.X, s.Y, s.Z }.Contains(name))?.Tips.FirstOrDefault());
+        private HXTip ChannelNamed(string name) => Tips.FirstOrDefault(t => t.Name == name) ?? Tips.FirstOrDefault(t => name != null && (t.ZAxis == name || t.Plunger == name));
         public HXTip GetTipByType(string type) => Tips.FirstOrDefault(t => t.TipType.ToString() == type);
         public HXAxis GetAxisByType(string type) => FindAxis(type);
 

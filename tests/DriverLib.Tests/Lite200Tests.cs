@@ -99,7 +99,7 @@ namespace DriverLib.Tests
         }
 
         [Fact]
-        public void DispenseRejectsAStartBelowTheEnd()
+        public void DispenseRejectsAStartBelowTheEndAndMoreThanTheTipHolds()
         {
             MachineLite200 machine = Start();
             machine.LoadTip(Dish(1));
@@ -107,6 +107,8 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.Dispense(param).Result);
             param.zAxisVal = 70;
             Assert.Equal("SXStartHightOverSXEndHightStr", machine.Dispense(param).AlarmInfo);
+            param.MixDepositVol = 1000;
+            Assert.Equal("SuckAndDispVolOverRangeStr1000(max) 0(allPlus)", machine.Dispense(param).AlarmInfo);
         }
 
         [Fact]
@@ -121,20 +123,24 @@ namespace DriverLib.Tests
         }
 
         [Fact]
-        public void ChoiceChecksTheHoleRowCount()
+        public void ChoiceNeedsTheArmsTipAndChecksTheHoleRowCount()
         {
             MachineLite200 machine = Start();
-            var param = new ChoiceMParam { Arm_Id = 1, PitchHoleCount = 2, xAxisVal = 150, yAxisVal = 80, Z = 60, Z_OffSet = 5 };
+            var param = new ChoiceMParam { Arm_Id = 2, PitchHoleCount = 2, xAxisVal = 150, yAxisVal = 80, Z = 60, Z_OffSet = 5 };
+            Assert.Equal("吸头盒检测异常", machine.Choice(param).AlarmInfo);
+            machine.LoadTip(Dish(2));
             Assert.Equal(ResultType.Success, machine.Choice(param).Result);
             param.PitchHoleCount = 9;
             Assert.Equal("当前孔排数量超出可用范围", machine.Choice(param).AlarmInfo);
         }
 
         [Fact]
-        public void CoatingChecksItsBounds()
+        public void CoatingNeedsTheArmsTipAndChecksItsBounds()
         {
             MachineLite200 machine = Start();
-            var param = new CoatingMParam { armId = 1, Offset = 2, UBXVal = 10, LBXVal = 20, UBYVal = 30, StartXVal = 100, StartYVal = 50, LongDistance = 40, LongDistance2 = 20, CoatingSpeed = 50, TipDistance = 2, WorkSupportPos = "100,50" };
+            var param = new CoatingMParam { armId = 2, Offset = 2, UBXVal = 10, LBXVal = 20, UBYVal = 30, StartXVal = 100, StartYVal = 50, LongDistance = 40, LongDistance2 = 20, CoatingSpeed = 50, TipDistance = 2, WorkSupportPos = "100,50" };
+            Assert.Equal("010516", machine.Coating(param).AlarmInfo);
+            machine.LoadTip(Dish(2));
             Assert.Equal(ResultType.Success, machine.Coating(param).Result);
             param.LBXVal = 5;
             Assert.Equal("010438", machine.Coating(param).AlarmInfo);
@@ -148,6 +154,8 @@ namespace DriverLib.Tests
             HxResult result = machine.DistanceMeasure(param);
             Assert.Equal(ResultType.Success, result.Result);
             Assert.Equal(4, result.Details.Count);
+            // The sensor 60 above the deck reads 45 over the 15 high plate.
+            Assert.All(result.Details, d => Assert.Equal("CD_DistanceMeasureValue:45", d));
         }
 
         [Fact]

@@ -137,13 +137,20 @@ namespace DriverLib.Tests
         {
             MachineLite machine = Start();
             machine.LoadTip(Rack(1));
-            machine.AspirateM(new AspirateMParam { armId = 1, xAxisVal = 100, yAxisVal = 50, zAxisVal = 30, basezAxisVal = 5, pAxisVal = 40, wellBottomSafeDistance = -100 });
+            var aspirate = new AspirateMParam { armId = 1, xAxisVal = 100, yAxisVal = 50, zAxisVal = 30, basezAxisVal = 5, pAxisVal = 40, wellBottomSafeDistance = 5 };
+            machine.AspirateM(aspirate);
             Assert.Equal(40f, Tip("S1_Z").Volume);
-            machine.DispenseM(new DispenseMParam { armId = 1, xAxisVal = 109, yAxisVal = 50, zAxisVal = 20, pAxisVal = 15, repeatNum = 1, isMultipleDispense = true, useSetDistance = true, volumeCompnentFileName = "0&0", custWellId = 1 });
+            var dispense = new DispenseMParam { armId = 1, xAxisVal = 109, yAxisVal = 50, zAxisVal = 20, pAxisVal = 15, repeatNum = 1, isMultipleDispense = true, useSetDistance = true, volumeCompnentFileName = "0&0", custWellId = 1 };
+            machine.DispenseM(dispense);
+            Assert.Equal(25f, Tip("S1_Z").Volume);
+            // Without a set distance DispenseM gives back what the last AspirateM drew (40).
+            machine.AspirateM(aspirate);
+            dispense.useSetDistance = false;
+            machine.DispenseM(dispense);
             Assert.Equal(25f, Tip("S1_Z").Volume);
             machine.MixM(new MixMParam { armId = 1, xAxisVal = 100, yAxisVal = 50, zAxisVal = 30, basezAxisVal = 5, mixCount = 1, mixvolume = 10, wellzAxisVal = 5, mixAspirateDistance = 2, mixAspirateSpeed = 10, mixDispenseSpeed = 10 });
             Assert.Equal(0f, Tip("S1_Z").Volume);
-            Assert.Throws<InvalidOperationException>(() => machine.AspirateM(new AspirateMParam { armId = 2, xAxisVal = 100, yAxisVal = 50, zAxisVal = 30, pAxisVal = 40, wellBottomSafeDistance = -100 }));
+            Assert.Throws<InvalidOperationException>(() => machine.AspirateM(new AspirateMParam { armId = 2, xAxisVal = 100, yAxisVal = 50, zAxisVal = 30, pAxisVal = 40 }));
             // AspirateM/DispenseM never cancel their interrupt watchers; unplug the motion card so they end here.
             typeof(MachineBase).GetField("_axesComp", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(machine, null);
         }
@@ -154,8 +161,10 @@ namespace DriverLib.Tests
             MachineLite machine = Start();
             machine.LoadTips(new LoadTipsMParam { armId = 2, xAxisVal = 300, yAxisVal = 60, basezAxisVal = 5 });
             Assert.Equal(300f, Stand.Axis("S2_X").Position);
+            Assert.True(Tip("S2_Z").HasTip);
             machine.UnloadTips(new UnloadTipsMParam { armId = 2, xAxisVal = 320, yAxisVal = 60, basezAxisVal = 5 });
             Assert.Equal(320f, Stand.Axis("S2_X").Position);
+            Assert.False(Tip("S2_Z").HasTip);
             Assert.Equal(0f, Stand.Axis("S2_Z").Position);
         }
 
@@ -163,8 +172,9 @@ namespace DriverLib.Tests
         public void TipBoxLoadsOnceAndUnloads()
         {
             MachineLite machine = Start();
-            var box = new TipBlineParam { slotId = 2, xAxisVal = 50, yAxisVal = 30 };
+            var box = new TipBlineParam { slotId = 2, xAxisVal = 500, yAxisVal = 30 };
             machine.TipBlineLoad(box);
+            Assert.Equal(500f, Stand.Axis("TIP_X").Position);
             Assert.Contains(2, Stand.Comp<DriverManager.TipsComp>("TipsMotionCard").LoadedTipBoxes);
             Assert.Throws<InvalidOperationException>(() => machine.TipBlineLoad(box));
             machine.TipBlineUnLoad(box);
