@@ -101,10 +101,11 @@ namespace DriverLibrary
         [Newtonsoft.Json.JsonIgnore] public float Y_Offset => OffsetY;
         /// <summary>Largest spread (max - min) of readings a measurement accepts.</summary>
         [Newtonsoft.Json.JsonIgnore] public float DistanceDifference => MaxFlatness;
+        /// <summary>The reading at the sensor's axes: on the motion card, else among the sensor component's own axes.</summary>
         public float ReadDistance()
         {
             var axes = DriverManager.AxesComp.CurrentInstance;
-            float Pos(string name) => name == null ? 0f : axes?[name]?.Position ?? 0f;
+            float Pos(string name) => name == null ? 0f : (axes?[name] ?? DriverManager.DistaneMeasuresComp.CurrentInstance?.FindAxis(name))?.Position ?? 0f;
             return Read(Pos(XAxisName), Pos(YAxisName), Pos(ZAxisName));
         }
     
