@@ -321,7 +321,7 @@ namespace DriverLib.Engine
 					hxResult.AlarmInfo = AxisSetIsNullInformationStr();
 					return hxResult;
 				}
-				HXAxis gripperAxis = grippersComp.Axes.First<HXAxis>((HXAxis hxAxis) => hxAxis.Id == axisSet.Id);
+				HXAxis gripperAxis = grippersComp.Axes.First<HXAxis>((HXAxis hxAxis) => hxAxis.Name == axisSet.DAxis);
 				if (gripperAxis == null)
 				{
 					hxResult.AlarmInfo = AxisIsNullInformationStr();

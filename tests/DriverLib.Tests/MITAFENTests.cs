@@ -90,17 +90,19 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.GripperOpen(10, 2).Result);
             Assert.Equal(ResultType.Success, machine.GripperClose(4, 2).Result);
             Assert.Equal(jaw + 6, Gripper2.FindAxis("GJ").Position);
-            // A rotation's target is counted from the arm's gripper axis (the one with the set's Id, the jaw).
+            // Rotations add up on the rotate axis.
+            float turn = Gripper2.FindAxis("GR2").Position;
             Assert.Equal(ResultType.Success, machine.GripperRotateForward(30, 2).Result);
-            Assert.Equal(jaw + 36, Gripper2.FindAxis("GR2").Position);
+            Assert.Equal(ResultType.Success, machine.GripperRotateForward(30, 2).Result);
+            Assert.Equal(turn + 60, Gripper2.FindAxis("GR2").Position);
             Assert.Equal(ResultType.Success, machine.GripperRotateReverse(10, 2).Result);
-            Assert.Equal(jaw - 4, Gripper2.FindAxis("GR2").Position);
+            Assert.Equal(turn + 50, Gripper2.FindAxis("GR2").Position);
             Assert.Equal(ResultType.Success, machine.GripperYMoveForward(15, 2).Result);
             Assert.Equal(ResultType.Success, machine.GripperYMoveBackward(5, 2).Result);
             Assert.Equal(y + 10, Stand.Axis("Y2").Position);
             Assert.Equal(ResultType.Success, machine.GripperZDown(5, 2).Result);
             Assert.Equal(ResultType.Success, machine.GripperZUp(5, 2).Result);
-            Assert.Equal(jaw - 4, Gripper2.FindAxis("GR2").Position);
+            Assert.Equal(turn + 50, Gripper2.FindAxis("GR2").Position);
             Assert.Equal("AxisSetIsNullInformationStr", machine.GripperOpen(10, 7).AlarmInfo);
             Assert.Equal(ResultType.Fail, machine.GripperOpen(500, 2).Result);
         }
