@@ -379,13 +379,13 @@ namespace DriverLib.Engine
             return GripperYMoveRelative(-distance * (IsReverseY2 ? -1 : 1), armId);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public virtual HxResult GripperRotateForward(float distance, int armId = 0)
+        public override HxResult GripperRotateForward(float distance, int armId = 0)
         {
             // Forward rotation is the negative relative direction. Distance 10 sends -10.
             return GripperRotateRelative(-distance, armId);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public virtual HxResult GripperRotateReverse(float distance, int armId = 0)
+        public override HxResult GripperRotateReverse(float distance, int armId = 0)
         {
             return GripperRotateRelative(distance, armId);
         }

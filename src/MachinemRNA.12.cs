@@ -103,7 +103,7 @@ namespace DriverLib.Engine
         /// <param name="armId"></param>
         /// <returns></returns>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public virtual HxResult GripperRotateForward(float distance, int armId = 0)
+        public override HxResult GripperRotateForward(float distance, int armId = 0)
         {
             // Forward rotation is a negative relative move; reverse rotation passes the distance
             // unchanged.
@@ -117,7 +117,7 @@ namespace DriverLib.Engine
         /// <param name="armId"></param>
         /// <returns></returns>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public virtual HxResult GripperRotateReverse(float distance, int armId = 0)
+        public override HxResult GripperRotateReverse(float distance, int armId = 0)
         {
             return GripperRotateRelative(distance, armId);
         }

@@ -118,8 +118,8 @@ namespace DriverLib.Engine
 
     public partial class MachinemRNA
     {
-        /// <summary>Channel numbers as the caller counts them, turned into the head's numbering.</summary>
-        private static int[] ConvertTipIDs(int[] ids) => ids == null ? new int[0] : ChannelTranslation.ChannelTransForm(ids);
+        /// <summary>Channel numbers as the caller counts them, turned into the head's numbering; a list with a channel outside 1..4 stays as given, for LoadTip's range check to refuse.</summary>
+        private static int[] ConvertTipIDs(int[] ids) => ids == null ? new int[0] : ids.All(id => id >= 1 && id <= 4) ? ChannelTranslation.ChannelTransForm(ids) : ids;
         /// <summary>The spacings between neighbouring channels, turned into the head's order (it counts channels the other way).</summary>
         private static float[] ConvertTipSpacings(float[] spacings) => spacings == null ? new float[0] : spacings.Reverse().ToArray();
         /// <summary>Logs the load heights the job was given.</summary>

@@ -373,8 +373,8 @@ namespace DriverManager
         public AxisSet GetArmAxisSet(int armId) => GetAxisSet(armId);
         public AxisSet GetAxisSet(uint armId) => GetAxisSet((int)armId);
         public AxisSet GetAxisGroup(int armId) => GetAxisSet(armId);
-        /// <summary>The arm's lifting (Z) axis.</summary>
-        public string GetArmAxisName(int armId) { var s = GetAxisSet(armId); return s?.ArmZAxisName ?? s?.Z; }
+        /// <summary>The arm's travel (X) axis.</summary>
+        public string GetArmAxisName(int armId) => GetAxisSet(armId)?.X;
         public string[] GetTipAxes() => AxisSets.FirstOrDefault()?.TipZAxisNames ?? new string[0];
         public HXAxis GetAxisByName(string name) => FindAxis(name);
         public HXAxis GetAxisHX(string name) => FindAxis(name);

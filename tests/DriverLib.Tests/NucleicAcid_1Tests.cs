@@ -42,6 +42,8 @@ namespace DriverLib.Tests
         {
             MachineBase machine = Start();
             Assert.Equal(ResultType.Success, machine.HomeZ(1).Result);
+            Assert.Equal(ResultType.Success, machine.HomeZ(2).Result);
+            Assert.Equal(8f, Stand.Axis("Z2").Position); // arm 2's gripper homed, then lifted 8
             Assert.Equal("Init_CanNotFindAxisSet", machine.HomeZ(5).AlarmInfo);
         }
 

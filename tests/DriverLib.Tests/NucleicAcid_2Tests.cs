@@ -166,6 +166,7 @@ namespace DriverLib.Tests
             var param = P<ChoiceMParamSH>("{armId:1,Name:'dish1',CheckTo:1,HandlDist:[5,5],TrayAX:100,TrayAY:50,TrayAZ:[120],Num:[1,2]}");
             Assert.Equal(ResultType.Success, machine.Choice(param).Result);
             Assert.Equal(120f, Tips.FindAxis("tip2").Position);
+            Assert.Equal(100f, Stand.Axis("X1").Position); // the arm travels to TrayAX
             param.CheckTo = 0;
             Assert.Equal("dish1;MT30186", machine.Choice(param).AlarmInfo);
         }
@@ -210,6 +211,9 @@ namespace DriverLib.Tests
             Assert.Equal(0f, Grippers.FindAxis("GRIP").Position);
             Assert.Equal(155f, Stand.Axis("X1").Position);
             Assert.Equal(20f, Tips.FindAxis("tip2").Position);
+            param.channelId = new[] { 3, 4 };
+            Assert.Equal(ResultType.Success, machine.PullAndPress(param).Result);
+            Assert.Equal(20f, Tips.FindAxis("tip4").Position);
         }
 
         [Fact]
@@ -235,7 +239,7 @@ namespace DriverLib.Tests
         [Fact]
         public void GripperRotatesForwardAndBack()
         {
-            var machine = (MachineNucleicAcid_2)Start();
+            MachineBase machine = Start(); // held as the host holds it
             Assert.Equal(ResultType.Success, machine.GripperRotateForward(30, 1).Result);
             Assert.Equal(-30f, Grippers.FindAxis("GR").Position);
             Assert.Equal(ResultType.Success, machine.GripperRotateReverse(30, 1).Result);

@@ -86,9 +86,9 @@ namespace DriverLib.Tests
         public void GripperRotatesAndMovesInY()
         {
             MachineBase machine = Start();
-            Assert.Equal(ResultType.Success, ((MachinemRNA)machine).GripperRotateForward(30f, 1).Result);
+            Assert.Equal(ResultType.Success, machine.GripperRotateForward(30f, 1).Result);
             Assert.Equal(-30f, Grippers.FindAxis("GR").Position);
-            Assert.Equal(ResultType.Success, ((MachinemRNA)machine).GripperRotateReverse(50f, 1).Result);
+            Assert.Equal(ResultType.Success, machine.GripperRotateReverse(50f, 1).Result);
             Assert.Equal(20f, Grippers.FindAxis("GR").Position);
             Assert.Equal(ResultType.Success, machine.GripperYMoveForward(20f, 1).Result);
             Assert.Equal(ResultType.Success, machine.GripperYMoveBackward(5f, 1).Result);
@@ -127,6 +127,9 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Fail, machine.LoadTip(param).Result);
             param.SourceIDs = new[] { 1, 5 };
             Assert.Equal("309", machine.LoadTip(param).AlarmInfo);
+            param.SourceIDs = new[] { 6 };
+            param.LoadTipHeights = new[] { 120f };
+            Assert.Equal("309", machine.LoadTip(param).AlarmInfo); // not taken for channel 4
         }
 
         private static MachineBase StartWithTips()
@@ -227,14 +230,14 @@ namespace DriverLib.Tests
             MachineBase machine = StartWithTips(); // tips on the head's C4, C3
             var param = new UnloadTipsMParamSH { ArmId = 1, ArmIds = new[] { 0, 2 }, Immersion = 20f, ImmersionNum = 5, ImmersionVolume = new[] { 0f }, SafeVol = 50f,
                 Volume = new[] { 9f, 9f, 9f }, Offset = new[] { 100f, 100f }, DistanceToSlot = 5f, isCheck = true,
-                Location = new[] { new DriverLibrary.Point3D(150f, 90f, 100f), new DriverLibrary.Point3D(150f, 99f, 110f) } };
+                Location = new[] { new DriverLibrary.Point3D(180f, 90f, 100f), new DriverLibrary.Point3D(180f, 99f, 110f) } };
             Assert.Equal("str_areYouWantToAddTipsOnTheDevice", machine.UnloadTip(param).AlarmInfo);
             Assert.True(Tips.GetTip("C4").HasTip);
             param.ArmIds = new[] { 1, 2 }; // grippers_ids: channels 1, 2 are the head's C4, C3
             Assert.Equal(ResultType.Success, machine.UnloadTip(param).Result);
             Assert.False(Tips.GetTip("C4").HasTip || Tips.GetTip("C3").HasTip);
             Assert.Equal(20f, Tips.FindAxis("C4").Position); // raised back to Immersion
-            Assert.Equal(155f, Stand.Axis("X1").Position); // first location's X + DistanceToSlot
+            Assert.Equal(185f, Stand.Axis("X1").Position); // first location's X + DistanceToSlot; the check drove the tips to 180 + 31.76
         }
     }
 }
