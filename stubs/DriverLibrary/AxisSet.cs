@@ -321,7 +321,8 @@ namespace DriverLibrary
         public string HGap { get; set; }
         public string VGap { get; set; }
         /// <summary>Axis names of one role (ExceptionKeys.Z_AXIS gives the tip Z axes).</summary>
-        public string[] GetAxesName(string role) => Roles.TryGetValue(role, out string name) ? new[] { name } : Tips;
+        /// <summary>The axes of a role: the one configured for it, for Z_AXIS the channel Z axes; a role not configured names none.</summary>
+        public string[] GetAxesName(string role) => Roles.TryGetValue(role, out string name) ? new[] { name } : role == "Z_AXIS" ? ZAxisNames : new string[0];
         public float GetCurPosition(string name) => GetAxis(name)?.Position ?? 0f;
     
 

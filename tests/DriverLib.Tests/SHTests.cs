@@ -14,6 +14,8 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.Initialize().Result);
             Assert.Equal(ResultType.Success, machine.Connect().Result);
             if (home) Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            // Each test starts with empty hands (the stand-in jaw counts any closing move as a grip).
+            foreach (var g in Stand.Comp<DriverManager.GrippersComp>("Gripper").Grippers) g.IsHolding = false;
             return machine;
         }
 
@@ -44,6 +46,10 @@ namespace DriverLib.Tests
             Assert.Equal(9f, grippers.GetGripper("WAFER_GRIPPER").Position);
             Assert.True(IO("ODPump"));
             Assert.Equal(ResultType.Success, machine.HomeZ(1).Result);
+            Stand.Axis("TX").MoveTo(100);
+            Assert.Equal(ResultType.Success, machine.HomeZ(2).Result);
+            Assert.Equal(0f, Stand.Axis("TX").Position);
+            Assert.Equal(10f, grippers.GetGripper("WAFER_GRIPPER").Position);
         }
 
         [Fact]
@@ -137,10 +143,16 @@ namespace DriverLib.Tests
         }
 
         [Fact]
-        public void PlaceWithNothingInHandIsRefused()
+        public void PlaceReleasesThePickedPartAndWithNothingInHandIsRefused()
         {
             MachineBase machine = Start();
-            var param = new GripTransportMParam { xAxisVal = 200, yAxisVal = 100, zAxisVal = 80, basezAxisVal = 10, gripSpeed = 100, gripperpowerVal = 50, objectWidth = 80 };
+            machine.Pick(new GripTransportMParam { xAxisVal = 200, yAxisVal = 100, zAxisVal = 80, basezAxisVal = 10, gripSpeed = 100, gripperpowerVal = 50, DownL = 60, GripGap = 50, GripZError = 1, XFrontStandbyPos = 20 });
+            var param = new GripTransportMParam { xAxisVal = 150, yAxisVal = 100, zAxisVal = 80, basezAxisVal = 10, gripSpeed = 100, gripperpowerVal = 50, objectWidth = 80, ObjectHeight = 2, GripGap = 28 };
+            Assert.Equal(ResultType.Success, machine.Place(param).Result);
+            var gripper = Stand.Comp<DriverManager.GrippersComp>("Gripper").GetGripper("WAFER_GRIPPER");
+            Assert.False(gripper.IsHolding);
+            Assert.Equal(39f, gripper.Position);
+            Assert.Equal(10f, Stand.Axis("TZ").Position);
             Assert.Equal("AlarmTip_7101", machine.Place(param).AlarmInfo);
         }
 
