@@ -35,7 +35,7 @@ namespace DriverLib.Engine
 
             try
             {
-                if (Model != ModelType.virl && Model != ModelType.X1 && Model != ModelType.Lite_Choice && Model != ModelType.T200)
+                if (Model != ModelType.virl && Model != ModelType.Choice && Model != ModelType.X1 && Model != ModelType.Lite_Choice && Model != ModelType.T200)
                 {
                     r.AlarmInfo = MixMachineModelIlleagl;
                     return r;

@@ -669,13 +669,31 @@ namespace DriverLib.Engine
         /// <summary>The parameter of the mix run by Mix().</summary>
         protected object Para { get; set; }
 
-        /// <summary>Runs the mix for Para with the overload of its parameter type; other types are refused.</summary>
+        /// <summary>Runs the mix for Para with the overload of its parameter type; other types are refused.
+        /// The WH mix runs the mix routine once per channel, at the well point plus the channel's offset,
+        /// from the safe height (base z) down to the channel's z; it stops at the first channel that fails.</summary>
         protected virtual HxResult Mix()
         {
             switch (Para)
             {
                 case MixMParam p: return Mix(p);
                 case MixMParamSH p: return Mix(p);
+                case MixMParamWH p:
+                    HxResult r = null;
+                    int[] channels = (int[])GetMixWHChannelId(p);
+                    for (int i = 0; i < channels.Length && (r == null || r.Result == ResultType.Success); i++)
+                    {
+                        Point3D offset = _tipsComp.ChannelPosOffset["A" + channels[i]];
+                        r = Mix(new MixMParam
+                        {
+                            armId = GetMixWHArmId(p), xAxisVal = GetMixWHX(p) + offset.X, yAxisVal = GetMixWHY(p) + offset.Y,
+                            zAxisVal = GetMixWHBaseZ(p), wellzAxisVal = GetMixWHWellZ(p), wellBottomzAxisVal = ((float[])GetMixWHZ(p))[i],
+                            mixvolume = GetMixWHVolume(p), mixCount = GetMixWHCount(p), beforeAirpAxisVal = GetMixWHBeforeAirZ(p), isSurvey = GetMixWHIsSurvey(p),
+                            mixAspiratePositionValue = GetMixWHAspiratePosition(p), mixAspirateDistance = GetMixWHAspirateDistance(p), mixAspirateSpeed = GetMixWHAspirateSpeed(p),
+                            mixDispensePositionValue = GetMixWHDispensePosition(p), mixDispenseDistance = GetMixWHDispenseDistance(p), mixDispenseSpeed = GetMixWHDispenseSpeed(p),
+                        });
+                    }
+                    return r;
                 default: return new HxResult { Information = "Mix" + Para, AlarmInfo = MixMachineModelIlleagl, Result = ResultType.Fail };
             }
         }

@@ -107,7 +107,14 @@ namespace DriverManager
         public bool TwoAxisAbsMoveAndWaitStop(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
         public bool MoveAbsSingleSync(string name, float position) => MoveAll(new[] { name }, new[] { position });
         public bool MoveAbsSingleSync(string a1, string a2, float p1, float p2, int speed = 100, bool wait = true) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
-        public bool MoveAbsSingleSync(IEnumerable<string> names, float[] positions, int speed = 100, bool fangXiang = true, int timeout = 60) => MoveAll(names.ToArray(), positions);
+        /// <summary>Channel Z axes driven to their tip rack depth (the channel's PickZ in config) take a tip.</summary>
+        public bool MoveAbsSingleSync(IEnumerable<string> names, float[] positions, int speed = 100, bool fangXiang = true, int timeout = 60)
+        {
+            if (!MoveAll(names.ToArray(), positions)) return false;
+            var tips = Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic.Values.OfType<TipsComp>().ToList();
+            foreach (var (name, i) in names.Select((n, i) => (n, i))) tips.Select(t => t.GetTip(name)).FirstOrDefault(t => t != null)?.PressTo(positions[i]);
+            return true;
+        }
         public bool MoveAbsDoubleSync(string a1, string a2, float p1, float p2, int speed = 100, bool wait = true) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
         public bool MoveAbs(string name, float position, int speed = 100, bool wait = true) => MoveAll(new[] { name }, new[] { position });
         public bool MoveAbs(string a1, string a2, float p1, float p2, int speed, bool wait) => MoveAll(new[] { a1, a2 }, new[] { p1, p2 });
