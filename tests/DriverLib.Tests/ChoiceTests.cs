@@ -1,0 +1,71 @@
+using DriverLib.Engine;
+using Xunit;
+
+namespace DriverLib.Tests
+{
+    /// <summary>The base machine as ModelType Choice (issue 28): the WH jobs, joined as the host joins ASPIPETTES Choice.</summary>
+    public class ChoiceTests
+    {
+        private static MachineBase Start()
+        {
+            MachineBase machine = SoftwareRow.Join("ASPIPETTES", "Choice");
+            Assert.Equal(ResultType.Success, machine.Initialize().Result);
+            Assert.Equal(ResultType.Success, machine.Connect().Result);
+            Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            foreach (var tip in Tips.Tips) { tip.HasTip = false; tip.Volume = 0; }
+            return machine;
+        }
+
+        private static DriverManager.TipsComp Tips => Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
+
+        private static LoadTipsMParamWH LoadTwo() => new LoadTipsMParamWH { armId = 1, xAxisVal = 100, yAxisVal = 100, channelId = new[] { 1, 2 }, zAxisVal = new[] { 120f, 120f }, basezAxisVal = 20 };
+
+        [Fact]
+        public void LoadTipPressesEachChannelOntoItsTipAndRefusesChannelZero()
+        {
+            MachineBase machine = Start();
+            LoadTipsMParamWH bad = LoadTwo();
+            bad.channelId = new[] { 0, 2 };
+            Assert.Equal("PARAMETER_IS_ERROR", machine.LoadTip(bad).AlarmInfo);
+            Assert.Equal(ResultType.Success, machine.LoadTip(LoadTwo()).Result);
+            Assert.True(Tips.GetTip("P").HasTip && Tips.GetTip("P2").HasTip);
+            Assert.Equal(20f, Stand.Axis("P2").Position);
+        }
+
+        [Fact]
+        public void MixWHMixesAtEachChannelsPointAndRefusesAStartBelowTheWell()
+        {
+            MachineBase machine = Start();
+            machine.LoadTip(LoadTwo());
+            var mix = new MixMParamWH
+            {
+                armId = 1, xAxisVal = 200, yAxisVal = 120, channelId = new[] { 1, 2 }, zAxisVal = new[] { 90f, 80f }, wellzAxisVal = 50, basezAxisVal = 20,
+                mixCount = 3, mixvolume = 40, beforeAirpAxisVal = 5, mixAspiratePositionValue = 2, mixAspirateDistance = 5, mixDispensePositionValue = 1, mixDispenseDistance = 5,
+            };
+            Assert.Equal(ResultType.Success, machine.Mix(mix).Result);
+            Assert.Equal(129f, Stand.Axis("Y").Position);
+            Assert.Equal(20f, Stand.Axis("Z").Position);
+            mix.basezAxisVal = 85;
+            Assert.Equal("MixCurveMixStartDepthIlleagal", machine.Mix(mix).AlarmInfo);
+        }
+
+        [Fact]
+        public void FFUSpeedIsKeptAndAnImpossibleSpeedRefused()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.FFUSpeed(60).Result);
+            Assert.Equal(60, Stand.Comp<DriverManager.SupportsComp>("ADPComp").FFUSpeedPercent[1]);
+            Assert.Equal(ResultType.Fail, machine.FFUSpeed(101).Result);
+        }
+
+        [Fact]
+        public void HomeZRaisesTheArmAndRefusesAnUnknownArm()
+        {
+            MachineBase machine = Start();
+            Stand.Axis("Z").MoveTo(100);
+            Assert.Equal(ResultType.Success, machine.HomeZ(1).Result);
+            Assert.Equal(0f, Stand.Axis("Z").Position);
+            Assert.Equal(ResultType.Fail, machine.HomeZ(7).Result);
+        }
+    }
+}
