@@ -157,6 +157,20 @@ namespace DriverLib.Tests
         }
 
         [Fact]
+        public void ChoiceStepsTheTipBaseAndReportsTheTargetZ()
+        {
+            MachineBase machine = Start();
+            machine.LoadTip(LoadTwo());
+            var choice = new ChoiceMParamSH { armId = 1, XAxis = 150, YAxis = 60, ZAxis = new[] { 40f }, TipIndexs = new[] { 2 }, StepLength = 8, TipBaseHeight = 12, CleanPlatePort = 20, CultureDish = "D35" };
+            HxResult result = machine.Choice(choice);
+            Assert.Equal(ResultType.Success, result.Result);
+            Assert.Equal("40", result.Details[0]);
+            Assert.Equal(12f, Tips.FindAxis("STEP").Position);
+            choice.StepLength = 0;
+            Assert.Equal(ResultType.Fail, machine.Choice(choice).Result);
+        }
+
+        [Fact]
         public void FFUFloodlightAndLampSwitchTheirOutputsAndFFUSpeedIsKept()
         {
             MachineBase machine = Start();
