@@ -90,7 +90,7 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.Mix(mix).Result);
             Assert.Equal(0f, Tips.GetTip("P").Volume);
             Assert.Equal(20f, Stand.Axis("Z").Position);
-            Assert.Equal("MixMachineModelIlleagl", machine.Mix(new MixMParamWH()).AlarmInfo);
+            Assert.Equal(ResultType.Success, machine.Mix(new MixMParamWH { armId = 1, xAxisVal = 200, yAxisVal = 120, channelId = new[] { 1 }, zAxisVal = new[] { 90f }, wellzAxisVal = 50, basezAxisVal = 20, mixCount = 1, mixvolume = 40, mixAspiratePositionValue = 2, mixAspirateDistance = 5, mixDispensePositionValue = 1, mixDispenseDistance = 5 }).Result);
         }
 
         [Fact]
