@@ -422,8 +422,8 @@ namespace DriverLib.Engine
             {
                 for (int i = 0; i < 12; i++)
                 {
-                    // The next position is computed from the live Grab and Z readings each pass,
-                    // so each relative move builds on where the previous one ended.
+                    // The step is a relative move (nextX), so each move builds on where the
+                    // previous one ended.
                     var (nextOk , nextX, nextY) = Tools.GetNextPosition(axisSet.AxisGrab.CurPos, axisSet.AxisZ.CurPos, step , loadXY);
 
                     var axisItem = tipPoints[i];

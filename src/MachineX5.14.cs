@@ -94,7 +94,7 @@ namespace DriverLib.Engine
         /// <param name="distance">-19度旋转预设角度</param>
         /// <param name="armId"></param>
         /// <returns></returns>
-        public virtual HxResult GripperRotateForward(float distance, int armId = 0)
+        public override HxResult GripperRotateForward(float distance, int armId = 0)
         {
             // Forward rotation is a negative relative angle. Reverse rotation passes the value
             // unchanged.
@@ -111,7 +111,7 @@ namespace DriverLib.Engine
         /// <param name="distance">65度旋转预设角度</param>
         /// <param name="armId"></param>
         /// <returns></returns>
-        public virtual HxResult GripperRotateReverse(float distance, int armId = 0)
+        public override HxResult GripperRotateReverse(float distance, int armId = 0)
         {
             return GripperRotateRelative(distance, armId);
         }

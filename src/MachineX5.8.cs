@@ -110,7 +110,7 @@ namespace DriverLib.Engine
                 Point3D targetPoint = new Point3D(clientParam.TargetX, clientParam.TargetY, clientParam.TargetZs[0], 0f);
                 // One position per requested channel, in the order given. TargetX becomes their
                 // average, so for channels at X 10 and 14 the arm moves to 12.
-                Point3D[] alltipNeedLoad = clientParam.Channels.Select(c => GetChannelPosition(axesComp, targetPoint, c)).ToArray();
+                Point3D[] alltipNeedLoad = clientParam.Channels.Select(c => GetChannelPosition(axesComp, targetPoint, c, clientParam.TargetZs)).ToArray();
                 clientParam.TargetX = alltipNeedLoad.Average(c => c.X);
                 clientParam.TargetY = alltipNeedLoad[0].Y;
                 clientParam.TargetZs = alltipNeedLoad.Select(c => c.Z).ToArray();

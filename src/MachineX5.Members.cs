@@ -71,9 +71,10 @@ namespace DriverLib.Engine
         /// <summary>Y distance from the first chosen channel to the last, by the given spacings.</summary>
         protected static float GetSeparationOffset(int[] channels, float[] separations)
             => Machine.X5.CombinedFunction.ChannelTranslation.GetSelectedChannelDistance(channels, separations);
-        /// <summary>Where channel (1-based) stands when the first channel is at target: moved in Y by the head's spacings.</summary>
-        protected DriverLibrary.Point3D GetChannelPosition(DriverLibrary.AxisSet axisSet, DriverLibrary.Point3D target, int channel)
-            => _tipsComp.tips.GetPoint(channel, target);
+        /// <summary>Where channel (1-based) stands when the first channel is at target: moved in Y by the head's spacings,
+        /// at its own Z (targetZs, one per channel in the head's order).</summary>
+        protected DriverLibrary.Point3D GetChannelPosition(DriverLibrary.AxisSet axisSet, DriverLibrary.Point3D target, int channel, float[] targetZs)
+            => _tipsComp.tips.GetPoint(channel, new DriverLibrary.Point3D(target.X, target.Y, targetZs[channel - 1], target.R));
         /// <summary>An axis' current position.</summary>
         protected static float gripe_Value(DriverLibrary.HXAxis axis) => axis.Position;
         // UnloadTip: the host's channel order and spacings turned to the arm's (ChannelTranslation).

@@ -70,13 +70,13 @@ namespace DriverLib.Engine
             return GripperYMoveRelative(-distance * (IsReverseY2 ? -1 : 1), armId);
         }
 
-        public virtual HxResult GripperRotateForward(float distance, int armId = 0)
+        public override HxResult GripperRotateForward(float distance, int armId = 0)
         {
             // Forward rotation uses the negated distance; reverse rotation passes it unchanged.
             return GripperRotateRelative(-distance, armId);
         }
 
-        public virtual HxResult GripperRotateReverse(float distance, int armId = 0)
+        public override HxResult GripperRotateReverse(float distance, int armId = 0)
         {
             return GripperRotateRelative(distance, armId);
         }

@@ -35,10 +35,11 @@ namespace DriverLib.Engine
         public static float GetAngleDegree(Tuple<float, float> from, Tuple<float, float> to)
             => (float)(Math.Atan2(to.Item2 - from.Item2, to.Item1 - from.Item1) * 180 / Math.PI);
 
+        /// <summary>One step along angleDegree from (x, y), as the relative move in x and y that MixTip hands to MoveRelSync.</summary>
         public static (bool, float, float) GetNextPosition(float x, float y, float step, float angleDegree)
         {
             double r = angleDegree * Math.PI / 180;
-            return (!float.IsNaN(step) && !float.IsInfinity(step), x + (float)(step * Math.Cos(r)), y + (float)(step * Math.Sin(r)));
+            return (!float.IsNaN(step) && !float.IsInfinity(step), (float)(step * Math.Cos(r)), (float)(step * Math.Sin(r)));
         }
     
 
@@ -53,5 +54,5 @@ namespace DriverLib.Engine
     /// <summary>The Tools helpers the NucleicAcid_2 jobs call.</summary>
 
     // Plane geometry MixTip (MachineT200.11) steps along: the distance and direction between two
-    // nozzle points, and the next point one step along a direction.
+    // nozzle points, and the relative move of one step along a direction.
 }

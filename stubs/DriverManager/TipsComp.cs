@@ -389,7 +389,8 @@ namespace DriverManager
                 if (!CheckPosIsInRange(axes[i], targets[i])) return false;
             }
             for (int i = 0; i < axes.Count; i++) if (!MoveAxis(axes[i], targets[i])) return false;
-            if (cumulative && values != null) tips.SeparationDistance = values.ToArray();
+            // The head keeps its count of spacings: a move that gives fewer keeps the rest it held.
+            if (cumulative && values != null) tips.SeparationDistance = values.Concat(tips.SeparationDistance.Skip(values.Length)).ToArray();
             return true;
         }
 

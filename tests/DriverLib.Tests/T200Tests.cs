@@ -292,10 +292,11 @@ namespace DriverLib.Tests
             MachineBase machine = StartHead();
             var nozzles = new System.Collections.Generic.List<System.Tuple<float, float>>();
             for (int i = 0; i < 12; i++) nozzles.Add(System.Tuple.Create(i == 7 ? 2f : 0f, 0f));
-            var param = new MixMParam { armId = 1, nozzleInterval = nozzles, mixTimes = 2, speed = 100, mixHeight = -2 };
+            var param = new MixMParam { armId = 1, nozzleInterval = nozzles, mixTimes = 3, speed = 100, mixHeight = -2 };
             Assert.True(machine.MixTip(param).Done);
-            Assert.Equal(255f, Stand.Axis("GRAB").Position, 3);
-            Assert.Equal(16f, Stand.Axis("Z").Position);
+            // Each of the 12 Grab moves is one step (2 / 3) relative to the last: 8 in all.
+            Assert.Equal(8f, Stand.Axis("GRAB").Position, 3);
+            Assert.Equal(24f, Stand.Axis("Z").Position);
             Assert.Equal(-4, machine.MixTip(param).ErrorCode);
         }
 

@@ -59,6 +59,11 @@ namespace DriverLib.Tests
             Assert.True(Tips.GetTip("Tip_Z_1_1").HasTip);
             Assert.True(Tips.GetTip("Tip_Z_1_2").HasTip);
             Assert.False(Tips.GetTip("Tip_Z_1_3").HasTip);
+            // Four holders: one spacing is read per holder.
+            Tips.DropTip();
+            r = machine.LoadTip(P<LoadTipsMParamSH>(Load.Replace("'HolderIDs': [1, 2]", "'HolderIDs': [1, 2, 3, 4]").Replace("[150, 150]", "[150, 150, 150, 150]")));
+            Assert.True(r.Result == ResultType.Success, r.AlarmInfo);
+            Assert.True(Tips.GetTip("Tip_Z_1_4").HasTip);
         }
 
         [Fact]
@@ -69,6 +74,11 @@ namespace DriverLib.Tests
             HxResult r = machine.UnloadTip(P<UnloadTipsMParamSH>("{ 'SHTipNo': [1, 2], 'X': 20, 'Y': 0, 'SafeZ': 10, 'EffectiveMaximumZ': [150, 150], 'EffectiveZero': [0, 0] }"));
             Assert.Equal(ResultType.Success, r.Result);
             Assert.False(Tips.GetTip("Tip_Z_1_1").HasTip);
+            // A list may start with any tip: the arm is found by the first tip number.
+            machine.LoadTip(P<LoadTipsMParamSH>(Load.Replace("'HolderIDs': [1, 2]", "'HolderIDs': [2, 3]")));
+            r = machine.UnloadTip(P<UnloadTipsMParamSH>("{ 'SHTipNo': [3, 2], 'X': 20, 'Y': 0, 'SafeZ': 10, 'EffectiveMaximumZ': [150, 150], 'EffectiveZero': [0, 0] }"));
+            Assert.True(r.Result == ResultType.Success, r.AlarmInfo);
+            Assert.False(Tips.GetTip("Tip_Z_1_3").HasTip);
         }
 
         [Fact]

@@ -236,12 +236,15 @@ namespace DriverLib.Tests
             tips.FindAxis("Z2").MoveTo(50);
             tips.FindAxis("Z3").MoveTo(60);
             tips.FindAxis("Z4").MoveTo(70);
-            ((MachineX3)machine).Ph3Param = ScanParam(tipState: 6, dataId: 99);
+            // Row 1 exists: the code the camera reads is decoded into it.
+            DataRWDalDrive.DalDrivers.DensityCheckDal.Instance.SaveOrUpdate(new DataRWDalDrive.Records.DensityCheckRecord { Id = 1 });
+            ((MachineX3)machine).Ph3Param = ScanParam(tipState: 6, dataId: 1);
             machine.ExcuteActions();
             Assert.Equal(0f, tips.FindAxis("Z2").Position);
             Assert.Equal(0f, tips.FindAxis("Z3").Position);
             Assert.Equal(70f, tips.FindAxis("Z4").Position);
             Assert.True(IO("XDI23"));
+            Assert.Equal("PRD000001", DataRWDalDrive.DalDrivers.DensityCheckDal.Instance.Get(1).ProductSN);
         }
     }
 }

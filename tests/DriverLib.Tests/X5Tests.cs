@@ -31,7 +31,8 @@ namespace DriverLib.Tests
         [Fact]
         public void GripperRotatesForwardByANegativeAngleAndReverseByAPositiveOne()
         {
-            var machine = (MachineX5)Start();
+            // Held as the host holds it (MethodAction.Instance is a MachineBase).
+            MachineBase machine = Start();
             var rotate = Stand.Comp<DriverManager.GrippersComp>("Gripper").FindAxis("GR");
             float start = rotate.Position;
             Assert.Equal(ResultType.Success, machine.GripperRotateForward(30, 1).Result);
@@ -142,8 +143,12 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
             var tips = Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");
             foreach (var tip in tips.Tips) tip.HasTip = false;
+            // Each channel takes its own Z, and each is range-checked: host channel 2 at 230 is refused.
             var param = new LoadTipsMParamSH { armId = 1, channelId = new[] { 1, 2 }, xAxisVal = 120, yAxisVal = 60,
-                zAxisVal = new float[] { 90, 90, 90, 90 }, yChannelUnequalGapVal = new float[] { 9, 9, 9 }, loadModel = (int)PrewetTipMode.Shake };
+                zAxisVal = new float[] { 90, 230, 60, 60 }, yChannelUnequalGapVal = new float[] { 9, 9, 9 }, loadModel = (int)PrewetTipMode.Shake };
+            Assert.Equal(ResultType.Fail, machine.LoadTip(param).Result);
+            Assert.DoesNotContain(tips.Tips, t => t.HasTip);
+            param.zAxisVal = new float[] { 90, 80, 60, 60 };
             Assert.Equal(ResultType.Success, machine.LoadTip(param).Result);
             // Host channels 1 and 2 are the head's channels 4 and 3.
             Assert.Equal(new[] { false, false, true, true }, tips.Tips.Select(t => t.HasTip).ToArray());

@@ -9,8 +9,7 @@ namespace DriverLib.Tests
     {
         private static MachineBase Start()
         {
-            SoftwareRow.Write("Engine.MachineX9", "X9");
-            var machine = (MachineBase)System.Reflection.Assembly.Load("DriverLib").CreateInstance("DriverLib.Engine.MachineX9");
+            MachineBase machine = SoftwareRow.Join("Engine.MachineX9", "X9");
             Assert.Equal(ResultType.Success, machine.Initialize().Result);
             Assert.Equal(ResultType.Success, machine.Connect().Result);
             return machine;
@@ -32,7 +31,8 @@ namespace DriverLib.Tests
         [Fact]
         public void GripperRotatesForwardByANegativeAngleAndReverseByAPositiveOne()
         {
-            var machine = (MachineX9)Start();
+            // Held as the host holds it (MethodAction.Instance is a MachineBase).
+            MachineBase machine = Start();
             var rotate = Stand.Comp<DriverManager.GrippersComp>("Gripper").FindAxis("GR");
             float start = rotate.Position;
             Assert.Equal(ResultType.Success, machine.GripperRotateForward(30, 1).Result);
