@@ -389,8 +389,8 @@ namespace DriverManager
                 if (!CheckPosIsInRange(axes[i], targets[i])) return false;
             }
             for (int i = 0; i < axes.Count; i++) if (!MoveAxis(axes[i], targets[i])) return false;
-            // The head keeps its count of spacings: a move that gives fewer keeps the rest it held.
-            if (cumulative && values != null) tips.SeparationDistance = values.Concat(tips.SeparationDistance.Skip(values.Length)).ToArray();
+            // The head keeps its count of spacings: a gap the move does not give is 0, as the channels stand.
+            if (cumulative && values != null) tips.SeparationDistance = values.Concat(Enumerable.Repeat(0f, System.Math.Max(0, tips.SeparationDistance.Length - values.Length))).ToArray();
             return true;
         }
 
