@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using DataRWDalDrive.DataBase;
 using DataRWDalDrive.Model;
 using DriverLib.Engine;
@@ -18,7 +21,8 @@ namespace Example
     /// parameter type, or an object whose keys are the job's parameter names (with "overload":
     /// ["Int32", ...] naming the parameter types where overloads differ in them; out values are
     /// printed beside the return value). A job named without a file that takes one parameter object
-    /// gets one with default values.
+    /// gets one with default values. A job named with a leading '&' runs in the background; its result
+    /// is printed when it ends, and the program waits for it before it exits.
     /// </summary>
     public static class Program
     {
@@ -39,21 +43,49 @@ namespace Example
             }
             Print("Initialize", machine.Initialize());
             Print("Connect", machine.Connect());
-            foreach (string job in args.Skip(2))
+            var background = new List<Task>();
+            foreach (string arg in args.Skip(2))
             {
+                // A leading '&' starts the job without waiting for it, as the host calls Interrupt or
+                // StopEngine from another thread while a job runs.
+                string job = arg.TrimStart('&');
                 int eq = job.IndexOf('=');
                 string name = eq < 0 ? job : job.Substring(0, eq);
-                try
+                Func<object> run = () => Run(machine, name, eq < 0 ? null : JObject.Parse(File.ReadAllText(FindFile(job.Substring(eq + 1)))));
+                if (job == arg)
                 {
-                    JObject parameters = eq < 0 ? null : JObject.Parse(File.ReadAllText(FindFile(job.Substring(eq + 1))));
-                    Print(name, Run(machine, name, parameters));
+                    Print(name, Try(() => Outcome(run())));
+                    continue;
                 }
-                catch (Exception ex)
-                {
-                    Print(name, (ex as TargetInvocationException)?.InnerException?.ToString() ?? ex.Message);
-                }
+                Task<object> started = Task.Run(() => Try(run));
+                // Goes on once the job's interrupt watcher runs (IsRunning), or the job has ended or handed back its Task.
+                SpinWait.SpinUntil(() => machine.IsRunning || started.IsCompleted);
+                background.Add(started.ContinueWith(t => Print(name, Try(() => Outcome(t.Result)))));
             }
+            Task.WaitAll(background.ToArray());
             return 0;
+        }
+
+        private static object Try(Func<object> job)
+        {
+            try
+            {
+                return job();
+            }
+            catch (Exception ex)
+            {
+                return (ex as TargetInvocationException)?.InnerException?.ToString() ?? ex.Message;
+            }
+        }
+
+        /// <summary>A job that returns a Task is waited for: its result, or its status where it has none.</summary>
+        private static object Outcome(object returned)
+        {
+            if (!(returned is Task task))
+                return returned;
+            task.GetAwaiter().GetResult();
+            PropertyInfo result = task.GetType().GetProperty("Result");
+            return result != null && result.PropertyType.IsVisible ? result.GetValue(task) : task.Status;
         }
 
         /// <summary>Calls the public method of that name whose parameters the file fills.</summary>

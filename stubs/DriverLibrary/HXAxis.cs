@@ -39,10 +39,12 @@ namespace DriverLibrary
         /// <summary>Raised with the new position after each move (the tips on this axis listen).</summary>
         public event System.Action<float> Moved;
 
-        /// <summary>Lands at the target at once when it lies inside the configured range.</summary>
+        /// <summary>Lands at the target when it lies inside the configured range: at once, or after the
+        /// milliseconds the environment variable STANDIN_MOVE_MS names (so a job runs long enough to interrupt).</summary>
         public bool MoveTo(float position)
         {
             if (IsAlarm || position < MinPos || position > MaxPos) return false;
+            if (int.TryParse(Environment.GetEnvironmentVariable("STANDIN_MOVE_MS"), out int ms) && ms > 0) Thread.Sleep(ms);
             Position = position;
             Moved?.Invoke(position);
             return true;

@@ -1,11 +1,36 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using DriverLib.Engine;
 using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>The start (issue 3): the base machine joined through MethodAction as the host does.</summary>
-    public class StartTests
+    /// <summary>The start (issue 3): the base machine joined through MethodAction as the host does; jobs
+    /// the host interrupts from another thread while they run (issue 26).</summary>
+    public class StartTests : IDisposable
     {
+        public void Dispose() => Environment.SetEnvironmentVariable("STANDIN_MOVE_MS", null);
+
+        /// <summary>Starts the job on another thread, as the host does, each stand-in move taking 200 ms,
+        /// and waits until its interrupt watcher runs.</summary>
+        private static Task<HxResult> StartSlowly(MachineBase machine, Func<HxResult> job)
+        {
+            Environment.SetEnvironmentVariable("STANDIN_MOVE_MS", "200");
+            Task<HxResult> run = Task.Run(job);
+            Assert.True(SpinWait.SpinUntil(() => machine.IsRunning, 5000));
+            return run;
+        }
+
+        private static string Positions() => string.Join(",", Stand.Comp<DriverManager.AxesComp>("MotionCard").Axes.Concat(Stand.Comp<DriverManager.GrippersComp>("Gripper").Axes).Select(a => a.Position));
+
+        private static GripTransportMParam Pick => new GripTransportMParam
+        {
+            Velocity = 50, YusGoDownPos = 20, XusAngle = 60, YusMoveSpace = 100, Yus音MoveSpace = 100, QusMoveSpace = 10,
+            OpenClip = 1, ThicknessOffset = 1, ThicknessOpenOffset = 2, ReferenceAxisPosition = 50,
+        };
+
         private static MachineBase Start()
         {
             MachineBase machine = SoftwareRow.Join("ASPIPETTES", "X1");
@@ -107,6 +132,62 @@ namespace DriverLib.Tests
             Assert.False(machine.Connected);
             Assert.Contains("MotionCard:Disconnected", machine.GetConnectInfo());
             Assert.Equal(ResultType.Fail, machine.HomeZ(1).Result);
+        }
+
+        [Theory]
+        [InlineData(InterruptCammand.Puse, ResultType.Success)]
+        [InlineData(InterruptCammand.Stop, ResultType.FailQ)]
+        public void PauseHoldsARunningJobUntilResumeAndStopEndsIt(InterruptCammand command, ResultType ends)
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            Task<HxResult> pick = StartSlowly(machine, () => machine.Pick(Pick));
+            Assert.Equal(ResultType.Success, machine.Interrupt((int)command, false, 5).Result);
+            if (command == InterruptCammand.Puse)
+            {
+                string held = Positions();
+                Assert.False(pick.Wait(1000));
+                Assert.Equal(held, Positions());
+                Assert.Equal(ResultType.Success, machine.Interrupt((int)InterruptCammand.Resume, false, 5).Result);
+            }
+            Assert.Equal(ends, pick.Result.Result);
+        }
+
+        [Fact]
+        public void MitafenPauseHoldsARunningMixUntilResume()
+        {
+            MachineBase machine = SoftwareRow.Join("Engine.MachineMITAFEN", "MITAFEN");
+            Assert.Equal(ResultType.Success, machine.Initialize().Result);
+            Assert.Equal(ResultType.Success, machine.Connect().Result);
+            Assert.Equal(ResultType.Success, machine.Home(new HomeMParam()).Result);
+            Stand.Comp<DriverManager.TipsComp>("TipsMotionCard").GetTip("P").HasTip = true;
+            var mix = new MixMParam { armId = 1, xAxisVal = 50, yAxisVal = 100, basezAxisVal = 20, wellzAxisVal = 30, wellBottomzAxisVal = 45, mixvolume = 50, mixCount = 2,
+                mixAspiratePositionValue = 2, mixAspirateDistance = 5, mixDispensePositionValue = 1, mixDispenseDistance = 2 };
+            Task<HxResult> run = StartSlowly(machine, () => machine.Mix(mix));
+            Assert.Equal(ResultType.Success, machine.Interrupt((int)InterruptCammand.Puse, false, 5).Result);
+            Assert.False(run.Wait(1000));
+            Assert.Equal(ResultType.Success, machine.Interrupt((int)InterruptCammand.Resume, false, 5).Result);
+            Assert.Equal(ResultType.Success, run.Result.Result);
+        }
+
+        [Fact]
+        public void StopEngineEndsARunningShuttingCycle()
+        {
+            MachineBase machine = Start();
+            Task cycle = machine.StartShuttingMachine(new CoatingMParam { armId = 1 }, DriverLibrary.WorkCarrierType.Plate);
+            Assert.False(cycle.Wait(300));
+            machine.StopEngine();
+            Assert.True(cycle.Wait(5000));
+            Assert.False(machine.IsRun);
+        }
+
+        [Fact]
+        public void UnloadTipsHandsBackItsOutcomeInItsTask()
+        {
+            MachineBase machine = Start();
+            Stand.Axis("Z").Position = 50;
+            Assert.True(machine.UnloadTips("{\"armId\":1,\"basezAxisVal\":10,\"workType\":0}").Result);
+            Assert.Equal(10f, Stand.Axis("Z").Position);
         }
     }
 }
