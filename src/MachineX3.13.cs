@@ -904,5 +904,92 @@ namespace DriverLib.Engine
         }
         #endregion
 
+        /// <summary>The decode step of the scan sequences (ExcuteActions): decodes the code the reader
+        /// holds into sr and fills the record in memory.</summary>
+        private ErrCode DecodeProductCode(DensityCheckRecord dcr, float msretdist, ref ScanRecord sr)
+        {
+            // The reader reports no code as null or "-1". Both become an empty string
+            // before formatting.
+            string codel = ProductBarcodeDAL.Instance.INNERBARCODE;
+            codel = (codel == null) ?"" : ((codel == "-1") ? "" : codel);
+            string code = CodeItem.FormulateProductSN(codel, CodeItem.onestead);
+            // Substring(0, 6) throws when the formatted code is shorter than six
+            // characters, so an empty read fails here rather than at validation.
+            string tipType = code.Substring(0, 6);
+            // Only these two type prefixes are decoded into sr and copied into the
+            // record. Other codes go straight to the rule check below.
+            if (tipType == "600760" || tipType == "510760" )
+            {
+                // A code shorter than 28 characters goes through the short decode and
+                // needs only TipType and TipSN. BoxSN, ProductSN and Check may then be
+                // null when copied into dcr.
+                if (code.Length < 28)
+                {
+                    ScanRecordDal.Instance.DecodeScanRecord(code, out sr,true);
+                    if (sr == null || sr.TipType==null||sr.TipSN ==null)
+                    {
+                        return ErrCode.BarCodeScanFailed;
+                    }
+                }
+                else
+                {
+                    ScanRecordDal.Instance.DecodeScanRecord(code, out sr);
+                    if (sr == null || sr.TipType == null || sr.TipSN == null || sr.Check == null
+                        || sr.BoxSN == null || sr.ProductSN == null)
+                    {
+                        return ErrCode.BarCodeScanFailed;
+                    }
+                    // On device type 0 the tip serial must also contain
+                    // QRProductionInfoEx.TipSN7, or the scan fails.
+                    if(0 == SystemBasicParamManager.Instance.DeviceType && (!sr.TipSN.Contains(QRProductionInfoEx.TipSN7)))
+                    {
+                        return ErrCode.BarCodeScanFailed;
+                    }
+                }
+
+                // The record is filled only in memory here. combineCodeSucc saves it
+                // later.
+                if (dcr != null)
+                {
+                     dcr.StartTime=DateTime.Now;
+                     dcr.EndTime=DateTime.Now.AddSeconds(1); 
+                     dcr.IsCustomerSpec = false; 
+                     dcr.IsVerificationOne4 = false;
+                     dcr.IsVerificationOne5=false;
+                     dcr.IsVerificationTwo4 = false;
+                     dcr.IsVerificationTwo5 = false;
+                     dcr.IsVerificationThree0 = false;
+                     dcr.IsVerificationThree55 = false;
+                     dcr.IsVerificationFour = false; 
+                     dcr.IsVerificationFive4 = false;
+                     dcr.IsVerificationFive5 = false;
+                     dcr.IsVerificationSix5 = false;
+                     dcr.IsVerificationSeven4 = false;
+                     dcr.IsVerificationSeven5 = false;
+                     dcr.IsVerificationEight5 = false;
+                     dcr.Result = true;
+                     dcr.UpdateTime = DateTime.Now;
+                     dcr.ScanRetDist = msretdist;
+                     dcr.BoxSN = sr.BoxSN;
+                     dcr.ProductSN = sr.ProductSN;
+                     dcr.TipType = sr.TipType;
+                     dcr.TipSN = sr.TipSN;
+                     dcr.Check = sr.Check;
+                     dcr.Code = code;
+                }          
+            }
+
+            // On device type 0 every code, decoded or not, must also pass
+            // CodeRuleValidation.
+            if (0 == SystemBasicParamManager.Instance.DeviceType)
+            {
+                if(!ProductionDataCheck.CodeRuleValidation(code))
+                { 
+                    return ErrCode.BarCodeScanFailed;
+                }
+            }
+
+            return ErrCode.Success;
+        }
     }
 }
