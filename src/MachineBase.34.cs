@@ -65,7 +65,7 @@ namespace DriverLib.Engine
                 // Arm sets are looked up one past the position in ArmIds: the first arm id maps to
                 // AxisSets[1], and an id not in ArmIds yields 0.
                 int i = ArmIds.FindIndex(t => t == param.ArmId) + 1;
-                axisSet = this._axesComp.AxisSets[i];
+                axisSet = this._axesComp.AxisSetList[i];
                 if (axisSet == null || i > ArmNum)
                 {
                     res.AlarmInfo = resource.GetString("Strings.ArmIDError");

@@ -33,6 +33,20 @@ namespace DriverLib.Tests
         }
 
         [Fact]
+        public void UnloadTipDropsEachChannelsTipAndRefusesARepeatedChannel()
+        {
+            MachineBase machine = Start();
+            machine.LoadTip(LoadTwo());
+            var unload = new UnloadTipsMParamWH { armId = 1, xAxisVal = 300, yAxisVal = 100, channelId = new[] { 2, 2 }, zAxisVal = new[] { 100f, 100f }, basezAxisVal = 20 };
+            Assert.Equal("Strings.PositionError", machine.UnloadTip(unload).AlarmInfo);
+            unload.channelId = new[] { 1, 2 };
+            Assert.Equal(ResultType.Success, machine.UnloadTip(unload).Result);
+            Assert.Equal(0, machine.ADPCheckTip(1, out bool[] exist, new[] { 1, 2 }));
+            Assert.Equal(new[] { false, false }, exist);
+            Assert.Equal(300f, Stand.Axis("X").Position);
+        }
+
+        [Fact]
         public void MixWHMixesAtEachChannelsPointAndRefusesAStartBelowTheWell()
         {
             MachineBase machine = Start();
