@@ -46,6 +46,43 @@ namespace DriverLib.Tests
             Assert.Equal(300f, Stand.Axis("X").Position);
         }
 
+        private static AspirateMParamWH AspirateTwo() => new AspirateMParamWH
+        {
+            armId = 1, xAxisVal = 100, yAxisVal = 120, channelId = new[] { 1, 2 }, zAxisVal = new[] { 100f, 90f }, pAxisVal = new[] { 50f, 80f }, basezAxisVal = 20,
+            aspirateSpeed = 50, aspirateAcceleration = 50, aspirateDeceleration = 50, aspirateEnterSpeed = 50, aspirateOutSpeed = 50,
+        };
+
+        [Fact]
+        public void AspirateDrawsEachChannelsVolumeAndRefusesMoreThanTheTipHolds()
+        {
+            MachineBase machine = Start();
+            machine.LoadTip(LoadTwo());
+            AspirateMParamWH bad = AspirateTwo();
+            bad.pAxisVal = new[] { 200f, 80f };
+            Assert.Equal("P:200,【tipLength】ParameterError", machine.Aspirate(bad).AlarmInfo);
+            Assert.Equal(ResultType.Success, machine.Aspirate(AspirateTwo()).Result);
+            Assert.Equal(new[] { 50f, 80f }, new[] { Tips.GetTip("P").Volume, Tips.GetTip("P2").Volume });
+            Assert.Equal(120f, Stand.Axis("Y").Position);
+        }
+
+        [Fact]
+        public void DispenseGivesEachChannelsVolumeAndRefusesMoreThanTheTipHolds()
+        {
+            MachineBase machine = Start();
+            machine.LoadTip(LoadTwo());
+            machine.Aspirate(AspirateTwo());
+            var dispense = new DispenseMParamWH
+            {
+                armId = 1, xAxisVal = 200, yAxisVal = 120, channelId = new[] { 1, 2 }, zAxisVal = new[] { 80f, 70f }, pAxisVal = new[] { 60f, 30f }, basezAxisVal = 20,
+                dispenseSpeed = 50, dispenseAcceleration = 50, dispenseDeceleration = 50, dispenseEnterSpeed = 50, dispenseOutSpeed = 50,
+            };
+            Assert.Equal("GetTipVolumeNotEnoughInfo(60>50)", machine.Dispense(dispense).AlarmInfo);
+            dispense.pAxisVal = new[] { 30f, 30f };
+            Assert.Equal(ResultType.Success, machine.Dispense(dispense).Result);
+            Assert.Equal(new[] { 20f, 50f }, new[] { Tips.GetTip("P").Volume, Tips.GetTip("P2").Volume });
+            Assert.Equal(200f, Stand.Axis("X").Position);
+        }
+
         [Fact]
         public void MixWHMixesAtEachChannelsPointAndRefusesAStartBelowTheWell()
         {
