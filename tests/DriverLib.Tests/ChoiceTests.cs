@@ -84,6 +84,38 @@ namespace DriverLib.Tests
         }
 
         [Fact]
+        public void ChoiceLowersTheChosenChannelAtTheStartOffsetAndRefusesAnArmWithoutGripper()
+        {
+            MachineBase machine = Start();
+            machine.LoadTip(LoadTwo());
+            var choice = new ChoiceMParamWH
+            {
+                armId = 1, PARA_CHOICE_TIP_SERIES = 2, PARA_CHOICE_POSE_X = 150, PARA_CHOICE_POSE_Y = 90, PARA_CHOICE_POSE_Z = 60, MAX_SY_POSITION = 20,
+                CAN_TO_CAE_OFFSET_Z = 2, PARA_PICK_GXSTART = 4, PARA_PICK_GYSTART = 3, ARM_NEEDLE_TIP_INDEXES = new[] { 1, 2 }, PARA_PICK_PLATECLASS = "P96",
+            };
+            Assert.Equal("机械臂轴未添加夹爪，取板子失败", machine.Choice(choice).AlarmInfo);
+            choice.LDZ_POS_CAN_STRETCHING = 5;
+            Assert.Equal(new[] { "62" }, machine.Choice(choice).Details);
+            Assert.Equal(new[] { 154f, 93f, 20f }, new[] { Stand.Axis("X").Position, Stand.Axis("Y").Position, Stand.Axis("P2").Position });
+        }
+
+        [Fact]
+        public void CoatingRunsTheChannelsAlongThePathAndRefusesNoThickness()
+        {
+            MachineBase machine = Start();
+            machine.LoadTip(LoadTwo());
+            var coating = new CoatingMParamWH
+            {
+                armId = 1, TaskId = 1, GluingWayType = 1, ArmIds = new[] { 1, 2 }, StartPoint = 8, EndPoint = 4, MaxPoint = 12,
+                StartRadius = 100, StartHeight = 80, CoatingHeights = new[] { 40f, 45f }, SafeHeight = 10, RecipeName = "D35",
+            };
+            Assert.Equal("alarm_paramInvalidCoatingThickness", machine.Coating(coating).AlarmInfo);
+            coating.CoatingThickness = 2;
+            Assert.Equal(new[] { "40", "40" }, machine.Coating(coating).Details);
+            Assert.Equal(new[] { 10f, 10f }, new[] { Stand.Axis("P").Position, Stand.Axis("P2").Position });
+        }
+
+        [Fact]
         public void MixWHMixesAtEachChannelsPointAndRefusesAStartBelowTheWell()
         {
             MachineBase machine = Start();
