@@ -171,6 +171,22 @@ namespace DriverLib.Tests
         }
 
         [Fact]
+        public void CoatingSetsTheSpanToTheTipPitchAndRefusesANarrowPitch()
+        {
+            MachineBase machine = Start();
+            machine.LoadTip(LoadTwo());
+            var coating = new CoatingMParamSH
+            {
+                armId = 1, tipIds = new[] { 1, 2 }, tipStartX = 120, tipStopX = 100, tipStartStopX = 130, wipeTime = 2, tipDistance = 8,
+                wipePosX = 100, wipePosY = 80, speedPosZ = new[] { 50f, 50f }, safePosZ = 10, wipeNum = 2, wipeVelocity = 50,
+            };
+            Assert.Equal("ArgumentError,wipeVelocity", machine.Coating(coating).AlarmInfo);
+            coating.tipDistance = 9;
+            Assert.Equal(new[] { "20", "20" }, machine.Coating(coating).Details);
+            Assert.Equal(9f, Tips.FindAxis("SPAN").Position);
+        }
+
+        [Fact]
         public void FFUFloodlightAndLampSwitchTheirOutputsAndFFUSpeedIsKept()
         {
             MachineBase machine = Start();
