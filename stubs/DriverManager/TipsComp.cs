@@ -20,9 +20,9 @@ namespace DriverManager
 
         /// <summary>A channel by name; an axis of the card that is no channel (the span axis) is read as one at its position.</summary>
         public new HXTip this[string name] => GetTip(name) ?? (FindAxis(name) is HXAxis axis ? new HXTip { Name = name, Position = axis.Position } : null);
-        /// <summary>A channel by its name, its Z axis or its plunger, else the channel of the arm whose X, Y or Z axis that is.</summary>
+        /// <summary>A channel by its name, its Z axis, its plunger or its number (TipId), else the channel of the arm whose X, Y or Z axis that is.</summary>
         public HXTip GetTip(string name) => ChannelNamed(name) ?? ChannelNamed(Axes_?.AxisSets.FirstOrDefault(s => name != null && new[] { s.X, s.Y, s.Z }.Contains(name))?.Tips.FirstOrDefault());
-        private HXTip ChannelNamed(string name) => Tips.FirstOrDefault(t => t.Name == name) ?? Tips.FirstOrDefault(t => name != null && (t.ZAxis == name || t.Plunger == name));
+        private HXTip ChannelNamed(string name) => Tips.FirstOrDefault(t => t.Name == name) ?? Tips.FirstOrDefault(t => name != null && (t.ZAxis == name || t.Plunger == name || t.TipId > 0 && t.TipId.ToString() == name));
         public HXTip GetTipByType(string type) => Tips.FirstOrDefault(t => t.TipType.ToString() == type);
         public HXAxis GetAxisByType(string type) => FindAxis(type);
 

@@ -187,6 +187,18 @@ namespace DriverLib.Tests
         }
 
         [Fact]
+        public void MultiChoiceVisitsEachTipsPointAndRefusesALowSafeHeight()
+        {
+            MachineBase machine = Start();
+            machine.LoadTip(LoadTwo());
+            var multi = new ChoiceByArrayMParamSH { Id = 1, ArmIds = new[] { 1 }, TipPoses = new[] { 1, 2 }, YPoses = new[] { 80f, 89f }, ZPoses = new[] { 30f, 32f }, ZSafeHeights = new[] { 20f, 8f }, ZOffsetBeforeMill = 5, MoveSafeZPos = 10, TopTipsXMemRangex = "D35" };
+            Assert.Equal("ChoiceZSafeHeightsMin", machine.MultiChoice(multi).AlarmInfo);
+            multi.ZSafeHeights = new[] { 20f, 20f };
+            Assert.Equal(ResultType.Success, machine.MultiChoice(multi).Result);
+            Assert.Equal(new[] { 89f, 32f }, new[] { Stand.Axis("YAXIS").Position, Stand.Axis("Z").Position });
+        }
+
+        [Fact]
         public void FFUFloodlightAndLampSwitchTheirOutputsAndFFUSpeedIsKept()
         {
             MachineBase machine = Start();
