@@ -366,7 +366,16 @@ namespace DriverLib.Engine
 
         protected void WaitInterruptSignal(CancellationToken token) => HandleInterruptCammand(token);
         protected void StopMachine(CancellationToken token) => HandleInterruptCammand(token);
-        protected void ListenInterruptCammand(CancellationToken token) => HandleInterruptCammand(token);
+        /// <summary>Answers interrupt commands until the token is cancelled or its source disposed: DistanceMeasure
+        /// disposes the source, then waits for this listener.</summary>
+        protected void ListenInterruptCammand(CancellationToken token)
+        {
+            using var listening = new CancellationTokenSource();
+            Task handler = Task.Run(() => HandleInterruptCammand(listening.Token));
+            try { while (!token.WaitHandle.WaitOne(100)) { } } catch (ObjectDisposedException) { }
+            listening.Cancel();
+            handler.Wait();
+        }
         protected void RunIndicator(CancellationToken token) => token.WaitHandle.WaitOne();
         protected void ReportMotion(CancellationToken token) => token.WaitHandle.WaitOne();
         protected void MonitorCoating(CoatingMParamWH param, CancellationToken token) => token.WaitHandle.WaitOne();

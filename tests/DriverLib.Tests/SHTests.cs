@@ -199,6 +199,19 @@ namespace DriverLib.Tests
         }
 
         [Fact]
+        public void DistanceMeasureReadsEachPointAndRefusesAnUnevenDish()
+        {
+            MachineBase machine = Start();
+            var measure = new UltrasonicMParam { X = 100, Y = 80, MoveType = 1, CultureName = "D35", SceneNames = new[] { 10f, 30f, 200f }, CusordPositions = new[] { 0f, 10f, 20f } };
+            HxResult uneven = machine.DistanceMeasure(measure);
+            Assert.Equal(new[] { "130", "130", "150" }, uneven.Details);
+            Assert.Equal(ResultType.Fail, uneven.Result);
+            measure.SceneNames = new[] { 10f, 30f, 50f };
+            Assert.Equal(new[] { "130", "130", "130" }, machine.DistanceMeasure(measure).Details);
+            Assert.Equal(160f, Stand.Axis("XAXIS").Position);
+        }
+
+        [Fact]
         public void FFUFloodlightAndLampSwitchTheirOutputsAndFFUSpeedIsKept()
         {
             MachineBase machine = Start();
