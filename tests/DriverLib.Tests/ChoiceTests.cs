@@ -46,6 +46,17 @@ namespace DriverLib.Tests
             Assert.Equal(300f, Stand.Axis("X").Position);
         }
 
+        [Fact]
+        public void ADPUnloadTipDropsTheNamedChannelsAndRefusesNone()
+        {
+            MachineBase machine = Start();
+            machine.LoadTip(LoadTwo());
+            Assert.Equal("BadParameterCountchannelId:", machine.ADPUnloadTip(1, new int[0]).AlarmInfo);
+            Assert.Equal(ResultType.Success, machine.ADPUnloadTip(1, new[] { 1, 2 }).Result);
+            Assert.Equal(0, machine.ADPCheckTip(1, out bool[] exist, new[] { 1, 2 }));
+            Assert.Equal(new[] { false, false }, exist);
+        }
+
         private static AspirateMParamWH AspirateTwo() => new AspirateMParamWH
         {
             armId = 1, xAxisVal = 100, yAxisVal = 120, channelId = new[] { 1, 2 }, zAxisVal = new[] { 100f, 90f }, pAxisVal = new[] { 50f, 80f }, basezAxisVal = 20,
