@@ -171,6 +171,47 @@ namespace DriverLib.Tests
         }
 
         [Fact]
+        public void CoatingSetsTheSpanToTheTipPitchAndRefusesANarrowPitch()
+        {
+            MachineBase machine = Start();
+            machine.LoadTip(LoadTwo());
+            var coating = new CoatingMParamSH
+            {
+                armId = 1, tipIds = new[] { 1, 2 }, tipStartX = 120, tipStopX = 100, tipStartStopX = 130, wipeTime = 2, tipDistance = 8,
+                wipePosX = 100, wipePosY = 80, speedPosZ = new[] { 50f, 50f }, safePosZ = 10, wipeNum = 2, wipeVelocity = 50,
+            };
+            Assert.Equal("ArgumentError,wipeVelocity", machine.Coating(coating).AlarmInfo);
+            coating.tipDistance = 9;
+            Assert.Equal(new[] { "20", "20" }, machine.Coating(coating).Details);
+            Assert.Equal(9f, Tips.FindAxis("SPAN").Position);
+        }
+
+        [Fact]
+        public void MultiChoiceVisitsEachTipsPointAndRefusesALowSafeHeight()
+        {
+            MachineBase machine = Start();
+            machine.LoadTip(LoadTwo());
+            var multi = new ChoiceByArrayMParamSH { Id = 1, ArmIds = new[] { 1 }, TipPoses = new[] { 1, 2 }, YPoses = new[] { 80f, 89f }, ZPoses = new[] { 30f, 32f }, ZSafeHeights = new[] { 20f, 8f }, ZOffsetBeforeMill = 5, MoveSafeZPos = 10, TopTipsXMemRangex = "D35" };
+            Assert.Equal("ChoiceZSafeHeightsMin", machine.MultiChoice(multi).AlarmInfo);
+            multi.ZSafeHeights = new[] { 20f, 20f };
+            Assert.Equal(ResultType.Success, machine.MultiChoice(multi).Result);
+            Assert.Equal(new[] { 89f, 32f }, new[] { Stand.Axis("YAXIS").Position, Stand.Axis("Z").Position });
+        }
+
+        [Fact]
+        public void DistanceMeasureReadsEachPointAndRefusesAnUnevenDish()
+        {
+            MachineBase machine = Start();
+            var measure = new UltrasonicMParam { X = 100, Y = 80, MoveType = 1, CultureName = "D35", SceneNames = new[] { 10f, 30f, 200f }, CusordPositions = new[] { 0f, 10f, 20f } };
+            HxResult uneven = machine.DistanceMeasure(measure);
+            Assert.Equal(new[] { "130", "130", "150" }, uneven.Details);
+            Assert.Equal(ResultType.Fail, uneven.Result);
+            measure.SceneNames = new[] { 10f, 30f, 50f };
+            Assert.Equal(new[] { "130", "130", "130" }, machine.DistanceMeasure(measure).Details);
+            Assert.Equal(160f, Stand.Axis("XAXIS").Position);
+        }
+
+        [Fact]
         public void FFUFloodlightAndLampSwitchTheirOutputsAndFFUSpeedIsKept()
         {
             MachineBase machine = Start();
