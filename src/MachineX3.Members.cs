@@ -5,10 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System;
-using DataRWDalDrive.DalDrivers;
-using DataRWDalDrive.Records;
-using DriverLibrary.Device.BarcodeIO;
-using DriverLibrary.ParameterManager;
 
 namespace DriverLib.Engine
 {
