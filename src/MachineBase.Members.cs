@@ -683,7 +683,8 @@ namespace DriverLib.Engine
 
         /// <summary>Runs the mix for Para with the overload of its parameter type; other types are refused.
         /// The WH mix runs the mix routine once per channel, at the well point plus the channel's offset,
-        /// from the safe height (base z) down to the channel's z; it stops at the first channel that fails.</summary>
+        /// from the safe height (base z) down to the channel's z; it stops at the first channel that fails.
+        /// A parameter it can't read (no channels or z, a channel with no offset) ends in the Fail result.</summary>
         protected virtual HxResult Mix()
         {
             switch (Para)
@@ -691,21 +692,30 @@ namespace DriverLib.Engine
                 case MixMParam p: return Mix(p);
                 case MixMParamSH p: return Mix(p);
                 case MixMParamWH p:
-                    HxResult r = null;
-                    int[] channels = (int[])GetMixWHChannelId(p);
-                    for (int i = 0; i < channels.Length && (r == null || r.Result == ResultType.Success); i++)
+                    HxResult r = null, fail = new HxResult { Information = "Mix" + Para, Result = ResultType.Fail };
+                    try
                     {
-                        Point3D offset = _tipsComp.ChannelPosOffset["A" + channels[i]];
-                        r = Mix(new MixMParam
+                        int[] channels = (int[])GetMixWHChannelId(p);
+                        for (int i = 0; i < channels.Length && (r == null || r.Result == ResultType.Success); i++)
                         {
-                            armId = GetMixWHArmId(p), xAxisVal = GetMixWHX(p) + offset.X, yAxisVal = GetMixWHY(p) + offset.Y,
-                            zAxisVal = GetMixWHBaseZ(p), wellzAxisVal = GetMixWHWellZ(p), wellBottomzAxisVal = ((float[])GetMixWHZ(p))[i],
-                            mixvolume = GetMixWHVolume(p), mixCount = GetMixWHCount(p), beforeAirpAxisVal = GetMixWHBeforeAirZ(p), isSurvey = GetMixWHIsSurvey(p),
-                            mixAspiratePositionValue = GetMixWHAspiratePosition(p), mixAspirateDistance = GetMixWHAspirateDistance(p), mixAspirateSpeed = GetMixWHAspirateSpeed(p),
-                            mixDispensePositionValue = GetMixWHDispensePosition(p), mixDispenseDistance = GetMixWHDispenseDistance(p), mixDispenseSpeed = GetMixWHDispenseSpeed(p),
-                        });
+                            Point3D offset = _tipsComp.ChannelPosOffset["A" + channels[i]];
+                            r = Mix(new MixMParam
+                            {
+                                armId = GetMixWHArmId(p), xAxisVal = GetMixWHX(p) + offset.X, yAxisVal = GetMixWHY(p) + offset.Y,
+                                zAxisVal = GetMixWHBaseZ(p), wellzAxisVal = GetMixWHWellZ(p), wellBottomzAxisVal = ((float[])GetMixWHZ(p))[i],
+                                mixvolume = GetMixWHVolume(p), mixCount = GetMixWHCount(p), beforeAirpAxisVal = GetMixWHBeforeAirZ(p), isSurvey = GetMixWHIsSurvey(p),
+                                mixAspiratePositionValue = GetMixWHAspiratePosition(p), mixAspirateDistance = GetMixWHAspirateDistance(p), mixAspirateSpeed = GetMixWHAspirateSpeed(p),
+                                mixDispensePositionValue = GetMixWHDispensePosition(p), mixDispenseDistance = GetMixWHDispenseDistance(p), mixDispenseSpeed = GetMixWHDispenseSpeed(p),
+                            });
+                        }
                     }
-                    return r;
+                    catch (Exception ex)
+                    {
+                        // As the WH jobs' catch blocks: the exception text becomes the alarm of the Fail result.
+                        fail.AlarmInfo = ex.ToString();
+                        return fail;
+                    }
+                    return r ?? fail;
                 default: return new HxResult { Information = "Mix" + Para, AlarmInfo = MixMachineModelIlleagl, Result = ResultType.Fail };
             }
         }

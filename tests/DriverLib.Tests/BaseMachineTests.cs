@@ -127,6 +127,17 @@ namespace DriverLib.Tests
         }
 
         [Fact]
+        public void MixWHEndsInAFailResultOnAParameterItCantRead()
+        {
+            MachineBase machine = Start();
+            Assert.Contains("NullReference", machine.Mix(new MixMParamWH { channelId = new[] { 1 } }).AlarmInfo);
+            Assert.Contains("NullReference", machine.Mix(new MixMParamWH { zAxisVal = new[] { 90f } }).AlarmInfo);
+            Assert.Contains("IndexOutOfRange", machine.Mix(new MixMParamWH { channelId = new[] { 1 }, zAxisVal = new float[0] }).AlarmInfo);
+            Assert.Contains("KeyNotFound", machine.Mix(new MixMParamWH { channelId = new[] { 9 }, zAxisVal = new[] { 90f } }).AlarmInfo);
+            Assert.Equal(ResultType.Fail, machine.Mix(new MixMParamWH { channelId = new int[0], zAxisVal = new float[0] }).Result);
+        }
+
+        [Fact]
         public void EngineMessageQueueKeepsTypedMessages()
         {
             MachineBase machine = Start();
