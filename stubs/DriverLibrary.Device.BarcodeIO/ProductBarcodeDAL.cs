@@ -1,6 +1,7 @@
 // Stand-in for the maker's DriverLibrary.Device.BarcodeIO.ProductBarcodeDAL: the camera that reads the product
 // code. It keeps its level, light and settings; a frame reads the code configured for the level it looks at
-// (config/<ModelType>/Settings.json, "Camera": {"Codes": {"<level>": "<code>"}}), "-1" before any frame.
+// (config/<ModelType>/Settings.json, "Camera": {"Codes": {"<level>": "<code>"}}), "-1" before any frame;
+// setting the camera keeps the code it last read.
 using Newtonsoft.Json.Linq;
 
 namespace DriverLibrary.Device.BarcodeIO
@@ -15,7 +16,7 @@ namespace DriverLibrary.Device.BarcodeIO
         public int FrameTime { get; private set; }
         public string INNERBARCODE { get; private set; } = "-1";
 
-        public void SetCameraParam(int gain, int exposure, int mode, int detectTime, int channel) { DetectTime = detectTime; INNERBARCODE = "-1"; }
+        public void SetCameraParam(int gain, int exposure, int mode, int detectTime, int channel) => DetectTime = detectTime;
         public void MoveCamera(int level) => Level = level;
         public void lightEnable(int channel, int on) => LightOn = on != 0;
 

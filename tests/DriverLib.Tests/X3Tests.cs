@@ -220,6 +220,11 @@ namespace DriverLib.Tests
             record = DataRWDalDrive.DalDrivers.DensityCheckDal.Instance.Get(2);
             Assert.Equal("PRD000001", record.ProductSN);
             Assert.True(record.ScanRetDist >= 100);
+            // Without the scan steps the decode reads the code the reader last read (setting the camera keeps it).
+            DataRWDalDrive.DalDrivers.DensityCheckDal.Instance.SaveOrUpdate(new DataRWDalDrive.Records.DensityCheckRecord { Id = 3 });
+            machine.Ph3Param = ScanParam(tipState: 6, dataId: 3);
+            machine.ExcuteActions(false);
+            Assert.Equal("600760T70001BOX0001PRD000001C9", DataRWDalDrive.DalDrivers.DensityCheckDal.Instance.Get(3).Code);
         }
 
         [Fact]

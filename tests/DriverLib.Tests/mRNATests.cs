@@ -134,11 +134,12 @@ namespace DriverLib.Tests
         private static MachineBase StartWithTips()
         {
             MachineBase machine = Start();
-            var load = new LoadTipsMParamSH { EngineArmID = 1, SourceIDs = new[] { 1, 2 }, ValueGripperDeckZ = new[] { 9f, 9f, 9f },
-                LoadTipHeights = new[] { 120f, 120f }, StackTipsHeight = 20f, TipType = 3, LoadTipZ = 100f, LoadTPosition = 150f };
-            Assert.Equal(ResultType.Success, machine.LoadTip(load).Result); // channels 1, 2 are the head's C4, C3
+            Assert.Equal(ResultType.Success, machine.LoadTip(LoadParam(1, 2)).Result); // channels 1, 2 are the head's C4, C3
             return machine;
         }
+
+        private static LoadTipsMParamSH LoadParam(params int[] channels) => new LoadTipsMParamSH { EngineArmID = 1, SourceIDs = channels,
+            ValueGripperDeckZ = new[] { 9f, 9f, 9f }, LoadTipHeights = new[] { 120f, 120f }, StackTipsHeight = 20f, TipType = 3, LoadTipZ = 100f, LoadTPosition = 150f };
 
         private static AspirateMParamSH AspirateParam() => new AspirateMParamSH { ArmID = 1, StepID = 7, TipIDs = new[] { 1, 2 }, TipsSpacing = new[] { 9f, 9f, 9f },
             Volumes = new[] { 100f, 150f }, StartZ = new[] { 60f, 60f }, PositionX = 150f, PositionY = 90f, TopZ = 50f, BottomZ = 110f, LimitZ = 100f, ZMax = 20f,
@@ -237,6 +238,12 @@ namespace DriverLib.Tests
             Assert.False(Tips.GetTip("C4").HasTip || Tips.GetTip("C3").HasTip);
             Assert.Equal(20f, Tips.FindAxis("C4").Position); // raised back to Immersion
             Assert.Equal(185f, Stand.Axis("X1").Position); // first location's X + DistanceToSlot; the check drove the tips to 180 + 31.76
+            // Channel 4 is the head's C1, which reaches the check's lift at X 190 as C2-C4 do.
+            Assert.Equal(ResultType.Success, machine.LoadTip(LoadParam(1, 4)).Result);
+            param.ArmIds = new[] { 1, 4 };
+            param.Location = new[] { new DriverLibrary.Point3D(190f, 90f, 100f), new DriverLibrary.Point3D(190f, 99f, 110f) };
+            Assert.Equal(ResultType.Success, machine.UnloadTip(param).Result);
+            Assert.False(Tips.GetTip("C4").HasTip || Tips.GetTip("C1").HasTip);
         }
     }
 }
