@@ -94,9 +94,9 @@ namespace DriverLib.Engine
                 float currentLiquidLevel = 0;
 
                 // This is the reference level the planned liquid level is checked against. Arm 1
-                // takes the current position of its X1 axis; other arms ask the tips component for
-                // the highest liquid level on MZ.
-                float tempCurrentLevel = armIndex == 1 ? (float)_axesComp.Axes.First(axis => axis.Name == axesSet.X1.NoEmpty()).CurrentPos : Convert.ToSingle(tipsComp.GetHihtestLiquidLevelInMicroPlates(axesSet.MZ.NoEmpty()));
+                // takes the current position of its pump axis MZ, the axis the dispense draws from;
+                // other arms ask the tips component for the highest liquid level on MZ.
+                float tempCurrentLevel = armIndex == 1 ? (float)_axesComp.Axes.First(axis => axis.Name == axesSet.MZ.NoEmpty()).CurrentPos : Convert.ToSingle(tipsComp.GetHihtestLiquidLevelInMicroPlates(axesSet.MZ.NoEmpty()));
 
                 // In dilution mode the planned level equals the reference level, so the
                 // out-of-range check below cannot fail.

@@ -85,9 +85,20 @@ namespace DriverLibrary
         {
             value = false;
             if (name != null && Follows.TryGetValue(name, out string followed)) name = followed;
+            if (Connected && name != null && !IO.ContainsKey(name)) return ReadOtherOutput(name, out value);
             if (!Connected || name == null || !IO.ContainsKey(name)) return false;
             value = IO[name];
             return true;
+        }
+        /// <summary>A followed name Key.Table.Id that is no output here reads entry Id of another component's state table (e.g. ADPComp.FFUOn.1).</summary>
+        private static bool ReadOtherOutput(string name, out bool value)
+        {
+            value = false;
+            string[] parts = name.Split('.');
+            if (parts.Length != 3 || !Singleton<global::DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic.TryGetValue(parts[0], out ComponentBase other)
+                || !(other.GetType().GetProperty(parts[1])?.GetValue(other) is IDictionary table)) return false;
+            value = table.Keys.Cast<object>().FirstOrDefault(k => k.ToString() == parts[2]) is object key && table[key] is bool on && on;
+            return other.Connected;
         }
         public bool SetDO(string name, bool value) => SetIO(name, value);
         public bool SetOutport(string name, bool value) => SetIO(name, value);

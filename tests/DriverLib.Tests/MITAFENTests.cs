@@ -138,19 +138,32 @@ namespace DriverLib.Tests
         }
 
         [Fact]
-        public void DispenseGivesBackUpToTheArmsLevelAndRefusesAHigherLevel()
+        public void DispenseGivesBackUpToWhatThePumpHoldsWhereverThePlateXStands()
         {
             MachineBase machine = Start();
             Tips.GetTip("P").HasTip = true;
-            Tips.GetTip("P").Volume = 100;
-            Assert.True(Stand.Axis("X").MoveTo(50) && Stand.Axis("P").MoveTo(100));
-            var param = new DispenseMParam { armId = 1, xAxisVal = 50, yAxisVal = 100, zAxisVal = 40, basezAxisVal = 20, pAxisVal = 40,
+            Tips.GetTip("P").Volume = 150;
+            Assert.True(Stand.Axis("X").MoveTo(20) && Stand.Axis("P").MoveTo(150));
+            var param = new DispenseMParam { armId = 1, xAxisVal = 30, yAxisVal = 100, zAxisVal = 40, basezAxisVal = 20, pAxisVal = 60,
                 dispenseSpeed = 10, dispenseEnterSpeed = 20, dispenseOutSpeed = 40, PitchOffVolume = 2, PitchOffSpeed = 5 };
             Assert.Equal(ResultType.Success, machine.Dispense(param).Result);
-            Assert.Equal(60f, Tips.GetTip("P").Volume);
+            param.xAxisVal = 150;
+            Assert.Equal(ResultType.Success, machine.Dispense(param).Result);
+            Assert.Equal(30f, Tips.GetTip("P").Volume);
             Assert.Equal(20f, Stand.Axis("Z").Position);
-            param.pAxisVal = 100;
             Assert.Equal("LiquidLevelOutOfRangeMessage5278", machine.Dispense(param).AlarmInfo);
+        }
+
+        [Fact]
+        public void FFUFloodlightAndSterilizingLampStatusFollowTheirSwitch()
+        {
+            MachineBase machine = Start();
+            Assert.Equal(ResultType.Success, machine.FFU(1).Result);
+            Assert.Equal(ResultType.Success, machine.Floodlight(1).Result);
+            Assert.Equal(ResultType.Success, machine.SterilizingLamp(1).Result);
+            Assert.True(machine.FFUStatus && machine.FloodlightStatus && machine.SterilizingLampStatus);
+            machine.FFU(0); machine.Floodlight(0); machine.SterilizingLamp(0);
+            Assert.False(machine.FFUStatus || machine.FloodlightStatus || machine.SterilizingLampStatus);
         }
 
         private static DriverManager.GrippersComp Gripper => Stand.Comp<DriverManager.GrippersComp>("Gripper");
