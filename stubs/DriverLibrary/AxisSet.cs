@@ -419,9 +419,9 @@ namespace DriverLibrary
         [JsonIgnore] public string Z1 => RoleAxis("Z1");
         [JsonIgnore] public string Z2 => RoleAxis("Z2");
 
-        /// <summary>Switches a channel's gripper output: only channels of this arm answer.</summary>
+        /// <summary>Switches a channel's eject output: only channels of this arm answer, and the channel's tip drops.</summary>
         public bool GripABDeviceIoCtrlS(string channel, string output, bool on, System.Threading.CancellationToken token)
-            => !token.IsCancellationRequested && Array.IndexOf(AxisChoiceChannelS, channel) >= 0;
+            => !token.IsCancellationRequested && Array.IndexOf(AxisChoiceChannelS, channel) >= 0 && (DriverManager.TipsComp.CurrentInstance?.CurTipPtp(channel) ?? false);
 
         /// <summary>Where channel <paramref name="channel"/> (1-based) stands when the first channel is at <paramref name="first"/>.</summary>
         public Point3D GetTipPoint(Point3D first, int channel) => new Point3D(first.X, first.Y + (channel - 1) * ChannelPitch, first.Z, first.R);

@@ -94,9 +94,13 @@ namespace DriverLib.Tests
                 mixCount = 3, mixvolume = 40, beforeAirpAxisVal = 5,
                 mixAspiratePositionValue = 2, mixAspirateDistance = 5, mixDispensePositionValue = 1, mixDispenseDistance = 5,
             };
+            // The plunger S is Mix's W: emptied before the cycles and range-checked for the volume.
+            machine.Aspirate(Aspirate(50));
             Assert.Equal(ResultType.Success, machine.Mix(mix).Result);
-            Assert.Equal(0f, Tips.GetTip("P").Volume);
+            Assert.Equal(0f, Stand.Axis("S").Position);
             Assert.Equal(20f, Stand.Axis("Z").Position);
+            mix.mixvolume = 500;
+            Assert.StartsWith("“S”为505", machine.Mix(mix).AlarmInfo);
             Assert.Equal(ResultType.Success, machine.Mix(new MixMParamWH { armId = 1, xAxisVal = 200, yAxisVal = 120, channelId = new[] { 1 }, zAxisVal = new[] { 90f }, wellzAxisVal = 50, basezAxisVal = 20, mixCount = 1, mixvolume = 40, mixAspiratePositionValue = 2, mixAspirateDistance = 5, mixDispensePositionValue = 1, mixDispenseDistance = 5 }).Result);
         }
 
@@ -173,9 +177,15 @@ namespace DriverLib.Tests
             machine.ADPZDown(1, 40);
             Assert.True(machine.UnloadTips("{\"armId\":1,\"basezAxisVal\":10,\"workType\":0}").Result);
             Assert.Equal(10f, Stand.Axis("Z").Position);
-            // workType 2 runs the channel's eject: the channel axis ends at the base height, Z at home.
+            // workType 2 ejects on the channel's own Z: channel 2's Z ends at the base height and channel 1 keeps its tip;
+            // channel 1's eject drops its tip, Z ends at home and the spinner P stays.
+            Assert.True(machine.UnloadTips("{\"armId\":2,\"basezAxisVal\":10,\"workType\":2,\"xAxisVal\":100,\"zAxisVal\":[80]}").Result);
+            Assert.Equal(10f, Tips.FindAxis("P2Z").Position);
+            Assert.True(Tips.GetTip("P").HasTip);
             Assert.True(machine.UnloadTips("{\"armId\":1,\"basezAxisVal\":10,\"workType\":2,\"xAxisVal\":100,\"zAxisVal\":[80]}").Result);
-            Assert.Equal(10f, Stand.Axis("P").Position);
+            Assert.Equal(0, machine.ADPCheckTip(1, out bool mounted));
+            Assert.False(mounted);
+            Assert.Equal(0f, Stand.Axis("P").Position);
             Assert.Equal(0f, Stand.Axis("Z").Position);
         }
     }
