@@ -119,9 +119,9 @@ namespace DriverLib.Tests
             machine.Move(120, 80);
             Assert.Equal(ResultType.Success, machine.ADPXHome(1).Result);
             Assert.Equal(0f, Stand.Axis("X").Position);
-            Stand.Axis("Z").IsAlarm = true;
+            Stand.Axis("OtherZ").IsAlarm = true;
             Assert.Equal(ResultType.Success, machine.GripperZAlarmReset().Result);
-            Assert.False(Stand.Axis("Z").IsAlarm);
+            Assert.False(Stand.Axis("OtherZ").IsAlarm);
             Assert.Equal(ResultType.Success, machine.GripperRotate(90).Result);
             Assert.Equal(ResultType.Fail, machine.GripperRotate(270).Result);
         }
