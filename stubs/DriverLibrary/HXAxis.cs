@@ -36,6 +36,11 @@ namespace DriverLibrary
         public float GetRealPos() => Position;
         public float GetCurPos() => Position;
 
+        /// <summary>Moves down (to a larger position) counted over all axes, and the count at this axis' last one.</summary>
+        private static long downMoves;
+        public static long DownMoves => Interlocked.Read(ref downMoves);
+        [JsonIgnore] public long LastDown { get; private set; }
+
         /// <summary>Raised with the new position after each move (the tips on this axis listen).</summary>
         public event System.Action<float> Moved;
 
@@ -45,6 +50,7 @@ namespace DriverLibrary
         {
             if (IsAlarm || position < MinPos || position > MaxPos) return false;
             if (int.TryParse(Environment.GetEnvironmentVariable("STANDIN_MOVE_MS"), out int ms) && ms > 0) Thread.Sleep(ms);
+            if (position > Position) LastDown = Interlocked.Increment(ref downMoves);
             Position = position;
             Moved?.Invoke(position);
             return true;

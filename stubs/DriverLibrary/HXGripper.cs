@@ -14,6 +14,8 @@ namespace DriverLibrary
         public string ZAxisName { get; set; }
         public bool IsOpen { get; set; } = true;
         public bool IsHolding { get; set; }
+        /// <summary>HXAxis.DownMoves when the jaw last opened.</summary>
+        [JsonIgnore] public long OpenedAt { get; set; }
         public float Position { get; set; }
         public float Angle { get; set; }
         public float SafeHeight { get; set; }

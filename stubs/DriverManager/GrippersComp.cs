@@ -94,12 +94,18 @@ namespace DriverManager
             HXAxis axis = g.AxisName != null ? FindAxis(g.AxisName) : null;
             float current = axis != null ? axis.Position : g.Position;
             if (axis != null && !MoveAxis(axis.Name, position)) return false;
-            // Closing short of the jaw's end grips a part; a part already held stays held when the jaw closes further.
-            if (position < current) { g.IsOpen = false; g.IsHolding = g.IsHolding || axis == null || position > axis.MinPos; }
-            else if (position > current) { g.IsOpen = true; g.IsHolding = false; }
+            // Closing short of the jaw's end grips a part only when the gripper went down since the jaw last opened;
+            // a part already held stays held when the jaw closes further.
+            if (position < current) { g.IsOpen = false; g.IsHolding = g.IsHolding || (axis == null || position > axis.MinPos) && WentDown(g, axis); }
+            else if (position > current) { g.IsOpen = true; g.IsHolding = false; g.OpenedAt = HXAxis.DownMoves; }
             g.Position = position;
             return true;
         }
+
+        /// <summary>An axis went down since the jaw last opened: any but the jaw and the lifts of the other grippers.</summary>
+        private bool WentDown(HXGripper g, HXAxis jaw)
+            => (AxesComp.CurrentInstance?.AxisSets.FirstOrDefault()?.Members ?? Axes)
+                .Any(a => a != jaw && a.LastDown > g.OpenedAt && !Grippers.Any(o => o != g && o.ZAxisName == a.Name));
 
         private bool MoveGripperAxis(string name, string axisName, float position)
             => GetGripper(name) != null && axisName != null && MoveAxis(axisName, position);

@@ -229,10 +229,12 @@ namespace DriverLib.Tests
         [Fact]
         public void PickGripsAndPlaceReleases()
         {
-            MachineBase machine = Start();
-            Grippers.GetGripper("S1").IsHolding = false;
+            MachineBase machine = StartWithTips();
             var pick = P<GripTransportMParam>("{TargetPos:{X:200,Y:100},SafetyUpZPosition:60,SafetyDownZPos:30,ZInlet:40,FingerPressOffset:2,FingerReleaseOffset:5,TipType:1,Velocity:50,loadFingerWaitTime:1}");
             var place = P<GripTransportMParam>("{DeviceName:'S1',Direction:1,SeparationDistance:2,XPos:300,YPos:120,ZPos:40,SafeZPos:20,Value4:30,Velocity:50}");
+            // LoadTip's loosen move closed the jaw where nothing lies: the hand stays empty.
+            Assert.False(Grippers.GetGripper("S1").IsHolding);
+            Assert.Equal(ResultType.Fail, machine.Place(place).Result);
             Assert.Equal(ResultType.Success, machine.Pick(pick).Result);
             Assert.True(Grippers.GetGripper("S1").IsHolding);
             Assert.Equal(ResultType.Success, machine.Place(place).Result);

@@ -154,6 +154,12 @@ namespace DriverLib.Tests
             Assert.Equal(39f, gripper.Position);
             Assert.Equal(10f, Stand.Axis("TZ").Position);
             Assert.Equal("AlarmTip_7101", machine.Place(param).AlarmInfo);
+            // A GripGap wider than the release width: the jaw opens to it, then closes to 39 on nothing.
+            machine.Pick(new GripTransportMParam { xAxisVal = 200, yAxisVal = 100, zAxisVal = 80, basezAxisVal = 10, gripSpeed = 100, gripperpowerVal = 50, DownL = 60, GripGap = 50, GripZError = 1, XFrontStandbyPos = 20 });
+            param.GripGap = 45;
+            Assert.Equal(ResultType.Success, machine.Place(param).Result);
+            Assert.False(gripper.IsHolding);
+            Assert.Equal(39f, gripper.Position);
         }
 
         [Fact]
