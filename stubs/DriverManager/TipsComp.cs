@@ -86,7 +86,7 @@ namespace DriverManager
             for (int i = 0; i < list.Count; i++) GetTip(list[i]).Volume += volumes[i];
             return true;
         }
-        /// <summary>Gives back volume (a negative value draws air back in) from each named channel.</summary>
+        /// <summary>Gives back volume (a negative value draws air back in) from each named channel, no more than it holds.</summary>
         public bool Dispense(out string message, IEnumerable<string> names, float[] volumes, float[] speeds, bool isWait)
         {
             message = string.Empty;
@@ -94,11 +94,13 @@ namespace DriverManager
             for (int i = 0; i < list.Count; i++)
             {
                 var t = GetTip(list[i]);
-                if (t == null || !t.HasTip) { message = list[i]; return false; }
-                t.Volume = System.Math.Max(0, t.Volume - volumes[i]);
+                if (t == null || !t.HasTip || volumes[i] > t.Volume + Resolution) { message = list[i]; return false; }
             }
+            for (int i = 0; i < list.Count; i++) GetTip(list[i]).Volume = System.Math.Max(0, GetTip(list[i]).Volume - volumes[i]);
             return true;
         }
+        /// <summary>The least volume a channel tells apart: a give-back within it of what the channel holds empties it.</summary>
+        private const float Resolution = 0.001f;
     
 
         /// <summary>The axis MoveAbsX drives (config).</summary>
@@ -172,6 +174,7 @@ namespace DriverManager
         private void Give(double volume)
         {
             var tip = MountedTip();
+            if (volume > tip.Volume + Resolution) throw new InvalidOperationException("TipUnderflow " + tip.Name);
             tip.Volume = Math.Max(0, tip.Volume - (float)volume);
         }
         private bool MoveZ(string axis, float position)
@@ -574,7 +577,7 @@ namespace DriverManager
         public bool MoveTip(string name, float speed, float acc, float dec) => Connected && Channel(name) != null;
         public bool SetTipSpace(string name, float speed, float acc, float dec) => Connected && Channel(name) != null;
 
-        /// <summary>Draws into each channel (it must hold a tip with room), then drives its plunger.</summary>
+        /// <summary>Draws into (sign 1) or gives back from (sign -1) each channel: it must hold a tip, with room to draw or enough to give; then drives its plunger.</summary>
         private bool Draw(IList<string> names, IList<float> volumes, int sign)
         {
             if (!Connected || names.Count > volumes.Count) return false;
@@ -584,6 +587,7 @@ namespace DriverManager
                 var t = tips[i];
                 if (t == null || !t.HasTip) return false;
                 if (sign > 0 && t.MaxVolume > 0 && t.Volume + volumes[i] > t.MaxVolume) return false;
+                if (sign < 0 && volumes[i] > t.Volume + Resolution) return false;
                 if (t.Plunger != null && FindAxis(t.Plunger) != null && !CheckPosIsInRange(t.Plunger, FindAxis(t.Plunger).Position + sign * volumes[i])) return false;
             }
             for (int i = 0; i < tips.Count; i++)

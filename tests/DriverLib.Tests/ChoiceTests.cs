@@ -92,6 +92,10 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.Dispense(dispense).Result);
             Assert.Equal(new[] { 20f, 50f }, new[] { Tips.GetTip("P").Volume, Tips.GetTip("P2").Volume });
             Assert.Equal(200f, Stand.Axis("X").Position);
+            // The engine checks channel 1 only (20 of 20); channel 2 itself refuses to give back 60 of its 50, and neither channel gives.
+            dispense.pAxisVal = new[] { 20f, 60f };
+            Assert.Equal("GetDispenseFailInfo", machine.Dispense(dispense).AlarmInfo);
+            Assert.Equal(new[] { 20f, 50f }, new[] { Tips.GetTip("P").Volume, Tips.GetTip("P2").Volume });
         }
 
         [Fact]

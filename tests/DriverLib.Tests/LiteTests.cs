@@ -147,6 +147,9 @@ namespace DriverLib.Tests
             dispense.useSetDistance = false;
             machine.DispenseM(dispense);
             Assert.Equal(25f, Tip("S1_Z").Volume);
+            // A second give-back of the 40 drawn is more than the 25 the channel holds: refused, nothing given.
+            Assert.Equal("TipUnderflow S1_Z", Assert.Throws<InvalidOperationException>(() => machine.DispenseM(dispense)).Message);
+            Assert.Equal(25f, Tip("S1_Z").Volume);
             machine.MixM(new MixMParam { armId = 1, xAxisVal = 100, yAxisVal = 50, zAxisVal = 30, basezAxisVal = 5, mixCount = 1, mixvolume = 10, wellzAxisVal = 5, mixAspirateDistance = 2, mixAspirateSpeed = 10, mixDispenseSpeed = 10 });
             Assert.Equal(0f, Tip("S1_Z").Volume);
             Assert.Throws<InvalidOperationException>(() => machine.AspirateM(new AspirateMParam { armId = 2, xAxisVal = 100, yAxisVal = 50, zAxisVal = 30, pAxisVal = 40 }));
