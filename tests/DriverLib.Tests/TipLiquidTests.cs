@@ -69,7 +69,7 @@ namespace DriverLib.Tests
             MachineBase machine = Start(tipOnP: false);
             Assert.Equal("2111", machine.Aspirate(Aspirate(50)).AlarmInfo);
             Start();
-            Assert.Equal(ResultType.Fail, machine.Aspirate(Aspirate(400)).Result);
+            Assert.Equal(ResultType.Fail, machine.Aspirate(Aspirate(1000)).Result);
             Assert.Equal(0f, Tips.GetTip("P").Volume);
         }
 
@@ -91,7 +91,7 @@ namespace DriverLib.Tests
             var mix = new MixMParam
             {
                 armId = 1, xAxisVal = 200, yAxisVal = 120, zAxisVal = 20, wellzAxisVal = 50, wellBottomzAxisVal = 90,
-                mixCount = 3, mixvolume = 40, beforeAirpAxisVal = 5,
+                mixCount = 3, mixvolume = 500, beforeAirpAxisVal = 5,
                 mixAspiratePositionValue = 2, mixAspirateDistance = 5, mixDispensePositionValue = 1, mixDispenseDistance = 5,
             };
             // The plunger S is Mix's W: emptied before the cycles and range-checked for the volume.
@@ -99,8 +99,8 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.Mix(mix).Result);
             Assert.Equal(0f, Stand.Axis("S").Position);
             Assert.Equal(20f, Stand.Axis("Z").Position);
-            mix.mixvolume = 500;
-            Assert.StartsWith("“S”为505", machine.Mix(mix).AlarmInfo);
+            mix.mixvolume = 1000;
+            Assert.StartsWith("“S”为1005", machine.Mix(mix).AlarmInfo);
             Assert.Equal(ResultType.Success, machine.Mix(new MixMParamWH { armId = 1, xAxisVal = 200, yAxisVal = 120, channelId = new[] { 1 }, zAxisVal = new[] { 90f }, wellzAxisVal = 50, basezAxisVal = 20, mixCount = 1, mixvolume = 40, mixAspiratePositionValue = 2, mixAspirateDistance = 5, mixDispensePositionValue = 1, mixDispenseDistance = 5 }).Result);
         }
 
