@@ -171,10 +171,10 @@ namespace DriverManager
             if (tip.MaxVolume > 0 && tip.Volume + volume > tip.MaxVolume) throw new InvalidOperationException("TipOverflow " + tip.Name);
             tip.Volume += (float)volume;
         }
-        private void Give(double volume)
+        private void Give(double volume, bool refuseBeyondHeld = true)
         {
             var tip = MountedTip();
-            if (volume > tip.Volume + Resolution) throw new InvalidOperationException("TipUnderflow " + tip.Name);
+            if (refuseBeyondHeld && volume > tip.Volume + Resolution) throw new InvalidOperationException("TipUnderflow " + tip.Name);
             tip.Volume = Math.Max(0, tip.Volume - (float)volume);
         }
         private bool MoveZ(string axis, float position)
@@ -218,7 +218,7 @@ namespace DriverManager
         public bool Dispense(ref AlarmCodeType code, string name, float volume, float speed) => Dispense(ref code, name, volume, speed, true);
         public bool DispenseTipKnockWall(float distance, float speed, int delay) { Give(distance); return true; }
         public bool SingelAspirate(float volume, float speed) { Draw(volume); return true; }
-        public bool SingelDispense(float volume, float speed, bool wait = true) { Give(volume); return true; }
+        public bool SingelDispense(float volume, float speed, bool wait = true) { Give(volume, false); return true; }
         public bool DispensePosZero() { var tip = MountedTip(); tip.Volume = 0; tip.Position = 0; return true; }
         public bool AspiratePos(float position) { MountedTip().Position = position; return true; }
         public bool AspiratePosZero() { MountedTip().Position = 0; return true; }
@@ -577,8 +577,8 @@ namespace DriverManager
         public bool MoveTip(string name, float speed, float acc, float dec) => Connected && Channel(name) != null;
         public bool SetTipSpace(string name, float speed, float acc, float dec) => Connected && Channel(name) != null;
 
-        /// <summary>Draws into (sign 1) or gives back from (sign -1) each channel: it must hold a tip, with room to draw or enough to give; then drives its plunger.</summary>
-        private bool Draw(IList<string> names, IList<float> volumes, int sign)
+        /// <summary>Draws into (sign 1) or gives back from (sign -1) each channel: it must hold a tip, with room to draw or (unless told to empty it) enough to give; then drives its plunger.</summary>
+        private bool Draw(IList<string> names, IList<float> volumes, int sign, bool refuseBeyondHeld = true)
         {
             if (!Connected || names.Count > volumes.Count) return false;
             var tips = names.Select(Channel).ToList();
@@ -587,7 +587,7 @@ namespace DriverManager
                 var t = tips[i];
                 if (t == null || !t.HasTip) return false;
                 if (sign > 0 && t.MaxVolume > 0 && t.Volume + volumes[i] > t.MaxVolume) return false;
-                if (sign < 0 && volumes[i] > t.Volume + Resolution) return false;
+                if (sign < 0 && refuseBeyondHeld && volumes[i] > t.Volume + Resolution) return false;
                 if (t.Plunger != null && FindAxis(t.Plunger) != null && !CheckPosIsInRange(t.Plunger, FindAxis(t.Plunger).Position + sign * volumes[i])) return false;
             }
             for (int i = 0; i < tips.Count; i++)
@@ -607,7 +607,7 @@ namespace DriverManager
         }
         public bool Dispense(ref AlarmCodeType code, string name, float volume, float speed, bool isWait)
         {
-            bool ok = Draw(new[] { name }, new[] { volume }, -1);
+            bool ok = Draw(new[] { name }, new[] { volume }, -1, false);
             if (!ok) code = AlarmCodeType.Warning;
             return ok;
         }

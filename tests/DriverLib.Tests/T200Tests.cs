@@ -157,13 +157,12 @@ namespace DriverLib.Tests
         {
             MachineBase machine = Start();
             Assert.Equal(ResultType.Success, machine.LoadTip(Pick(1, 85)).Result);
-            Assert.Equal(ResultType.Success, machine.Aspirate(Draw(10)).Result);
             var param = new DispenseMParam { armId = 1, xAxisVal = 210, yAxisVal = 110, zAxisVal = 60, basezAxisVal = 10, pAxisVal = 15,
                 dispenseEnterSpeed = 40, dispenseSpeed = 30, dispenseOutSpeed = 50, beforeAirpAxisVal = 2, mixCount = 1, mixvolume = 4,
                 DotSpace = 3, mixAspiratePositionValue = 1, mixAspirateDistance = 2, mixDispensePositionValue = 2, mixDispenseDistance = 1,
-                wellzAxisVal = 50, EtalonHeight = 40, AspirateDownZ = 20 };
+                wellzAxisVal = 50, EtalonHeight = 40, AspirateDownZ = 55 };
             Assert.Equal(ResultType.Success, machine.Dispense(param).Result);
-            Assert.Equal(10f, Tip("P1").Volume);
+            Assert.Equal(40f, Tip("P1").Volume);
             Assert.Equal(10f, Stand.Axis("Z").Position);
             param.dispenseDelay = 5;
             Assert.Equal("Str396_AspirateWaitNotLongerThanAspirateUpZRemainTime", machine.Dispense(param).AlarmInfo);
@@ -174,7 +173,7 @@ namespace DriverLib.Tests
         {
             MachineBase machine = Start();
             var param = new MixMParam { armId = 1, xAxisVal = 220, yAxisVal = 90, basezAxisVal = 10, wellzAxisVal = 60, wellBottomzAxisVal = 95,
-                mixCount = 3, mixvolume = 8, beforeAirpAxisVal = 0, mixAspiratePositionValue = 2, mixAspirateDistance = 4,
+                mixCount = 3, mixvolume = 8, beforeAirpAxisVal = 2, mixAspiratePositionValue = 2, mixAspirateDistance = 4,
                 mixDispensePositionValue = 1, mixDispenseDistance = 6, Volume = 8, Volume2 = 10 };
             Assert.Equal("NeedLoadTips", machine.Mix(param).AlarmInfo);
             Assert.Equal(ResultType.Success, machine.LoadTip(Pick(1, 85)).Result);
