@@ -102,7 +102,7 @@ namespace DriverLib.Tests
         private static DispenseMParam WashDispense() => new DispenseMParam
         {
             armId = 1, TipWashPos = 150, TipWashBackPos = 80,
-            Volume = new LiteDispenseVolume { SampleVolume = 20 },
+            Volume = new LiteDispenseVolume { SampleVolume = 30, IsHasAirVolume = true, AirVolume = 10 },
             Operation = new LiteDispenseOperation { TipDrainPos = 10, TipClearPos = 40, TipClearOffset = 5, TipClearSpeed = 50, TipReleaseCode = 1, TipReleaseDistance = 2, TipDetectSpeed = 10 },
             Method = new LiteDispenseMethod { AspSpeed = 50, DisSpeed = 50 },
         };
@@ -124,7 +124,7 @@ namespace DriverLib.Tests
         {
             MachineLite machine = Start();
             machine.LoadTip(Rack(1));
-            var param = new MixMParam { armId = 1, mixCount = 2, mixvolume = 20, AspirateActual = 20, DispenseVol = 20, AppendStartX = 100, AppendStartY = 50, AppendSafePosTopZ = 10, MixStart = 40, MixEnd = 60, MixAxisType = 1, MixSupPosOffset = 2 };
+            var param = new MixMParam { armId = 1, mixCount = 3, mixvolume = 60, AppendVol = 6, AspirateActual = 20, DispenseVol = 20, AppendStartX = 100, AppendStartY = 50, AppendSafePosTopZ = 10, MixStart = 40, MixEnd = 60, MixAxisType = 1, MixSupPosOffset = 2 };
             Assert.Equal(ResultType.Success, machine.Mix(param).Result);
             Assert.Equal(100f, Stand.Axis("VX").Position);
             param.mixvolume = 0;
@@ -136,6 +136,8 @@ namespace DriverLib.Tests
         {
             MachineLite machine = Start();
             machine.LoadTip(Rack(1));
+            machine.MixM(new MixMParam { armId = 1, xAxisVal = 100, yAxisVal = 50, zAxisVal = 2, basezAxisVal = 5, mixCount = 2, mixvolume = 99, wellzAxisVal = 4, mixAspirateDistance = 0, mixAspirateSpeed = 10, mixDispenseSpeed = 10 });
+            Assert.Equal(0f, Tip("S1_Z").Volume);
             var aspirate = new AspirateMParam { armId = 1, xAxisVal = 100, yAxisVal = 50, zAxisVal = 30, basezAxisVal = 5, pAxisVal = 40, wellBottomSafeDistance = 5 };
             machine.AspirateM(aspirate);
             Assert.Equal(40f, Tip("S1_Z").Volume);
@@ -150,8 +152,6 @@ namespace DriverLib.Tests
             // A second give-back of the 40 drawn is more than the 25 the channel holds: refused, nothing given.
             Assert.Equal("TipUnderflow S1_Z", Assert.Throws<InvalidOperationException>(() => machine.DispenseM(dispense)).Message);
             Assert.Equal(25f, Tip("S1_Z").Volume);
-            machine.MixM(new MixMParam { armId = 1, xAxisVal = 100, yAxisVal = 50, zAxisVal = 30, basezAxisVal = 5, mixCount = 1, mixvolume = 10, wellzAxisVal = 5, mixAspirateDistance = 2, mixAspirateSpeed = 10, mixDispenseSpeed = 10 });
-            Assert.Equal(0f, Tip("S1_Z").Volume);
             Assert.Throws<InvalidOperationException>(() => machine.AspirateM(new AspirateMParam { armId = 2, xAxisVal = 100, yAxisVal = 50, zAxisVal = 30, pAxisVal = 40 }));
             // AspirateM/DispenseM never cancel their interrupt watchers; unplug the motion card so they end here.
             typeof(MachineBase).GetField("_axesComp", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(machine, null);
