@@ -131,6 +131,8 @@ namespace DriverLib.Tests
             // S is the channel's plunger: Aspirate drives the same axis.
             Assert.Equal(ResultType.Success, machine.Aspirate(Aspirate(50)).Result);
             Assert.Equal(60f, Stand.Axis("S").Position);
+            Assert.Equal(ResultType.Success, machine.ADPAspirate(1, 120, new[] { 1, 2 }).Result);
+            Assert.Equal(ResultType.Success, machine.Dispense(Dispense(95)).Result);
         }
 
         [Fact]
