@@ -202,7 +202,7 @@ namespace DriverLib.Engine
                                 return result;
                             }
                         }
-                        if (Math.Abs(pipX - _grp.XEntreTipPoint) > 0.1)//同时去张开夹爪
+                        if (Math.Abs(xxcAxis.CurPoint - _grp.XEntreTipPoint) > 0.1)//同时去张开夹爪
                         {
                             this.SetCurrentMoveAxisNamesOfGripper(new string[] { armAxes.Name }, true);
                             move = _grippersComp.M(armAxes.Name, _grp.XEntreTipPoint, 100);//打开夹爪
@@ -237,7 +237,7 @@ namespace DriverLib.Engine
                     }
                 }
                 #endregion
-                var ZCX = _axesComp.Axes.First(item => item.Role == AxisFunctionRole.ZC).CurPoint;
+                var ZCX = _axesComp.Axes.First(item => item.Role == AxisFunctionRole.YC).CurPoint;
                 if (ZCX > param.OverPortHeight && Math.Abs(ZCX - param.OverPortHeight) > 0.01)//移动至OverPort位置
                 {
                     this.SetCurrentMoveAxisNames(new string[] { armAxes.YCAxis.Name }, true);
@@ -303,6 +303,12 @@ namespace DriverLib.Engine
                         foreach (var name in names)//连续排胶不采取插补，需要采取缓停速度
                         {
                             move &= _axesComp.SetPredefineVs(name, speed);
+                        }
+                        if (!move)
+                        {
+                            _axesComp.SetMerge(names, false);
+                            result.AlarmInfo = ErrorMessage_MachineMoveFailed();
+                            return result;
                         }
                         foreach (var point in movePoints)
                         {
