@@ -184,7 +184,7 @@ namespace DriverLib.Engine
                                 if (Math.Abs(GetAxisPos(bpos)) > 0.1)
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(new string[] { Coating_Assist2ArmRot }, true);
-                                    isok = _grippersComp.AbsMoveStop(Coating_Assist2Arm, 0f, 100, 30f, 10);
+                                    isok = _grippersComp.AbsMoveStop(Coating_Assist2ArmRot, 0f, 100, 30f, 10);
                                     if (!isok)
                                     {
                                         ret.AlarmInfo = "AcaisAfterTipRot轴移动到0位失败";
@@ -459,6 +459,12 @@ namespace DriverLib.Engine
                             isok &= _axesComp.SetPtpSCurveAcc_Dec_Times(axisset.Axis_X_Name, 2, speed1,15, 45, 0.5f, 0.5f);
                             foreach (var item in axnames)
                                 isok &= _axesComp.SetPtpMotionVelocity(item, speed1);
+                            if (!isok)
+                            {
+                                _axesComp.SetMerge(axnames, false);
+                                ret.AlarmInfo = "移动时出现错误！";
+                                return ret;
+                            }
                             foreach (var item in etchPositions)
                             {
                                 // Segments are queued without waiting for each to stop. Merge must
