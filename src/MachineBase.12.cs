@@ -419,6 +419,12 @@ namespace DriverLib.Engine
                         {
                             checkResult &= ChangeAxisSpeedTest(_axesComp, axis, tipSpeed);//限制的X Y轴速度
                         }
+                        if (!checkResult)
+                        {
+                            _axesComp.SetMerge(speedOfAxis, false);
+                            hxResult.AlarmInfo = Engine_RM.TeachingPoints_MoveFail;
+                            return hxResult;
+                        }
 
                         foreach (Point point in movePoints)
                         {
