@@ -430,6 +430,12 @@ namespace DriverLib.Engine
                             checkStatus &= _axesComp.SetMoveMode(axisSet.XName, AxisMoveMode.RoughHpsTriggerNoReset, valveActionSpeed, 15f, 45, 0.5f, 0.5f);
                             foreach (string axisName in axesName)
                                 checkStatus &= _axesComp.SetSpeed(axisName, valveActionSpeed);
+                            if (!checkStatus)
+                            {
+                                _axesComp.SetMerge(axesName, false);
+                                result.AlarmInfo = GetMessageByLanguage("alarm_moveAxisFail", "移动轴失败！");
+                                return result;
+                            }
                             foreach (Point p in movePoints)
                             {
                                 checkStatus = _axesComp.MoveMergeAbs(axisSet.XName, axisSet.YName, p.X, p.Y);
