@@ -177,9 +177,9 @@ namespace DriverLib.Engine
                             {
                                 MapPlateNum = int.Parse(mapPlateNum);
                                 // MyPlateCount replaces the array sized from PlatesCount, so the
-                                // array has MapPlateNum slots rather than PlateNum+1. The loop
-                                // below still runs up to PlateNum.
-                                HeightSpacing = new float[MapPlateNum];
+                                // array has MapPlateNum slots, but never fewer than PlateNum+1
+                                // because the loop below still runs up to PlateNum.
+                                HeightSpacing = new float[Math.Max(MapPlateNum, PlateNum + 1)];
                             }
                             string plateRowsStr = GetNodeAttr(x3, "PlateRows", "8");
                             if (!string.IsNullOrEmpty(plateRowsStr))
@@ -329,13 +329,17 @@ namespace DriverLib.Engine
                         }
                     }
                     // Each unit is optional and is wired up only if ComponentsManager registered
-                    // it under that key. The alarm and signal handlers are added on every call, so
-                    // repeated Initialize calls add them again.
+                    // it under that key. The alarm and signal handlers are removed before being
+                    // added, so repeated Initialize calls do not add them again.
                     if (Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic.ContainsKey("MotionCard"))
                     {
-                        (this._axesComp = Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic["MotionCard"] as AxesComp).card.AlarmEvent += AlarmEventHandler;
+                        (this._axesComp = Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic["MotionCard"] as AxesComp).card.AlarmEvent -= AlarmEventHandler;
+                        _axesComp.card.AlarmEvent += AlarmEventHandler;
+                        _axesComp.card.AlarmCanceleEvent -= AlarmEventHandler;
                         _axesComp.card.AlarmCanceleEvent += AlarmEventHandler;
+                        (_axesComp).SignalChangedEvent -= SignalChangedEventHandle;
                         (_axesComp).SignalChangedEvent += SignalChangedEventHandle;
+                        _axesComp.SignalCancelEvent -= SignalChangedEventHandle;
                         _axesComp.SignalCancelEvent += SignalChangedEventHandle;
                         // Safety is set up from the card's current alarm-reset inputs, so it runs
                         // after the alarm handlers are attached.
@@ -351,12 +355,16 @@ namespace DriverLib.Engine
                     }
                     if (Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic.ContainsKey("Gripper"))
                     {
-                        (this._grippersComp = Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic["Gripper"] as GrippersComp).gripper.AlarmEvent += AlarmEventHandler;
+                        (this._grippersComp = Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic["Gripper"] as GrippersComp).gripper.AlarmEvent -= AlarmEventHandler;
+                        (this._grippersComp).gripper.AlarmEvent += AlarmEventHandler;
+                        (this._grippersComp).gripper.AlarmCanceleEvent -= AlarmEventHandler;
                         (this._grippersComp).gripper.AlarmCanceleEvent += AlarmEventHandler;
                     }
                     if (Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic.ContainsKey("Gripper2"))
                     {
-                        (this._grippersComp2 = Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic["Gripper2"] as GrippersComp).gripper.AlarmEvent += AlarmEventHandler;
+                        (this._grippersComp2 = Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic["Gripper2"] as GrippersComp).gripper.AlarmEvent -= AlarmEventHandler;
+                        (this._grippersComp2).gripper.AlarmEvent += AlarmEventHandler;
+                        (this._grippersComp2).gripper.AlarmCanceleEvent -= AlarmEventHandler;
                         (this._grippersComp2).gripper.AlarmCanceleEvent += AlarmEventHandler;
                     }
                     if (Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic.ContainsKey("Bottle"))
@@ -365,7 +373,9 @@ namespace DriverLib.Engine
                     }
                     if (Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic.ContainsKey("ADPComp"))
                     {
-                        (this._supportsComp = Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic["ADPComp"] as SupportsComp).support.AlarmEvent += AlarmEventHandler;
+                        (this._supportsComp = Singleton<DriverManager.DriverLibrary.ComponentsManager>.Instance.ComponentDic["ADPComp"] as SupportsComp).support.AlarmEvent -= AlarmEventHandler;
+                        (this._supportsComp).support.AlarmEvent += AlarmEventHandler;
+                        (this._supportsComp).support.AlarmCanceleEvent -= AlarmEventHandler;
                         (this._supportsComp).support.AlarmCanceleEvent += AlarmEventHandler;
                     }
                     // The overall result comes from ModelLoad alone. isFirstRun is cleared only
