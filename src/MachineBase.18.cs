@@ -90,7 +90,7 @@ namespace DriverLib.Engine
         /// <summary>
         /// 单个流程节点暂停信号
         /// </summary>
-        protected ManualResetEvent processEntryPause_signal = new ManualResetEvent(true);
+        protected ManualResetEvent processEntryPause_signal = new ManualResetEvent(false);
         /// <summary>
         /// 是否已被释放资源
         /// </summary>
@@ -428,7 +428,7 @@ namespace DriverLib.Engine
             var isContinue = true;
             // Each WaitOne(10) blocks for up to 10 ms when unset, so one call with no interrupt
             // costs about 20 ms.
-            if (stop_signal.WaitOne(time) || _axesComp.IsIgbtClosed())
+            if (stop_signal.WaitOne(time) || (_axesComp != null && _axesComp.IsIgbtClosed()))
             {
                 stop_signal.Reset();
                 hxResult.Result = ResultType.FailQ;
