@@ -76,8 +76,8 @@ namespace DriverLib.Engine
 
                                 // On the very first run the card has not been initialised yet, so
                                 // the axis reset is skipped; on any later release the card's axes
-                                // are reset. This line assumes _axesComp is not null.
-                                if (!isFirstRun)
+                                // are reset when the axis module is present.
+                                if (!isFirstRun && _axesComp != null)
                                 {
                                     _axesComp.card.ResetInsAxis();
                                 }
