@@ -108,6 +108,7 @@ namespace DriverLib.Engine
 
                     var pSs = new Point3D[param.ZPoses.Length];
                     var pPos = new Point3D[param.ZPoses.Length];
+                    var zSafeHeightMin = param.ZSafeHeights.Min();
 
                     // From here on the arrays hold converted work positions, not the requested
                     // ones. X of the work position becomes Y, Y becomes Z and Z becomes the safe
@@ -115,7 +116,7 @@ namespace DriverLib.Engine
                     for (int i = 0; i < param.ZPoses.Length; i++)
                     {
                         pSs[i] = new Point3D(param.YPoses[i], param.ZPoses[i], param.ZSafeHeights[i], 0);
-                        pPos[i] = _tipsComp.GetCulturePlateWorkPos(param.TipPoses[i], pSs[i], param.ZSafeHeights.Min());
+                        pPos[i] = _tipsComp.GetCulturePlateWorkPos(param.TipPoses[i], pSs[i], zSafeHeightMin);
                         param.YPoses[i] = pPos[i].X;
                         param.ZPoses[i] = pPos[i].Y;
                         param.ZSafeHeights[i] = pPos[i].Z;
