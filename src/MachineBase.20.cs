@@ -269,6 +269,7 @@ namespace DriverLib.Engine
                             result = new HxResult();
                             result.Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2005");
                             result.Result = ResultType.Fail;
+                            return result;
                         }
                         else
                         {
@@ -313,6 +314,7 @@ namespace DriverLib.Engine
                             result = new HxResult();
                             result.Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2006");
                             result.Result = ResultType.Fail;
+                            return result;
                         }
                         else
                         {
@@ -358,6 +360,7 @@ namespace DriverLib.Engine
                             result = new HxResult();
                             result.Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2007");
                             result.Result = ResultType.Fail;
+                            return result;
                         }
                         else
                         {
