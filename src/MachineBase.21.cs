@@ -150,9 +150,9 @@ namespace DriverLib.Engine
                             float safeP = tAxis.GetRealPos() + 8;
                             if (safeP > tAxis.MaxDist) safeP = tAxis.MaxDist;
                             this.SetCurrentMoveAxisNamesOfGripper(XSName());
-                            // The result of this lift is not tested, so a failed lift still goes
-                            // on to home X, Y and P.
+                            // A failed lift stops homing before X, Y and P are homed.
                             hr = this._gripperPlateComp.AbsoluteHubMove(GripperName(), safeP, 100, 100, 10);
+                            if (!hr) { result.AlarmInfo = HomeFail_GripMove(); return result; }//返回高度失败
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             axesNames = new string[] { XName(), YName(), PName() };
                             hr = this._axesComp.HomeMove(axesNames);
@@ -250,6 +250,7 @@ namespace DriverLib.Engine
                             if (topP4 > findZ.MaxDist) topP4 = findZ.MaxDist;
                             SetCurrentMoveAxisNamesOfGripper(XSName());
                             hr = this._gripperPlateComp.AbsoluteHubMove(GripperName(), topP4, 100, 100, 10);
+                            if (!hr) { result.AlarmInfo = HomeFail_GripMove(); return result; }//返回高度失败
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             axesNames = new string[] { XSName() ,ZName()};
                             hr = this._axesComp.HomeMove(axesNames);
