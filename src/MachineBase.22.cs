@@ -638,7 +638,7 @@ namespace DriverLib.Engine
                                 return result;
                             break;
                         case 3:
-                            SetCurrentMoveAxisNames(new string[] { axisSet.AxisX }, true);
+                            SetCurrentMoveAxisNames(new string[] { axisSet.AxisY }, true);
                             exp = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisY, R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
 
                             if (!exp)
@@ -652,7 +652,7 @@ namespace DriverLib.Engine
                             if (!CheckAndResponseInterruptSignal(result, out result))
                                 return result;
 
-                            SetCurrentMoveAxisNames(new string[] { axisSet.AxisX }, true);
+                            SetCurrentMoveAxisNames(new string[] { axisSet.AxisY }, true);
                             exp = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisY, -R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
 
                             if (!exp)
