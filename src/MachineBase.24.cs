@@ -73,7 +73,7 @@ using System;
                  // The arm's X position must be -10 or higher before anything moves.
                  if (armXinitial < -10) { hxResult.AlarmInfo = GetLanguageInfo(2112); return hxResult; } 
                  if (param.TransportSpeed <= 0 || param.ZMoveSpeed <= 0 || param.EndSpeed <= 0) { hxResult.AlarmInfo = GetLanguageInfo(5748); return hxResult; } 
-                 if (param.AspirateSpeed <= 0 || param.ZMoveSpeedAfterPumpingLiquid <= 0 || (param.IsHorizontal && param.HorizontalSpeed <= 0)) { hxResult.AlarmInfo = GetLanguageInfo(5428); return hxResult; } 
+                 if (param.AspirateSpeed <= 0 || param.ZMoveSpeedAfterPumpingLiquid <= 0 || ((param.IsHorizontal || (param.IsAspirateAfterLiquid && param.AspirateAfterLiquidHeigth != 0)) && param.HorizontalSpeed <= 0)) { hxResult.AlarmInfo = GetLanguageInfo(5428); return hxResult; } 
 
                  // axisPosList only gathers targets for the range check. Nothing moves in this
                  // order. It lists every Z, X, Y and P position the sequence can reach so that an
@@ -231,9 +231,9 @@ using System;
                              if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2116); return hxResult; } 
                              if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                          } 
-                         // The jaw check compares against the position read before the X park.
-                         // That position was taken before any gripper move in this call.
-                         if (Math.Abs(gripperAxisPosBeforeFetchTip - gripperOne.holderGripperOpenMaxPos) > 0.1) 
+                         // The jaw check compares against the gripper position read now, after
+                         // any gripper move made earlier in this call.
+                         if (Math.Abs(GetAxisCurrentStatus(gripperMoveAxis).Position - gripperOne.holderGripperOpenMaxPos) > 0.1) 
                          { 
                              SetCurrentMoveAxisNamesOfGripper(new string[] { Arm.GripperName }, true); 
                              result = _grippersComp.MoveAbs(Arm.GripperName, gripperOne.holderGripperOpenMaxPos, 100, 0, 60); 
@@ -398,7 +398,7 @@ using System;
                  // The extra trailing liquid is pushed back out with the tip lifted
                  // TipUpDistanceAfterSuck above the liquid height. Only the trailing air and the
                  // aspirate volume stay in the tip. This lift uses HorizontalSpeed, which is
-                 // checked to be positive only when IsHorizontal is set.
+                 // checked to be positive whenever this lift or the tip touch runs.
                  if (param.IsAspirateAfterLiquid && param.AspirateAfterLiquidHeigth != 0) 
                  { 
                      SetCurrentMoveAxisNames(new string[] { Arm.ZName }, true); 
