@@ -104,9 +104,9 @@ namespace DriverLib.Engine
                     return result;
                 }
                 Point3D tipHolder = new Point3D(param.Xt, param.Yt, param.AxisZTipMax[0], 0f);
-                // Each PosTip entry is a one-based tip number. Here it selects its own AxisZTipMax
-                // entry, so tip 3 uses AxisZTipMax[2].
-                DriverLibrary.Point3D[] posTip = param.PosTip.Select(i => new Point3D(param.Xt, param.Yt, param.AxisZTipMax[i - 1], 0f)).ToArray();
+                // Each PosTip entry is a one-based tip number. Its AxisZTipMax entry follows its
+                // position in PosTip, so the second selected tip uses AxisZTipMax[1].
+                DriverLibrary.Point3D[] posTip = param.PosTip.Select((i, k) => new Point3D(param.Xt, param.Yt, param.AxisZTipMax[k], 0f)).ToArray();
                 param.PreAspX1 = posTip[0].X;
                 param.PreAspY1 = posTip[0].Y;
                 param.PreAspZ = posTip.Select(p => p.Z).ToArray();
