@@ -255,10 +255,9 @@ namespace DriverLib.Engine
                                 }
                             }
                         }
-                        // The position compared here was read from the Z drive before the gripper
-                        // moves, while the move targets the gripper Z axis, both against
-                        // MoveRange[1].
-                        if (Math.Abs(z1_tip_pickup - hxGripper.MoveRange[1]) > 0.01)
+                        // The gripper Z position is read now, after any gripper moves above, and
+                        // compared with MoveRange[1] before moving the gripper Z axis there.
+                        if (Math.Abs(_grippersComp.Axes.First(x => x.Axis == z_Axes.GripperZAxis.Axis).Position - hxGripper.MoveRange[1]) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { z_Axes.GripperZAxis.Axis }, true);
                             res = _axesComp.Move(z_Axes.GripperZAxis.Axis, hxGripper.MoveRange[1], speedRatio: 100, isAbs: true, timeoutSeconds: 60);
@@ -274,7 +273,7 @@ namespace DriverLib.Engine
                             }
                         }
                         //关闭夹爪夹枪
-                        if (Math.Abs(z2CurPos - hxGripper.MoveRange[0]) > 0.1)
+                        if (Math.Abs(hxGripper.Position - hxGripper.MoveRange[0]) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { z_Axes.GripperAxis.Axis }, true);
                             res = _grippersComp.Move(AXIS_NAME_GRIPPER, hxGripper.MoveRange[0], speedRatio: 100, index: 0, timeoutSeconds: 60);
