@@ -11,7 +11,7 @@ namespace DriverLib.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual HxResult DistanceMeasure()
         {
-            HxResult ret = new HxResult();
+            HxResult ret = new HxResult() { Result = ResultType.Fail };
             float distance = 0;
             bool resutl = true;
             // SetLanguage must run first so the switch reads the refreshed Language setting.
@@ -39,8 +39,8 @@ namespace DriverLib.Engine
             {
                 if (_distaneMeasuresComp == null)
                 {
-                    // Failure paths set only AlarmInfo and never assign Result; only the success
-                    // path sets it.
+                    // Failure paths set only AlarmInfo; Result starts as Fail and only the success
+                    // path changes it.
                     ret.AlarmInfo = string.Format("测距失败：未看到_distaneMeasuresComp组件");
                     return ret;
                 }
