@@ -122,7 +122,7 @@ namespace DriverLib.Engine
 
                 SetCurrentMoveAxisNames(new[] { axisSet.z }, true);
 
-                var firstAxis = _axesComp.Axes.First(p => p.IsAxisX2);
+                var firstAxis = _axesComp.Axes.First(p => p.Name == axisSet.z);
                 var z2PosBeforeMove = (float)firstAxis.CurrentPosition;
                 // The Z is lifted to the retreat height only when it is above it by more than
                 // 0.010, e.g. 5.020 against 5.000 moves, 5.008 does not.
@@ -194,6 +194,7 @@ namespace DriverLib.Engine
                                     if (!CheckAndResponseInterruptSignal(result, out result))
                                         return result;
 
+                                    equalPosBefore = (float)gripperAxis.CurrentPosition;
                                 }
                             }
                         }
