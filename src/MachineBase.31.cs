@@ -195,6 +195,7 @@ namespace DriverLib.Engine
                                         return result;
                                     }
                                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
+                                    cz = jaw.GetCurrentPosition();
                                 }
                             }
                         }
@@ -214,8 +215,8 @@ namespace DriverLib.Engine
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         }
 
-                        // cz was read before any of the moves above, so this compares the jaw's
-                        // starting position with ToZero using a 0.1 tolerance.
+                        // cz holds the jaw's position, read again after the jaw was closed to 0
+                        // above, and is compared with ToZero using a 0.1 tolerance.
                         if (Math.Abs(cz - gripper.ToZero) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axis.GAxes }, true);
@@ -293,9 +294,15 @@ namespace DriverLib.Engine
                 result.Details = new List<string>() { p.TipPos_Z.ToString() };
                 //Check Pick Data
                 jobs = new List<AxisPos>();
-                // Only the tip Z is range-checked again before the approach moves.
+                // The tip Z and the current pick depth are range-checked again before the approach moves.
                 jobs.Add(new AxisPos(axis.ZAxes, p.TipPos_Z));
+                jobs.Add(new AxisPos(axis.ZAxes, p.PickSupplies_MoveRelVal_mm));
                 if (!CheckAxisPosIsInRange(jobs, result, out result)) return result;
+                if (p.PickSupplies_MoveRelVal_mm > p.TipPos_Z)
+                {
+                    result.AlarmInfo = MachineLanguage.MachineLanguageType.types5;
+                    return result;
+                }
                 //Go XY -------To pick pos-------
                 SetCurrentMoveAxisNames(new string[] { axis.CAxes, axis.SAxes }, true);
                 // X and Y move before Z descends to the tip position.
