@@ -206,7 +206,7 @@ namespace DriverLib.Engine
                         }
 
                         // The tray is pushed to BoardSize only when it is off by more than 0.1.
-                        if (Math.Abs(gx_cur_pos - gz.BoardSize) > 0.1)
+                        if (Math.Abs(gx.CurrentPos - gz.BoardSize) > 0.1)
                         {
                             this.SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperXName }, true);
                             b = this._grippersComp.MoveAbsSingleSync(axisSet.LoadGripperName, gz.BoardSize, 100, 0, 60);   //移动托板到新位置
