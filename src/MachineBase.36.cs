@@ -62,7 +62,7 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                if (Model == ModelType.Choice && Model == ModelType.Choice_SH)
+                if (Model == ModelType.Choice || Model == ModelType.Choice_SH)
                 {
                     if (channelId == null || channelId.Length == 0)
                     {
@@ -182,7 +182,7 @@ namespace DriverLib.Engine
                 return -1;
 
             bool b;
-            if (Model == ModelType.Choice && Model == ModelType.Choice_SH)
+            if (Model == ModelType.Choice || Model == ModelType.Choice_SH)
             {
                 if (channelId == null || channelId.Length == 0)
                     return -1;
