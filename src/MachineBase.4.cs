@@ -136,6 +136,11 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveTipNames(robot.TipNames, true);
                         isSuccess = _tipsComp.MoveAbsZ(robot.TipNames, Enumerable.Repeat(0f, robot.TipNames.Length).ToArray(), 100);
+                        if (!isSuccess)
+                        {
+                            result.AlarmInfo = BundleKeyInfo.GetString("回零机械手轴失败");
+                            return result;
+                        }
                         if (!CheckAndResponseInterruptSignal(result, out result))
                         {
                             return result;
