@@ -409,7 +409,7 @@ namespace DriverLib.Engine
             }
             else if (number == 2)
             {
-                SupportsComp.Instance().CloseFloodlight(number);
+                SupportsComp.Instance().OpenFloodlight(number);
             }
 
             return true;
