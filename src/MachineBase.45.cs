@@ -137,9 +137,13 @@ namespace DriverLib.Engine
                 WriteLog("流程结束", LogLevel.Info);
 
                 // Cleared inside the worker, so the running flag stays set until the background
-                // loop has fully finished.
-                IsRun = false;
-                _axesComp.WorkCarrierParam = null;
+                // loop has fully finished; a worker whose run was replaced by a newer one leaves
+                // them alone.
+                if (ReferenceEquals(this.cts, cts))
+                {
+                    IsRun = false;
+                    _axesComp.WorkCarrierParam = null;
+                }
             });
         }
 
@@ -189,11 +193,14 @@ namespace DriverLib.Engine
                 } while (IsRun);
 
                 WriteLog("流程结束", LogLevel.Info);
-                IsRun = false;
-                _axesComp.WorkCarrierParam = null;
-                // Unlike the single-path run, this also clears every axis flag once the cycle
-                // ends, however it ended.
-                _axesComp.AxesComponent.Values.ToList().ForEach(t => { t.IsRun = false; });
+                if (ReferenceEquals(this.cts, cts))
+                {
+                    IsRun = false;
+                    _axesComp.WorkCarrierParam = null;
+                    // Unlike the single-path run, this also clears every axis flag once the cycle
+                    // ends, however it ended, unless a newer run has started.
+                    _axesComp.AxesComponent.Values.ToList().ForEach(t => { t.IsRun = false; });
+                }
             });
         }
 
