@@ -296,10 +296,9 @@ namespace DriverLib.Engine
                 //获取馒头形高度曲面
                 if (param.ForceMeasure || !globalCultureDistanceMap.ContainsKey(param.CultureName))
                 {
-                    // The map for this culture is replaced before measuring. If a move or read
-                    // fails partway, the partial map stays, and a later call without ForceMeasure
-                    // will reuse it.
-                    globalCultureDistanceMap[param.CultureName] = new Dictionary<Point, float>();
+                    // The readings are collected in a new map, which replaces the one for this
+                    // culture only after every read and the flatness check have passed.
+                    Dictionary<Point, float> measuredMap = new Dictionary<Point, float>();
                     List<Point> measurePoints = GetMeasurePoint(measure.MeasurePointType, measure.MeasureStepX, measure.MeasureStepY,
                         measure.MeasurePointCount, coatingPositionX, coatingPositionY);
                     measurePoints.ForEach(LogMeasurePoint);
@@ -342,15 +341,15 @@ namespace DriverLib.Engine
                             result.AlarmInfo = Lang.DistanceOutOfRange;
                             return result;
                         }
-                        globalCultureDistanceMap[param.CultureName][measurePoints[i]] = distance;
+                        measuredMap[measurePoints[i]] = distance;
                     }
 
-                    float distanceAv = globalCultureDistanceMap[param.CultureName].Values.Average();
-                    float distanceMin = globalCultureDistanceMap[param.CultureName].Values.Min();
-                    float distanceMax = globalCultureDistanceMap[param.CultureName].Values.Max();
+                    float distanceAv = measuredMap.Values.Average();
+                    float distanceMin = measuredMap.Values.Min();
+                    float distanceMax = measuredMap.Values.Max();
                     float max_minus_min = distanceMax - distanceMin;
                     Logger.Info(string.Format("最大值最小值=== {0}，Average:{1}，最小值：{2}，最大值：{3}， 最大最小差:{4}",
-                        globalCultureDistanceMap[param.CultureName].Values.ToJson(), distanceAv, distanceMin, distanceMax, max_minus_min));
+                        measuredMap.Values.ToJson(), distanceAv, distanceMin, distanceMax, max_minus_min));
 
                     // A spread of readings above MaxFlatnessDeviation is treated as an uneven
                     // surface, so no coating is done. This is checked only when fresh measurements
@@ -360,6 +359,7 @@ namespace DriverLib.Engine
                         result.AlarmInfo = Lang.FlatnessOutOfRange;
                         return result;
                     }
+                    globalCultureDistanceMap[param.CultureName] = measuredMap;
                 }
 
                 Point coatPosistion = new Point();
@@ -456,6 +456,12 @@ namespace DriverLib.Engine
                         operateSuccessed &= _axesComp.SetSpeedTemplate(axisSet.XAxisName, 2, compelteSpeed, 15f, 45, 0.5f, 0.5f);
                         foreach (string axisName in axisNames)
                             operateSuccessed &= _axesComp.SetJograte(axisName, compelteSpeed);
+                        if (!operateSuccessed)
+                        {
+                            _axesComp.SetMerge(axisNames, false);
+                            result.AlarmInfo = Lang.CoatingMoveFailed;
+                            return result;
+                        }
                         foreach (Point movePoint in points)
                         {
                             operateSuccessed = _axesComp.myMove(axisSet.XAxisName, axisSet.YAxisName, movePoint.X, movePoint.Y);
