@@ -126,6 +126,12 @@ namespace DriverLib.Engine
 
                 LXMsgInfo("Mix params: " + param.ToString());
 
+                if (param.IsInvalid)
+                {
+                    Result.AlarmInfo = StringResources.Param_Error;
+                    return Result;
+                }
+
                 // The mount position is built from the rewritten XY and feeds the
                 // AspirateHeightType/DispenseHeightType 1 heights (mount height + offset).
                 var mountPos = new Point3D(param.OperationX, param.OperationY, param.OperationZ, 0);
@@ -425,12 +431,6 @@ namespace DriverLib.Engine
                 // When the path needs a safety lift, all tips first go 20 below liftSafeHeights.
                 // The used tips then go to liftSafeHeights.
                 float liftOffset = 20f;
-
-                if (param.IsInvalid)
-                {
-                    Result.AlarmInfo = StringResources.Param_Error;
-                    return Result;
-                }
 
                 // 计算吸液高度
                 float[] aspirateHeights;
