@@ -839,6 +839,11 @@ namespace DriverLib.Engine
                         // axis component, using the set's TipAxis list.
                         SetCurrentMoveTipNames(new[] { yusAxisSet.TipAxis }, true);
                         isMoveOk = this._tipsComp.MoveAbsZ(yusAxisSet.TipAxis, Enumerable.Repeat(0f, yusAxisSet.TipAxis.Length).ToArray(), 100);
+                        if (!isMoveOk)
+                        {
+                            result.AlarmInfo = DevelopCaption("Yus轴运动失败");
+                            return result;
+                        }
                         if (!CheckAndResponseInterruptSignal(result, out result))
                         {
                             return result;
