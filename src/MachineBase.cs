@@ -41,7 +41,7 @@ namespace DriverLib.Engine
             // sets Success.
             HxResult res = new HxResult();            
 
-            bool flag = false;
+            bool flag = true;
             bool exist = false;
 
             SetLanguage();
