@@ -105,10 +105,10 @@ namespace DriverLib.Engine
                 Point3D[] p2 = param.Location.Select(m => new Point3D(m.X, m.Y, m.Z, 0)).ToArray();
                 param.Location[0].Z = param.Location.Average(m => m.Z);
                 var p2Y = p2[0].Y;
-                // From here on, Offset holds the X of each location and is used as the per-tip Z
+                // From here on, Offset holds the Z of each location and is used as the per-tip Z
                 // target when lowering. The earlier Immersion check compared against the old
                 // values.
-                param.Offset = param.Location.Select(m => m.X).ToArray();
+                param.Offset = param.Location.Select(m => m.Z).ToArray();
                 MachineActionLog.SaveLog($"卸载枪头接收到的参数：{ToStr(param)}");
                 #endregion
 

@@ -237,7 +237,7 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.UnloadTip(param).Result);
             Assert.False(Tips.GetTip("C4").HasTip || Tips.GetTip("C3").HasTip);
             Assert.Equal(20f, Tips.FindAxis("C4").Position); // raised back to Immersion
-            Assert.Equal(185f, Stand.Axis("X1").Position); // first location's X + DistanceToSlot; the check drove the tips to 180 + 31.76
+            Assert.Equal(185f, Stand.Axis("X1").Position); // first location's X + DistanceToSlot
             // Channel 4 is the head's C1, which reaches the check's lift at X 190 as C2-C4 do.
             Assert.Equal(ResultType.Success, machine.LoadTip(LoadParam(1, 4)).Result);
             param.ArmIds = new[] { 1, 4 };
