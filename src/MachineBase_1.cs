@@ -327,10 +327,11 @@ namespace DriverLib.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual HxResult GripperXHome(int armId=0)
         {
-            // The X, Y and Z home and alarm-reset methods all read axis set 1 and pass only the
-            // matching axis name on to the shared helper. Connection and state checks are left to
-            // that helper.
+            // The X, Y and Z home and alarm-reset methods all read axis set 1, fail when it is
+            // missing, and pass only the matching axis name on to the shared helper. Connection
+            // and state checks are left to that helper.
             AxisSet axisSet = _axesComp.GetAxisSet(1);
+            if (axisSet == null) return AxisSetNotExistResult();
             return GripperAxisHome(axisSet.GetAxisName(a => ((HXAxis)axisSet.GetAxis(a)).IsGripperXAxis));
         }
 
@@ -339,12 +340,14 @@ namespace DriverLib.Engine
         public virtual HxResult GripperYHome(int armId = 0)
         {
             AxisSet axisSet = _axesComp.GetAxisSet(1);
+            if (axisSet == null) return AxisSetNotExistResult();
             return GripperAxisHome(axisSet.GetAxisName(a => ((HXAxis)axisSet.GetAxis(a)).IsGripperYAxis));
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual HxResult GripperZHome(int armId = 0)
         {
             AxisSet axisSet = _axesComp.GetAxisSet(1);
+            if (axisSet == null) return AxisSetNotExistResult();
             return GripperAxisHome(axisSet.GetAxisName(a => ((HXAxis)axisSet.GetAxis(a)).IsGripperZAxis));
         }
 
@@ -352,6 +355,7 @@ namespace DriverLib.Engine
         public virtual HxResult GripperXAlarmReset(int armId = 0)
         {
             AxisSet axisSet = _axesComp.GetAxisSet(1);
+            if (axisSet == null) return AxisSetNotExistResult();
             return GripperAxisAlarmReset(axisSet.GetAxisName(a => ((HXAxis)axisSet.GetAxis(a)).IsGripperXAxis));
         }
 
@@ -360,12 +364,14 @@ namespace DriverLib.Engine
         public virtual HxResult GripperYAlarmReset(int armId = 0)
         {
             AxisSet axisSet = _axesComp.GetAxisSet(1);
+            if (axisSet == null) return AxisSetNotExistResult();
             return GripperAxisAlarmReset(axisSet.GetAxisName(a => ((HXAxis)axisSet.GetAxis(a)).IsGripperYAxis));
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual HxResult GripperZAlarmReset(int armId = 0)
         {
             AxisSet axisSet = _axesComp.GetAxisSet(1);
+            if (axisSet == null) return AxisSetNotExistResult();
             return GripperAxisAlarmReset(axisSet.GetAxisName(a => ((HXAxis)axisSet.GetAxis(a)).IsGripperZAxis));
         }
 
@@ -388,6 +394,12 @@ namespace DriverLib.Engine
             SetLanguage();
 
             return new HxResult() { AlarmInfo = Resources.FunctionNotImplemented, Result = ResultType.Fail };
+        }
+
+        private HxResult AxisSetNotExistResult()
+        {
+            SetLanguage();
+            return new HxResult() { AlarmInfo = Resources.GripperAxisNotExist, Result = ResultType.Fail };
         }
     }
 }
