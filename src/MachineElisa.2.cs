@@ -568,7 +568,7 @@ namespace DriverLib.Engine
                             }
                         }
                         result.AlarmInfo = HaveTipSOPALiqDetError();
-                        result.AlarmCode = alarms[0];
+                        result.AlarmCode = alarms.FirstOrDefault(a => (int)a != 0);
                         result.Details = new List<string>(hxtipErrors.Select(errCode => errCode.ToString()));
                         result.AlarmCollection = new List<AlarmSummarize>() { new AlarmSummarize { AlarmCode = result.AlarmCode, AlarmInfo = result.AlarmInfo, Details = new List<string>(result.Details) } };
                         AddLog("LLD error tips:" + string.Join(",", hxtipErrors) + " stop");
@@ -606,20 +606,20 @@ namespace DriverLib.Engine
 
                             List<int> hxtipErrorxs = new List<int>();
                             List<string> airTipErrorxs = new List<string>();
-                            // Failures are mapped through the previous failure lists by position.
-                            // This assumes alarms lines up with airTipErrors.
+                            // Failures are mapped to channels by position. The rescan covers all
+                            // used tips, so alarms lines up with airTips.
                             for (int i = 0; i < alarms.Length; i++)
                             {
                                 if ((int)alarms[i] != 0)
                                 {
-                                    hxtipErrorxs.Add(hxtipErrors.ElementAt(i));
-                                    airTipErrorxs.Add(airTipErrors.ElementAt(i));
+                                    hxtipErrorxs.Add(paramD.AxesIndex[i]);
+                                    airTipErrorxs.Add(airTips.ElementAt(i));
                                 }
                             }
                             hxtipErrors = hxtipErrorxs;
                             airTipErrors = airTipErrorxs;
                             result.AlarmInfo = HaveTipSOPALiqDetError();
-                            result.AlarmCode = alarms[0];
+                            result.AlarmCode = alarms.FirstOrDefault(a => (int)a != 0);
                             result.Details = new List<string>(hxtipErrors.Select(errCode => errCode.ToString()));
                             result.AlarmCollection = new List<AlarmSummarize>() { new AlarmSummarize { AlarmCode = result.AlarmCode, AlarmInfo = result.AlarmInfo, Details = new List<string>(result.Details) } };
                             AddLog(string.Format("LLD error tips:{0}, retry {1}", string.Join(",", hxtipErrors), j + 1));
@@ -894,7 +894,7 @@ namespace DriverLib.Engine
                                 }
                                 else
                                 {
-                                    aspirateZs = liquidLevels.Select(z => z + paramD.SourceMixOffsetDistance).ToArray();
+                                    aspirateZs = (liquidLevels ?? paramD.SourceMaterialVolumeOffset).Select(z => z + paramD.SourceMixOffsetDistance).ToArray();
                                 }
                                 _tipsComp.CheckSafeMoveZ(airTips, aspirateZs, ref safeMove_Allow, ref safeMove_List, ref safeMove_Sep, ref safeMoveTipPosition);
                                 if (safeMove_Allow)
@@ -965,7 +965,7 @@ namespace DriverLib.Engine
                                 }
                                 else
                                 {
-                                    dispenseZs = liquidLevels.Select(z => z + paramD.PostDispenseGoUpSetp).ToArray();
+                                    dispenseZs = (liquidLevels ?? paramD.SourceMaterialVolumeOffset).Select(z => z + paramD.PostDispenseGoUpSetp).ToArray();
                                 }
                                 _tipsComp.CheckSafeMoveZ(airTips, dispenseZs, ref safeMove_Allow, ref safeMove_List, ref safeMove_Sep, ref safeMoveTipPosition);
                                 if (safeMove_Allow)
