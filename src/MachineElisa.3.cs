@@ -446,11 +446,16 @@ namespace DriverLib.Engine
                     });
                     SetCurrentMoveAxisNamesOfGripper(new string[] { viewMoveAxis.ViewMoveName }, true);
                     isSucceed = _grippersComp.MoveToMaxLocation(viewMoveAxis.GripperName, viewMoveHome.Name, 100, 100f, 10);
+                    if (!isSucceed)
+                    {
+                        result.AlarmInfo = $"{machinePointAndError.轴归零Error} {viewMoveHome.Name}";
+                        return result;
+                    }
                     if (!CheckAndResponseInterruptSignal(result, out result))
                     {
                         return result;
                     }
-                    isSucceed = _grippersComp.OpenToLocation(viewMoveAxis.ViewMoveName, 60);
+                    isSucceed = _grippersComp.OpenToLocation(viewMoveAxis.GripperName, 60);
                     if (!isSucceed)
                     {
                         result.AlarmInfo = $"{machinePointAndError.轴归零Error} {viewMoveAxis.GripperName}";
