@@ -81,7 +81,7 @@ namespace DriverLib.Engine
                         else if (!CheckAndResponseInterruptSignal(rlt, out rlt)) { return rlt; }
                     }
                     //避免软件没有找到抓手原点
-                    HXAxis gripA = _grippersComp.Axes.ToList().First(w => w.IndexInDriver == GripYIndex(ax));
+                    HXAxis gripA = _grippersComp.Axes.ToList().First(w => w.IndexInDriver == GripXIndex(ax));
                     // The safe target is 3.0 past the axis reference index distance, so a distance
                     // of 12.0 gives 15.0. This keeps the move clear of the home switch before
                     // homing starts.
