@@ -198,7 +198,7 @@ namespace DriverLib.Engine
                 bool biasX_Little = pa.param.XBias - PGripper.Min < 0.01f, armX_Little = armX.Pos - PGripper.Min < 0.01f, armZ_Little = armZ.Pos - PGripper.MinZ < 0.01f;
                 // Gripper and arm corrections run only when the gripper is loose or the bias or
                 // arm position is past the gripper's limits.
-                if (isLoose || biasX_Over || armX_Over || armZ_Over)
+                if (isLoose || biasX_Over || armX_Over || armZ_Over || biasX_Little || armX_Little || armZ_Little)
                 {
                     if (!isGriped)
                     {
