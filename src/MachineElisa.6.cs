@@ -155,6 +155,11 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveTipNames(armSet.TipNames, true);
                     blChk = _tipsComp.MoveAbsZ(armSet.TipNames, Enumerable.Repeat(0.0f, armSet.TipNames.Length).ToArray(), 100);
+                    if (!blChk)
+                    {
+                        result.AlarmInfo = MachineCoreResources.PipMoveErr;
+                        return result;
+                    }
 
                     if (!CheckAndResponseInterruptSignal(result, out result))
                         return result;
