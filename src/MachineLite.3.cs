@@ -209,6 +209,7 @@ namespace DriverLib.Engine
                 // indexed by that 1-based position, as in HomeZ and LoadTip.
                 for (int id = 1; id <= ArmNum; id++)
                 {
+                    result.Result = ResultType.Fail;
                     InitArmMove(id, (cancelTokenSource));
 
                     var axisNames = iFunctionModule.GetArmAxisNames(_axesComp, id);
@@ -341,7 +342,7 @@ namespace DriverLib.Engine
 
                 AxisSet axisSetTmp = (AxisSet)_axesComp.AxisSetList[armId];
 
-                if (axisSetTmp == null || armId > ArmNum)
+                if (axisSetTmp == null || armId < 1 || armId > ArmNum)
                 {
                     result.AlarmInfo = Resources.AxisSetParamNull;
                     result.Result = ResultType.Fail;
@@ -438,8 +439,8 @@ namespace DriverLib.Engine
 
 
 
-                // Same mapping as in HomeZ. A param.armID missing from ArmIds yields 0, not an
-                // error.
+                // Same mapping as in HomeZ. A param.armID missing from ArmIds yields 0, which is
+                // rejected below.
                 int armId = ArmIds.FindIndex(x => x == param.armID) + 1;
 
                 AxisSet axisSetTmp = (AxisSet)_axesComp.AxisSetList[armId];
@@ -447,7 +448,7 @@ namespace DriverLib.Engine
                
                 // Only arms up to ArmNum are accepted, so a mapped position beyond the configured
                 // arm count is rejected here.
-                if (axisSetTmp == null || armId > ArmNum)
+                if (axisSetTmp == null || armId < 1 || armId > ArmNum)
                 {
                     result.AlarmInfo = Resources.AxisSetParamNull;
                     return result;
