@@ -214,7 +214,7 @@ namespace DriverLib.Engine
                         // height before the loop. Later cycles move only when the aspirate and
                         // dispense positions differ in type or offset; otherwise Z never left the
                         // aspirate height.
-                        if (param.MixSupPosOffset != 0 && (param.MixAxisType != param.MixSepAxisType || param.MixSupPosOffset != param.MixSepPosOffset) && i != 0) //与第一次的吸液位置重合时不移动
+                        if ((param.MixAxisType != param.MixSepAxisType || param.MixSupPosOffset != param.MixSepPosOffset) && i != 0) //与第一次的吸液位置重合时不移动
                         {
                             SetCurrentMoveAxisNames(new[] { mountedItems.MainAxisName }, true); //移动Z轴
                             if (param.MixAxisType == 1) check = _axesComp.MoveTo(mountedItems.MainAxisName, (float)param.MixStart + (float)param.MixSupPosOffset, 100, true, 60);
@@ -250,7 +250,7 @@ namespace DriverLib.Engine
 
                         // Move to the dispense height only when it differs from the aspirate
                         // height; with equal type and offset both strokes happen at one depth.
-                        if (param.MixSepPosOffset != 0 && (param.MixAxisType != param.MixSepAxisType || param.MixSupPosOffset != param.MixSepPosOffset)) //吸排位置不一致需要移动
+                        if (param.MixAxisType != param.MixSepAxisType || param.MixSupPosOffset != param.MixSepPosOffset) //吸排位置不一致需要移动
                         {
                             SetCurrentMoveAxisNames(new[] { mountedItems.MainAxisName }, true); //移动Z轴
                             if (param.MixSepAxisType == 1) check = _axesComp.MoveTo(mountedItems.MainAxisName, (float)param.MixStart + (float)param.MixSepPosOffset, 100, true, 60);
@@ -274,10 +274,9 @@ namespace DriverLib.Engine
                             lastAspirateVol = (float)param.DispenseVol;
                         }
 
-                        // On the last cycle the dispense adds AppendVol to MixVol, so the volume
-                        // aspirated before mixing leaves with the final stroke; with MixVol 100,
-                        // AppendVol 20 and MixCount 3 the dispenses are 100, 100 and 120.
-                        check = _tipsComp.Dispense(ref atype, mountedItems.ContinuousVariationAxisName, i < param.MixCount - 1 ? (float)param.MixVol : (float)param.MixVol + (float)param.AppendVol, 0f, false);
+                        // Every cycle dispenses MixVol; the volume aspirated before mixing is
+                        // dispensed once after the loop.
+                        check = _tipsComp.Dispense(ref atype, mountedItems.ContinuousVariationAxisName, (float)param.MixVol, 0f, false);
                         if (!check)
                         {
                             jl.AlarmInfo = MultiLanguageConvert.MixDispenseFailed;
