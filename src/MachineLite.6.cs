@@ -321,11 +321,11 @@ namespace DriverLib.Engine
                                 _AxesComp.MoveToWellZAndWaitArrive(param.isMoveDown ? (float)track[i].z : (float)Math.Round(track[i].z + param.jetDistanceMM, 2), (int)param.zAxisSpeed, wellZAxis.NodeName);
                                 if (!string.IsNullOrWhiteSpace(param.PVFFCOfileName))
                                 {
-                                    // volumeCompnentFileName is split on '&'. Index 1 is
+                                    // volumeCompnentFileName, when set, is split on '&'. Index 1 is
                                     // subtracted from the distance here, and index 0 is used as
                                     // the Y return position below. A value without '&' throws
                                     // IndexOutOfRange.
-                                    _TipsComp.DispenseEx(distance, GetCompensation(track[i].x, track[i].y, track[i].z, param.PVFFCOfileName), (float)(distance - Double.Parse(param.volumeCompnentFileName.Split('&')[1])), speed, knockWallDelay);
+                                    _TipsComp.DispenseEx(distance, GetCompensation(track[i].x, track[i].y, track[i].z, param.PVFFCOfileName), (float)(distance - (string.IsNullOrWhiteSpace(param.volumeCompnentFileName) ? 0 : Double.Parse(param.volumeCompnentFileName.Split('&')[1]))), speed, knockWallDelay);
                                 }
                                 else
                                 {
@@ -492,7 +492,7 @@ namespace DriverLib.Engine
                                     // The compensated volume is distance times the multiplier
                                     // minus volumeCompnentFileName index 1, clamped at 0. At 10 ×
                                     // 1.2 − 2 the result is 10.
-                                    _TipsComp.DispenseEx(distance * Double.Parse(param.dispensePVFileName.Split('&')[1]), GetCompensation(drawX, drawY, drawZ, param.dispensePVFileName), (float)(distance * Double.Parse(param.dispensePVFileName.Split('&')[1]) - Double.Parse(param.volumeCompnentFileName.Split('&')[1]) < 0 ? 0 : (distance * Double.Parse(param.dispensePVFileName.Split('&')[1]) - Double.Parse(param.volumeCompnentFileName.Split('&')[1]))), speed * Double.Parse(param.dispensePVFileName.Split('&')[1]), 3000);
+                                    _TipsComp.DispenseEx(distance * Double.Parse(param.dispensePVFileName.Split('&')[1]), GetCompensation(drawX, drawY, drawZ, param.dispensePVFileName), (float)(distance * Double.Parse(param.dispensePVFileName.Split('&')[1]) - (string.IsNullOrWhiteSpace(param.volumeCompnentFileName) ? 0 : Double.Parse(param.volumeCompnentFileName.Split('&')[1])) < 0 ? 0 : (distance * Double.Parse(param.dispensePVFileName.Split('&')[1]) - (string.IsNullOrWhiteSpace(param.volumeCompnentFileName) ? 0 : Double.Parse(param.volumeCompnentFileName.Split('&')[1])))), speed * Double.Parse(param.dispensePVFileName.Split('&')[1]), 3000);
                                     Thread.Sleep(300);
                                 }
                                 else
@@ -500,7 +500,7 @@ namespace DriverLib.Engine
                                     // isMultipleDispense dispenses a single distance. Otherwise
                                     // the distance is multiplied by repeatNum, so 5 with repeatNum
                                     // 3 gives 15.
-                                    _TipsComp.DispenseEx(distance * (param.isMultipleDispense ? 1 : param.repeatNum), GetCompensation(drawX, drawY, drawZ, param.volumeCompnentFileName), (float)(distance * (param.isMultipleDispense ? 1 : param.repeatNum) - Double.Parse(param.volumeCompnentFileName.Split('&')[1]) < 0 ? 0 : (distance * (param.isMultipleDispense ? 1 : param.repeatNum) - Double.Parse(param.volumeCompnentFileName.Split('&')[1]))), speed, 3000);
+                                    _TipsComp.DispenseEx(distance * (param.isMultipleDispense ? 1 : param.repeatNum), GetCompensation(drawX, drawY, drawZ, param.volumeCompnentFileName), (float)(distance * (param.isMultipleDispense ? 1 : param.repeatNum) - (string.IsNullOrWhiteSpace(param.volumeCompnentFileName) ? 0 : Double.Parse(param.volumeCompnentFileName.Split('&')[1])) < 0 ? 0 : (distance * (param.isMultipleDispense ? 1 : param.repeatNum) - (string.IsNullOrWhiteSpace(param.volumeCompnentFileName) ? 0 : Double.Parse(param.volumeCompnentFileName.Split('&')[1])))), speed, 3000);
                                 }
 
                                 _TipsComp.AspiratePos((float)param.jetDistanceMM);
@@ -512,7 +512,7 @@ namespace DriverLib.Engine
                                 // Unless useSetDistance is set, the previously aspirated volume is
                                 // dispensed instead of the requested distance.
                                 var actualDistance = param.useSetDistance ? distance : _aspiratedVolume;
-                                _TipsComp.DispenseEx(actualDistance * (param.isMultipleDispense ? 1 : param.repeatNum), GetCompensation(drawX, drawY, drawZ, param.volumeCompnentFileName), (float)((distance - Double.Parse(param.volumeCompnentFileName.Split('&')[1])) < 0 ? 0 : (distance - Double.Parse(param.volumeCompnentFileName.Split('&')[1]))), speed, knockWallDelay);
+                                _TipsComp.DispenseEx(actualDistance * (param.isMultipleDispense ? 1 : param.repeatNum), GetCompensation(drawX, drawY, drawZ, param.volumeCompnentFileName), (float)((distance - (string.IsNullOrWhiteSpace(param.volumeCompnentFileName) ? 0 : Double.Parse(param.volumeCompnentFileName.Split('&')[1]))) < 0 ? 0 : (distance - (string.IsNullOrWhiteSpace(param.volumeCompnentFileName) ? 0 : Double.Parse(param.volumeCompnentFileName.Split('&')[1])))), speed, knockWallDelay);
                             }
 
 
@@ -692,7 +692,7 @@ namespace DriverLib.Engine
             GA panda = GA.GetIns();
             EmptyTipZAxisVal emptyTipZAxisVal = null;
             // Only the first EmptyTipZAxisVal row is read. If the table is empty it stays null and
-            // the final Z moves would throw.
+            // the final Z moves lift the arm to its Z zero instead.
             using (CASVc2ViewDataContext db = new CASVc2ViewDataContext())
             {
                 if (db.EmptyTipZAxisVal.ToList().Count != 0)
@@ -782,7 +782,8 @@ namespace DriverLib.Engine
                         }
                         this._TipsComp.MoveToWellzDispenseMix(ToZPosition(wellzAxisVal, mixFactor), mixDispensePositionValue, mixDispenseSpeed);
                         this._TipsComp.SingelDispense((float)Math.Round(mixFactor * mixvolume, 2), mixDispenseSpeed);
-                        this._AxesComp.MoveToWellZAndWaitArrive((float)emptyTipZAxisVal.defaultZAxisVal, 10000, wellZAxis.NodeName);
+                        if (emptyTipZAxisVal != null) this._AxesComp.MoveToWellZAndWaitArrive((float)emptyTipZAxisVal.defaultZAxisVal, 10000, wellZAxis.NodeName);
+                        else _TipsComp.StartMoveToWellzZero(armId);
                     }
                     else
                     {
@@ -828,7 +829,8 @@ namespace DriverLib.Engine
                             this._TipsComp.MoveToWellzDispenseQuick();
                             this._TipsComp.SingelDispense((float)Math.Round(ToVolume(Difference(zAxisVal, mixAspirateDistance), mixFactor) * mixvolume, 2), mixDispenseSpeed, true);
                             this._TipsComp.DispensePosZero();
-                            this._AxesComp.MoveToWellZAndWaitArrive((float)emptyTipZAxisVal.defaultZAxisVal, 10000, wellZAxis.NodeName);
+                            if (emptyTipZAxisVal != null) this._AxesComp.MoveToWellZAndWaitArrive((float)emptyTipZAxisVal.defaultZAxisVal, 10000, wellZAxis.NodeName);
+                            else _TipsComp.StartMoveToWellzZero(armId);
                         }
                         else
                         {
@@ -855,7 +857,8 @@ namespace DriverLib.Engine
                                 this._TipsComp.MoveToWellzDispenseQuick();
                                 this._TipsComp.SingelDispense((float)Math.Round(Math.Max(Difference(Sum(aspirateset.minimumLay, beforeAirpAxisVal), zAxisVal), beforeAirpAxisVal) * mixFactor * mixvolume, 2), mixDispenseSpeed, true);
                                 this._TipsComp.DispensePosZero();
-                                this._AxesComp.MoveToWellZAndWaitArrive((float)emptyTipZAxisVal.defaultZAxisVal, 10000, wellZAxis.NodeName);
+                                if (emptyTipZAxisVal != null) this._AxesComp.MoveToWellZAndWaitArrive((float)emptyTipZAxisVal.defaultZAxisVal, 10000, wellZAxis.NodeName);
+                                else _TipsComp.StartMoveToWellzZero(armId);
                             }
                             else
                             {
@@ -870,7 +873,8 @@ namespace DriverLib.Engine
                                 this._TipsComp.MoveToWellzDispenseQuick();
                                 this._TipsComp.SingelDispense((float)Math.Round(Math.Max(Difference(zAxisVal, aspirateset.minimumLay), beforeAirpAxisVal) * mixFactor * mixvolume, 2), mixDispenseSpeed, true);
                                 this._TipsComp.DispensePosZero();
-                                this._AxesComp.MoveToWellZAndWaitArrive((float)emptyTipZAxisVal.defaultZAxisVal, 10000, wellZAxis.NodeName);
+                                if (emptyTipZAxisVal != null) this._AxesComp.MoveToWellZAndWaitArrive((float)emptyTipZAxisVal.defaultZAxisVal, 10000, wellZAxis.NodeName);
+                                else _TipsComp.StartMoveToWellzZero(armId);
                             }
                         }
                     }
