@@ -506,7 +506,7 @@ namespace DriverLib.Engine
                             if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult;
                             break;
                         case 3:
-                            SetCurrentMoveAxisNames(new string[] { armAxisSet.XAxisName }, true);
+                            SetCurrentMoveAxisNames(new string[] { armAxisSet.YAxisName }, true);
                             isSuccess = SingleMoveAndCheckAxesState(_axesComp,
                             armAxisSet.YAxisName, param.Method.TipDispenseBlowOut/*试剂盘摇动范围*/,
                             (int)param.Method.TipClearSpeed, true);
@@ -521,7 +521,7 @@ namespace DriverLib.Engine
 
                             if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult;
 
-                            SetCurrentMoveAxisNames(new string[] { armAxisSet.XAxisName }, true);
+                            SetCurrentMoveAxisNames(new string[] { armAxisSet.YAxisName }, true);
                             isSuccess = SingleMoveAndCheckAxesState(_axesComp,
                             armAxisSet.YAxisName, -param.Method.TipDispenseBlowOut/*试剂盘摇动范围*/,
                             (int)param.Method.TipClearSpeed, true);
