@@ -206,7 +206,7 @@ namespace DriverLib.Engine
                 // this with its own axes.
                 SetCurrentMoveAxisNames(new string[] { axisSet.Z }, true);
                 //回零
-                var curX = _axesComp.Axes.First(o => o.Name == axisSet.X).GetPosition();
+                var curX = _axesComp.Axes.First(o => o.Name == axisSet.Z).GetPosition();
                 // Z is driven to EndZ first only when the current reading is above EndZ by more
                 // than 0.01. The tolerance keeps a float rounding difference from triggering an
                 // extra move.
