@@ -305,8 +305,10 @@ public partial class MachineLite200 : MachineBase
                 }
 
                 var zAxis = this._grippersComp.Axes.First(p => p.IsSpan);
-                // The lift target is 8 above the span axis home position.
+                // The lift target is 8 above the span axis home position, capped at the safe maximum.
                 float high = zAxis.HomePos + 8;
+                if (high > zAxis.SafeMaxPos)
+                    high = zAxis.SafeMaxPos;
                 SetCurrentMoveAxisNamesOfGripper(new string[] { armAxis.Name });
                 t = MoveTransporterGripperZ(_grippersComp, armAxis.Name, high, 100, 100);
                 if (!t)
