@@ -661,12 +661,12 @@ namespace DriverLib.Engine
 
                 #region 回打多吸的液体
                 // Before the return volume is dispensed the tip is lifted by LiftHeightZ, at the
-                // touch-wall speed, which the checks above require to be positive only when
-                // touch-wall is on.
+                // touch-wall speed when touch-wall is on and at MoveUpSpeed otherwise, since the
+                // checks above require touch-wall speed to be positive only when touch-wall is on.
                 if (param.IsReturnVol && !(param.ReturnVol == 0f))
                 {
                     SetCurrentMoveAxisNames(new string[] { armAxisSet.Z_AxisName }, true);
-                    isOk = _axesComp.DetSingleAxisTargetPos(armAxisSet.Z_AxisName, param.LiqTransZ - param.LiftHeightZ, (int)param.TouchWallSpeed, true, 60);
+                    isOk = _axesComp.DetSingleAxisTargetPos(armAxisSet.Z_AxisName, param.LiqTransZ - param.LiftHeightZ, param.IsTouchWall ? (int)param.TouchWallSpeed : (int)param.MoveUpSpeed, true, 60);
                     if (!isOk)
                     {
                         result.AlarmInfo = TipMoveUpFail;
