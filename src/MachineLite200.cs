@@ -445,8 +445,9 @@ namespace DriverLib.Engine
 
                         foreach (Point p in points)
                         {
-                            isSuccess = MergeAbsoluteMoveTwoAxisAndCheckEmgAndCrush(_axesComp, axisSet.XAxisName, axisSet.YAxisName, p.X, p.Y);
-                            if (!isSuccess)
+                            bool moveOk = MergeAbsoluteMoveTwoAxisAndCheckEmgAndCrush(_axesComp, axisSet.XAxisName, axisSet.YAxisName, p.X, p.Y);
+                            isSuccess &= moveOk;
+                            if (!moveOk)
                             {
                                 _axesComp.SetMerge(axis, false);
                                 hxResult.AlarmInfo = GetUIAlarmInfo("010534");
