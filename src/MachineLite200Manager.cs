@@ -291,7 +291,7 @@ namespace DriverLib.Engine
                                         return result;
                                     }
 
-                                    currentTH = param.MixLiquidTH;
+                                    currentTH = param.MixPos.MixLiquidTH[i];
                                 }
 
                                 SetCurrentMoveAxisNames(new string[] { arm.Axis_P }, true);
@@ -353,7 +353,7 @@ namespace DriverLib.Engine
                                         return result;
                                     }
 
-                                    currentTH = param.DspLiquidTH;
+                                    currentTH = param.MixPos.DspLiquidTH[i];
                                 }
 
                                 SetCurrentMoveAxisNames(new string[] { arm.Axis_P }, true);
@@ -403,6 +403,11 @@ namespace DriverLib.Engine
                                     checkRingResult = _axesComp.MoveToPosValue(arm.Z, param.MixLiquidZPos + param.MixStartAspHeight, 100, true, 60);
                                 else if (param.MixStartAspPosFlag == 2)
                                     checkRingResult = _axesComp.MoveToPosValue(arm.Z, param.WashTipZPos - param.MixStartAspHeight, 100, true, 60);
+                                else
+                                {
+                                    result.AlarmInfo = CommonInfo_Manager.MachineModelNotSupport;
+                                    return result;
+                                }
 
                                 if (!checkRingResult)
                                 {
@@ -447,6 +452,11 @@ namespace DriverLib.Engine
                                     checkRingResult = _axesComp.MoveToPosValue(arm.Z, param.MixLiquidZPos + param.MixEndDspHeight, 100, true, 60);
                                 else if (param.MixEndDspPosFlag == 2)
                                     checkRingResult = _axesComp.MoveToPosValue(arm.Z, param.WashTipZPos - param.MixEndDspHeight, 100, true, 60);
+                                else
+                                {
+                                    result.AlarmInfo = CommonInfo_Manager.MachineModelNotSupport;
+                                    return result;
+                                }
 
                                 if (!checkRingResult)
                                 {
