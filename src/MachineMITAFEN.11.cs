@@ -162,13 +162,13 @@ namespace DriverLib.Engine
                 if (!CheckGripperPosIsInRange(gripScreenAxis, result, out result))
                     return result;
 
-                // fd is checked twice, once for xPos and once for xPos_eat, so both heights must
+                // ModuleGrip is also checked for xPos and xPos_eat, so both heights must
                 // lie within that axis range.
                 List<AxisPos> axisScreenAxis = new List<AxisPos>();
                 axisScreenAxis.Add(new AxisPos(axisTypes.get_xTbm.ToString(), p.yPos));
                 axisScreenAxis.Add(new AxisPos(axisTypes.get_ModuleGrip.ToString(), p.zPos));
-                axisScreenAxis.Add(new AxisPos(axisTypes.get_fd.ToString(), p.xPos));
-                axisScreenAxis.Add(new AxisPos(axisTypes.get_fd.ToString(), p.xPos_eat));
+                axisScreenAxis.Add(new AxisPos(axisTypes.get_ModuleGrip.ToString(), p.xPos));
+                axisScreenAxis.Add(new AxisPos(axisTypes.get_ModuleGrip.ToString(), p.xPos_eat));
 
                 if (!CheckAxisPosIsInRange(axisScreenAxis, result, out result))
                     return result;
