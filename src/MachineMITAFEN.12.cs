@@ -69,7 +69,7 @@ namespace DriverLib.Engine
                 List<AxisPos> poslist = new List<AxisPos>();
                 poslist.Add(new AxisPos(axes.XNegtive, ADPPickupPosX(param)));
                 poslist.Add(new AxisPos(axes.YNegtive, ADPPickupPosY(param)));
-                poslist.Add(new AxisPos(axes.ZNegtive, ADPTipsMountChannel(param)));
+                poslist.Add(new AxisPos(axes.ZTip, TipMountHeight(param)));
                 poslist.Add(new AxisPos(axes.ZNegtive, AttachRelativeHeight(param)));
                 // Every target position is range-checked before any motion, so an out-of-range
                 // parameter fails without moving an axis.
