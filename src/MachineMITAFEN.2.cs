@@ -105,7 +105,7 @@ namespace DriverLib.Engine
                     return hxResult;
                 }
 
-                if (param.IsDetectLLI)
+                if (param.IsDetectLLI && param.ZAspRatio <= 0f)
                 {
                     hxResult.AlarmInfo = "参数设置不正确！";
                     return hxResult;
