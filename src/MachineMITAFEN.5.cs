@@ -414,10 +414,10 @@ namespace DriverLib.Engine
                 #region grip cap
 
                 float curGripPos = HXAxis.UnitToMillimeter((HXAxis)_grippersComp.GetAxis(clipAxisSet.Rotate));
-                // Start height is CapZ minus the summed travel, so the sum of the steps brings Z
-                // back to CapZ; this assumes TravelList entries are degrees and sum with ZTravel
-                // to match.
-                float zPos = param.CapZ - param.TravelList.Select(t => t).Sum();
+                // Start height is CapZ minus the summed Z travel, so the sum of the steps brings Z
+                // back to CapZ; each TravelList entry in degrees is turned into Z travel with
+                // ZTravel.
+                float zPos = param.CapZ - param.TravelList.Select(t => t / 360f * param.ZTravel).Sum();
 
                 // Above 20 mm Z first moves fast to 5 mm short of the start, then the last 5 mm
                 // run at 30 percent.
@@ -458,10 +458,10 @@ namespace DriverLib.Engine
                     // Z for this step.
                     float travelDisEveryScrew = param.TravelList[i] / 360f;
                     float travelActualDis = travelDisEveryScrew * param.ZTravel;
-                    // The rotate target is taken from curGripPos before it is updated, and it
-                    // subtracts the step while curGripPos adds it.
+                    // The rotate target is taken from curGripPos before it is updated, and both
+                    // subtract the step, so each step continues the turn.
                     float screwTargetPos = curGripPos - param.TravelList[i];
-                    curGripPos += param.TravelList[i];
+                    curGripPos -= param.TravelList[i];
                     float zTargetPos = zPos + travelActualDis;
                     zPos += travelActualDis;
 
