@@ -158,8 +158,11 @@ namespace DriverLib.Engine
             finally
             {
                 // Cancelling the token stops the vacuum watch from being started if it has not run
-                // yet; a task already running is not stopped by it.
-                cts.Cancel();
+                // yet; a task already running is not stopped by it, but no longer raises the alarm.
+                lock (cts)
+                {
+                    cts.Cancel();
+                }
                 try
                 {
                     // Dispose throws on a task that has not finished, so the error is swallowed to
@@ -179,10 +182,13 @@ namespace DriverLib.Engine
                 Hlog.Info(nameof(cpTest), "current task start");
 
                 bool rest = _axesComp.ResponseSG(new string[] { AbsComp.DiSSigVacuumSensor }, AbsComp.DiSSigVacuumOn);
-                if (!rest)
+                lock (cts)
                 {
-                    currentInterruptCammand = InterruptCammand.Alarm;
-                    cts.Cancel();
+                    if (!rest && !cts.IsCancellationRequested)
+                    {
+                        currentInterruptCammand = InterruptCammand.Alarm;
+                        cts.Cancel();
+                    }
                 }
 
                 Hlog.Info(nameof(cpTest), "current task end");
