@@ -253,7 +253,7 @@ namespace DriverLib.Engine
                         // From the second cycle on, the arm returns to the aspirate height only
                         // when the two heights differ; when layer and interval match, the tip
                         // stays put. The first cycle relies on the move made before the loop.
-                        if (param.mixPosInterval != 0 && (param.mixLayer != param.blowLayer || param.mixPosInterval != param.blowPosInterval)
+                        if ((param.mixPosInterval != 0 || param.blowPosInterval != 0) && (param.mixLayer != param.blowLayer || param.mixPosInterval != param.blowPosInterval)
                             && i != 0)
                         {
                             SetCurrentMoveAxisNames(new string[] { axisSet.ZAxis }, true);
@@ -324,7 +324,7 @@ namespace DriverLib.Engine
                         }
                         SetCurrentMoveAxisNames(new string[] { axisSet.DigitalPumpAxis }, true);
                         bRet = tipsComp.Dispense(ref alarmCode, axisSet.DigitalPumpAxis,
-                            i < param.mixCircles - 1 ? param.mixVolume : param.mixVolume + param.airVolume
+                            param.mixVolume
                             , 0, false);
                         if (!bRet)
                         {
@@ -344,8 +344,8 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result))
                         return result;
                     SetCurrentMoveAxisNames(new string[] { axisSet.DigitalPumpAxis }, true);
-                    // This stroke runs after the loop has already pushed out the air volume, so it
-                    // drives the pump past the volume drawn in this run by airVolume.
+                    // This stroke pushes out the air volume drawn before the descent, after the
+                    // loop has returned the mixed liquid.
                     bRet = tipsComp.Dispense(ref alarmCode, axisSet.DigitalPumpAxis, param.airVolume, 0, false);
                     if (!bRet)
                     {
