@@ -339,7 +339,7 @@ namespace DriverLib.Engine
             }
             finally
             {
-                cancelSource?.Dispose();
+                cancelSource?.Cancel();
                 try
                 {
                     if (moveGripper != null)
@@ -350,6 +350,7 @@ namespace DriverLib.Engine
                     }
                 }
                 catch (Exception) { }
+                cancelSource?.Dispose();
 
                 // Runs for every return path, so failures and early exits are logged as well as
                 // successes.
