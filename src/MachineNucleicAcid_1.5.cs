@@ -338,6 +338,8 @@ namespace DriverLib.Engine
                     // The gripper is lifted 8 above its homed value before R is homed, so the
                     // rotation does not drag the gripper.
                     float moveZ = gripperZ.CurrentValue() + 8;
+                    if (moveZ > gripperZ.Limit.Forward)
+                        moveZ = gripperZ.Limit.Forward;//防止超出正限位
 
                     SetCurrentMoveAxisNamesOfGripper(new string[] { armAxisSet.Z }, true);
                     if (!_grippersComp.AbsMove(armAxisSet.Z, moveZ, 100, 100f, 10))
