@@ -413,11 +413,10 @@ namespace DriverLib.Engine
                                 prevTipInx = param.SelectedDispenseTipInx;
                             }
                             SetCurrentMoveAxisNames(new string[] { armAxes.Aspirate }, true);
-                            // On the last cycle the dispense also returns the pre-aspirated
-                            // volume, so the tip ends empty without a separate step. For example,
-                            // with MixVolume 100 and PreSuckVolume 20, cycles dispense 100, 100,
-                            // ..., and the last one 120.
-                            rbStop = _tipsComp.Dispense(ref Alarmcodetype, armAxes.Aspirate, i < param.MixCycles - 1 ? param.MixVolume : param.MixVolume + param.PreSuckVolume, 0, false);
+                            // Each cycle dispenses only the mix volume; the pre-aspirated volume
+                            // is returned by the separate step after mixing. For example, with
+                            // MixVolume 100 and PreSuckVolume 20, every cycle dispenses 100.
+                            rbStop = _tipsComp.Dispense(ref Alarmcodetype, armAxes.Aspirate, param.MixVolume, 0, false);
                             if (!rbStop)
                             {
                                 rst.AlarmInfo = LangPack.CurrentLanguageContent.TipDispenseErr;
