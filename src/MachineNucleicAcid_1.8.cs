@@ -101,8 +101,8 @@ namespace DriverLib.Engine
 
                 List<AxisPos> axes2 = new List<AxisPos>();
                 axes2.Add(new AxisPos(extendAxis.name, param.YNearPos));
-                axes2.Add(new AxisPos(extendAxis.name, param.NearPos));
-                axes2.Add(new AxisPos(gripAxis.name, param.YPos));
+                axes2.Add(new AxisPos(extendAxis.name, param.YPos));
+                axes2.Add(new AxisPos(gripAxis.name, param.NearPos));
                 axes2.Add(new AxisPos(gripAxis.name, param.GripPos));
                 // The extend and grip axes are range-checked at every target they will be sent to
                 // in the no-offset path. This happens before any motion, so a bad parameter fails
@@ -113,7 +113,7 @@ namespace DriverLib.Engine
                 }
                 #endregion
 
-                // Opening the rack branch runs alongside the arm motions rather than before them.
+                // Opening the rack branch runs alongside the first arm motions and is awaited before the plate is pushed in.
                 // It is started only after every precondition has passed, so an early rejection
                 // never touches the rack.
                 openRacBeanchTask = Task.Factory.StartNew(() =>
@@ -180,6 +180,8 @@ namespace DriverLib.Engine
                         return res;
                     }
                 }
+
+                openRacBeanchTask.Wait();
 
                 // If any offset is non-zero, the offset sequence runs; only when all four are
                 // exactly zero does the plain path run. Exact float equality is used, so a tiny
