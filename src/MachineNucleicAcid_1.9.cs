@@ -345,7 +345,8 @@ namespace DriverLib.Engine
                 List<AxisPos> posSafes = new List<AxisPos>();
                 // The range check uses the position after the move. For example, Z at 20 with
                 // distance -5 checks 15.
-                posSafes.Add(new AxisPos(axisSetZ.AxisZ.Name, axisZ.CurrentPos + distance));
+                float targetZ = (float)(axisZ.CurrentPos + distance);
+                posSafes.Add(new AxisPos(axisSetZ.AxisZ.Name, targetZ));
 
                 if (!CheckAxisPosIsInRange(posSafes, result, out result))
                     return result;
@@ -355,7 +356,7 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(new string[] { axisSetZ.AxisZ.Name });
                 // Speed 30, waiting for completion. The alarm is FailZMove rather than an axis
                 // no-respond message.
-                bool isSuccess = _axesComp.Move(axisSetZ.AxisZ.Name, distance,30,true);
+                bool isSuccess = _axesComp.Move(axisSetZ.AxisZ.Name, targetZ,30,true);
                 if (!isSuccess)
                 {
                     result.AlarmInfo = StringResource.Localize_FailZMove;
