@@ -526,7 +526,7 @@ namespace DriverLib.Engine
                     // The conditioning volume is pushed back out after lifting by RetractHeight,
                     // so only Volume (plus any excess) stays in the tip. Subtracting raises the
                     // tip because larger Z is lower.
-                    resultBool = _axesComp.MoveTo(axes.ZAxis, param.AspirateZPos - param.RetractHeight, (int)param.TouchWallSpeed, true, 60);
+                    resultBool = _axesComp.MoveTo(axes.ZAxis, param.AspirateZPos - param.RetractHeight, (int)(param.IsTouchWall ? param.TouchWallSpeed : param.ZUpSpeed), true, 60);
                     if (!resultBool)
                     {
                         result.AlarmInfo = GetString("O eixo Z não conseguiu subir após a aspiração");
