@@ -390,6 +390,11 @@ namespace DriverLib.Engine
                     gripperAxis = this._grippersComp.Axes.First(w => w.ShortName.ToLower().StartsWith("open"));
                     this.SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperZAxisName }, true);
                     isHomeTip = this._grippersComp.Move(axisSet.GripperName, gripperAxis.GetPositionMax(), 100, 100f, 10);
+                    if (!isHomeTip)
+                    {
+                        result.AlarmInfo = string.Format(GetHomeMoveFailInfo(), "; ", axisSet.GripperName);
+                        return result;
+                    }
                     if (!this.CheckAndResponseInterruptSignal(result, out result))
                         return result;
 
