@@ -71,13 +71,6 @@ namespace DriverLib.Engine
                     result.AlarmInfo = ReadInfoFromResource("InvalidParameter");
                     return result;
                 }
-                // TarZ must not be above the lowest mount depth, because every mode finishes by
-                // retracting the mounted tips to TarZ.
-                if (param.TarZ > param.TipZMoveTo.Min())
-                {
-                    result.AlarmInfo = ReadInfoFromResource("InvalidConst");
-                    return result;
-                }
                 if (param.TipSeparationDistances.Any<float>(s => s <= 0)) {
                     result.AlarmInfo = string.Format(ReadInfoFromResource("SafePosError"), 0);
                     return result;
@@ -102,6 +95,14 @@ namespace DriverLib.Engine
                 param.SetCurrentPipsIntervalDistances(point3Ds[0].Y);
                 param.SetsTipZMoveTo(point3Ds.Select<Point3D, float>((p) => p.Z).ToArray<float>());
                 Log4net.Log("LoadTip adjusted param: " + JsonConvert.SerializeObject(param));
+                // TarZ must not be above the lowest mount depth, because every mode finishes by
+                // retracting the mounted tips to TarZ. The depths checked are the rack depths set
+                // above, not the ones the caller sent.
+                if (param.TarZ > param.TipZMoveTo.Min())
+                {
+                    result.AlarmInfo = ReadInfoFromResource("InvalidConst");
+                    return result;
+                }
                 List<AxisPos> pts = new List<AxisPos>();
                 pts.Add(new AxisPos(_axes.AxisYName, param.StartX));
                 if (!CheckAxisPosIsInRange(pts, result, out result))
