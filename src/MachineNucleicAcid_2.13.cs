@@ -155,12 +155,9 @@ namespace DriverLib.Engine
                 Point3D topPoint = new Point3D(param.X, param.Y, param.ZTop, 0f);
                 Point3D[] topPoints = param.Channels.Select(channel => GetChannelPoint(topPoint, channel)).ToArray();
                 float[] topZs = topPoints.Select(p => p.Z).ToArray();
-                // bottomZs is built from ZBottoms[0] for every channel. Mode-2 heights in the
-                // non-follow loop are therefore measured from the first channel's bottom, not from
-                // each channel's own bottom.
-                Point3D bottomPoint = new Point3D(param.X, param.Y, param.ZBottoms[0], 0f);
-                Point3D[] firstBottomPoints = param.Channels.Select(channel => GetChannelPoint(bottomPoint, channel)).ToArray();
-                float[] bottomZs = firstBottomPoints.Select(p => p.Z).ToArray();
+                // bottomZs is built from each channel's own corrected bottom. Mode-2 heights in the
+                // non-follow loop are therefore measured from each channel's own bottom.
+                float[] bottomZs = bottomPoints.Select(p => p.Z).ToArray();
                 Point3D limitPoint = new Point3D(param.X, param.Y, param.ZLimit, 0f);
                 Point3D[] limitPoints = param.Channels.Select(channel => GetChannelPoint(limitPoint, channel)).ToArray();
                 float[] limitZs = limitPoints.Select(p => p.Z).ToArray();
@@ -900,10 +897,10 @@ namespace DriverLib.Engine
                             bool yChanged = param.AspirateYOffsets[step] != param.DispenseYOffsets[step];
                             if (param.IsFollow)
                             {
-                                // In follow mode, "first" here depends on step, not on cycle. X
-                                // and Y are therefore moved only once, during step 0, unless the
-                                // offsets change.
-                                bool first = step == 0;
+                                // In follow mode, "first" here depends on cycle. X and Y are
+                                // therefore moved at the start of every step, and again only
+                                // when the offsets change.
+                                bool first = cycle == 0;
                                 if ((xChanged || first) && !MoveX(OffsetX(param.AspirateXOffsets[step])))
                                 {
                                     return returnValue;
