@@ -125,12 +125,12 @@ namespace DriverLib.Engine
                 axisPos.Add(new AxisPos(axisSet.AxesID[_tipsComp.TipsAll.Count - 1], tippoints[0].DriverTipZ));
                 for (int i = 0; i < param.Amount; i++)
                 {
-                    axisPos.Add(new AxisPos(axisSet.TipZIds[i], param.DropOffsetZ));
+                    axisPos.Add(new AxisPos(axisSet.TipZIds[param.TipIds[i] - 1], param.DropOffsetZ));
                     // When distance measuring is on, ArrayZ is rebuilt later from the measured
                     // plate distance. Its current values are therefore not checked here, and the
                     // new values are checked after the offset is added.
                     if (!param.UseDistanceMeasure)
-                        axisPos.Add(new AxisPos(axisSet.TipZIds[i], param.ArrayZ[i]));
+                        axisPos.Add(new AxisPos(axisSet.TipZIds[param.TipIds[i] - 1], param.ArrayZ[i]));
                 }
                 if (!CheckTipPosIsInRange(axisPos, HxRes, out HxRes)) { return HxRes; }
 
@@ -422,16 +422,16 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(HxRes, out HxRes))
                             return HxRes;
                     }
-                    // The lambda captures curIndex and reads it only while it runs. Start is
-                    // called here, before the loop moves on, and a task that starts late could
-                    // read the next index, so the order of these steps matters.
+                    // The lambda reads a copy of curIndex taken for this point, so a task that
+                    // starts late still lifts this point's tip.
                     if (multiIsNeedZDelayTime)
                     {
+                        int liftIndex = curIndex;
                         task2 = new Task<HxResult>(() =>
                         {
-                            string tipName = axisSet.tips[param.TipIds[curIndex] - 1];
+                            string tipName = axisSet.tips[param.TipIds[liftIndex] - 1];
                             SetCurrentMoveTipNames(new[] { tipName }, true);
-                            if (!this._tipsComp.MoveAbsZ(tipName, param.ArrayZ[curIndex] - upDistance, 100))
+                            if (!this._tipsComp.MoveAbsZ(tipName, param.ArrayZ[liftIndex] - upDistance, 100))
                             {
                                 HxRes.AlarmInfo = Language.MoveTipZfail();
                                 HxRes.Result = ResultType.Fail;
