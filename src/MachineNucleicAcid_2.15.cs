@@ -177,6 +177,11 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveTipNames(axis_trans.TipsZAxisNames, true);
                         ret = _tipsComp.MoveAbsZ(axis_trans.TipsZAxisNames, Enumerable.Repeat(0f, axis_trans.TipsZAxisNames.Length).ToArray(), 100);
+                        if (!ret)
+                        {
+                            result.AlarmInfo = I18N.Translate(3496);
+                            return result;
+                        }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
                 }
