@@ -166,6 +166,11 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveTipNames(gripper.axesDisplacement.Values, true);
                     objected = _tipsComp.MoveAbsZ(gripper.axesDisplacement.Values, Enumerable.Repeat<float>(0.0f, gripper.axesDisplacement.Values.Length).ToArray(), 100);
+                    if (!objected)
+                    {
+                        hxResult.AlarmInfo = GetResourceStr("吸头Z轴回到待机位置失败");
+                        return hxResult;
+                    }
                     if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult;
                 }
 
