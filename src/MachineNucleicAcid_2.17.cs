@@ -68,10 +68,10 @@ namespace DriverLib.Engine
             }
             finally
             {
-                // This runs on every path, including success, so the command-failed prompt is
-                // shown even when the lamp switched; AlarmInfo is empty then only if nothing set
-                // it.
-                DialogHelper.ShowNavigationDialog(string.Concat(Language.Resources.Gobal_CommandFailedPleaseHangUpAndResetInstrument, result.AlarmInfo));
+                // This runs on every path, but the command-failed prompt is shown only when the
+                // result is not a success.
+                if (result.Result != ResultType.Success)
+                    DialogHelper.ShowNavigationDialog(string.Concat(Language.Resources.Gobal_CommandFailedPleaseHangUpAndResetInstrument, result.AlarmInfo));
             }
             return result2;
         }
