@@ -94,9 +94,10 @@ namespace DriverLib.Engine
                                 scan.Dispose();
                                 scan = null;
 
-                                // The watcher stays blocked here until autoResetEvent is
-                                // signalled. Then it goes back to polling.
-                                autoResetEvent.WaitOne();
+                                // The watcher stays here while the pause lasts or until
+                                // cancellation is requested. Then it goes back to polling.
+                                while (currentInterruptCammand == InterruptCammand.Pause && !moveTipCts.IsCancellationRequested)
+                                    autoResetEvent.WaitOne(100);
                                 Tools.LogTools.Info("ADPUnloadTip pause end", DebgLogFile);
                             }
                             else if (currentInterruptCammand == InterruptCammand.Stop || moveTipCts.IsCancellationRequested)
@@ -242,7 +243,8 @@ namespace DriverLib.Engine
                                 scan.Dispose();
                                 scan = null;
 
-                                autoResetEvent.WaitOne();
+                                while (currentInterruptCammand == InterruptCammand.Pause && !moveTipCts.IsCancellationRequested)
+                                    autoResetEvent.WaitOne(100);
                                 Tools.LogTools.Info("ADPYMoveRelative pause end", DebgLogFile);
                             }
                             else if (currentInterruptCammand == InterruptCammand.Stop || moveTipCts.IsCancellationRequested)
@@ -377,7 +379,8 @@ namespace DriverLib.Engine
                                 scan.Dispose();
                                 scan = null;
 
-                                autoResetEvent.WaitOne();
+                                while (currentInterruptCammand == InterruptCammand.Pause && !moveTipCts.IsCancellationRequested)
+                                    autoResetEvent.WaitOne(100);
 
                                 Tools.LogTools.Info("ADPZMoveRelative pause end", DebgLogFile);
                             }
@@ -518,7 +521,8 @@ namespace DriverLib.Engine
                                 scan.Dispose();
                                 scan = null;
 
-                                autoResetEvent.WaitOne();
+                                while (currentInterruptCammand == InterruptCammand.Pause && !moveTipCts.IsCancellationRequested)
+                                    autoResetEvent.WaitOne(100);
 
                                 Tools.LogTools.Info("ADPSMoveRelative pause end", DebgLogFile);
                             }
