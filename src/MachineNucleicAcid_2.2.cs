@@ -130,7 +130,7 @@ namespace DriverLib.Engine
                 // comparisons use this snapshot, not a fresh reading.
                 HXAxis drv1 = _grippersComp.Axes.First(p => p.Name.Length <= 4);
                 float drv1Pos = drv1.CurrPos;
-                HXAxis drv2 = _axesComp.Axes.First(p => p.Name.EndsWith("Z"));
+                HXAxis drv2 = (HXAxis)_axesComp.GetByName(protocol.currAxisSet.Z.Name);
                 if (Math.Abs(drv2.CurrPos - drv2.OriginalPosition) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new[] { protocol.currAxisSet.Z.Name }, true);
