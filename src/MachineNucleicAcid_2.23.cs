@@ -32,6 +32,11 @@ namespace DriverLib.Engine
             if (!isGriped)
             {
                 success = _grippersComp.CheckObjectInHand(axisSet.Gripper, false, ref hasObject, true);
+                if (!success)
+                {
+                    result.AlarmInfo = Properties.Resources.GripperReleaseFailed;
+                    return result;
+                }
                 if (success && hasObject)
                 {
                     HXAxis grabAxis = _grippersComp.Axes.First(e => e.Name == axisSet.AxisGrab);
