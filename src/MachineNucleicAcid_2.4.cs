@@ -1001,7 +1001,8 @@ namespace DriverLib.Engine
 
                         // The lists are rebuilt on every pass of this loop, so only the last
                         // round's values remain in failLiquidZ, okVolumes and failVolumes. For one
-                        // round the first-round branch wins, so only LeadVol is added.
+                        // round the first-round branch wins, so only LeadVol is added. The
+                        // aspiration below sets each round's own volumes again.
                         if (paramTemp.IsMultiAspirate && paramTemp.MultiAspirateTimes > 0)
                         {
                             for (int i = 0; i < paramTemp.MultiAspirateTimes; i++)
@@ -1079,10 +1080,10 @@ namespace DriverLib.Engine
                             {
                                 if (detectOk)
                                 {
-                                    // Follow mode repositions X and Y on the first step and
-                                    // whenever the aspirate and dispense offsets differ. Z is left
+                                    // Follow mode repositions X and Y on the first cycle of every
+                                    // step and whenever the aspirate and dispense offsets differ. Z is left
                                     // to the follow-along Aspirate and Dispense calls.
-                                    if (paramTemp.MixAspirateOffsetX[i] != paramTemp.MixDispenseOffsetX[i] || i == 0)
+                                    if (paramTemp.MixAspirateOffsetX[i] != paramTemp.MixDispenseOffsetX[i] || j == 0)
                                     {
                                         SetCurrentMoveAxisNames(new string[] { _axesSet.XAxis }, true);
                                         success = _axesComp.APosMove(_axesSet.XAxis, paramTemp.XPosition + paramTemp.ContainerDiameter / 2f * paramTemp.MixAspirateOffsetX[i] * 0.01f, 30);
@@ -1094,7 +1095,7 @@ namespace DriverLib.Engine
                                         }
                                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                                     }
-                                    if (paramTemp.MixAspirateOffsetY[i] != paramTemp.MixDispenseOffsetY[i] || i == 0)
+                                    if (paramTemp.MixAspirateOffsetY[i] != paramTemp.MixDispenseOffsetY[i] || j == 0)
                                     {
                                         SetCurrentMoveTipNames(_axesSet.TipYAxes, true);
                                         success = _tipsComp.MoveAbsY(tipSubPoints[0].R + paramTemp.ContainerDiameter / 2f * paramTemp.MixAspirateOffsetY[i] * 0.01f, tipSpacing, 30);
@@ -1105,7 +1106,7 @@ namespace DriverLib.Engine
                                         }
                                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                                     }
-                                    if (paramTemp.MixAspirateOffsetX[i] != paramTemp.MixDispenseOffsetX[i] || i == 0)
+                                    if (paramTemp.MixAspirateOffsetX[i] != paramTemp.MixDispenseOffsetX[i] || j == 0)
                                     {
                                         // X is waited on only when it was moved, so an unmoved
                                         // axis does not cost a 60 s wait.
@@ -1184,7 +1185,7 @@ namespace DriverLib.Engine
                                     // their substitute heights. The ok tips and the failed tips
                                     // then aspirate separately, with the detect-follow flag true
                                     // and false.
-                                    if (paramTemp.MixAspirateOffsetX[i] != paramTemp.MixDispenseOffsetX[i] || i == 0)
+                                    if (paramTemp.MixAspirateOffsetX[i] != paramTemp.MixDispenseOffsetX[i] || j == 0)
                                     {
                                         SetCurrentMoveAxisNames(new string[] { _axesSet.XAxis }, true);
                                         success = _axesComp.APosMove(_axesSet.XAxis, paramTemp.XPosition + paramTemp.ContainerDiameter / 2f * paramTemp.MixAspirateOffsetX[i] * 0.01f, 30);
@@ -1196,7 +1197,7 @@ namespace DriverLib.Engine
                                         }
                                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                                     }
-                                    if (paramTemp.MixAspirateOffsetY[i] != paramTemp.MixDispenseOffsetY[i] || i == 0)
+                                    if (paramTemp.MixAspirateOffsetY[i] != paramTemp.MixDispenseOffsetY[i] || j == 0)
                                     {
                                         SetCurrentMoveTipNames(_axesSet.TipYAxes, true);
                                         success = _tipsComp.MoveAbsY(tipSubPoints[0].R + paramTemp.ContainerDiameter / 2f * paramTemp.MixAspirateOffsetY[i] * 0.01f, tipSpacing, 30);
@@ -1207,7 +1208,7 @@ namespace DriverLib.Engine
                                         }
                                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                                     }
-                                    if (paramTemp.MixAspirateOffsetX[i] != paramTemp.MixDispenseOffsetX[i] || i == 0)
+                                    if (paramTemp.MixAspirateOffsetX[i] != paramTemp.MixDispenseOffsetX[i] || j == 0)
                                     {
                                         if (!_axesComp.IsMoveStop(new HXAxis[] { _axesComp.GetAxis(_axesSet.XAxis) }, ref isMoveAlarm, 60, 0, true) | isMoveAlarm)
                                         {
@@ -1697,7 +1698,18 @@ namespace DriverLib.Engine
                             {
                                 // With detection failed, the tips first go to their fixed submerge
                                 // heights. The split aspirations below then use the volumes
-                                // prepared in the error-handling step.
+                                // prepared in the error-handling step, or with multi-aspirate the
+                                // volumes of the current round.
+                                if (paramTemp.IsMultiAspirate)
+                                {
+                                    float[] roundVolumes = paramTemp.Volume;
+                                    if (round == 0 && paramTemp.IsLeadVol)
+                                        roundVolumes = roundVolumes.Select(m => m + paramTemp.LeadVol).ToArray();
+                                    if (round == aspirateCount - 1 && paramTemp.IsExcessVol)
+                                        roundVolumes = roundVolumes.Select(m => m + paramTemp.ExcessVol).ToArray();
+                                    okVolumes = roundVolumes.Where((m, j) => !failTipIndexs.Contains(paramTemp.TipsIndex[j])).ToArray();
+                                    failVolumes = roundVolumes.Where((m, j) => failTipIndexs.Contains(paramTemp.TipsIndex[j])).ToArray();
+                                }
                                 if (round == 0)
                                 {
                                     SetCurrentMoveTipNames(tipNames, true);
