@@ -87,17 +87,17 @@ namespace DriverLib.Engine
                 float trayAY = param.TrayAY;
                 var RTipPosition = new Point3D(param.TrayAX, param.TrayAY, param.TrayAZ[0], 0);
 
-                // Tips sit on a 12-wide grid with 9 spacing: n / 12 offsets X and n % 12 offsets
-                // Y, so n = 13 gives (base X + 9, base Y + 9). Z is the same for every tip.
-                var tipsOrder = param.Num.Select(n => new Point3D(RTipPosition.X + (n / 12) * 9, RTipPosition.Y + (n % 12) * 9, RTipPosition.Z, 0f)).ToArray();
+                // Tips sit on a 12-wide grid with 9 spacing: (n - 1) / 12 offsets X and (n - 1) % 12
+                // offsets Y, so n = 13 gives (base X + 9, base Y). Z is the same for every tip.
+                var tipsOrder = param.Num.Select(n => new Point3D(RTipPosition.X + ((n - 1) / 12) * 9, RTipPosition.Y + ((n - 1) % 12) * 9, RTipPosition.Z, 0f)).ToArray();
                 // Every entry has the same Z, so this average is just TrayAZ[0] taken before
                 // TrayAZ is overwritten below.
                 param.HandlZ = tipsOrder.Select(t => t.Z).Average();
 
                 param.TrayAY = tipsOrder[0].Y;
-                // From here TrayAZ holds the grid X of each tip rather than a height, and the
+                // From here TrayAZ holds the grid height of each tip, and the
                 // later tip range check and tip moves use these values.
-                param.TrayAZ = tipsOrder.Select(t => t.X).ToArray();
+                param.TrayAZ = tipsOrder.Select(t => t.Z).ToArray();
                 this.gRichTextBox.Print("Machine choice param updated:" + JsonConvert.SerializeObject(param));
 
                 List<AxisPos> axesPos = new List<AxisPos>();
@@ -329,7 +329,7 @@ namespace DriverLib.Engine
                     // The camera Z offset is subtracted from the dish height. X and Y are 0
                     // because only Z feeds TrayAZ.
                     RTipPosition = new DriverLibrary.Point3D(0, 0, this.localCultureDishDistance - camera.ZAxisOffset, 0.0F);
-                    tipsOrder = param.Num.Select(n => new Point3D(RTipPosition.X + (n / 12) * 9, RTipPosition.Y + (n % 12) * 9, RTipPosition.Z, 0f)).ToArray();
+                    tipsOrder = param.Num.Select(n => new Point3D(RTipPosition.X + ((n - 1) / 12) * 9, RTipPosition.Y + ((n - 1) % 12) * 9, RTipPosition.Z, 0f)).ToArray();
                     param.TrayAZ = tipsOrder.Select(t => t.Z).ToArray();
                     this.gRichTextBox.Print(string.Format("OneStepMode: TrayAZ:{0}", param.TrayAZ));
                 }
