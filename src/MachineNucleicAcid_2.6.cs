@@ -373,10 +373,10 @@ namespace DriverLib.Engine
                     // the measured height plus the per-tip offset minus the averaged InitZ
                     // computed earlier.
                     initPos = new Point3D(0, 0, -measure.OffsetZ, 0);
-                    initPosA = CommandParam.ClampCommandInit.Select(p => (Point3D)_tipsComp.GetTipPos(p, initPos, CommandParam.SeparationDistance, false)).ToArray();
-                    for (int i = 0; i < initPosA.Length; i++)
+                    var offsetPosA = CommandParam.ClampCommandInit.Select(p => (Point3D)_tipsComp.GetTipPos(p, initPos, CommandParam.SeparationDistance, false)).ToArray();
+                    for (int i = 0; i < offsetPosA.Length; i++)
                     {
-                        CommandParam.AbsAxisZ[i] = heights[i] + initPosA[i].z - CommandParam.InitZ;
+                        CommandParam.AbsAxisZ[i] = heights[i] + offsetPosA[i].z - CommandParam.InitZ;
                     }
                     Log("修正后高度:" + Extend.JSON.Serialize(CommandParam.AbsAxisZ));
                 }
