@@ -95,10 +95,10 @@ namespace DriverLib.Engine
                     return res;
                 }
 
-                // These arrays are sized from ChannelCount as it arrives in the request.
+                // These arrays are sized from the listed channels.
                 // ChannelCount is only reset from Channels.Length further down.
-                float[] totalVolumes = new float[param.ChannelCount];
-                float[] airVolumes = new float[param.ChannelCount];
+                float[] totalVolumes = new float[param.Channels.Length];
+                float[] airVolumes = new float[param.Channels.Length];
                 // Channel numbers are 1-based, so tip N is TipNames[N - 1]. The same mapping is
                 // used for ZAxisNames and YAxisNames throughout.
                 float[] currentVolumes = param.Channels.Select((tip, index) => _tipsComp.GetTip(axis.TipNames[tip - 1]).CurrentVolume).ToArray();
@@ -107,8 +107,8 @@ namespace DriverLib.Engine
                 // expel. Air gaps and Volumes are then ignored for the capacity check.
                 if (param.IsEmptyTip)
                 {
-                    Array.Copy(currentVolumes, totalVolumes, param.ChannelCount);
-                    Array.Copy(currentVolumes, airVolumes, param.ChannelCount);
+                    Array.Copy(currentVolumes, totalVolumes, param.Channels.Length);
+                    Array.Copy(currentVolumes, airVolumes, param.Channels.Length);
                 }
                 else
                 {
@@ -1122,9 +1122,9 @@ namespace DriverLib.Engine
                             if (param.IsMixTracking)
                             {
                                 // In tracking mode the aspirate position is set at the start of
-                                // each cycle or when it changes. The untracked branch uses times
-                                // == 0 instead.
-                                if (isAspXChanged || cycle == 0)
+                                // each cycle or when it changes. The untracked branch does the
+                                // same.
+                                if (isAspXChanged || times == 0)
                                 {
                                     SetCurrentMoveAxisNames(new string[] { axis.XAxisName }, true);
                                     result = _axesComp.MoveAbsAsync(axis.XAxisName, param.X + param.WellDiameter / 2f * param.MixAspXPercents[cycle] * 0.01f, 30);
@@ -1139,7 +1139,7 @@ namespace DriverLib.Engine
                                         return res;
                                 }
 
-                                if (isAspYChanged || cycle == 0)
+                                if (isAspYChanged || times == 0)
                                 {
                                     SetCurrentMoveTipNames(axis.YAxisNames, true);
                                     result = _tipsComp.MoveY(tipPoints[0].W + param.WellDiameter / 2f * param.MixAspYPercents[cycle] * 0.01f, tipSpacing, 30);
@@ -1153,7 +1153,7 @@ namespace DriverLib.Engine
                                         return res;
                                 }
 
-                                if (isAspXChanged || cycle == 0)
+                                if (isAspXChanged || times == 0)
                                 {
                                     if (!_axesComp.IsMoveStop(new HXAxis[] { _axesComp.GetAxis(axis.XAxisName) }, out isTimeout, 60, 0, true) | isTimeout)
                                     {
