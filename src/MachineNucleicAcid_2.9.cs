@@ -111,6 +111,11 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveTipNames(axisSet.TipsABC, true);
                     ret = _tipsComp.MoveAbsZ(axisSet.TipsABC, Enumerable.Repeat(fTipMoveToStartHeight, axisSet.TipsABC.Length).ToArray(), 100);
+                    if (!ret)
+                    {
+                        result.AlarmInfo = Lang.TipBCMoveToXMMFail;
+                        return result;
+                    }
                     if (!CheckAndResponseInterruptSignal(result, out result))
                         return result;
                 }
