@@ -1028,7 +1028,7 @@ namespace DriverLib.Engine
                                     aspirateTargets = aspHeightArray.Select(o => o + param.FirstSecondVolume).ToArray();
                                 else if (param.DispenseMode == 2)
                                     aspirateTargets = mixHeightArray.Select(o => o - param.FirstSecondVolume).ToArray();
-                                else
+                                else if (detectedHeights != null)
                                     aspirateTargets = !isPierceAction ? detectedHeights : detectedHeights.Select(o => o + param.FirstSecondVolume).ToArray();
 
                                 _tipsComp.CheckSafeMoveZ(tipnames, aspirateTargets, out bMove, out indexes, out bNeedGripperSafe, ref safeMoveHighestPositions);
@@ -1091,7 +1091,7 @@ namespace DriverLib.Engine
                                     dispenseTargets = aspHeightArray.Select(o => o + param.MixFirstSecondVolume).ToArray();
                                 else if (param.MixDispenseMode == 2)
                                     dispenseTargets = mixHeightArray.Select(o => o - param.MixFirstSecondVolume).ToArray();
-                                else
+                                else if (detectedHeights != null)
                                     dispenseTargets = !isPierceAction ? detectedHeights : detectedHeights.Select(o => o + param.MixFirstSecondVolume).ToArray();
 
                                 _tipsComp.CheckSafeMoveZ(tipnames, dispenseTargets, out bMove, out indexes, out bNeedGripperSafe, ref safeMoveHighestPositions);
