@@ -288,6 +288,7 @@ namespace DriverLib.Engine
                     }
 
                     //调整夹爪的Y
+                    nowGripperPos = _grippersComp.Axes.First(_ => _.Name.Contains(armAxisset.Gripper)).Position;
                     if (Math.Abs(nowGripperPos - mGrip.SafeY) > 0.1d)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { armAxisset.Gripper }, true);
@@ -409,7 +410,7 @@ namespace DriverLib.Engine
 
                 #region 取物
                 // Each of three modes handles tips differently. A count of 0 is refused here, and
-                // any count above 3 falls through and returns Success with no pick.
+                // any count above 3 is refused after the last mode.
                 if (param.TipCountPerColumn == 0)
                 {
                     result.AlarmInfo = Translate(006);
@@ -687,6 +688,11 @@ namespace DriverLib.Engine
                         result.AlarmInfo = Translate(0795) + Translate(796) + string.Join(Translate(802), noTip);
                         return result;
                     }
+                }
+                else
+                {
+                    result.AlarmInfo = Translate(006);
+                    return result;
                 }
                 #endregion
 
