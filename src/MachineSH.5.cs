@@ -163,22 +163,25 @@ namespace DriverLib.Engine
                 // This runs in the background: it retries starting the liquid monitor on the
                 // mixing tips every 100 ms until it starts or an Abort interrupt arrives. It marks
                 // the machine busy while it runs. It reads the interrupt command from the caller's
-                // param, not from the copy p. Any exception is swallowed, and the finally always
-                // clears the interrupt back to None and IsBusy back to false.
+                // param, not from the copy p, and only reads the shared interrupt command. Any
+                // exception is swallowed, and the finally always sets IsBusy back to false.
                 beforeShakeTask = Task.Factory.StartNew(new Action(() =>
                 {
+                    var taskInterruptCammand = InterruptCammand.None;
                     try
                     {
                         this.IsBusy = true;
-                        MachineBase.currentInterruptCammand = param.interruptCammand;
+                        taskInterruptCammand = param.interruptCammand;
                         while (true)
                         {
                             if (this._tipsComp.StartupLiquidMonitor(mixTipNames))
                                 break;
                             else
                             {
-                                this._tipsComp.ResponseInterruptCommand(MachineBase.currentInterruptCammand);
-                                if (MachineBase.currentInterruptCammand == InterruptCammand.Abort)
+                                if (MachineBase.currentInterruptCammand != InterruptCammand.None)
+                                    taskInterruptCammand = MachineBase.currentInterruptCammand;
+                                this._tipsComp.ResponseInterruptCommand(taskInterruptCammand);
+                                if (taskInterruptCammand == InterruptCammand.Abort)
                                 {
                                     break;
                                 }
@@ -191,7 +194,7 @@ namespace DriverLib.Engine
                     }
                     finally
                     {
-                        MachineBase.currentInterruptCammand = InterruptCammand.None;
+                        taskInterruptCammand = InterruptCammand.None;
                         this.IsBusy = false;
                     }
                 }), ct.Token);
