@@ -96,12 +96,13 @@ namespace DriverLib.Engine
                 if (!CheckGripperPosIsInRange(checkA, result, out result)) return result;
 
                 List<AxisPos> checkB = new List<AxisPos>();
-                checkB.Add(new AxisPos(comparam.Trans.X, param.XTransportPos));
+                checkB.Add(new AxisPos(comparam.Trans.X, param.XFrontStandbyPos));
                 checkB.Add(new AxisPos(comparam.Trans.Y, param.YGripLPos));
-                checkB.Add(new AxisPos(comparam.Trans.Z, param.DownZ));
-                // DownZ and UpZ are both checked against the same transport Z axis, because the
-                // later moves use both values.
+                checkB.Add(new AxisPos(comparam.GGap.VGap, param.DownZ));
+                // DownZ and UpZ are both checked against VGap, because the later VGap moves use
+                // both values. Transport Z is also moved to UpZ.
                 checkB.Add(new AxisPos(comparam.Trans.Z, param.UpZ));
+                checkB.Add(new AxisPos(comparam.GGap.VGap, param.UpZ));
 
                 if (!CheckAxisPosIsInRange(checkB, result, out result)) return result;
 
@@ -631,6 +632,7 @@ namespace DriverLib.Engine
             {
                 // Runs on every exit, including the early returns before the background task
                 // starts, where cw is still null.
+                tokenSource.Cancel();
                 tokenSource.Dispose();
                 // Disposing a Task that has not completed throws, so errors from Dispose are
                 // swallowed here to let the log line below still run.
