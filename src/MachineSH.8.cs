@@ -123,11 +123,11 @@ namespace DriverLib.Engine
                         answer.AlarmInfo = "Tray参数错误";
                         break;
                     }
-                    // holderMask must be non-empty, with no value above 1 and no value repeated.
+                    // holderMask must be non-empty, with each value from 1 to the tip count and no value repeated.
                     // Each value m is used below as the 1-based index m - 1 into holderposz and
                     // TipNames.
                     if (param.holderMask.Length == 0 ||
-                        param.holderMask.Any(u => u > 1) ||
+                        param.holderMask.Any(u => u < 1 || u > axis.TipNames.Count()) ||
                         param.holderMask.Distinct().Count() != param.holderMask.Length)
                     {
                         answer.AlarmInfo = "每一只抓吸掩码值不能大于1，不能重复";
@@ -212,8 +212,8 @@ namespace DriverLib.Engine
                     #endregion
                     #region 移动指定抓Z至特定脱吸头安全坐标
                     HXAxis gripperAxis = this._grippersComp.Axes.First(m => m.Id == 3 && m.Physics == "Z");
-                    // The gripper Z position is read once here and compared further down. The
-                    // moves in between do not refresh it.
+                    // The gripper Z position is read here. The chip-high check further down
+                    // reads it again, after any drop move.
                     float axis_pos = gripperAxis.Position;
                     float axisZ_pos = this._axesComp.Axes.First(m => m.Name == "Z").Position;
                     // Main Z is raised to 0 only when it sits above 0 by more than the 0.01
@@ -274,7 +274,7 @@ namespace DriverLib.Engine
                             }
                             if (!CheckAndResponseInterruptSignal(answer, out answer)) break;
                         }
-                        if (Math.Abs(axis_pos - gripper.ChipHighPos) > 0.1)
+                        if (Math.Abs(gripperAxis.Position - gripper.ChipHighPos) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axis.NameOfGripperZ }, true);
                             ret = this._grippersComp.MoveAbs(axis.GrippersName, gripper.ChipHighPos, 100, 0f, 60);

@@ -122,7 +122,7 @@ namespace DriverLib.Tests
             Assert.False(Tips.GetTip("Tip1").HasTip);
             Assert.True(Tips.GetTip("Tip2").HasTip);
             unload.channelId = new[] { 2 };
-            Assert.Equal(ResultType.Fail, machine.UnloadTip(unload).Result);
+            Assert.Equal(ResultType.Success, machine.UnloadTip(unload).Result);
             Assert.Equal(ResultType.Success, machine.ADPUnloadTip(1, new[] { 2 }).Result);
             Assert.False(Tips.GetTip("Tip2").HasTip);
         }
