@@ -133,7 +133,7 @@ namespace DriverLib.Engine
                 // The worst-case volume held in the tip is the main volume plus every enabled
                 // extra. For example, 100 main + 10 premium + 5 entering + 5 jet + 20 excess =
                 // 140, which must not exceed MaxVolume.
-                float totalVolume = param.Volumes[0];
+                float totalVolume = param.Volumes.Max();
                 if (param.StartAspirateLiquidVolume)
                     totalVolume += param.PremiumVolume;
                 if (param.IsEnteringLiquid)
@@ -323,6 +323,7 @@ namespace DriverLib.Engine
                             return hxResult;
                     }
 
+                    gripperPosition = gripperAxis.GetPosition();
                     if (Math.Abs(gripperPosition - gripper.ObjectPosition) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new[] { axisSet.GripperAxisName }, true);
