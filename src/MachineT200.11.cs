@@ -711,6 +711,12 @@ namespace DriverLib.Engine
                                    },
                                    loadTipParam.speed
                                );
+                                if (isAxisGrabUDDone == false)
+                                {
+                                    retValue.ErrorCode = -5;
+                                    retValue.ErrorMessage = $"LoadTips err,{axisSet.AxisGrabUD.Name} cannot move to target position";
+                                    return retValue;
+                                }
                                 //z轴向下移动到取头位置
                                 var (_, isAxisZDone) = this.axesComp.MoveMultiAbs(
                                     new List<(string axisName, float value)>() {
@@ -732,6 +738,12 @@ namespace DriverLib.Engine
                                     },
                                     loadTipParam.speed
                                     );
+                                if (isAxisGrabUDDone1 == false)
+                                {
+                                    retValue.ErrorCode = -5;
+                                    retValue.ErrorMessage = $"LoadTips err,{axisSet.AxisGrabFB.Name} cannot move to target position";
+                                    return retValue;
+                                }
 
                             }
                         }
