@@ -120,7 +120,7 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
-                float currentPosZUp = _axesComp.Axes.First((t) => t == axis.Axises[3]).ActualPos;
+                float currentPosZUp = _axesComp.Axes.First((t) => t == axis.Axises[2]).ActualPos;
                 // Z is lowered to PosZUp only when the current height is more than 0.01 above it.
                 // A tip that is already lower is left where it is.
                 if (currentPosZUp > param.PosZUp && Math.Abs(currentPosZUp - param.PosZUp) > 0.01)
