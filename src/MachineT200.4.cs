@@ -494,7 +494,7 @@ namespace DriverLib.Engine
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             break;
                         case 3:
-                            SetCurrentMoveAxisNames(new string[] { axSet.A });
+                            SetCurrentMoveAxisNames(new string[] { axSet.B });
                             chkResult = _axesComp.MoveAbsA(axSet.B, param.GetDistanceDispenseOut(), (int)param.GetReturnVelocity(), true);//续接点靠内
                             if (!chkResult)
                             {
@@ -504,7 +504,7 @@ namespace DriverLib.Engine
                             _serialPortComp.EnqueueSerialPortIo(param.DispenseDelayTime());
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
-                            SetCurrentMoveAxisNames(new string[] { axSet.A });
+                            SetCurrentMoveAxisNames(new string[] { axSet.B });
                             chkResult = _axesComp.MoveAbsA(axSet.B, -(param.GetDistanceDispenseOut()), (int)param.GetReturnVelocity(), true);//续接点靠内
                             if (!chkResult)
                             {
