@@ -248,6 +248,7 @@ namespace DriverLib.Engine
                 }
                 else//小于夹具下降高度，减速下移。
                 {
+                    SetCurrentMoveAxisNames(new string[] { xAxis.ChamberAxisZ }, true);
                     isObject = _axesComp.AbsoluteMove(xAxis.ChamberAxisZ, param.Position_Receive, (int)(param.Speed_Acceleration * 0.5f), true, 60);
                     if (!isObject)
                     {
