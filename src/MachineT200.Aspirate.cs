@@ -95,9 +95,9 @@ namespace DriverLib.Engine
                     result.AlarmInfo = Language.GetString(24, Language.GetString(37));
                     return result;
                 }
-                // AfterLiquidSpeed must be positive only when the touch-off is enabled. It is also
-                // used for the excess-volume lift.
-                if (param.ZDownSpeed <= 0 || param.ZUpSpeed <= 0 || (param.OpenAfterLiquidIdle && param.AfterLiquidSpeed <= 0))
+                // AfterLiquidSpeed must be positive when the touch-off or the excess-volume lift
+                // is enabled, since both use it.
+                if (param.ZDownSpeed <= 0 || param.ZUpSpeed <= 0 || ((param.OpenAfterLiquidIdle || (param.OpenExcessVolume && param.ExcessVolume != 0)) && param.AfterLiquidSpeed <= 0))
                 {
                     result.AlarmInfo = Language.GetString(24, Language.GetString(36));
                     return result;
@@ -368,8 +368,8 @@ namespace DriverLib.Engine
                 }
                 Thread.Sleep(param.AfterAspirateWaitTime);
                 // Excess volume is drawn and then returned to the source after lifting by
-                // AfterLiquidZ. Its speed uses AfterLiquidSpeed, which was only checked to be
-                // positive when OpenAfterLiquidIdle is set.
+                // AfterLiquidZ. Its speed uses AfterLiquidSpeed, which was checked to be
+                // positive above.
                 if (param.OpenExcessVolume && param.ExcessVolume != 0)
                 {
                     SetCurrentMoveAxisNames(new string[] { zAxisName(tipsAxisSet) }, true);
