@@ -186,9 +186,9 @@ namespace DriverLib.Engine {
 				if (!CheckAndResponseInterruptSignal(result, out result)) {
 					return result;
 				}
-				// The offset move only runs when an offset is positive; a negative offset alone
-				// skips it. The distance-constant item is looked up on both branches.
-				if (param.OffsetX > 0f || param.OffsetY > 0f) {
+				// The offset move only runs when an offset is non-zero.
+				// The distance-constant item is looked up on both branches.
+				if (param.OffsetX != 0f || param.OffsetY != 0f) {
 					GetDistanceConstKeyItem(param.DistanceConstKey);
 					SetCurrentMoveAxisNames(new string[2]
 					{
