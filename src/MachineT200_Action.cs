@@ -122,7 +122,7 @@ namespace DriverLib.Engine
                     // finally block cancels it and waits for it, so it cannot outlive this call.
                     task = Task.Factory.StartNew(() => detectConfirmation(tokenSource), tokenSource.Token);
                     SetCurrentMoveAxisNames(new string[] { ax.AxisCheckingZName as string }, true);
-                    var detectZAxisStart = _axesComp.Axes.First(x => x.Name == ax.AxisDetectZName as string);
+                    var detectZAxisStart = _axesComp.Axes.First(x => x.Name == ax.AxisCheckingZName as string);
                     double pos = detectZAxisStart.CurrentAxisPosition();
                     // Z is raised to the manual-tip height before X/Y move, but only when it is
                     // lower than that height by more than 0.01.
@@ -219,7 +219,7 @@ namespace DriverLib.Engine
                             // the aspirate height before the loop. From the second cycle on, Z
                             // only moves back when the dispense height differs from the aspirate
                             // height.
-                            if (param.MixCircles != 0 && (param.OpenTip != param.CloseTip || param.MixCircles != param.TireCircles) && i != 0)
+                            if ((param.OpenTip != param.CloseTip || param.MixCircles != param.TireCircles) && i != 0)
                             {
                                 SetCurrentMoveAxisNames(new string[] { ax.AxisCheckingZName as string }, true);
                                 if (param.OpenTip == 1)
@@ -258,7 +258,7 @@ namespace DriverLib.Engine
                             // Z moves to the dispense height only when the type or offset differs
                             // from the aspirate side. When both are equal, Z stays where it is for
                             // the whole loop.
-                            if (param.TireCircles != 0 && (param.OpenTip != param.CloseTip || param.MixCircles != param.TireCircles))
+                            if (param.OpenTip != param.CloseTip || param.MixCircles != param.TireCircles)
                             {
                                 SetCurrentMoveAxisNames(new string[] { ax.AxisCheckingZName as string }, true);
                                 if (param.CloseTip == 1)
@@ -297,10 +297,9 @@ namespace DriverLib.Engine
                                 return r;
                         }
                     }
-                    // When EmptyViodCubage is above zero and the mix loop ran, this dispense comes
-                    // after the last cycle has already pushed the air out, so it dispenses that
-                    // amount a second time.
-                    if (param.EmptyViodCubage > 0)
+                    // When the mix loop ran, the last cycle has already pushed the air out, so this
+                    // dispense only runs when the loop did not run.
+                    if (param.EmptyViodCubage > 0 && !(param.MixViodCubageForVolume > 0 && param.MixCircleNumber > 0))
                     {
                         if (!CheckAndResponseInterruptSignal(r, out r))
                             return r;
