@@ -115,6 +115,11 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveTipNames(axisSetX.TipNames, true);
                     isSucc = this._tipsComp.MoveAbsZ(axisSetX.TipNames, Enumerable.Repeat(0.0f, axisSetX.TipNames.Length).ToArray(), 100);
+                    if (!isSucc)
+                    {
+                        enableMarkCheckResult.AlarmInfo = LangRes.AxisMoveError;
+                        return enableMarkCheckResult;
+                    }
                     if (!base.CheckAndResponseInterruptSignal(enableMarkCheckResult, out enableMarkCheckResult)) return enableMarkCheckResult;
                 }
                 // The needle is brought to 9 before any gripper motion. It is moved only when it
@@ -517,10 +522,10 @@ namespace DriverLib.Engine
                 if (!base.CheckAndResponseInterruptSignal(enableMarkCheckResult, out enableMarkCheckResult)) return enableMarkCheckResult;
                 // The grip is confirmed in two stages when there is room. The Z axis first rises
                 // at half speed by checkSecondPosZ, then continues to MaterialHeightBase at full
-                // speed. For example, with MaterialHeightEnd 50 the first move goes to 30, because
-                // 50 - 20 = 30 is greater than 20. With MaterialHeightEnd 35 the difference is
-                // only 15, so the else branch runs instead.
-                if (param.MaterialHeightEnd - checkSecondPosZ > checkSecondPosZ)
+                // speed. For example, with MaterialHeightEnd 50 and MaterialHeightBase 10 the first
+                // move goes to 30, because 50 - 10 = 40 is greater than 20. With MaterialHeightBase
+                // 35 the distance is only 15, so the else branch runs instead.
+                if (param.MaterialHeightEnd - param.MaterialHeightBase > checkSecondPosZ)
                 {
                     base.SetCurrentMoveAxisNames(new string[] { axisSetX.ZAxisName }, true);
                     isSucc = this._axesComp.MoveAbs(axisSetX.ZAxisName, param.MaterialHeightEnd - checkSecondPosZ, (int)(param.Speed * 0.5f), true, 60);
