@@ -126,6 +126,7 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveTipNames(axisSet.TipNames, true);
                     moveRes = _tipsComp.MoveAbsZ(axisSet.TipNames, Enumerable.Repeat(0f, axisSet.TipNames.Length).ToArray(), 100);
+                    if (!moveRes) { userResult.AlarmInfo = Strings.Current.Strings_Message_TipMoveFailed; return userResult; }
                     if (!CheckAndResponseInterruptSignal(userResult, out userResult)) return userResult;
                 }
 
