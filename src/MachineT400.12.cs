@@ -108,7 +108,7 @@ namespace DriverLib.Engine
             SetLanguage();//switch language
             ret = new HxResult()
             {
-                Information = "UnloadTip(" + RequestObj.SHTipNo[0] + ") " + GlobalLanguage.GetContent(_tipID_operation_fail),
+                Information = "UnloadTip(" + RequestObj.SHTipNo.FirstOrDefault() + ") " + GlobalLanguage.GetContent(_tipID_operation_fail),
                 Result = ResultType.Fail
             };//ret init
 
@@ -134,14 +134,14 @@ namespace DriverLib.Engine
                 if (!isInitialize) { ret.AlarmInfo = GlobalLanguage.GetContent(_tipSystemNotInit); return ret; }
                 if (isEMGStop) { ret.AlarmInfo = GlobalLanguage.GetContent(_tipEMGStop); return ret; }
 
+                //check parameters array length correctness
+                if (!(RequestObj.SHTipNo.Length != 0 && RequestObj.SHTipNo.All((tipIndex) => tipIndex != 0) && RequestObj.SHTipNo.Distinct().Count() == RequestObj.SHTipNo.Length))
+                { ret.AlarmInfo = GlobalLanguage.GetContent(_tipTipArrayIsInvalied); return ret; }
+
                 //map tip array index to ArmIds
                 int iArmno = ArmIds.FindIndex((id) => id == RequestObj.SHTipNo[0]) + 1;
                 AxisSet axeSet = GetAxesByArm(_axesComp, iArmno);
                 if (axeSet == null || iArmno > ArmNum) { ret.AlarmInfo = GlobalLanguage.GetContent(_tipArmNoIdNotFound); return ret; }
-
-                //check parameters array length correctness
-                if (!(RequestObj.SHTipNo.Length != 0 && RequestObj.SHTipNo.All((tipIndex) => tipIndex != 0) && RequestObj.SHTipNo.Distinct().Count() == RequestObj.SHTipNo.Length))
-                { ret.AlarmInfo = GlobalLanguage.GetContent(_tipTipArrayIsInvalied); return ret; }
 
                 //check whether the destination Z position is near to the effective 
                 if (RequestObj.SafeZ > RequestObj.EffectiveMaximumZ.Min()) { ret.AlarmInfo = GlobalLanguage.GetContent(_tipUnloadTipInvalidPos); return ret; }
