@@ -220,9 +220,24 @@ namespace DriverLib.Engine
                 else if (haveAirstate)//先返回空气位在下一步
                 {
                     // Every tip on the arm moves to its airsaver position with speed argument 100,
-                    // not the requested targets, yet success is still reported for the command.
+                    // then the chosen channels move on to their targets once that is safe.
                     SetCurrentMoveTipNames(arm.TipNames, true);
                     ret = _tipsComp.MoveAbsZ(arm.TipNames, airsaverPos, 100);
+                    if (ret)
+                    {
+                        _tipsComp.CheckSafeMoveZ(channelNames, targetPos,
+                             ref makeSafe, ref list,
+                             ref haveAirstate, ref airsaverPos);
+                        if (makeSafe)
+                        {
+                            SetCurrentMoveTipNames(channelNames, true);
+                            ret = _tipsComp.MoveAbsZ(channelNames, targetPos, 30);
+                        }
+                        else
+                        {
+                            ret = false;
+                        }
+                    }
                 }
                 else
                 {
