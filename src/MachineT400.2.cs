@@ -227,8 +227,9 @@ namespace DriverLib.Engine
                             return hxrTmp;
                         }
                     }
-                    // g_z_z was read before the gripper zeroing above, so this comparison uses the
-                    // earlier position.
+                    // The gripper position is read again here, so this comparison sees any zeroing
+                    // done above.
+                    g_z_z = g_z.GetAxisCurrentPosition();
                     if (Math.Abs(g_z_z - gripperTmp.SafeZ) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { armAxisSet.GripperZName }, true);
