@@ -538,15 +538,14 @@ namespace DriverLib.Engine
 
                             List<int> retryFailChannels = new List<int>();
                             List<string> retryFailTipNames = new List<string>();
-                            // Here alarmCodes from a call over all tips is indexed against the
-                            // shrinking failChannels list, so the two must have the same length
-                            // for this to map correctly.
+                            // Here alarmCodes comes from a call over all tips, so it is parallel
+                            // to tipNames and index j maps back to tipAllocation[j].
                             for (int j = 0; j < alarmCodes.Length; j++)
                             {
                                 if (alarmCodes[j] != AlarmCodeType.None)
                                 {
-                                    retryFailChannels.Add(failChannels.ElementAt(j));
-                                    retryFailTipNames.Add(failTipNames.ElementAt(j));
+                                    retryFailChannels.Add(param.tipAllocation[j]);
+                                    retryFailTipNames.Add(tipNames.ElementAt(j));
                                 }
                             }
                             failChannels = retryFailChannels;
@@ -821,7 +820,7 @@ namespace DriverLib.Engine
                                         aspirateHeights = topHeights.Select(i => i + param.mixAspirateOffset).ToArray();
                                     else if (param.mixAspirateHeightMode == 2)
                                         aspirateHeights = bottomHeights.Select(i => i - param.mixAspirateOffset).ToArray();
-                                    else
+                                    else if (surfaceHeights != null)
                                         aspirateHeights = surfaceHeights.Select(i => i + param.mixAspirateOffset).ToArray();
                                     SetCurrentMoveTipNames(tipNames, true);
                                     upAnd = _tipsComp.MoveAbsZ(tipNames, aspirateHeights, 100);
@@ -866,7 +865,7 @@ namespace DriverLib.Engine
                                         mixDispenseHeights = topHeights.Select(i => i + param.mixDispenseOffset).ToArray();
                                     else if (param.mixDispenseHeightMode == 2)
                                         mixDispenseHeights = bottomHeights.Select(i => i - param.mixDispenseOffset).ToArray();
-                                    else
+                                    else if (surfaceHeights != null)
                                         mixDispenseHeights = surfaceHeights.Select(i => i + param.mixDispenseOffset).ToArray();
                                     SetCurrentMoveTipNames(tipNames, true);
                                     upAnd = _tipsComp.MoveAbsZ(tipNames, mixDispenseHeights, 100);
