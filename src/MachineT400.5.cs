@@ -21,6 +21,7 @@ namespace DriverLib.Engine
             HxResult result = new HxResult() { Information = "Success", Result = ResultType.Fail };
             bool hommingResult = false;
             Task t = null;
+            Task<HxResult> checkTask = null;
             CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
             MachineBase.currentInterruptCammand = InterruptCammand.None;
             // The JSON round trip gives the method its own copy of param, so nothing below changes
@@ -99,9 +100,13 @@ namespace DriverLib.Engine
                 if (tipAxesNotHome.Count > 0)
                 {
                     this.SetCurrentMoveTipNames(AxColl.TipsZ, true);
-                    // When any tip is off home, all tips are sent to 0 at speed 100. Only the
-                    // interrupt state is checked after this move, not hommingResult.
+                    // When any tip is off home, all tips are sent to 0 at speed 100.
                     hommingResult = this._tipsComp.MoveAbsZ(AxColl.TipsZ, Enumerable.Repeat(0f, AxColl.TipsZ.Length).ToArray(), 100);
+                    if (!hommingResult)
+                    {
+                        result.AlarmInfo = this.GetHomeZError();
+                        return result;
+                    }
                     if (!CheckAndResponseInterruptSignal(result, out result))
                     {
                         return result;
@@ -223,7 +228,7 @@ namespace DriverLib.Engine
                     // offset X 5 gives 105, and a cone offset of 2 then targets X 107.
                     float deviceXPos = tipCheckPoint.X + distaneMeasure.GetOffsetX();
                     float deviceYPos = tipCheckPoint.Y + distaneMeasure.GetOffsetY();
-                    Task<HxResult> checkTask = null;
+                    checkTask = null;
                     for (int i = 0; i < points.Count; i++)
                     {
                         // The tip move is skipped when the tips are already within 0.01 of this
@@ -449,8 +454,20 @@ namespace DriverLib.Engine
             }
             finally
             {
-                // Notify runs before the task is disposed. Dispose throws while a task is still
-                // running, and that exception is ignored so the end log is always written.
+                // The check task is waited for first, so it never outlives the method, and its
+                // exceptions are observed here. Notify runs before the task is disposed. Dispose
+                // throws while a task is still running, and that exception is ignored so the end
+                // log is always written.
+                try
+                {
+                    if (checkTask != null)
+                    {
+                        checkTask.Wait();
+                    }
+                }
+                catch (Exception)
+                {
+                }
                 this.Notify(cancellationTokenSource);
                 try
                 {
