@@ -262,10 +262,10 @@ namespace DriverLib.Engine
                 bRes = _axesComp.HomeMove(coordinates);
                 if (!bRes) { ret.AlarmInfo = CurrentLanguageInfo.Home + CurrentLanguageInfo.PortError + ',' + string.Join(",", coordinates); return ret; }
                 if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
-                // The claw axis is taken from the second set while the gripper name comes from the
-                // first; both lookups throw if no axis or component matches, and the catch turns
+                // The claw axis and the gripper name are both taken from the first set; both
+                // lookups throw if no axis or component matches, and the catch turns
                 // that into the alarm text.
-                var rightGripperAxis = _grippersComp.Axes.First(p => p.AxesName.Equals(Arm2Set.GripperClawAxisName));
+                var rightGripperAxis = _grippersComp.Axes.First(p => p.AxesName.Equals(Arm1Set.GripperClawAxisName));
                 var rightTransport = _grippersComp.GetComponent(Arm1Set.GripperNames.First());
                 //夹爪回到目标位置
                 if (rightTransport.HasSensor)
