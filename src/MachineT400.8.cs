@@ -375,7 +375,7 @@ namespace DriverLib.Engine
 					if (!this.CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult;
 					// Detection searches from LldOffsetX toward liquidhigh. The sensitivity flag
 					// is true only for total volumes below 500.
-					flag3 = this._tipsComp.SOPALiqDet(ref alarmCodes, source, 50f, param.upspeed, Enumerable.ToArray<float>(Enumerable.Repeat<float>(param.LldOffsetX, Enumerable.Count<string>(source))), Enumerable.ToArray<float>(Enumerable.Repeat<float>(param.liquidhigh, Enumerable.Count<string>(source))), totalVolume < 500f, 200, param.LLDZPos, false, null);
+					prefresh = (flag3 = this._tipsComp.SOPALiqDet(ref alarmCodes, source, 50f, param.upspeed, Enumerable.ToArray<float>(Enumerable.Repeat<float>(param.LldOffsetX, Enumerable.Count<string>(source))), Enumerable.ToArray<float>(Enumerable.Repeat<float>(param.liquidhigh, Enumerable.Count<string>(source))), totalVolume < 500f, 200, param.LLDZPos, false, null));
 					if (!flag3)
 					{
 						// alarmCodes is indexed in the same order as source and desenable, so a
@@ -412,14 +412,14 @@ namespace DriverLib.Engine
 							}
 							List<int> list5 = new List<int>();
 							List<string> list6 = new List<string>();
-							// The index m walks alarmCodes from the retry, but it maps back
-							// through the full desenable and source lists, not through list3.
+							// The index m walks alarmCodes from the retry and maps back
+							// through list4 and list3, the channels that were retried.
 							for (int m = 0; m < alarmCodes.Length; m++)
 							{
 								if (alarmCodes[m] != AlarmCodeType.None)
 								{
-									list5.Add(param.desenable[m]);
-									list6.Add(source.ElementAt(m));
+									list5.Add(list4[m]);
+									list6.Add(list3[m]);
 								}
 							}
 							list4 = list5;
@@ -532,14 +532,16 @@ namespace DriverLib.Engine
 							break;
 						case 3:
 						{
-							// In mode 3 the start value is array3[0] even if channel 0 itself
-							// failed detection.
+							// In mode 3 the start value array3[0] is replaced by the first
+							// succeeded channel when channel 0 itself failed detection.
 							float num6 = array3[0];
+							bool flag6 = list4.Contains(param.desenable[0]);
 							for (int num7 = 1; num7 < param.desenable.Length; num7++)
 							{
-								if (!list4.Contains(param.desenable[num7]) && num6 < array3[num7])
+								if (!list4.Contains(param.desenable[num7]) && (flag6 || num6 < array3[num7]))
 								{
 									num6 = array3[num7];
+									flag6 = false;
 								}
 							}
 							for (int num8 = 0; num8 < param.desenable.Length; num8++)
@@ -619,7 +621,7 @@ namespace DriverLib.Engine
 					{
 						if (param.searchenable)
 						{
-							// prefresh is true only when a retry succeeded. All channels then
+							// prefresh is true when detection or a retry succeeded. All channels then
 							// aspirate and dispense together with liquid following.
 							if (prefresh)
 							{
