@@ -410,12 +410,13 @@ namespace DriverLib.Engine
 
                     if (moveInParallel)
                     {
+                        int pickIndex = i;
                         pickTask = new Task<HxResult>(() =>
                         {
                             HxResult pickResult = new HxResult() { Result = ResultType.Fail };
-                            string tipName = arm.TipsZ[param.TipsIndexs[i] - 1];
+                            string tipName = arm.TipsZ[param.TipsIndexs[pickIndex] - 1];
                             SetCurrentMoveTipNames(new string[] { tipName }, true);
-                            if (!_tipsComp.MoveAbsZ(tipName, param.DeliveryWellZ[i] - approachOffset, 100))
+                            if (!_tipsComp.MoveAbsZ(tipName, param.DeliveryWellZ[pickIndex] - approachOffset, 100))
                             {
                                 result.AlarmInfo = Resources.TipZMoveFail;
                                 return pickResult;
