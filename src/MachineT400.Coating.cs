@@ -407,7 +407,7 @@ namespace DriverLib.Engine
 
                     //下降Z轴
                     SetCurrentMoveTipNames(tipNames, true);
-                    isSuccess = _tipsComp.MoveAbsZ(tipNames, Enumerable.ToArray(param.SpeedList.Select(j => j)), 100);
+                    isSuccess = _tipsComp.MoveAbsZ(tipNames, param.SpeedList.Select(top => param.SpeedList[0] + (top - param.SpeedList[0]) * 0.35f).ToArray(), 100);
                     if (!isSuccess)
                     {
                         result.AlarmInfo = language.StrTipMoveAbsZFail;
