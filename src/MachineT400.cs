@@ -939,7 +939,7 @@ namespace DriverLib.Engine
                                     float volume;
                                     if (times == 0 && paramInput.HasExcessVolume)
                                         volume = paramInput.AspVolumes[i] + paramInput.ExcessVolume;
-                                    else if (i == paramInput.AspirateTimes - 1 && paramInput.HasReturnVolume)
+                                    else if (times == paramInput.AspirateTimes - 1 && paramInput.HasReturnVolume)
                                         volume = paramInput.AspVolumes[i] + paramInput.ReturnVolume;
                                     else
                                         volume = paramInput.AspVolumes[i];
@@ -1283,7 +1283,7 @@ namespace DriverLib.Engine
                                     else if (paramInput.MixAspZMode == 2)
                                         mixAspZs = bottomTipZs.Select(x => x - paramInput.MixAspZOffset).ToArray();
                                     else
-                                        mixAspZs = detectedZs.Select(x => x + paramInput.MixAspZOffset).ToArray();
+                                        mixAspZs = (detectedZs ?? paramInput.SucceedSurfaceZs).Select(x => x + paramInput.MixAspZOffset).ToArray();
 
                                     SetCurrentMoveTipNames(tipNames, true);
                                     checkResult = _tipsComp.MoveAbsZ(tipNames, mixAspZs, 100);
@@ -1331,6 +1331,8 @@ namespace DriverLib.Engine
                                         mixDispZs = surfaceTipZs.Select(x => x + paramInput.MixDispZOffset).ToArray();
                                     else if (paramInput.MixDispZMode == 2)
                                         mixDispZs = bottomTipZs.Select(x => x - paramInput.MixDispZOffset).ToArray();
+                                    else if (detectedZs == null)
+                                        mixDispZs = paramInput.SucceedSurfaceZs.Select(x => x + paramInput.MixDispZOffset).ToArray();
                                     else
                                         mixDispZs = !detectSuccess ? detectedZs : detectedZs.Select(x => x + paramInput.MixDispZOffset).ToArray();
 
@@ -1564,8 +1566,22 @@ namespace DriverLib.Engine
                                 }
                                 else if (paramInput.DetectFailStrategy == 2 || paramInput.DetectFailStrategy == 5)
                                 {
+                                    float[] passVolumes = aspVolumes.ToArray();
+                                    if (paramInput.IsMultiAspirate)
+                                    {
+                                        passVolumes = paramInput.AspVolumes;
+                                        if (a == 0 && paramInput.HasExcessVolume)
+                                        {
+                                            passVolumes = passVolumes.Select(x => x + paramInput.ExcessVolume).ToArray();
+                                        }
+                                        if (a == aspTimes - 1 && paramInput.HasReturnVolume)
+                                        {
+                                            passVolumes = passVolumes.Select(x => x + paramInput.ReturnVolume).ToArray();
+                                        }
+                                    }
+
                                     SetCurrentMoveAxisNames(aspTipNames, true);
-                                    checkResult = _tipsComp.Aspirate(ref alarmCodes, aspTipNames, aspVolumes.ToArray(), paramInput.IsSOPAL, paramInput.IsFollow, paramInput.FollowDepth, paramInput.CrossArea, false, true);
+                                    checkResult = _tipsComp.Aspirate(ref alarmCodes, aspTipNames, passVolumes, paramInput.IsSOPAL, paramInput.IsFollow, paramInput.FollowDepth, paramInput.CrossArea, false, true);
                                     if (!checkResult)
                                     {
                                         result.AlarmInfo = "Aspirate failed.";
