@@ -97,6 +97,7 @@ namespace DriverLib.Engine
 			{
 				if (cancellation != null)
 				{
+					cancellation.Cancel();
 					cancellation.Dispose();
 				}
 
@@ -239,6 +240,7 @@ namespace DriverLib.Engine
 			{
 				if (cancellation != null)
 				{
+					cancellation.Cancel();
 					cancellation.Dispose();
 				}
 
@@ -369,6 +371,7 @@ namespace DriverLib.Engine
 			{
 				if (cancellation != null)
 				{
+					cancellation.Cancel();
 					cancellation.Dispose();
 				}
 
