@@ -433,8 +433,8 @@ namespace DriverLib.Engine
                 ActIf actIfRecordData = new ActIf(() => { return dspmParam.doFunctionTest; }, recordScanResultInfo);
                 actionList.Add(actIfRecordData);
 
-                // sacnai.sr is filled only inside recordScanResultInfo. This step reads its
-                // fields, so it depends on that sequence having stored a decoded record.
+                // sacnai.sr is filled only inside recordScanResultInfo. This step copies its
+                // fields only when that sequence has stored a decoded record.
                 var combineCodeSucc = new ActProcess(() =>
                 {
                     if (dcr == null)
@@ -464,11 +464,14 @@ namespace DriverLib.Engine
                     dcr.UpdateTime = DateTime.Now;
                     dcr.ScanRetDist = msretdist;
                    
-                    dcr.BoxSN = sacnai.sr.BoxSN;
-                    dcr.ProductSN = sacnai.sr.ProductSN;
-                    dcr.TipType = sacnai.sr.TipType;
-                    dcr.TipSN = sacnai.sr.TipSN;
-                    dcr.Check = sacnai.sr.Check;
+                    if (sacnai.sr != null)
+                    {
+                        dcr.BoxSN = sacnai.sr.BoxSN;
+                        dcr.ProductSN = sacnai.sr.ProductSN;
+                        dcr.TipType = sacnai.sr.TipType;
+                        dcr.TipSN = sacnai.sr.TipSN;
+                        dcr.Check = sacnai.sr.Check;
+                    }
                     dcr.Code = sacnai.code;
 
                     // This is the only place where the record is saved. The other steps change dcr
@@ -872,11 +875,14 @@ namespace DriverLib.Engine
                     dcr.UpdateTime = DateTime.Now;
                     dcr.ScanRetDist = msretdist;
                    
-                    dcr.BoxSN = sacnai.sr.BoxSN;
-                    dcr.ProductSN = sacnai.sr.ProductSN;
-                    dcr.TipType = sacnai.sr.TipType;
-                    dcr.TipSN = sacnai.sr.TipSN;
-                    dcr.Check = sacnai.sr.Check;
+                    if (sacnai.sr != null)
+                    {
+                        dcr.BoxSN = sacnai.sr.BoxSN;
+                        dcr.ProductSN = sacnai.sr.ProductSN;
+                        dcr.TipType = sacnai.sr.TipType;
+                        dcr.TipSN = sacnai.sr.TipSN;
+                        dcr.Check = sacnai.sr.Check;
+                    }
                     dcr.Code = sacnai.code;
 
                     DataRWDalDrive.DalDrivers.DensityCheckDal.Instance.SaveOrUpdate(dcr);
