@@ -404,16 +404,18 @@ namespace DriverLib.Engine
             }
             finally
             {
-                // Cancellation source and watcher task are disposed on every exit; a task still
-                // running can throw on Dispose, so that is swallowed.
-                arg.cts.Dispose();
+                // The watcher is cancelled and awaited, then it and the cancellation source are
+                // disposed on every exit; a cancelled task can throw on Wait, so that is swallowed.
+                arg.cts.Cancel();
                 try
                 {
+                    task?.Wait();
                     task?.Dispose(); ;
                 }
                 catch (Exception)
                 {
                 }
+                arg.cts.Dispose();
                 // Only the first call counts as the first run, whether it succeeds or not.
                 isFirstRun = false;
                 // isHome turns true only on full success, which unlocks the homing-dependent
