@@ -49,9 +49,9 @@ namespace DriverLib.Engine
                 Interrupt(3, true, 30d);
                 string[] AxNames = new string[0];
                 _axesComp.ReleaseHomeMove();
-                // Only positions 0 and 1 take this branch. Every position from 2 up runs the full
+                // Only positions 1 and 2 take this branch. Every position from 3 up runs the full
                 // arm C sequence with tip drop and gripper reset.
-                if (armId < 2)//行程A、B自行
+                if (armId < 3)//行程A、B自行
                 {
                     if (!_tipsComp.HomeZ(AxNames = _tipsComp.GetAxisNames(axis)))
                     {
