@@ -726,7 +726,7 @@ namespace DriverLib.Engine
                                 // mixHeight is how far the surface rises or falls for BaseVol. For
                                 // example, BaseVol 100 and ratio 5 give 20.
                                 var mixHeight = param.BaseVol / param.TubeZDeltaRatio;
-                                var followZs = param.TubeZs.Select(z => z + mixHeight).ToArray();
+                                var followZs = Orginal_TubeZs.Select(z => z + mixHeight).ToArray();
                                 _tipsComp.CheckSafeMoveZ(tipNames, followZs, ref safeTipMove, ref unsafeTips, ref safeAxisTipMove, ref safeZs);
                                 if (safeTipMove)
                                 {
@@ -945,6 +945,11 @@ namespace DriverLib.Engine
                                         // the failed channels are set 22 above the highest passing
                                         // follow Z. Orginal_TubeZs is updated so later cycles use
                                         // that height.
+                                        if (passedFollowZs.Length == 0)
+                                        {
+                                            rt.AlarmInfo = LogNet.GetLocStr("Tip safe") + "," + LogNet.GetLocStr("Param") + "check";
+                                            return rt;
+                                        }
                                         float liftedZ = passedFollowZs.Max() - 22f;
                                         failedZs = Enumerable.Repeat(liftedZ, squeezeNames.Count).ToArray();
                                         for (int index = 0; index < param.RowCols.Length; index++)
@@ -1073,7 +1078,7 @@ namespace DriverLib.Engine
                                 else if (param.TipIterationByX == 2)
                                     aspirateZs = topZs.Select(z => z - param.PostOffsetVol).ToArray();
                                 else
-                                    aspirateZs = !liquidDetected ? Orginal_TubeZs : Orginal_TubeZs.Select(z => z + param.PostOffsetVol).ToArray();
+                                    aspirateZs = !liquidDetected ? (Orginal_TubeZs ?? param.TubesZ) : Orginal_TubeZs.Select(z => z + param.PostOffsetVol).ToArray();
 
                                 _tipsComp.CheckSafeMoveZ(tipNames, aspirateZs, ref safeTipMove, ref unsafeTips, ref safeAxisTipMove, ref safeZs);
 
@@ -1140,7 +1145,7 @@ namespace DriverLib.Engine
                                 else if (param.TipIterationByY == 2)
                                     dispenseZs = topZs.Select(z => z - param.PostOffsetKvs).ToArray();
                                 else
-                                    dispenseZs = !liquidDetected ? Orginal_TubeZs : Orginal_TubeZs.Select(z => z + param.PostOffsetKvs).ToArray();
+                                    dispenseZs = !liquidDetected ? (Orginal_TubeZs ?? param.TubesZ) : Orginal_TubeZs.Select(z => z + param.PostOffsetKvs).ToArray();
 
                                 _tipsComp.CheckSafeMoveZ(tipNames, dispenseZs, ref safeTipMove, ref unsafeTips, ref safeAxisTipMove, ref safeZs);
 
