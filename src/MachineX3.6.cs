@@ -147,6 +147,11 @@ namespace DriverLib.Engine
                 {
                     this.SetCurrentMoveTipNames(Xset.TipNames, true);
                     detectResult2 = _tipsComp.MoveAbsZ(Xset.TipNames, Enumerable.Repeat(0F, Xset.TipNames.Length).ToArray(), 100);
+                    if (!detectResult2)
+                    {
+                        result.AlarmInfo = hx000050;
+                        return result;
+                    }
                     if (!this.CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
