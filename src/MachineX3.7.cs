@@ -150,6 +150,11 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveTipNames(gripper.TipNames, true);
                     hasObj = _tipsComp.MoveAbsZ(gripper.TipNames, Enumerable.Repeat(0f, gripper.TipNames.Length).ToArray(), 100);
+                    if (hasObj == false)
+                    {
+                        result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
+                        return result;
+                    }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 }
