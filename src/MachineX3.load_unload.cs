@@ -146,9 +146,9 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
-                // First() throws when no gripper is usable. The catch block turns that into the
-                // alarm text.
-                var gripper = _grippersComp.Axes.First(p => p.Usable);
+                // First() throws when the arm's gripper axis is not found. The catch block turns
+                // that into the alarm text.
+                var gripper = _grippersComp.Axes.First(p => p.Name == axisSet.GripperAxisName);
 
                 var gripperPos = gripper.GetPositionWithDirection();
                 var armPos = _axesComp.Axes.First(p => p.Name == axisSet.AxisZName).GetPositionWithDirection();
@@ -199,6 +199,7 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
 
+                    gripperPos = gripper.GetPositionWithDirection();
                     // The gripper must be within 0.1 of its working position, GripperZOnWork.
                     if (Math.Abs(gripperPos - gripperInfo.GripperZOnWork) > 0.1)                    //Z0判断
                     {
