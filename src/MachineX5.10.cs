@@ -294,8 +294,8 @@ namespace DriverLib.Engine
                     // 2 and a mapped Z of 48, a TipMaxLength of 10 gives 38 before TailUpDeltaZ is
                     // added.
                     p1[0] = new Point3D(0, 0, localCultureDishDistance - dist.DistanceOffset, 0);
-                    p2[0] = (Point3D)_tipsComp.GetTipInfoFromPos(param.TipNames[0], p1[0], param.DishSeparation);
-                    param.SampleBottlePosZ[0] = p2[0].Z - param.TipMaxLength;
+                    var dishTipPos = (Point3D)_tipsComp.GetTipInfoFromPos(param.TipNames[0], p1[0], param.DishSeparation);
+                    param.SampleBottlePosZ[0] = dishTipPos.Z - param.TipMaxLength;
 
                     for (int i = 1; i < param.TipCount; i++)
                         param.SampleBottlePosZ[i] = param.SampleBottlePosZ[0];
@@ -472,10 +472,11 @@ namespace DriverLib.Engine
 
                     if (isAllTipsFinished)
                     {
-                        // The lambda captures the loop variable i. The task is started at once and
-                        // is always awaited before i changes, either in the next iteration or
-                        // after the loop.
-                        rtnResult2Worker = new Task<HxResult>(() => { return MoveZToP0(axis, i, moveWill_Z); });
+                        // The lambda captures a copy of the loop index, so later changes to i do
+                        // not affect it. The task is started at once and is awaited either in the
+                        // next iteration or after the loop.
+                        int workerIndex = i;
+                        rtnResult2Worker = new Task<HxResult>(() => { return MoveZToP0(axis, workerIndex, moveWill_Z); });
                         rtnResult2Worker.Start();
                         // The head start shrinks as GlobalSpeed rises. For example, a
                         // MultiChoiceMoveXYDealy of 600 at GlobalSpeed 50 waits 1200 ms; if the
