@@ -132,6 +132,11 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveTipNames(axisX.TipZNames);
                     hasObjectInGrippers = this._tipsComp.MoveAbsZ(axisX.TipZNames, Enumerable.Repeat(0f, axisX.TipZNames.Length).ToArray(), 100);
+                    if (!hasObjectInGrippers)
+                    {
+                        result.AlarmInfo = Lang.Resources.Localization.TipsCloseFail;
+                        return result;
+                    }
 
                     if (!CheckAndResponseInterruptSignal(result,out result))
                         return result;
