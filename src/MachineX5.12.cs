@@ -179,6 +179,11 @@ namespace DriverLib.Engine
                     SetCurrentMoveTipNames(transportAxis.TipZNames, true);
                     isObjInHand = this._tipsComp.MoveAbsZ(transportAxis.TipZNames,
                                                     Enumerable.Repeat(0F, transportAxis.TipZNames.Length).ToArray(), 100);
+                    if (!isObjInHand)
+                    {
+                        result.AlarmInfo = "Move tips Z to zero is failed.";
+                        return result;
+                    }
                     if (!CheckAndResponseInterruptSignal(result, out result))
                         return result;
                 }
