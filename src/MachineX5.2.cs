@@ -217,6 +217,8 @@ namespace DriverLib.Engine
                 }
 
                 // 判断抽屉
+                this.globalCultureDishDistance = 0;
+                this.localCultureDishDistance = 0;
                 if (param.isCanDowning)
                 {
                     // Both distances are reset on every call. Without a drawer, the height
@@ -243,7 +245,7 @@ namespace DriverLib.Engine
 
                     // The start Z is the dish distance minus the live measurement. For example, 50
                     // - 30 gives 20.
-                    startTipPos = new DriverLibrary.Point3D(0f, 0f, this.localCultureDishDistance - (float)hxDistaneMeasure.GetDistance(), 0f);
+                    startTipPos = new DriverLibrary.Point3D(param.PositionX, param.PositionY, this.localCultureDishDistance - (float)hxDistaneMeasure.GetDistance(), 0f);
                     selectTipPoss = param.tipsPosarr.Select(index => this._tipsComp.tips.GetPoint(index, startTipPos)).ToArray();
                     // Local and global are equal here, so this added term is 0 and each Z is the
                     // tip's point Z.
@@ -271,7 +273,7 @@ namespace DriverLib.Engine
                     if (Math.Abs(separation[i] - currentSeparation[i]) > 0.1) { hasChange = true; break; }
                 }
                 #region Y轴移动
-                if (Math.Abs(firstTipYPosition - selectTipPoss[0].x) > 0.1 || hasChange)
+                if (Math.Abs(firstTipYPosition - selectTipPoss[0].y) > 0.1 || hasChange)
                 {
                     SetCurrentMoveTipNames(axisSet.TipYAxes, true);
                     if (!this._tipsComp.MoveAbsEx(selectTipPoss[0].y, separation, 100))
