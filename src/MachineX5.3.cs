@@ -436,7 +436,7 @@ namespace DriverLib.Engine
                         }
                         // 创建 Point 对象
                         checkPoint = new Point3D(0, 0, -o.Zoffset, 0);
-                        ppp = param.TipsLocation.Select(t => new Point3D(ObjectInCCD_OriginOffsetABS_X[t - param.TipsLocation[0]].X, ObjectInCCD_OriginOffsetABS_X[t - param.TipsLocation[0]].Y,
+                        ppp = param.TipsLocation.Select((t, idx) => new Point3D(ObjectInCCD_OriginOffsetABS_X[idx].X, ObjectInCCD_OriginOffsetABS_X[idx].Y,
                         checkPoint.Z, 0)).ToArray();
 
                         for (int tkk = 0; tkk < ppp.Length; tkk++)
@@ -684,7 +684,7 @@ namespace DriverLib.Engine
                             SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
 
                             canActive = _axesComp.MoveAbsZ(axisSet.XAxisName,
-                            param.X0, coatingms, true, 60);
+                            p1.X, coatingms, true, 60);
 
                             if (!canActive)
                             {

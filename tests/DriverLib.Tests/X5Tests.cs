@@ -218,7 +218,8 @@ namespace DriverLib.Tests
             Assert.Equal("FSpeedError", machine.Coating(param).AlarmInfo);
             param.F_Speed = 5;
             Assert.Equal(ResultType.Success, machine.Coating(param).Result);
-            Assert.Equal(200f, Stand.Axis("AX0:1").Position);
+            // The arm ends at the last corner of the path (shape 2: X 200 - 7.5).
+            Assert.Equal(192.5f, Stand.Axis("AX0:1").Position);
             Assert.Equal(0f, tips.FindAxis("1").Position);
         }
 
