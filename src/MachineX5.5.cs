@@ -181,9 +181,9 @@ namespace DriverLib.Engine
                     result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.Argument_Detect_Back_Transfer.ToString());
                     return result;
                 }
-                // Follow mixing requires detection, because follow mixing works relative to the
-                // detected surface.
-                if (!param.AirDetReTry && param.IsMixFollow)
+                // Follow mixing and liquid-relative mix positions require detection, because both
+                // work relative to the detected surface.
+                if (!param.AirDetReTry && (param.IsMixFollow || param.IsMix && param.MixVolume > 0 && param.MixTimes > 0 && (param.MixAspiratePositionTypes.Take(param.MixStepCount).Any(t => t == 0) || param.MixDispensePositionTypes.Take(param.MixStepCount).Any(t => t == 0))))
                 {
                     result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.Argument_Detect_With_No_Cycle.ToString());
                     return result;
@@ -845,10 +845,9 @@ namespace DriverLib.Engine
                         // failIndexes order. The non-follow mix moves the failed tips to these
                         // heights.
                         List<float> failLevelList = new List<float>();
-                        for (int i = 0; i < param.GroupIndex.Length; i++)
+                        foreach (int failIndex in failIndexes)
                         {
-                            if (failIndexes.Contains(param.GroupIndex[i]))
-                                failLevelList.Add(liquidLevels[i]);
+                            failLevelList.Add(liquidLevels[Array.IndexOf(param.GroupIndex, failIndex)]);
                         }
                         failLevels = failLevelList.ToArray();
                     }
