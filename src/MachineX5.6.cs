@@ -102,6 +102,11 @@ namespace DriverLib.Engine
                     //吸嘴Z轴抬到抗碰位置
                     SetCurrentMoveTipNames(workAxesAllName.TipsZ, true);
                     success = _tipsComp.MoveAbsZ(workAxesAllName.TipsZ, Enumerable.Repeat(0f, workAxesAllName.TipsZ.Length).ToArray(), 100);
+                    if (!success)
+                    {
+                        result.AlarmInfo = Lang.MachineBase_TipsZResetError;
+                        return result;
+                    }
                     if (!CheckAndResponseInterruptSignal(result, out result))
                         return result;
                 }
