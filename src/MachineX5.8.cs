@@ -90,7 +90,7 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                if (clientParam.Separations.Any(z => z > _tipsComp.SystemMaxZ))
+                if (clientParam.TargetZs.Any(z => z > _tipsComp.SystemMaxZ))
                 {
                     result.AlarmInfo = string.Format(SD_Str.TargetZs_MustSmallerThan, _tipsComp.SystemMaxZ);
                     return result;
