@@ -173,7 +173,7 @@ namespace DriverLib.Engine
                 var targetLimit = new Point3D(param.TipPosX, param.TipPosY, param.LimitZ, 0f);
                 var packLimitTip = param.TipsNO.Select(i => new Point3D(targetLimit.X, targetLimit.Y, targetLimit.Z, targetLimit.W)).ToArray();
                 var packLimitZ = packLimitTip.Select(x => x.Z).ToArray();
-                float[] liquidLevels = null;
+                float[] liquidLevels = param.LiquidLevel;
                 HXTip tip = (HXTip)_tipsComp.GetValue(axes.TipsAll[param.TipsNO[0] - 1]);
                 // Volume and PreAspVol are added and compared directly with TipLength of the first
                 // channel's tip; other channels are not checked.
@@ -613,7 +613,7 @@ namespace DriverLib.Engine
                         }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         ok = _tipsComp.HomeMove(tipNames);
-                        if (!warnAlarm && (param.ErrorHandling == 1 || param.ErrorHandling == 2 || (param.ErrorHandling == 4 && okChannelIndex.Count > 0) || param.ErrorHandling == 5))
+                        if (warnAlarm || param.ErrorHandling == 1 || param.ErrorHandling == 2 || (param.ErrorHandling == 4 && okChannelIndex.Count > 0) || param.ErrorHandling == 5)
                         {
                             SetCurrentMoveTipNames(tipNames, true);
                             ok = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.DetectStartZ, tipNames.Count()).ToArray(), 100);
@@ -775,10 +775,10 @@ namespace DriverLib.Engine
                                 // Following with all channels detected moves to the aspirate spot,
                                 // aspirates with following, moves to the dispense spot and
                                 // dispenses. X/Y move again only when the positions differ, or on
-                                // the first step.
+                                // the first cycle of a step.
                                 if (warnAlarm)
                                 {
-                                    if (param.AspXPercent[step] != param.DispXPercent[step] || step == 0)
+                                    if (param.AspXPercent[step] != param.DispXPercent[step] || cycle == 0)
                                     {
                                         SetCurrentMoveAxisNames(new string[] { axes.XAxis }, true);
                                         ok = _axesComp.MoveAbsAsync(axes.XAxis, param.TipPosX + param.PreConfig / 2f * param.AspXPercent[step] * 0.01f, 30);
@@ -790,7 +790,7 @@ namespace DriverLib.Engine
                                         }
                                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                                     }
-                                    if (param.AspYPercent[step] != param.DispYPercent[step] || step == 0)
+                                    if (param.AspYPercent[step] != param.DispYPercent[step] || cycle == 0)
                                     {
                                         SetCurrentMoveTipNames(axes.TipYAxisAll, true);
                                         ok = _tipsComp.MoveAbsY(packCurrentTip[0].W + param.PreConfig / 2f * param.AspYPercent[step] * 0.01f, tipSpacing, 30);
@@ -801,7 +801,7 @@ namespace DriverLib.Engine
                                         }
                                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                                     }
-                                    if (param.AspXPercent[step] != param.DispXPercent[step] || step == 0)
+                                    if (param.AspXPercent[step] != param.DispXPercent[step] || cycle == 0)
                                     {
                                         if (!_axesComp.IsMoveStop(new HXAxis[] { (HXAxis)_axesComp.GetValue(axes.XAxis) }, ref moveTimeout, 60, 0, true) || moveTimeout)
                                         {
@@ -868,7 +868,7 @@ namespace DriverLib.Engine
                                 }
                                 else
                                 {
-                                    if (param.AspXPercent[step] != param.DispXPercent[step] || step == 0)
+                                    if (param.AspXPercent[step] != param.DispXPercent[step] || cycle == 0)
                                     {
                                         SetCurrentMoveAxisNames(new string[] { axes.XAxis }, true);
                                         ok = _axesComp.MoveAbsAsync(axes.XAxis, param.TipPosX + param.PreConfig / 2f * param.AspXPercent[step] * 0.01f, 30);
@@ -880,7 +880,7 @@ namespace DriverLib.Engine
                                         }
                                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                                     }
-                                    if (param.AspYPercent[step] != param.DispYPercent[step] || step == 0)
+                                    if (param.AspYPercent[step] != param.DispYPercent[step] || cycle == 0)
                                     {
                                         SetCurrentMoveTipNames(axes.TipYAxisAll, true);
                                         ok = _tipsComp.MoveAbsY(packCurrentTip[0].W + param.PreConfig / 2f * param.AspYPercent[step] * 0.01f, tipSpacing, 30);
@@ -891,7 +891,7 @@ namespace DriverLib.Engine
                                         }
                                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                                     }
-                                    if (param.AspXPercent[step] != param.DispXPercent[step] || step == 0)
+                                    if (param.AspXPercent[step] != param.DispXPercent[step] || cycle == 0)
                                     {
                                         if (!_axesComp.IsMoveStop(new HXAxis[] { (HXAxis)_axesComp.GetValue(axes.XAxis) }, ref moveTimeout, 60, 0, true) || moveTimeout)
                                         {
