@@ -184,6 +184,11 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveTipNames(gripperAxisSet.TipNames, true);
                     isOper = _tipsComp.MoveAbsZ(gripperAxisSet.TipNames, Enumerable.Repeat(0.0f, gripperAxisSet.TipNames.Length).ToArray(), 100);
+                    if (!isOper)
+                    {
+                        result.AlarmInfo = GetLanguageInfo("TipMoveError");
+                        return result;
+                    }
                     if (!CheckAndResponseInterruptSignal(result, out result))
                         return result;
                 }
