@@ -147,6 +147,11 @@ namespace DriverLib.Engine
 
                     result2 = _tipsComp.MoveAbsZ(_tipsComp.GetTipNames(axisDrive),
                         Enumerable.Repeat((float)0, _tipsComp.GetTipNames(axisDrive).Length).ToArray(), 100);
+                    if (!result2)
+                    {
+                        result.AlarmInfo = Properties.Resources.Machine_X6_Down;
+                        return result;
+                    }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
@@ -193,7 +198,7 @@ namespace DriverLib.Engine
 
                     //得到里面物料的最大厚度(这里的最大厚度 认为是需要上抬尖的一个极限值)
                     float maxHeight = (IsReverseY ? param.Posy < gripper.ReferenceY1 : param.Posy > gripper.ReferenceY1) ? 0 : tipZAxes.EncUnitsPerUser - 20;
-                    float y2Now = (float)_axesComp.Axes.First(x => x.AxisType == AxisType.DRIVE_Y);
+                    float y2Now = (float)_axesComp.Axes.First(x => x.AxisType == AxisType.DRIVE_X);
 
                     // Retreat to SafePosx only when the axis is beyond it by more than 0.01. When
                     // it is already at or before the safe position, no move is made.
@@ -345,7 +350,7 @@ namespace DriverLib.Engine
                     HXAxis yAxis = _axesComp.Axes.First(x => x.AxisType == AxisType.DRIVE_Y);
 
                     float maxHeight = (IsReverseY ? (float)yAxis < gripper.ReferenceY1 : (float)yAxis > gripper.ReferenceY1) ? 0 : zAxis.EncUnitsPerUser - 20;
-                    float y2Now = (float)_axesComp.Axes.First(x => x.AxisType == AxisType.DRIVE_Y);
+                    float y2Now = (float)_axesComp.Axes.First(x => x.AxisType == AxisType.DRIVE_X);
                     if (y2Now > param.SafePosx && Math.Abs(y2Now - param.SafePosx) > 0.01)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
@@ -490,7 +495,7 @@ namespace DriverLib.Engine
                         ? ((float)yAxis < gripper.ReferenceY1) ^ (param.Posy < gripper.ReferenceY1)
                         : ((float)yAxis > gripper.ReferenceY1) ^ (param.Posy > gripper.ReferenceY1);
 
-                    float nowY = (float)_axesComp.Axes.First(x => x.AxisType == AxisType.DRIVE_Y);
+                    float nowY = (float)_axesComp.Axes.First(x => x.AxisType == AxisType.DRIVE_X);
                     if (nowY > param.SafePosx && Math.Abs(nowY - param.SafePosx) > 0.01)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
