@@ -192,6 +192,7 @@ namespace DriverLib.Engine
                         }
                         if (!CheckAndResponseInterruptSignal(tm, out tm)) return tm;
                     }
+                    grLZero = aFinger.ownAxis.GetPosMmM();
                     if (Math.Abs(grLZero - gripper.OpenPos) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new[] { tAxis.FingerAxisName }, true);
