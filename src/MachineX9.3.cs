@@ -358,12 +358,12 @@ namespace DriverLib.Engine
                     // Each tip is mapped at the origin, lowered by the sensor's objective Z
                     // offset. This gives a per-tip Z correction for the focus height.
                     moundPoint = new Point3D(0.0f, 0.0f, -micro.ObjectiveOffsetsZ, 0);
-                    pointArray = data.Plates.Select(id => _tipsComp.Point3D2TipPosXYZ(id, moundPoint, data.MoundSpreadDistance, false)).ToArray();
-                    for (int i = 0; i < pointArray.Length; i++)
+                    Point3D[] focusArray = data.Plates.Select(id => _tipsComp.Point3D2TipPosXYZ(id, moundPoint, data.MoundSpreadDistance, false)).ToArray();
+                    for (int i = 0; i < focusArray.Length; i++)
                     {
                         // For example, focus 20, mapped tip Z 5 and PlateTopZ 11 give 20 + 5 - 11
                         // = 14.
-                        data.PipettingZs[i] = zFocs[i] + pointArray[i].Z - data.PlateTopZ;
+                        data.PipettingZs[i] = zFocs[i] + focusArray[i].Z - data.PlateTopZ;
                     }
                     LogGlobalClass.Instance?.Trace(GetProductPipettingZs() + JsonConvert.SerializeObject(data.PipettingZs));
                 }
@@ -558,9 +558,9 @@ namespace DriverLib.Engine
                             pos = _tipsComp.Point3D2TipPosXYZ(data.Plates[0], p3D, data.MoundSpreadDistance, false);
 
                             SetCurrentMoveAxisNames(new String[] { armAxes.XAxisName }, true);
-                            // Each step re-sends the arm X to the start X at the slow speed and
+                            // Each step sends the arm X to the point's X at the slow speed and
                             // then re-spreads the tips at the point's mapped Y.
-                            ret = _axesComp.MoveAbsZ(armAxes.XAxisName, data.MoundXFirstX, zSpeed1, true, 60);
+                            ret = _axesComp.MoveAbsZ(armAxes.XAxisName, point2.X, zSpeed1, true, 60);
                             if (!ret)
                             {
                                 result.AlarmInfo = Convert.ToString(GetMovError());
