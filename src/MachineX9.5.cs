@@ -558,7 +558,7 @@ namespace DriverLib.Engine {
                                 return res;
                             }
                             if (!CheckAndResponseInterruptSignal(res, out res)) return res;
-                            sopaEn = result = this._tipsComp.SOPALiqDet(ref channelErrors, names, param.ZMoveSpeed, param.LiquidDetectSensitivity, Enumerable.Repeat(param.LiquidDetectStartZ, names.Count()).ToArray(), Enumerable.Repeat(param.LiquidDetectLimitZ, names.Count()).ToArray(), checkVolumes.Max() < 500f, largeVolume ? 500 : 200, param.LiquidDetectMode, largeVolume, null);
+                            sopaEn = result = this._tipsComp.SOPALiqDet(ref channelErrors, failTipNames, param.ZMoveSpeed, param.LiquidDetectSensitivity, Enumerable.Repeat(param.LiquidDetectStartZ, failTipNames.Count()).ToArray(), Enumerable.Repeat(param.LiquidDetectLimitZ, failTipNames.Count()).ToArray(), checkVolumes.Max() < 500f, largeVolume ? 500 : 200, param.LiquidDetectMode, largeVolume, null);
                             // A fully successful retry clears the failure lists and the detection
                             // alarm, so every tip counts as OK.
                             if (result)
@@ -658,7 +658,7 @@ namespace DriverLib.Engine {
                     {
                         sopaEn = false;
                         failTipNos.AddRange(conflictTipNos);
-                        failTipNos.Sort();
+                        failTipNos = param.Tips.Where(tipNo => failTipNos.Contains(tipNo)).ToList();
                         failTipNames = failTipNos.Select(tipNo => arm.TipNames[tipNo - 1]).ToList();
                         okTipNos = param.Tips.Except(failTipNos).ToList();
                         okTipNames = names.Except(failTipNames).ToList();
