@@ -163,9 +163,9 @@ namespace DriverLib.Engine
                 Task_Initialize = Task.Factory.StartNew(() => MachineInitialize(), cancelationToken.Token);
 
                 var robots_axes_list = axes.tip.Select(x => _axesComp.Axes.First(axis => axis.Name == x)).ToList();
-                // Only tip axes still moving (non-zero velocity) are sent to safe height. Idle
-                // axes are left where they are.
-                var robots_axes_works = robots_axes_list.FindAll(a => a.MotionState.currentVelocity != 0);
+                // Tip axes still moving (non-zero velocity) or standing below safe height are sent
+                // to safe height.
+                var robots_axes_works = robots_axes_list.FindAll(a => a.MotionState.currentVelocity != 0 || a.CurrentPosition > client_param.Safeheight);
                 var robots_axes_works_names = robots_axes_works.Select(a => a.Name);
                 if (robots_axes_works.Count() > 0)
                 {
@@ -431,10 +431,11 @@ namespace DriverLib.Engine
 
                     if (isMuilt)
                     {
+                        var checkTipName = axes.tips[client_param.TipIds[i] - 1];
                         task = new Task<HxResult>(() =>
                         {
                             var ret = new HxResult();
-                            ret.Result = _tipsComp.CheckTipMound(axes.tips[client_param.TipIds[i] - 1]) ? ResultType.Success : ResultType.Fail;
+                            ret.Result = _tipsComp.CheckTipMound(checkTipName) ? ResultType.Success : ResultType.Fail;
                             return ret;
                         });
                         task.Start();
