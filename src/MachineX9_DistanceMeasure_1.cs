@@ -110,6 +110,11 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveTipNames(axisSet.TipsZName, isWithGripperMove);
                     isOk = _tipsComp.MoveAbsZ(axisSet.TipsZName, Enumerable.Repeat(0f, axisSet.TipsZName.Length).ToArray(), 100);
+                    if (!isOk)
+                    {
+                        result.AlarmInfo = "Move Error.";
+                        return result;
+                    }
                     if (!CheckAndResponseInterruptSignal(result, out result))
                     {
                         return result;
@@ -265,8 +270,16 @@ namespace DriverLib.Engine
                         // returned in place of the measurement.
                         if (j == 0)
                         {
+                            try
+                            {
+                                gripperInitTask?.Wait();
+                            }
+                            catch (Exception)
+                            {
+                            }
                             task = new Task<HxResult>(() => InitAllGripper(cts));
                             task.Start();
+                            gripperInitTask = task;
                         }
                         // Waits MeasureDelay milliseconds after each move so the arm settles
                         // before the sensor is read.
