@@ -212,6 +212,11 @@ namespace DriverLib.Engine
                     // Tip Z axes are raised to 0 before any horizontal travel so they cannot
                     // collide while moving.
                     checkedSuccessed = _tipsComp.MoveAbsZ(linewAxis.TipZAxisNames, Enumerable.Repeat(0.0f, linewAxis.TipZAxisNames.Length).ToArray(), 100);
+                    if (!checkedSuccessed)
+                    {
+                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_21", "放吸头Z失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_21", "放吸头Z失败");
+                        return result;
+                    }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
