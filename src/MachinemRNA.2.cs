@@ -360,9 +360,9 @@ namespace DriverLib.Engine
                 IEnumerable<string> tipAxisNames = param.TipIDs.Select(id => _tipsComp.GetAxis(TipsAxes.ZAxisNames[id - 1])).Select(axis => axis.AxisName);
                 List<HXAxis> allAxes = TipsAxes.ZAxisNames.Select(name => _tipsComp.GetAxis(name)).ToList();
                 // This covers all Z axes of the arm, not only the requested ones. Any axis
-                // positioned below the value ZMax is raised to ZMax before X, Y or the gripper
-                // move.
-                List<HXAxis> zDAxes = allAxes.FindAll(a => a.AxisPosition < param.ZMax);
+                // positioned beyond the value ZMax, that is below the safe height, is raised to
+                // ZMax before X, Y or the gripper move.
+                List<HXAxis> zDAxes = allAxes.FindAll(a => a.AxisPosition > param.ZMax);
                 IEnumerable<string> zDNames = zDAxes.Select(axis => TipsAxes.TipNames[Array.IndexOf(TipsAxes.ZAxisNames, axis.AxisName)]);
                 if (zDAxes.Count > 0)
                 {
@@ -1590,10 +1590,10 @@ namespace DriverLib.Engine
                 {
                     Thread.Sleep(param.PreAspirateDelay);
                     // With multi-position off, the loop runs once, at the current XY.
-                    int positionCount = param.MultiPositionEnabled ? param.PositionCount : 1;
+                    int positionCount = param.MultiPositionEnabled && param.PositionCount > 0 ? param.PositionCount : 1;
                     for (int pos = 0; pos < positionCount; pos++)
                     {
-                        if (param.MultiPositionEnabled)
+                        if (param.MultiPositionEnabled && param.PositionCount > 0)
                         {
                             SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
                             res = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.PositionXPercents[pos] * 0.01f, 30);
@@ -1807,9 +1807,9 @@ namespace DriverLib.Engine
                                 else if (param.DetectErrorHandling == 2)
                                 {
                                     SetCurrentMoveAxisNames(moveAverageBubbleTips, true);
-                                    // Mode 2 aspirates all tips together with the full per-channel
-                                    // totals, including for channels whose level was substituted.
-                                    res = _tipsComp.Aspirate(ref tipsErr, moveAverageBubbleTips, moveVelocityList.ToArray(), param.LiquidDetectEnabled, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
+                                    // Mode 2 aspirates all tips together with this position's
+                                    // volumes, including for channels whose level was substituted.
+                                    res = _tipsComp.Aspirate(ref tipsErr, moveAverageBubbleTips, param.Volumes.Select(v => v + (pos == 0 && param.PreExcessEnabled ? param.PreExcessVolume : 0f) + (pos == positionCount - 1 && param.ConditioningEnabled ? param.ConditioningVolume : 0f)).ToArray(), param.LiquidDetectEnabled, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
                                     if (pos == positionCount - 1) Thread.Sleep(param.AspirateDelay);
                                     if (!res)
                                     {
@@ -1959,8 +1959,9 @@ namespace DriverLib.Engine
                                         result.Details = new List<string>();
                                         for (int i = 0; i < tipsErr.Length; i++)
                                         {
-                                            // On this path every entry of tipsErr is recorded as a
-                                            // failed channel, whatever its code.
+                                            // Entries with ALARM_NULL count as passed channels, the
+                                            // others are recorded as failed channels.
+                                            if (tipsErr[i] == AlarmCodeType.ALARM_NULL) { haveOk = true; continue; }
                                             int errId = Convert.ToInt32(_tipsComp.GetUseTip(warning070Tips.ElementAt(i)).Channel);
                                             string errTip = errId.ToString();
                                             result.Details.Add(ChannelLabel(errTip));
