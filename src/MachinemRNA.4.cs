@@ -226,7 +226,9 @@ namespace DriverLib.Engine
                 Point3D limitPoint = new Point3D(inParm.xPosition, inParm.yPosition, inParm.limitHeight, 0f);
                 Point3D[] limitPoints = inParm.tipIDs.Select(id => _tipsComp.CalcTipPoint(id, limitPoint, inParm.tipSpacing, true)).ToArray();
                 float[] limitHeights = limitPoints.Select(point => point.Z).ToArray();
-                float[] liquidHeights = null;
+                // Without detection the requested dispense heights stand for the liquid level, so
+                // liquid-relative mix heights are taken from them.
+                float[] liquidHeights = inParm.dispenseHeights;
 
                 // These lists gather every X and tip target the routine might visit, so range
                 // errors surface before anything moves.
@@ -649,7 +651,7 @@ namespace DriverLib.Engine
                             failedTipNames.Add(tipNames.ElementAt(i));
                         }
                         Result.AlarmInfo = useSOPDetectionNoLiquid;
-                        Result.AlarmCode = Alarms[0];
+                        Result.AlarmCode = Alarms.FirstOrDefault(x => x != AlarmCodeType.NoError);
                         Result.Details = ChannelTranslation.ChannelTransStringForm(new List<string>(failedTips.Select(x => x.ToString())));
                         Result.Details = Result.Details.OrderBy(x => x).ToList();
                         Result.AlarmCollection.Add(new AlarmSummarize()
@@ -705,13 +707,13 @@ namespace DriverLib.Engine
                             for (int j = 0; j < Alarms.Length; j++)
                             {
                                 if (Alarms[j] == AlarmCodeType.NoError) continue;
-                                failedStepTips.Add(failedTips.ElementAt(j));
-                                failedStepNames.Add(failedTipNames.ElementAt(j));
+                                failedStepTips.Add(inParm.tipIDs[j]);
+                                failedStepNames.Add(tipNames.ElementAt(j));
                             }
                             failedTips = failedStepTips;
                             failedTipNames = failedStepNames;
                             Result.AlarmInfo = useSOPDetectionNoLiquid;
-                            Result.AlarmCode = Alarms[0];
+                            Result.AlarmCode = Alarms.FirstOrDefault(x => x != AlarmCodeType.NoError);
                             Result.Details = ChannelTranslation.ChannelTransStringForm(new List<string>(failedTips.Select(x => x.ToString())));
                             Result.Details = Result.Details.OrderBy(x => x).ToList();
                             Result.AlarmCollection.Add(new AlarmSummarize()
@@ -943,7 +945,7 @@ namespace DriverLib.Engine
                     if (inParm.dispenseAll)
                         t = _tipsComp.Dispense(out Alarms, tipNames, tipNames.Select(name => _tipsComp.GetTip(name).CurrentVolume).ToArray(), inParm.liquidDetect, inParm.trackingEnabled, inParm.trackingSpeed, inParm.trackingRatio, blowOutVolumes, !inParm.multiPointDispense);
                     else
-                        t = _tipsComp.Dispense(out Alarms, tipNames, inParm.dispenseVolume.Select((volume, index) => volume + extraVolumes[index]).ToArray(), inParm.liquidDetect, inParm.trackingEnabled, inParm.trackingSpeed, inParm.trackingRatio, blowOutVolumes, false);
+                        t = _tipsComp.Dispense(out Alarms, tipNames, inParm.dispenseVolume.Select((volume, index) => (volume + extraVolumes[index]) / dispenseTimes).ToArray(), inParm.liquidDetect, inParm.trackingEnabled, inParm.trackingSpeed, inParm.trackingRatio, blowOutVolumes, false);
                     if (!t)
                     {
                         Result.AlarmInfo = DispenseFailed;
