@@ -390,6 +390,11 @@ namespace DriverLib.Engine
                     ythPosition = _grippersComp.Axes.First(t => t.Name.Contains(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4588)));
                     SetCurrentMoveAxisNamesOfGripper(new[] { Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4588) }, true);
                     isSuccess = this.LRGripperMoveTo(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4007), ythPosition.SafePosition, 100, 100, 10);
+                    if (!isSuccess)
+                    {
+                        result.AlarmInfo = string.Format("{0}.{1}", Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_8673), Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4588));
+                        return result;
+                    }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     isSuccess = _grippersComp.GrMoveHome(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4588), 60);
                     if (!isSuccess)
