@@ -241,6 +241,11 @@ namespace DriverLib.Tests
             Assert.Equal(150f, Stand.Axis("AX0:1").Position);
             // What each cycle draws it gives back.
             Assert.All(tips.Tips, t => Assert.Equal(0f, t.Volume));
+            // Heights relative to the liquid level (mode 0), without liquid detection.
+            param.ChannelType = new[] { 0 };
+            param.SnakeOrOddNumber = new[] { 0 };
+            HxResult relative = machine.Mix(param);
+            Assert.True(relative.Result == ResultType.Success, relative.AlarmInfo);
         }
 
         [Fact]
