@@ -133,6 +133,10 @@ namespace DriverLib.Tests
             Assert.True(done.Result == ResultType.Success, done.AlarmInfo);
             Assert.Equal(200f, Stand.Axis("X").Position);
             Assert.Equal(9f, Stand.Comp<DriverManager.TipsComp>("TipsMotionCard").FindAxis("P").Position);
+            // Heights relative to the tube (mode 0), without liquid detection.
+            param.mixAspiratePositionValue = param.mixDispensePositionValue = 0;
+            done = machine.Mix(param);
+            Assert.True(done.Result == ResultType.Success, done.AlarmInfo);
             param.mixvolume = 500;
             HxResult bad = machine.Mix(param);
             Assert.Equal(ResultType.Fail, bad.Result);
