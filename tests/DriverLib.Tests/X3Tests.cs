@@ -229,6 +229,12 @@ namespace DriverLib.Tests
             machine.Ph3Param = ScanParam(tipState: 6, dataId: 3);
             machine.ExcuteActions(false);
             Assert.Equal("600760T70001BOX0001PRD000001C9", DataRWDalDrive.DalDrivers.DensityCheckDal.Instance.Get(3).Code);
+            // Without the function test the success step still saves the record.
+            DataRWDalDrive.DalDrivers.DensityCheckDal.Instance.SaveOrUpdate(new DataRWDalDrive.Records.DensityCheckRecord { Id = 4 });
+            machine.Ph3Param = ScanParam(tipState: 6, dataId: 4);
+            machine.Ph3Param.doFunctionTest = false;
+            machine.ExcuteActions(true);
+            Assert.True(DataRWDalDrive.DalDrivers.DensityCheckDal.Instance.Get(4).Result);
         }
 
         [Fact]
