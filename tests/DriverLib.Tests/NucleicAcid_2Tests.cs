@@ -146,6 +146,10 @@ namespace DriverLib.Tests
                 "WellTopZ:90,WellBottomZ:130,WellMaxZ:130,ZDownSpeed:50,ZUpSpeed:50,VelocityStart:10,VelocityStop:10,Acc:10}");
             Assert.Equal(ResultType.Success, machine.Dispense(param).Result);
             Assert.Equal(40f, Tips.GetTip("tip1").Volume);
+            param.ChannelCount = 0; // left unset: the listed channels count
+            param.Volumes = new float[] { 40, 40 };
+            Assert.Equal(ResultType.Success, machine.Dispense(param).Result);
+            Assert.Equal(0f, Tips.GetTip("tip1").Volume);
         }
 
         [Fact]
