@@ -174,6 +174,9 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.Choice(param).Result);
             Assert.Equal(120f, Tips.FindAxis("tip2").Position);
             Assert.Equal(100f, Stand.Axis("X1").Position); // the arm travels to TrayAX
+            param.TrayAX = 250; // a tray further out: the tips still go down to TrayAZ
+            Assert.Equal(ResultType.Success, machine.Choice(param).Result);
+            Assert.Equal(250f, Stand.Axis("X1").Position);
             param.CheckTo = 0;
             Assert.Equal("dish1;MT30186", machine.Choice(param).AlarmInfo);
         }
