@@ -128,6 +128,11 @@ namespace DriverLib.Tests
             Assert.Equal(50f, Tips.GetTip("Z2").Volume);
             Assert.Equal(20f, Tips.FindAxis("Z1").Position);
             Assert.Equal(250f, Stand.Axis("X").Position);
+            // Mixing without LLD mixes at the dispense height (step mode 0).
+            dispense.SourceMaterialVolume = new[] { 10f, 10f };
+            dispense.IsUseMix = true; dispense.MixVolume = 10; dispense.MixTimes = 2; dispense.SpeedOfMixAspirate = 50; dispense.SpeedOfMixDispense = 50;
+            Assert.Equal(ResultType.Success, machine.Dispense(dispense).Result);
+            Assert.Equal(20f, Tips.GetTip("Z1").Volume);
         }
 
         [Fact]
