@@ -152,6 +152,11 @@ namespace DriverLib.Tests
             // A second give-back of the 40 drawn is more than the 25 the channel holds: refused, nothing given.
             Assert.Equal("TipUnderflow S1_Z", Assert.Throws<InvalidOperationException>(() => machine.DispenseM(dispense)).Message);
             Assert.Equal(25f, Tip("S1_Z").Volume);
+            // Without a volume compensation name the set distance is given back uncompensated.
+            dispense.useSetDistance = true;
+            dispense.volumeCompnentFileName = null;
+            machine.DispenseM(dispense);
+            Assert.Equal(10f, Tip("S1_Z").Volume);
             Assert.Throws<InvalidOperationException>(() => machine.AspirateM(new AspirateMParam { armId = 2, xAxisVal = 100, yAxisVal = 50, zAxisVal = 30, pAxisVal = 40 }));
             // AspirateM/DispenseM never cancel their interrupt watchers; unplug the motion card so they end here.
             typeof(MachineBase).GetField("_axesComp", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(machine, null);
