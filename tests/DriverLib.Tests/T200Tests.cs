@@ -80,6 +80,9 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.Choice(param).Result);
             Assert.Equal(302f, Stand.Axis("X").Position);
             Assert.Equal(30f, Stand.Axis("Z").Position);
+            param.OffsetX = -2;
+            Assert.Equal(ResultType.Success, machine.Choice(param).Result);
+            Assert.Equal(298f, Stand.Axis("X").Position);
         }
             [Fact]
         public void DistanceMeasurePassesAFlatPlateAndFailsASpreadOverItsEdge()
