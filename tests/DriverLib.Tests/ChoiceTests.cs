@@ -74,6 +74,13 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.Aspirate(AspirateTwo()).Result);
             Assert.Equal(new[] { 50f, 80f }, new[] { Tips.GetTip("P").Volume, Tips.GetTip("P2").Volume });
             Assert.Equal(120f, Stand.Axis("Y").Position);
+            // Channel 2 alone takes the first (its own) entry of zAxisVal and pAxisVal.
+            AspirateMParamWH second = AspirateTwo();
+            second.channelId = new[] { 2 };
+            second.zAxisVal = new[] { 90f };
+            second.pAxisVal = new[] { 10f };
+            Assert.Equal(ResultType.Success, machine.Aspirate(second).Result);
+            Assert.Equal(new[] { 50f, 90f }, new[] { Tips.GetTip("P").Volume, Tips.GetTip("P2").Volume });
         }
 
         [Fact]
