@@ -161,6 +161,16 @@ namespace DriverLib.Tests
             Tips.GetTip("P").HasTip = false;
             Assert.Equal(0, machine.ADPCheckTip(1, out one));
             Assert.False(one);
+            // On Choice the named channels are checked: channel 2 holds a tip, channel 1 none.
+            machine = SoftwareRow.Join("ASPIPETTES", "Choice");
+            Assert.Equal(ResultType.Success, machine.Initialize().Result);
+            Assert.Equal(ResultType.Success, machine.Connect().Result);
+            foreach (HXTip t in Tips.Tips) t.HasTip = false;
+            Tips.GetTip("P2").HasTip = true;
+            Assert.Equal(0, machine.ADPCheckTip(1, out one, new[] { 2 }));
+            Assert.True(one);
+            Assert.Equal(0, machine.ADPCheckTip(1, out one, new[] { 1 }));
+            Assert.False(one);
         }
 
         [Fact]
