@@ -133,6 +133,14 @@ namespace DriverLib.Tests
             Assert.Equal(60f, Stand.Axis("S").Position);
             Assert.Equal(ResultType.Success, machine.ADPAspirate(1, 120, new[] { 1, 2 }).Result);
             Assert.Equal(ResultType.Success, machine.Dispense(Dispense(95)).Result);
+            // On Choice the named channel draws: channel 2's tip takes the 20.
+            machine = SoftwareRow.Join("ASPIPETTES", "Choice");
+            Assert.Equal(ResultType.Success, machine.Initialize().Result);
+            Assert.Equal(ResultType.Success, machine.Connect().Result);
+            foreach (HXTip t in Tips.Tips) { t.HasTip = false; t.Volume = 0; }
+            Tips.GetTip("P2").HasTip = true;
+            Assert.Equal(ResultType.Success, machine.ADPAspirate(1, 20, new[] { 2 }).Result);
+            Assert.Equal(20f, Tips.GetTip("P2").Volume);
         }
 
         [Fact]
