@@ -153,10 +153,12 @@ namespace DriverLib.Tests
             param.Volumes = new[] { 100f };
             Assert.Equal("AspirateParamPrefix670", machine.Aspirate(param).AlarmInfo);
             Assert.Equal(0f, Tips.GetTip("C4").Volume);
+            Tips.FindAxis("C1").MoveTo(80); // an unused channel left low is raised to ZMax before the arm travels
             Assert.Equal(ResultType.Success, machine.Aspirate(AspirateParam()).Result);
             Assert.Equal(100f, Tips.GetTip("C4").Volume);
             Assert.Equal(150f, Tips.GetTip("C3").Volume);
             Assert.Equal(150f, Stand.Axis("X1").Position);
+            Assert.Equal(20f, Tips.FindAxis("C1").Position);
         }
 
         [Fact]
@@ -173,6 +175,30 @@ namespace DriverLib.Tests
             Assert.Equal(90f, Tips.GetTip("C3").Volume);
             Assert.Equal(20f, Tips.GetTip("C4").Volume);
             Assert.Equal(160f, Stand.Axis("X1").Position);
+            // A multi-point dispense splits the volume over its points; a mix after it, with
+            // detection off, mixes at the given heights.
+            param.dispenseVolume = new[] { 20f, 20f };
+            param.multiPointDispense = true;
+            param.multiPointCount = 2;
+            param.multiPointXPercents = new[] { 0f, 0f };
+            param.multiPointYPercents = new[] { 0, 0 };
+            param.mixEnabled = true;
+            param.mixVolume = 5f;
+            param.mixCount = 1;
+            param.mixStepCount = 1;
+            param.mixAspirateModes = new[] { 0 };
+            param.mixDispenseModes = new[] { 0 };
+            param.mixAspirateOffsets = new[] { 0f };
+            param.mixDispenseOffsets = new[] { 2f };
+            param.mixAspirateVelocity = new[] { 50f };
+            param.mixDispenseVelocity = new[] { 50f };
+            param.mixAspirateXPercents = new[] { 0f };
+            param.mixAspirateYPercents = new[] { 0f };
+            param.mixDispenseXPercents = new[] { 0f };
+            param.mixDispenseYPercents = new[] { 0f };
+            Assert.Equal(ResultType.Success, machine.Dispense(param).Result);
+            Assert.Equal(70f, Tips.GetTip("C3").Volume);
+            Assert.Equal(0f, Tips.GetTip("C4").Volume);
         }
 
         [Fact]
