@@ -279,6 +279,14 @@ namespace DriverLib.Tests
             Assert.False(Gripper.GetGripper("tg").IsHolding);
             Assert.Equal(20f, Stand.Axis("Z").Position);
             Assert.Equal(60f, Stand.Axis("CX").Position);
+            // Two full turns at pitch 2 start Z only 4 above CapZ, and the second turn goes on the way the first went.
+            machine = Start();
+            Assert.True(Gripper.FindAxis("tg").MoveTo(4));
+            Gripper.GetGripper("tg").IsHolding = true;
+            float turn = Gripper.FindAxis("tr").Position;
+            param.capScrewAngle = new[] { 360f, 360f };
+            Assert.Equal(ResultType.Success, machine.CloseTubeCap(param).Result);
+            Assert.Equal(turn - 720f, Gripper.FindAxis("tr").Position);
         }
 
         [Fact]
