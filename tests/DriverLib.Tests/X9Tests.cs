@@ -226,6 +226,11 @@ namespace DriverLib.Tests
             Assert.Equal(200f, Stand.Axis("X").Position);
             Assert.Equal(30f, tips.FindAxis("Z1").Position);
             Assert.Equal(30f, tips.FindAxis("Z2").Position);
+            // Shape 2 walks the corners 100 -/+ (20 - 5) / 2: the arm ends over the last one.
+            param.coatingShape = 2;
+            param.xAxisVal = 100;
+            Assert.Equal(ResultType.Success, machine.Coating(param).Result);
+            Assert.Equal(92.5f, Stand.Axis("X").Position);
         }
 
         [Fact]
