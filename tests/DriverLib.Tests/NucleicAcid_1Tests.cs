@@ -125,6 +125,11 @@ namespace DriverLib.Tests
                 mixAspiratePositionValue = 2, mixDispensePositionValue = 2, mixAspirateDistance = 5, mixDispenseDistance = 10 };
             Assert.Equal(ResultType.Success, machine.Mix(param).Result);
             Assert.Equal(260f, Stand.Axis("X1").Position);
+            // The 5 drawn before the cycles goes back out once, so the 20 the tip held stays in it.
+            Tips.GetTip("P1").Volume = 20;
+            param.beforeAirpAxisVal = 5;
+            Assert.Equal(ResultType.Success, machine.Mix(param).Result);
+            Assert.Equal(20f, Tips.GetTip("P1").Volume);
             param.mixvolume = 0;
             Assert.Equal("WIPvolumeOrCyclesErr", machine.Mix(param).AlarmInfo);
         }
