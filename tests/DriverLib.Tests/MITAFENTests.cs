@@ -78,6 +78,11 @@ namespace DriverLib.Tests
             Assert.Equal(0f, Tips.GetTip("P").Volume);
             Assert.Equal(20f, Stand.Axis("Z").Position);
             Assert.Equal(50f, Stand.Axis("XS").Position);
+            // The air drawn before the descent is blown out once, so the 20 the tip held stays in it.
+            Tips.GetTip("P").Volume = 20;
+            mix.beforeAirpAxisVal = 5;
+            Assert.Equal(ResultType.Success, machine.Mix(mix).Result);
+            Assert.Equal(20f, Tips.GetTip("P").Volume);
             mix.mixAspiratePositionValue = 3;
             Assert.Equal("3449", machine.Mix(mix).AlarmInfo);
         }
