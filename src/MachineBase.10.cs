@@ -412,6 +412,12 @@ namespace DriverLib.Engine
                         res &= _axesComp.SetAccAndDecRate(axis.GetXName(), 2, speed, 15, 45, 0.5f, 0.5f); //合并前先设置轴的加减速度，防止有的轴设置的加速度很小
                         foreach (var name in names)
                             res &= _axesComp.SetSpeed(name, speed);
+                        if (!res)
+                        {
+                            _axesComp.SetMerge(names, false);
+                            hxResult.AlarmInfo = "Move failed";
+                            return hxResult;
+                        }
                         foreach (var p in SampPoint)
                         {
                             res = _axesComp.ProcessD2Tip(axis.GetXName(), axis.GetYName(), p.X, p.Y);
