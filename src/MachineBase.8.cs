@@ -399,6 +399,12 @@ namespace DriverLib.Engine
                         flag &= _axesComp.SetAxisIntpr(_arm.AxisNameMap[Constants.AxisEnum.Axis1], 2, speed, 15, 45, 0.5f, 0.5f);
                         foreach (var axi in axis)
                             flag &= _axesComp.MoveStart(axi, speed);
+                        if (!flag)
+                        {
+                            _axesComp.SetMerge(axis, false);
+                            result.AlarmInfo = "机械手运动至目标点失败！";
+                            return result;
+                        }
                         bool _flag = false;
                         #region 非阻塞移动法
                         foreach (var point in points)
