@@ -635,6 +635,12 @@ namespace DriverLib.Engine
                             isSafeZ &= _axesComp.SetWinding(axis.XAxisName, 2, velnew, 15, 45, 0.5f, 0.5f);
                             foreach (var axisName in mergeAxises)
                                 isSafeZ &= _axesComp.SetCurrVelocity(axisName, velnew);
+                            if (!isSafeZ)
+                            {
+                                _axesComp.SetMerge(mergeAxises, false);
+                                result.AlarmInfo = LanguageResource.Result.ArmMoveFailed;
+                                return result;
+                            }
 
                             foreach (var mp in list_pos)
                             {
