@@ -335,12 +335,12 @@ namespace DriverLib.Engine
 
 
                     // Measurements are cached per CultureKey. A new measurement runs only when
-                    // Remeasure is set or no entry exists yet. The entry is cleared first, so a
-                    // run that aborts partway leaves a partial map behind, and later jobs will
-                    // reuse it unless Remeasure is set.
+                    // Remeasure is set or no entry exists yet. The readings are collected in a new
+                    // map, which replaces the entry only after every read and the flatness check
+                    // have passed.
                     if (param.Remeasure || !globalCultureDistanceMap.ContainsKey(param.CultureKey))
                     {
-                        globalCultureDistanceMap[param.CultureKey] = new Dictionary<Point, float>();
+                        var measuredMap = new Dictionary<Point, float>();
                         var allCultureList = GetMeasurePoint(dm.Width, dm.Height, dm.Spacing, dm.mode, height, lengh);
                         allCultureList.ForEach(A => WriteLog($"识别坐标{A.X},{A.Y}"));
                         // This is the grid origin in machine coordinates. Because reverse is true,
@@ -374,15 +374,15 @@ namespace DriverLib.Engine
                                 ret.AlarmInfo = "【对镜头】识别执行中止失败！";
                                 return ret;
                             }
-                            globalCultureDistanceMap[param.CultureKey][allCultureList[i]] = distance;
+                            measuredMap[allCultureList[i]] = distance;
                         }
 
-                        float dsingleAve = globalCultureDistanceMap[param.CultureKey].Values.Average();
-                        var dsingleMin = globalCultureDistanceMap[param.CultureKey].Values.Min();
-                        var dsingleMax = globalCultureDistanceMap[param.CultureKey].Values.Max();
+                        float dsingleAve = measuredMap.Values.Average();
+                        var dsingleMin = measuredMap.Values.Min();
+                        var dsingleMax = measuredMap.Values.Max();
                         var dsingle = dsingleMax - dsingleMin;
                         WriteLog(string.Format("各点高度值{0}平均高度为{1}，最小高度{2}，最大高度{3}，高差为{4}",
-                            JsonConvert.SerializeObject(globalCultureDistanceMap[param.CultureKey].Values), dsingleAve, dsingleMin, dsingleMax, dsingle));
+                            JsonConvert.SerializeObject(measuredMap.Values), dsingleAve, dsingleMin, dsingleMax, dsingle));
 
                         // The spread between the highest and lowest measured points must stay
                         // within AllowableError. Otherwise the surface is rejected.
@@ -391,6 +391,7 @@ namespace DriverLib.Engine
                             ret.AlarmInfo = "【对镜头】校准失败！";        // 对焦失败						
                             return ret;
                         }
+                        globalCultureDistanceMap[param.CultureKey] = measuredMap;
                     }
 
                     var culturePoint = new Point();       // 识别坐标修正
@@ -506,6 +507,12 @@ namespace DriverLib.Engine
                         ok = _axesComp.SetMerge(mergeAxis, true);                                                 // 设置合并运动
                         ok &= _axesComp.SetMergeMajorAxis(axisSet.Xaios, 2, speed, 15f, 45, 0.5f, 0.5f);     // 设置合并运动的主控轴
                         foreach (var axis in mergeAxis) ok &= _axesComp.SetMoveSpeed(axis, speed);
+                        if (!ok)
+                        {
+                            _axesComp.SetMerge(mergeAxis, false);
+                            ret.AlarmInfo = "【机械手运动异常】上模组移动到起始点指令发送失败！";        // 模组运动指令异常
+                            return ret;
+                        }
                         foreach (var pos in testPointList)
                         {
                             ok = _axesComp.MoveAbsDoubleSync(axisSet.Xaios, axisSet.Yaios, pos.X, pos.Y);
