@@ -153,10 +153,9 @@ namespace DriverLib.Engine
                         return result;
                     }
 
-                    // This replaces any earlier map for the same culture id, so a fresh run
-                    // discards old readings. On an early return the map keeps only the points
-                    // measured so far.
-                    globalCultureDistanceMap[(string)GetCultureId(measureParam)] = new Dictionary<Point, float>();
+                    // The readings are collected in a new map, which replaces any earlier map for the
+                    // same culture id only after every read and the tolerance check have passed.
+                    Dictionary<Point, float> measuredMap = new Dictionary<Point, float>();
 
                     List<Point> samplePoints = new List<Point>();
 
@@ -222,18 +221,18 @@ namespace DriverLib.Engine
                             result.AlarmInfo = (string)DistanceOutOfRangeText();
                             return result;
                         }
-                        globalCultureDistanceMap[(string)GetCultureId(measureParam)][samplePoints[i]] = distance;
+                        measuredMap[samplePoints[i]] = distance;
                     }
 
                     // With no sample points the map is empty, Average throws, and the catch block
                     // reports the exception text.
-                    float average = globalCultureDistanceMap[(string)GetCultureId(measureParam)].Values.Average();
-                    float min = globalCultureDistanceMap[(string)GetCultureId(measureParam)].Values.Min();
-                    float max = globalCultureDistanceMap[(string)GetCultureId(measureParam)].Values.Max();
+                    float average = measuredMap.Values.Average();
+                    float min = measuredMap.Values.Min();
+                    float max = measuredMap.Values.Max();
                     float difference = max - min;
                     WriteLog(FormatText((string)LoadString(1340), new object[5]
                     {
-                ToJson(globalCultureDistanceMap[(string)GetCultureId(measureParam)].Values),
+                ToJson(measuredMap.Values),
                 average,
                 min,
                 max,
@@ -242,7 +241,7 @@ namespace DriverLib.Engine
 
                     // Details lists the readings to two decimals, in the dictionary's enumeration
                     // order.
-                    result.Details = (from d in globalCultureDistanceMap[(string)GetCultureId(measureParam)].Values
+                    result.Details = (from d in measuredMap.Values
                                       select d.ToString("0.00")).ToList();
 
                     /* 判断距离差值是否在容差值范围内 */
@@ -251,6 +250,7 @@ namespace DriverLib.Engine
                         result.AlarmInfo = (string)OutOfToleranceText();
                         return result;
                     }
+                    globalCultureDistanceMap[(string)GetCultureId(measureParam)] = measuredMap;
 
                 }
                 else
@@ -259,7 +259,7 @@ namespace DriverLib.Engine
                     // out over this area, centred on the start point.
                     float plateWidth = 128f;
                     float plateHeight = 85f;
-                    globalCultureDistanceMap[(string)GetCultureId(measureParam)] = new Dictionary<Point, float>();
+                    Dictionary<Point, float> measuredMap = new Dictionary<Point, float>();
 
                     List<Point> measurePoints = GetMeasurePoint((int)GetGridRows(measureParam),
                                                                                 (int)GetGridColumns(measureParam),
@@ -321,23 +321,23 @@ namespace DriverLib.Engine
                         }
 
 
-                        globalCultureDistanceMap[(string)GetCultureId(measureParam)][measurePoints[i]] = distance;
+                        measuredMap[measurePoints[i]] = distance;
                     }
 
-                    float average = globalCultureDistanceMap[(string)GetCultureId(measureParam)].Values.Average();
-                    float min = globalCultureDistanceMap[(string)GetCultureId(measureParam)].Values.Min();
-                    float max = globalCultureDistanceMap[(string)GetCultureId(measureParam)].Values.Max();
+                    float average = measuredMap.Values.Average();
+                    float min = measuredMap.Values.Min();
+                    float max = measuredMap.Values.Max();
                     float difference = max - min;
                     WriteLog(FormatText((string)LoadString(1340), new object[5]
                     {
-                ToJson(globalCultureDistanceMap[(string)GetCultureId(measureParam)].Values),
+                ToJson(measuredMap.Values),
                 average,
                 min,
                 max,
                 difference
                     }));
 
-                    result.Details = (from d in globalCultureDistanceMap[(string)GetCultureId(measureParam)].Values
+                    result.Details = (from d in measuredMap.Values
                                       select d.ToString("0.00")).ToList();
 
                     /* 判断距离差值是否在容差值范围内 */
@@ -346,6 +346,7 @@ namespace DriverLib.Engine
                         result.AlarmInfo = (string)OutOfToleranceText();
                         return result;
                     }
+                    globalCultureDistanceMap[(string)GetCultureId(measureParam)] = measuredMap;
                 }
                 // Success is reached only after every point has been measured within its limit and
                 // the spread is within tolerance.
