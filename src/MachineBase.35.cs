@@ -552,8 +552,9 @@ namespace DriverLib.Engine
                     float[] ys = null;
                     // CheckSafeMoveZ sorts the request into three outcomes. If isNotYanji is set,
                     // only the chosen tips move, to calcPos at speed 30. If isYanji is set, every
-                    // regular axis of the arm moves to ys at speed 100. If neither flag is set,
-                    // the request is rejected and nothing moves.
+                    // regular axis of the arm moves to ys at speed 100, then the chosen tips move
+                    // on to calcPos at speed 30 once that is safe. If neither flag is set, the
+                    // request is rejected and nothing moves.
                     _tipsComp.CheckSafeMoveZ(tips, calcPos, ref isNotYanji, ref leftIds, ref isYanji, ref ys);
                     if (isNotYanji)
                     {
@@ -566,6 +567,19 @@ namespace DriverLib.Engine
                         // channels, so names are registered for the full set to match the move.
                         SetCurrentMoveTipNames(axis._RegularAxes, true);
                         isOk = _tipsComp.MoveAbsZ(axis._RegularAxes, ys, 100);
+                        if (isOk)
+                        {
+                            _tipsComp.CheckSafeMoveZ(tips, calcPos, ref isNotYanji, ref leftIds, ref isYanji, ref ys);
+                            if (isNotYanji)
+                            {
+                                SetCurrentMoveTipNames(tips, true);
+                                isOk = _tipsComp.MoveAbsZ(tips, calcPos, 30);
+                            }
+                            else
+                            {
+                                isOk = false;
+                            }
+                        }
                     }
                     else
                     {
