@@ -1203,7 +1203,7 @@ namespace DriverLib.Engine
                                         // Mode 0 is relative to the liquid. Mode 1 is measured
                                         // down from the mix Z, and mode 2 is measured up from the
                                         // first position's height.
-                                        aspirateTargets = liquidZs.Select(a => a + param.AspirateZDistances[step]).ToArray();
+                                        aspirateTargets = param.ZPositions.Select(a => a + param.AspirateZDistances[step]).ToArray();
                                     }
                                     SetCurrentMoveTipNames(tipNames, true);
                                     isSuccessed = _tipsComp.MoveAbsZ(tipNames, aspirateTargets, 100);
@@ -1250,7 +1250,7 @@ namespace DriverLib.Engine
                                     {
                                         // When detection failed, dispense goes to the fallback Z
                                         // without the step offset.
-                                        dispenseTargets = !detectOk ? liquidZs : liquidZs.Select(a => a + param.DispenseZDistances[step]).ToArray();
+                                        dispenseTargets = !detectOk ? param.ZPositions : param.ZPositions.Select(a => a + param.DispenseZDistances[step]).ToArray();
                                     }
                                     SetCurrentMoveTipNames(tipNames, true);
                                     isSuccessed = _tipsComp.MoveAbsZ(tipNames, dispenseTargets, 100);
