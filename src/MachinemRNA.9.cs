@@ -150,6 +150,11 @@ namespace DriverLib.Engine
                     // the tip group actually has Z axes, which is detected by the "Z_" name
                     // fragment, compared case-insensitively.
                     dotemp0 = _tipsComp.MoveAbsZ(_tipsComp.GetValidAxes.Select(i => i.Name), Enumerable.Repeat<float>(0, _tipsComp.GetValidAxes.Count()).ToArray());
+                    if (!dotemp0)
+                    {
+                        result.AlarmInfo = "Fail_枪头Z轴抬升失败!";
+                        return result;
+                    }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
