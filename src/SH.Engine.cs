@@ -285,12 +285,22 @@ namespace DriverLib.Engine
                 if (wWidth > gripperW.Max) wWidth = gripperW.Max;
                 SetCurrentMoveAxisNamesOfGripper(new string[] { ExceptionKeys.MAGNETH_GRIPPER }, true);
                 r1 = _grippersComp.GripperMove(ExceptionKeys.MAGNETH_GRIPPER, mWidth, 100, 100);
+                if (!r1)
+                {
+                    re.AlarmInfo = Res.AlarmResource.MOTOR_HOME_FAILED + ":" + ExceptionKeys.MAGNETH_GRIPPER;
+                    return re;
+                }
 
                 //张开晶圆夹爪
                 if (!CheckAndResponseInterruptSignal(re, out re))
                     return re;
                 SetCurrentMoveAxisNamesOfGripper(new string[] { ExceptionKeys.WAFER_GRIPPER }, true);
                 r1 = _grippersComp.GripperMove(ExceptionKeys.WAFER_GRIPPER, wWidth, 100, 100);
+                if (!r1)
+                {
+                    re.AlarmInfo = Res.AlarmResource.MOTOR_HOME_FAILED + ":" + ExceptionKeys.WAFER_GRIPPER;
+                    return re;
+                }
 
                 axisNames_temp = ExceptionKeys.YAXIS;
                 axisNames = new[] { axisNames_temp };
