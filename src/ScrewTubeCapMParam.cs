@@ -27,7 +27,7 @@ namespace DriverLib.Engine
         /// stored unchanged.
         /// </summary>
         public int slotNo { get { return _slotNo; } set { _slotNo = value; if (PropertyChanged != null) { PropertyChanged(this, new PropertyChangedEventArgs("slotNo")); } } }
-        public int tubeRackNo { get { return _tubeRackNo; } set { _tubeRackNo = value; if (PropertyChanged != null) { PropertyChanged(this, new PropertyChangedEventArgs("tubeRackNo:1~3")); } } }
+        public int tubeRackNo { get { return _tubeRackNo; } set { _tubeRackNo = value; if (PropertyChanged != null) { PropertyChanged(this, new PropertyChangedEventArgs("tubeRackNo")); } } }
         public int tubeRow { get { return _tubeRow; } set { _tubeRow = value; if (PropertyChanged != null) { PropertyChanged(this, new PropertyChangedEventArgs("tubeRow")); } } }
         public int tubeCol { get { return _tubeCol; } set { _tubeCol = value; if (PropertyChanged != null) { PropertyChanged(this, new PropertyChangedEventArgs("tubeCol")); } } }
         public float tubeScrewPitch { get { return _tubeScrewPitch; } set { _tubeScrewPitch = value; if (PropertyChanged != null) { PropertyChanged(this, new PropertyChangedEventArgs("tubeScrewPitch")); } } }
