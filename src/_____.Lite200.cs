@@ -190,11 +190,12 @@ namespace DriverLib.Engine
                     WriteLog(LanguageInfo.执行完培养皿探测.ToString() + param.ToString());
                 }
 
-                // Z may have been recomputed from the dish measurement, so it is range-checked
-                // again before the descent.
+                // Z may have been recomputed from the dish measurement, so both the descent height
+                // Z and the lift height Z - Z_OffSet are range-checked again before any XY move.
                 axisPoses = new List<AxisPos>();
 
                 axisPoses.Add(new AxisPos(armAxes.ZAxisName, param.Z));
+                axisPoses.Add(new AxisPos(armAxes.ZAxisName, param.Z - param.Z_OffSet));
                 if (!CheckAxisPosIsInRange(axisPoses, result, out result))
                 {
                     return result;
