@@ -200,7 +200,8 @@ namespace DriverLib.Engine {
                 Point3D maxDepthPoint = new Point3D(param.X, param.Y, param.MaxDepthZ, 0f);
                 Point3D[] maxDepthTips = param.Tips.Select(tipNo => (Point3D)this._tipsComp.TipCoord(tipNo, maxDepthPoint, param.TipSpacings, false)).ToArray();
                 float[] maxDepthZs = maxDepthTips.Select(item => item.z).ToArray();
-                float[] liquidZs = null;
+                // Without liquid detection, mode-0 mix heights are taken from the dispense heights.
+                float[] liquidZs = param.DispenseHeights;
                 List<AxisPos> xyzPosList = new List<AxisPos>();
                 List<AxisPos> tipPosList = new List<AxisPos>();
                 // This is the last index over all tips of the component, not only the tips used in
