@@ -286,6 +286,18 @@ namespace DriverLib.Tests
             Assert.True(result.Result == ResultType.Success, result.AlarmInfo);
             Assert.Equal(50f, tips.GetTip("Z7").Volume);
             Assert.Equal(40f, tips.GetTip("Z8").Volume);
+            // A mix step at the liquid (mode 0) with detection off works from the dispense heights.
+            DispenseMParamSH mix = Param();
+            mix.Volumes = new float[] { 10, 10 };
+            mix.EnableMix = true; mix.MixVolume = 20; mix.MixCount = 1; mix.MixStepCount = 1;
+            mix.MixAspiratePositionModes = new[] { 0 }; mix.MixDispensePositionModes = new[] { 0 };
+            mix.MixAspirateOffsets = new float[] { 5 }; mix.MixDispenseOffsets = new float[] { 2 };
+            mix.MixAspirateSpeeds = mix.MixDispenseSpeeds = new float[] { 50 };
+            mix.MixAspirateXPercents = mix.MixAspirateYPercents = mix.MixDispenseXPercents = mix.MixDispenseYPercents = new float[] { 0 };
+            result = machine.Dispense(mix);
+            Assert.True(result.Result == ResultType.Success, result.AlarmInfo);
+            Assert.Equal(40f, tips.GetTip("Z7").Volume);
+            Assert.Equal(30f, tips.GetTip("Z8").Volume);
         }
     }
 }
