@@ -205,18 +205,23 @@ namespace DriverLib.Tests
         public void MixReturnsToTheSafeHeightAndRefusesChannelsWithoutTips()
         {
             MachineBase machine = Start();
-            var param = new MixMParamSH { armId = 1, Channels = new[] { 3, 4 }, TipOffsets = new[] { 0f, 0f, 0f }, ZPositions = new[] { 80f, 80f }, SafeZ = 20f, MixZ = 90f,
-                wellBottomzAxisVal = 110f, AirVolume = 10f, MixVolume = 100f, MixTimes = 2, StepCount = 1, AspirateZModes = new[] { 1 }, DispenseZModes = new[] { 2 },
+            MixMParamSH MixParam(int aspirateZMode, int dispenseZMode) => new MixMParamSH { armId = 1, Channels = new[] { 3, 4 }, TipOffsets = new[] { 0f, 0f, 0f }, ZPositions = new[] { 80f, 80f }, SafeZ = 20f, MixZ = 90f,
+                wellBottomzAxisVal = 110f, AirVolume = 10f, MixVolume = 100f, MixTimes = 2, StepCount = 1, AspirateZModes = new[] { aspirateZMode }, DispenseZModes = new[] { dispenseZMode },
                 AspirateZDistances = new[] { 5f }, DispenseZDistances = new[] { 2f }, AspirateSpeeds = new[] { 100f }, DispenseSpeeds = new[] { 100f },
                 ArmAspirateAmplitudes = new[] { 50f }, ArmDispenseAmplitudes = new[] { -50f }, TipAspirateAmplitudes = new[] { 0f }, TipDispenseAmplitudes = new[] { 0f },
                 ShakeRange = 10f, PositionX = 150f, PositionY = 60f, TipCapacity = 1000f };
-            Assert.StartsWith("MachineBase_Mix1:", machine.Mix(param).AlarmInfo);
+            Assert.StartsWith("MachineBase_Mix1:", machine.Mix(MixParam(1, 2)).AlarmInfo);
             machine = StartWithTips();
-            Assert.Equal(ResultType.Success, machine.Mix(param).Result);
+            Assert.Equal(ResultType.Success, machine.Mix(MixParam(1, 2)).Result);
             Assert.Equal(20f, Tips.FindAxis("C3").Position);
             Assert.Equal(20f, Tips.FindAxis("C4").Position);
             Assert.Equal(0f, Tips.GetTip("C3").Volume);
             Assert.Equal(150f, Stand.Axis("X1").Position);
+            // Mode 0 without liquid detection works from ZPositions (there are no liquid Zs).
+            HxResult mode0 = machine.Mix(MixParam(0, 0));
+            Assert.Null(mode0.AlarmInfo);
+            Assert.Equal(ResultType.Success, mode0.Result);
+            Assert.Equal(20f, Tips.FindAxis("C3").Position);
         }
 
         private static GripTransportMParam PickParam() => new GripTransportMParam { ZUpPos = 10f, ZDownPos = 80f, PenetrateAngle = 60f, NozzleHeadHeight = 2f,
