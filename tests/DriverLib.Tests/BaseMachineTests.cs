@@ -5,7 +5,7 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>The rest of the base machine (issue 8), joined through MethodAction as the host does.</summary>
+    /// <summary>The rest of the base machine, joined through MethodAction as the host does.</summary>
     public class BaseMachineTests
     {
         private static MachineBase Start()

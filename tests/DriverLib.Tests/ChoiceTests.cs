@@ -3,7 +3,7 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>The base machine as ModelType Choice (issue 28): the WH jobs, joined as the host joins ASPIPETTES Choice.</summary>
+    /// <summary>The base machine as ModelType Choice: the WH jobs, joined as the host joins ASPIPETTES Choice.</summary>
     public class ChoiceTests
     {
         private static MachineBase Start()

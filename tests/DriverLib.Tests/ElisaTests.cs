@@ -3,7 +3,7 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>Model Elisa (issue 15): MachineElisa created from its software number as MethodAction does.</summary>
+    /// <summary>Model Elisa: MachineElisa created from its software number as MethodAction does.</summary>
     public class ElisaTests
     {
         private static MachineBase Start(bool home = false)

@@ -5,8 +5,8 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>The base machine's gripper jobs (issue 6) and its Choice, Coating and DistanceMeasure jobs
-    /// (issue 7), joined through MethodAction as the host does, on the X1 model.</summary>
+    /// <summary>The base machine's gripper jobs and its Choice, Coating and DistanceMeasure jobs,
+    /// joined through MethodAction as the host does, on the X1 model.</summary>
     public class GripperChoiceTests
     {
         private static MachineBase StartHomed()

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>Model Lite200 (issue 17): MachineLite200 created from its software number as MethodAction does.</summary>
+    /// <summary>Model Lite200: MachineLite200 created from its software number as MethodAction does.</summary>
     public class Lite200Tests
     {
         private static MachineLite200 Start(bool home = true)

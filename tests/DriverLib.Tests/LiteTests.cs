@@ -5,7 +5,7 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>Model Lite (issue 16): MachineLite created from its software number as MethodAction does.</summary>
+    /// <summary>Model Lite: MachineLite created from its software number as MethodAction does.</summary>
     public class LiteTests
     {
         private static MachineLite Start(bool home = true)

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>Model MITAFEN (issue 18): MachineMITAFEN created from its software number as MethodAction does.</summary>
+    /// <summary>Model MITAFEN: MachineMITAFEN created from its software number as MethodAction does.</summary>
     public class MITAFENTests
     {
         private static DriverManager.TipsComp Tips => Stand.Comp<DriverManager.TipsComp>("TipsMotionCard");

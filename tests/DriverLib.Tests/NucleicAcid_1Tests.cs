@@ -5,7 +5,7 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>Model NucleicAcid_1 (issue 19), joined through MethodAction as the host does.</summary>
+    /// <summary>Model NucleicAcid_1, joined through MethodAction as the host does.</summary>
     public class NucleicAcid_1Tests
     {
         private static MachineBase Start(bool home = true)

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>Model NucleicAcid_2 (issue 20), joined through MethodAction as the host does.</summary>
+    /// <summary>Model NucleicAcid_2, joined through MethodAction as the host does.</summary>
     public class NucleicAcid_2Tests
     {
         private static MachineBase Start(bool home = true)

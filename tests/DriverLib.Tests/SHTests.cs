@@ -4,7 +4,7 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>Model SH (issue 14): MachineSH created from its software number as MethodAction does; it runs as Choice_SH.</summary>
+    /// <summary>Model SH: MachineSH created from its software number as MethodAction does; it runs as Choice_SH.</summary>
     public class SHTests
     {
         private static MachineBase Start(bool home = true)

@@ -7,8 +7,8 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>The start (issue 3): the base machine joined through MethodAction as the host does; jobs
-    /// the host interrupts from another thread while they run (issue 26).</summary>
+    /// <summary>The start: the base machine joined through MethodAction as the host does; jobs
+    /// the host interrupts from another thread while they run.</summary>
     public class StartTests : IDisposable
     {
         public void Dispose() => Environment.SetEnvironmentVariable("STANDIN_MOVE_MS", null);

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>Model T200 (issue 12): MachineT200 created from its software number as MethodAction does.</summary>
+    /// <summary>Model T200: MachineT200 created from its software number as MethodAction does.</summary>
     public class T200Tests
     {
         private static MachineBase Start(bool home = true)

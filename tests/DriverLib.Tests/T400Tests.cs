@@ -6,7 +6,7 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>Model T400 (issue 13): MachineT400 joined from its software number as MethodAction does.</summary>
+    /// <summary>Model T400: MachineT400 joined from its software number as MethodAction does.</summary>
     public class T400Tests
     {
         private static MachineBase Start(bool home = true)

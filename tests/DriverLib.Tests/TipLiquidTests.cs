@@ -5,7 +5,7 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>Tip and liquid jobs of the base machine (issues 4 and 5), joined through MethodAction as the host does.</summary>
+    /// <summary>Tip and liquid jobs of the base machine, joined through MethodAction as the host does.</summary>
     public class TipLiquidTests
     {
         private static MachineBase Start(bool tipOnP = true)

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>Model X3 (issue 9): MachineX3 created from its software number as MethodAction does.</summary>
+    /// <summary>Model X3: MachineX3 created from its software number as MethodAction does.</summary>
     public class X3Tests
     {
         private static MachineBase Start(bool home = true)

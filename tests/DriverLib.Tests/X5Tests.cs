@@ -4,7 +4,7 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>Model X5 (issue 10): MachineX5 created from its software number as MethodAction does.</summary>
+    /// <summary>Model X5: MachineX5 created from its software number as MethodAction does.</summary>
     public class X5Tests
     {
         private static MachineBase Start()

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>Model X9 (issue 11): MachineX9 created from its software number as MethodAction does.</summary>
+    /// <summary>Model X9: MachineX9 created from its software number as MethodAction does.</summary>
     public class X9Tests
     {
         private static MachineBase Start()

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace DriverLib.Tests
 {
-    /// <summary>Model mRNA (issue 21): MachinemRNA created from its software number as MethodAction does.</summary>
+    /// <summary>Model mRNA: MachinemRNA created from its software number as MethodAction does.</summary>
     public class mRNATests
     {
         private const string S = "str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_";
