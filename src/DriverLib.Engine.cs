@@ -47,11 +47,11 @@ namespace DriverLib.Engine
                             "CAL_GRIPLi",
                             "HGPL_200"
                         };
-                        SoftwareInformation obj = DriverManager.DBAccessor.GetAvailableSoftwareInformation();
+                        SoftwareInformation softwareInfo = DriverManager.DBAccessor.GetAvailableSoftwareInformation();
 
                         // This is an exact, case-sensitive match on the whole model string, not a
                         // prefix test.
-                        if (prefix.Contains(obj.software_device_number))
+                        if (prefix.Contains(softwareInfo.software_device_number))
                         {
                             _instance = DriverLibrary.Singleton<MachineBase>.Instance;
                         }
@@ -59,18 +59,18 @@ namespace DriverLib.Engine
                         {
                             Assembly ass = Assembly.Load("DriverLib");
                             string target;
-                            if (string.IsNullOrEmpty(obj.serial_number))
+                            if (string.IsNullOrEmpty(softwareInfo.serial_number))
                             {
-                                target = "DriverLib." + obj.software_device_number;
+                                target = "DriverLib." + softwareInfo.software_device_number;
                             }
                             else
                             {
-                                target = "DriverLib." + obj.software_device_number + "_" + obj.serial_number;
+                                target = "DriverLib." + softwareInfo.software_device_number + "_" + softwareInfo.serial_number;
                                 // If no class exists for this model and serial pair, the
                                 // model-only class is used instead.
                                 if (!IsClassExist(ass, target))
                                 {
-                                    target = "DriverLib." + obj.software_device_number;
+                                    target = "DriverLib." + softwareInfo.software_device_number;
                                 }
                             }
                             // Assembly.CreateInstance returns null when no type has this name, so

@@ -26,12 +26,12 @@ namespace DriverLib.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string AnalysisExpression(System.Collections.Generic.Dictionary<string, string> outVars, string express)
 		{
-			string text = express;
-			string input = text;
+			string expression = express;
+			string input = expression;
 			System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex("");
-			for (int i = 0; i < regex.Matches(text).Count; i++)
+			for (int i = 0; i < regex.Matches(expression).Count; i++)
 			{
-				_ = regex.Matches(text)[i].Result("");
+				_ = regex.Matches(expression)[i].Result("");
 			}
 			return input;
 		}
