@@ -18,7 +18,7 @@ namespace DriverLib.Engine
                 Information = LogHelper.GetLogText("URF_TIPUNLOAD_PARAMIS_NULL") + LogHelper.GetLogText("URF_ERROR_PARAM") + JsonConvert.SerializeObject(channelId),
                 Result = ResultType.Fail,
             };
-            bool flag = true;
+            bool dropOk = true;
             Task task = null;
             CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
             MachineBase.currentInterruptCammand = InterruptCammand.None;
@@ -96,13 +96,13 @@ namespace DriverLib.Engine
                 {
                     // Channel ids are 1-based. Channel 1 maps to AxisNameList[0]. A 0 or
                     // out-of-range id throws, and the catch below reports the exception text.
-                    flag = _tipsComp.DropTip(channelId.Select((int x) => axisSet.AxisNameList[x - 1]));
+                    dropOk = _tipsComp.DropTip(channelId.Select((int x) => axisSet.AxisNameList[x - 1]));
                 }
                 else
                 {
-                    flag = false;
+                    dropOk = false;
                 }
-                if (!flag)
+                if (!dropOk)
                 {
                     hxResult.AlarmInfo = LogHelper.GetLogText("URF_TIPUNLOAD_FAIL");
                     return hxResult;
@@ -145,14 +145,14 @@ namespace DriverLib.Engine
                 Information = LogHelper.GetLogText("URF_TIPMOVEZREL_PARA_ERROR") + distance,
                 Result = ResultType.Fail,
             };
-            bool flag = true;
+            bool moveOk = true;
             Task task = null;
             CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
             MachineBase.currentInterruptCammand = InterruptCammand.None;
             LogHelper.Info(LogHelper.GetLogText("URF_ADP_START") + distance);
-            List<int> list = null;
-            bool flag2 = false;
-            float[] array = null;
+            List<int> unsafeIndexes = null;
+            bool liftSafe = false;
+            float[] liftHeights = null;
             try
             {
                 if (!Connected)
@@ -182,19 +182,19 @@ namespace DriverLib.Engine
                     hxResult.AlarmInfo = LogHelper.GetLogText("URF_UNLOAD_CHANNELID_NULL") + LogHelper.GetLogText("URF_ERROR_PARAM");
                     return hxResult;
                 }
-                List<AxisPos> list2 = new List<AxisPos>();
-                float[] array2 = new float[channelId.Length];
+                List<AxisPos> targetPosList = new List<AxisPos>();
+                float[] targetZs = new float[channelId.Length];
                 for (int i = 0; i < channelId.Length; i++)
                 {
-                    HXAxis obj = (HXAxis)_tipsComp.GetAxis(axisSet.AxisNameList[channelId[i] - 1]);
+                    HXAxis tipAxis = (HXAxis)_tipsComp.GetAxis(axisSet.AxisNameList[channelId[i] - 1]);
                     // Target is the current position plus distance. For example, curPos 12.5 with
                     // distance -2 gives 10.5.
-                    array2[i] = obj.curPos + distance;
-                    list2.Add(new AxisPos(axisSet.AxisNameList[channelId[i] - 1], array2[i]));
+                    targetZs[i] = tipAxis.curPos + distance;
+                    targetPosList.Add(new AxisPos(axisSet.AxisNameList[channelId[i] - 1], targetZs[i]));
                 }
                 // If the range check fails, hxResult is replaced by the instance it returns
                 // through out, and that instance is returned unchanged.
-                if (!CheckTipPosIsInRange(list2, hxResult, out hxResult))
+                if (!CheckTipPosIsInRange(targetPosList, hxResult, out hxResult))
                 {
                     return hxResult;
                 }
@@ -228,32 +228,32 @@ namespace DriverLib.Engine
                         return;
                     }
                 }, cancellationTokenSource.Token);
-                IEnumerable<string> source = channelId.Select((int x) => axisSet.AxisNameList[x - 1]);
-                flag = false;
-                // CheckSafeMoveZ sets flag when only the requested tips can move to array2. It
-                // sets flag2 when every axis in the arm must move to the positions it writes into
-                // array. If neither is set, the move is refused.
-                _tipsComp.CheckSafeMoveZ(source, array2, ref flag, ref list, ref flag2, ref array);
-                if (flag)
+                IEnumerable<string> channelAxisNames = channelId.Select((int x) => axisSet.AxisNameList[x - 1]);
+                moveOk = false;
+                // CheckSafeMoveZ sets moveOk when only the requested tips can move to targetZs. It
+                // sets liftSafe when every axis in the arm must move to the positions it writes into
+                // liftHeights. If neither is set, the move is refused.
+                _tipsComp.CheckSafeMoveZ(channelAxisNames, targetZs, ref moveOk, ref unsafeIndexes, ref liftSafe, ref liftHeights);
+                if (moveOk)
                 {
-                    SetCurrentMoveTipNames(source, true);
+                    SetCurrentMoveTipNames(channelAxisNames, true);
                     // Moves only the requested channels to their targets. The third argument is 30
                     // here and 100 in the whole-arm branch below.
-                    flag = _tipsComp.MoveAbsZ(source, array2, 30);
+                    moveOk = _tipsComp.MoveAbsZ(channelAxisNames, targetZs, 30);
                 }
-                else if (flag2)
+                else if (liftSafe)
                 {
                     // In the whole-arm fallback, every axis of the arm is marked as moving, not
                     // only the requested channels.
                     SetCurrentMoveTipNames(axisSet.AxisNameList, true);
-                    flag = _tipsComp.MoveAbsZ(axisSet.AxisNameList, array, 100);
+                    moveOk = _tipsComp.MoveAbsZ(axisSet.AxisNameList, liftHeights, 100);
                 }
                 else
                 {
                     hxResult.AlarmInfo = LogHelper.GetLogText("URF_TIPMOVEZREL_CANNOT") + LogHelper.GetLogText("URF_TIPMOVEZREL_NOEXIST");
                     return hxResult;
                 }
-                if (!flag)
+                if (!moveOk)
                 {
                     hxResult.AlarmInfo = LogHelper.GetLogText("URF_TIPMOVEZREL_FALIE");
                     return hxResult;
@@ -294,7 +294,7 @@ namespace DriverLib.Engine
                 Information = LogHelper.GetLogText("URF_TIPMOVEZREL_PARA_ERROR") + distance,
                 Result = ResultType.Fail,
             };
-            bool flag = true;
+            bool moveOk = true;
             Task task = null;
             CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
             MachineBase.currentInterruptCammand = InterruptCammand.None;
@@ -328,17 +328,17 @@ namespace DriverLib.Engine
                     hxResult.AlarmInfo = LogHelper.GetLogText("URF_UNLOAD_CHANNELID_NULL") + LogHelper.GetLogText("URF_ERROR_PARAM");
                     return hxResult;
                 }
-                List<AxisPos> list = new List<AxisPos>();
-                float[] array = new float[channelId.Length];
+                List<AxisPos> targetPosList = new List<AxisPos>();
+                float[] plungerTargets = new float[channelId.Length];
                 for (int i = 0; i < channelId.Length; i++)
                 {
                     HXTip hXTip = (HXTip)_tipsComp.GetAxis(axisSet.AxisNameList[channelId[i] - 1]);
                     // The target is checked only against maxPos, and the whole command fails on
                     // the first channel that would exceed it. For example, curPos 80, distance 30
                     // and maxPos 100 fail. No lower bound is checked here.
-                    array[i] = hXTip.curPos + distance;
-                    list.Add(new AxisPos(axisSet.AxisNameList[channelId[i] - 1], array[i]));
-                    if (array[i] > hXTip.maxPos)
+                    plungerTargets[i] = hXTip.curPos + distance;
+                    targetPosList.Add(new AxisPos(axisSet.AxisNameList[channelId[i] - 1], plungerTargets[i]));
+                    if (plungerTargets[i] > hXTip.maxPos)
                     {
                         hxResult.AlarmInfo = LogHelper.GetLogText("URF_TIPSMOVEZREL_CANNOT") + LogHelper.GetLogText("URF_TIPSMOVEZREL_OUTMAX");
                         return hxResult;
@@ -373,20 +373,20 @@ namespace DriverLib.Engine
                     }
                 }, cancellationTokenSource.Token);
                 // The Select is lazy. Each enumeration re-reads the axes through GetAxis, and
-                // source is enumerated again by Count and by each call that takes it.
-                IEnumerable<string> source = channelId.Select((int x) => (HXTip)_tipsComp.GetAxis(axisSet.AxisNameList[x - 1]))
+                // channelTipNames is enumerated again by Count and by each call that takes it.
+                IEnumerable<string> channelTipNames = channelId.Select((int x) => (HXTip)_tipsComp.GetAxis(axisSet.AxisNameList[x - 1]))
                                                       .Select((HXTip tip) => tip.name);
-                SetCurrentMoveAxisNames(source, true);
+                SetCurrentMoveAxisNames(channelTipNames, true);
                 // Dispense takes a positive amount, so the sign of the negative distance is
                 // flipped. The same magnitude is used for every channel.
-                if (distance > 0f) flag = _tipsComp.Aspirate(ref onTrigerEvents, source, Enumerable.Repeat(distance, source.Count()).ToArray(), false, true);
-                else if (distance < 0f) flag = _tipsComp.Dispense(ref onTrigerEvents, source, Enumerable.Repeat(0f - distance, source.Count()).ToArray(), null, false);
+                if (distance > 0f) moveOk = _tipsComp.Aspirate(ref onTrigerEvents, channelTipNames, Enumerable.Repeat(distance, channelTipNames.Count()).ToArray(), false, true);
+                else if (distance < 0f) moveOk = _tipsComp.Dispense(ref onTrigerEvents, channelTipNames, Enumerable.Repeat(0f - distance, channelTipNames.Count()).ToArray(), null, false);
                 else
                 {
                     hxResult.AlarmInfo = LogHelper.GetLogText("URF_TIPSMOVEZREL_PARAERROR");
                     return hxResult;
                 }
-                if (!flag)
+                if (!moveOk)
                 {
                     hxResult.AlarmInfo = LogHelper.GetLogText("URF_TIPSMOVEZREL_FALIE");
                     return hxResult;
@@ -422,7 +422,7 @@ namespace DriverLib.Engine
         public override int ADPCheckTip(int armId, out bool isExist, int[] channelId = null)
         {
             isExist = false;
-            bool flag = false;
+            bool allMounted = false;
             List<string> unloadOkTipId = null;
             armId = ArmIds.FindIndex((int t) => t == armId) + 1;
             AxisSet armAxis = _axesComp.GetAxisSet(armId);
@@ -436,12 +436,12 @@ namespace DriverLib.Engine
             {
                 return -1;
             }
-            bool flag3 = _tipsComp.CheckTipMound(channelId.Select((int t) => armAxis.AxisNameList[t - 1]), true, ref flag, ref unloadOkTipId);
-            // Tips count as present if CheckTipMound sets flag, or if fewer channels than
+            bool checkOk = _tipsComp.CheckTipMound(channelId.Select((int t) => armAxis.AxisNameList[t - 1]), true, ref allMounted, ref unloadOkTipId);
+            // Tips count as present if CheckTipMound sets allMounted, or if fewer channels than
             // requested were reported as unloaded. This assumes CheckTipMound leaves unloadOkTipId
             // non-null. If it stays null, Count() throws.
-            isExist = flag || unloadOkTipId.Count() != channelId.Length;
-            return flag3 ? 0 : -1;
+            isExist = allMounted || unloadOkTipId.Count() != channelId.Length;
+            return checkOk ? 0 : -1;
         }
     }
 }
