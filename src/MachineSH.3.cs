@@ -481,12 +481,12 @@ namespace DriverLib.Engine
                 float TipAccelerated = 0;
                 if (p.IsMix && p.MixVolume > 0 && p.MixCount > 0)
                 {
-                    for (var num = 0; num < p.MixCount; num++)
+                    for (var mixCycle = 0; mixCycle < p.MixCount; mixCycle++)
                     {
                         // When aspirate and dispense share the same mode and offset, the tips move
                         // to the mix height only on the first cycle and then stay there. An offset
                         // of 0 means mixing happens at the dispense height with no move.
-                        if (p.MixAspirateOffset != 0 && (!(p.MixAspirateMode == p.MixDispenseMode && p.MixAspirateOffset == p.MixDispenseOffset) || num == 0))
+                        if (p.MixAspirateOffset != 0 && (!(p.MixAspirateMode == p.MixDispenseMode && p.MixAspirateOffset == p.MixDispenseOffset) || mixCycle == 0))
                         {
                             var arr = p.DispenseZs;
                             if (p.MixAspirateMode == 1)

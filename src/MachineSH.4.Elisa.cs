@@ -514,14 +514,14 @@ namespace DriverLib.Engine
                     detectedHeights = tipnames.Select(it => ((HXAxis)_tipsComp[setMix.TipAxisNames[Array.IndexOf(setMix.TipNames, it)]]).CurPosition).ToArray();
                     float[] diffPos = new float[param.Columns.Length];
                     float[] orTraValue = new float[param.Columns.Length];
-                    for (int num = 0; num < param.Columns.Length; num++)
+                    for (int columnIndex = 0; columnIndex < param.Columns.Length; columnIndex++)
                     {
                         // The trace value is the distance from the OtherZParam reference height
                         // down to the detected level, times TraceFactor. For example, a reference
                         // at 40, a detected level at 30 and a factor of 2 give 20. That value is
                         // later compared with MixVolume.
-                        diffPos[num] = heightElseArray[num] - detectedHeights[num];
-                        orTraValue[num] = diffPos[num] * param.TraceFactor;
+                        diffPos[columnIndex] = heightElseArray[columnIndex] - detectedHeights[columnIndex];
+                        orTraValue[columnIndex] = diffPos[columnIndex] * param.TraceFactor;
                     }
 
                     AddInfo(string.Concat(new string[] { _P("SOP双吸识别测试:") + "\r\n" + _P("识别的液面高度:"), string.Join(",", detectedHeights), "\r\n" + _P("对应值差值 :"), string.Join(",", diffPos), "\r\n" + _P("跟踪因子值 :"), string.Join(",", orTraValue) }));
@@ -554,8 +554,8 @@ namespace DriverLib.Engine
                             else
                                 xDis = param.MixFirstSecondVolume;
                             apos.Clear();
-                            for (int num = 0; num < param.Columns.Length; num++)
-                                apos.Add(new AxisPos(setMix.TipAxisNames[param.Columns[num] - 1], detectedHeights[num] + xDis));
+                            for (int columnIndex = 0; columnIndex < param.Columns.Length; columnIndex++)
+                                apos.Add(new AxisPos(setMix.TipAxisNames[param.Columns[columnIndex] - 1], detectedHeights[columnIndex] + xDis));
                             if (!CheckTipPosIsInRange(apos, result, out result))
                                 return result;
                         }
@@ -667,8 +667,8 @@ namespace DriverLib.Engine
                             else
                                 xDis = param.MixFirstSecondVolume;
                             apos.Clear();
-                            for (int num = 0; num < param.Columns.Length; num++)
-                                apos.Add(new AxisPos(setMix.TipAxisNames[param.Columns[num] - 1], detectedHeights[num] + xDis));
+                            for (int columnIndex = 0; columnIndex < param.Columns.Length; columnIndex++)
+                                apos.Add(new AxisPos(setMix.TipAxisNames[param.Columns[columnIndex] - 1], detectedHeights[columnIndex] + xDis));
                             if (!CheckTipPosIsInRange(apos, result, out result))
                                 return result;
                         }

@@ -203,13 +203,13 @@ namespace DriverLib.Engine
                 var channelNames = channelId.Select(i => (string)arm.ZAxisNames[i - 1]);
 
                 bool makeSafe = false;
-                List<int> list = null;
+                List<int> unsafeIndexes = null;
                 bool haveAirstate = false;
                 float[] airsaverPos = null;
                 // Decides whether the requested targets can be reached directly; otherwise it may
                 // give airsaver positions to retreat to first.
                 _tipsComp.CheckSafeMoveZ(channelNames, targetPos,
-                     ref makeSafe, ref list,
+                     ref makeSafe, ref unsafeIndexes,
                      ref haveAirstate, ref airsaverPos);
                 // Only the chosen channels move, to their targets, with speed argument 30.
                 if (makeSafe)//当前所有吸头可直接下一步
@@ -226,7 +226,7 @@ namespace DriverLib.Engine
                     if (ret)
                     {
                         _tipsComp.CheckSafeMoveZ(channelNames, targetPos,
-                             ref makeSafe, ref list,
+                             ref makeSafe, ref unsafeIndexes,
                              ref haveAirstate, ref airsaverPos);
                         if (makeSafe)
                         {

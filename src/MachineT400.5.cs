@@ -141,8 +141,8 @@ namespace DriverLib.Engine
                         hommingResult = this._grippersComp.CheckObjectInHand(GetNameNotNull(this.Files), false, ref objectDisappear, true);
                         // Both values must be true: the check succeeded and it reported
                         // objectDisappear.
-                        var flag = hommingResult & objectDisappear;
-                        if (flag)
+                        var objectCheckOk = hommingResult & objectDisappear;
+                        if (objectCheckOk)
                         {
                             HXAxis gripperAxisZ0 = this._grippersComp.Axes.First(axis => axis.Name == Z0);
 

@@ -525,9 +525,9 @@ namespace DriverLib.Engine
                         // or 30 when it is zero.
                         movePoint.Remove(movePoint[0]);
                         int interval = (int)param.LiquidDistributionDelayTime == 0 ? 30 : (int)param.LiquidDistributionDelayTime;
-                        foreach (var item in movePoint)
+                        foreach (var patternPoint in movePoint)
                         {
-                            _point3D = new DriverLibrary.Point3D(item.X, item.Y, param.SpeedList[0], 0);
+                            _point3D = new DriverLibrary.Point3D(patternPoint.X, patternPoint.Y, param.SpeedList[0], 0);
                             pointOfFirstTip = (DriverLibrary.Point3D)_tipsComp.MapToSystemCoordinate(param.OuterArmIndexList[0], _point3D, param.DilutionThresholdList, false);
 
                             SetCurrentMoveAxisNames(new string[] { cardAxis.X }, true);
