@@ -322,7 +322,7 @@ namespace DriverLib.Engine
                     // The XOR is true only when the current Y and the requested PlatformY lie on
                     // opposite sides of SafetyOffset. In that case the module crosses the boundary
                     // and the gripper must be closed for the move.
-                    bool changed2 = (float)gripperZ.GetRawPos() > gripper.SafetyOffset ^ param.PlatformY > gripper.SafetyOffset;
+                    bool crossesSafetyOffset = (float)gripperZ.GetRawPos() > gripper.SafetyOffset ^ param.PlatformY > gripper.SafetyOffset;
                     if (Math.Abs((float)bz.GetRawPos() - gripperZPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new[] { biaxialAxes.ZAxisName }, true);
@@ -350,19 +350,19 @@ namespace DriverLib.Engine
                             return result;
                     }
 
-                    if (changed2)
+                    if (crossesSafetyOffset)
                     {
-                        HXAxis bz1 = (HXAxis)_axesComp.GetAxis(biaxialAxes.XAxisName);
-                        HXAxis az1 = (HXAxis)_axesComp.GetAxis(biaxialAxes.YAxisName);
+                        HXAxis armXAxis = (HXAxis)_axesComp.GetAxis(biaxialAxes.XAxisName);
+                        HXAxis armYAxis = (HXAxis)_axesComp.GetAxis(biaxialAxes.YAxisName);
 
-                        var change = (float)bz1.GetRawPos() - gripper.SafetyX > 0.01f;
-                        var change2 = (float)az1.GetRawPos() - gripper.SafetyY > 0.01f;
+                        var moveX = (float)armXAxis.GetRawPos() - gripper.SafetyX > 0.01f;
+                        var moveY = (float)armYAxis.GetRawPos() - gripper.SafetyY > 0.01f;
 
-                        if (change || change2)
+                        if (moveX || moveY)
                         {
                             SetCurrentMoveAxisNames(new[] { biaxialAxes.XAxisName, biaxialAxes.YAxisName }, true);
                             ret = _axesComp.MoveAbs(biaxialAxes.XAxisName, biaxialAxes.YAxisName,
-                                change ? gripper.SafetyX : (float)bz1.GetRawPos(), change2 ? gripper.SafetyY : (float)az1.GetRawPos(), 100, true);
+                                moveX ? gripper.SafetyX : (float)armXAxis.GetRawPos(), moveY ? gripper.SafetyY : (float)armYAxis.GetRawPos(), 100, true);
                             if (!ret)
                             {
                                 result.AlarmInfo = GetLanguageInfo(Language.AlarmTip_7053);

@@ -57,8 +57,8 @@ namespace DriverLib.Engine
                     userResult.AlarmInfo = Properties.Resources.GetAxesByIDFailed;
                     return userResult;
                 }
-                var axisSet2 = (AxisSet)_axesComp.GetAxesByID(2); //No2 AxisSet
-                if (axisSet2 == null)
+                var secondAxisSet = (AxisSet)_axesComp.GetAxesByID(2); //No2 AxisSet
+                if (secondAxisSet == null)
                 {
                     userResult.AlarmInfo = Properties.Resources.GetAxesByIDFailed;
                     return userResult;
@@ -89,19 +89,19 @@ namespace DriverLib.Engine
                     return userResult;
                 }
 
-                var pl1 = new List<AxisPos>();
-                if (gripper.CanPreparePos) pl1.Add(new AxisPos(axisSet.GripperAxisName, param.SkReadyPosition));
+                var gripperPosList = new List<AxisPos>();
+                if (gripper.CanPreparePos) gripperPosList.Add(new AxisPos(axisSet.GripperAxisName, param.SkReadyPosition));
                 // The helper hands its result back through the out parameter, so userResult may be
                 // a different object after this call.
-                if (!CheckGripperPosIsInRange(pl1, userResult, out userResult)) return userResult;
-                var pl2 = new List<AxisPos>();
-                pl2.Add(new AxisPos(axisSet.AxisXName, param.CaLoad1Position));
-                pl2.Add(new AxisPos(axisSet.AxisYName, param.CaLoad2Position));
-                pl2.Add(new AxisPos(axisSet.AxisZName, param.SkMasterTBHeight));
+                if (!CheckGripperPosIsInRange(gripperPosList, userResult, out userResult)) return userResult;
+                var axisPosList = new List<AxisPos>();
+                axisPosList.Add(new AxisPos(axisSet.AxisXName, param.CaLoad1Position));
+                axisPosList.Add(new AxisPos(axisSet.AxisYName, param.CaLoad2Position));
+                axisPosList.Add(new AxisPos(axisSet.AxisZName, param.SkMasterTBHeight));
                 // Both Z targets are range-checked together, because Z visits each of them during
                 // the placing step.
-                pl2.Add(new AxisPos(axisSet.AxisZName, param.SkCzHeight));
-                if (!CheckAxisPosIsInRange(pl2, userResult, out userResult)) return userResult;
+                axisPosList.Add(new AxisPos(axisSet.AxisZName, param.SkCzHeight));
+                if (!CheckAxisPosIsInRange(axisPosList, userResult, out userResult)) return userResult;
 
                 // The task starts only after all the range checks. Any early return before this
                 // line leaves ignoreTask null, and the finally block allows for that. The token

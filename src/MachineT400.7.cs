@@ -128,9 +128,9 @@ namespace DriverLib.Engine
                 if (!CheckTipPosIsInRange(tagp, result, out result)) return result;
 
                 //c.检查吸头架上吸头存在
-                IEnumerable<string> names = param.HolderIDs.Select(a => $"{HeadZHeightSH[a - 1]}_{param.HolderIds_Info[1][a - 1]}");
+                IEnumerable<string> holderNames = param.HolderIDs.Select(a => $"{HeadZHeightSH[a - 1]}_{param.HolderIds_Info[1][a - 1]}");
 
-                bContinue = _tipsComp.CheckTipMound(names, false, ref bExist, ref paraValues);
+                bContinue = _tipsComp.CheckTipMound(holderNames, false, ref bExist, ref paraValues);
 
                 if (!bContinue || !bExist)
                 {
@@ -321,7 +321,7 @@ namespace DriverLib.Engine
                     }
                 }
 
-                List<string> names2 = param.HolderIDs.Select(a => $"{HeadZHeightSH[a - 1]}_{param.HolderIds_Info[1][a - 1]}").ToList();
+                List<string> holderTipNames = param.HolderIDs.Select(a => $"{HeadZHeightSH[a - 1]}_{param.HolderIds_Info[1][a - 1]}").ToList();
 
                 // Modes 0 and 1 return Fail after the arm has moved. Only modes 2 and 3 press
                 // tips. Any other mode value reaches Success without a Z move.
@@ -339,9 +339,9 @@ namespace DriverLib.Engine
 
                 if (param.WorkingMode == 2)
                 {
-                    SetCurrentMoveTipNames(names2, true);
+                    SetCurrentMoveTipNames(holderTipNames, true);
 
-                    bContinue = _tipsComp.MoveAbsZ(names2, param.HeadZHeights);
+                    bContinue = _tipsComp.MoveAbsZ(holderTipNames, param.HeadZHeights);
 
                     if (!bContinue)
                     {
@@ -354,9 +354,9 @@ namespace DriverLib.Engine
                     // ZSpace.
                     Thread.Sleep(3000);
 
-                    SetCurrentMoveTipNames(names2, true);
+                    SetCurrentMoveTipNames(holderTipNames, true);
 
-                    bContinue = _tipsComp.MoveAbsZ(names2, Enumerable.Repeat(param.ZSpace, names2.Count()).ToArray());
+                    bContinue = _tipsComp.MoveAbsZ(holderTipNames, Enumerable.Repeat(param.ZSpace, holderTipNames.Count()).ToArray());
 
                     if (!bContinue)
                     {
@@ -370,9 +370,9 @@ namespace DriverLib.Engine
                     // height of 100 goes to 85.
                     float pause = 15;
 
-                    SetCurrentMoveTipNames(names2, true);
+                    SetCurrentMoveTipNames(holderTipNames, true);
 
-                    bContinue = _tipsComp.MoveAbsZ(names2, param.HeadZHeights.Select(a => a - pause).ToArray());
+                    bContinue = _tipsComp.MoveAbsZ(holderTipNames, param.HeadZHeights.Select(a => a - pause).ToArray());
 
                     if (!bContinue)
                     {
@@ -385,9 +385,9 @@ namespace DriverLib.Engine
                     // height of 100, along with the full press heights.
                     pause = 40;
 
-                    SetCurrentMoveTipNames(names2, true);
+                    SetCurrentMoveTipNames(holderTipNames, true);
 
-                    bContinue = _tipsComp.LoadTip(names2, param.HeadZHeights, 0, 0, param.HeadZHeights[0] - pause);
+                    bContinue = _tipsComp.LoadTip(holderTipNames, param.HeadZHeights, 0, 0, param.HeadZHeights[0] - pause);
 
                     if (!bContinue)
                     {
@@ -396,9 +396,9 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result))
                         return result;
 
-                    SetCurrentMoveTipNames(names2, true);
+                    SetCurrentMoveTipNames(holderTipNames, true);
 
-                    bContinue = _tipsComp.MoveAbsZ(names2, Enumerable.Repeat(param.ZSpace, names2.Count()).ToArray());
+                    bContinue = _tipsComp.MoveAbsZ(holderTipNames, Enumerable.Repeat(param.ZSpace, holderTipNames.Count()).ToArray());
 
                     if (!bContinue)
                     {
@@ -413,7 +413,7 @@ namespace DriverLib.Engine
                     // lists the reported values.
                     SetCurrentMoveTipNames(null, true);
 
-                    bContinue = _tipsComp.CheckTipMound(names2, true, ref bExist, ref paraValues);
+                    bContinue = _tipsComp.CheckTipMound(holderTipNames, true, ref bExist, ref paraValues);
 
                     if (!bContinue || !bExist)
                     {

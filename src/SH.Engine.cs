@@ -255,13 +255,13 @@ namespace DriverLib.Engine
                 Interrupt(InterruptCammand.HardStop, true, 30);
 
                 ResetInterruptSignal();
-                bool r1 = true;
+                bool stepOk = true;
                 string axisNames_temp= string.Empty;
                 string[] axisNames = new[] { "" };
 
                 //Z归位
-                r1 = _axesComp.HomeMoveAll();
-                if (!r1)
+                stepOk = _axesComp.HomeMoveAll();
+                if (!stepOk)
                 {
                     re.AlarmInfo = Res.AlarmResource.MOTOR_HOME_FAILED + ":" + ExceptionKeys.ALLAXIS;
                     return re;
@@ -284,8 +284,8 @@ namespace DriverLib.Engine
                 if (mWidth > gripperMF.Max) mWidth = gripperMF.Max;
                 if (wWidth > gripperW.Max) wWidth = gripperW.Max;
                 SetCurrentMoveAxisNamesOfGripper(new string[] { ExceptionKeys.MAGNETH_GRIPPER }, true);
-                r1 = _grippersComp.GripperMove(ExceptionKeys.MAGNETH_GRIPPER, mWidth, 100, 100);
-                if (!r1)
+                stepOk = _grippersComp.GripperMove(ExceptionKeys.MAGNETH_GRIPPER, mWidth, 100, 100);
+                if (!stepOk)
                 {
                     re.AlarmInfo = Res.AlarmResource.MOTOR_HOME_FAILED + ":" + ExceptionKeys.MAGNETH_GRIPPER;
                     return re;
@@ -295,8 +295,8 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(re, out re))
                     return re;
                 SetCurrentMoveAxisNamesOfGripper(new string[] { ExceptionKeys.WAFER_GRIPPER }, true);
-                r1 = _grippersComp.GripperMove(ExceptionKeys.WAFER_GRIPPER, wWidth, 100, 100);
-                if (!r1)
+                stepOk = _grippersComp.GripperMove(ExceptionKeys.WAFER_GRIPPER, wWidth, 100, 100);
+                if (!stepOk)
                 {
                     re.AlarmInfo = Res.AlarmResource.MOTOR_HOME_FAILED + ":" + ExceptionKeys.WAFER_GRIPPER;
                     return re;
@@ -304,8 +304,8 @@ namespace DriverLib.Engine
 
                 axisNames_temp = ExceptionKeys.YAXIS;
                 axisNames = new[] { axisNames_temp };
-                r1 = _axesComp.HomeMove(axisNames);
-                if (!r1)
+                stepOk = _axesComp.HomeMove(axisNames);
+                if (!stepOk)
                 {
                     re.AlarmInfo = Res.AlarmResource.MOTOR_HOME_FAILED + ":" + axisNames_temp;
                     return re;
@@ -314,8 +314,8 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(re,out re))
                     return re;
 
-                r1 = RunODPumpSignal();
-                if (!r1)
+                stepOk = RunODPumpSignal();
+                if (!stepOk)
                 {
                     re.AlarmInfo = Res.AlarmResource.SETDEVICE_PORT_ERR;
                     return re;
@@ -326,8 +326,8 @@ namespace DriverLib.Engine
 
                 // The final pass homes every axis that _axesComp lists, after Y and the gripper
                 // openings have been handled.
-                r1 = _axesComp.HomeMove(_axesComp.AxesName.ToArray());
-                if (!r1)
+                stepOk = _axesComp.HomeMove(_axesComp.AxesName.ToArray());
+                if (!stepOk)
                 {
                     re.AlarmInfo = Res.AlarmResource.MOTOR_HOME_FAILED + ":" + string.Join(",", _axesComp.AxesName.ToArray());
                     return re;
@@ -430,13 +430,13 @@ namespace DriverLib.Engine
                 Interrupt(InterruptCammand.HardStop, true, 30);
 
                 ResetInterruptSignal();
-                bool r1 = true;
+                bool stepOk = true;
                 string[] axisNames = new[] { "" };
 
                 // Every axis is homed first, whichever arm is requested, before that arm's own
                 // axes are handled.
-                r1 = _axesComp.HomeMoveAll();
-                if (!r1)
+                stepOk = _axesComp.HomeMoveAll();
+                if (!stepOk)
                 {
                     re.AlarmInfo = Res.AlarmResource.MOTOR_HOME_FAILED + ":" + ExceptionKeys.ALLAXIS;
                     return re;
@@ -450,8 +450,8 @@ namespace DriverLib.Engine
                 //如果是除了头枪外其他枪Z归位功能
                 if (armId < 2)
                 {
-                    r1 = ((TipsComp)_tipsComp).HomeZ(axisSet.GetAxesName(ExceptionKeys.Z_AXIS));
-                    if (!r1)
+                    stepOk = ((TipsComp)_tipsComp).HomeZ(axisSet.GetAxesName(ExceptionKeys.Z_AXIS));
+                    if (!stepOk)
                     {
                         re.AlarmInfo = Res.AlarmResource.MOTOR_HOME_FAILED + ":" + ExceptionKeys.Z_AXIS;
                         return re;
@@ -466,8 +466,8 @@ namespace DriverLib.Engine
                 else
                 {
                     //先TIPZ归位
-                    r1 = ((TipsComp)_tipsComp).HomeZ(axisSet.GetAxesName(ExceptionKeys.Z_AXIS));
-                    if (!r1)
+                    stepOk = ((TipsComp)_tipsComp).HomeZ(axisSet.GetAxesName(ExceptionKeys.Z_AXIS));
+                    if (!stepOk)
                     {
                         re.AlarmInfo = Res.AlarmResource.MOTOR_HOME_FAILED + ":" + ExceptionKeys.Z_AXIS;
                         return re;
@@ -481,15 +481,15 @@ namespace DriverLib.Engine
                     bool haveTip1 = false;
                     List<string> tipNames = null;
 
-                    r1 = ((TipsComp)_tipsComp).CheckTipMound(axisSet.GetAxesName(ExceptionKeys.Z_AXIS), false, ref haveTip1, ref tipNames);
+                    stepOk = ((TipsComp)_tipsComp).CheckTipMound(axisSet.GetAxesName(ExceptionKeys.Z_AXIS), false, ref haveTip1, ref tipNames);
 
                     // The tip is dropped when a tip is found and also when the check itself fails.
                     // Its axes then move with nothing mounted.
-                    if (!r1 || haveTip1)
+                    if (!stepOk || haveTip1)
                     {
-                        r1 = ((TipsComp)_tipsComp).DropTip(tipNames);
+                        stepOk = ((TipsComp)_tipsComp).DropTip(tipNames);
 
-                        if (!r1)
+                        if (!stepOk)
                         {
                             re.AlarmInfo = Res.AlarmResource.SAMPLEINPUTINHAND_NAME;
                             return re;
@@ -506,10 +506,10 @@ namespace DriverLib.Engine
                     var grippers = _grippersComp.Axes.First(c => c.Name == ExceptionKeys.WAFER_GRIPPER);
                     // The wafer-gripper opening is its origin plus 7 mm in the gripper unit. The
                     // same width is reused for the final high-speed move.
-                    float w = grippers.Origin + UnitManager.Conversion(7, Unit.mm, grippers.Unit);
+                    float openWidth = grippers.Origin + UnitManager.Conversion(7, Unit.mm, grippers.Unit);
                     SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GetAxesName(ExceptionKeys.GRIPPER).First() }, true);
-                    r1 = _grippersComp.GripperMove(axisSet.GetAxesName(ExceptionKeys.GRIPPER).First(), w, 100, 100);
-                    if (!r1)
+                    stepOk = _grippersComp.GripperMove(axisSet.GetAxesName(ExceptionKeys.GRIPPER).First(), openWidth, 100, 100);
+                    if (!stepOk)
                     {
                         re.AlarmInfo = Res.AlarmResource.MOTOR_HOME_FAILED + ":" + axisSet.GetAxesName(ExceptionKeys.GRIPPER).First();
                         return re;
@@ -522,8 +522,8 @@ namespace DriverLib.Engine
                     // Y homes before X for this arm, and each step is followed by an interrupt
                     // check.
                     axisNames = new[] { axisSet.GetAxesName(ExceptionKeys.Y_AXIS).First() };
-                    r1 = _axesComp.HomeMove(axisNames);
-                    if (!r1)
+                    stepOk = _axesComp.HomeMove(axisNames);
+                    if (!stepOk)
                     {
                         re.AlarmInfo = Res.AlarmResource.MOTOR_HOME_FAILED + ":" + string.Join(",", axisNames);
                         return re;
@@ -534,8 +534,8 @@ namespace DriverLib.Engine
                         return re;
 
                     axisNames = new[] { axisSet.GetAxesName(ExceptionKeys.X_AXIS).First() };
-                    r1 = _axesComp.HomeMove(axisNames);
-                    if (!r1)
+                    stepOk = _axesComp.HomeMove(axisNames);
+                    if (!stepOk)
                     {
                         re.AlarmInfo = Res.AlarmResource.MOTOR_HOME_FAILED + ":" + string.Join(",", axisNames);
                         return re;
@@ -545,10 +545,10 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(re, out re))
                         return re;
 
-                    var grippers1 = _grippersComp.Axes.First(c => c.Name == ExceptionKeys.WAFER_GRIPPER);
+                    var waferGripperAxis = _grippersComp.Axes.First(c => c.Name == ExceptionKeys.WAFER_GRIPPER);
                     //归位整个夹手动作
-                    r1 = _grippersComp.Home(axisSet.GetAxesName(ExceptionKeys.GRIPPER).First(), 60);
-                    if (!r1)
+                    stepOk = _grippersComp.Home(axisSet.GetAxesName(ExceptionKeys.GRIPPER).First(), 60);
+                    if (!stepOk)
                     {
                         re.AlarmInfo = Res.AlarmResource.SERIALPORT_OPERA_EXCEPTION + ":" + axisSet.GetAxesName(ExceptionKeys.GRIPPER).First();
                         return re;
@@ -559,10 +559,10 @@ namespace DriverLib.Engine
 
                     //最后设置grpper轴到高速 只设置一次
                     SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GetAxesName(ExceptionKeys.GRIPPER_HORIZONTAL_MOTOR).First() }, true);
-                    r1 = _grippersComp.GripperMove(axisSet.GetAxesName(ExceptionKeys.GRIPPER).First(), w, 100, 0f, 60);
-                    if (!r1)
+                    stepOk = _grippersComp.GripperMove(axisSet.GetAxesName(ExceptionKeys.GRIPPER).First(), openWidth, 100, 0f, 60);
+                    if (!stepOk)
                     {
-                        re.AlarmInfo = Res.AlarmResource.MOTOR_HOME_FAILED + ":" + grippers1.Name;
+                        re.AlarmInfo = Res.AlarmResource.MOTOR_HOME_FAILED + ":" + waferGripperAxis.Name;
                         return re;
                     }
                 }
