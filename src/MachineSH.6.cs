@@ -21,7 +21,7 @@ namespace DriverLib.Engine
             // and only fills AlarmInfo, so a caller must check Result and must not treat a null
             // AlarmInfo as success.
             HxResult result = new HxResult() { Information = language_UI.ENGINE_UNKNOWERROR, Result = ResultType.Fail };
-            Task cw = null;
+            Task emgTask = null;
 
             var tokenSource = new System.Threading.CancellationTokenSource();
             // The interrupt command is cleared before any motion, so a stop or pause left over
@@ -80,37 +80,37 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                List<AxisPos> checkA = new List<AxisPos>();
+                List<AxisPos> gripperPosList = new List<AxisPos>();
                 HXGripper gripper = (HXGripper)_grippersComp.GetGripperById(comparam.GGap.Gripper);
                 // Closing target for the grip. A GripGap below 3 uses PartDownZ and any other gap
                 // uses PartGripGap. For example, PartGripGap 40, V3024TipLength 10 and GripZError
                 // 1 give 40 - 10 - 2 = 28. The opening target hTarget adds the error instead,
                 // giving 32, so open and close differ by 4 * GripZError.
                 var tempTipGripGapPos = param.GripGap < 3 ? gripper.PartDownZ - gripper.V3024TipLength - param.GripZError * 2 : gripper.PartGripGap - gripper.V3024TipLength - param.GripZError * 2;
-                checkA.Add(new AxisPos(comparam.GGap.Z, tempTipGripGapPos));
+                gripperPosList.Add(new AxisPos(comparam.GGap.Z, tempTipGripGapPos));
                 if (gripper.IsNeedCheckX)
-                    checkA.Add(new AxisPos(comparam.GGap.X, param.XFrontStandbyPos));
+                    gripperPosList.Add(new AxisPos(comparam.GGap.X, param.XFrontStandbyPos));
 
                 // The out parameter replaces result. When the check fails, the returned object
                 // carries the range alarm.
-                if (!CheckGripperPosIsInRange(checkA, result, out result)) return result;
+                if (!CheckGripperPosIsInRange(gripperPosList, result, out result)) return result;
 
-                List<AxisPos> checkB = new List<AxisPos>();
-                checkB.Add(new AxisPos(comparam.Trans.X, param.XFrontStandbyPos));
-                checkB.Add(new AxisPos(comparam.Trans.Y, param.YGripLPos));
-                checkB.Add(new AxisPos(comparam.GGap.VGap, param.DownZ));
+                List<AxisPos> axisPosList = new List<AxisPos>();
+                axisPosList.Add(new AxisPos(comparam.Trans.X, param.XFrontStandbyPos));
+                axisPosList.Add(new AxisPos(comparam.Trans.Y, param.YGripLPos));
+                axisPosList.Add(new AxisPos(comparam.GGap.VGap, param.DownZ));
                 // DownZ and UpZ are both checked against VGap, because the later VGap moves use
                 // both values. Transport Z is also moved to UpZ.
-                checkB.Add(new AxisPos(comparam.Trans.Z, param.UpZ));
-                checkB.Add(new AxisPos(comparam.GGap.VGap, param.UpZ));
+                axisPosList.Add(new AxisPos(comparam.Trans.Z, param.UpZ));
+                axisPosList.Add(new AxisPos(comparam.GGap.VGap, param.UpZ));
 
-                if (!CheckAxisPosIsInRange(checkB, result, out result)) return result;
+                if (!CheckAxisPosIsInRange(axisPosList, result, out result)) return result;
 
 
                 // This background task is started only after every range check has passed, so a
                 // rejected call never starts it. It receives the token that the finally block
                 // disposes.
-                cw = Task.Factory.StartNew(() => SetEMG(tokenSource.Token), tokenSource.Token);
+                emgTask = Task.Factory.StartNew(() => SetEMG(tokenSource.Token), tokenSource.Token);
 
                 // GripL is the force passed to the closing move, so zero is refused. This check
                 // runs after the background task has started, and the finally block still disposes
@@ -121,11 +121,11 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                bool quickCheck1 = false;
+                bool inHandCheck = false;
                 // Both the return value and the ref flag must be true to continue. The same pair
                 // is checked again after lifting, with true as the second argument.
-                bool tempB = _grippersComp.CheckObjectInHand(comparam.GGap.Gripper, false, ref quickCheck1);
-                if (!tempB || !quickCheck1)
+                bool stepOk = _grippersComp.CheckObjectInHand(comparam.GGap.Gripper, false, ref inHandCheck);
+                if (!stepOk || !inHandCheck)
                 {
                     result.AlarmInfo = language_UI.ENGINE_TIPNOTHAND;
                     return result;
@@ -139,7 +139,7 @@ namespace DriverLib.Engine
                     SetCurrentMoveTipNames(_tipsComp.GetTipNameByAxisTipNames(comparam.GGap.Z), true);
                     // The array has one zero per tip name, so the positions line up one-to-one
                     // with the names.
-                    tempB = _tipsComp.MoveAbsZ(_tipsComp.GetTipNameByAxisTipNames(comparam.GGap.Z), Enumerable.Repeat(0f, _tipsComp.GetTipNameByAxisTipNames(comparam.GGap.Z).Count()).ToArray());
+                    stepOk = _tipsComp.MoveAbsZ(_tipsComp.GetTipNameByAxisTipNames(comparam.GGap.Z), Enumerable.Repeat(0f, _tipsComp.GetTipNameByAxisTipNames(comparam.GGap.Z).Count()).ToArray());
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
@@ -148,8 +148,8 @@ namespace DriverLib.Engine
                 // A tip Z within 0.01 of 9 counts as already there, so the move is skipped.
                 if (Math.Abs(zWhenGapIsPartzPos - zDownWhenPlateTest) > 0.01)
                 {
-                    tempB = _tipsComp.MoveAbsZ(zDownWhenPlateTest);
-                    if (!tempB)
+                    stepOk = _tipsComp.MoveAbsZ(zDownWhenPlateTest);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = language_UI.ENGINE_MOVENORMAL;
                         return result;
@@ -176,8 +176,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(gGapHAxis.GetFactPos() - vTargetR) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { comparam.GGap.VGap });
-                        tempB = _axesComp.Move(comparam.GGap.VGap, vTargetR, (int)param.MoveSpeed, true);
-                        if (!tempB)
+                        stepOk = _axesComp.Move(comparam.GGap.VGap, vTargetR, (int)param.MoveSpeed, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_VMOVEFAIL;
                             return result;
@@ -195,8 +195,8 @@ namespace DriverLib.Engine
                         SetCurrentMoveAxisNamesOfGripper(new string[] { comparam.GGap.Z });
                         // The fourth argument is the slot that takes GripL when closing. Opening
                         // passes 100 here, and the later open to GripGap passes 0.
-                        tempB = _grippersComp.Move(comparam.GGap.Gripper, hTarget, (int)param.MoveSpeed, 100, 60);
-                        if (!tempB)
+                        stepOk = _grippersComp.Move(comparam.GGap.Gripper, hTarget, (int)param.MoveSpeed, 100, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_GRIPFRONTMOVEFAIL;
                             return result;
@@ -210,8 +210,8 @@ namespace DriverLib.Engine
                     if (transZPos > param.UpZ && Math.Abs(transZPos - param.UpZ) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { comparam.Trans.Z });
-                        tempB = _axesComp.Move(comparam.Trans.Z, param.UpZ, (int)param.MoveSpeed, true);
-                        if (!tempB)
+                        stepOk = _axesComp.Move(comparam.Trans.Z, param.UpZ, (int)param.MoveSpeed, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_TRANSYEND;
                             return result;
@@ -231,8 +231,8 @@ namespace DriverLib.Engine
                         SetCurrentMoveAxisNames(new string[] { comparam.GGap.HGap, comparam.GGap.VGap });
                         // An axis that does not need to change is commanded to its own current
                         // position, so the two-axis move leaves it in place.
-                        tempB = _axesComp.Move(comparam.GGap.HGap, comparam.GGap.VGap, needChangeX ? gripper.PartGripGapTargetX : gGapXAxis.GetFactPos(), needChangeZ ? gripper.PartGripGapTargetZ : gGapZAxis.GetFactPos(), 100, true);
-                        if (!tempB)
+                        stepOk = _axesComp.Move(comparam.GGap.HGap, comparam.GGap.VGap, needChangeX ? gripper.PartGripGapTargetX : gGapXAxis.GetFactPos(), needChangeZ ? gripper.PartGripGapTargetZ : gGapZAxis.GetFactPos(), 100, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_XZNORMAL;
                             return result;
@@ -242,8 +242,8 @@ namespace DriverLib.Engine
 
                     SetCurrentMoveAxisNamesOfGripper(new string[] { comparam.GGap.Z });
                     // Opens to the requested GripGap before the transport moves over the part.
-                    tempB = _grippersComp.Move(comparam.GGap.Gripper, param.GripGap, (int)param.MoveSpeed, 0, 60);
-                    if (!tempB)
+                    stepOk = _grippersComp.Move(comparam.GGap.Gripper, param.GripGap, (int)param.MoveSpeed, 0, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = language_UI.ENGINE_GRIPOPENFAIL;
                         return result;
@@ -253,8 +253,8 @@ namespace DriverLib.Engine
                     SetCurrentMoveAxisNames(new string[] { comparam.Trans.X, comparam.Trans.Y });
                     // Transport X goes to XFrontStandbyPos, which is the same value range-checked
                     // on the gripper X when IsNeedCheckX is set.
-                    tempB = _axesComp.Move(comparam.Trans.X, comparam.Trans.Y, param.XFrontStandbyPos, param.YGripLPos, (int)param.MoveSpeed, true);
-                    if (!tempB)
+                    stepOk = _axesComp.Move(comparam.Trans.X, comparam.Trans.Y, param.XFrontStandbyPos, param.YGripLPos, (int)param.MoveSpeed, true);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = language_UI.ENGINE_TRANSHZPATIALNORMAL;
                         return result;
@@ -269,8 +269,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(gGapHAxis.GetFactPos() - vTargetR) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { comparam.GGap.VGap });
-                        tempB = _axesComp.Move(comparam.GGap.VGap, vTargetR, (int)param.MoveSpeed, true);
-                        if (!tempB)
+                        stepOk = _axesComp.Move(comparam.GGap.VGap, vTargetR, (int)param.MoveSpeed, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_VMOVEFAIL;
                             return result;
@@ -285,8 +285,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(valueHOfHGrip - hTarget) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { comparam.GGap.Z });
-                        tempB = _grippersComp.Move(comparam.GGap.Gripper, hTarget, (int)param.MoveSpeed, 100, 60);
-                        if (!tempB)
+                        stepOk = _grippersComp.Move(comparam.GGap.Gripper, hTarget, (int)param.MoveSpeed, 100, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_GRIPFRONTMOVEFAIL;
                             return result;
@@ -298,8 +298,8 @@ namespace DriverLib.Engine
                     if (transZPos > param.UpZ && Math.Abs(transZPos - param.UpZ) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { comparam.Trans.Z });
-                        tempB = _axesComp.Move(comparam.Trans.Z, param.UpZ, (int)param.MoveSpeed, true);
-                        if (!tempB)
+                        stepOk = _axesComp.Move(comparam.Trans.Z, param.UpZ, (int)param.MoveSpeed, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_TRANSYEND;
                             return result;
@@ -315,8 +315,8 @@ namespace DriverLib.Engine
                     if (needChangeX || needChangeZ)
                     {
                         SetCurrentMoveAxisNames(new string[] { comparam.GGap.HGap, comparam.GGap.VGap });
-                        tempB = _axesComp.Move(comparam.GGap.HGap, comparam.GGap.VGap, needChangeX ? gripper.PartGripGapTargetX : gGapXAxis.GetFactPos(), needChangeZ ? gripper.PartGripGapTargetZ : gGapZAxis.GetFactPos(), 100, true);
-                        if (!tempB)
+                        stepOk = _axesComp.Move(comparam.GGap.HGap, comparam.GGap.VGap, needChangeX ? gripper.PartGripGapTargetX : gGapXAxis.GetFactPos(), needChangeZ ? gripper.PartGripGapTargetZ : gGapZAxis.GetFactPos(), 100, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_XZNORMAL;
                             return result;
@@ -325,8 +325,8 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNamesOfGripper(new string[] { comparam.GGap.Z });
-                    tempB = _grippersComp.Move(comparam.GGap.Gripper, param.GripGap, (int)param.MoveSpeed, 0, 60);
-                    if (!tempB)
+                    stepOk = _grippersComp.Move(comparam.GGap.Gripper, param.GripGap, (int)param.MoveSpeed, 0, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = language_UI.ENGINE_GRIPOPENFAIL;
                         return result;
@@ -334,8 +334,8 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                     SetCurrentMoveAxisNames(new string[] { comparam.Trans.X, comparam.Trans.Y });
-                    tempB = _axesComp.Move(comparam.Trans.X, comparam.Trans.Y, param.XFrontStandbyPos, param.YGripLPos, (int)param.MoveSpeed, true);
-                    if (!tempB)
+                    stepOk = _axesComp.Move(comparam.Trans.X, comparam.Trans.Y, param.XFrontStandbyPos, param.YGripLPos, (int)param.MoveSpeed, true);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = language_UI.ENGINE_TRANSHZPATIALNORMAL;
                         return result;
@@ -357,8 +357,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(gGapHAxis.GetFactPos() - vTargetR) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { comparam.GGap.VGap });
-                        tempB = _axesComp.Move(comparam.GGap.VGap, vTargetR, (int)param.MoveSpeed, true);
-                        if (!tempB)
+                        stepOk = _axesComp.Move(comparam.GGap.VGap, vTargetR, (int)param.MoveSpeed, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_VMOVEFAIL;
                             return result;
@@ -373,8 +373,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(valueHOfHGrip - hTarget) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { comparam.GGap.Z });
-                        tempB = _grippersComp.Move(comparam.GGap.Gripper, hTarget, (int)param.MoveSpeed, 100, 60);
-                        if (!tempB)
+                        stepOk = _grippersComp.Move(comparam.GGap.Gripper, hTarget, (int)param.MoveSpeed, 100, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_GRIPFRONTMOVEFAIL;
                             return result;
@@ -386,8 +386,8 @@ namespace DriverLib.Engine
                     if (transZPos > param.UpZ && Math.Abs(transZPos - param.UpZ) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { comparam.Trans.Z });
-                        tempB = _axesComp.Move(comparam.Trans.Z, param.UpZ, (int)param.MoveSpeed, true);
-                        if (!tempB)
+                        stepOk = _axesComp.Move(comparam.Trans.Z, param.UpZ, (int)param.MoveSpeed, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_TRANSYEND;
                             return result;
@@ -405,8 +405,8 @@ namespace DriverLib.Engine
                         if (needChangeX || needChangeZ)
                         {
                             SetCurrentMoveAxisNames(new string[] { comparam.GGap.HGap, comparam.GGap.VGap });
-                            tempB = _axesComp.Move(comparam.GGap.HGap, comparam.GGap.VGap, needChangeX ? gripper.PartGripGapTargetX : gGapXAxis.GetFactPos(), needChangeZ ? gripper.PartGripGapTargetZ : gGapZAxis.GetFactPos(), 100, true);
-                            if (!tempB)
+                            stepOk = _axesComp.Move(comparam.GGap.HGap, comparam.GGap.VGap, needChangeX ? gripper.PartGripGapTargetX : gGapXAxis.GetFactPos(), needChangeZ ? gripper.PartGripGapTargetZ : gGapZAxis.GetFactPos(), 100, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = language_UI.ENGINE_XZNORMAL;
                                 return result;
@@ -415,8 +415,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNamesOfGripper(new string[] { comparam.GGap.Z });
-                        tempB = _grippersComp.Move(comparam.GGap.Gripper, param.GripGap, (int)param.MoveSpeed, 0, 60);
-                        if (!tempB)
+                        stepOk = _grippersComp.Move(comparam.GGap.Gripper, param.GripGap, (int)param.MoveSpeed, 0, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_GRIPOPENFAIL;
                             return result;
@@ -424,8 +424,8 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                         SetCurrentMoveAxisNames(new string[] { comparam.Trans.X, comparam.Trans.Y });
-                        tempB = _axesComp.Move(comparam.Trans.X, comparam.Trans.Y, param.XFrontStandbyPos, param.YGripLPos, (int)param.MoveSpeed, true);
-                        if (!tempB)
+                        stepOk = _axesComp.Move(comparam.Trans.X, comparam.Trans.Y, param.XFrontStandbyPos, param.YGripLPos, (int)param.MoveSpeed, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_TRANSHZPATIALNORMAL;
                             return result;
@@ -438,8 +438,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gGapHAxis.GetFactPos() - vTargetR) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { comparam.GGap.VGap });
-                            tempB = _axesComp.Move(comparam.GGap.VGap, vTargetR, (int)param.MoveSpeed, true);
-                            if (!tempB)
+                            stepOk = _axesComp.Move(comparam.GGap.VGap, vTargetR, (int)param.MoveSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = language_UI.ENGINE_VMOVEFAIL;
                                 return result;
@@ -448,8 +448,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNamesOfGripper(new string[] { comparam.GGap.Z });
-                        tempB = _grippersComp.Move(comparam.GGap.Gripper, param.GripGap, (int)param.MoveSpeed, 0, 60);
-                        if (!tempB)
+                        stepOk = _grippersComp.Move(comparam.GGap.Gripper, param.GripGap, (int)param.MoveSpeed, 0, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_GRIPOPENFAIL;
                             return result;
@@ -460,8 +460,8 @@ namespace DriverLib.Engine
                     else
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { comparam.GGap.Z });
-                        tempB = _grippersComp.Move(comparam.GGap.Gripper, param.GripGap, (int)param.MoveSpeed, 0, 60);
-                        if (!tempB)
+                        stepOk = _grippersComp.Move(comparam.GGap.Gripper, param.GripGap, (int)param.MoveSpeed, 0, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_GRIPOPENFAIL;
                             return result;
@@ -469,8 +469,8 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                         SetCurrentMoveAxisNames(new string[] { comparam.Trans.X, comparam.Trans.Y });
-                        tempB = _axesComp.Move(comparam.Trans.X, comparam.Trans.Y, param.XFrontStandbyPos, param.YGripLPos, (int)param.MoveSpeed, true);
-                        if (!tempB)
+                        stepOk = _axesComp.Move(comparam.Trans.X, comparam.Trans.Y, param.XFrontStandbyPos, param.YGripLPos, (int)param.MoveSpeed, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_TRANSHZPATIALNORMAL;
                             return result;
@@ -489,8 +489,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(valueHOfHGrip - hTarget) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { comparam.GGap.Z });
-                        tempB = _grippersComp.Move(comparam.GGap.Gripper, hTarget, (int)param.MoveSpeed, 100, 60);
-                        if (!tempB)
+                        stepOk = _grippersComp.Move(comparam.GGap.Gripper, hTarget, (int)param.MoveSpeed, 100, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_GRIPFRONTMOVEFAIL;
                             return result;
@@ -502,8 +502,8 @@ namespace DriverLib.Engine
                     if (transZPos > param.UpZ && Math.Abs(transZPos - param.UpZ) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { comparam.Trans.Z });
-                        tempB = _axesComp.Move(comparam.Trans.Z, param.UpZ, (int)param.MoveSpeed, true);
-                        if (!tempB)
+                        stepOk = _axesComp.Move(comparam.Trans.Z, param.UpZ, (int)param.MoveSpeed, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_TRANSYEND;
                             return result;
@@ -519,8 +519,8 @@ namespace DriverLib.Engine
                     if (needChangeX || needChangeZ)
                     {
                         SetCurrentMoveAxisNames(new string[] { comparam.GGap.HGap, comparam.GGap.VGap });
-                        tempB = _axesComp.Move(comparam.GGap.HGap, comparam.GGap.VGap, needChangeX ? gripper.PartGripGapTargetX : gGapXAxis.GetFactPos(), needChangeZ ? gripper.PartGripGapTargetZ : gGapZAxis.GetFactPos(), 100, true);
-                        if (!tempB)
+                        stepOk = _axesComp.Move(comparam.GGap.HGap, comparam.GGap.VGap, needChangeX ? gripper.PartGripGapTargetX : gGapXAxis.GetFactPos(), needChangeZ ? gripper.PartGripGapTargetZ : gGapZAxis.GetFactPos(), 100, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = language_UI.ENGINE_XZNORMAL;
                             return result;
@@ -529,8 +529,8 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNamesOfGripper(new string[] { comparam.GGap.Z });
-                    tempB = _grippersComp.Move(comparam.GGap.Gripper, param.GripGap, (int)param.MoveSpeed, 0, 60);
-                    if (!tempB)
+                    stepOk = _grippersComp.Move(comparam.GGap.Gripper, param.GripGap, (int)param.MoveSpeed, 0, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = language_UI.ENGINE_GRIPOPENFAIL;
                         return result;
@@ -538,8 +538,8 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                     SetCurrentMoveAxisNames(new string[] { comparam.Trans.X, comparam.Trans.Y });
-                    tempB = _axesComp.Move(comparam.Trans.X, comparam.Trans.Y, param.XFrontStandbyPos, param.YGripLPos, (int)param.MoveSpeed, true);
-                    if (!tempB)
+                    stepOk = _axesComp.Move(comparam.Trans.X, comparam.Trans.Y, param.XFrontStandbyPos, param.YGripLPos, (int)param.MoveSpeed, true);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = language_UI.ENGINE_TRANSHZPATIALNORMAL;
                         return result;
@@ -552,8 +552,8 @@ namespace DriverLib.Engine
                 // VGap is lowered to DownZ only after the gripper is open and the transport is
                 // over the part.
                 SetCurrentMoveAxisNames(new string[] { comparam.GGap.VGap });
-                tempB = _axesComp.Move(comparam.GGap.VGap, param.DownZ, (int)param.MoveSpeed, true);
-                if (!tempB)
+                stepOk = _axesComp.Move(comparam.GGap.VGap, param.DownZ, (int)param.MoveSpeed, true);
+                if (!stepOk)
                 {
                     result.AlarmInfo = language_UI.ENGINE_VMOVEFAIL;
                     return result;
@@ -563,8 +563,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNamesOfGripper(new string[] { comparam.GGap.Gripper });
                 // Closes to the precomputed tempTipGripGapPos with force GripL, so the part is
                 // held before any lift.
-                tempB = _grippersComp.Move(comparam.GGap.Gripper, tempTipGripGapPos, (int)param.MoveSpeed, param.GripL, 60);
-                if (!tempB)
+                stepOk = _grippersComp.Move(comparam.GGap.Gripper, tempTipGripGapPos, (int)param.MoveSpeed, param.GripL, 60);
+                if (!stepOk)
                 {
                     result.AlarmInfo = language_UI.ENGINE_GRIPCLOSEFAIL;
                     return result;
@@ -577,8 +577,8 @@ namespace DriverLib.Engine
                     SetCurrentMoveAxisNames(new string[] { comparam.GGap.VGap });
                     // Half speed, truncated by the int cast. MoveSpeed 30 gives 15, and MoveSpeed
                     // 5 gives 2.
-                    tempB = _axesComp.Move(comparam.GGap.VGap, param.DownZ - liftStep, (int)(param.MoveSpeed - param.MoveSpeed * 0.5f), true);
-                    if (!tempB)
+                    stepOk = _axesComp.Move(comparam.GGap.VGap, param.DownZ - liftStep, (int)(param.MoveSpeed - param.MoveSpeed * 0.5f), true);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = language_UI.ENGINE_TRANSYEND;
                         return result;
@@ -587,8 +587,8 @@ namespace DriverLib.Engine
 
                     // The rest of the lift runs at full speed once the part has cleared by
                     // liftStep.
-                    tempB = _axesComp.Move(comparam.GGap.VGap, param.UpZ, (int)param.MoveSpeed, true);
-                    if (!tempB)
+                    stepOk = _axesComp.Move(comparam.GGap.VGap, param.UpZ, (int)param.MoveSpeed, true);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = language_UI.ENGINE_TRANSYEND;
                         return result;
@@ -598,8 +598,8 @@ namespace DriverLib.Engine
                 }
                 else
                 {
-                    tempB = _axesComp.Move(comparam.GGap.VGap, param.UpZ, (int)(param.MoveSpeed - param.MoveSpeed * 0.5f), true);
-                    if (!tempB)
+                    stepOk = _axesComp.Move(comparam.GGap.VGap, param.UpZ, (int)(param.MoveSpeed - param.MoveSpeed * 0.5f), true);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = language_UI.ENGINE_TRANSYEND;
                         return result;
@@ -609,9 +609,9 @@ namespace DriverLib.Engine
 
                 // The flag is reset so that a true value from the first check cannot carry over
                 // into the held-part check.
-                quickCheck1 = false;
-                tempB = _grippersComp.CheckObjectInHand(comparam.GGap.Gripper, true, ref quickCheck1);
-                if (!tempB || !quickCheck1)
+                inHandCheck = false;
+                stepOk = _grippersComp.CheckObjectInHand(comparam.GGap.Gripper, true, ref inHandCheck);
+                if (!stepOk || !inHandCheck)
                 {
                     result.AlarmInfo = language_UI.ENGINE_TIPNOTHAND;
                     return result;
@@ -631,15 +631,15 @@ namespace DriverLib.Engine
             finally
             {
                 // Runs on every exit, including the early returns before the background task
-                // starts, where cw is still null.
+                // starts, where emgTask is still null.
                 tokenSource.Cancel();
                 tokenSource.Dispose();
                 // Disposing a Task that has not completed throws, so errors from Dispose are
                 // swallowed here to let the log line below still run.
                 try
                 {
-                    if (cw != null)
-                        cw.Dispose();
+                    if (emgTask != null)
+                        emgTask.Dispose();
                 }
                 catch (Exception)
                 {

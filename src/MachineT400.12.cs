@@ -229,8 +229,8 @@ namespace DriverLib.Engine
                         isSuccess = _grippersComp.CheckObjectInHand(ArmIdToGripperName(axeSet), false, out bool ispickuped, true);
                         if (isSuccess && ispickuped)
                         {
-                            HXAxis gg = _grippersComp.Axes.First((axis) => axis.Name.Contains("G"));
-                            if (Math.Abs(gg.GetAxisPos - 0.0f) > 0.1)
+                            HXAxis gripperGAxis = _grippersComp.Axes.First((axis) => axis.Name.Contains("G"));
+                            if (Math.Abs(gripperGAxis.GetAxisPos - 0.0f) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { ArmIdToGripperAxisName(axeSet) }, true);
                                 isSuccess = _grippersComp.MoveAxesPosNoAliveCheck(ArmIdToGripperName(axeSet), 0.0f, 100, 30.0f, 10);

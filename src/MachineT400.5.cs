@@ -20,7 +20,7 @@ namespace DriverLib.Engine
             // the try block sets Success.
             HxResult result = new HxResult() { Information = "Success", Result = ResultType.Fail };
             bool hommingResult = false;
-            Task t = null;
+            Task readTask = null;
             Task<HxResult> checkTask = null;
             CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
             MachineBase.currentInterruptCammand = InterruptCammand.None;
@@ -90,7 +90,7 @@ namespace DriverLib.Engine
 
                 // Background reading runs until the finally block signals the token source through
                 // Notify.
-                t = Task.Factory.StartNew(() => this.ReadDataAsync(cancellationTokenSource), cancellationTokenSource.Token);
+                readTask = Task.Factory.StartNew(() => this.ReadDataAsync(cancellationTokenSource), cancellationTokenSource.Token);
 
                 bool objectDisappear = false;
                 float gripperZCurrentPos = 0f;
@@ -274,8 +274,8 @@ namespace DriverLib.Engine
                                     return res;
                                 }
                                 HXSingleAxis gripperZ = this._grippersComp.GetDevice(gripper.GetName(IsMovingPlate)) as HXSingleAxis;
-                                bool res1 = this.SyncRunSingleAxisCam(gripperZ.ParentMachine as HXCommunicationMachine, gripperZ.AxisName, InitPos[AxisZ], ImilarMovingSpeedS * Speed * BaseSpeed, gripperZ.AccTime, gripperZ.DcAcc, ImilarMovingSpeedS * Speed * BaseSpeed * 5);
-                                if (!res1)
+                                bool moveOk = this.SyncRunSingleAxisCam(gripperZ.ParentMachine as HXCommunicationMachine, gripperZ.AxisName, InitPos[AxisZ], ImilarMovingSpeedS * Speed * BaseSpeed, gripperZ.AccTime, gripperZ.DcAcc, ImilarMovingSpeedS * Speed * BaseSpeed * 5);
+                                if (!moveOk)
                                 {
                                     return this.ProduceHResult(ResultType.Fail, this.GetMoveAbsError());
                                 }
@@ -283,8 +283,8 @@ namespace DriverLib.Engine
                                 {
                                     return res;
                                 }
-                                bool res2 = _distaneMeasuresComp.GetDistance(distaneMeasureName, ref gripperZCurrentPos, 5);
-                                if (!res2)
+                                bool readOk = _distaneMeasuresComp.GetDistance(distaneMeasureName, ref gripperZCurrentPos, 5);
+                                if (!readOk)
                                 {
                                     return this.ProduceHResult(ResultType.Fail, this.GetDistanceMeasureFailError());
 
@@ -342,14 +342,14 @@ namespace DriverLib.Engine
                     float average = this.globalCultureDistanceMap[param.PipetMounted.ToString()].Values.Average();
                     float min = this.globalCultureDistanceMap[param.PipetMounted.ToString()].Values.Min();
                     float max = this.globalCultureDistanceMap[param.PipetMounted.ToString()].Values.Max();
-                    float sub = max - min;
-                    Console.WriteLine("MeasureValue:[{0}];Average:[{1}];Min:[{2}];Max:[{3}];Range:[{4}];", JsonConvert.SerializeObject(this.globalCultureDistanceMap[param.PipetMounted.ToString()].Values), average, min, max, sub);
+                    float spread = max - min;
+                    Console.WriteLine("MeasureValue:[{0}];Average:[{1}];Min:[{2}];Max:[{3}];Range:[{4}];", JsonConvert.SerializeObject(this.globalCultureDistanceMap[param.PipetMounted.ToString()].Values), average, min, max, spread);
                     // Details are filled before the range check, so a caller still gets every
                     // value, formatted to two decimals, when the spread alarm is raised.
                     result.Details = this.globalCultureDistanceMap[param.PipetMounted.ToString()].Values.Select(o => o.ToString("F2")).ToList();
                     // A spread larger than the configured range limit fails the run, even though
                     // each single reading was within limits.
-                    if (sub > GetMaxDistanceMeasureRangeValue(distaneMeasure))
+                    if (spread > GetMaxDistanceMeasureRangeValue(distaneMeasure))
                     {
                         result.AlarmInfo = this.GetDistanceMeasureRangeOutError();
                         return result;
@@ -431,10 +431,10 @@ namespace DriverLib.Engine
                     float average = this.globalCultureDistanceMap[param.PipetMounted.ToString()].Values.Average();
                     float min = this.globalCultureDistanceMap[param.PipetMounted.ToString()].Values.Min();
                     float max = this.globalCultureDistanceMap[param.PipetMounted.ToString()].Values.Max();
-                    float sub = max - min;
-                    Console.WriteLine("MeasureValue:[{0}];Average:[{1}];Min:[{2}];Max:[{3}];Range:[{4}];", JsonConvert.SerializeObject(this.globalCultureDistanceMap[param.PipetMounted.ToString()].Values), average, min, max, sub);
+                    float spread = max - min;
+                    Console.WriteLine("MeasureValue:[{0}];Average:[{1}];Min:[{2}];Max:[{3}];Range:[{4}];", JsonConvert.SerializeObject(this.globalCultureDistanceMap[param.PipetMounted.ToString()].Values), average, min, max, spread);
                     result.Details = this.globalCultureDistanceMap[param.PipetMounted.ToString()].Values.Select(o => o.ToString("F2")).ToList();
-                    if (sub > GetMaxDistanceMeasureRangeValue(distaneMeasure))
+                    if (spread > GetMaxDistanceMeasureRangeValue(distaneMeasure))
                     {
                         result.AlarmInfo = this.GetDistanceMeasureRangeOutError();
                         return result;
@@ -471,9 +471,9 @@ namespace DriverLib.Engine
                 this.Notify(cancellationTokenSource);
                 try
                 {
-                    if (t != null)
+                    if (readTask != null)
                     {
-                        t.Dispose();
+                        readTask.Dispose();
                     }
                 }
                 catch (Exception)

@@ -222,8 +222,8 @@ namespace DriverLib.Engine
                         isSuccess = _grippersComp.CheckObjectInHand(cardAxis.Gripper, false, ref CheckResult, true);
                         if (isSuccess && CheckResult)
                         {
-                            var firstGrip2 = _grippersComp.Axes.First(a => a.Name == cardAxis.GripperAxisName);
-                            if (Math.Abs(firstGrip2.CurrentPosition) > 0.1)
+                            var jawAxis = _grippersComp.Axes.First(a => a.Name == cardAxis.GripperAxisName);
+                            if (Math.Abs(jawAxis.CurrentPosition) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { cardAxis.GripperAxisName }, true);
                                 isSuccess = _grippersComp.MoveAbs(cardAxis.Gripper, 0, 100, 30, 10);
