@@ -103,8 +103,7 @@ namespace DriverLib.Engine
 	        {
 	            // No speed is read from the controller, so this property always returns zero
 	            // whatever the fan state.
-	            int speed = 0;
-	            return speed;
+	            return 0;
 	        }
 	    }
 	}

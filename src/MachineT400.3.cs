@@ -109,8 +109,7 @@ namespace DriverLib.Engine
             get 
             {
                 // The speed is not read from the controller, so callers always get 0.
-                int FFUSpeed = 0;
-                return FFUSpeed;
+                return 0;
             }
         }
 
