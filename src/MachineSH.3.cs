@@ -284,11 +284,11 @@ namespace DriverLib.Engine
 
                 #region==========机械爪避让==========
                 HXAxis GripperAxes = _grippersComp.Axes.First(a => a.Name == axComp.GripperRotateAxis);
-                float pos1 = GripperAxes.GetPos();
-                float pos2 = _axesComp.Axes.First(a => a.Name == axComp.GripperZAxisName).GetPos();//判断z轴是否在原位
+                float gripperRotatePos = GripperAxes.GetPos();
+                float gripperZPos = _axesComp.Axes.First(a => a.Name == axComp.GripperZAxisName).GetPos();//判断z轴是否在原位
                 // The gripper Z axis is homed only when it sits above 0 by more than 0.01. A
                 // negative position is left as it is.
-                if (pos2 > 0 && Math.Abs(pos2) > 0.01)//z轴不等于0
+                if (gripperZPos > 0 && Math.Abs(gripperZPos) > 0.01)//z轴不等于0
                 {
                     SetCurrentMoveAxisNames(new string[] { axComp.GripperZAxisName }, true);
                     moveXy = _axesComp.MoveAbs(axComp.GripperZAxisName, 0f, 100, true, 60);
@@ -302,7 +302,7 @@ namespace DriverLib.Engine
                         return _rs;
                     }
                 }
-                float pos3 = _axesComp.Axes.First(a => a.Name == axComp.GripperYAxis).GetPos();
+                float gripperYPos = _axesComp.Axes.First(a => a.Name == axComp.GripperYAxis).GetPos();
                 HXGripper gripper = _grippersComp.GetGripper(axComp.GripperName);
                 // The gripper is moved clear only when the target X lies beyond its AvoidX.
                 if (p.PosX > gripper.AvoidX)
@@ -332,7 +332,7 @@ namespace DriverLib.Engine
                             }
                         }
                     }
-                    if (Math.Abs(pos3 - gripper.AvoidY) > 0.01)
+                    if (Math.Abs(gripperYPos - gripper.AvoidY) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { axComp.GripperYAxis }, true);
                         moveXy = _axesComp.MoveAbs(axComp.GripperYAxis, gripper.AvoidY, 100, true, 60);
@@ -346,7 +346,7 @@ namespace DriverLib.Engine
                             return _rs;
                         }
                     }
-                    if (Math.Abs(pos1 - gripper.AvoidRotate) > 0.1)
+                    if (Math.Abs(gripperRotatePos - gripper.AvoidRotate) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axComp.GripperRotateAxis }, true);
                         moveXy = _grippersComp.MoveGripper(axComp.GripperName, gripper.AvoidRotate, 100, 0f, 60);
@@ -488,14 +488,14 @@ namespace DriverLib.Engine
                         // of 0 means mixing happens at the dispense height with no move.
                         if (p.MixAspirateOffset != 0 && (!(p.MixAspirateMode == p.MixDispenseMode && p.MixAspirateOffset == p.MixDispenseOffset) || mixCycle == 0))
                         {
-                            var arr = p.DispenseZs;
+                            var mixAspirateZs = p.DispenseZs;
                             if (p.MixAspirateMode == 1)
                             {
-                                arr = liquidZs.Select(i => i + p.MixAspirateOffset).ToArray();
+                                mixAspirateZs = liquidZs.Select(i => i + p.MixAspirateOffset).ToArray();
                             }
                             else if (p.MixAspirateMode == 2)
                             {
-                                arr = bottomZs.Select(i => i - p.MixAspirateOffset).ToArray();
+                                mixAspirateZs = bottomZs.Select(i => i - p.MixAspirateOffset).ToArray();
                             }
                             else
                             {
@@ -503,11 +503,11 @@ namespace DriverLib.Engine
                                 return _rs;
                             }
 
-                            _tipsComp.CheckSafeMoveZ(tipNames, arr, out canMove, out blockedIndexes, out canLift, out height);
+                            _tipsComp.CheckSafeMoveZ(tipNames, mixAspirateZs, out canMove, out blockedIndexes, out canLift, out height);
                             if (canMove)
                             {
                                 SetCurrentMoveTipNames(tipNames, true);
-                                moveXy = this._tipsComp.MoveAbsZ(tipNames, arr, 100);
+                                moveXy = this._tipsComp.MoveAbsZ(tipNames, mixAspirateZs, 100);
                             }
                             else if (canLift)
                             {
@@ -560,25 +560,25 @@ namespace DriverLib.Engine
                         // aspirate height.
                         if (p.MixDispenseOffset != 0 && (p.MixAspirateMode != p.MixDispenseMode || p.MixAspirateOffset != p.MixDispenseOffset))
                         {
-                            var dealArray = p.DispenseZs;
+                            var mixDispenseZs = p.DispenseZs;
                             if (p.MixDispenseMode == 1)
                             {
-                                dealArray = liquidZs.Select(i => i + p.MixDispenseOffset).ToArray();
+                                mixDispenseZs = liquidZs.Select(i => i + p.MixDispenseOffset).ToArray();
                             }
                             else if (p.MixDispenseMode == 2)
                             {
-                                dealArray = bottomZs.Select(i => i - p.MixDispenseOffset).ToArray();
+                                mixDispenseZs = bottomZs.Select(i => i - p.MixDispenseOffset).ToArray();
                             }
                             else
                             {
                                 _rs.AlarmInfo = (string)AssemblyInfo.GetSystemMsg_mix_mode_invalid();
                                 return _rs;
                             }
-                            _tipsComp.CheckSafeMoveZ(tipNames, dealArray, out canMove, out blockedIndexes, out canLift, out height);
+                            _tipsComp.CheckSafeMoveZ(tipNames, mixDispenseZs, out canMove, out blockedIndexes, out canLift, out height);
                             if (canMove)
                             {
                                 SetCurrentMoveTipNames(tipNames, true);
-                                moveXy = this._tipsComp.MoveAbsZ(tipNames, dealArray, 100);
+                                moveXy = this._tipsComp.MoveAbsZ(tipNames, mixDispenseZs, 100);
                             }
                             else if (canLift)
                             {

@@ -152,13 +152,13 @@ namespace DriverLib.Engine
 
                     // Build one point per selected holder at the start X/Y, with Z taken from that
                     // holder's holderposz entry.
-                    Point3D[] pps = param.holderMask.Select(m => new Point3D(startPoint.x, startPoint.y, (float)param.holderposz[m - 1], 0)).ToArray();
+                    Point3D[] holderPoints = param.holderMask.Select(m => new Point3D(startPoint.x, startPoint.y, (float)param.holderposz[m - 1], 0)).ToArray();
                     // The average is over the selected holders. Z values of 10 and 20 give
                     // offsetAVG 15.
-                    param.offsetAVG = (float)pps.Average(u => u.z);
+                    param.offsetAVG = (float)holderPoints.Average(u => u.z);
                     // This takes the Z of the first selected holder.
-                    param.offsetzmax = (float)pps[0].z;
-                    param.offsetz = pps.Select(u => u.z).ToArray();
+                    param.offsetzmax = (float)holderPoints[0].z;
+                    param.offsetz = holderPoints.Select(u => u.z).ToArray();
                     log.RunInfo($"参数预处理 Param = {param.ToJson()} ");
                     #endregion
                     #region 检查指定抓的目标安全坐标

@@ -96,12 +96,12 @@ namespace DriverLib.Engine
                 // Reading TipZs[0] throws if TipZs is empty; the exception is reported through the
                 // catch block.
                 Point3D p1 = new Point3D((float)param.Col, (float)param.Row, param.TipZs[0], 0f);
-                Point3D[] p3dTmps = param.Tips.Select(tipNo => GetWellPosition(param.Col, tipNo)).ToArray();
-                param.AverageY = p3dTmps.Select(p3dTmp => p3dTmp.Y).Average();
-                param.FirstY = p3dTmps[0].Y;
+                Point3D[] wellPoints = param.Tips.Select(tipNo => GetWellPosition(param.Col, tipNo)).ToArray();
+                param.AverageY = wellPoints.Select(p3dTmp => p3dTmp.Y).Average();
+                param.FirstY = wellPoints[0].Y;
                 // TipZs from the caller is replaced by the computed well heights. In dish mode it
                 // is overwritten again further down.
-                param.TipZs = p3dTmps.Select(p3dTmp => p3dTmp.Z).ToArray();
+                param.TipZs = wellPoints.Select(p3dTmp => p3dTmp.Z).ToArray();
                 logger.Info("参数整理:" + JsonConvert.SerializeObject(param));
                 #endregion
 
@@ -119,8 +119,8 @@ namespace DriverLib.Engine
                 AllArmToSafeZ(axisPoses);//手臂到达各自安全高度
 
                 //取液移动
-                axisPoses.Add(new AxisPos(armAxisSet.TipYNames[0], p3dTmps[0].Z));
-                axisPoses.Add(new AxisPos(armAxisSet.TipYNames[_tipsComp.TipsAll.Count - 1], p3dTmps[0].T));
+                axisPoses.Add(new AxisPos(armAxisSet.TipYNames[0], wellPoints[0].Z));
+                axisPoses.Add(new AxisPos(armAxisSet.TipYNames[_tipsComp.TipsAll.Count - 1], wellPoints[0].T));
                 axisPoses.Add(new AxisPos(armAxisSet.TipZNames[param.Tips[0] - 1], param.StartZ));
                 if (!param.IsDish)
                     axisPoses.Add(new AxisPos(armAxisSet.TipZNames[param.Tips[0] - 1], param.TipZs[0]));
@@ -130,10 +130,10 @@ namespace DriverLib.Engine
                     return hxrTmp;
                 }
 
-                IEnumerable<string> tipNameTmps1 = param.Tips.Select(tipNo => armAxisSet.TipZNames[tipNo - 1]);
+                IEnumerable<string> tipZNames = param.Tips.Select(tipNo => armAxisSet.TipZNames[tipNo - 1]);
                 // Tips must be mounted before pressing. The same check is repeated after lifting,
                 // to catch tips lost during the press.
-                ret = _tipsComp.CheckTipMound(tipNameTmps1, true, ref isOk, ref holeLostItemIds);
+                ret = _tipsComp.CheckTipMound(tipZNames, true, ref isOk, ref holeLostItemIds);
                 if (!ret || !isOk)
                 {
                     hxrTmp.AlarmInfo = "CheckTipMound fail" + ",holeLost:" + string.Join(",", holeLostItemIds);
@@ -274,8 +274,8 @@ namespace DriverLib.Engine
 
                     // 孔直接 移到距离测量仪
                     p1 = new Point3D(0f, 0f, localCultureDishDistance - dme.Delta, 0f);
-                    p3dTmps = param.Tips.Select(tipNo => GetTipPosition(p1, tipNo)).ToArray();
-                    param.TipZs = p3dTmps.Select(p3dTmp => p3dTmp.Z).ToArray();
+                    wellPoints = param.Tips.Select(tipNo => GetTipPosition(p1, tipNo)).ToArray();
+                    param.TipZs = wellPoints.Select(p3dTmp => p3dTmp.Z).ToArray();
                     logger.Info("param pzTmps2:" + string.Join(",", param.TipZs));
                 }
                 // DeepCorrect is added after dish adjustment, so it applies in both modes.
@@ -306,10 +306,10 @@ namespace DriverLib.Engine
                 }
                 // Tip Y is repositioned only if it is off by more than 0.1 or the spacing changed.
                 // The single | evaluates both sides.
-                if (Math.Abs(g_zpos - p3dTmps[0].Z) > 0.1 | isDistanceChanged)
+                if (Math.Abs(g_zpos - wellPoints[0].Z) > 0.1 | isDistanceChanged)
                 {
                     SetCurrentMoveTipNames(armAxisSet.TipYNames, true);
-                    ret = _tipsComp.MoveAbsZRelativeDistance(p3dTmps[0].T, moveDistanceTmps, 100);
+                    ret = _tipsComp.MoveAbsZRelativeDistance(wellPoints[0].T, moveDistanceTmps, 100);
                     if (!ret)
                     {
                         hxrTmp.AlarmInfo = "tip move fail.";
@@ -334,8 +334,8 @@ namespace DriverLib.Engine
                 }
                 // The arm X move finishes before the tips go down, so the press happens over the
                 // column.
-                SetCurrentMoveTipNames(tipNameTmps1, true);
-                ret = _tipsComp.MoveAbsZ(tipNameTmps1, param.TipZs, 100);
+                SetCurrentMoveTipNames(tipZNames, true);
+                ret = _tipsComp.MoveAbsZ(tipZNames, param.TipZs, 100);
                 if (!ret)
                 {
                     hxrTmp.AlarmInfo = "TipPressFail";
@@ -368,7 +368,7 @@ namespace DriverLib.Engine
                     SetCurrentMoveTipNames(armAxisSet.TipYNames, true);
                     // The Y offset direction flips when IsReverseY is set. For example, an OffsetY
                     // of 2 shifts T by -2 when reversed.
-                    ret = _tipsComp.MoveAbsZRelativeDistance(p3dTmps[0].T + (IsReverseY ? -1f : 1f) * param.OffsetY, moveDistanceTmps, 30);
+                    ret = _tipsComp.MoveAbsZRelativeDistance(wellPoints[0].T + (IsReverseY ? -1f : 1f) * param.OffsetY, moveDistanceTmps, 30);
                     if (!ret)
                     {
                         hxrTmp.AlarmInfo = "tip move fail.";
@@ -381,8 +381,8 @@ namespace DriverLib.Engine
                 }
 
                 #region //抬起吸头
-                SetCurrentMoveTipNames(tipNameTmps1, true);
-                ret = _tipsComp.MoveAbsZ(tipNameTmps1, Enumerable.Repeat(param.StartZ, tipNameTmps1.Count()).ToArray(), 100);
+                SetCurrentMoveTipNames(tipZNames, true);
+                ret = _tipsComp.MoveAbsZ(tipZNames, Enumerable.Repeat(param.StartZ, tipZNames.Count()).ToArray(), 100);
                 if (!ret)
                 {
                     hxrTmp.AlarmInfo = "MoveAbsZ fail";
@@ -395,7 +395,7 @@ namespace DriverLib.Engine
                 }
                 #endregion
 
-                ret = _tipsComp.CheckTipMound(tipNameTmps1, true, ref isOk, ref holeLostItemIds);
+                ret = _tipsComp.CheckTipMound(tipZNames, true, ref isOk, ref holeLostItemIds);
                 if (!ret || !isOk)
                 {
                     hxrTmp.AlarmInfo = "CheckTipMound fail" + ",holeLost:" + string.Join(",", holeLostItemIds);

@@ -694,7 +694,7 @@ namespace DriverLib.Engine
 
                 if (param.checkPressure)
                 {
-                    bool gd = false;
+                    bool pressureOk = false;
                     // The pressure is polled every 100 ms for up to 30 s until every channel reads
                     // below pressureLimit; a slow release fails the dispense.
                     Stopwatch sw = Stopwatch.StartNew();
@@ -702,9 +702,9 @@ namespace DriverLib.Engine
                     {
                         Thread.Sleep(100);
                         upAnd = _tipsComp.GetAirPressureValue(tipNames, ref pressures);
-                        gd = pressures.ToList().TrueForAll(i => i < param.pressureLimit);
-                    } while (gd == false && sw.ElapsedMilliseconds < 30000);
-                    if (gd == false)
+                        pressureOk = pressures.ToList().TrueForAll(i => i < param.pressureLimit);
+                    } while (pressureOk == false && sw.ElapsedMilliseconds < 30000);
+                    if (pressureOk == false)
                     {
                         res.AlarmInfo = StringTable["DispenseError"];
                         res.AlarmCollection.Add(new AlarmSummarize()
