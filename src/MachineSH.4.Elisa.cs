@@ -145,13 +145,13 @@ namespace DriverLib.Engine
                 float[] heightElseArray = pointElseArray.Select(o => o.Z).ToArray();
 
                 float[] detectedHeights = null;
-                HXTip tip1 = (HXTip)_tipsComp[setMix.TipNames[param.Columns[0] - 1]];
+                HXTip firstTip = (HXTip)_tipsComp[setMix.TipNames[param.Columns[0] - 1]];
                 // Air gap plus mix volume must fit into the first selected tip. Only that tip's
                 // capacity is checked.
                 float totalVolume = param.MixVolume + param.AirVolume;
-                if (totalVolume > tip1.MaxVolume)
+                if (totalVolume > firstTip.MaxVolume)
                 {
-                    result.AlarmInfo = string.Format(_P("HAMILTON启动失败,First Z Step值超出设备极限!"), tip1.Name, totalVolume);
+                    result.AlarmInfo = string.Format(_P("HAMILTON启动失败,First Z Step值超出设备极限!"), firstTip.Name, totalVolume);
                     return result;
                 }
 
@@ -275,8 +275,8 @@ namespace DriverLib.Engine
                         ret = _grippersComp.CheckObjectInHand(setMix.GripperName, false, out bool isWasteTipGrip, true);
                         if (ret && isWasteTipGrip)
                         {
-                            var y1 = _grippersComp.Axes.First(it => it.Name == setMix.GripperYAxisName);
-                            if (Math.Abs(y1.CurPosition) > 0.1)
+                            var gripperYAxis = _grippersComp.Axes.First(it => it.Name == setMix.GripperYAxisName);
+                            if (Math.Abs(gripperYAxis.CurPosition) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { setMix.GripperYAxisName }, true);
                                 ret = _grippersComp.Home(setMix.GripperName, 0.0F, 100, 30.0F, 10);

@@ -72,18 +72,18 @@ namespace DriverLib.Engine
                 tipCheckPoint = new Point3D(param.PointX, param.PointY);
                 tipMovePoint = new Point3D(param.PointX + distaneMeasure.GetOffsetX(), param.PointY + distaneMeasure.GetOffsetY());
 
-                List<AxisPos> pos1 = new List<AxisPos>();
-                pos1.Add(new AxisPos(AxColl.XAxis, tipMovePoint.X));
+                List<AxisPos> axisPosList = new List<AxisPos>();
+                axisPosList.Add(new AxisPos(AxColl.XAxis, tipMovePoint.X));
 
-                if (!this.CheckAxisPosIsInRange(pos1, result, out result))
+                if (!this.CheckAxisPosIsInRange(axisPosList, result, out result))
                 {
                     return result;
                 }
-                pos1.Clear();
+                axisPosList.Clear();
                 // The Y target is range-checked against the first TipsZ axis, the same axis group
                 // later driven to each point's Y.
-                pos1.Add(new AxisPos(AxColl.TipsZ[0], tipMovePoint.Y));
-                if (!this.CheckTipPosIsInRange(pos1, result, out result))
+                axisPosList.Add(new AxisPos(AxColl.TipsZ[0], tipMovePoint.Y));
+                if (!this.CheckTipPosIsInRange(axisPosList, result, out result))
                 {
                     return result;
                 }
