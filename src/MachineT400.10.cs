@@ -241,8 +241,8 @@ namespace DriverLib.Engine
                 else if (isGripperZOverSafe && !isTargetZOverSafe)
                 {
                     HXAxis axisLift = this._axesComp.Axes.First(e => e.Name == axisSetX.LiftAxisName);
-                    HXAxis axisX_T = this._axesComp.Axes.First(e => e.Name == axisSetX.XAxisName);
-                    float liftTargetPos = axisX_T.CurrentPosition > gripper.SafeHeight ? 0f : axisLift.MaxPosition - 20f;
+                    HXAxis armXAxis = this._axesComp.Axes.First(e => e.Name == axisSetX.XAxisName);
+                    float liftTargetPos = armXAxis.CurrentPosition > gripper.SafeHeight ? 0f : axisLift.MaxPosition - 20f;
                     if (Math.Abs(axisLift.CurrentPosition - liftTargetPos) > 0.01)
                     {
                         base.SetCurrentMoveAxisNames(new string[] { axisSetX.LiftAxisName }, true);
@@ -316,12 +316,12 @@ namespace DriverLib.Engine
                 else if (isGripperZOverSafe & isTargetZOverSafe)
                 {
                     HXAxis axisLift = this._axesComp.Axes.First(e => e.Name == axisSetX.LiftAxisName);
-                    HXAxis axisX_T = this._axesComp.Axes.First(e => e.Name == axisSetX.XAxisName);
-                    float liftTargetPos = axisX_T.CurrentPosition > gripper.SafeHeight ? 0f : axisLift.MaxPosition - 20f;
+                    HXAxis armXAxis = this._axesComp.Axes.First(e => e.Name == axisSetX.XAxisName);
+                    float liftTargetPos = armXAxis.CurrentPosition > gripper.SafeHeight ? 0f : axisLift.MaxPosition - 20f;
                     // This is true when the current X and the target X lie on opposite sides of
                     // gripper.SafeHeight. Only then does the gripper retreat to the defaults, move
                     // to its safe Z, travel across, and re-set the lift for the target side.
-                    bool isCrossSafeX = axisX_T.CurrentPosition > gripper.SafeHeight ^ param.TargetPositionX > gripper.SafeHeight;
+                    bool isCrossSafeX = armXAxis.CurrentPosition > gripper.SafeHeight ^ param.TargetPositionX > gripper.SafeHeight;
                     if (Math.Abs(axisLift.CurrentPosition - liftTargetPos) > 0.01)
                     {
                         base.SetCurrentMoveAxisNames(new string[] { axisSetX.LiftAxisName }, true);

@@ -174,10 +174,10 @@ namespace DriverLib.Engine
                 float[] targetPos = new float[channelId.Length];
                 for (int i = 0; i < channelId.Length; i++)
                 {
-                    var rtip = ((HXAxis)_tipsComp.GetCompAxis((string)arm.ZAxisNames[channelId[i] - 1]));
+                    var tipZAxis = ((HXAxis)_tipsComp.GetCompAxis((string)arm.ZAxisNames[channelId[i] - 1]));
                     // Target is absolute: a channel at 50 moved by -20 goes to 30. Positions are
                     // read once here, so later moves use these snapshots.
-                    targetPos[i] = rtip.CurPos + distance;
+                    targetPos[i] = tipZAxis.CurPos + distance;
                     axisPoses.Add(new AxisPos((string)arm.ZAxisNames[channelId[i] - 1], targetPos[i]));
                 }
 
@@ -331,13 +331,13 @@ namespace DriverLib.Engine
                 float[] targetPos = new float[channelId.Length];
                 for (int i = 0; i < channelId.Length; i++)
                 {
-                    var rtip = ((HXTip)_tipsComp.GetCompAxis((string)arm.TipNames[channelId[i] - 1]));
-                    targetPos[i] = rtip.CurPos + distance;
+                    var tip = ((HXTip)_tipsComp.GetCompAxis((string)arm.TipNames[channelId[i] - 1]));
+                    targetPos[i] = tip.CurPos + distance;
                     axisPoses.Add(new AxisPos((string)arm.TipNames[channelId[i] - 1], targetPos[i]));
                     // Only the upper limit is checked here; a negative distance is not checked
                     // against a lower bound before dispensing. The first channel out of range
                     // aborts before any motion.
-                    if (targetPos[i] > rtip.MaxPos)
+                    if (targetPos[i] > tip.MaxPos)
                     {
                         result.AlarmInfo = LanguageStrRes.PipetSRange;
                         return result;
