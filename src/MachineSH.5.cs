@@ -151,13 +151,13 @@ namespace DriverLib.Engine
                     return result;
 
                 var mixTipNames = p.fvMixTipIndexList.Select(m => curAxes.tipNames[m - 1]);
-                List<string> msg = null;
+                List<string> errorTipNames = null;
                 // All mixing tips must pass the mound check. The names of those that fail are
                 // listed in the alarm.
-                res = this._tipsComp.CheckTipMound(mixTipNames, true, out isAllCleared, out msg);
+                res = this._tipsComp.CheckTipMound(mixTipNames, true, out isAllCleared, out errorTipNames);
                 if (!res || !isAllCleared)
                 {
-                    result.AlarmInfo = Resource1.tip_heightSave_checkErrNames + ":" + string.Join(",", msg);
+                    result.AlarmInfo = Resource1.tip_heightSave_checkErrNames + ":" + string.Join(",", errorTipNames);
                     return result;
                 }
                 // This runs in the background: it retries starting the liquid monitor on the

@@ -174,13 +174,13 @@ namespace DriverLib.Engine
                 // gripper opens last.
                 if (!gripperXChange && gripChange)
                 {
-                    HXAxis bz = _axesComp.Axes.First(a => a.Name == biaxialAxes.ZAxisName);
-                    HXAxis az = _axesComp.Axes.First(a => a.Name == biaxialAxes.YAxisName);
+                    HXAxis armZAxis = _axesComp.Axes.First(a => a.Name == biaxialAxes.ZAxisName);
+                    HXAxis armYAxis = _axesComp.Axes.First(a => a.Name == biaxialAxes.YAxisName);
                     // The Z target depends on the requested PlatformY. Past SafetyOffset it is 0.
                     // Otherwise it is 20 below the Z limit, so a PosMax of 120 gives 100.
-                    float gripperZ = param.PlatformY > gripper.SafetyOffset ? 0f : (float)(bz.PosMax - 20);
+                    float gripperZ = param.PlatformY > gripper.SafetyOffset ? 0f : (float)(armZAxis.PosMax - 20);
 
-                    if (Math.Abs((float)bz.GetRawPos() - gripperZ) > 0.01)
+                    if (Math.Abs((float)armZAxis.GetRawPos() - gripperZ) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new[] { biaxialAxes.ZAxisName }, true);
                         ret = _axesComp.MoveAbs(biaxialAxes.ZAxisName.ToString(), gripperZ, (int)param.Speed, true, 60);
@@ -236,11 +236,11 @@ namespace DriverLib.Engine
                 else if (gripperXChange && !gripChange)
                 {
                     HXAxis gripperZ = _axesComp.Axes.First(a => a.Name == biaxialAxes.YAxisName);
-                    HXAxis bz = _axesComp.Axes.First(a => a.Name == biaxialAxes.ZAxisName);
+                    HXAxis armZAxis = _axesComp.Axes.First(a => a.Name == biaxialAxes.ZAxisName);
                     // Unlike the branch above, the Z target here follows the current Y position
                     // rather than the requested PlatformY.
-                    float gripperZPos = (float)gripperZ.GetRawPos() > gripper.SafetyOffset ? 0f : (float)(bz.PosMax - 20);
-                    if (Math.Abs((float)bz.GetRawPos() - gripperZPos) > 0.01)
+                    float gripperZPos = (float)gripperZ.GetRawPos() > gripper.SafetyOffset ? 0f : (float)(armZAxis.PosMax - 20);
+                    if (Math.Abs((float)armZAxis.GetRawPos() - gripperZPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new[] { biaxialAxes.ZAxisName }, true);
                         ret = _axesComp.MoveAbs(biaxialAxes.ZAxisName.ToString(), gripperZPos, (int)param.Speed, true, 60);
@@ -317,13 +317,13 @@ namespace DriverLib.Engine
                 else if (gripperXChange && gripChange)
                 {
                     HXAxis gripperZ = _axesComp.Axes.First(a => a.Name == biaxialAxes.YAxisName);
-                    HXAxis bz = _axesComp.Axes.First(a => a.Name == biaxialAxes.ZAxisName);
-                    float gripperZPos = (float)gripperZ.GetRawPos() > gripper.SafetyOffset ? 0f : (float)(bz.PosMax - 20);
+                    HXAxis armZAxis = _axesComp.Axes.First(a => a.Name == biaxialAxes.ZAxisName);
+                    float gripperZPos = (float)gripperZ.GetRawPos() > gripper.SafetyOffset ? 0f : (float)(armZAxis.PosMax - 20);
                     // The XOR is true only when the current Y and the requested PlatformY lie on
                     // opposite sides of SafetyOffset. In that case the module crosses the boundary
                     // and the gripper must be closed for the move.
                     bool crossesSafetyOffset = (float)gripperZ.GetRawPos() > gripper.SafetyOffset ^ param.PlatformY > gripper.SafetyOffset;
-                    if (Math.Abs((float)bz.GetRawPos() - gripperZPos) > 0.01)
+                    if (Math.Abs((float)armZAxis.GetRawPos() - gripperZPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new[] { biaxialAxes.ZAxisName }, true);
                         ret = _axesComp.MoveAbs(biaxialAxes.ZAxisName.ToString(), gripperZPos, (int)param.Speed, true, 60);
@@ -396,8 +396,8 @@ namespace DriverLib.Engine
 
                         // Z is recomputed from the target PlatformY, because the module is now on
                         // the other side of SafetyOffset.
-                        gripperZPos = param.PlatformY > gripper.SafetyOffset ? 0f : (float)(bz.PosMax - 20);
-                        if (Math.Abs((float)bz.GetRawPos() - gripperZPos) > 0.01)
+                        gripperZPos = param.PlatformY > gripper.SafetyOffset ? 0f : (float)(armZAxis.PosMax - 20);
+                        if (Math.Abs((float)armZAxis.GetRawPos() - gripperZPos) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new[] { biaxialAxes.ZAxisName }, true);
                             ret = _axesComp.MoveAbs(biaxialAxes.ZAxisName.ToString(), gripperZPos, (int)param.Speed, true, 60);

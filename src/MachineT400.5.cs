@@ -25,10 +25,10 @@ namespace DriverLib.Engine
             CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
             MachineBase.currentInterruptCammand = InterruptCammand.None;
             // The JSON round trip gives the method its own copy of param, so nothing below changes
-            // the caller's object. The same text p is logged at start and end.
-            string p = JsonConvert.SerializeObject(param);
-            Console.WriteLine($"{GetCurrentMethodInfo()};Start@" + p);
-            param = JsonConvert.DeserializeObject<UltrasonicMParam>(p);
+            // the caller's object. The same text paramJson is logged at start and end.
+            string paramJson = JsonConvert.SerializeObject(param);
+            Console.WriteLine($"{GetCurrentMethodInfo()};Start@" + paramJson);
+            param = JsonConvert.DeserializeObject<UltrasonicMParam>(paramJson);
             try
             {
                 if (!Connected)
@@ -304,9 +304,9 @@ namespace DriverLib.Engine
 
                         // Settling delay before reading, taken from the sensor's configured value.
                         this.Sleep(this.GetValueWithUnit(distaneMeasure, DistaneMeasureEnum.DelayForReadingMillisecond));
-                        float res = 0;
+                        float measuredDistance = 0;
                         // Every reading passes AddCount 5 to GetDistance.
-                        hommingResult = this._distaneMeasuresComp.GetDistance(distaneMeasureName, ref res, 5);
+                        hommingResult = this._distaneMeasuresComp.GetDistance(distaneMeasureName, ref measuredDistance, 5);
                         if (!hommingResult)
                         {
                             result.AlarmInfo = this.GetDistanceMeasureFailError();
@@ -317,14 +317,14 @@ namespace DriverLib.Engine
                             return result;
                         }
                         // Only the upper limit is checked; a low value is accepted.
-                        if (res > this.GetMaxDistanceMeasureValue(distaneMeasure))
+                        if (measuredDistance > this.GetMaxDistanceMeasureValue(distaneMeasure))
                         {
                             result.AlarmInfo = this.GetDistanceMeasureOutRangeError();
                             return result;
                         }
                         // The map is keyed by Point, so duplicate offset pairs overwrite each
                         // other and leave fewer values than points.
-                        this.globalCultureDistanceMap[param.PipetMounted.ToString()][points[i]] = res;
+                        this.globalCultureDistanceMap[param.PipetMounted.ToString()][points[i]] = measuredDistance;
 
                     }
                     // A failed check task replaces the normal result even when all point readings
@@ -410,8 +410,8 @@ namespace DriverLib.Engine
                             return result;
                         }
                         this.Sleep(this.GetValueWithUnit(distaneMeasure, DistaneMeasureEnum.DelayForReadingMillisecond));
-                        float res = 0;
-                        hommingResult = _distaneMeasuresComp.GetDistance(distaneMeasureName, ref res, 5);
+                        float measuredDistance = 0;
+                        hommingResult = _distaneMeasuresComp.GetDistance(distaneMeasureName, ref measuredDistance, 5);
                         if (!hommingResult)
                         {
                             result.AlarmInfo = this.GetDistanceMeasureFailError();
@@ -421,12 +421,12 @@ namespace DriverLib.Engine
                         {
                             return result;
                         }
-                        if (res > GetMaxDistanceMeasureValue(distaneMeasure))
+                        if (measuredDistance > GetMaxDistanceMeasureValue(distaneMeasure))
                         {
                             result.AlarmInfo = this.GetDistanceMeasureOutRangeError();
                             return result;
                         }
-                        this.globalCultureDistanceMap[param.PipetMounted.ToString()][points[i]] = res;
+                        this.globalCultureDistanceMap[param.PipetMounted.ToString()][points[i]] = measuredDistance;
                     }
                     float average = this.globalCultureDistanceMap[param.PipetMounted.ToString()].Values.Average();
                     float min = this.globalCultureDistanceMap[param.PipetMounted.ToString()].Values.Min();
@@ -482,7 +482,7 @@ namespace DriverLib.Engine
 
                 // The end log pairs the input params with the final result, including early
                 // returns and exceptions.
-                Console.WriteLine($"{GetCurrentMethodInfo()}; Params:[{p}];End@" + JsonConvert.SerializeObject(result));
+                Console.WriteLine($"{GetCurrentMethodInfo()}; Params:[{paramJson}];End@" + JsonConvert.SerializeObject(result));
             }
         }
 
