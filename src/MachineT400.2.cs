@@ -163,12 +163,12 @@ namespace DriverLib.Engine
                     }
                 }
 
-                HXAxis g_z = _grippersComp.Axes.First(axis => axis.Name == armAxisSet.GripperZName);
-                float g_z_z = g_z.GetAxisCurrentPosition();
-                float a_z_z = _axesComp.Axes.First(axis => axis.Name == armAxisSet.ArmZName).GetAxisCurrentPosition();
+                HXAxis gripperZAxis = _grippersComp.Axes.First(axis => axis.Name == armAxisSet.GripperZName);
+                float gripperZPos = gripperZAxis.GetAxisCurrentPosition();
+                float armZPos = _axesComp.Axes.First(axis => axis.Name == armAxisSet.ArmZName).GetAxisCurrentPosition();
                 // Arm Z is brought to 0 only when it is above zero by more than 0.01; at or below
                 // zero it is left where it is.
-                if (a_z_z > 0 && Math.Abs(a_z_z) > 0.01)
+                if (armZPos > 0 && Math.Abs(armZPos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { armAxisSet.ArmZName }, true);
                     ret = _axesComp.MoveAbs(armAxisSet.ArmZName, 0, 100, true, 60);
@@ -229,8 +229,8 @@ namespace DriverLib.Engine
                     }
                     // The gripper position is read again here, so this comparison sees any zeroing
                     // done above.
-                    g_z_z = g_z.GetAxisCurrentPosition();
-                    if (Math.Abs(g_z_z - gripperTmp.SafeZ) > 0.1)
+                    gripperZPos = gripperZAxis.GetAxisCurrentPosition();
+                    if (Math.Abs(gripperZPos - gripperTmp.SafeZ) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { armAxisSet.GripperZName }, true);
                         ret = _grippersComp.MoveAbs(armAxisSet.GripperName, gripperTmp.SafeZ, 100, 0f, 60);
@@ -259,8 +259,8 @@ namespace DriverLib.Engine
                     }
                     // 目前就1个距离测量仪
                     string name = "距离测量仪";
-                    HXDistaneMeasure dme = (HXDistaneMeasure)_distaneMeasuresComp[name];
-                    if (dme == null)
+                    HXDistaneMeasure distanceSensor = (HXDistaneMeasure)_distaneMeasuresComp[name];
+                    if (distanceSensor == null)
                     {
                         hxrTmp.AlarmInfo = "Not exitst DistaneMeasure";
                         return hxrTmp;
@@ -273,7 +273,7 @@ namespace DriverLib.Engine
                     logger.Info("globalCultureDishDistance=" + globalCultureDishDistance);
 
                     // 孔直接 移到距离测量仪
-                    p1 = new Point3D(0f, 0f, localCultureDishDistance - dme.Delta, 0f);
+                    p1 = new Point3D(0f, 0f, localCultureDishDistance - distanceSensor.Delta, 0f);
                     wellPoints = param.Tips.Select(tipNo => GetTipPosition(p1, tipNo)).ToArray();
                     param.TipZs = wellPoints.Select(p3dTmp => p3dTmp.Z).ToArray();
                     logger.Info("param pzTmps2:" + string.Join(",", param.TipZs));
@@ -291,7 +291,7 @@ namespace DriverLib.Engine
                 }
                 float[] moveDistanceTmps = param.TipDistances;
                 float[] separationDistances = _tipsComp.tips.SeparationDistance;
-                float g_zpos = _tipsComp.GetAxis(armAxisSet.TipYNames[param.Tips[0] - 1]).GetAxisCurrentPosition();
+                float firstTipYPos = _tipsComp.GetAxis(armAxisSet.TipYNames[param.Tips[0] - 1]).GetAxisCurrentPosition();
                 bool isDistanceChanged = false;
                 for (int i = 0; i < moveDistanceTmps.Length; i++)
                 {
@@ -306,7 +306,7 @@ namespace DriverLib.Engine
                 }
                 // Tip Y is repositioned only if it is off by more than 0.1 or the spacing changed.
                 // The single | evaluates both sides.
-                if (Math.Abs(g_zpos - wellPoints[0].Z) > 0.1 | isDistanceChanged)
+                if (Math.Abs(firstTipYPos - wellPoints[0].Z) > 0.1 | isDistanceChanged)
                 {
                     SetCurrentMoveTipNames(armAxisSet.TipYNames, true);
                     ret = _tipsComp.MoveAbsZRelativeDistance(wellPoints[0].T, moveDistanceTmps, 100);
