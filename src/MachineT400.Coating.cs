@@ -368,21 +368,21 @@ namespace DriverLib.Engine
                     //提针
                     var currentTipPositions = param.DilutionThresholdList;
                     var separationDistance = _tipsComp.tips.SeparationDistance;
-                    var curr_z = _tipsComp.GetAxis(cardAxis.Tips[param.OuterArmIndexList[0] - 1]).CurrentPosition;
-                    bool biger = false;
+                    var firstTipZ = _tipsComp.GetAxis(cardAxis.Tips[param.OuterArmIndexList[0] - 1]).CurrentPosition;
+                    bool spacingChanged = false;
                     for (int i = 0; i < currentTipPositions.Length; i++)
                     {
                         // Tip spacing is reset when any gap differs from its current separation by
                         // more than 0.1.
                         if (Math.Abs(currentTipPositions[i] - separationDistance[i]) > 0.1)
                         {
-                            biger = true;
+                            spacingChanged = true;
                             break;
                         }
                     }
                     // The non-short-circuit | means the spacing loop always runs first. A move
                     // happens when either Z or the spacing is out of tolerance.
-                    if (Math.Abs(curr_z - BoundingBoxs[0].Z)>0.1 | biger)
+                    if (Math.Abs(firstTipZ - BoundingBoxs[0].Z)>0.1 | spacingChanged)
                     {
                         SetCurrentMoveTipNames(cardAxis.Tips, true);
                         isSuccess = _tipsComp.MoveAbs(BoundingBoxs[0].W, currentTipPositions, 100);
@@ -461,17 +461,17 @@ namespace DriverLib.Engine
 
                     var currentTipPositions = param.DilutionThresholdList;
                     var separationDistance = _tipsComp.tips.SeparationDistance;
-                    var curr_z = _tipsComp.GetAxis(cardAxis.Tips[param.OuterArmIndexList[0] - 1]).CurrentPosition;
-                    bool biger = false;
+                    var firstTipZ = _tipsComp.GetAxis(cardAxis.Tips[param.OuterArmIndexList[0] - 1]).CurrentPosition;
+                    bool spacingChanged = false;
                     for (int i = 0; i < currentTipPositions.Length; i++)
                     {
                         if (Math.Abs(currentTipPositions[i] - separationDistance[i]) > 0.1)
                         {
-                            biger = true;
+                            spacingChanged = true;
                             break;
                         }
                     }
-                    if (Math.Abs(curr_z - pointOfFirstTip.Z) > 0.1 | biger)
+                    if (Math.Abs(firstTipZ - pointOfFirstTip.Z) > 0.1 | spacingChanged)
                     {
                         SetCurrentMoveTipNames(cardAxis.Tips, true);
                         isSuccess = _tipsComp.MoveAbs(pointOfFirstTip.W, currentTipPositions, 100);
