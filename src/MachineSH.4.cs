@@ -220,9 +220,9 @@ namespace DriverLib.Engine
                 }
 
                 //先使夹爪调制自身安全位置
-                var xAxiss = _grippersComp.Axes.First(_ => _.Name.Contains(armAxisset.Gripper));
+                var gripperJawAxis = _grippersComp.Axes.First(_ => _.Name.Contains(armAxisset.Gripper));
 
-                float nowGripperPos = xAxiss.Position;
+                float nowGripperPos = gripperJawAxis.Position;
                 float nowAZ = _axesComp.Axes.First(_ => _.Name.Contains(armAxisset.Z)).Position;
 
                 // Z is driven back to 0 only when it sits above 0 by more than 0.01. At 0 or below
@@ -257,9 +257,9 @@ namespace DriverLib.Engine
                         bool checkResult = _grippersComp.CheckObjectInHand(armAxisset.Gripper, false, ref hasTip, true);
                         if (checkResult && hasTip)
                         {
-                            var xaxis = _grippersComp.Axes.First(_ => _.Name.Contains(armAxisset.Gripper));
+                            var jawAxis = _grippersComp.Axes.First(_ => _.Name.Contains(armAxisset.Gripper));
 
-                            if (Math.Abs(xaxis.Position) > 0.1d)
+                            if (Math.Abs(jawAxis.Position) > 0.1d)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { armAxisset.Gripper }, true);
                                 if (!_grippersComp.MoveAbs(armAxisset.Gripper,
