@@ -105,26 +105,26 @@ namespace DriverLib.Engine
 
                 LogConsole("Transformed param: " + JsonConvert.SerializeObject(param));
 
-                List<AxisPos> testList = new List<AxisPos>();
+                List<AxisPos> checkPosList = new List<AxisPos>();
                 for (int i = 0; i < param.PointCount; i++)
                 {
-                    testList.Add(new AxisPos(arm.X, param.DeliveryWellX[i]));
+                    checkPosList.Add(new AxisPos(arm.X, param.DeliveryWellX[i]));
                 }
 
                 // The range check returns its own result object, which replaces result.
-                if (!CheckAxisPosIsInRange(testList, result, out result)) return result;
-                testList.Clear();
-                testList.Add(new AxisPos(arm.Tips[0], deliveryPoints[0].StartZ));
-                testList.Add(new AxisPos(arm.Tips[_tipsComp.TipsAll.Count() - 1], deliveryPoints[0].EndZ));
+                if (!CheckAxisPosIsInRange(checkPosList, result, out result)) return result;
+                checkPosList.Clear();
+                checkPosList.Add(new AxisPos(arm.Tips[0], deliveryPoints[0].StartZ));
+                checkPosList.Add(new AxisPos(arm.Tips[_tipsComp.TipsAll.Count() - 1], deliveryPoints[0].EndZ));
                 for (int i = 0; i < param.PointCount; i++)
                 {
-                    testList.Add(new AxisPos(arm.TipsAll[i], param.delivery_Z));
+                    checkPosList.Add(new AxisPos(arm.TipsAll[i], param.delivery_Z));
                     // With alwaysBack the per-point Z is recomputed from the culture dish
                     // distance, so it is range-checked later, after the offset is applied.
-                    if (!param.alwaysBack) testList.Add(new AxisPos(arm.TipsAll[i], param.DeliveryWellZ[i]));
+                    if (!param.alwaysBack) checkPosList.Add(new AxisPos(arm.TipsAll[i], param.DeliveryWellZ[i]));
                 }
 
-                if (!CheckTipPosIsInRange(testList, result, out result)) return result;
+                if (!CheckTipPosIsInRange(checkPosList, result, out result)) return result;
 
                 // TipsIndexs is 1-based, so 1 selects TipsZ[0].
                 IEnumerable<string> tipNames = param.TipsIndexs.Select(x => arm.TipsZ[x - 1]);
@@ -269,12 +269,12 @@ namespace DriverLib.Engine
                 for (int i = 0; i < param.PointCount; i++) param.DeliveryWellZ[i] += param.ZOffset;
                 LogConsole("Target Z: " + string.Join(",", param.DeliveryWellZ));
 
-                testList = new List<AxisPos>();
+                checkPosList = new List<AxisPos>();
                 // Only the first tip axis is checked, against the lowest and highest final Z. This
                 // is the same range every picking tip will be driven through.
-                testList.Add(new AxisPos(arm.TipsAll[0], param.DeliveryWellZ.Min()));
-                testList.Add(new AxisPos(arm.TipsAll[0], param.DeliveryWellZ.Max()));
-                if (!CheckTipPosIsInRange(testList, result, out result)) return result;
+                checkPosList.Add(new AxisPos(arm.TipsAll[0], param.DeliveryWellZ.Min()));
+                checkPosList.Add(new AxisPos(arm.TipsAll[0], param.DeliveryWellZ.Max()));
+                if (!CheckTipPosIsInRange(checkPosList, result, out result)) return result;
 
                 float[] tipSpaces = param.tipMode_tipSpace;
                 float[] rates = this._tipsComp.tips.SeparationDistance;
