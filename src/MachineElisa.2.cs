@@ -1232,18 +1232,18 @@ namespace DriverLib.Engine
                 }
                 if (result.AlarmCollection != null && result.AlarmCollection.Count > 0)
                 {
-                    bool flag;
+                    bool mustFail;
                     // With LLD, 4 tips and a dispense error, the result fails. Otherwise only a
                     // leftover liquid-level alarm forces Fail.
                     if (!paramD.IsUseLLD || paramD.tipsNum != 4 || !result.AlarmCollection.Exists(x => x.AlarmCode == AlarmCodeType.TipDispenseError))
                     {
-                        flag = result.AlarmCollection.Exists(x => x.AlarmCode == AlarmCodeType.SourceLiquidLevelDetectionError);
+                        mustFail = result.AlarmCollection.Exists(x => x.AlarmCode == AlarmCodeType.SourceLiquidLevelDetectionError);
                     }
                     else
                     {
-                        flag = true;
+                        mustFail = true;
                     }
-                    if (flag)
+                    if (mustFail)
                     {
                         result.Result = ResultType.Fail;
                         return result;
