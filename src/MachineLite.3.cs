@@ -46,21 +46,21 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                bool flag1 = true;
+                bool outputSet = true;
                 // Only 0 switches the output off; any other status value switches it on.
                 if (status == 0)
                 {
 
                     // The FFU is driven by the single PLC output ExtraIO.Y29.
-                    flag1 = _axesComp.SetBOOLValue("ExtraIO.Y29", false);
+                    outputSet = _axesComp.SetBOOLValue("ExtraIO.Y29", false);
                 }
                 else
                 {
-                    flag1 = _axesComp.SetBOOLValue("ExtraIO.Y29", true);
+                    outputSet = _axesComp.SetBOOLValue("ExtraIO.Y29", true);
                 }
                 // A false return from the PLC write becomes an OperateBoolPLCFail alarm instead of
                 // an exception.
-                if (!flag1)
+                if (!outputSet)
                 {
                     result.AlarmInfo = Resources.OperateBoolPLCFail;
                     return result;
@@ -115,19 +115,19 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                bool flag1 = true;
+                bool outputSet = true;
                 if (status == 0)
                 {
 
                     // The light uses output ExtraIO.Y21. The id parameter appears only in the log
                     // text and does not select the output.
-                    flag1 = _axesComp.SetBOOLValue("ExtraIO.Y21", false);
+                    outputSet = _axesComp.SetBOOLValue("ExtraIO.Y21", false);
                 }
                 else
                 {
-                    flag1 = _axesComp.SetBOOLValue("ExtraIO.Y21", true);
+                    outputSet = _axesComp.SetBOOLValue("ExtraIO.Y21", true);
                 }
-                if (!flag1)
+                if (!outputSet)
                 {
                     result.AlarmInfo = Resources.OperateBoolPLCFail;
                     return result;
