@@ -20,7 +20,7 @@ namespace DriverLib.Engine
             int nextArmid = armId;
             // isExist is an out parameter, so it must be set before the early return below.
             isExist = false;
-            bool result3 = false;
+            bool tipMounted = false;
             // FindIndex returns -1 when armId is not in ArmIds, so an unknown arm becomes index 0
             // here, not a negative value. A known arm becomes its 1-based position, which is what
             // GetAxisSet is then asked for.
@@ -34,14 +34,14 @@ namespace DriverLib.Engine
             {
                 return -1;
             }
-            // The tip check is made on the S axis of the arm's axis set. result2 is the call's own
-            // success flag, and result3 carries the mounted state back through the ref argument. A
-            // failed call still leaves isExist holding whatever result3 was set to.
-            bool result2 = _tipsComp.CheckTipMound(axisSet.AxisS, true, ref result3);
+            // The tip check is made on the S axis of the arm's axis set. checkOk is the call's own
+            // success flag, and tipMounted carries the mounted state back through the ref argument. A
+            // failed call still leaves isExist holding whatever tipMounted was set to.
+            bool checkOk = _tipsComp.CheckTipMound(axisSet.AxisS, true, ref tipMounted);
             // Copies the tip state out before the success flag is turned into a return code, so
             // callers can read the state even when -1 is returned.
-            isExist = result3;
-            return result2 ? 0 : -1;
+            isExist = tipMounted;
+            return checkOk ? 0 : -1;
         }
 
         public MachineLite200()
