@@ -38,7 +38,7 @@ public partial class MachineLite200 : MachineBase
 
         // The result starts as Fail, so each early return below reports failure with only its
         // AlarmInfo set.
-        var o = new HxResult()
+        var hxResult = new HxResult()
         {
             Information = "Machine not executed.",
             Result = ResultType.Fail
@@ -47,36 +47,36 @@ public partial class MachineLite200 : MachineBase
         Task task = null;
         try
         {
-            bool t = false;
+            bool stepOk = false;
             if (!Connected)
             {
-                o.AlarmInfo = GetConnectInfo();
-                return o;
+                hxResult.AlarmInfo = GetConnectInfo();
+                return hxResult;
             }
 
             if (!isInitialize)
             {
-                o.AlarmInfo = GetI("InitNotCorrectWarnInfo");
-                return o;
+                hxResult.AlarmInfo = GetI("InitNotCorrectWarnInfo");
+                return hxResult;
             }
 
             if (isEMGStop)
             {
-                o.AlarmInfo = GetE("EMGStopInfo");
-                return o;
+                hxResult.AlarmInfo = GetE("EMGStopInfo");
+                return hxResult;
             }
 
             var armAxis = _axesComp.GetAxis($"Arm1");
             if (armAxis == null)
             {
-                o.AlarmInfo = GetE("AxisNotFoundInfo");
-                return o;
+                hxResult.AlarmInfo = GetE("AxisNotFoundInfo");
+                return hxResult;
             }
             var swizAxis = _axesComp.GetAxis($"Swiz");
             if (swizAxis == null)
             {
-                o.AlarmInfo = GetE("AxisNotFoundInfo");
-                return o;
+                hxResult.AlarmInfo = GetE("AxisNotFoundInfo");
+                return hxResult;
             }
 
             // The interrupt listener starts only after every precondition passes. Early returns
@@ -99,29 +99,29 @@ public partial class MachineLite200 : MachineBase
 
             //step1. Move Arm1.
             axisNames = new string[] { armAxis.Name };
-            t = _axesComp.HomeMove(axisNames);
-            if (!t)
+            stepOk = _axesComp.HomeMove(axisNames);
+            if (!stepOk)
             {
-                o.AlarmInfo = GetI("MoveFailInfo") + axisNames.ToJoinString();
-                return o;
+                hxResult.AlarmInfo = GetI("MoveFailInfo") + axisNames.ToJoinString();
+                return hxResult;
             }
             else
             {
-                // This may replace o through the out argument, and false means the caller must
+                // This may replace hxResult through the out argument, and false means the caller must
                 // return that result as it is.
-                var r = CheckAndResponseInterruptSignal(o, out o);
-                if (r == false)
-                    return o;
+                var canContinue = CheckAndResponseInterruptSignal(hxResult, out hxResult);
+                if (canContinue == false)
+                    return hxResult;
             }
 
             //step2. Lift gripper z.
             var gripper = this._grippersComp.GetHXGripper(armAxis.Name);
             // The gripper must finish closing, within 60, before its Z axis is lifted.
-            t = WaitCloseFinished(_grippersComp, armAxis.Name, 60);
-            if (!t)
+            stepOk = WaitCloseFinished(_grippersComp, armAxis.Name, 60);
+            if (!stepOk)
             {
-                o.AlarmInfo = GetI("MoveFailInfo") + armAxis.Name;
-                return o;
+                hxResult.AlarmInfo = GetI("MoveFailInfo") + armAxis.Name;
+                return hxResult;
             }
 
             var zAxis = _grippersComp.Axes.First(p => p.IsSpan);
@@ -133,74 +133,74 @@ public partial class MachineLite200 : MachineBase
             // The current gripper axis must be registered before the move so the move and any
             // interrupt handling refer to this arm.
             SetCurrentMoveAxisNamesOfGripper(new string[] { armAxis.Name });
-            t = MoveTransporterGripperZ(_grippersComp, armAxis.Name, high, 100, 100);
-            if (!t)
+            stepOk = MoveTransporterGripperZ(_grippersComp, armAxis.Name, high, 100, 100);
+            if (!stepOk)
             {
-                o.AlarmInfo = GetE("MoveBlockInfo");
-                return o;
+                hxResult.AlarmInfo = GetE("MoveBlockInfo");
+                return hxResult;
             }
             else
             {
-                var r = CheckAndResponseInterruptSignal(o, out o);
-                if (r == false)
-                    return o;
+                var canContinue = CheckAndResponseInterruptSignal(hxResult, out hxResult);
+                if (canContinue == false)
+                    return hxResult;
             }
 
             //step3. Move arm.
             axisNames = new string[] { swizAxis.Name };
             // Swiz is homed only after Arm1 is homed and the gripper Z is raised.
-            t = _axesComp.HomeMove(axisNames);
-            if (!t)
+            stepOk = _axesComp.HomeMove(axisNames);
+            if (!stepOk)
             {
-                o.AlarmInfo = GetI("MoveFailInfo") + axisNames.ToJoinString();
-                return o;
+                hxResult.AlarmInfo = GetI("MoveFailInfo") + axisNames.ToJoinString();
+                return hxResult;
             }
             else
             {
-                var r = CheckAndResponseInterruptSignal(o, out o);
-                if (r == false)
-                    return o;
+                var canContinue = CheckAndResponseInterruptSignal(hxResult, out hxResult);
+                if (canContinue == false)
+                    return hxResult;
             }
 
             //step4. Wait for the gripper to close.
             gripper = this._grippersComp.GetHXGripper(armAxis.Name);
-            t = WaitCloseFinished(_grippersComp, armAxis.Name, 60);
-            if (!t)
+            stepOk = WaitCloseFinished(_grippersComp, armAxis.Name, 60);
+            if (!stepOk)
             {
-                o.AlarmInfo = GetI("MoveFailInfo") + armAxis.Name;
-                return o;
+                hxResult.AlarmInfo = GetI("MoveFailInfo") + armAxis.Name;
+                return hxResult;
             }
             else
             {
-                var r = CheckAndResponseInterruptSignal(o, out o);
-                if (r == false)
-                    return o;
+                var canContinue = CheckAndResponseInterruptSignal(hxResult, out hxResult);
+                if (canContinue == false)
+                    return hxResult;
             }
 
             //step5. Home the remaining axes.
             axisNames = new string[] { swizAxis.Name, ProberAxis.Name };
-            t = _axesComp.HomeMove(axisNames);
-            if (!t)
+            stepOk = _axesComp.HomeMove(axisNames);
+            if (!stepOk)
             {
-                o.AlarmInfo = GetI("MoveFailInfo") + axisNames.ToJoinString();
-                return o;
+                hxResult.AlarmInfo = GetI("MoveFailInfo") + axisNames.ToJoinString();
+                return hxResult;
             }
 
             //Check the tip delicately.
-            t = this._tipsComp.CheckTipMoundDelicate(swizAxis.Name);
-            if (!t)
+            stepOk = this._tipsComp.CheckTipMoundDelicate(swizAxis.Name);
+            if (!stepOk)
             {
-                o.AlarmInfo = GetI("MoveFailInfo") + swizAxis.Name;
-                return o;
+                hxResult.AlarmInfo = GetI("MoveFailInfo") + swizAxis.Name;
+                return hxResult;
             }
 
-            o.Result = ResultType.Success;
-            return o;
+            hxResult.Result = ResultType.Success;
+            return hxResult;
         }
         catch (Exception ex)
         {
-            o.AlarmInfo = ex.ToString();
-            return o;
+            hxResult.AlarmInfo = ex.ToString();
+            return hxResult;
         }
         finally
         {
@@ -218,9 +218,9 @@ public partial class MachineLite200 : MachineBase
             isFirstRun = false;
             // This is set in finally so every exit path updates it. Only a fully successful run
             // leaves the machine marked as homed.
-            isHome = o.Result == ResultType.Success;
+            isHome = hxResult.Result == ResultType.Success;
 
-            logger.Info($"[OUTPUT] Home(No return value): {o.ToJson()}");
+            logger.Info($"[OUTPUT] Home(No return value): {hxResult.ToJson()}");
         }
     }
 
@@ -229,13 +229,13 @@ public partial class MachineLite200 : MachineBase
     {
         SetLanguage();
 
-        var o = new HxResult()
+        var hxResult = new HxResult()
         {
             Information = "Machine not executed.",
             Result = ResultType.Fail
         };
 
-        bool t = false;
+        bool stepOk = false;
 
         currentInterruptCammand = InterruptCammand.None;
 
@@ -245,20 +245,20 @@ public partial class MachineLite200 : MachineBase
         {
             if (!Connected)
             {
-                o.AlarmInfo = GetConnectInfo();
-                return o;
+                hxResult.AlarmInfo = GetConnectInfo();
+                return hxResult;
             }
 
             if (!isInitialize)
             {
-                o.AlarmInfo = GetI("InitNotCorrectWarnInfo");
-                return o;
+                hxResult.AlarmInfo = GetI("InitNotCorrectWarnInfo");
+                return hxResult;
             }
 
             if (isEMGStop)
             {
-                o.AlarmInfo = GetE("EMGStopInfo");
-                return o;
+                hxResult.AlarmInfo = GetE("EMGStopInfo");
+                return hxResult;
             }
 
             // FindIndex yields -1 for an unknown id, so the +1 maps it to 0 and the lookup becomes
@@ -268,9 +268,9 @@ public partial class MachineLite200 : MachineBase
             var armAxis = _axesComp.GetAxis($"Arm{armId}");
             if (armAxis == null || armId > ArmNum)
             {
-                o.AlarmInfo = GetE("AxisNotFoundInfo");
-                o.Result = ResultType.Fail;
-                return o;
+                hxResult.AlarmInfo = GetE("AxisNotFoundInfo");
+                hxResult.Result = ResultType.Fail;
+                return hxResult;
             }
 
             Interrupt(3, true, 30);
@@ -282,14 +282,14 @@ public partial class MachineLite200 : MachineBase
             if (armId == 1)
             {
                 MoveAxesToUnblock(_axesComp);
-                t = _axesComp.HomeMove(new string[] { armAxis.Name });
-                if (!t)
+                stepOk = _axesComp.HomeMove(new string[] { armAxis.Name });
+                if (!stepOk)
                 {
-                    o.AlarmInfo = GetE("HomeFailInfo");
-                    o.Result = ResultType.Fail;
-                    return o;
+                    hxResult.AlarmInfo = GetE("HomeFailInfo");
+                    hxResult.Result = ResultType.Fail;
+                    return hxResult;
                 }
-                o.Result = ResultType.Success;
+                hxResult.Result = ResultType.Success;
             }
             else
             {
@@ -297,11 +297,11 @@ public partial class MachineLite200 : MachineBase
                 HomeGripper(_grippersComp);
 
                 var gripper = this._grippersComp.GetHXGripper(armAxis.Name);
-                t = WaitCloseFinished(_grippersComp, armAxis.Name, 60);
-                if (!t)
+                stepOk = WaitCloseFinished(_grippersComp, armAxis.Name, 60);
+                if (!stepOk)
                 {
-                    o.AlarmInfo = GetI("MoveFailInfo") + armAxis.Name;
-                    return o;
+                    hxResult.AlarmInfo = GetI("MoveFailInfo") + armAxis.Name;
+                    return hxResult;
                 }
 
                 var zAxis = this._grippersComp.Axes.First(p => p.IsSpan);
@@ -310,40 +310,40 @@ public partial class MachineLite200 : MachineBase
                 if (high > zAxis.SafeMaxPos)
                     high = zAxis.SafeMaxPos;
                 SetCurrentMoveAxisNamesOfGripper(new string[] { armAxis.Name });
-                t = MoveTransporterGripperZ(_grippersComp, armAxis.Name, high, 100, 100);
-                if (!t)
+                stepOk = MoveTransporterGripperZ(_grippersComp, armAxis.Name, high, 100, 100);
+                if (!stepOk)
                 {
-                    o.AlarmInfo = GetE("MoveBlockInfo");
-                    o.Result = ResultType.Fail;
-                    return o;
+                    hxResult.AlarmInfo = GetE("MoveBlockInfo");
+                    hxResult.Result = ResultType.Fail;
+                    return hxResult;
                 }
                 else
                 {
-                    var r = CheckAndResponseInterruptSignal(o, out o);
-                    if (r == false)
-                        return o;
+                    var canContinue = CheckAndResponseInterruptSignal(hxResult, out hxResult);
+                    if (canContinue == false)
+                        return hxResult;
                 }
 
                 // The arm axis is homed only after the gripper Z has been raised.
-                t = _axesComp.HomeMove(new string[] { armAxis.Name });
-                if (!t)
+                stepOk = _axesComp.HomeMove(new string[] { armAxis.Name });
+                if (!stepOk)
                 {
-                    o.AlarmInfo = GetI("MoveFailInfo");
-                    o.Result = ResultType.Fail;
-                    return o;
+                    hxResult.AlarmInfo = GetI("MoveFailInfo");
+                    hxResult.Result = ResultType.Fail;
+                    return hxResult;
                 }
             }
-            o.Result = ResultType.Success;
-            return o;
+            hxResult.Result = ResultType.Success;
+            return hxResult;
         }
         catch (Exception e)
         {
-            o.AlarmInfo = e.ToString();
-            return o;
+            hxResult.AlarmInfo = e.ToString();
+            return hxResult;
         }
         finally
         {
-            logger.Info($"[OUTPUT] HomeZ: {o.ToJson()}");
+            logger.Info($"[OUTPUT] HomeZ: {hxResult.ToJson()}");
         }
     }
 
@@ -361,7 +361,7 @@ public partial class MachineLite200 : MachineBase
         Task task = null;
         // The default text names the requested arm id, and the result stays Fail until every step
         // passes.
-        var o = new HxResult()
+        var hxResult = new HxResult()
         {
             Information = GetW("ArmNumErrorInfo") + param.armId,
             Result = ResultType.Fail
@@ -371,20 +371,20 @@ public partial class MachineLite200 : MachineBase
         {
             if (!Connected)
             {
-                o.AlarmInfo = GetConnectInfo();
-                return o;
+                hxResult.AlarmInfo = GetConnectInfo();
+                return hxResult;
             }
 
             if (!isInitialize)
             {
-                o.AlarmInfo = GetI("InitNotCorrectWarnInfo");
-                return o;
+                hxResult.AlarmInfo = GetI("InitNotCorrectWarnInfo");
+                return hxResult;
             }
 
             if (isEMGStop)
             {
-                o.AlarmInfo = GetE("EMGStopInfo");
-                return o;
+                hxResult.AlarmInfo = GetE("EMGStopInfo");
+                return hxResult;
             }
 
             // Same mapping as in HomeZ: the caller's arm id becomes its 1-based position in
@@ -394,16 +394,16 @@ public partial class MachineLite200 : MachineBase
             var armAxis = _axesComp.GetAxisSet(armId);
             if (armAxis == null || armId > ArmNum)
             {
-                o.AlarmInfo = GetE("AxisNotFoundInfo");
-                return o;
+                hxResult.AlarmInfo = GetE("AxisNotFoundInfo");
+                return hxResult;
             }
 
             // The order is required because the tip is moved from safeMaxPosOfTip - 10 up to
             // safeMaxPosOfTip and then to safeMinPosOfTip.
             if (param.safeMinPosOfTip > param.safeMaxPosOfTip)
             {
-                o.AlarmInfo = "safeMinPosOfTip > safeMaxPosOfTip";
-                return o;
+                hxResult.AlarmInfo = "safeMinPosOfTip > safeMaxPosOfTip";
+                return hxResult;
             }
 
             // Every target position used by the moves below is range-checked up front, so no move
@@ -415,16 +415,16 @@ public partial class MachineLite200 : MachineBase
             new AxisPos(ProberAxis.Name,param.safeMaxPosOfTip-10),
             new AxisPos(ProberAxis.Name,param.safeMinPosOfTip),
             };
-            if (!CheckTipPosIsInRange(axisList, o, out o))
-                return o;
+            if (!CheckTipPosIsInRange(axisList, hxResult, out hxResult))
+                return hxResult;
 
             // The tip state is checked with false before loading and with true after loading.
             // Either a false return or a false flag stops the load.
-            var r = _tipsComp.CheckTipMound(armAxis.Name, false, ref isCheckTip);
-            if (!r || !isCheckTip)
+            var stepOk = _tipsComp.CheckTipMound(armAxis.Name, false, ref isCheckTip);
+            if (!stepOk || !isCheckTip)
             {
-                o.AlarmInfo = GetW("CheckInputTipWarnInfo");
-                return o;
+                hxResult.AlarmInfo = GetW("CheckInputTipWarnInfo");
+                return hxResult;
             }
 
             // The listener starts only after all validation passes. Earlier returns leave task
@@ -439,92 +439,92 @@ public partial class MachineLite200 : MachineBase
             if (localZ > param.safeMinPosOfTip && Math.Abs(localZ - param.safeMinPosOfTip) > 0.01)
             {
                 SetCurrentMoveTipNames(new string[] { armAxis.Name });
-                r = _tipsComp.MoveTransporterTip(armAxis.Name, param.safeMinPosOfTip, 100);
-                if (!r)
+                stepOk = _tipsComp.MoveTransporterTip(armAxis.Name, param.safeMinPosOfTip, 100);
+                if (!stepOk)
                 {
-                    o.AlarmInfo = GetE("MakeTipFailInfo");
-                    return o;
+                    hxResult.AlarmInfo = GetE("MakeTipFailInfo");
+                    return hxResult;
                 }
                 else
                 {
-                    var result = CheckAndResponseInterruptSignal(o, out o);
+                    var result = CheckAndResponseInterruptSignal(hxResult, out hxResult);
                     if (result == false)
-                        return o;
+                        return hxResult;
                 }
             }
             //机械手在枪头架正上方
             SetCurrentMoveTipNames(new string[] { armAxis.Name });
             // The arm moves over the tip rack at the stock dish Y and Z positions.
-            r = _tipsComp.MoveTransporterTip(armAxis.Name, param.yPosForStockDish, param.zPosForStockDish, 100);
-            if (!r)
+            stepOk = _tipsComp.MoveTransporterTip(armAxis.Name, param.yPosForStockDish, param.zPosForStockDish, 100);
+            if (!stepOk)
             {
-                o.AlarmInfo = GetE("MakeTipFailInfo");
-                return o;
+                hxResult.AlarmInfo = GetE("MakeTipFailInfo");
+                return hxResult;
             }
             else
             {
-                var result = CheckAndResponseInterruptSignal(o, out o);
+                var result = CheckAndResponseInterruptSignal(hxResult, out hxResult);
                 if (result == false)
-                    return o;
+                    return hxResult;
             }
 
             //机械手安全下降
-            r = _tipsComp.MoveTransporterTip(armAxis.Name, param.safeMaxPosOfTip - 10, 100);
-            if (!r)
+            stepOk = _tipsComp.MoveTransporterTip(armAxis.Name, param.safeMaxPosOfTip - 10, 100);
+            if (!stepOk)
             {
-                o.AlarmInfo = GetE("MakeTipFailInfo");
-                return o;
+                hxResult.AlarmInfo = GetE("MakeTipFailInfo");
+                return hxResult;
             }
             else
             {
-                var result = CheckAndResponseInterruptSignal(o, out o);
+                var result = CheckAndResponseInterruptSignal(hxResult, out hxResult);
                 if (result == false)
-                    return o;
+                    return hxResult;
             }
 
             //枪枪头安全下降，目的减速排枪，提高成功率。
-            r = _tipsComp.MoveTransporterTip(armAxis.Name, param.safeMaxPosOfTip, 20);
-            if (!r)
+            stepOk = _tipsComp.MoveTransporterTip(armAxis.Name, param.safeMaxPosOfTip, 20);
+            if (!stepOk)
             {
-                o.AlarmInfo = GetE("MakeTipFailInfo");
-                return o;
+                hxResult.AlarmInfo = GetE("MakeTipFailInfo");
+                return hxResult;
             }
             else
             {
-                var result = CheckAndResponseInterruptSignal(o, out o);
+                var result = CheckAndResponseInterruptSignal(hxResult, out hxResult);
                 if (result == false)
-                    return o;
+                    return hxResult;
             }
 
             //机械手排枪到盒子里
-            r = _tipsComp.MoveTransporterTip(armAxis.Name, param.safeMinPosOfTip, 100);
-            if (!r)
+            stepOk = _tipsComp.MoveTransporterTip(armAxis.Name, param.safeMinPosOfTip, 100);
+            if (!stepOk)
             {
-                o.AlarmInfo = GetE("MakeTipFailInfo");
-                return o;
+                hxResult.AlarmInfo = GetE("MakeTipFailInfo");
+                return hxResult;
             }
             else
             {
-                var result = CheckAndResponseInterruptSignal(o, out o);
+                var result = CheckAndResponseInterruptSignal(hxResult, out hxResult);
                 if (result == false)
-                    return o;
+                    return hxResult;
             }
 
             // The second check runs with true to confirm that a tip is now mounted.
-            r = _tipsComp.CheckTipMound(armAxis.Name, true, ref isCheckTip);
-            if (!r || !isCheckTip)
+            stepOk = _tipsComp.CheckTipMound(armAxis.Name, true, ref isCheckTip);
+            if (!stepOk || !isCheckTip)
             {
-                o.AlarmInfo = GetW("CheckInputTipWarnInfo");
-                return o;
+                hxResult.AlarmInfo = GetW("CheckInputTipWarnInfo");
+                return hxResult;
             }
 
-            o.Result = ResultType.Success;
-            return o;
+            hxResult.Result = ResultType.Success;
+            return hxResult;
         }
         catch (Exception e)
         {
-            o.AlarmInfo = e.ToString();
-            return o;
+            hxResult.AlarmInfo = e.ToString();
+            return hxResult;
         }
         finally
         {
@@ -540,7 +540,7 @@ public partial class MachineLite200 : MachineBase
 
             }
             catch (Exception) { }
-            logger.Info($"[OUTPUT] LoadTip: {o.ToJson()}");
+            logger.Info($"[OUTPUT] LoadTip: {hxResult.ToJson()}");
         }
     }
 }
