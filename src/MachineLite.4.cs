@@ -22,7 +22,7 @@ namespace DriverLib.Engine
         public override HxResult Mix(MixMParam param)
         {
             SetLanguage();
-            HxResult jl = new HxResult
+            HxResult result = new HxResult
             {
                 Information = "Mix,ImplementID:" + param.ImplementID.ToString(),
                 Result = ResultType.Fail
@@ -33,7 +33,7 @@ namespace DriverLib.Engine
             // wanted value changes. Starting at 0 means the first call always sends it unless
             // AspirateActual is 0.
             float lastAspirateVol = 0;
-            AlarmCodeType atype = new AlarmCodeType();
+            AlarmCodeType alarmCode = new AlarmCodeType();
             Task task = null;
             var cancelSource = new CancellationTokenSource();
             // Clears any interrupt left from an earlier call, so it is not acted on during this
@@ -44,23 +44,23 @@ namespace DriverLib.Engine
             {
                 if (!Connected) //连接失败
                 {
-                    jl.AlarmInfo = GetConnectInfo();
-                    return jl;
+                    result.AlarmInfo = GetConnectInfo();
+                    return result;
                 }
                 if (!isInitialize) //未初始化
                 {
-                    jl.AlarmInfo = MultiLanguageConvert.DeviceNotInitialize; //未初始化
-                    return jl;
+                    result.AlarmInfo = MultiLanguageConvert.DeviceNotInitialize; //未初始化
+                    return result;
                 }
                 if (!isHome) //未复位
                 {
-                    jl.AlarmInfo = MultiLanguageConvert.DeviceUnZero; //未复位
-                    return jl;
+                    result.AlarmInfo = MultiLanguageConvert.DeviceUnZero; //未复位
+                    return result;
                 }
                 if (isEMGStop) //急停
                 {
-                    jl.AlarmInfo = MultiLanguageConvert.DeviceEMGStop; //急停
-                    return jl;
+                    result.AlarmInfo = MultiLanguageConvert.DeviceEMGStop; //急停
+                    return result;
                 }
                 // FindIndex gives -1 for an ID not in ArmIds, so after the +1 the first listed ID
                 // selects AxisSets[1] and an unlisted ID selects AxisSets[0].
@@ -68,65 +68,65 @@ namespace DriverLib.Engine
                 var mountedItems = _axesComp.AxisSetList[armIndex];//识别挂载轴
                 if (mountedItems == null || armIndex > ArmNum)
                 {
-                    jl.AlarmInfo = MultiLanguageConvert.SetUpUfailed; //加样机构名称错误
-                    return jl;
+                    result.AlarmInfo = MultiLanguageConvert.SetUpUfailed; //加样机构名称错误
+                    return result;
                 }
 
                 // The safe height must not be numerically greater than MixEnd.
                 if (param.AppendSafePosTopZ > param.MixEnd)
                 {
-                    jl.AlarmInfo = MultiLanguageConvert.EXCEEDING_LIQUID_SUCTION_UPPER_LIMIT;
-                    return jl;
+                    result.AlarmInfo = MultiLanguageConvert.EXCEEDING_LIQUID_SUCTION_UPPER_LIMIT;
+                    return result;
                 }
                 // 检查混匀体积和混匀次数是否超出范围
                 if (param.MixCount <= 0 || param.MixVol <= 0 )
                 {
-                    jl.AlarmInfo = MultiLanguageConvert.MixParamsOutOfRange; //混匀体积或混匀次数超出范围
-                    return jl;
+                    result.AlarmInfo = MultiLanguageConvert.MixParamsOutOfRange; //混匀体积或混匀次数超出范围
+                    return result;
                 }
 
                 // First throws when no axis has this name; the catch block turns that into the
                 // alarm text.
-                var Axes = _axesComp.Axes.First(s => s.Name.Equals(mountedItems.MainAxisName));
-                float AxisZStartPos = (float)Axes.CurrentPos;
+                var mainAxis = _axesComp.Axes.First(s => s.Name.Equals(mountedItems.MainAxisName));
+                float AxisZStartPos = (float)mainAxis.CurrentPos;
                 // Refuses to start when the Z reading is below -10.
                 if (AxisZStartPos < -10)
                 {
-                    jl.AlarmInfo = MultiLanguageConvert.ArmTooLow; //加样机构Z轴过低 无法运动
-                    return jl;
+                    result.AlarmInfo = MultiLanguageConvert.ArmTooLow; //加样机构Z轴过低 无法运动
+                    return result;
                 }
 
                 // Every target position is collected and range-checked together, so a bad
                 // parameter fails before any axis moves.
-                var list = new List<AxisPos>();
-                list.Add(new AxisPos(mountedItems.VariableRatioXName, (float)param.AppendStartX));
-                list.Add(new AxisPos(mountedItems.VariableRatioYName, (float)param.AppendStartY));
-                list.Add(new AxisPos(mountedItems.MainAxisName, (float)param.AppendSafePosTopZ));
-                list.Add(new AxisPos(mountedItems.MainAxisName, (float)param.MixEnd));
+                var targetPositions = new List<AxisPos>();
+                targetPositions.Add(new AxisPos(mountedItems.VariableRatioXName, (float)param.AppendStartX));
+                targetPositions.Add(new AxisPos(mountedItems.VariableRatioYName, (float)param.AppendStartY));
+                targetPositions.Add(new AxisPos(mountedItems.MainAxisName, (float)param.AppendSafePosTopZ));
+                targetPositions.Add(new AxisPos(mountedItems.MainAxisName, (float)param.MixEnd));
                 // The plunger target is the most the tip holds during mixing, e.g. MixVol 100 plus
                 // AppendVol 20 gives 120.
-                list.Add(new AxisPos(mountedItems.ContinuousVariationAxisName, (float)param.MixVol + (float)param.AppendVol));
+                targetPositions.Add(new AxisPos(mountedItems.ContinuousVariationAxisName, (float)param.MixVol + (float)param.AppendVol));
                 if (param.MixVol > 0 && param.MixCount > 0)
                 {
                     // Type 1 measures the offset from MixStart by adding it. Type 2 measures it
                     // back from MixEnd by subtracting, e.g. MixEnd 50 with offset 5 gives 45.
-                    if (param.MixAxisType == 1) list.Add(new AxisPos(mountedItems.MainAxisName, (float)param.MixStart + (float)param.MixSupPosOffset));
-                    else if (param.MixAxisType  == 2) list.Add(new AxisPos(mountedItems.MainAxisName, (float)param.MixEnd - (float)param.MixSupPosOffset));
-                    if (param.MixSepAxisType == 1) list.Add(new AxisPos(mountedItems.MainAxisName, (float)param.MixStart + (float)param.MixSepPosOffset));
-                    else if (param.MixSepAxisType == 2) list.Add(new AxisPos(mountedItems.MainAxisName, (float)param.MixEnd - (float)param.MixSepPosOffset));
+                    if (param.MixAxisType == 1) targetPositions.Add(new AxisPos(mountedItems.MainAxisName, (float)param.MixStart + (float)param.MixSupPosOffset));
+                    else if (param.MixAxisType  == 2) targetPositions.Add(new AxisPos(mountedItems.MainAxisName, (float)param.MixEnd - (float)param.MixSupPosOffset));
+                    if (param.MixSepAxisType == 1) targetPositions.Add(new AxisPos(mountedItems.MainAxisName, (float)param.MixStart + (float)param.MixSepPosOffset));
+                    else if (param.MixSepAxisType == 2) targetPositions.Add(new AxisPos(mountedItems.MainAxisName, (float)param.MixEnd - (float)param.MixSepPosOffset));
                 }
 
-                if (!CheckAxisPosIsInRange(list, jl, out jl))
+                if (!CheckAxisPosIsInRange(targetPositions, result, out result))
                 {
-                    return jl;
+                    return result;
                 }
                 check = _tipsComp.CheckTipMound(mountedItems.ContinuousVariationAxisName, true, ref tipMounted);
                 // Both the query and a mounted tip are required; a failed query fails the same way
                 // as a missing tip.
                 if (!check || !tipMounted)
                 {
-                    jl.AlarmInfo = MultiLanguageConvert.ExistDirtyTip;
-                    return jl;
+                    result.AlarmInfo = MultiLanguageConvert.ExistDirtyTip;
+                    return result;
                 }
                 // The watcher task runs until cancelSource is cancelled in the finally block, on
                 // every exit path.
@@ -142,23 +142,23 @@ namespace DriverLib.Engine
                     check = _axesComp.MoveTo(mountedItems.MainAxisName, (float)param.AppendSafePosTopZ, 100, true, 60);
                     if (!check)
                     {
-                        jl.AlarmInfo = MultiLanguageConvert.ZAxixMoveUnknownErr;
-                        return jl; //Z轴 不能回到安全位置
+                        result.AlarmInfo = MultiLanguageConvert.ZAxixMoveUnknownErr;
+                        return result; //Z轴 不能回到安全位置
                     }
-                    // A stop request is acted on only between steps; jl is replaced through the
+                    // A stop request is acted on only between steps; result is replaced through the
                     // out value when the routine has to end.
-                    if (!CheckAndResponseInterruptSignal(jl, out jl)) return jl;
+                    if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
                 SetCurrentMoveAxisNames(new[] { mountedItems.VariableRatioXName, mountedItems.VariableRatioYName }, true);
                 check = _axesComp.MoveXY(mountedItems.VariableRatioXName, mountedItems.VariableRatioYName, (float)param.AppendStartX, (float)param.AppendStartY, 100, true);
                 if (!check)
                 {
-                    jl.AlarmInfo = MultiLanguageConvert.XXYAxixMoveUnknownErr; //XY轴 不能回到安全位置
-                    return jl;
+                    result.AlarmInfo = MultiLanguageConvert.XXYAxixMoveUnknownErr; //XY轴 不能回到安全位置
+                    return result;
                 }
 
-                if (!CheckAndResponseInterruptSignal(jl, out jl)) return jl;
+                if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 if (param.AppendVol > 0)
                 {
                     if (lastAspirateVol != param.AspirateActual)
@@ -166,27 +166,27 @@ namespace DriverLib.Engine
                         check = _tipsComp.SetSpeed(mountedItems.ContinuousVariationAxisName, (float)param.AspirateActual, 0f, 0f);
                         if (!check)
                         {
-                            jl.AlarmInfo = MultiLanguageConvert.HEAD_LIQUID_VOLUME_CALIBRATION_FAILURE; //吸头液量设置失败
-                            return jl;
+                            result.AlarmInfo = MultiLanguageConvert.HEAD_LIQUID_VOLUME_CALIBRATION_FAILURE; //吸头液量设置失败
+                            return result;
                         }
                         lastAspirateVol = (float)param.AspirateActual;
                     }
 
-                    check = _tipsComp.Aspirate(ref atype, mountedItems.ContinuousVariationAxisName, (float)param.AppendVol, false, true);
+                    check = _tipsComp.Aspirate(ref alarmCode, mountedItems.ContinuousVariationAxisName, (float)param.AppendVol, false, true);
                     if (!check)
                     {
-                        jl.AlarmInfo = MultiLanguageConvert.ChannelInsufficientLiquid; //通道中没有足够的液体
-                        return jl;
+                        result.AlarmInfo = MultiLanguageConvert.ChannelInsufficientLiquid; //通道中没有足够的液体
+                        return result;
                     }
-                    if (!CheckAndResponseInterruptSignal(jl, out jl)) return jl;
+                    if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
                 // Repeat suction is refused here. The XY move and any AppendVol aspiration have
                 // already run by this point.
                 if (param.IsRepeatSuction)
                 {
-                    jl.AlarmInfo = MultiLanguageConvert.DispenseVolumeSetWrong; //分液液量设置不正确
-                    return jl;
+                    result.AlarmInfo = MultiLanguageConvert.DispenseVolumeSetWrong; //分液液量设置不正确
+                    return result;
                 }
                 SetCurrentMoveAxisNames(new[] { mountedItems.MainAxisName }, true); //移动Z轴
                 // Only types 1 and 2 are accepted; any other value fails before mixing starts.
@@ -194,17 +194,17 @@ namespace DriverLib.Engine
                 else if (param.MixAxisType == 2) check = _axesComp.MoveTo(mountedItems.MainAxisName, (float)param.MixEnd - (float)param.MixSupPosOffset, 100, true, 60);
                 else
                 {
-                    jl.AlarmInfo = MultiLanguageConvert.DispenseVolumeSetWrong;
-                    return jl;
+                    result.AlarmInfo = MultiLanguageConvert.DispenseVolumeSetWrong;
+                    return result;
                 }
 
                 if (!check)
                 {
-                    jl.AlarmInfo = MultiLanguageConvert.ZAxixMoveToMixPosErr; //Z轴 不能到达混匀位置
-                    return jl;
+                    result.AlarmInfo = MultiLanguageConvert.ZAxixMoveToMixPosErr; //Z轴 不能到达混匀位置
+                    return result;
                 }
                  
-                if (!CheckAndResponseInterruptSignal(jl, out jl)) return jl;
+                if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 if (param.MixVol > 0 && param.MixCount > 0)
                 {
@@ -221,10 +221,10 @@ namespace DriverLib.Engine
                             else if (param.MixAxisType == 2) check = _axesComp.MoveTo(mountedItems.MainAxisName, (float)param.MixEnd - (float)param.MixSupPosOffset, 100, true, 60);
                             if (!check)
                             {
-                                jl.AlarmInfo = MultiLanguageConvert.ZAxixMoveToMixPosErr;
-                                return jl;
+                                result.AlarmInfo = MultiLanguageConvert.ZAxixMoveToMixPosErr;
+                                return result;
                             }
-                            if (!CheckAndResponseInterruptSignal(jl, out jl)) return jl;
+                            if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         }
 
                         // After a dispense this holds DispenseVol, so the aspirate setting is sent
@@ -234,19 +234,19 @@ namespace DriverLib.Engine
                             check = _tipsComp.SetSpeed(mountedItems.ContinuousVariationAxisName, (float)param.AspirateActual, 0f, 0f);
                             if (!check)
                             {
-                                jl.AlarmInfo = MultiLanguageConvert.HEAD_LIQUID_VOLUME_CALIBRATION_FAILURE;
-                                return jl;
+                                result.AlarmInfo = MultiLanguageConvert.HEAD_LIQUID_VOLUME_CALIBRATION_FAILURE;
+                                return result;
                             }
                             lastAspirateVol = (float)param.AspirateActual;
                         }
 
-                        check = _tipsComp.Aspirate(ref atype, mountedItems.ContinuousVariationAxisName, (float)param.MixVol, false, true);
+                        check = _tipsComp.Aspirate(ref alarmCode, mountedItems.ContinuousVariationAxisName, (float)param.MixVol, false, true);
                         if (!check)
                         {
-                            jl.AlarmInfo = MultiLanguageConvert.MixAspirateFailed;
-                            return jl;
+                            result.AlarmInfo = MultiLanguageConvert.MixAspirateFailed;
+                            return result;
                         }
-                        if (!CheckAndResponseInterruptSignal(jl, out jl)) return jl;
+                        if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                         // Move to the dispense height only when it differs from the aspirate
                         // height; with equal type and offset both strokes happen at one depth.
@@ -257,10 +257,10 @@ namespace DriverLib.Engine
                             else if (param.MixSepAxisType == 2) check = _axesComp.MoveTo(mountedItems.MainAxisName, (float)param.MixEnd - (float)param.MixSepPosOffset, 100, true, 60);
                             if (!check)
                             {
-                                jl.AlarmInfo = MultiLanguageConvert.IncorrectDispenseConfiguration;
-                                return jl;
+                                result.AlarmInfo = MultiLanguageConvert.IncorrectDispenseConfiguration;
+                                return result;
                             }
-                            if (!CheckAndResponseInterruptSignal(jl, out jl)) return jl;
+                            if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         }
 
                         if (lastAspirateVol != param.DispenseVol)
@@ -268,58 +268,58 @@ namespace DriverLib.Engine
                             check = _tipsComp.SetSpeed(mountedItems.ContinuousVariationAxisName, (float)param.DispenseVol, 0f, 0f);
                             if (!check)
                             {
-                                jl.AlarmInfo = MultiLanguageConvert.HEAD_LIQUID_VOLUME_CALIBRATION_FAILURE;
-                                return jl;
+                                result.AlarmInfo = MultiLanguageConvert.HEAD_LIQUID_VOLUME_CALIBRATION_FAILURE;
+                                return result;
                             }
                             lastAspirateVol = (float)param.DispenseVol;
                         }
 
                         // Every cycle dispenses MixVol; the volume aspirated before mixing is
                         // dispensed once after the loop.
-                        check = _tipsComp.Dispense(ref atype, mountedItems.ContinuousVariationAxisName, (float)param.MixVol, 0f, false);
+                        check = _tipsComp.Dispense(ref alarmCode, mountedItems.ContinuousVariationAxisName, (float)param.MixVol, 0f, false);
                         if (!check)
                         {
-                            jl.AlarmInfo = MultiLanguageConvert.MixDispenseFailed;
-                            return jl;
+                            result.AlarmInfo = MultiLanguageConvert.MixDispenseFailed;
+                            return result;
                         }
-                        if (!CheckAndResponseInterruptSignal(jl, out jl)) return jl;
+                        if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
                 }
             
                 if (param.AppendVol > 0)
                 {
-                    if (!CheckAndResponseInterruptSignal(jl, out jl))
-                        return jl;
-                    check = _tipsComp.Dispense(ref atype, mountedItems.ContinuousVariationAxisName, (float)param.AppendVol, 0f, false);
+                    if (!CheckAndResponseInterruptSignal(result, out result))
+                        return result;
+                    check = _tipsComp.Dispense(ref alarmCode, mountedItems.ContinuousVariationAxisName, (float)param.AppendVol, 0f, false);
                     if (!check)
                     {
-                        jl.AlarmInfo = MultiLanguageConvert.ReturnMediaWrong;
-                        return jl;
+                        result.AlarmInfo = MultiLanguageConvert.ReturnMediaWrong;
+                        return result;
                     }
 
-                    if (!CheckAndResponseInterruptSignal(jl, out jl)) return jl;
+                    if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
                 SetCurrentMoveAxisNames(new[] { mountedItems.MainAxisName }, true); //移动Z轴
                 check = _axesComp.MoveTo(mountedItems.MainAxisName, (float)param.AppendSafePosTopZ, 100, true, 60);
                 if (!check)
                 {
-                    jl.AlarmInfo = MultiLanguageConvert.ZAxixMoveUnknownErr;
-                    return jl;
+                    result.AlarmInfo = MultiLanguageConvert.ZAxixMoveUnknownErr;
+                    return result;
                 }
 
-                if (!CheckAndResponseInterruptSignal(jl, out jl)) return jl;
+                if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 // check is true on this path, so the result is Success.
-                jl.Result = check ? ResultType.Success : ResultType.Fail;
-                if (check) jl.AlarmCode = AlarmCodeType.NoneCode;
+                result.Result = check ? ResultType.Success : ResultType.Fail;
+                if (check) result.AlarmCode = AlarmCodeType.NoneCode;
 
-                return jl;
+                return result;
             }
             catch (Exception ex)
             {
                 // Exceptions are returned as alarm text instead of propagating to the caller.
-                jl.AlarmInfo = ex.ToString();
-                return jl;
+                result.AlarmInfo = ex.ToString();
+                return result;
             }
             finally
             {
@@ -335,7 +335,7 @@ namespace DriverLib.Engine
                 {
                 }
                 // The result is logged on every exit path, including early returns and exceptions.
-                MethodEnd("Mix" + JsonConvert.SerializeObject(jl));
+                MethodEnd("Mix" + JsonConvert.SerializeObject(result));
             }
         }
 
@@ -348,7 +348,7 @@ namespace DriverLib.Engine
         public override HxResult SterilizingLamp(int status, int id = 1)
         {
             SetLanguage();
-            var jl = new HxResult
+            var result = new HxResult
             {
                 Information = "SetSterilizingSote(" + status + ",id:" + id,
                 Result = ResultType.Fail
@@ -360,37 +360,37 @@ namespace DriverLib.Engine
                 // A null axes component is reported as not initialized.
                 if (_axesComp == null)
                 {
-                    jl.AlarmInfo = MultiLanguageConvert.DeviceNotInitialize;
-                    return jl;
+                    result.AlarmInfo = MultiLanguageConvert.DeviceNotInitialize;
+                    return result;
                 }
 
                 // The output is written only when the axes component is enabled; otherwise its
                 // return code is appended to the alarm.
                 if (_axesComp == null || !_axesComp.IsEnabled())
                 {
-                    jl.AlarmInfo = MultiLanguageConvert.RT_DEVICE_STATE_IDLE + ",ErrCode:" + _axesComp.ReturnCode;
-                    return jl;
+                    result.AlarmInfo = MultiLanguageConvert.RT_DEVICE_STATE_IDLE + ",ErrCode:" + _axesComp.ReturnCode;
+                    return result;
                 }
                 // Only 0 switches the lamp off; any other status, e.g. 2, switches it on.
                 if (status == 0) check = _axesComp.SetOutPut("UvOn", false);
                 else check = _axesComp.SetOutPut("UvOn", true);
                 if (!check)
                 {
-                    jl.AlarmInfo = MultiLanguageConvert.SterilizingModuleFault;
-                    return jl;
+                    result.AlarmInfo = MultiLanguageConvert.SterilizingModuleFault;
+                    return result;
                 }
 
-                jl.Result = ResultType.Success;
-                return jl;
+                result.Result = ResultType.Success;
+                return result;
             }
             catch (Exception e)
             {
-                jl.AlarmInfo = e.ToString();
-                return jl;
+                result.AlarmInfo = e.ToString();
+                return result;
             }
             finally
             {
-                MethodEnd("SterilizingLamp" + JsonConvert.SerializeObject(jl));
+                MethodEnd("SterilizingLamp" + JsonConvert.SerializeObject(result));
             }
         }
     }
