@@ -22,7 +22,7 @@ namespace DriverLib.Engine
             // The result starts as Fail, so every early return reports failure and only the end of
             // the try block sets Success.
             HxResult result = new HxResult { Information = "E1000" + param.ToString(), Result = ResultType.Fail };
-            bool f = true;
+            bool stepOk = true;
             bool isHave = false;
             Task loadTipsTask = null;
             pa.TokenSource = new CancellationTokenSource();
@@ -130,8 +130,8 @@ namespace DriverLib.Engine
                 IEnumerable<string> tipNames = pa.param.TipIndexes.Select(pa.GetTipName);
                 // No axis moves unless every requested tip passes this check. The failure message
                 // lists the names returned in tipNamesNotHave.
-                f = _tipsComp.CheckTipMound(tipNames, false, ref isHave, ref tipNamesNotHave);
-                if (f == false || isHave == false)
+                stepOk = _tipsComp.CheckTipMound(tipNames, false, ref isHave, ref tipNamesNotHave);
+                if (stepOk == false || isHave == false)
                 {
                     result.AlarmInfo = LanguageManager.GetValue("TipMoundIsNotHave") + LanguageManager.GetValue("TipNameIndex0InvalidParaError") + string.Join(LanguageManager.GetValue("TipNameIndex0InvalidParaError1"), tipNamesNotHave);
                     return result;
@@ -153,14 +153,14 @@ namespace DriverLib.Engine
                     if (isSafe)
                     {
                         SetCurrentMoveTipNames(safeAxisName, true);
-                        f = _tipsComp.MoveAbsZ(safeAxisName, Enumerable.Repeat(pa.LoadTipsSafeZ, safeAxis.Count()).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(safeAxisName, Enumerable.Repeat(pa.LoadTipsSafeZ, safeAxis.Count()).ToArray(), 100);
                     }
                     else
                     {
                         SetCurrentMoveTipNames(pa.axis.TipNames, true);
-                        f = _tipsComp.MoveAbsZ(pa.axis.TipNames, Enumerable.Repeat(pa.LoadTipsSafeZ, pa.axis.TipNames.Count()).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(pa.axis.TipNames, Enumerable.Repeat(pa.LoadTipsSafeZ, pa.axis.TipNames.Count()).ToArray(), 100);
                     }
-                    if (!f)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LanguageManager.GetValue("MoveZSafeZFail");
                         return result;
@@ -176,8 +176,8 @@ namespace DriverLib.Engine
                 if (ArmSourcePos > 0 && Math.Abs(ArmSourcePos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { pa.axis.RotaryTipDiskValveGripperName }, true);
-                    f = MoveAbsGripper(_axesComp, pa.axis.RotaryTipDiskValveGripperName, 0, 100, true, 60);
-                    if (!f)
+                    stepOk = MoveAbsGripper(_axesComp, pa.axis.RotaryTipDiskValveGripperName, 0, 100, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LanguageManager.GetValue("WashGripperIsNotFindOrIsFail");
                         return result;
@@ -185,32 +185,32 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
-                HXGripper PGripper = (HXGripper)_grippersComp.GetAxis(pa.axis.TipHandName);
+                HXGripper tipHandGripper = (HXGripper)_grippersComp.GetAxis(pa.axis.TipHandName);
                 HXAxis axisGripper = _grippersComp.Axes.First(pa.IsTipHandAxis);
                 // ClampStatus 3 reverses the comparison. In that state the gripper counts as loose
                 // when it is below its default position, and otherwise when it is above it.
-                bool isLoose = PGripper.ClampStatus == 3 ? axisGripper.Pos < PGripper.DefaultPos : axisGripper.Pos > PGripper.DefaultPos;//抓手 异常状态判断
+                bool isLoose = tipHandGripper.ClampStatus == 3 ? axisGripper.Pos < tipHandGripper.DefaultPos : axisGripper.Pos > tipHandGripper.DefaultPos;//抓手 异常状态判断
 
                 //手爪操作
                 HXAxis armX = _axesComp.GetAxis(pa.axis.XAxis);
                 HXAxis armZ = _axesComp.GetAxis(pa.axis.ZAxis);
-                bool biasX_Over = pa.param.XBias - PGripper.PosX > 0.01f, armX_Over = armX.Pos - PGripper.PosX > 0.01f, armZ_Over = armZ.Pos - PGripper.PosZ > 0.01f;
-                bool biasX_Little = pa.param.XBias - PGripper.Min < 0.01f, armX_Little = armX.Pos - PGripper.Min < 0.01f, armZ_Little = armZ.Pos - PGripper.MinZ < 0.01f;
+                bool biasX_Over = pa.param.XBias - tipHandGripper.PosX > 0.01f, armX_Over = armX.Pos - tipHandGripper.PosX > 0.01f, armZ_Over = armZ.Pos - tipHandGripper.PosZ > 0.01f;
+                bool biasX_Little = pa.param.XBias - tipHandGripper.Min < 0.01f, armX_Little = armX.Pos - tipHandGripper.Min < 0.01f, armZ_Little = armZ.Pos - tipHandGripper.MinZ < 0.01f;
                 // Gripper and arm corrections run only when the gripper is loose or the bias or
                 // arm position is past the gripper's limits.
                 if (isLoose || biasX_Over || armX_Over || armZ_Over || biasX_Little || armX_Little || armZ_Little)
                 {
                     if (!isGriped)
                     {
-                        f = _grippersComp.CheckObjectInHand(pa.axis.TipHandName, false, ref isHave, true);
-                        if (f && isHave)
+                        stepOk = _grippersComp.CheckObjectInHand(pa.axis.TipHandName, false, ref isHave, true);
+                        if (stepOk && isHave)
                         {
                             HXAxis tipDiskAxis = _grippersComp.Axes.First(pa.IsTipDiskAxis);
                             if (Math.Abs(tipDiskAxis.Pos) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { pa.axis.TipDiskGripperName }, true);
-                                f = MoveAbsGripper(_grippersComp, pa.axis.TipHandName, 0, 100, 30f, 10);
-                                if (!f)
+                                stepOk = MoveAbsGripper(_grippersComp, pa.axis.TipHandName, 0, 100, 30f, 10);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = LanguageManager.GetValue("ChangeNozzleGripperIsNotFindOrIsFail");
                                     return result;
@@ -226,8 +226,8 @@ namespace DriverLib.Engine
                         // Each axis is moved back into range only when it is out of range. It goes
                         // to PosX or PosZ when over, to Min or MinZ when under, and otherwise
                         // keeps its current position.
-                        f = MoveAbsXY(_axesComp, pa.axis.XAxis, pa.axis.ZAxis, armX_Over ? PGripper.PosX : armX_Little ? PGripper.Min : armX.Pos, armZ_Over ? PGripper.PosZ : armZ_Little ? PGripper.MinZ : armZ.Pos, 100, true);
-                        if (!f)
+                        stepOk = MoveAbsXY(_axesComp, pa.axis.XAxis, pa.axis.ZAxis, armX_Over ? tipHandGripper.PosX : armX_Little ? tipHandGripper.Min : armX.Pos, armZ_Over ? tipHandGripper.PosZ : armZ_Little ? tipHandGripper.MinZ : armZ.Pos, 100, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LanguageManager.GetValue("Gripper_ZmoveToWashPos");
                             return result;
@@ -237,11 +237,11 @@ namespace DriverLib.Engine
                     if (isLoose || biasX_Over || biasX_Little)
                     {
                         // The open move is skipped when the gripper is already within 0.1 of PosY.
-                        if (Math.Abs(SourcePos - PGripper.PosY) > 0.1)
+                        if (Math.Abs(SourcePos - tipHandGripper.PosY) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { pa.axis.AsepricOpenGripperName }, true);
-                            f = MoveAbsGripper(_grippersComp, pa.axis.TipHandName, PGripper.PosY, 100, 0f, 60);
-                            if (!f)
+                            stepOk = MoveAbsGripper(_grippersComp, pa.axis.TipHandName, tipHandGripper.PosY, 100, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LanguageManager.GetValue("TipAsepricErrISNotFindOrIsFail");
                                 return result;
@@ -257,8 +257,8 @@ namespace DriverLib.Engine
                 // The tip disk moves only when it is more than 0.01 away from the seat gap.
                 if (Math.Abs(posTZ - tmpZ) > 0.01)
                 {
-                    f = _tipsComp.MoveAbsZ(tmpZ, 100);
-                    if (!f)
+                    stepOk = _tipsComp.MoveAbsZ(tmpZ, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LanguageManager.GetValue("LoadTipPosMError");
                         return result;
@@ -272,7 +272,7 @@ namespace DriverLib.Engine
 
 
                 //Tip_XYZ轴移动，开多线程监听抓手脱落状态，发生抓手脱落立即触发报警
-                Task<bool> t = null;
+                Task<bool> watchGripperTask = null;
                 safeAxis = axis_z.FindAll(pa.NeedWatchGripper);
                 if (safeAxis.Count() > 0)
                 {
@@ -283,25 +283,25 @@ namespace DriverLib.Engine
                     if (Math.Abs(x - pa.param.XBias) > 100 || Math.Abs(y - pa.param.YBias) > 100)
                     {
                         SetCurrentMoveTipNames(pa.axis.TipNames, false);
-                        t = new Task<bool>(pa.WatchGripper, pa.TokenSource.Token);
-                        t.Start();
+                        watchGripperTask = new Task<bool>(pa.WatchGripper, pa.TokenSource.Token);
+                        watchGripperTask.Start();
                     }
                 }
 
                 SetCurrentMoveAxisNames(new string[] { pa.axis.XAxis, pa.axis.YAxis }, false);
-                f = MoveAbsXY(_axesComp, pa.axis.XAxis, pa.axis.YAxis, pa.param.XBias, pa.param.YBias, 100, true);
-                if (!f)
+                stepOk = MoveAbsXY(_axesComp, pa.axis.XAxis, pa.axis.YAxis, pa.param.XBias, pa.param.YBias, 100, true);
+                if (!stepOk)
                 {
                     result.AlarmInfo = LanguageManager.GetValue("LoadTipPosXYError");
                     return result;
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
-                if (t != null)
+                if (watchGripperTask != null)
                 {
                     // The watcher is awaited only after XY reaches the target. A false result
                     // means the gripper dropped during travel.
-                    t.Wait();
-                    if (t.Result == false)
+                    watchGripperTask.Wait();
+                    if (watchGripperTask.Result == false)
                     {
                         result.AlarmInfo = LanguageManager.GetValue("TipManipulatorIsDePg");
                         return result;
@@ -324,19 +324,19 @@ namespace DriverLib.Engine
                     if (isSafe)
                     {
                         SetCurrentMoveTipNames(tipNames, true);
-                        f = _tipsComp.MoveAbsZ(tipNames, pa.param.TipSeats.Select(s => s - offset).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(tipNames, pa.param.TipSeats.Select(s => s - offset).ToArray(), 100);
                     }
                     else if (oilSprayerIsUp)
                     {
                         SetCurrentMoveTipNames(pa.axis.TipNames, true);
-                        f = _tipsComp.MoveAbsZ(pa.axis.TipNames, posZ, 100);
+                        stepOk = _tipsComp.MoveAbsZ(pa.axis.TipNames, posZ, 100);
                     }
                     else
                     {
                         result.AlarmInfo = LanguageManager.GetValue("MoveZSafeZFail") + "," + LanguageManager.GetValue("SpecialTipStationSecurity");
                         return result;
                     }
-                    if (!f)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LanguageManager.GetValue("SpecialTipStationSecurity");
                         return result;
@@ -347,8 +347,8 @@ namespace DriverLib.Engine
                     offset = 20f;
                     SetCurrentMoveTipNames(tipNames, true);
                     // The bias is truncated to an int, so 101.6 is passed as 101.
-                    f = _tipsComp.LoadTip(tipNames, 0, 0, (int)pa.param.LoadTipMBias, pa.param.TipSeats[0] - offset);
-                    if (!f)
+                    stepOk = _tipsComp.LoadTip(tipNames, 0, 0, (int)pa.param.LoadTipMBias, pa.param.TipSeats[0] - offset);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LanguageManager.GetValue("SpecialTipStationSecurity");
                         return result;
@@ -361,19 +361,19 @@ namespace DriverLib.Engine
                     if (isSafe)
                     {
                         SetCurrentMoveTipNames(tipNames, true);
-                        f = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(pa.param.TipIndex1, tipNames.Count()).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(pa.param.TipIndex1, tipNames.Count()).ToArray(), 100);
                     }
                     else if (oilSprayerIsUp)
                     {
                         SetCurrentMoveTipNames(pa.axis.TipNames, true);
-                        f = _tipsComp.MoveAbsZ(pa.axis.TipNames, Enumerable.Repeat(pa.param.TipIndex1, pa.axis.TipNames.Length).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(pa.axis.TipNames, Enumerable.Repeat(pa.param.TipIndex1, pa.axis.TipNames.Length).ToArray(), 100);
                     }
                     else
                     {
                         result.AlarmInfo = LanguageManager.GetValue("MoveZSafeZFail");
                         return result;
                     }
-                    if (!f)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LanguageManager.GetValue("MoveZSafeZFail");
                         return result;
@@ -382,8 +382,8 @@ namespace DriverLib.Engine
 
                     SetCurrentMoveTipNames(null, true);
                     // With true, the check confirms that the tips are now mounted.
-                    f = _tipsComp.CheckTipMound(tipNames, true, ref isHave, ref tipNamesNotHave);
-                    if (f == false || isHave == false)
+                    stepOk = _tipsComp.CheckTipMound(tipNames, true, ref isHave, ref tipNamesNotHave);
+                    if (stepOk == false || isHave == false)
                     {
                         result.AlarmInfo = LanguageManager.GetValue("TipMoundIsNotHave") + LanguageManager.GetValue("TipNameIndex0InvalidParaError") + string.Join(LanguageManager.GetValue("TipNameIndex0InvalidParaError1"), tipNamesNotHave);
                         return result;
@@ -396,19 +396,19 @@ namespace DriverLib.Engine
                     if (isSafe)
                     {
                         SetCurrentMoveTipNames(tipNames, true);
-                        f = _tipsComp.MoveAbsZ(tipNames, pa.param.TipSeats.Select(x => 0f).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(tipNames, pa.param.TipSeats.Select(x => 0f).ToArray(), 100);
                     }
                     else if (oilSprayerIsUp)
                     {
                         SetCurrentMoveTipNames(pa.axis.TipNames, true);
-                        f = _tipsComp.MoveAbsZ(pa.axis.TipNames, posZ, 100);
+                        stepOk = _tipsComp.MoveAbsZ(pa.axis.TipNames, posZ, 100);
                     }
                     else
                     {
                         result.AlarmInfo = LanguageManager.GetValue("MoveZSafeZFail") + "," + LanguageManager.GetValue("BioprofessionalRobotSecurity");
                         return result;
                     }
-                    if (!f)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LanguageManager.GetValue("MoveZSafeZFail");
                         return result;
@@ -422,19 +422,19 @@ namespace DriverLib.Engine
                     if (isSafe)
                     {
                         SetCurrentMoveTipNames(tipNames, true);
-                        f = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(pa.param.TipIndex1, tipNames.Count()).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(pa.param.TipIndex1, tipNames.Count()).ToArray(), 100);
                     }
                     else if (oilSprayerIsUp)
                     {
                         SetCurrentMoveTipNames(pa.axis.TipNames, true);
-                        f = _tipsComp.MoveAbsZ(pa.axis.TipNames, Enumerable.Repeat(pa.param.TipIndex1, pa.axis.TipNames.Length).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(pa.axis.TipNames, Enumerable.Repeat(pa.param.TipIndex1, pa.axis.TipNames.Length).ToArray(), 100);
                     }
                     else
                     {
                         result.AlarmInfo = LanguageManager.GetValue("MoveZSafeZFail");
                         return result;
                     }
-                    if (!f)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LanguageManager.GetValue("MoveZSafeZFail");
                         return result;
@@ -449,19 +449,19 @@ namespace DriverLib.Engine
                     if (isSafe)
                     {
                         SetCurrentMoveTipNames(tipNames, true);
-                        f = _tipsComp.MoveAbsZ(tipNames, pa.param.TipSeats.Select(s => s - offset).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(tipNames, pa.param.TipSeats.Select(s => s - offset).ToArray(), 100);
                     }
                     else if (oilSprayerIsUp)
                     {
                         SetCurrentMoveTipNames(pa.axis.TipNames, true);
-                        f = _tipsComp.MoveAbsZ(pa.axis.TipNames, posZ, 100);
+                        stepOk = _tipsComp.MoveAbsZ(pa.axis.TipNames, posZ, 100);
                     }
                     else
                     {
                         result.AlarmInfo = LanguageManager.GetValue("MoveZSafeZFail") + "," + LanguageManager.GetValue("RollOilNozzleNotRetract");
                         return result;
                     }
-                    if (!f)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LanguageManager.GetValue("MoveZSafeZFail");
                         return result;
@@ -470,8 +470,8 @@ namespace DriverLib.Engine
 
                     offset = 20f;
                     SetCurrentMoveTipNames(tipNames, true);
-                    f = _tipsComp.LoadTip(tipNames, pa.param.TipSeats, 0, 0, pa.param.TipSeats[0] - offset);
-                    if (!f)
+                    stepOk = _tipsComp.LoadTip(tipNames, pa.param.TipSeats, 0, 0, pa.param.TipSeats[0] - offset);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LanguageManager.GetValue("MoveZSafeZFail");
                         return result;
@@ -482,19 +482,19 @@ namespace DriverLib.Engine
                     if (isSafe)
                     {
                         SetCurrentMoveTipNames(tipNames, true);
-                        f = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(pa.param.TipIndex1, tipNames.Count()).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(pa.param.TipIndex1, tipNames.Count()).ToArray(), 100);
                     }
                     else if (oilSprayerIsUp)
                     {
                         SetCurrentMoveTipNames(pa.axis.TipNames, true);
-                        f = _tipsComp.MoveAbsZ(pa.axis.TipNames, Enumerable.Repeat(pa.param.TipIndex1, pa.axis.TipNames.Length).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(pa.axis.TipNames, Enumerable.Repeat(pa.param.TipIndex1, pa.axis.TipNames.Length).ToArray(), 100);
                     }
                     else
                     {
                         result.AlarmInfo = LanguageManager.GetValue("MoveZSafeZFail");
                         return result;
                     }
-                    if (!f)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LanguageManager.GetValue("MoveZSafeZFail");
                         return result;
@@ -502,15 +502,15 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                     SetCurrentMoveTipNames(null, true);
-                    f = _tipsComp.CheckTipMound(tipNames, true, ref isHave, ref tipNamesNotHave);
-                    if (f == false || isHave == false)
+                    stepOk = _tipsComp.CheckTipMound(tipNames, true, ref isHave, ref tipNamesNotHave);
+                    if (stepOk == false || isHave == false)
                     {
                         // Missing names are mapped for the report. The same list goes to Details
                         // and into a separate copy in AlarmCollection.
-                        List<string> li = tipNamesNotHave.Select(pa.GetMissingTipName).ToList();
-                        result.AlarmInfo = LanguageManager.GetValue("TipLoadFail") + LanguageManager.GetValue("TipNameIndex0InvalidParaError1") + string.Join(LanguageManager.GetValue("TipNameIndex0InvalidParaError1"), li);
+                        List<string> missingTipNames = tipNamesNotHave.Select(pa.GetMissingTipName).ToList();
+                        result.AlarmInfo = LanguageManager.GetValue("TipLoadFail") + LanguageManager.GetValue("TipNameIndex0InvalidParaError1") + string.Join(LanguageManager.GetValue("TipNameIndex0InvalidParaError1"), missingTipNames);
                         result.AlarmCode = AlarmCodeType.TipLoadStatusAbnormal;
-                        result.Details = li;
+                        result.Details = missingTipNames;
                         result.AlarmCollection.Add(new AlarmSummarize { AlarmCode = result.AlarmCode, AlarmInfo = result.AlarmInfo, Details = new List<string>(result.Details) });
                         return result;
                     }
