@@ -30,7 +30,7 @@ namespace DriverLib.Engine
             HxResult result = new HxResult();
             result.Information = DispenseNotStarted() + param.Type.ToString();
             result.Result = ResultType.Fail;
-            bool t = false;
+            bool stepOk = false;
             bool tipMoveFlag = false;
             List<string> tipsName = null;
             DriverLibrary.AlarmCodeType[] alarms = null;
@@ -339,10 +339,10 @@ namespace DriverLib.Engine
                 // airTips is a lazy query over the selected channels. Each enumeration builds it
                 // again, and it follows AxesIndex order, which the alarm arrays also use.
                 var airTips = paramD.AxesIndex.Select(index => currentAxisSet.TipNames[index - 1]);
-                t = _tipsComp.CheckTipMound(paramD.AxesIndex.Select(index => currentAxisSet.TipNames[index - 1]), true, ref tipMoveFlag, ref tipsName);
+                stepOk = _tipsComp.CheckTipMound(paramD.AxesIndex.Select(index => currentAxisSet.TipNames[index - 1]), true, ref tipMoveFlag, ref tipsName);
                 // Fails unless the mount check itself succeeded and reported the tips present.
                 // tipsName lists the tips that are not mounted.
-                if (!t || !tipMoveFlag)
+                if (!stepOk || !tipMoveFlag)
                 {
                     result.AlarmInfo = TipIsNotMounted() + "(tips name:" + string.Join(",", tipsName);
                     return result;
@@ -366,14 +366,14 @@ namespace DriverLib.Engine
                     if (safeMove_Allow)
                     {
                         this.SetCurrentMoveTipNames(lowTipNames, true);
-                        t = _tipsComp.MoveAbsZ(lowTipNames, Enumerable.Repeat(paramD.SourceHeight, lowTipAxes.Count()).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(lowTipNames, Enumerable.Repeat(paramD.SourceHeight, lowTipAxes.Count()).ToArray(), 100);
                     }
                     else
                     {
                         this.SetCurrentMoveTipNames(currentAxisSet.TipNames, true);
-                        t = _tipsComp.MoveAbsZ(currentAxisSet.TipNames, Enumerable.Repeat(paramD.SourceHeight, currentAxisSet.TipNames.Count()).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(currentAxisSet.TipNames, Enumerable.Repeat(paramD.SourceHeight, currentAxisSet.TipNames.Count()).ToArray(), 100);
                     }
-                    if (!t)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = CaptureBlockSafeMov_ZFaild();
                         return result;
@@ -392,8 +392,8 @@ namespace DriverLib.Engine
                 if (armZ > 0f && Math.Abs(armZ) > 0.01)
                 {
                     this.SetCurrentMoveAxisNames(new string[] { currentAxisSet.ZAxisName }, true);
-                    t = _axesComp.MoveAbs(currentAxisSet.ZAxisName, 0f, 100, true, 60);
-                    if (!t)
+                    stepOk = _axesComp.MoveAbs(currentAxisSet.ZAxisName, 0f, 100, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = MoveArmZToSafeFail();
                         return result;
@@ -427,15 +427,15 @@ namespace DriverLib.Engine
                     // object is held, so a grip is never released.
                     if (!this.isGriped)
                     {
-                        t = _grippersComp.CheckObjectInHand(currentAxisSet.GripperName, false, ref tipMoveFlag, true);
-                        if (t && tipMoveFlag)
+                        stepOk = _grippersComp.CheckObjectInHand(currentAxisSet.GripperName, false, ref tipMoveFlag, true);
+                        if (stepOk && tipMoveFlag)
                         {
                             HXAxis clawAxis = _grippersComp.Axes.First(axis => axis.Name == currentAxisSet.GripperClawAxisName);
                             if (Math.Abs(clawAxis.CurrentPosition) > 0.1)
                             {
                                 this.SetCurrentMoveAxisNamesOfGripper(new string[] { currentAxisSet.GripperClawAxisName }, true);
-                                t = _grippersComp.MoveClaw(currentAxisSet.GripperName, 0f, 100, 30f, 10);
-                                if (!t)
+                                stepOk = _grippersComp.MoveClaw(currentAxisSet.GripperName, 0f, 100, 30f, 10);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = GripperClawMoveFail();
                                     return result;
@@ -452,10 +452,10 @@ namespace DriverLib.Engine
                         this.SetCurrentMoveAxisNames(new string[] { currentAxisSet.XAxisName, currentAxisSet.GripperYAxisName }, true);
                         // Each axis is clamped to the nearest safe bound, and an axis already
                         // inside its bounds keeps its position.
-                        t = _axesComp.MoveAbsXY(currentAxisSet.XAxisName, currentAxisSet.GripperYAxisName,
+                        stepOk = _axesComp.MoveAbsXY(currentAxisSet.XAxisName, currentAxisSet.GripperYAxisName,
                             xOver ? gripper.SafeMaxX : xUnder ? gripper.SafeMinX : armXAxis.CurrentPosition,
                             yOver ? gripper.SafeMaxY : yUnder ? gripper.SafeMinY : armYAxis.CurrentPosition, 100, true);
-                        if (!t)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MoveArmToSafeAreaFail();
                             return result;
@@ -472,8 +472,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripperZ - gripper.SafeZ) > 0.1)
                         {
                             this.SetCurrentMoveAxisNamesOfGripper(new string[] { currentAxisSet.GripperZAxisName }, true);
-                            t = _grippersComp.MoveZ(currentAxisSet.GripperName, gripper.SafeZ, 100, 0f, 60);
-                            if (!t)
+                            stepOk = _grippersComp.MoveZ(currentAxisSet.GripperName, gripper.SafeZ, 100, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = GripperZMoveFail();
                                 return result;
@@ -491,8 +491,8 @@ namespace DriverLib.Engine
                 // The span only moves when it differs from the request by more than 0.01.
                 if (Math.Abs(currentSpacing - tipSpacing) > 0.01)
                 {
-                    t = _tipsComp.MoveSpan(tipSpacing, 100);
-                    if (!t)
+                    stepOk = _tipsComp.MoveSpan(tipSpacing, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = MoveTipSpanFail();
                         return result;
@@ -504,8 +504,8 @@ namespace DriverLib.Engine
                 }
 
                 this.SetCurrentMoveAxisNames(new string[] { currentAxisSet.XAxisName, currentAxisSet.YAxisName }, true);
-                t = _axesComp.MoveAbsXY(currentAxisSet.XAxisName, currentAxisSet.YAxisName, paramD.X, paramD.Y, 100, true);
-                if (!t)
+                stepOk = _axesComp.MoveAbsXY(currentAxisSet.XAxisName, currentAxisSet.YAxisName, paramD.X, paramD.Y, 100, true);
+                if (!stepOk)
                 {
                     result.AlarmInfo = MoveToSourceXYFail();
                     return result;
@@ -529,19 +529,19 @@ namespace DriverLib.Engine
                     if (safeMove_Allow)
                     {
                         this.SetCurrentMoveTipNames(airTips, true);
-                        t = _tipsComp.MoveAbsZ(airTips, Enumerable.Repeat(paramD.SourceOffsetDistancePrecision, airTips.Count()).ToArray(), (int)paramD.SourceWellLiquidLevelScanningSpeed);
+                        stepOk = _tipsComp.MoveAbsZ(airTips, Enumerable.Repeat(paramD.SourceOffsetDistancePrecision, airTips.Count()).ToArray(), (int)paramD.SourceWellLiquidLevelScanningSpeed);
                     }
                     else if (safeMove_Sep)
                     {
                         this.SetCurrentMoveTipNames(currentAxisSet.TipNames, true);
-                        t = _tipsComp.MoveAbsZ(currentAxisSet.TipNames, safeMoveTipPosition, 100);
+                        stepOk = _tipsComp.MoveAbsZ(currentAxisSet.TipNames, safeMoveTipPosition, 100);
                     }
                     else
                     {
                         result.AlarmInfo = SourceHeightIsOutOfRange() + "," + DispenseValueIsIllegal();
                         return result;
                     }
-                    if (!t)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = SourceHeightIsOutOfRange();
                         return result;
@@ -554,8 +554,8 @@ namespace DriverLib.Engine
                     // Any channel above 313 switches the detection mode and uses the 500 parameter
                     // instead of 200.
                     bool LldFifo = paramD.SourceMaterialVolume.Any(x => x > 313f);
-                    liquidDetected = t = _tipsComp.SOPALiqDet(ref alarms, airTips, paramD.SourceWellLiquidLevelScanningSpeed, paramD.LLDSensitivity, Enumerable.Repeat(paramD.SourceOffsetDistancePrecision, airTips.Count()).ToArray(), Enumerable.Repeat(paramD.SourceOffsetDistanceForSetSensitivity, airTips.Count()).ToArray(), totalVolume < 500f, LldFifo ? 500 : 200, paramD.LLDMode, LldFifo, null);
-                    if (!t)
+                    liquidDetected = stepOk = _tipsComp.SOPALiqDet(ref alarms, airTips, paramD.SourceWellLiquidLevelScanningSpeed, paramD.LLDSensitivity, Enumerable.Repeat(paramD.SourceOffsetDistancePrecision, airTips.Count()).ToArray(), Enumerable.Repeat(paramD.SourceOffsetDistanceForSetSensitivity, airTips.Count()).ToArray(), totalVolume < 500f, LldFifo ? 500 : 200, paramD.LLDMode, LldFifo, null);
+                    if (!stepOk)
                     {
                         // The alarms index matches airTips order. Failing channels are recorded by
                         // their 1-based AxesIndex number and by tip name.
@@ -580,8 +580,8 @@ namespace DriverLib.Engine
                         for (int j = 0; j < paramD.ScanHeightFifoNum; j++)
                         {
                             this.SetCurrentMoveTipNames(airTipErrors, true);
-                            t = _tipsComp.MoveAbsZ(airTipErrors, Enumerable.Repeat(paramD.SourceOffsetDistancePrecision, airTipErrors.Count()).ToArray(), (int)paramD.SourceWellLiquidLevelScanningSpeed);
-                            if (!t)
+                            stepOk = _tipsComp.MoveAbsZ(airTipErrors, Enumerable.Repeat(paramD.SourceOffsetDistancePrecision, airTipErrors.Count()).ToArray(), (int)paramD.SourceWellLiquidLevelScanningSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = SourceHeightIsOutOfRange();
                                 return result;
@@ -590,10 +590,10 @@ namespace DriverLib.Engine
                             {
                                 return result;
                             }
-                            liquidDetected = t = _tipsComp.SOPALiqDet(ref alarms, airTips, paramD.SourceWellLiquidLevelScanningSpeed, paramD.LLDSensitivity, Enumerable.Repeat(paramD.SourceOffsetDistancePrecision, airTips.Count()).ToArray(), Enumerable.Repeat(paramD.SourceOffsetDistanceForSetSensitivity, airTips.Count()).ToArray(), totalVolume < 500f, LldFifo ? 500 : 200, paramD.LLDMode, LldFifo, null);
+                            liquidDetected = stepOk = _tipsComp.SOPALiqDet(ref alarms, airTips, paramD.SourceWellLiquidLevelScanningSpeed, paramD.LLDSensitivity, Enumerable.Repeat(paramD.SourceOffsetDistancePrecision, airTips.Count()).ToArray(), Enumerable.Repeat(paramD.SourceOffsetDistanceForSetSensitivity, airTips.Count()).ToArray(), totalVolume < 500f, LldFifo ? 500 : 200, paramD.LLDMode, LldFifo, null);
                             // A successful rescan clears every LLD alarm, and the step continues
                             // as if the first scan had passed.
-                            if (t)
+                            if (stepOk)
                             {
                                 hxtipErrors.Clear();
                                 airTipErrors.Clear();
@@ -688,7 +688,7 @@ namespace DriverLib.Engine
                     if (safeMove_Allow)
                     {
                         this.SetCurrentMoveTipNames(airTips, true);
-                        t = _tipsComp.MoveAbsZ(airTips, paramD.SourceMaterialVolumeOffset, (int)paramD.SourceWellLiquidLevelScanningSpeed);
+                        stepOk = _tipsComp.MoveAbsZ(airTips, paramD.SourceMaterialVolumeOffset, (int)paramD.SourceWellLiquidLevelScanningSpeed);
                     }
                     else if (safeMove_Sep)
                     {
@@ -696,8 +696,8 @@ namespace DriverLib.Engine
                         // Tips first go 20 above the safe positions, then the used tips descend at
                         // scan speed. Arriving above and then descending limits fast motion near
                         // the liquid.
-                        t = _tipsComp.MoveAbsZ(currentAxisSet.TipNames, safeMoveTipPosition.Select(z => z - raiseHeight).ToArray(), 100);
-                        if (!t)
+                        stepOk = _tipsComp.MoveAbsZ(currentAxisSet.TipNames, safeMoveTipPosition.Select(z => z - raiseHeight).ToArray(), 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = DispenseHeightIsOutOfRange();
                             return result;
@@ -707,14 +707,14 @@ namespace DriverLib.Engine
                             return result;
                         }
                         this.SetCurrentMoveTipNames(airTips, true);
-                        t = _tipsComp.MoveAbsZ(airTips, safeMoveTipPosition, (int)paramD.SourceWellLiquidLevelScanningSpeed);
+                        stepOk = _tipsComp.MoveAbsZ(airTips, safeMoveTipPosition, (int)paramD.SourceWellLiquidLevelScanningSpeed);
                     }
                     else
                     {
                         result.AlarmInfo = DispenseHeightIsOutOfRange() + "," + DispenseValueIsIllegal();
                         return result;
                     }
-                    if (!t)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = DispenseHeightIsOutOfRange();
                         return result;
@@ -727,8 +727,8 @@ namespace DriverLib.Engine
 
                 if (paramD.IsUseDynamicDispense)
                 {
-                    t = this._tipsComp.SetDispenseCheckParam(airTips, paramD.IsUseDynamicDispense, paramD.IsUseSourceTipAirGap, paramD.SourceTipAirGap, paramD.SourceTipMoveDown);
-                    if (!t)
+                    stepOk = this._tipsComp.SetDispenseCheckParam(airTips, paramD.IsUseDynamicDispense, paramD.IsUseSourceTipAirGap, paramD.SourceTipAirGap, paramD.SourceTipMoveDown);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = SetDispenseCheckParameterFailure();
                         return result;
@@ -738,8 +738,8 @@ namespace DriverLib.Engine
                 this.SetCurrentMoveAxisNames(null, true);
                 // Puts back the normal aspirate and dispense speeds. The mix below changes them,
                 // and they are restored after mixing.
-                t = this._tipsComp.SetVelocity(airTips, paramD.SpeedOfAspirateMaterial, paramD.SpeedOfDispenseMaterial, paramD.SpeedOfPartialAspirateMaterial);
-                if (!t)
+                stepOk = this._tipsComp.SetVelocity(airTips, paramD.SpeedOfAspirateMaterial, paramD.SpeedOfDispenseMaterial, paramD.SpeedOfPartialAspirateMaterial);
+                if (!stepOk)
                 {
                     result.AlarmInfo = DispenseVelocityofMaterialCannotBeLessThanZero();
                     return result;
@@ -754,16 +754,16 @@ namespace DriverLib.Engine
                     // Fill-up empties each tip's current content. Otherwise each channel dispenses
                     // its volume plus the shared air part. A second air volume is used only when
                     // mixing is off.
-                    t = this._tipsComp.Dispense(ref alarms, airTips, airTips.Select(tipName => this._tipsComp.GetTip(tipName).Status.CurrentVolume).ToArray(), paramD.IsUseLLD, paramD.LiquidFollowMode, paramD.LiquidFollowSpeed, paramD.LiquidFollowRatio,
+                    stepOk = this._tipsComp.Dispense(ref alarms, airTips, airTips.Select(tipName => this._tipsComp.GetTip(tipName).Status.CurrentVolume).ToArray(), paramD.IsUseLLD, paramD.LiquidFollowMode, paramD.LiquidFollowSpeed, paramD.LiquidFollowRatio,
                         (!paramD.IsUseMix && paramD.DispenseEnableSecondAir) ? Enumerable.Repeat(paramD.SecondAirVolume, axisNames.Count()).ToArray() : null, false);
                 }
                 else
                 {
-                    t = this._tipsComp.Dispense(ref alarms, airTips, paramD.SourceMaterialVolume.Select(volume => volume + airVolume).ToArray(), paramD.IsUseLLD, paramD.LiquidFollowMode, paramD.LiquidFollowSpeed, paramD.LiquidFollowRatio,
+                    stepOk = this._tipsComp.Dispense(ref alarms, airTips, paramD.SourceMaterialVolume.Select(volume => volume + airVolume).ToArray(), paramD.IsUseLLD, paramD.LiquidFollowMode, paramD.LiquidFollowSpeed, paramD.LiquidFollowRatio,
                         (!paramD.IsUseMix && paramD.DispenseEnableSecondAir) ? Enumerable.Repeat(paramD.SecondAirVolume, axisNames.Count()).ToArray() : null, false);
                 }
 
-                if (!t)
+                if (!stepOk)
                 {
                     result.AlarmInfo = HaveTipDispenseError();
                     result.Details = new List<string>();
@@ -787,7 +787,7 @@ namespace DriverLib.Engine
                         // Pressure is polled every 100 ms for up to 30 s. A reading of -1 on any
                         // channel means it is not ready yet.
                         Thread.Sleep(100);
-                        t = this._tipsComp.GetAirPressureValue(airTips, ref pressures);
+                        stepOk = this._tipsComp.GetAirPressureValue(airTips, ref pressures);
                         bPressureOk = pressures.ToList().TrueForAll(pressure => pressure != -1);
                     }
                     while (!bPressureOk && watch.ElapsedMilliseconds < 30000L);
@@ -808,7 +808,7 @@ namespace DriverLib.Engine
 
                 // Caches the speed last set during mixing, so SetVelocity only runs when the next
                 // phase needs a different speed.
-                float aVCheck = 0f;
+                float lastMixAspirateSpeed = 0f;
                 if (paramD.IsUseMix && paramD.MixVolume > 0f && paramD.MixTimes > 0)
                 {
                     for (int i = 0; i < paramD.MixTimes; i++)
@@ -819,20 +819,20 @@ namespace DriverLib.Engine
                         {
                             if (liquidDetected)
                             {
-                                if (aVCheck != paramD.SpeedOfMixAspirate)
+                                if (lastMixAspirateSpeed != paramD.SpeedOfMixAspirate)
                                 {
                                     this.SetCurrentMoveAxisNames(null, true);
-                                    t = this._tipsComp.SetVelocity(airTips, paramD.SpeedOfMixAspirate, paramD.SpeedOfDispenseMaterial, paramD.SpeedOfPartialAspirateMaterial);
-                                    if (!t)
+                                    stepOk = this._tipsComp.SetVelocity(airTips, paramD.SpeedOfMixAspirate, paramD.SpeedOfDispenseMaterial, paramD.SpeedOfPartialAspirateMaterial);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = DispenseVelocityofTheAirgapCannotBeLessThanZero();
                                         return result;
                                     }
-                                    aVCheck = paramD.SpeedOfMixAspirate;
+                                    lastMixAspirateSpeed = paramD.SpeedOfMixAspirate;
                                 }
                                 this.SetCurrentMoveAxisNames(airTips, true);
-                                t = _tipsComp.Aspirate(ref alarms, airTips, Enumerable.Repeat(paramD.MixVolume, axisNames.Count()).ToArray(), true, paramD.LiquidFollowMode, paramD.LiquidFollowSpeed, paramD.LiquidFollowRatio, false, false);
-                                if (!t)
+                                stepOk = _tipsComp.Aspirate(ref alarms, airTips, Enumerable.Repeat(paramD.MixVolume, axisNames.Count()).ToArray(), true, paramD.LiquidFollowMode, paramD.LiquidFollowSpeed, paramD.LiquidFollowRatio, false, false);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = HaveTipAspirateError();
                                     result.Details = new List<string>();
@@ -847,20 +847,20 @@ namespace DriverLib.Engine
                                 {
                                     return result;
                                 }
-                                if (aVCheck != paramD.SpeedOfMixDispense)
+                                if (lastMixAspirateSpeed != paramD.SpeedOfMixDispense)
                                 {
                                     this.SetCurrentMoveAxisNames(null, true);
-                                    t = this._tipsComp.SetVelocity(airTips, paramD.SpeedOfMixDispense, paramD.SpeedOfDispenseMaterial, paramD.SpeedOfPartialAspirateMaterial);
-                                    if (!t)
+                                    stepOk = this._tipsComp.SetVelocity(airTips, paramD.SpeedOfMixDispense, paramD.SpeedOfDispenseMaterial, paramD.SpeedOfPartialAspirateMaterial);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = DispenseVelocityofTheAirgapCannotBeLessThanZero();
                                         return result;
                                     }
-                                    aVCheck = paramD.SpeedOfMixDispense;
+                                    lastMixAspirateSpeed = paramD.SpeedOfMixDispense;
                                 }
                                 this.SetCurrentMoveAxisNames(null, true);
-                                t = _tipsComp.Dispense(ref alarms, airTips, Enumerable.Repeat(paramD.MixVolume, axisNames.Count()).ToArray(), true, paramD.LiquidFollowMode, paramD.LiquidFollowSpeed, paramD.LiquidFollowRatio, null, false);
-                                if (!t)
+                                stepOk = _tipsComp.Dispense(ref alarms, airTips, Enumerable.Repeat(paramD.MixVolume, axisNames.Count()).ToArray(), true, paramD.LiquidFollowMode, paramD.LiquidFollowSpeed, paramD.LiquidFollowRatio, null, false);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = ChannelDispenseError();
                                     result.Details = new List<string>();
@@ -900,19 +900,19 @@ namespace DriverLib.Engine
                                 if (safeMove_Allow)
                                 {
                                     this.SetCurrentMoveTipNames(airTips, true);
-                                    t = _tipsComp.MoveAbsZ(airTips, aspirateZs, 100);
+                                    stepOk = _tipsComp.MoveAbsZ(airTips, aspirateZs, 100);
                                 }
                                 else if (safeMove_Sep)
                                 {
                                     this.SetCurrentMoveTipNames(currentAxisSet.TipNames, true);
-                                    t = _tipsComp.MoveAbsZ(currentAxisSet.TipNames, safeMoveTipPosition, 100);
+                                    stepOk = _tipsComp.MoveAbsZ(currentAxisSet.TipNames, safeMoveTipPosition, 100);
                                 }
                                 else
                                 {
                                     result.AlarmInfo = SourceHeightIsOutOfRange() + "," + DispenseValueIsIllegal();
                                     return result;
                                 }
-                                if (!t)
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = SourceHeightIsOutOfRange();
                                     return result;
@@ -922,20 +922,20 @@ namespace DriverLib.Engine
                                     return result;
                                 }
                             }
-                            if (aVCheck != paramD.SpeedOfMixAspirate)
+                            if (lastMixAspirateSpeed != paramD.SpeedOfMixAspirate)
                             {
                                 this.SetCurrentMoveAxisNames(null, true);
-                                t = this._tipsComp.SetVelocity(airTips, paramD.SpeedOfMixAspirate, paramD.SpeedOfDispenseMaterial, paramD.SpeedOfPartialAspirateMaterial);
-                                if (!t)
+                                stepOk = this._tipsComp.SetVelocity(airTips, paramD.SpeedOfMixAspirate, paramD.SpeedOfDispenseMaterial, paramD.SpeedOfPartialAspirateMaterial);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = DispenseVelocityofTheAirgapCannotBeLessThanZero();
                                     return result;
                                 }
-                                aVCheck = paramD.SpeedOfMixAspirate;
+                                lastMixAspirateSpeed = paramD.SpeedOfMixAspirate;
                             }
                             this.SetCurrentMoveAxisNames(airTips, true);
-                            t = _tipsComp.Aspirate(ref alarms, airTips, Enumerable.Repeat(paramD.MixVolume, axisNames.Count()).ToArray(), false, true);
-                            if (!t)
+                            stepOk = _tipsComp.Aspirate(ref alarms, airTips, Enumerable.Repeat(paramD.MixVolume, axisNames.Count()).ToArray(), false, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = HaveTipAspirateError();
                                 result.Details = new List<string>();
@@ -971,19 +971,19 @@ namespace DriverLib.Engine
                                 if (safeMove_Allow)
                                 {
                                     this.SetCurrentMoveTipNames(airTips, true);
-                                    t = _tipsComp.MoveAbsZ(airTips, dispenseZs, 100);
+                                    stepOk = _tipsComp.MoveAbsZ(airTips, dispenseZs, 100);
                                 }
                                 else if (safeMove_Sep)
                                 {
                                     this.SetCurrentMoveTipNames(currentAxisSet.TipNames, true);
-                                    t = _tipsComp.MoveAbsZ(currentAxisSet.TipNames, safeMoveTipPosition, 100);
+                                    stepOk = _tipsComp.MoveAbsZ(currentAxisSet.TipNames, safeMoveTipPosition, 100);
                                 }
                                 else
                                 {
                                     result.AlarmInfo = SourceHeightIsOutOfRange() + "," + DispenseValueIsIllegal();
                                     return result;
                                 }
-                                if (!t)
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = DispenseHeightIsOutOfRange();
                                     return result;
@@ -993,20 +993,20 @@ namespace DriverLib.Engine
                                     return result;
                                 }
                             }
-                            if (aVCheck != paramD.SpeedOfMixDispense)
+                            if (lastMixAspirateSpeed != paramD.SpeedOfMixDispense)
                             {
                                 this.SetCurrentMoveAxisNames(null, true);
-                                t = this._tipsComp.SetVelocity(airTips, paramD.SpeedOfMixDispense, paramD.SpeedOfDispenseMaterial, paramD.SpeedOfPartialAspirateMaterial);
-                                if (!t)
+                                stepOk = this._tipsComp.SetVelocity(airTips, paramD.SpeedOfMixDispense, paramD.SpeedOfDispenseMaterial, paramD.SpeedOfPartialAspirateMaterial);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = DispenseVelocityofTheAirgapCannotBeLessThanZero();
                                     return result;
                                 }
-                                aVCheck = paramD.SpeedOfMixDispense;
+                                lastMixAspirateSpeed = paramD.SpeedOfMixDispense;
                             }
                             this.SetCurrentMoveAxisNames(null, true);
-                            t = _tipsComp.Dispense(ref alarms, airTips, Enumerable.Repeat(paramD.MixVolume, axisNames.Count()).ToArray(), null, false);
-                            if (!t)
+                            stepOk = _tipsComp.Dispense(ref alarms, airTips, Enumerable.Repeat(paramD.MixVolume, axisNames.Count()).ToArray(), null, false);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = ChannelDispenseError();
                                 result.Details = new List<string>();
@@ -1025,8 +1025,8 @@ namespace DriverLib.Engine
                     }
                     this.SetCurrentMoveAxisNames(null, true);
                     // Restores the normal material speeds after mixing for the next step.
-                    t = this._tipsComp.SetVelocity(airTips, paramD.SpeedOfAspirateMaterial, paramD.SpeedOfDispenseMaterial, paramD.SpeedOfPartialAspirateMaterial);
-                    if (!t)
+                    stepOk = this._tipsComp.SetVelocity(airTips, paramD.SpeedOfAspirateMaterial, paramD.SpeedOfDispenseMaterial, paramD.SpeedOfPartialAspirateMaterial);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = DispenseVelocityofMaterialCannotBeLessThanZero();
                         return result;
@@ -1040,19 +1040,19 @@ namespace DriverLib.Engine
                     if (safeMove_Allow)
                     {
                         this.SetCurrentMoveTipNames(airTips, true);
-                        t = _tipsComp.MoveAbsZ(airTips, Enumerable.Repeat(paramD.SourceTopZ, airTips.Count()).ToArray(), (int)paramD.TouchTipSpeed);
+                        stepOk = _tipsComp.MoveAbsZ(airTips, Enumerable.Repeat(paramD.SourceTopZ, airTips.Count()).ToArray(), (int)paramD.TouchTipSpeed);
                     }
                     else if (safeMove_Sep)
                     {
                         this.SetCurrentMoveTipNames(currentAxisSet.TipNames, true);
-                        t = _tipsComp.MoveAbsZ(currentAxisSet.TipNames, safeMoveTipPosition, (int)paramD.TouchTipSpeed);
+                        stepOk = _tipsComp.MoveAbsZ(currentAxisSet.TipNames, safeMoveTipPosition, (int)paramD.TouchTipSpeed);
                     }
                     else
                     {
                         result.AlarmInfo = TouchTipHeightIsOutOfRange() + "," + DispenseValueIsIllegal();
                         return result;
                     }
-                    if (!t)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = TouchTipHeightIsOutOfRange();
                         return result;
@@ -1069,9 +1069,9 @@ namespace DriverLib.Engine
                             // Position 0 moves diagonally by half of PostDispenseSetpHeight scaled
                             // by the percentages. For example, 4, 50 and 50 shift X and Y by 1
                             // each.
-                            t = _axesComp.MoveAbsXY(currentAxisSet.XAxisName, currentAxisSet.YAxisName, paramD.X + paramD.PostDispenseSetpHeight / 2f * paramD.SourceDistanceWithOffset * 0.01f,
+                            stepOk = _axesComp.MoveAbsXY(currentAxisSet.XAxisName, currentAxisSet.YAxisName, paramD.X + paramD.PostDispenseSetpHeight / 2f * paramD.SourceDistanceWithOffset * 0.01f,
                                 paramD.Y + paramD.PostDispenseSetpHeight / 2f * paramD.SourceHeightWithOffset * 0.01f, 30, true);
-                            if (!t)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = SetAndMoveAbsMultipleError();
                                 result.Result = ResultType.Fail;
@@ -1084,8 +1084,8 @@ namespace DriverLib.Engine
                             }
 
                             this.SetCurrentMoveAxisNames(new string[] { currentAxisSet.XAxisName, currentAxisSet.YAxisName }, true);
-                            t = _axesComp.MoveAbsXY(currentAxisSet.XAxisName, currentAxisSet.YAxisName, paramD.X, paramD.Y, 30, true);
-                            if (!t)
+                            stepOk = _axesComp.MoveAbsXY(currentAxisSet.XAxisName, currentAxisSet.YAxisName, paramD.X, paramD.Y, 30, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = SetAndMoveAbsMultipleError();
                                 result.Result = ResultType.Fail;
@@ -1098,8 +1098,8 @@ namespace DriverLib.Engine
                             break;
                         case 1:
                             this.SetCurrentMoveAxisNames(new string[] { currentAxisSet.XAxisName }, true);
-                            t = _axesComp.MoveRel(currentAxisSet.XAxisName, paramD.SourceOffsetDistanceForTouchTip, (int)paramD.TouchTipSpeed, true);
-                            if (!t)
+                            stepOk = _axesComp.MoveRel(currentAxisSet.XAxisName, paramD.SourceOffsetDistanceForTouchTip, (int)paramD.TouchTipSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TouchTipMoveXFail();
                                 return result;
@@ -1110,8 +1110,8 @@ namespace DriverLib.Engine
                                 return result;
                             }
                             this.SetCurrentMoveAxisNames(new string[] { currentAxisSet.XAxisName }, true);
-                            t = _axesComp.MoveRel(currentAxisSet.XAxisName, -paramD.SourceOffsetDistanceForTouchTip, (int)paramD.TouchTipSpeed, true);
-                            if (!t)
+                            stepOk = _axesComp.MoveRel(currentAxisSet.XAxisName, -paramD.SourceOffsetDistanceForTouchTip, (int)paramD.TouchTipSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = SetAndMoveRelFail();
                                 return result;
@@ -1123,8 +1123,8 @@ namespace DriverLib.Engine
                             break;
                         case 2:
                             this.SetCurrentMoveAxisNames(new string[] { currentAxisSet.XAxisName }, true);
-                            t = _axesComp.MoveRel(currentAxisSet.XAxisName, -paramD.SourceOffsetDistanceForTouchTip, (int)paramD.TouchTipSpeed, true);
-                            if (!t)
+                            stepOk = _axesComp.MoveRel(currentAxisSet.XAxisName, -paramD.SourceOffsetDistanceForTouchTip, (int)paramD.TouchTipSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TouchTipMoveXFail();
                                 return result;
@@ -1135,8 +1135,8 @@ namespace DriverLib.Engine
                                 return result;
                             }
                             this.SetCurrentMoveAxisNames(new string[] { currentAxisSet.XAxisName }, true);
-                            t = _axesComp.MoveRel(currentAxisSet.XAxisName, paramD.SourceOffsetDistanceForTouchTip, (int)paramD.TouchTipSpeed, true);
-                            if (!t)
+                            stepOk = _axesComp.MoveRel(currentAxisSet.XAxisName, paramD.SourceOffsetDistanceForTouchTip, (int)paramD.TouchTipSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = SetAndMoveRelFail();
                                 return result;
@@ -1148,8 +1148,8 @@ namespace DriverLib.Engine
                             break;
                         case 3:
                             this.SetCurrentMoveAxisNames(new string[] { currentAxisSet.YAxisName }, true);
-                            t = _axesComp.MoveRel(currentAxisSet.YAxisName, paramD.SourceOffsetDistanceForTouchTip, (int)paramD.TouchTipSpeed, true);
-                            if (!t)
+                            stepOk = _axesComp.MoveRel(currentAxisSet.YAxisName, paramD.SourceOffsetDistanceForTouchTip, (int)paramD.TouchTipSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TouchTipMoveYFail();
                                 return result;
@@ -1160,8 +1160,8 @@ namespace DriverLib.Engine
                                 return result;
                             }
                             this.SetCurrentMoveAxisNames(new string[] { currentAxisSet.YAxisName }, true);
-                            t = _axesComp.MoveRel(currentAxisSet.YAxisName, -paramD.SourceOffsetDistanceForTouchTip, (int)paramD.TouchTipSpeed, true);
-                            if (!t)
+                            stepOk = _axesComp.MoveRel(currentAxisSet.YAxisName, -paramD.SourceOffsetDistanceForTouchTip, (int)paramD.TouchTipSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TouchTipMoveYBackFail();
                                 return result;
@@ -1173,8 +1173,8 @@ namespace DriverLib.Engine
                             break;
                         case 4:
                             this.SetCurrentMoveAxisNames(new string[] { currentAxisSet.YAxisName }, true);
-                            t = _axesComp.MoveRel(currentAxisSet.YAxisName, -paramD.SourceOffsetDistanceForTouchTip, (int)paramD.TouchTipSpeed, true);
-                            if (!t)
+                            stepOk = _axesComp.MoveRel(currentAxisSet.YAxisName, -paramD.SourceOffsetDistanceForTouchTip, (int)paramD.TouchTipSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TouchTipMoveYFail();
                                 return result;
@@ -1186,8 +1186,8 @@ namespace DriverLib.Engine
                             }
 
                             this.SetCurrentMoveAxisNames(new string[] { currentAxisSet.YAxisName }, true);
-                            t = _axesComp.MoveRel(currentAxisSet.YAxisName, paramD.SourceOffsetDistanceForTouchTip, (int)paramD.TouchTipSpeed, true);
-                            if (!t)
+                            stepOk = _axesComp.MoveRel(currentAxisSet.YAxisName, paramD.SourceOffsetDistanceForTouchTip, (int)paramD.TouchTipSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TouchTipMoveYBackFail();
                                 return result;
@@ -1207,12 +1207,12 @@ namespace DriverLib.Engine
                 if (safeMove_Allow)
                 {
                     this.SetCurrentMoveTipNames(airTips, true);
-                    t = this._tipsComp.MoveAbsZ(airTips, Enumerable.Repeat(paramD.SourceHeight, airTips.Count()).ToArray(), 100);
+                    stepOk = this._tipsComp.MoveAbsZ(airTips, Enumerable.Repeat(paramD.SourceHeight, airTips.Count()).ToArray(), 100);
                 }
                 else if (safeMove_Sep)
                 {
                     this.SetCurrentMoveTipNames(currentAxisSet.TipNames, true);
-                    t = this._tipsComp.MoveAbsZ(currentAxisSet.TipNames, Enumerable.Repeat(paramD.SourceHeight, currentAxisSet.TipNames.Length).ToArray(), 100);
+                    stepOk = this._tipsComp.MoveAbsZ(currentAxisSet.TipNames, Enumerable.Repeat(paramD.SourceHeight, currentAxisSet.TipNames.Length).ToArray(), 100);
                 }
                 else
                 {
@@ -1220,7 +1220,7 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                if (!t)
+                if (!stepOk)
                 {
                     result.AlarmInfo = CaptureBlockSafeMov_ZFaild();
                     return result;
@@ -1249,8 +1249,8 @@ namespace DriverLib.Engine
                         return result;
                     }
                 }
-                result.Result = t ? ResultType.Success : ResultType.Fail;
-                if (t)
+                result.Result = stepOk ? ResultType.Success : ResultType.Fail;
+                if (stepOk)
                     result.AlarmCode = AlarmCodeType.None;
                 return result;
             }
