@@ -25,7 +25,7 @@ namespace DriverLib.Engine
 
             bool enableTips = false;
             AlarmCodeType alarmCode = default(AlarmCodeType);
-            Task lightT = null;
+            Task beepLightTask = null;
             CancellationTokenSource cts = new CancellationTokenSource();
             // Clears any pause or stop request left over from an earlier command, so that the
             // CheckAndResponseInterruptSignal calls in this cycle react only to requests raised
@@ -53,12 +53,12 @@ namespace DriverLib.Engine
                     result.AlarmInfo = "EMGStop".GetLanguageInfo();
                     return result;
                 }
-                // FindIndex returns -1 for an unknown arm id, so ArmIndex is 1-based and becomes 0
+                // FindIndex returns -1 for an unknown arm id, so armIndex is 1-based and becomes 0
                 // in that case. Entry 0 is empty, and that is rejected below only through
                 // the null or ArmNum check.
-                int ArmIndex = ArmIds.FindIndex(x => x == param.ArmId) + 1;
-                var axisSet = (AxisSet)_axesComp.AxesCollections[ArmIndex];
-                if (axisSet == null || ArmIndex > ArmNum)
+                int armIndex = ArmIds.FindIndex(x => x == param.ArmId) + 1;
+                var axisSet = (AxisSet)_axesComp.AxesCollections[armIndex];
+                if (axisSet == null || armIndex > ArmNum)
                 {
                     result.AlarmInfo = "AxisSetNotExists".GetLanguageInfo();
                     return result;
@@ -117,12 +117,12 @@ namespace DriverLib.Engine
                 }
 
                 //查询站位信息
-                var s_z = 0f;
+                var preWasteOffset = 0f;
                 // Sum of the enabled pre-waste offsets. Example: X 2 and Y 3 enabled gives 5.
-                if (param.EnableXBefSuckWaste) s_z += param.XBefSuckWaste;
-                if (param.EnableZBefSuckWaste) s_z += param.ZBefSuckWaste;
-                if (param.EnableYBefSuckWaste) s_z += param.YBefSuckWaste;
-                if (param.EnableZBefSuckQuit) s_z += param.ZBefSuckQuit;
+                if (param.EnableXBefSuckWaste) preWasteOffset += param.XBefSuckWaste;
+                if (param.EnableZBefSuckWaste) preWasteOffset += param.ZBefSuckWaste;
+                if (param.EnableYBefSuckWaste) preWasteOffset += param.YBefSuckWaste;
+                if (param.EnableZBefSuckQuit) preWasteOffset += param.ZBefSuckQuit;
 
                 // Collects every target position the cycle can command so CheckAxisPosIsInRange
                 // can reject the whole cycle before any axis moves. A new move added further down
@@ -150,34 +150,34 @@ namespace DriverLib.Engine
 
                 // The lowered liquid-level target is EndZ plus the enabled offsets. Example: EndZ
                 // 20, LiquidLevelDown 2 and LeuveOutFactor 1, with both enabled, give 23.
-                var s_z2 = param.EndZ;//其他下降液位
+                var loweredLevelZ = param.EndZ;//其他下降液位
                 //备液
-                if (param.EnableLiquidLevelDown) s_z2 += param.LiquidLevelDown;
-                if (param.EnableLeuveOutFactor) s_z2 += param.LeuveOutFactor;
-                axisPosList.Add(new AxisPos(axisSet.Z, s_z2));
+                if (param.EnableLiquidLevelDown) loweredLevelZ += param.LiquidLevelDown;
+                if (param.EnableLeuveOutFactor) loweredLevelZ += param.LeuveOutFactor;
+                axisPosList.Add(new AxisPos(axisSet.Z, loweredLevelZ));
 
                 // ZupType values other than 1 to 4 add no target here, and the shake switches
                 // further down do nothing for them either.
                 if (param.ZupAfterSuckWaste)
                 {
-                    var z2 = 0f;
+                    var zupTargetPos = 0f;
                     switch (param.ZupType)
                     {
                         case 1: //X+
-                            z2 = param.XAxis + param.ZupDistance;
-                            axisPosList.Add(new AxisPos(axisSet.X, z2));
+                            zupTargetPos = param.XAxis + param.ZupDistance;
+                            axisPosList.Add(new AxisPos(axisSet.X, zupTargetPos));
                             break;
                         case 2: //X-
-                            z2 = param.XAxis - param.ZupDistance;
-                            axisPosList.Add(new AxisPos(axisSet.X, z2));
+                            zupTargetPos = param.XAxis - param.ZupDistance;
+                            axisPosList.Add(new AxisPos(axisSet.X, zupTargetPos));
                             break;
                         case 3: //Y+
-                            z2 = param.YAxis + param.ZupDistance;
-                            axisPosList.Add(new AxisPos(axisSet.Y, z2));
+                            zupTargetPos = param.YAxis + param.ZupDistance;
+                            axisPosList.Add(new AxisPos(axisSet.Y, zupTargetPos));
                             break;
                         case 4: //Y-
-                            z2 = param.YAxis - param.ZupDistance;
-                            axisPosList.Add(new AxisPos(axisSet.Y, z2));
+                            zupTargetPos = param.YAxis - param.ZupDistance;
+                            axisPosList.Add(new AxisPos(axisSet.Y, zupTargetPos));
                             break;
                     }
                 }
@@ -200,7 +200,7 @@ namespace DriverLib.Engine
                 }
 
                 //开蜂鸣报警
-                lightT = Task.Run(ActionBeepLightAction, cts.Token);
+                beepLightTask = Task.Run(ActionBeepLightAction, cts.Token);
 
                 // Marks which axes are moving before each motion command. Every move below repeats
                 // this with its own axes.
@@ -363,16 +363,16 @@ namespace DriverLib.Engine
                         }
 
                         //移动到下降液位 
-                        if (cur_z != s_z2)
+                        if (cur_z != loweredLevelZ)
                         {
-                            checkTipRet = _tipsComp.CameraSnapLight(axisSet.X, s_z2, param.XAxis, param.YAxis);
+                            checkTipRet = _tipsComp.CameraSnapLight(axisSet.X, loweredLevelZ, param.XAxis, param.YAxis);
                             if (!checkTipRet)
                             {
                                 result.AlarmInfo = "视觉拍照失败".GetLanguageInfo();
                                 return result;
                             }
 
-                            cur_z = s_z2;
+                            cur_z = loweredLevelZ;
                         }
 
                         //排液
@@ -387,9 +387,9 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
 
-                    // After the loop, one more snap is taken at the lowered level s_z2, whether or
+                    // After the loop, one more snap is taken at the lowered level loweredLevelZ, whether or
                     // not the last pass already snapped there.
-                    checkTipRet = _tipsComp.CameraSnapLight(axisSet.X, s_z2, param.XAxis, param.YAxis);
+                    checkTipRet = _tipsComp.CameraSnapLight(axisSet.X, loweredLevelZ, param.XAxis, param.YAxis);
                     if (!checkTipRet)
                     {
                         result.AlarmInfo = "视觉拍照失败".GetLanguageInfo();
@@ -410,7 +410,7 @@ namespace DriverLib.Engine
                 //响应暂停
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
-                // This is the same sum as s_z2 above (EndZ plus the enabled offsets), used here as
+                // This is the same sum as loweredLevelZ above (EndZ plus the enabled offsets), used here as
                 // an aspiration volume rather than a height. Example: 20 + 2 + 1 = 23.
                 var cur_Z = 0f;
                 if (param.EnableLiquidLevelDown) cur_Z += param.LiquidLevelDown;
@@ -726,13 +726,13 @@ namespace DriverLib.Engine
                 }
 
                 //启动吸液
-                var z = 0f;
-                if (param.EnableLiquidLevelDown) z += param.LiquidLevelDown;
-                if (param.EnableLeuveOutFactor) z += param.LeuveOutFactor;
-                z += param.PreAirSuckVolume;//先预打air
-                if (z != 0)
+                var preAirVolume = 0f;
+                if (param.EnableLiquidLevelDown) preAirVolume += param.LiquidLevelDown;
+                if (param.EnableLeuveOutFactor) preAirVolume += param.LeuveOutFactor;
+                preAirVolume += param.PreAirSuckVolume;//先预打air
+                if (preAirVolume != 0)
                 {
-                    checkTipRet = _tipsComp.Aspirate(ref alarmCode, axisSet.Z, z, false, true);
+                    checkTipRet = _tipsComp.Aspirate(ref alarmCode, axisSet.Z, preAirVolume, false, true);
                     if (!checkTipRet)
                     {
                         result.AlarmInfo = "吸气".GetLanguageInfo();
@@ -965,7 +965,7 @@ namespace DriverLib.Engine
                 try
                 {
                     //停止报警
-                    if (lightT != null) cts.CancelCts(lightT);
+                    if (beepLightTask != null) cts.CancelCts(beepLightTask);
                 }
                 catch (Exception) { }
 
