@@ -215,18 +215,18 @@ namespace DriverLib.Engine
                     }
 
                     DriverLibrary.HXAxis axis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToXAxisName(axisSet.Name));
-                    DriverLibrary.HXAxis daxis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToYAxisName(axisSet.Name));
+                    DriverLibrary.HXAxis armYAxis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToYAxisName(axisSet.Name));
                     // X and Y are clamped into the band between TzStart/TyStart and TzSafe/TySafe.
                     // An axis already inside the band keeps its current position in the combined
                     // move.
                     bool xNeedDown = axis.GetCurPos() - gripper.TzSafe > 0.01f;
-                    bool dNeedDown = daxis.GetCurPos() - gripper.TySafe > 0.01f;
+                    bool dNeedDown = armYAxis.GetCurPos() - gripper.TySafe > 0.01f;
                     bool xNeedUp = axis.GetCurPos() - gripper.TzStart < 0.01f;
-                    bool dNeedUp = daxis.GetCurPos() - gripper.TyStart < 0.01f;
+                    bool dNeedUp = armYAxis.GetCurPos() - gripper.TyStart < 0.01f;
                     if (xNeedDown || dNeedDown || xNeedUp || dNeedUp)
                     {
                         SetCurrentMoveAxisNames(new[] { ElisaHelper.ToXAxisName(axisSet.Name), ElisaHelper.ToYAxisName(axisSet.Name) }, true);
-                        tipResult = _axesComp.MoveAbs(ElisaHelper.ToXAxisName(axisSet.Name), ElisaHelper.ToYAxisName(axisSet.Name), xNeedDown ? gripper.TzSafe : xNeedUp ? gripper.TzStart : axis.GetCurPos(), dNeedDown ? gripper.TySafe : dNeedUp ? gripper.TyStart : daxis.GetCurPos(), 100, true);
+                        tipResult = _axesComp.MoveAbs(ElisaHelper.ToXAxisName(axisSet.Name), ElisaHelper.ToYAxisName(axisSet.Name), xNeedDown ? gripper.TzSafe : xNeedUp ? gripper.TzStart : axis.GetCurPos(), dNeedDown ? gripper.TySafe : dNeedUp ? gripper.TyStart : armYAxis.GetCurPos(), 100, true);
                         if (!tipResult) { result.AlarmInfo = Tips.Get("指令执行失败！"); return result; }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         // After the clamp, the gripper Y axis is homed before the drop axis moves.
@@ -247,7 +247,7 @@ namespace DriverLib.Engine
                     }
 
                     // The same band test is applied to the destination including the collet drop
-                    // offsets. Note that the move reuses the current positions through axis/daxis,
+                    // offsets. Note that the move reuses the current positions through axis/armYAxis,
                     // not the destination.
                     xNeedDown = param.DestinationTubeX + param.ColletDropXDistance - gripper.TzSafe > 0.01f;
                     dNeedDown = param.DestinationTubeY + param.ColletDropYDistance - gripper.TySafe > 0.01f;
@@ -256,7 +256,7 @@ namespace DriverLib.Engine
                     if (xNeedDown || dNeedDown || xNeedUp || dNeedUp)
                     {
                         SetCurrentMoveAxisNames(new[] { ElisaHelper.ToXAxisName(axisSet.Name), ElisaHelper.ToYAxisName(axisSet.Name) }, true);
-                        tipResult = _axesComp.MoveAbs(ElisaHelper.ToXAxisName(axisSet.Name), ElisaHelper.ToYAxisName(axisSet.Name), xNeedDown ? gripper.TzSafe : xNeedUp ? gripper.TzStart : axis.GetCurPos(), dNeedDown ? gripper.TySafe : dNeedUp ? gripper.TyStart : daxis.GetCurPos(), 100, true);
+                        tipResult = _axesComp.MoveAbs(ElisaHelper.ToXAxisName(axisSet.Name), ElisaHelper.ToYAxisName(axisSet.Name), xNeedDown ? gripper.TzSafe : xNeedUp ? gripper.TzStart : axis.GetCurPos(), dNeedDown ? gripper.TySafe : dNeedUp ? gripper.TyStart : armYAxis.GetCurPos(), 100, true);
                         if (!tipResult) { result.AlarmInfo = Tips.Get("指令执行失败！"); return result; }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         if (param.ColletDropHeight != 0)
@@ -343,15 +343,15 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
                     DriverLibrary.HXAxis axis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToXAxisName(axisSet.Name));
-                    DriverLibrary.HXAxis daxis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToYAxisName(axisSet.Name));
+                    DriverLibrary.HXAxis armYAxis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToYAxisName(axisSet.Name));
                     bool xNeedDown = axis.GetCurPos() - gripper.TzSafe > 0.01f;
-                    bool dNeedDown = daxis.GetCurPos() - gripper.TySafe > 0.01f;
+                    bool dNeedDown = armYAxis.GetCurPos() - gripper.TySafe > 0.01f;
                     bool xNeedUp = axis.GetCurPos() - gripper.TzStart < 0.01f;
-                    bool dNeedUp = daxis.GetCurPos() - gripper.TyStart < 0.01f;
+                    bool dNeedUp = armYAxis.GetCurPos() - gripper.TyStart < 0.01f;
                     if (xNeedDown || dNeedDown || xNeedUp || dNeedUp)
                     {
                         SetCurrentMoveAxisNames(new[] { ElisaHelper.ToXAxisName(axisSet.Name), ElisaHelper.ToYAxisName(axisSet.Name) }, true);
-                        tipResult = _axesComp.MoveAbs(ElisaHelper.ToXAxisName(axisSet.Name), ElisaHelper.ToYAxisName(axisSet.Name), xNeedDown ? gripper.TzSafe : xNeedUp ? gripper.TzStart : axis.GetCurPos(), dNeedDown ? gripper.TySafe : dNeedUp ? gripper.TyStart : daxis.GetCurPos(), 100, true);
+                        tipResult = _axesComp.MoveAbs(ElisaHelper.ToXAxisName(axisSet.Name), ElisaHelper.ToYAxisName(axisSet.Name), xNeedDown ? gripper.TzSafe : xNeedUp ? gripper.TzStart : axis.GetCurPos(), dNeedDown ? gripper.TySafe : dNeedUp ? gripper.TyStart : armYAxis.GetCurPos(), 100, true);
                         if (!tipResult) { result.AlarmInfo = Tips.Get("指令执行失败！"); return result; }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
@@ -431,7 +431,7 @@ namespace DriverLib.Engine
                     // The XOR is true when the current Y and the destination Y lie on opposite
                     // sides of DropdownPos. Only then is the drop axis re-targeted from the
                     // destination Y below.
-                    bool DropFlag = IsReverseY ? yAxis.GetCurPos() < gripper.DropdownPos ^ param.DestinationTubeY < gripper.DropdownPos
+                    bool crossesDropdown = IsReverseY ? yAxis.GetCurPos() < gripper.DropdownPos ^ param.DestinationTubeY < gripper.DropdownPos
                         : yAxis.GetCurPos() > gripper.DropdownPos ^ param.DestinationTubeY > gripper.DropdownPos;
                     var gripperAxis = _grippersComp.Axes.First(n => n.AxisName == ElisaHelper.ToGripperAxisName(axisSet.Name));
                     float gripperPos = gripperAxis.GetCurPos();
@@ -466,18 +466,18 @@ namespace DriverLib.Engine
                         if (!tipResult) { result.AlarmInfo = Tips.Get("指令执行失败！"); return result; }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
-                    if (DropFlag)
+                    if (crossesDropdown)
                     {
                         DriverLibrary.HXAxis axis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToXAxisName(axisSet.Name));
-                        DriverLibrary.HXAxis daxis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToYAxisName(axisSet.Name));
+                        DriverLibrary.HXAxis armYAxis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToYAxisName(axisSet.Name));
                         bool xNeedDown = axis.GetCurPos() - gripper.TzSafe > 0.01f;
-                        bool dNeedDown = daxis.GetCurPos() - gripper.TySafe > 0.01f;
+                        bool dNeedDown = armYAxis.GetCurPos() - gripper.TySafe > 0.01f;
                         bool xNeedUp = axis.GetCurPos() - gripper.TzStart < 0.01f;
-                        bool dNeedUp = daxis.GetCurPos() - gripper.TyStart < 0.01f;
+                        bool dNeedUp = armYAxis.GetCurPos() - gripper.TyStart < 0.01f;
                         if (xNeedDown || dNeedDown || xNeedUp || dNeedUp)
                         {
                             SetCurrentMoveAxisNames(new[] { ElisaHelper.ToXAxisName(axisSet.Name), ElisaHelper.ToYAxisName(axisSet.Name) }, true);
-                            tipResult = _axesComp.MoveAbs(ElisaHelper.ToXAxisName(axisSet.Name), ElisaHelper.ToYAxisName(axisSet.Name), xNeedDown ? gripper.TzSafe : xNeedUp ? gripper.TzStart : axis.GetCurPos(), dNeedDown ? gripper.TySafe : dNeedUp ? gripper.TyStart : daxis.GetCurPos(), 100, true);
+                            tipResult = _axesComp.MoveAbs(ElisaHelper.ToXAxisName(axisSet.Name), ElisaHelper.ToYAxisName(axisSet.Name), xNeedDown ? gripper.TzSafe : xNeedUp ? gripper.TzStart : axis.GetCurPos(), dNeedDown ? gripper.TySafe : dNeedUp ? gripper.TyStart : armYAxis.GetCurPos(), 100, true);
                             if (!tipResult) { result.AlarmInfo = Tips.Get("指令执行失败！"); return result; }
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         }
@@ -600,15 +600,15 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
                     DriverLibrary.HXAxis axis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToXAxisName(axisSet.Name));
-                    DriverLibrary.HXAxis daxis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToYAxisName(axisSet.Name));
+                    DriverLibrary.HXAxis armYAxis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToYAxisName(axisSet.Name));
                     bool xNeedDown = axis.GetCurPos() - gripper.TzSafe > 0.01f;
-                    bool dNeedDown = daxis.GetCurPos() - gripper.TySafe > 0.01f;
+                    bool dNeedDown = armYAxis.GetCurPos() - gripper.TySafe > 0.01f;
                     bool xNeedUp = axis.GetCurPos() - gripper.TzStart < 0.01f;
-                    bool dNeedUp = daxis.GetCurPos() - gripper.TyStart < 0.01f;
+                    bool dNeedUp = armYAxis.GetCurPos() - gripper.TyStart < 0.01f;
                     if (xNeedDown || dNeedDown || xNeedUp || dNeedUp)
                     {
                         SetCurrentMoveAxisNames(new[] { ElisaHelper.ToXAxisName(axisSet.Name), ElisaHelper.ToYAxisName(axisSet.Name) }, true);
-                        tipResult = _axesComp.MoveAbs(ElisaHelper.ToXAxisName(axisSet.Name), ElisaHelper.ToYAxisName(axisSet.Name), xNeedDown ? gripper.TzSafe : xNeedUp ? gripper.TzStart : axis.GetCurPos(), dNeedDown ? gripper.TySafe : dNeedUp ? gripper.TyStart : daxis.GetCurPos(), 100, true);
+                        tipResult = _axesComp.MoveAbs(ElisaHelper.ToXAxisName(axisSet.Name), ElisaHelper.ToYAxisName(axisSet.Name), xNeedDown ? gripper.TzSafe : xNeedUp ? gripper.TzStart : axis.GetCurPos(), dNeedDown ? gripper.TySafe : dNeedUp ? gripper.TyStart : armYAxis.GetCurPos(), 100, true);
                         if (!tipResult) { result.AlarmInfo = Tips.Get("指令执行失败！"); return result; }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }

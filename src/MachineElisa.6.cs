@@ -24,8 +24,8 @@ namespace DriverLib.Engine
             result.Information = MachineCoreResources.InterruptMove;
             result.Result = ResultType.Fail;
 
-            bool blChk = false;
-            bool blChkMismatch = false;
+            bool stepOk = false;
+            bool objectInHand = false;
             Task taskInterrupt = null;
             var cts = new CancellationTokenSource();
             // The interrupt command is reset on each call so that a command left over from an
@@ -138,10 +138,10 @@ namespace DriverLib.Engine
                 #endregion
 
                 //Check the gripper holds the object
-                blChk = _grippersComp.CheckObjectInHand(armSet.GripperName, true, ref blChkMismatch, true);
+                stepOk = _grippersComp.CheckObjectInHand(armSet.GripperName, true, ref objectInHand, true);
                 // Placing needs the object to be in the gripper. Both the check and the mismatch
                 // flag must come back true, or the call stops before any motion.
-                if (!blChk || !blChkMismatch)
+                if (!stepOk || !objectInHand)
                 {
                     result.AlarmInfo = MachineCoreResources.ChkObjFail;
                     return result;
@@ -154,8 +154,8 @@ namespace DriverLib.Engine
                 if (zeroGripAxes.Count > 0)
                 {
                     SetCurrentMoveTipNames(armSet.TipNames, true);
-                    blChk = _tipsComp.MoveAbsZ(armSet.TipNames, Enumerable.Repeat(0.0f, armSet.TipNames.Length).ToArray(), 100);
-                    if (!blChk)
+                    stepOk = _tipsComp.MoveAbsZ(armSet.TipNames, Enumerable.Repeat(0.0f, armSet.TipNames.Length).ToArray(), 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = MachineCoreResources.PipMoveErr;
                         return result;
@@ -172,8 +172,8 @@ namespace DriverLib.Engine
                 float pipPos = _tipsComp.GetAxis(armSet.PipAxisName).CurPos;
                 if (Math.Abs(pipPos - lockPos) > 0.01)
                 {
-                    blChk = _tipsComp.MoveAbsZ(lockPos, 100);
-                    if (!blChk)
+                    stepOk = _tipsComp.MoveAbsZ(lockPos, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = MachineCoreResources.PipMoveErr;
                         return result;
@@ -209,8 +209,8 @@ namespace DriverLib.Engine
                     if (zPos > param.SafeGap && Math.Abs(zPos - param.SafeGap) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.ZAxisName }, true);
-                        blChk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.SafeGap, (int)param.Speed, true, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.SafeGap, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.SafeHeightMoveError;
                             return result;
@@ -234,11 +234,11 @@ namespace DriverLib.Engine
                     if (overMaxX || overMaxY || underMinX || underMinY)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                        blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                        stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                             overMaxX ? gripper.SafeMaxX : underMinX ? gripper.SafeMinX : axisX.CurPos,
                             overMaxY ? gripper.SafeMaxY : underMinY ? gripper.SafeMinY : axisY.CurPos,
                             100, true);
-                        if (!blChk)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxesMoveError;
                             return result;
@@ -251,8 +251,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripAxis.CurPos - gripAxis.SafePos) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                            blChk = MoveAbsolute(_grippersComp, armSet.GripperName, gripAxis.SafePos, (int)param.Speed, 0f, 60);
-                            if (!blChk)
+                            stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, gripAxis.SafePos, (int)param.Speed, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.GripperSafeMoveError;
                                 return result;
@@ -266,8 +266,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(rotaryAxis.CurPos - rotaryTargPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.RotaryAxisName }, true);
-                        blChk = MoveAbsolute(_axesComp, armSet.RotaryAxisName, rotaryTargPos, (int)param.Speed, true, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_axesComp, armSet.RotaryAxisName, rotaryTargPos, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxisMoveError;
                             return result;
@@ -286,11 +286,11 @@ namespace DriverLib.Engine
                     if (overMaxX || overMaxY || underMinX || underMinY)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                        blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                        stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                             overMaxX ? gripper.SafeMaxX : underMinX ? gripper.SafeMinX : axisX.CurPos,
                             overMaxY ? gripper.SafeMaxY : underMinY ? gripper.SafeMinY : axisY.CurPos,
                             100, true);
-                        if (!blChk)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxesPreMoveError;
                             return result;
@@ -304,8 +304,8 @@ namespace DriverLib.Engine
                         if (param.GripWidth != 0f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                            blChk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse + param.GripWidth, (int)param.Speed, 0f, 60);
-                            if (!blChk)
+                            stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse + param.GripWidth, (int)param.Speed, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.GripperPreMoveError;
                                 return result;
@@ -316,8 +316,8 @@ namespace DriverLib.Engine
                         else
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                            blChk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse, (int)param.Speed, 0f, 60);
-                            if (!blChk)
+                            stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse, (int)param.Speed, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.GripperPreMoveError;
                                 return result;
@@ -333,11 +333,11 @@ namespace DriverLib.Engine
                     if (param.GripXPos != 0f || param.GripZPos != 0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                        blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                        stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                             param.GripDeckGap + param.GripXPos,
                             param.InResetOutGap + param.GripZPos,
                             (int)param.Speed, true);
-                        if (!blChk)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxesMoveError;
                             return result;
@@ -348,11 +348,11 @@ namespace DriverLib.Engine
                     else
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                        blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                        stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                             param.GripDeckGap,
                             param.InResetOutGap,
                             (int)param.Speed, true);
-                        if (!blChk)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxesMoveError;
                             return result;
@@ -364,8 +364,8 @@ namespace DriverLib.Engine
                     if (param.GripWidth != 0f)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                        blChk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse + param.GripWidth, (int)param.Speed, 0f, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse + param.GripWidth, (int)param.Speed, 0f, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.GripperMoveError;
                             return result;
@@ -379,8 +379,8 @@ namespace DriverLib.Engine
                     if (param.GripDistance != 0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.ZAxisName }, true);
-                        blChk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.FinishByPass + param.GripDistance, (int)param.Speed, true, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.FinishByPass + param.GripDistance, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxisMoveError;
                             return result;
@@ -394,8 +394,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(gripperX1.CurPos - param.GXPulse) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                        blChk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse, (int)param.Speed, 0f, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse, (int)param.Speed, 0f, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.GripperMoveError;
                             return result;
@@ -409,11 +409,11 @@ namespace DriverLib.Engine
                     if (param.GripXPos != 0f || param.GripZPos != 0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                        blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                        stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                             param.GripDeckGap,
                             param.InResetOutGap,
                             (int)param.Speed, true);
-                        if (!blChk)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxesMoveError;
                             return result;
@@ -435,8 +435,8 @@ namespace DriverLib.Engine
                     if (zPos > param.SafeGap && Math.Abs(zPos - param.SafeGap) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.ZAxisName }, true);
-                        blChk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.SafeGap, (int)param.Speed, true, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.SafeGap, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.SafeHeightMoveError;
                             return result;
@@ -455,11 +455,11 @@ namespace DriverLib.Engine
                     if (overMaxX || overMaxY || underMinX || underMinY)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                        blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                        stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                             overMaxX ? gripper.SafeMaxX : underMinX ? gripper.SafeMinX : axisX.CurPos,
                             overMaxY ? gripper.SafeMaxY : underMinY ? gripper.SafeMinY : axisY.CurPos,
                             100, true);
-                        if (!blChk)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxesMoveError;
                             return result;
@@ -480,8 +480,8 @@ namespace DriverLib.Engine
                             || (rotaryAxis.CurPos > bypassPos && rotaryTargPos < bypassPos))
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                            blChk = MoveAbsolute(_grippersComp, armSet.GripperName, gripAxis.SafePos, (int)param.Speed, 0f, 60);
-                            if (!blChk)
+                            stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, gripAxis.SafePos, (int)param.Speed, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.GripperSafeMoveError;
                                 return result;
@@ -491,8 +491,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNames(new string[] { armSet.RotaryAxisName }, true);
-                        blChk = MoveAbsolute(_axesComp, armSet.RotaryAxisName, rotaryTargPos, (int)param.Speed, true, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_axesComp, armSet.RotaryAxisName, rotaryTargPos, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxisMoveError;
                             return result;
@@ -506,8 +506,8 @@ namespace DriverLib.Engine
                     if (param.GripWidth != 0f)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                        blChk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse + param.GripWidth, (int)param.Speed, 0f, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse + param.GripWidth, (int)param.Speed, 0f, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.GripperMoveError;
                             return result;
@@ -518,8 +518,8 @@ namespace DriverLib.Engine
                     else
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                        blChk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse, (int)param.Speed, 0f, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse, (int)param.Speed, 0f, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.GripperMoveError;
                             return result;
@@ -531,11 +531,11 @@ namespace DriverLib.Engine
                     if (param.GripXPos != 0f || param.GripZPos != 0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                        blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                        stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                             param.GripDeckGap + param.GripXPos,
                             param.InResetOutGap + param.GripZPos,
                             (int)param.Speed, true);
-                        if (!blChk)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxesMoveError;
                             return result;
@@ -546,11 +546,11 @@ namespace DriverLib.Engine
                     else
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                        blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                        stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                             param.GripDeckGap,
                             param.InResetOutGap,
                             (int)param.Speed, true);
-                        if (!blChk)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxesMoveError;
                             return result;
@@ -562,8 +562,8 @@ namespace DriverLib.Engine
                     if (param.GripDistance != 0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.ZAxisName }, true);
-                        blChk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.FinishByPass + param.GripDistance, (int)param.Speed, true, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.FinishByPass + param.GripDistance, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxisMoveError;
                             return result;
@@ -575,11 +575,11 @@ namespace DriverLib.Engine
                     if (param.GripXPos != 0f || param.GripZPos != 0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                        blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                        stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                             param.GripDeckGap,
                             param.InResetOutGap,
                             (int)param.Speed, true);
-                        if (!blChk)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxesMoveError;
                             return result;
@@ -593,8 +593,8 @@ namespace DriverLib.Engine
                     if (param.GripWidth != 0f)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                        blChk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse, (int)param.Speed, 0f, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse, (int)param.Speed, 0f, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.GripperMoveError;
                             return result;
@@ -619,8 +619,8 @@ namespace DriverLib.Engine
                     if (zPos > param.SafeGap && Math.Abs(zPos - param.SafeGap) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.ZAxisName }, true);
-                        blChk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.SafeGap, (int)param.Speed, true, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.SafeGap, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.SafeHeightMoveError;
                             return result;
@@ -639,8 +639,8 @@ namespace DriverLib.Engine
                             || (rotaryAxis.CurPos > bypassPos && rotaryTargPos < bypassPos))
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                            blChk = MoveAbsolute(_grippersComp, armSet.GripperName, gripAxis.SafePos, (int)param.Speed, 0f, 60);
-                            if (!blChk)
+                            stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, gripAxis.SafePos, (int)param.Speed, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.GripperMoveError;
                                 return result;
@@ -650,8 +650,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNames(new string[] { armSet.RotaryAxisName }, true);
-                        blChk = MoveAbsolute(_axesComp, armSet.RotaryAxisName, rotaryTargPos, (int)param.Speed, true, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_axesComp, armSet.RotaryAxisName, rotaryTargPos, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxisMoveError;
                             return result;
@@ -674,11 +674,11 @@ namespace DriverLib.Engine
                         if (overMaxX || overMaxY || underMinX || underMinY)
                         {
                             SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                            blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                            stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                                 overMaxX ? gripper.SafeMaxX : underMinX ? gripper.SafeMinX : axisX.CurPos,
                                 overMaxY ? gripper.SafeMaxY : underMinY ? gripper.SafeMinY : axisY.CurPos,
                                 100, true);
-                            if (!blChk)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.AxesMoveError;
                                 return result;
@@ -688,8 +688,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                        blChk = MoveAbsolute(_grippersComp, armSet.GripperName, gripAxis.SafePos, (int)param.Speed, 0f, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, gripAxis.SafePos, (int)param.Speed, 0f, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.GripperSafeMoveError;
                             return result;
@@ -703,8 +703,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(rotaryAxis.CurPos - rotaryTargPos) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { armSet.RotaryAxisName }, true);
-                            blChk = MoveAbsolute(_axesComp, armSet.RotaryAxisName, rotaryTargPos, (int)param.Speed, true, 60);
-                            if (!blChk)
+                            stepOk = MoveAbsolute(_axesComp, armSet.RotaryAxisName, rotaryTargPos, (int)param.Speed, true, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.AxisMoveError;
                                 return result;
@@ -716,11 +716,11 @@ namespace DriverLib.Engine
                         if (param.GripXPos != 0f || param.GripZPos != 0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                            blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                            stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                                 param.GripDeckGap + param.GripXPos,
                                 param.InResetOutGap + param.GripZPos,
                                 (int)param.Speed, true);
-                            if (!blChk)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.AxesMoveError;
                                 return result;
@@ -731,11 +731,11 @@ namespace DriverLib.Engine
                         else
                         {
                             SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                            blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                            stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                                 param.GripDeckGap,
                                 param.InResetOutGap,
                                 (int)param.Speed, true);
-                            if (!blChk)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.AxesMoveError;
                                 return result;
@@ -747,8 +747,8 @@ namespace DriverLib.Engine
                         if (param.GripWidth != 0f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                            blChk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse + param.GripWidth, (int)param.Speed, 0f, 60);
-                            if (!blChk)
+                            stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse + param.GripWidth, (int)param.Speed, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.GripperMoveError;
                                 return result;
@@ -760,8 +760,8 @@ namespace DriverLib.Engine
                         if (param.GripDistance != 0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { armSet.ZAxisName }, true);
-                            blChk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.FinishByPass + param.GripDistance, (int)param.Speed, true, 60);
-                            if (!blChk)
+                            stepOk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.FinishByPass + param.GripDistance, (int)param.Speed, true, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.AxisMoveError;
                                 return result;
@@ -773,11 +773,11 @@ namespace DriverLib.Engine
                         if (param.GripXPos != 0f || param.GripZPos != 0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                            blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                            stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                                 param.GripDeckGap,
                                 param.InResetOutGap,
                                 (int)param.Speed, true);
-                            if (!blChk)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.AxesMoveError;
                                 return result;
@@ -790,8 +790,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripperX1.CurPos - param.GXPulse) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                            blChk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse, (int)param.Speed, 0f, 60);
-                            if (!blChk)
+                            stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse, (int)param.Speed, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.GripperMoveError;
                                 return result;
@@ -805,8 +805,8 @@ namespace DriverLib.Engine
                         if (param.GripWidth != 0f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                            blChk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse + param.GripWidth, (int)param.Speed, 0f, 60);
-                            if (!blChk)
+                            stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse + param.GripWidth, (int)param.Speed, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.GripperMoveError;
                                 return result;
@@ -818,11 +818,11 @@ namespace DriverLib.Engine
                         if (param.GripXPos != 0f || param.GripZPos != 0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                            blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                            stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                                 param.GripDeckGap + param.GripXPos,
                                 param.InResetOutGap + param.GripZPos,
                                 (int)param.Speed, true);
-                            if (!blChk)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.AxesMoveError;
                                 return result;
@@ -833,11 +833,11 @@ namespace DriverLib.Engine
                         else
                         {
                             SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                            blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                            stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                                 param.GripDeckGap,
                                 param.InResetOutGap,
                                 (int)param.Speed, true);
-                            if (!blChk)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.AxesMoveError;
                                 return result;
@@ -849,8 +849,8 @@ namespace DriverLib.Engine
                         if (param.GripDistance != 0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { armSet.ZAxisName }, true);
-                            blChk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.FinishByPass + param.GripDistance, (int)param.Speed, true, 60);
-                            if (!blChk)
+                            stepOk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.FinishByPass + param.GripDistance, (int)param.Speed, true, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.AxisMoveError;
                                 return result;
@@ -863,8 +863,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripperX1.CurPos - param.GXPulse) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                            blChk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse, (int)param.Speed, 0f, 60);
-                            if (!blChk)
+                            stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse, (int)param.Speed, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.GripperMoveError;
                                 return result;
@@ -876,11 +876,11 @@ namespace DriverLib.Engine
                         if (param.GripXPos != 0f || param.GripZPos != 0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                            blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                            stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                                 param.GripDeckGap,
                                 param.InResetOutGap,
                                 (int)param.Speed, true);
-                            if (!blChk)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineCoreResources.AxesMoveError;
                                 return result;
@@ -898,8 +898,8 @@ namespace DriverLib.Engine
                     if (zPos > param.SafeGap && Math.Abs(zPos - param.SafeGap) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.ZAxisName }, true);
-                        blChk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.SafeGap, (int)param.Speed, true, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.SafeGap, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.SafeHeightMoveError;
                             return result;
@@ -918,11 +918,11 @@ namespace DriverLib.Engine
                     if (overMaxX || overMaxY || underMinX || underMinY)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                        blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                        stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                             overMaxX ? gripper.SafeMaxX : underMinX ? gripper.SafeMinX : axisX.CurPos,
                             overMaxY ? gripper.SafeMaxY : underMinY ? gripper.SafeMinY : axisY.CurPos,
                             100, true);
-                        if (!blChk)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxesMoveError;
                             return result;
@@ -934,11 +934,11 @@ namespace DriverLib.Engine
                     if (param.GripXPos != 0f || param.GripZPos != 0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                        blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                        stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                             param.GripDeckGap + param.GripXPos,
                             param.InResetOutGap + param.GripZPos,
                             (int)param.Speed, true);
-                        if (!blChk)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxesMoveError;
                             return result;
@@ -949,11 +949,11 @@ namespace DriverLib.Engine
                     else
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                        blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                        stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                             param.GripDeckGap,
                             param.InResetOutGap,
                             (int)param.Speed, true);
-                        if (!blChk)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxesMoveError;
                             return result;
@@ -965,8 +965,8 @@ namespace DriverLib.Engine
                     if (param.GripWidth != 0f)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                        blChk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse + param.GripWidth, (int)param.Speed, 0f, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse + param.GripWidth, (int)param.Speed, 0f, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.GripperMoveError;
                             return result;
@@ -978,8 +978,8 @@ namespace DriverLib.Engine
                     if (param.GripDistance != 0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.ZAxisName }, true);
-                        blChk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.FinishByPass + param.GripDistance, (int)param.Speed, true, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.FinishByPass + param.GripDistance, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxisMoveError;
                             return result;
@@ -991,8 +991,8 @@ namespace DriverLib.Engine
                     // The gripper is always driven to GXPulse here, even if it is already close to
                     // it.
                     SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                    blChk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse, (int)param.Speed, 0f, 60);
-                    if (!blChk)
+                    stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse, (int)param.Speed, 0f, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = MachineCoreResources.GripperMoveError;
                         return result;
@@ -1003,11 +1003,11 @@ namespace DriverLib.Engine
                     if (param.GripXPos != 0f || param.GripZPos != 0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                        blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                        stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                             param.GripDeckGap,
                             param.InResetOutGap,
                             (int)param.Speed, true);
-                        if (!blChk)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxesMoveError;
                             return result;
@@ -1023,8 +1023,8 @@ namespace DriverLib.Engine
                     if (param.FinishByPass - approachGap > approachGap)
                     {
                         SetCurrentMoveAxisNames(new string[] { armSet.ZAxisName }, true);
-                        blChk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.FinishByPass - approachGap, (int)param.Speed, true, 60);
-                        if (!blChk)
+                        stepOk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.FinishByPass - approachGap, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineCoreResources.AxisMoveError;
                             return result;
@@ -1037,8 +1037,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(new string[] { armSet.ZAxisName }, true);
                 // The final descent runs at half speed, truncated to an integer. For example,
                 // Speed 15 gives 7.
-                blChk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.FinishByPass, (int)(param.Speed * 0.5f), true, 60);
-                if (!blChk)
+                stepOk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.FinishByPass, (int)(param.Speed * 0.5f), true, 60);
+                if (!stepOk)
                 {
                     result.AlarmInfo = MachineCoreResources.AxisMoveError;
                     return result;
@@ -1050,8 +1050,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.ReleaseAxisName }, true);
                 // The gripper opens to openWidth, the width computed and range-checked at the
                 // start.
-                blChk = ReleaseGripper(_grippersComp, armSet.GripperName, openWidth, (int)param.Speed, 100f, 60);
-                if (!blChk)
+                stepOk = ReleaseGripper(_grippersComp, armSet.GripperName, openWidth, (int)param.Speed, 100f, 60);
+                if (!stepOk)
                 {
                     result.AlarmInfo = MachineCoreResources.AxisMoveError;
                     return result;
@@ -1061,8 +1061,8 @@ namespace DriverLib.Engine
 
                 // After release, the hand must report no object. Both flags must be true, as in
                 // the earlier check, or the call fails with the arm still at place depth.
-                blChk = _grippersComp.CheckObjectInHand(armSet.GripperName, false, ref blChkMismatch, true);
-                if (!blChk || !blChkMismatch)
+                stepOk = _grippersComp.CheckObjectInHand(armSet.GripperName, false, ref objectInHand, true);
+                if (!stepOk || !objectInHand)
                 {
                     result.AlarmInfo = MachineCoreResources.ChkObjFail;
                     return result;
@@ -1074,8 +1074,8 @@ namespace DriverLib.Engine
                 if (param.GripDistance != 0f)
                 {
                     SetCurrentMoveAxisNames(new string[] { armSet.ZAxisName }, true);
-                    blChk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.FinishByPass + param.GripDistance, (int)param.Speed, true, 60);
-                    if (!blChk)
+                    stepOk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.FinishByPass + param.GripDistance, (int)param.Speed, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = MachineCoreResources.AxisMoveError;
                         return result;
@@ -1087,11 +1087,11 @@ namespace DriverLib.Engine
                 if (param.GripXPos != 0f || param.GripZPos != 0f)
                 {
                     SetCurrentMoveAxisNames(new string[] { armSet.XAxisName, armSet.YAxisName }, true);
-                    blChk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
+                    stepOk = MoveAxis(_axesComp, armSet.XAxisName, armSet.YAxisName,
                         param.GripDeckGap + param.GripXPos,
                         param.InResetOutGap + param.GripZPos,
                         (int)param.Speed, true);
-                    if (!blChk)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = MachineCoreResources.AxesMoveError;
                         return result;
@@ -1103,8 +1103,8 @@ namespace DriverLib.Engine
                 if (param.GripWidth != 0f)
                 {
                     SetCurrentMoveAxisNamesOfGripper(new string[] { armSet.GripperAxisName }, true);
-                    blChk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse + param.GripWidth, (int)param.Speed, 0f, 60);
-                    if (!blChk)
+                    stepOk = MoveAbsolute(_grippersComp, armSet.GripperName, param.GXPulse + param.GripWidth, (int)param.Speed, 0f, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = MachineCoreResources.GripperMoveError;
                         return result;
@@ -1116,8 +1116,8 @@ namespace DriverLib.Engine
                 //Back to safe height
                 SetCurrentMoveAxisNames(new string[] { armSet.ZAxisName }, true);
                 // The arm always ends at SafeGap on the success path, whichever branch was taken.
-                blChk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.SafeGap, (int)param.Speed, true, 60);
-                if (!blChk)
+                stepOk = MoveAbsolute(_axesComp, armSet.ZAxisName, param.SafeGap, (int)param.Speed, true, 60);
+                if (!stepOk)
                 {
                     result.AlarmInfo = MachineCoreResources.AxisMoveError;
                     return result;
