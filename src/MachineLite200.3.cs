@@ -195,8 +195,8 @@ namespace DriverLib.Engine
                 #endregion 参数初始化、检查
                 #region 排枪XY复位到安全点
                 SetCurrentMoveAxisNames(new string[] { curAxisSet.ZAxisName }, true);
-                HXAxis axZ = _axesComp.Axes.First(a => a.Name == curAxisSet.ZAxisName);
-                var zCurPos = axZ.CurCmdPosition;
+                HXAxis zAxis = _axesComp.Axes.First(a => a.Name == curAxisSet.ZAxisName);
+                var zCurPos = zAxis.CurCmdPosition;
                 // Z is lifted to the start height only when it is lower than that, with a 0.01
                 // tolerance to avoid a move for rounding noise. This is done before any X/Y
                 // travel.
@@ -211,8 +211,8 @@ namespace DriverLib.Engine
                     }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
-                HXAxis axY = _axesComp.Axes.First(a => a.Name == curAxisSet.YAxisName);
-                var yCurPos = axY.CurCmdPosition;
+                HXAxis yAxis = _axesComp.Axes.First(a => a.Name == curAxisSet.YAxisName);
+                var yCurPos = yAxis.CurCmdPosition;
                 // Y is returned to 0 before the combined X/Y move, but only when it is positive by
                 // more than 0.01.
                 if (yCurPos > 0 && Math.Abs(yCurPos) > 0.01)

@@ -48,8 +48,8 @@ namespace DriverLib.Engine
 
                 Point3D pointTaskEnd = default(Point3D);
                 Point3D pointTaskNext = default(Point3D);
-                var name = UDMDistaneMeasuresEnum.UDM;
-                var distaneMeasure = _distaneMeasuresComp.GetDistaneMeasure(name.ToString());
+                var measureType = UDMDistaneMeasuresEnum.UDM;
+                var distaneMeasure = _distaneMeasuresComp.GetDistaneMeasure(measureType.ToString());
                 if (distaneMeasure == null) { result.AlarmInfo = LanguageInfo.CD_DistaneMeasureError; return result; }
 
                 #region Move
@@ -141,8 +141,8 @@ namespace DriverLib.Engine
                         {
                             // The task is only created here and then handed to TMS_AppendTask; it
                             // is not started or awaited in this method.
-                            var task1 = new Task<HxResult>(() => { return CompleataThickness(); });
-                            TMS_AppendTask(task1);
+                            var thicknessTask = new Task<HxResult>(() => { return CompleataThickness(); });
+                            TMS_AppendTask(thicknessTask);
                         }
                         // Waits SleepTime milliseconds after the move so the reading is taken once
                         // the head has settled.
@@ -152,7 +152,7 @@ namespace DriverLib.Engine
                         // reflects the point just reached; a false return or a value above
                         // MaxDistance aborts the whole run and keeps the points already stored in
                         // the culture's map.
-                        moveInX = _distaneMeasuresComp.GetDistance(name.ToString(), ref tempDis, 5);
+                        moveInX = _distaneMeasuresComp.GetDistance(measureType.ToString(), ref tempDis, 5);
                         if (!moveInX) { result.AlarmInfo = LanguageInfo.CD_GetDistanceError; return result; }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
@@ -212,7 +212,7 @@ namespace DriverLib.Engine
 
                         System.Threading.Thread.Sleep(distaneMeasure.SleepTime);
                         float tempDis = default(float);
-                        moveInX = _distaneMeasuresComp.GetDistance(name.ToString(), ref tempDis, 5);
+                        moveInX = _distaneMeasuresComp.GetDistance(measureType.ToString(), ref tempDis, 5);
                         if (!moveInX) { result.AlarmInfo = LanguageInfo.CD_GetDistanceError; return result; }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
@@ -262,15 +262,15 @@ namespace DriverLib.Engine
                 if (_axesComp == null) { result.AlarmInfo = LanguageInfo.CD_ControlCardInitError; return result; }
                 if (_axesComp == null || !HxFunctions.AxisComponentIsconnected(_axesComp)) { result.AlarmInfo = string.Format(LanguageInfo.CD_ComponentDisconnect, LanguageInfo.CD_ControlCard, _axesComp.Name); return result; }
 
-                bool res;
+                bool outputSet;
                 // Only 0 turns the output off; any other value, negative ones included, turns it
                 // on.
-                if (status == 0) res = _axesComp.SetPortOutValue("YL_FFu_On", false);
+                if (status == 0) outputSet = _axesComp.SetPortOutValue("YL_FFu_On", false);
                 else
                 {
-                    res = _axesComp.SetPortOutValue("YL_FFu_On", true);
+                    outputSet = _axesComp.SetPortOutValue("YL_FFu_On", true);
                 }
-                if (!res) { result.AlarmInfo = LanguageInfo.CD_WriteSignalError; return result; }
+                if (!outputSet) { result.AlarmInfo = LanguageInfo.CD_WriteSignalError; return result; }
                 result.Result = ResultType.Success;
                 return result;
             }
@@ -295,15 +295,15 @@ namespace DriverLib.Engine
                 if (_axesComp == null) { result.AlarmInfo = LanguageInfo.CD_ControlCardInitError; return result; }
                 if (_axesComp == null || !HxFunctions.AxisComponentIsconnected(_axesComp)) { result.AlarmInfo = string.Format(LanguageInfo.CD_ComponentDisconnect, LanguageInfo.CD_ControlCard, _axesComp.Name); return result; }
 
-                bool res;
+                bool outputSet;
                 // Same rule as FFU: 0 switches the light off and every other status switches it
                 // on. The id is only logged and does not pick the port.
-                if (status == 0) res = _axesComp.SetPortOutValue("YL_PointLed_On", false);
+                if (status == 0) outputSet = _axesComp.SetPortOutValue("YL_PointLed_On", false);
                 else
                 {
-                    res = _axesComp.SetPortOutValue("YL_PointLed_On", true);
+                    outputSet = _axesComp.SetPortOutValue("YL_PointLed_On", true);
                 }
-                if (!res) { result.AlarmInfo = LanguageInfo.CD_WriteSignalError; return result; }
+                if (!outputSet) { result.AlarmInfo = LanguageInfo.CD_WriteSignalError; return result; }
                 result.Result = ResultType.Success;
                 return result;
             }
