@@ -65,20 +65,20 @@ namespace DriverLib.Engine
                 #endregion
 
                 //Check the axes movement range
-                AxisSet armSet = (AxisSet)_axesComp[1];
+                AxisSet armSet = _axesComp[1];
                 if (armSet == null)
                 {
                     result.AlarmInfo = MachineCoreResources.NoThisDevice;
                     return result;
                 }
-                AxisSet axis = (AxisSet)_axesComp[2];
+                AxisSet axis = _axesComp[2];
                 if (axis == null)
                 {
                     result.AlarmInfo = MachineCoreResources.NoThisDevice;
                     return result;
                 }
 
-                HXGripper gripper = (HXGripper)_grippersComp.FindGripperByName(armSet.GripperName);
+                HXGripper gripper = _grippersComp.FindGripperByName(armSet.GripperName);
 
                 HXAxis openAxis = _grippersComp.Axes.First(x => x.IsEnableDblGripper == false && x.Name == armSet.GripperAxisName);
 
@@ -220,8 +220,8 @@ namespace DriverLib.Engine
                     }
 
                     //Pre position
-                    HXAxis axisX = (HXAxis)_axesComp[armSet.XAxisName];
-                    HXAxis axisY = (HXAxis)_axesComp[armSet.YAxisName];
+                    HXAxis axisX = _axesComp[armSet.XAxisName];
+                    HXAxis axisY = _axesComp[armSet.YAxisName];
                     // The current X/Y is tested against the gripper's safe window. underMin is
                     // true when the position is below or within 0.01 above the minimum.
                     bool overMaxX = axisX.CurPos - gripper.SafeMaxX > 0.01f;
@@ -446,8 +446,8 @@ namespace DriverLib.Engine
                     }
 
                     //Pre position
-                    HXAxis axisX = (HXAxis)_axesComp[armSet.XAxisName];
-                    HXAxis axisY = (HXAxis)_axesComp[armSet.YAxisName];
+                    HXAxis axisX = _axesComp[armSet.XAxisName];
+                    HXAxis axisY = _axesComp[armSet.YAxisName];
                     bool overMaxX = axisX.CurPos - gripper.SafeMaxX > 0.01f;
                     bool overMaxY = axisY.CurPos - gripper.SafeMaxY > 0.01f;
                     bool underMinX = axisX.CurPos - gripper.SafeMinX < 0.01f;
@@ -665,8 +665,8 @@ namespace DriverLib.Engine
                     if (sideChange)
                     {
                         //Pre position
-                        HXAxis axisX = (HXAxis)_axesComp[armSet.XAxisName];
-                        HXAxis axisY = (HXAxis)_axesComp[armSet.YAxisName];
+                        HXAxis axisX = _axesComp[armSet.XAxisName];
+                        HXAxis axisY = _axesComp[armSet.YAxisName];
                         bool overMaxX = axisX.CurPos - gripper.SafeMaxX > 0.01f;
                         bool overMaxY = axisY.CurPos - gripper.SafeMaxY > 0.01f;
                         bool underMinX = axisX.CurPos - gripper.SafeMinX < 0.01f;
@@ -909,8 +909,8 @@ namespace DriverLib.Engine
                     }
 
                     //Pre position
-                    HXAxis axisX = (HXAxis)_axesComp[armSet.XAxisName];
-                    HXAxis axisY = (HXAxis)_axesComp[armSet.YAxisName];
+                    HXAxis axisX = _axesComp[armSet.XAxisName];
+                    HXAxis axisY = _axesComp[armSet.YAxisName];
                     bool overMaxX = axisX.CurPos - gripper.SafeMaxX > 0.01f;
                     bool overMaxY = axisY.CurPos - gripper.SafeMaxY > 0.01f;
                     bool underMinX = axisX.CurPos - gripper.SafeMinX < 0.01f;

@@ -58,7 +58,7 @@ namespace DriverLib.Engine
                 // unknown id becomes 0 (FindIndex returns -1) and is then rejected by GetAxisSet
                 // returning null.
                 armId = ArmIds.FindIndex(armIdFilter => armIdFilter == armId) + 1;
-                AxisSet axisSet = (AxisSet)this._axesComp.GetAxisSet(armId);
+                AxisSet axisSet = this._axesComp.GetAxisSet(armId);
                 if (axisSet == null)
                 {
                     result.AlarmInfo = Resources.AxisSetNotExist;
@@ -148,7 +148,7 @@ namespace DriverLib.Engine
                     return result;
                 }
                 armId = ArmIds.FindIndex(armIdFilter => armIdFilter == armId) + 1;
-                AxisSet axisSet = (AxisSet)this._axesComp.GetAxisSet(armId);
+                AxisSet axisSet = this._axesComp.GetAxisSet(armId);
                 if (axisSet == null)
                 {
                     result.AlarmInfo = Resources.AxisSetNotExist;
@@ -260,7 +260,7 @@ namespace DriverLib.Engine
                     return result;
                 }
                 armId = ArmIds.FindIndex(armIdFilter => armIdFilter == armId) + 1;
-                AxisSet axisSet = (AxisSet)this._axesComp.GetAxisSet(armId);
+                AxisSet axisSet = this._axesComp.GetAxisSet(armId);
                 if (axisSet == null)
                 {
                     result.AlarmInfo = Resources.AxisSetNotExist;
@@ -341,7 +341,7 @@ namespace DriverLib.Engine
             int currentArmId = -1;
             isExist = false;
             currentArmId = this.ArmIds.FindIndex(armIdFilter => armIdFilter == armId) + 1;
-            var axisSet = (AxisSet)this._axesComp.GetAxisSet(currentArmId);
+            var axisSet = this._axesComp.GetAxisSet(currentArmId);
             if (axisSet == null)
                 return result;
             // An arm index beyond ArmNum is refused even when an axis set exists for it.

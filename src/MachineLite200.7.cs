@@ -25,7 +25,7 @@ namespace DriverLib.Engine
             // here, not a negative value. A known arm becomes its 1-based position, which is what
             // GetAxisSet is then asked for.
             nextArmid = ArmIds.FindIndex(id => id == nextArmid) + 1;
-            AxisSet axisSet = (AxisSet)_axesComp.GetAxisSet(nextArmid);
+            AxisSet axisSet = _axesComp.GetAxisSet(nextArmid);
 
             // Rejects the arm when no axis set exists for the computed position or when that
             // position exceeds ArmNum. For example, with ArmNum 2 and ArmIds {5, 7}, armId 7 maps
