@@ -214,8 +214,8 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
 
-                    DriverLibrary.HXAxis axis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToXAxisName(axisSet.Name));
-                    DriverLibrary.HXAxis armYAxis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToYAxisName(axisSet.Name));
+                    DriverLibrary.HXAxis axis = _axesComp.GetAxis(ElisaHelper.ToXAxisName(axisSet.Name));
+                    DriverLibrary.HXAxis armYAxis = _axesComp.GetAxis(ElisaHelper.ToYAxisName(axisSet.Name));
                     // X and Y are clamped into the band between TzStart/TyStart and TzSafe/TySafe.
                     // An axis already inside the band keeps its current position in the combined
                     // move.
@@ -342,8 +342,8 @@ namespace DriverLib.Engine
                         if (!tipResult) { result.AlarmInfo = Tips.Get("指令执行失败！"); return result; }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
-                    DriverLibrary.HXAxis axis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToXAxisName(axisSet.Name));
-                    DriverLibrary.HXAxis armYAxis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToYAxisName(axisSet.Name));
+                    DriverLibrary.HXAxis axis = _axesComp.GetAxis(ElisaHelper.ToXAxisName(axisSet.Name));
+                    DriverLibrary.HXAxis armYAxis = _axesComp.GetAxis(ElisaHelper.ToYAxisName(axisSet.Name));
                     bool xNeedDown = axis.GetCurPos() - gripper.TzSafe > 0.01f;
                     bool dNeedDown = armYAxis.GetCurPos() - gripper.TySafe > 0.01f;
                     bool xNeedUp = axis.GetCurPos() - gripper.TzStart < 0.01f;
@@ -468,8 +468,8 @@ namespace DriverLib.Engine
                     }
                     if (crossesDropdown)
                     {
-                        DriverLibrary.HXAxis axis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToXAxisName(axisSet.Name));
-                        DriverLibrary.HXAxis armYAxis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToYAxisName(axisSet.Name));
+                        DriverLibrary.HXAxis axis = _axesComp.GetAxis(ElisaHelper.ToXAxisName(axisSet.Name));
+                        DriverLibrary.HXAxis armYAxis = _axesComp.GetAxis(ElisaHelper.ToYAxisName(axisSet.Name));
                         bool xNeedDown = axis.GetCurPos() - gripper.TzSafe > 0.01f;
                         bool dNeedDown = armYAxis.GetCurPos() - gripper.TySafe > 0.01f;
                         bool xNeedUp = axis.GetCurPos() - gripper.TzStart < 0.01f;
@@ -599,8 +599,8 @@ namespace DriverLib.Engine
                         if (!tipResult) { result.AlarmInfo = Tips.Get("指令执行失败！"); return result; }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
-                    DriverLibrary.HXAxis axis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToXAxisName(axisSet.Name));
-                    DriverLibrary.HXAxis armYAxis = (DriverLibrary.HXAxis)_axesComp.GetAxis(ElisaHelper.ToYAxisName(axisSet.Name));
+                    DriverLibrary.HXAxis axis = _axesComp.GetAxis(ElisaHelper.ToXAxisName(axisSet.Name));
+                    DriverLibrary.HXAxis armYAxis = _axesComp.GetAxis(ElisaHelper.ToYAxisName(axisSet.Name));
                     bool xNeedDown = axis.GetCurPos() - gripper.TzSafe > 0.01f;
                     bool dNeedDown = armYAxis.GetCurPos() - gripper.TySafe > 0.01f;
                     bool xNeedUp = axis.GetCurPos() - gripper.TzStart < 0.01f;

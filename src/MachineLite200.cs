@@ -223,7 +223,7 @@ namespace DriverLib.Engine
 
 
                     string tipDistanceAxisName = "distaneMeasure1";
-                    HXDistaneMeasure distaneMeasure = (HXDistaneMeasure)_distaneMeasuresComp.GetDistanceMeasureByName(tipDistanceAxisName);
+                    HXDistaneMeasure distaneMeasure = _distaneMeasuresComp.GetDistanceMeasureByName(tipDistanceAxisName);
                     if (distaneMeasure == null)
                     {
                         hxResult.AlarmInfo = GetUIAlarmInfo("010535");
