@@ -98,7 +98,7 @@ namespace DriverLib.Engine
                 var checkPoses = new List<AxisPos>();
                 // The gripper is chosen by the index derived from the axis set's name. The cast
                 // throws if the entry is not an HXGripper.
-                HXGripper gripper = (HXGripper)_grippersComp.Grippers.ElementAt(ElisaHelper.ToGripperIndex(axisSet.Name));//夹爪
+                HXGripper gripper = _grippersComp.Grippers.ElementAt(ElisaHelper.ToGripperIndex(axisSet.Name));//夹爪
                 // This is the closed-jaw target. A jaw distance under 3 measures from MinPos,
                 // otherwise from MaxPos, less Offset and twice TipGripperDistance, one per jaw.
                 // For example, MinPos=10, Offset=1, TipGripperDistance=2 gives 10-1-4=5.

@@ -213,7 +213,7 @@ namespace DriverLib.Engine
                     InitArmMove(id, (cancelTokenSource));
 
                     var axisNames = iFunctionModule.GetArmAxisNames(_axesComp, id);
-                    AxisSet axisSetTmp = (AxisSet)_axesComp.AxisSetList[id];
+                    AxisSet axisSetTmp = _axesComp.AxisSetList[id];
 
                     if (axisSetTmp == null)
                     {
@@ -340,7 +340,7 @@ namespace DriverLib.Engine
                 // armId becomes 0.
                 armId = ArmIds.FindIndex(x => x == armId) + 1;
 
-                AxisSet axisSetTmp = (AxisSet)_axesComp.AxisSetList[armId];
+                AxisSet axisSetTmp = _axesComp.AxisSetList[armId];
 
                 if (axisSetTmp == null || armId < 1 || armId > ArmNum)
                 {
@@ -443,7 +443,7 @@ namespace DriverLib.Engine
                 // rejected below.
                 int armId = ArmIds.FindIndex(x => x == param.armID) + 1;
 
-                AxisSet axisSetTmp = (AxisSet)_axesComp.AxisSetList[armId];
+                AxisSet axisSetTmp = _axesComp.AxisSetList[armId];
 
                
                 // Only arms up to ArmNum are accepted, so a mapped position beyond the configured

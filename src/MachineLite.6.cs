@@ -59,7 +59,7 @@ namespace DriverLib.Engine
             {
                 _AxesComp.MoveToXYAndWaitArrive(yAxisVal, xAxisVal, 2048, 2048, xAxisName);
 
-                DriverLibrary.HXAxis wellZAxis = ((List<DriverLibrary.HXAxis>)_AxesComp.GetAxesByMode("WELL_Z")).Find(e => e.Name == armAxis.AxisZ);
+                DriverLibrary.HXAxis wellZAxis = _AxesComp.GetAxesByMode("WELL_Z").Find(e => e.Name == armAxis.AxisZ);
 
                 if (aspirateset != null)
                 {
@@ -231,7 +231,7 @@ namespace DriverLib.Engine
             string xAxisName = this._AxesComp.GetAxisByType("WELL_X").Name;
             double mixHeight = 0;
 
-            DriverLibrary.HXAxis wellZAxis = ((List<DriverLibrary.HXAxis>)_AxesComp.GetAxesByMode("WELL_Z")).Find(e => e.Name == armAxis.AxisZ);
+            DriverLibrary.HXAxis wellZAxis = _AxesComp.GetAxesByMode("WELL_Z").Find(e => e.Name == armAxis.AxisZ);
 
             var dispenseDistance = distance;
             var dispenseZ = zAxisVal;
@@ -449,7 +449,7 @@ namespace DriverLib.Engine
                                         double penetrationDepth = Math.Max(param.S1_Z_penetration_mm, param.S1_Z_min_distance_mm);
                                         penetrationHeight = welldistance + penetrationDepth + param.SafeDistance;
                                     }
-                                    _LiquidsComp.OnMixSchemeByPenetration((string)_AxesComp.GetAxisByType("WELL_X").Name, drawY, drawX, param.armId, penetrationHeight);
+                                    _LiquidsComp.OnMixSchemeByPenetration(_AxesComp.GetAxisByType("WELL_X").Name, drawY, drawX, param.armId, penetrationHeight);
                                 }
                                 else
                                 {
@@ -466,7 +466,7 @@ namespace DriverLib.Engine
                                     if (param.mixByHeight)
                                     {
                                         // The mix height passed here is the cup height minus 100.
-                                        _LiquidsComp.OnMixSchemeByHeight((string)_AxesComp.GetAxisByType("WELL_X").Name, drawY, drawX, param.armId, penetrationHeight - 100);
+                                        _LiquidsComp.OnMixSchemeByHeight(_AxesComp.GetAxisByType("WELL_X").Name, drawY, drawX, param.armId, penetrationHeight - 100);
                                     }
                                     else
                                     {
@@ -508,7 +508,7 @@ namespace DriverLib.Engine
                             }
                             else
                             {
-                                _LiquidsComp.OnMixSchemeByWell((string)_AxesComp.GetAxisByType("WELL_X").Name, drawY, drawX, param.armId, mixHeight);
+                                _LiquidsComp.OnMixSchemeByWell(_AxesComp.GetAxisByType("WELL_X").Name, drawY, drawX, param.armId, mixHeight);
                                 // Unless useSetDistance is set, the previously aspirated volume is
                                 // dispensed instead of the requested distance.
                                 var actualDistance = param.useSetDistance ? distance : _aspiratedVolume;
@@ -616,7 +616,7 @@ namespace DriverLib.Engine
             string xAxisName = GetArmXAxisName(armAxis, _xAxisMode);
             // For tips, the Z axis is looked up by PipeLine, while the liquid methods look it up
             // by AxisZ.
-            DriverLibrary.HXAxis wellZAxis = ((List<DriverLibrary.HXAxis>)_AxesComp.GetAxesByMode("WELL_Z")).Find(e => e.Name == armAxis.PipeLine);
+            DriverLibrary.HXAxis wellZAxis = _AxesComp.GetAxesByMode("WELL_Z").Find(e => e.Name == armAxis.PipeLine);
 
             if (this.Connected == false)
                 throw new Exception($"{Resources.bn9C3PvuAM()}，{this.Name}");
@@ -650,7 +650,7 @@ namespace DriverLib.Engine
             AxisSet armAxis = _TipsComp.GetArmAxisById(armId);
 
             string xAxisName = GetArmXAxisName(armAxis, _xAxisMode);
-            DriverLibrary.HXAxis wellZAxis = ((List<DriverLibrary.HXAxis>)_AxesComp.GetAxesByMode("WELL_Z")).Find(e => e.Name == armAxis.PipeLine);
+            DriverLibrary.HXAxis wellZAxis = _AxesComp.GetAxesByMode("WELL_Z").Find(e => e.Name == armAxis.PipeLine);
             if (this.Connected == false)
                 throw new Exception($"{Resources.bn9C3PvuAM()}，{this.Name}");
 
@@ -729,7 +729,7 @@ namespace DriverLib.Engine
 
             this._AxesComp.MoveToXYAndWaitArrive(yAxisVal, xAxisVal, 2048, 2048, xAxisName);
 
-            DriverLibrary.HXAxis wellZAxis = ((List<DriverLibrary.HXAxis>)_AxesComp.GetAxesByMode("WELL_Z")).Find(e => e.Name == armAxis.PipeLine);
+            DriverLibrary.HXAxis wellZAxis = _AxesComp.GetAxesByMode("WELL_Z").Find(e => e.Name == armAxis.PipeLine);
 
             if (aspirateset != null && mixset != null)
             {
@@ -924,7 +924,7 @@ namespace DriverLib.Engine
 
             if (this.Connected == false)
                 throw new Exception($"{Resources.bn9C3PvuAM()}，{this.Name}");
-            DriverLibrary.HXAxis tipZAxis = ((List<DriverLibrary.HXAxis>)_AxesComp.GetAxesByMode("TIP_Z")).Find(e => e.SlotId == param.slotId);
+            DriverLibrary.HXAxis tipZAxis = _AxesComp.GetAxesByMode("TIP_Z").Find(e => e.SlotId == param.slotId);
             _AxesComp.MoveToXYAndWaitArrive(param.yAxisVal, param.xAxisVal, 2048, 2048, AxisNames.TipX);
             // S1/S2_Z 上限检测
             if (tipZAxis.Name.Contains("S1_Z") || tipZAxis.Name.Contains("S2_Z"))
@@ -953,7 +953,7 @@ namespace DriverLib.Engine
             if (this.Connected == false)
                 throw new Exception($"{Resources.bn9C3PvuAM()}，{this.Name}");
             // If no TIP_Z axis has this slot id, tipZAxis is null and the Name check below throws.
-            DriverLibrary.HXAxis tipZAxis = ((List<DriverLibrary.HXAxis>)_AxesComp.GetAxesByMode("TIP_Z")).Find(e => e.SlotId == param.slotId);
+            DriverLibrary.HXAxis tipZAxis = _AxesComp.GetAxesByMode("TIP_Z").Find(e => e.SlotId == param.slotId);
             _AxesComp.MoveToXYAndWaitArrive(param.yAxisVal, param.xAxisVal, 2048, 2048, AxisNames.TipX);
             // S1/S2_Z 上限检测
             if (tipZAxis.Name.Contains("S1_Z") || tipZAxis.Name.Contains("S2_Z"))

@@ -54,7 +54,7 @@ namespace DriverLib.Engine
                 // absent therefore selects entry 0 of AxesCollections, not an error from
                 // FindIndex.
                 int armId = ArmIds.FindIndex(t => t == param.ArmId) + 1;
-                armAxisSet = (AxisSet)_axesComp.AxesCollections[armId];
+                armAxisSet = _axesComp.AxesCollections[armId];
                 if (armAxisSet is null || armId > ArmNum)
                 {
                     hxResult.AlarmInfo = $"AxisSet名称错误请检查";

@@ -57,7 +57,7 @@ namespace DriverLib.Engine
                 // in that case. Entry 0 is empty, and that is rejected below only through
                 // the null or ArmNum check.
                 int armIndex = ArmIds.FindIndex(x => x == param.ArmId) + 1;
-                var axisSet = (AxisSet)_axesComp.AxesCollections[armIndex];
+                var axisSet = _axesComp.AxesCollections[armIndex];
                 if (axisSet == null || armIndex > ArmNum)
                 {
                     result.AlarmInfo = "AxisSetNotExists".GetLanguageInfo();
