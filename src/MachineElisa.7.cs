@@ -39,17 +39,17 @@ namespace DriverLib.Engine
                     retResult.AlarmInfo = string.Format(LangCore.Inst.GetLang(93), _axesComp.GetName());
                     return retResult;
                 }
-                bool ret = false;
+                bool registerWritten = false;
                 // Only status 0 turns the lamp off; any other value, not just 1, turns it on.
                 if (status == 0)
                 {
-                    ret = _axesComp.WriteMRegister(@"M2946", false);
+                    registerWritten = _axesComp.WriteMRegister(@"M2946", false);
                 }
                 else
                 {
-                    ret = _axesComp.WriteMRegister(@"M2946", true);
+                    registerWritten = _axesComp.WriteMRegister(@"M2946", true);
                 }
-                if (!ret)
+                if (!registerWritten)
                 {
                     retResult.AlarmInfo = LangCore.Inst.GetLang(3402);
                     return retResult;

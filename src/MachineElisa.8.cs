@@ -30,7 +30,7 @@ namespace DriverLib.Engine
                 Information = Resources.UnloadTipCommand + "，通道：" + JsonConvert.SerializeObject(channelId),
                 Result = ResultType.Fail
             };
-            bool ret = true;
+            bool stepOk = true;
             Task taskResume = null;
             var cts = new CancellationTokenSource();
             // Each command clears any earlier interrupt request so a stale pause or stop does not
@@ -81,10 +81,10 @@ namespace DriverLib.Engine
                 // channelId is already known to be non-empty here, so the false branch is never
                 // taken; channel numbers are 1-based and index TipZAxes directly, so a number
                 // outside 1..TipZAxes.Count throws and ends up in AlarmInfo.
-                ret = channelId != null && channelId.Length > 0
+                stepOk = channelId != null && channelId.Length > 0
                              ? _tipsComp.DropTip(Linq.Select(channelId, cid => axisSet.TipZAxes[cid - 1]))
                              : false;
-                if (!ret)
+                if (!stepOk)
                 {
                     result.AlarmInfo = Resources.DropTipFailed;
                     return result;
@@ -125,7 +125,7 @@ namespace DriverLib.Engine
                 Information = Resources.ZMoveRelativeCommand + "，距离：" + distance,
                 Result = ResultType.Fail
             };
-            bool ret = true;
+            bool stepOk = true;
             Task taskResume = null;
             var cts = new CancellationTokenSource();
             currentInterruptCammand = InterruptCammand.None;
@@ -188,21 +188,21 @@ namespace DriverLib.Engine
                 if (isAbsZ)
                 {
                     SetCurrentMoveTipNames(tips, true);
-                    ret = this._tipsComp.MoveAbsZ(tips, distanceMove, 30);
+                    stepOk = this._tipsComp.MoveAbsZ(tips, distanceMove, 30);
                 }
                 else if (isZliege)
                 {
                     // In this branch all Z axes of the arm are marked as moving, not just the
                     // requested channels, because all of them are driven.
                     SetCurrentMoveTipNames(axisSet.TipZAxes, true);
-                    ret = this._tipsComp.MoveAbsZ(axisSet.TipZAxes, zAxisValues, 100);
+                    stepOk = this._tipsComp.MoveAbsZ(axisSet.TipZAxes, zAxisValues, 100);
                 }
                 else
                 {
                     result.AlarmInfo = Resources.ZMoveFailed + "，" + Resources.ParameterError;
                     return result;
                 }
-                if (!ret)
+                if (!stepOk)
                 {
                     result.AlarmInfo = Resources.ZMoveFailed;
                     return result;
@@ -237,7 +237,7 @@ namespace DriverLib.Engine
                 Information = Resources.SMoveRelativeCommand + "，距离：" + distance,
                 Result = ResultType.Fail
             };
-            bool ret = true;
+            bool stepOk = true;
             Task taskResume = null;
             var cts = new CancellationTokenSource();
             currentInterruptCammand = InterruptCammand.None;
@@ -300,15 +300,15 @@ namespace DriverLib.Engine
                 // every channel gets the same amount, e.g. distance -5 on three channels dispenses
                 // 5 on each. Zero is rejected as a parameter error.
                 if ((distance) > 0)
-                    ret = this._tipsComp.Aspirate(out resultAlarmCodeTypes, tips, Enumerable.Repeat(distance, Enumerable.Count(tips)).ToArray(), false, true);
+                    stepOk = this._tipsComp.Aspirate(out resultAlarmCodeTypes, tips, Enumerable.Repeat(distance, Enumerable.Count(tips)).ToArray(), false, true);
                 else if ((distance) < 0)
-                    ret = this._tipsComp.Dispense(out resultAlarmCodeTypes, tips, Enumerable.Repeat(-distance, Enumerable.Count(tips)).ToArray(), null, false);
+                    stepOk = this._tipsComp.Dispense(out resultAlarmCodeTypes, tips, Enumerable.Repeat(-distance, Enumerable.Count(tips)).ToArray(), null, false);
                 else
                 {
                     result.AlarmInfo = Resources.ParameterError;
                     return result;
                 }
-                if (!ret)
+                if (!stepOk)
                 {
                     result.AlarmInfo = Resources.AspirateDispenseFailed;
                     return result;

@@ -376,9 +376,9 @@ namespace DriverLib.Engine
                 }
                 // This moves the axis named by axisSet.name, not SZAxis. The range check and the
                 // move both use that same name.
-                var temp = _axesComp.GetAxisOrNull(axisSet.name);
+                var currentAxis = _axesComp.GetAxisOrNull(axisSet.name);
                 List<AxisPos> axisPositions = new List<AxisPos>();
-                axisPositions.Add(new AxisPos(axisSet.name, temp.CurPostion + distance));
+                axisPositions.Add(new AxisPos(axisSet.name, currentAxis.CurPostion + distance));
                 //判断目标点是否在有效行程内
                 if (!CheckAxisPosIsInRange(axisPositions, result, out result)) return result;
 

@@ -258,7 +258,7 @@ namespace DriverLib.Engine
                     pointTemp.Y = startAxisYPos - (movePoint.getY() - distanceY / 2f);
                     Point pointChanged = pointTemp;
 
-                    var distance1 = 0.0f;
+                    var centerDistance = 0.0f;
                     // The running minimum starts at float.MaxValue, so the first key always wins
                     // and an equal later distance never replaces an earlier one.
                     var distanceTempDic = float.MaxValue;
@@ -289,13 +289,13 @@ namespace DriverLib.Engine
                         }
                     }
 
-                    distance1 = jsonMap[allCenterPoint];
+                    centerDistance = jsonMap[allCenterPoint];
 
-                    LogHelper.WriteLog(string.Format("arm{0} start pos distance:index:{1}  point:{2} value:{3}", param.ArmID, minZeroPointIndex, JsonConvert.SerializeObject(allCenterPoint), distance1));
+                    LogHelper.WriteLog(string.Format("arm{0} start pos distance:index:{1}  point:{2} value:{3}", param.ArmID, minZeroPointIndex, JsonConvert.SerializeObject(allCenterPoint), centerDistance));
 
                     // The offset equals the measured distance minus the sensor width minus the tip
                     // distance. For example, 50 - 10 - 5 gives 35.
-                    param.WorkSupportHorSensorOffset = System.Convert.ToSingle(distance1 - distaneMeasure.DistanceMeasureWidth - param.TipDistance);
+                    param.WorkSupportHorSensorOffset = System.Convert.ToSingle(centerDistance - distaneMeasure.DistanceMeasureWidth - param.TipDistance);
 
                     LogHelper.WriteLog("workspace sensor pixel real offset distance:" + JsonConvert.SerializeObject(param));
                 }
