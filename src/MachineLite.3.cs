@@ -458,22 +458,22 @@ namespace DriverLib.Engine
                
 
                 //检查MP-Z轴路径
-                List<AxisPos> mps = new List<AxisPos>();
+                List<AxisPos> pathPositions = new List<AxisPos>();
 
                 //移动到目标枪头上方
-                mps.Add(new AxisPos(iFunctionModule.GetXAxisName(axisSetTmp), param.tipsX));
-                mps.Add(new AxisPos(iFunctionModule.GetYAxisName(axisSetTmp), param.tipsY));
-                mps.Add(new AxisPos(iFunctionModule.GetZAxisName(axisSetTmp), param.tipsHeighestH));
+                pathPositions.Add(new AxisPos(iFunctionModule.GetXAxisName(axisSetTmp), param.tipsX));
+                pathPositions.Add(new AxisPos(iFunctionModule.GetYAxisName(axisSetTmp), param.tipsY));
+                pathPositions.Add(new AxisPos(iFunctionModule.GetZAxisName(axisSetTmp), param.tipsHeighestH));
 
                 //点动模拟向下取枪头
-                mps.Add(new AxisPos(iFunctionModule.GetZAxisName(axisSetTmp), param.tipsHeighestH - 10));
+                pathPositions.Add(new AxisPos(iFunctionModule.GetZAxisName(axisSetTmp), param.tipsHeighestH - 10));
 
                 //向上 退出插头
-                mps.Add(new AxisPos(iFunctionModule.GetZAxisName(axisSetTmp), param.tipsUnloadH));
+                pathPositions.Add(new AxisPos(iFunctionModule.GetZAxisName(axisSetTmp), param.tipsUnloadH));
 
                 // The whole planned path is range-checked before anything moves. A value out of
                 // range returns early with the alarm set by CheckAxisPosIsInRange.
-                if(!CheckAxisPosIsInRange(mps, result ,out result))return result;
+                if(!CheckAxisPosIsInRange(pathPositions, result ,out result))return result;
                 #endregion
 
                 //枪头异常丢失检测 
