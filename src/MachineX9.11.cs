@@ -19,7 +19,7 @@ namespace DriverLib.Engine
             // Result starts as Fail, and only the last success path changes it. Every early return
             // therefore reports failure with its AlarmInfo.
             HxResult result = new HxResult() { Information = Properties.Resources.InfoPlace, Result = ResultType.Fail };
-            bool result2 = false;
+            bool stepOk = false;
             bool nExist = false;
             Task t2 = null;
 
@@ -121,8 +121,8 @@ namespace DriverLib.Engine
 
                 // The gripper must already hold material before any motion starts. Failure to read
                 // the sensor and an empty hand give the same alarm.
-                result2 = _grippersComp.CheckObjectInHand(axisDrive.GripperNames[0], true, ref nExist, true);
-                if (!result2 || !nExist)
+                stepOk = _grippersComp.CheckObjectInHand(axisDrive.GripperNames[0], true, ref nExist, true);
+                if (!stepOk || !nExist)
                 {
                     result.AlarmInfo = Properties.Resources.MachineX11_NoObject;
                     return result;
@@ -145,9 +145,9 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveTipNames(_tipsComp.GetTipNames(axisDrive));
 
-                    result2 = _tipsComp.MoveAbsZ(_tipsComp.GetTipNames(axisDrive),
+                    stepOk = _tipsComp.MoveAbsZ(_tipsComp.GetTipNames(axisDrive),
                         Enumerable.Repeat((float)0, _tipsComp.GetTipNames(axisDrive).Length).ToArray(), 100);
-                    if (!result2)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Properties.Resources.Machine_X6_Down;
                         return result;
@@ -158,14 +158,14 @@ namespace DriverLib.Engine
                 // One target separation of 9 for each gap between tips, so N tips give N - 1
                 // values. The current separations are compared against these, and the tip pitch
                 // moves only if any gap differs by more than 0.1.
-                float[] array2 = Enumerable.Repeat((float)9, _tipsComp.TipsAll.Count() - 1).ToArray();
+                float[] wantedPitches = Enumerable.Repeat((float)9, _tipsComp.TipsAll.Count() - 1).ToArray();
                 float[] nowPitch = _tipsComp.tips.SeparationDistance;
                 //Are_Parameters_Needing_Adjustment_Nearly_Equal
                 float newPitch = (float)_tipsComp.GetTip(_tipsComp.GetTipNames(axisDrive)[0]);
                 bool isWantedPitch = false;
-                for (int i = 0; i < array2.Length; i++)
+                for (int i = 0; i < wantedPitches.Length; i++)
                 {
-                    if (Math.Abs(array2[i] - nowPitch[i]) > 0.1)
+                    if (Math.Abs(wantedPitches[i] - nowPitch[i]) > 0.1)
                     {
                         isWantedPitch = true;
                         break;
@@ -175,8 +175,8 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveTipNames(_tipsComp.GetTipNames(axisDrive));
 
-                    result2 = _tipsComp.MoveAbsPitch(newPitch, array2, 100);
-                    if (!result2)
+                    stepOk = _tipsComp.MoveAbsPitch(newPitch, wantedPitches, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Properties.Resources.MachineX8_ChangePitch;
                         return result;
@@ -205,8 +205,8 @@ namespace DriverLib.Engine
                     if (y2Now > param.SafePosx && Math.Abs(y2Now - param.SafePosx) > 0.01)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[2], param.SafePosx, (int)param.AcDcRatio, true, 60);
-                        if (!result2)
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[2], param.SafePosx, (int)param.AcDcRatio, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.Machine_X8_lift;
                             return result;
@@ -226,10 +226,10 @@ namespace DriverLib.Engine
                     if (checkFirstAxis || checkSecondAxis)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
                                 (checkFirstAxis ? gripper.ReferenceHeight1 : (float)zAxis),
                                 (checkSecondAxis ? gripper.ReferenceDis1 : (float)yAxis), 100, true);
-                        if (!result2)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
                             return result;
@@ -241,8 +241,8 @@ namespace DriverLib.Engine
                         if (Math.Abs((float)handAxis - handAxis.SafePos) > 0.1)
                         {
                             this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
-                            result2 = _grippersComp.MoveAbs(axisDrive.GripperNames[0], handAxis.SafePos, (int)param.AcDcRatio, 0, 60);
-                            if (!result2)
+                            stepOk = _grippersComp.MoveAbs(axisDrive.GripperNames[0], handAxis.SafePos, (int)param.AcDcRatio, 0, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Properties.Resources.F5MMachine_Camera_Move;
                                 return result;
@@ -257,8 +257,8 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveTipNames(_tipsComp.GetTipNames(axisDrive));
 
-                        result2 = _tipsComp.MoveAbsPitch(maxHeight, array2, 100);
-                        if (!result2)
+                        stepOk = _tipsComp.MoveAbsPitch(maxHeight, wantedPitches, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX8_ChangePitch;
                             return result;
@@ -271,8 +271,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
 
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1], param.PosZ + param.IncreaseY, param.Posy + param.ExcessY, (int)param.AcDcRatio, true);
-                        if (!result2)
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1], param.PosZ + param.IncreaseY, param.Posy + param.ExcessY, (int)param.AcDcRatio, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
                             return result;
@@ -282,8 +282,8 @@ namespace DriverLib.Engine
                     else
                     {
                         SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[1] });
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[1].ToString(), param.Posy, (int)param.AcDcRatio, true, 60);
-                        if (!result2)
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[1].ToString(), param.Posy, (int)param.AcDcRatio, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.Machine_X6_Down;
                             return result;
@@ -295,9 +295,9 @@ namespace DriverLib.Engine
                     if (param.PitchD != 0)
                     {
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
-                        result2 = _grippersComp.MoveAbs(axisDrive.GripperNames[0],
+                        stepOk = _grippersComp.MoveAbs(axisDrive.GripperNames[0],
                             param.ThicknessMaterialSource + param.PitchD, (int)param.AcDcRatio, 0, 60);
-                        if (!result2)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX10_setHandBack;
                             return result;
@@ -309,8 +309,8 @@ namespace DriverLib.Engine
                     if (param.IncreaseX != 0)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.Posx + param.IncreaseX, (int)param.AcDcRatio, true, 60);
-                        if (!result2)
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.Posx + param.IncreaseX, (int)param.AcDcRatio, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.Machine_X6_Down;
                             return result;
@@ -324,8 +324,8 @@ namespace DriverLib.Engine
                     if (Math.Abs((float)gripXAxis - param.ThicknessMaterialSource) > 0.1)
                     {
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
-                        result2 = _grippersComp.MoveAbs(axisDrive.GripperNames[0], param.ThicknessMaterialSource, (int)param.AcDcRatio, 0, 60);
-                        if (!result2)
+                        stepOk = _grippersComp.MoveAbs(axisDrive.GripperNames[0], param.ThicknessMaterialSource, (int)param.AcDcRatio, 0, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX10_setHandBack;
                             return result;
@@ -334,8 +334,8 @@ namespace DriverLib.Engine
                     }
 
                     this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
-                    result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1], param.PosZ, param.Posy, (int)param.AcDcRatio, true);
-                    if (!result2)
+                    stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1], param.PosZ, param.Posy, (int)param.AcDcRatio, true);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
                         return result;
@@ -355,8 +355,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
 
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[2], param.SafePosx, (int)param.AcDcRatio, true, 60);
-                        if (!result2)
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[2], param.SafePosx, (int)param.AcDcRatio, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.Machine_X8_lift;
                             return result;
@@ -373,10 +373,10 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
 
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
                             (checkZAxis ? gripper.ReferenceHeight1 : (float)zAxis2),
                             (checkYAxis ? gripper.ReferenceDis1 : (float)yAxis2), 100, true);
-                        if (!result2)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
                             return result;
@@ -395,10 +395,10 @@ namespace DriverLib.Engine
                         {
                             this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
 
-                            result2 = _grippersComp.MoveAbs(axisDrive.GripperNames[0],
+                            stepOk = _grippersComp.MoveAbs(axisDrive.GripperNames[0],
                                 handAxis.SafePos, (int)param.AcDcRatio, 0, 60);
 
-                            if (!result2)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Properties.Resources.MachineX10_setHandSafe;
                                 return result;
@@ -407,8 +407,8 @@ namespace DriverLib.Engine
                         }
                         this.SetCurrentMoveTipNames(_tipsComp.GetTipNames(axisDrive));
 
-                        result2 = _tipsComp.MoveAbsPitch(maxHeight, array2, 100);
-                        if (!result2)
+                        stepOk = _tipsComp.MoveAbsPitch(maxHeight, wantedPitches, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX8_ChangePitch;
                             return result;
@@ -420,9 +420,9 @@ namespace DriverLib.Engine
                     if (param.PitchD != 0)
                     {
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
-                        result2 = _grippersComp.MoveAbs(axisDrive.GripperNames[0],
+                        stepOk = _grippersComp.MoveAbs(axisDrive.GripperNames[0],
                             param.ThicknessMaterialSource + param.PitchD, (int)param.AcDcRatio, 0, 60);
-                        if (!result2)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX10_setHandBack;
                             return result;
@@ -435,10 +435,10 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
 
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
                               param.PosZ + param.IncreaseY, param.Posy + param.ExcessY, (int)param.AcDcRatio, true);
 
-                        if (!result2)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
                             return result;
@@ -449,8 +449,8 @@ namespace DriverLib.Engine
                     if (param.IncreaseX != 0)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.Posx + param.IncreaseX, (int)param.AcDcRatio, true, 60);
-                        if (!result2)
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.Posx + param.IncreaseX, (int)param.AcDcRatio, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.Machine_X6_Down;
                             return result;
@@ -462,8 +462,8 @@ namespace DriverLib.Engine
                     if (Math.Abs((float)gripXaxis - param.ThicknessMaterialSource) > 0.1)
                     {
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
-                        result2 = _grippersComp.MoveAbs(axisDrive.GripperNames[0], param.ThicknessMaterialSource, (int)param.AcDcRatio, 0, 60);
-                        if (!result2)
+                        stepOk = _grippersComp.MoveAbs(axisDrive.GripperNames[0], param.ThicknessMaterialSource, (int)param.AcDcRatio, 0, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX10_setHandBack;
                             return result;
@@ -472,10 +472,10 @@ namespace DriverLib.Engine
                     }
 
                     this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
-                    result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
+                    stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
                         param.PosZ, param.Posy, (int)param.AcDcRatio, true);
 
-                    if (!result2)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
                         return result;
@@ -499,8 +499,8 @@ namespace DriverLib.Engine
                     if (nowY > param.SafePosx && Math.Abs(nowY - param.SafePosx) > 0.01)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[2], param.SafePosx, (int)param.AcDcRatio, true, 60);
-                        if (!result2)
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[2], param.SafePosx, (int)param.AcDcRatio, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.Machine_X8_lift;
                             return result;
@@ -516,10 +516,10 @@ namespace DriverLib.Engine
                         {
                             this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
 
-                            result2 = _grippersComp.MoveAbs(axisDrive.GripperNames[0],
+                            stepOk = _grippersComp.MoveAbs(axisDrive.GripperNames[0],
                                 handAxis.SafePos, (int)param.AcDcRatio, 0, 60);
 
-                            if (!result2)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Properties.Resources.MachineX10_setHandSafe;
                                 return result;
@@ -528,8 +528,8 @@ namespace DriverLib.Engine
                         }
                         this.SetCurrentMoveTipNames(_tipsComp.GetTipNames(axisDrive));
 
-                        result2 = _tipsComp.MoveAbsPitch(maxHeight, array2, 100);
-                        if (!result2)
+                        stepOk = _tipsComp.MoveAbsPitch(maxHeight, wantedPitches, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX8_ChangePitch;
                             return result;
@@ -548,10 +548,10 @@ namespace DriverLib.Engine
                         {
                             this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
 
-                            result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
+                            stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
                                 checkZAxis ? gripper.ReferenceHeight1 : (float)zAxis2,
                                 checkYAxis ? gripper.ReferenceDis1 : (float)yAxis2, 100, true);
-                            if (!result2)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
                                 return result;
@@ -561,9 +561,9 @@ namespace DriverLib.Engine
 
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
 
-                        result2 = _grippersComp.MoveAbs(axisDrive.GripperNames[0], handAxis.SafePos,
+                        stepOk = _grippersComp.MoveAbs(axisDrive.GripperNames[0], handAxis.SafePos,
                             (int)param.AcDcRatio, 0, 60);
-                        if (!result2)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX10_setHandBack;
                             return result;
@@ -577,8 +577,8 @@ namespace DriverLib.Engine
                         {
                             this.SetCurrentMoveTipNames(_tipsComp.GetTipNames(axisDrive));
 
-                            result2 = _tipsComp.MoveAbsPitch(maxHeight, array2, 100);
-                            if (!result2)
+                            stepOk = _tipsComp.MoveAbsPitch(maxHeight, wantedPitches, 100);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Properties.Resources.MachineX8_ChangePitch;
                                 return result;
@@ -590,10 +590,10 @@ namespace DriverLib.Engine
                         if (param.IncreaseY != 0 || param.ExcessY != 0)
                         {
                             this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
-                            result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
+                            stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
                                             param.PosZ + param.IncreaseY, param.Posy + param.ExcessY, (int)param.AcDcRatio, true);
 
-                            if (!result2)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
                                 return result;
@@ -605,9 +605,9 @@ namespace DriverLib.Engine
                         if (param.PitchD != 0)
                         {
                             this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
-                            result2 = _grippersComp.MoveAbs(axisDrive.GripperNames[0],
+                            stepOk = _grippersComp.MoveAbs(axisDrive.GripperNames[0],
                                 param.ThicknessMaterialSource + param.PitchD, (int)param.AcDcRatio, 0, 60);
-                            if (!result2)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Properties.Resources.MachineX10_setHandBack;
                                 return result;
@@ -618,8 +618,8 @@ namespace DriverLib.Engine
                         if (param.IncreaseX != 0)
                         {
                             this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
-                            result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.Posx + param.IncreaseX, (int)param.AcDcRatio, true, 60);
-                            if (!result2)
+                            stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.Posx + param.IncreaseX, (int)param.AcDcRatio, true, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Properties.Resources.Machine_X6_Down;
                                 return result;
@@ -628,10 +628,10 @@ namespace DriverLib.Engine
                         }
 
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
                             param.PosZ, param.Posy, (int)param.AcDcRatio, true);
 
-                        if (!result2)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
                             return result;
@@ -644,8 +644,8 @@ namespace DriverLib.Engine
                         {
                             this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
 
-                            result2 = _grippersComp.MoveAbs(axisDrive.GripperNames[0], param.ThicknessMaterialSource, (int)param.AcDcRatio, 0, 60);
-                            if (!result2)
+                            stepOk = _grippersComp.MoveAbs(axisDrive.GripperNames[0], param.ThicknessMaterialSource, (int)param.AcDcRatio, 0, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Properties.Resources.MachineX10_setHandBack;
                                 return result;
@@ -659,9 +659,9 @@ namespace DriverLib.Engine
                         if (param.PitchD != 0)
                         {
                             this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
-                            result2 = _grippersComp.MoveAbs(axisDrive.GripperNames[0],
+                            stepOk = _grippersComp.MoveAbs(axisDrive.GripperNames[0],
                                 param.ThicknessMaterialSource + param.PitchD, (int)param.AcDcRatio, 0, 60);
-                            if (!result2)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Properties.Resources.MachineX10_setHandBack;
                                 return result;
@@ -673,10 +673,10 @@ namespace DriverLib.Engine
                         if (param.IncreaseY != 0 || param.ExcessY != 0)
                         {
                             this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
-                            result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
+                            stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
                                 param.PosZ + param.IncreaseY, param.Posy + param.ExcessY, (int)param.AcDcRatio, true);
 
-                            if (!result2)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
                                 return result;
@@ -687,8 +687,8 @@ namespace DriverLib.Engine
                         if (param.IncreaseX != 0)
                         {
                             this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
-                            result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.Posx + param.IncreaseX, (int)param.AcDcRatio, true, 60);
-                            if (!result2)
+                            stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.Posx + param.IncreaseX, (int)param.AcDcRatio, true, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Properties.Resources.Machine_X6_Down;
                                 return result;
@@ -702,8 +702,8 @@ namespace DriverLib.Engine
                         {
                             this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
 
-                            result2 = _grippersComp.MoveAbs(axisDrive.GripperNames[0], param.ThicknessMaterialSource, (int)param.AcDcRatio, 0, 60);
-                            if (!result2)
+                            stepOk = _grippersComp.MoveAbs(axisDrive.GripperNames[0], param.ThicknessMaterialSource, (int)param.AcDcRatio, 0, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Properties.Resources.MachineX10_setHandBack;
                                 return result;
@@ -712,10 +712,10 @@ namespace DriverLib.Engine
                         }
 
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
                             param.PosZ, param.Posy, (int)param.AcDcRatio, true);
 
-                        if (!result2)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
                             return result;
@@ -731,8 +731,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
 
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[2], param.SafePosx, (int)param.AcDcRatio, true, 60);
-                        if (!result2)
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[2], param.SafePosx, (int)param.AcDcRatio, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.Machine_X8_lift;
                             return result;
@@ -749,10 +749,10 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
 
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
                             (checkZAxis ? gripper.ReferenceHeight1 : (float)zAxis2),
                             (checkYAxis ? gripper.ReferenceDis1 : (float)yAxis2), 100, true);
-                        if (!result2)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
                             return result;
@@ -765,9 +765,9 @@ namespace DriverLib.Engine
                     if (param.PitchD != 0)
                     {
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
-                        result2 = _grippersComp.MoveAbs(axisDrive.GripperNames[0], param.ThicknessMaterialSource + param.PitchD,
+                        stepOk = _grippersComp.MoveAbs(axisDrive.GripperNames[0], param.ThicknessMaterialSource + param.PitchD,
                             (int)param.AcDcRatio, 0, 60);
-                        if (!result2)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX10_setHandBack;
                             return result;
@@ -779,10 +779,10 @@ namespace DriverLib.Engine
                     if (param.IncreaseY != 0 || param.ExcessY != 0)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
                                 param.PosZ + param.IncreaseY, param.Posy + param.ExcessY, (int)param.AcDcRatio, true);
 
-                        if (!result2)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
                             return result;
@@ -793,8 +793,8 @@ namespace DriverLib.Engine
                     if (param.IncreaseX != 0)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.Posx + param.IncreaseX, (int)param.AcDcRatio, true, 60);
-                        if (!result2)
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.Posx + param.IncreaseX, (int)param.AcDcRatio, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.Machine_X6_Down;
                             return result;
@@ -807,8 +807,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
 
-                        result2 = _grippersComp.MoveAbs(axisDrive.GripperNames[0], param.ThicknessMaterialSource, (int)param.AcDcRatio, 0, 60);
-                        if (!result2)
+                        stepOk = _grippersComp.MoveAbs(axisDrive.GripperNames[0], param.ThicknessMaterialSource, (int)param.AcDcRatio, 0, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX10_setHandBack;
                             return result;
@@ -817,10 +817,10 @@ namespace DriverLib.Engine
                     }
 
                     this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
-                    result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
+                    stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
                         param.PosZ, param.Posy, (int)param.AcDcRatio, true);
 
-                    if (!result2)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
                         return result;
@@ -834,10 +834,10 @@ namespace DriverLib.Engine
                     if (param.Posx - approachDis > approachDis)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
-                        result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.Posx - approachDis,
+                        stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.Posx - approachDis,
                             (int)param.AcDcRatio, true, 60);
 
-                        if (!result2)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.Machine_X6_Down;
                             return result;
@@ -848,9 +848,9 @@ namespace DriverLib.Engine
                 this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
                 // The final approach to Posx always runs at half of AcDcRatio, and the int cast
                 // truncates, so a ratio of 5 becomes 2.
-                result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.Posx, (int)(param.AcDcRatio * 0.5f), true, 60);
+                stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.Posx, (int)(param.AcDcRatio * 0.5f), true, 60);
 
-                if (!result2)
+                if (!stepOk)
                 {
                     result.AlarmInfo = Properties.Resources.Machine_X6_Down;
                     return result;
@@ -861,9 +861,9 @@ namespace DriverLib.Engine
                 this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
 
                 // Set-down to destZ, the height computed and range-checked at the start.
-                result2 = _grippersComp.MoveAbsPlace(axisDrive.GripperNames[0], destZ, (int)param.AcDcRatio, 100f, 60);
+                stepOk = _grippersComp.MoveAbsPlace(axisDrive.GripperNames[0], destZ, (int)param.AcDcRatio, 100f, 60);
 
-                if (!result2)
+                if (!stepOk)
                 {
                     result.AlarmInfo = Properties.Resources.Machine_X6_Down;
                     return result;
@@ -873,8 +873,8 @@ namespace DriverLib.Engine
                 // The sensor is read again after set-down with the false flag; a read failure or
                 // nExist being false raises the no-object alarm. The call returns before the
                 // retract steps that follow.
-                result2 = _grippersComp.CheckObjectInHand(axisDrive.GripperNames[0], false, ref nExist, true);
-                if (!result2 || !nExist)
+                stepOk = _grippersComp.CheckObjectInHand(axisDrive.GripperNames[0], false, ref nExist, true);
+                if (!stepOk || !nExist)
                 {
                     result.AlarmInfo = Properties.Resources.MachineX11_NoObject;
                     return result;
@@ -885,10 +885,10 @@ namespace DriverLib.Engine
                 if (param.IncreaseX != 0)
                 {
                     this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
-                    result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.Posx + param.IncreaseX,
+                    stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.Posx + param.IncreaseX,
                 (int)(param.AcDcRatio * 0.5f), true, 60);
 
-                    if (!result2)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Properties.Resources.Machine_X6_Down;
                         return result;
@@ -898,10 +898,10 @@ namespace DriverLib.Engine
                 if (param.IncreaseY != 0 || param.ExcessY != 0)
                 {
                     this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
-                    result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
+                    stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
                         param.PosZ + param.IncreaseY, param.Posy + param.ExcessY, (int)param.AcDcRatio, true);
 
-                    if (!result2)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
                         return result;
@@ -911,9 +911,9 @@ namespace DriverLib.Engine
                 if (param.PitchD != 0)
                 {
                     this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
-                    result2 = _grippersComp.MoveAbs(axisDrive.GripperNames[0],
+                    stepOk = _grippersComp.MoveAbs(axisDrive.GripperNames[0],
                         param.ThicknessMaterialSource + param.PitchD, (int)param.AcDcRatio, 0, 60);
-                    if (!result2)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Properties.Resources.MachineX10_setHandBack;
                         return result;
@@ -923,9 +923,9 @@ namespace DriverLib.Engine
 
 
                 this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
-                result2 = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.SafePosx, (int)param.AcDcRatio, true, 60);
+                stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[2].ToString(), param.SafePosx, (int)param.AcDcRatio, true, 60);
 
-                if (!result2)
+                if (!stepOk)
                 {
                     result.AlarmInfo = Properties.Resources.Machine_X6_Down;
                     return result;
@@ -935,9 +935,9 @@ namespace DriverLib.Engine
                 if (Math.Abs((float)handAxis - handAxis.SafePos) > 0.1)
                 {
                     this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
-                    result2 = _grippersComp.MoveAbs(axisDrive.GripperNames[0], handAxis.SafePos, (int)param.AcDcRatio, 0, 60);
+                    stepOk = _grippersComp.MoveAbs(axisDrive.GripperNames[0], handAxis.SafePos, (int)param.AcDcRatio, 0, 60);
 
-                    if (!result2)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Properties.Resources.F5MMachine_Camera_Move;
                         return result;
