@@ -19,7 +19,7 @@ namespace DriverLib.Engine {
 				Information = RM.GetString("WorkStationErr") + param.WorkStation.ToString(),
 				Result = ResultType.Fail
 			};
-			bool flag = false;
+			bool stepOk = false;
 			bool hasTip = false;
 			Task task = null;
 			CancellationTokenSource cTokenSource = new CancellationTokenSource();
@@ -46,11 +46,11 @@ namespace DriverLib.Engine {
 					result.AlarmInfo = RM.GetString("EmergencyStopState");
 					return result;
 				}
-				// FindIndex returns -1 when the arm id is unknown, so num becomes 0; an unknown
+				// FindIndex returns -1 when the arm id is unknown, so axisSetId becomes 0; an unknown
 				// arm therefore looks up axis set 0, and the null check below rejects it.
-				int num = ArmIds.FindIndex(new Predicate<int>(id => id == param.ArmId)) + 1;
-				AxisSet axisSet = _axesComp.GetAxisSet(num);
-				if (axisSet == null || num > ArmNum) {
+				int axisSetId = ArmIds.FindIndex(new Predicate<int>(id => id == param.ArmId)) + 1;
+				AxisSet axisSet = _axesComp.GetAxisSet(axisSetId);
+				if (axisSet == null || axisSetId > ArmNum) {
 					result.AlarmInfo = RM.GetString("ArmAxisDontExist");
 					return result;
 				}
@@ -80,8 +80,8 @@ namespace DriverLib.Engine {
 				}
 				// The tip-mound sensor must report a tip both before any motion and again after
 				// the retract, otherwise the pick fails.
-				flag = _tipsComp.CheckTipMound(axisSet.TipMoundName, true, ref hasTip);
-				if (!flag || !hasTip) {
+				stepOk = _tipsComp.CheckTipMound(axisSet.TipMoundName, true, ref hasTip);
+				if (!stepOk || !hasTip) {
 					result.AlarmInfo = RM.GetString("GetTipMoundSensorErr");
 					result.Result = ResultType.Fail;
 					return result;
@@ -93,16 +93,16 @@ namespace DriverLib.Engine {
 				{
 					axisSet.ZAxisName
 				}, true);
-				float num2 = _axesComp.Axes.First(axis => axis.Name == axisSet.ZAxisName).Position;
+				float currentZ = _axesComp.Axes.First(axis => axis.Name == axisSet.ZAxisName).Position;
 				// Z is raised only when it sits above SafePos by more than 0.01, which keeps small
 				// position noise from triggering a move.
-				if (num2 > param.SafePos && Math.Abs(num2 - param.SafePos) > 0.01) {
+				if (currentZ > param.SafePos && Math.Abs(currentZ - param.SafePos) > 0.01) {
 					SetCurrentMoveAxisNames(new string[1]
 					{
 						axisSet.ZAxisName
 					}, true);
-					flag = _axesComp.MoveAbs(axisSet.ZAxisName, param.SafePos, 100, true, 60);
-					if (!flag) {
+					stepOk = _axesComp.MoveAbs(axisSet.ZAxisName, param.SafePos, 100, true, 60);
+					if (!stepOk) {
 						result.AlarmInfo = RM.GetString("TipAxisSetSafeMoveTimout");
 						result.Result = ResultType.Fail;
 						return result;
@@ -111,16 +111,16 @@ namespace DriverLib.Engine {
 						return result;
 					}
 				}
-				float num3 = _axesComp.Axes.First(axis => axis.Name == axisSet.Z2AxisName).Position;
+				float currentZ2 = _axesComp.Axes.First(axis => axis.Name == axisSet.Z2AxisName).Position;
 				// Z2 is sent back to 0 before any XY travel, so both vertical axes are clear when
 				// the arm crosses the rack.
-				if (num3 > 0f && Math.Abs(num3) > 0.01) {
+				if (currentZ2 > 0f && Math.Abs(currentZ2) > 0.01) {
 					SetCurrentMoveAxisNames(new string[1]
 					{
 						axisSet.Z2AxisName
 					}, true);
-					flag = _axesComp.MoveAbs(axisSet.Z2AxisName, 0f, 100, true, 60);
-					if (!flag) {
+					stepOk = _axesComp.MoveAbs(axisSet.Z2AxisName, 0f, 100, true, 60);
+					if (!stepOk) {
 						result.AlarmInfo = RM.GetString("Z2AxisSafeMoveTimout");
 						return result;
 					}
@@ -164,8 +164,8 @@ namespace DriverLib.Engine {
 					axisSet.XAxisName,
 					axisSet.YAxisName
 				}, true);
-				flag = _axesComp.MoveLinear(axisSet.XAxisName, axisSet.YAxisName, param.CoordX, param.CoordY, 100, true);
-				if (!flag) {
+				stepOk = _axesComp.MoveLinear(axisSet.XAxisName, axisSet.YAxisName, param.CoordX, param.CoordY, 100, true);
+				if (!stepOk) {
 					result.AlarmInfo = RM.GetString("UpDownAxisMoveToPointPosTimeout");
 					result.Result = ResultType.Fail;
 					return result;
@@ -177,8 +177,8 @@ namespace DriverLib.Engine {
 				{
 					axisSet.ZAxisName
 				}, true);
-				flag = _axesComp.MoveAbs(axisSet.ZAxisName, param.TargetPos, 100, true, 60);
-				if (!flag) {
+				stepOk = _axesComp.MoveAbs(axisSet.ZAxisName, param.TargetPos, 100, true, 60);
+				if (!stepOk) {
 					result.AlarmInfo = RM.GetString("Z2AxisMoveToPointPosTimeout");
 					result.Result = ResultType.Fail;
 					return result;
@@ -197,8 +197,8 @@ namespace DriverLib.Engine {
 					}, true);
 					// The offset move runs at speed 30, slower than the speed of 100 used for the
 					// other moves.
-					flag = _axesComp.MoveLinear(axisSet.XAxisName, axisSet.YAxisName, param.CoordX + param.OffsetX, param.CoordY + param.OffsetY, 30, true);
-					if (!flag) {
+					stepOk = _axesComp.MoveLinear(axisSet.XAxisName, axisSet.YAxisName, param.CoordX + param.OffsetX, param.CoordY + param.OffsetY, 30, true);
+					if (!stepOk) {
 						result.AlarmInfo = RM.GetString("AxisMoveDistanceConstOffsetTimeout");
 						result.Result = ResultType.Fail;
 						return result;
@@ -214,8 +214,8 @@ namespace DriverLib.Engine {
 				{
 					axisSet.ZAxisName
 				}, true);
-				flag = _axesComp.MoveAbs(axisSet.ZAxisName, param.SafePos, 100, true, 60);
-				if (!flag) {
+				stepOk = _axesComp.MoveAbs(axisSet.ZAxisName, param.SafePos, 100, true, 60);
+				if (!stepOk) {
 					result.AlarmInfo = RM.GetString("TipAxisSetSafeMoveTimout");
 					result.Result = ResultType.Fail;
 					return result;
@@ -223,8 +223,8 @@ namespace DriverLib.Engine {
 				if (!CheckAndResponseInterruptSignal(result, out result)) {
 					return result;
 				}
-				flag = _tipsComp.CheckTipMound(axisSet.TipMoundName, true, ref hasTip);
-				if (!flag || !hasTip) {
+				stepOk = _tipsComp.CheckTipMound(axisSet.TipMoundName, true, ref hasTip);
+				if (!stepOk || !hasTip) {
 					result.AlarmInfo = RM.GetString("GetTipMoundSensorErr");
 					result.Result = ResultType.Fail;
 					return result;

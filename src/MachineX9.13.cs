@@ -28,7 +28,7 @@ namespace DriverLib.Engine
 			{ Information = GetErrorInfo(56) + param.ArmId.ToString(),
 				Result = ResultType.Fail
 			};
-			bool flag = true;
+			bool stepOk = true;
 			Task unloadTipTask = null;
 			CancellationTokenSource cancelSource = new CancellationTokenSource();
 			// Clears any pending interrupt so an earlier request does not abort this run.
@@ -135,15 +135,15 @@ namespace DriverLib.Engine
 				if (fallAxisList.Count > 0)
 				{
 					SetCurrentMoveTipNames(fallTipNames, true);
-					flag = _tipsComp.MoveAbsZ(fallTipNames, Enumerable.Repeat<float>(param.SafeZPos, fallAxisList.Count()).ToArray(), 100);
-					if (!flag)
+					stepOk = _tipsComp.MoveAbsZ(fallTipNames, Enumerable.Repeat<float>(param.SafeZPos, fallAxisList.Count()).ToArray(), 100);
+					if (!stepOk)
 					{
 						res.AlarmInfo = GetErrorInfo(355);
 						return res;
 					}
 
-					flag = CheckAndResponseInterruptSignal(res, out res);
-					if (!flag) return res;
+					stepOk = CheckAndResponseInterruptSignal(res, out res);
+					if (!stepOk) return res;
 				}
 
 				HXAxis gripperZAxis = _grippersComp.Axes.First(n => n.Name == axisSc.GripperZName);
@@ -153,15 +153,15 @@ namespace DriverLib.Engine
 				if (armZPos > 0f && Math.Abs(armZPos) > 0.01)
 				{
 					SetCurrentMoveAxisNames(new string[] { axisSc.ZName }, true);
-					flag = _axesComp.MoveAbs(axisSc.ZName, 0f, 100, true, 60);
-					if (!flag)
+					stepOk = _axesComp.MoveAbs(axisSc.ZName, 0f, 100, true, 60);
+					if (!stepOk)
 					{
 						res.AlarmInfo = GetErrorInfo(361);
 						return res;
 					}
 
-					flag = CheckAndResponseInterruptSignal(res, out res);
-					if (!flag) return res;
+					stepOk = CheckAndResponseInterruptSignal(res, out res);
+					if (!stepOk) return res;
 				}
 
 				HXGripper gripper = (HXGripper)_grippersComp.GetGripper(axisSc.GripperName);
@@ -182,22 +182,22 @@ namespace DriverLib.Engine
 					// clamp is driven back to 0 so the gripper is emptied before it moves.
 					if (!isGriped)
 					{
-						flag = _grippersComp.CheckObjectInHand(axisSc.GripperName, false, out bool isObjectInHand, true);
-						if (flag & isObjectInHand)
+						stepOk = _grippersComp.CheckObjectInHand(axisSc.GripperName, false, out bool isObjectInHand, true);
+						if (stepOk & isObjectInHand)
 						{
 							HXAxis clampAxis = _grippersComp.Axes.First(n => n.Name == axisSc.GripperClampName);
 							if (Math.Abs(clampAxis.Position) > 0.1)
 							{
 								SetCurrentMoveAxisNamesOfGripper(new string[] { axisSc.GripperClampName }, true);
-								flag = _grippersComp.MoveAbsClamp(axisSc.GripperName, 0f, 100, 30f, 10);
-								if (!flag)
+								stepOk = _grippersComp.MoveAbsClamp(axisSc.GripperName, 0f, 100, 30f, 10);
+								if (!stepOk)
 								{
 									res.AlarmInfo = GetErrorInfo(362);
 									return res;
 								}
 
-								flag = CheckAndResponseInterruptSignal(res, out res);
-								if (!flag) return res;
+								stepOk = CheckAndResponseInterruptSignal(res, out res);
+								if (!stepOk) return res;
 							}
 						}
 					}
@@ -206,15 +206,15 @@ namespace DriverLib.Engine
 					if ((isArmXOutSafe | isArmYOutSafe) & isTargetXOutSafe && Math.Abs(gripperZPos - gripper.SafeZPos) > 0.1)
 					{
 						SetCurrentMoveAxisNames(new string[] { axisSc.Name, axisSc.YName }, true);
-						flag = _axesComp.MoveAbsXY(axisSc.Name, axisSc.YName, isArmXOutSafe ? gripper.SafeXPos : xAxis.Position, isArmYOutSafe ? gripper.SafeYPos : yAxis.Position, 100, true);
-						if (!flag)
+						stepOk = _axesComp.MoveAbsXY(axisSc.Name, axisSc.YName, isArmXOutSafe ? gripper.SafeXPos : xAxis.Position, isArmYOutSafe ? gripper.SafeYPos : yAxis.Position, 100, true);
+						if (!stepOk)
 						{
 							res.AlarmInfo = GetErrorInfo(363);
 							return res;
 						}
 
-						flag = CheckAndResponseInterruptSignal(res, out res);
-						if (!flag) return res;
+						stepOk = CheckAndResponseInterruptSignal(res, out res);
+						if (!stepOk) return res;
 					}
 					// The gripper Z goes to its safe height only when it differs from that height
 					// by more than 0.1.
@@ -223,15 +223,15 @@ namespace DriverLib.Engine
 						if (Math.Abs(gripperZPos - gripper.SafeZPos) > 0.1)
 						{
 							SetCurrentMoveAxisNamesOfGripper(new string[] { axisSc.GripperZName }, true);
-							flag = _grippersComp.MoveAbsZ(axisSc.GripperName, gripper.SafeZPos, 100, 0f, 60);
-							if (!flag)
+							stepOk = _grippersComp.MoveAbsZ(axisSc.GripperName, gripper.SafeZPos, 100, 0f, 60);
+							if (!stepOk)
 							{
 								res.AlarmInfo = GetErrorInfo(364);
 								return res;
 							}
 
-							flag = CheckAndResponseInterruptSignal(res, out res);
-							if (!flag) return res;
+							stepOk = CheckAndResponseInterruptSignal(res, out res);
+							if (!stepOk) return res;
 						}
 					}
 				}
@@ -242,8 +242,8 @@ namespace DriverLib.Engine
 				if (isXYMoveAsync)
 				{
 					SetCurrentMoveAxisNames(new string[] { axisSc.Name }, false);
-					flag = _axesComp.MoveAbs(axisSc.Name, param.XPos, 100);
-					if (!flag)
+					stepOk = _axesComp.MoveAbs(axisSc.Name, param.XPos, 100);
+					if (!stepOk)
 					{
 						res.AlarmInfo = GetErrorInfo(365);
 						return res;
@@ -268,15 +268,15 @@ namespace DriverLib.Engine
 					if (Math.Abs(currentTipPos - _tipPoints[0].X) > 0.1 | isSeparationChanged)
 					{
 						SetCurrentMoveTipNames(axisSc.TipYNames, true);
-						flag = _tipsComp.MoveAbsY(_tipPoints[0].Z, separations, 100);
-						if (!flag)
+						stepOk = _tipsComp.MoveAbsY(_tipPoints[0].Z, separations, 100);
+						if (!stepOk)
 						{
 							res.AlarmInfo = GetErrorInfo(366);
 							return res;
 						}
 
-						flag = CheckAndResponseInterruptSignal(res, out res);
-						if (!flag) return res;
+						stepOk = CheckAndResponseInterruptSignal(res, out res);
+						if (!stepOk) return res;
 					}
 
 					// 检查运动状态
@@ -288,8 +288,8 @@ namespace DriverLib.Engine
 						return res;
 					}
 
-					flag = CheckAndResponseInterruptSignal(res, out res);
-					if (!flag) return res;
+					stepOk = CheckAndResponseInterruptSignal(res, out res);
+					if (!stepOk) return res;
 				}
 				else
 				{
@@ -308,72 +308,72 @@ namespace DriverLib.Engine
 					if (Math.Abs(currentTipPos - _tipPoints[0].X) > 0.1 | isSeparationChanged)
 					{
 						SetCurrentMoveTipNames(axisSc.TipYNames, true);
-						flag = _tipsComp.MoveAbsY(_tipPoints[0].Z, separations, 100);
-						if (!flag)
+						stepOk = _tipsComp.MoveAbsY(_tipPoints[0].Z, separations, 100);
+						if (!stepOk)
 						{
 							res.AlarmInfo = GetErrorInfo(366);
 							return res;
 						}
 
-						flag = CheckAndResponseInterruptSignal(res, out res);
-						if (!flag) return res;
+						stepOk = CheckAndResponseInterruptSignal(res, out res);
+						if (!stepOk) return res;
 					}
 
 					SetCurrentMoveAxisNames(new string[] { axisSc.Name }, false);
-					flag = _axesComp.MoveAbs(axisSc.Name, param.XPos, 100, true, 60);
-					if (!flag)
+					stepOk = _axesComp.MoveAbs(axisSc.Name, param.XPos, 100, true, 60);
+					if (!stepOk)
 					{
 						res.AlarmInfo = GetErrorInfo(365);
 						return res;
 					}
 
-					flag = CheckAndResponseInterruptSignal(res, out res);
-					if (!flag) return res;
+					stepOk = CheckAndResponseInterruptSignal(res, out res);
+					if (!stepOk) return res;
 				}
 
 				SetCurrentMoveTipNames(tipNames, true);
 				// Each selected channel is lowered to its own ZPos entry, paired by order with
 				// tipNames.
-				flag = _tipsComp.MoveAbsZ(tipNames, param.ZPos, 100);
-				if (!flag)
+				stepOk = _tipsComp.MoveAbsZ(tipNames, param.ZPos, 100);
+				if (!stepOk)
 				{
 					res.AlarmInfo = GetErrorInfo(359);
 					return res;
 				}
 
-				flag = CheckAndResponseInterruptSignal(res, out res);
-				if (!flag) return res;
+				stepOk = CheckAndResponseInterruptSignal(res, out res);
+				if (!stepOk) return res;
 
-				flag = _tipsComp.DropTip(param.TipsPosInDisk.Select(n => $"{TipMoundList[n - 1]}").ToArray());
-				if (!flag)
+				stepOk = _tipsComp.DropTip(param.TipsPosInDisk.Select(n => $"{TipMoundList[n - 1]}").ToArray());
+				if (!stepOk)
 				{
 					res.AlarmInfo = GetErrorInfo(356);
 					return res;
 				}
 
-				flag = CheckAndResponseInterruptSignal(res, out res);
-				if (!flag) return res;
+				stepOk = CheckAndResponseInterruptSignal(res, out res);
+				if (!stepOk) return res;
 
 				// Optional second press: X shifts by PosIterOffset and the tips lower by the drop
 				// offset height, both at speed 30.
 				if (param.IsPosIterPerform)
 				{
 					SetCurrentMoveAxisNames(new string[] { axisSc.Name }, true);
-					flag = _axesComp.MoveAbs(axisSc.Name, param.XPos + param.PosIterOffset, 30);
-					if (!flag)
+					stepOk = _axesComp.MoveAbs(axisSc.Name, param.XPos + param.PosIterOffset, 30);
+					if (!stepOk)
 					{
 						res.AlarmInfo = GetErrorInfo(360);
 						res.Result = ResultType.Fail;
 						return res;
 					}
 
-					flag = CheckAndResponseInterruptSignal(res, out res);
-					if (!flag) return res;
+					stepOk = CheckAndResponseInterruptSignal(res, out res);
+					if (!stepOk) return res;
 
 					SetCurrentMoveTipNames(tipNames, true);
 					// Each target Z is reduced by the same drop offset height.
-					flag = _tipsComp.MoveAbsZ(tipNames, param.ZPos.Select(n => n - X9Tools.GetTipsDropOffsetHeight()).ToArray(), 30);
-					if (!flag)
+					stepOk = _tipsComp.MoveAbsZ(tipNames, param.ZPos.Select(n => n - X9Tools.GetTipsDropOffsetHeight()).ToArray(), 30);
+					if (!stepOk)
 					{
 						res.AlarmInfo = GetErrorInfo(358);
 						return res;
@@ -387,30 +387,30 @@ namespace DriverLib.Engine
 						return res;
 					}
 
-					flag = CheckAndResponseInterruptSignal(res, out res);
-					if (!flag) return res;
+					stepOk = CheckAndResponseInterruptSignal(res, out res);
+					if (!stepOk) return res;
 				}
 
 				// 机械手Z轴到安全高度
 				SetCurrentMoveTipNames(tipNames, true);
 				// All used channels are lifted to the single SafeZPos value before the release
 				// check.
-				flag = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat<float>(param.SafeZPos, tipNames.Count()).ToArray(), 100);
-				if (!flag)
+				stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat<float>(param.SafeZPos, tipNames.Count()).ToArray(), 100);
+				if (!stepOk)
 				{
 					res.AlarmInfo = GetErrorInfo(355);
 					return res;
 				}
 
-				flag = CheckAndResponseInterruptSignal(res, out res);
-				if (!flag) return res;
+				stepOk = CheckAndResponseInterruptSignal(res, out res);
+				if (!stepOk) return res;
 
 				#region 检查枪头脱掉了
 				SetCurrentMoveTipNames(null, true);
 				// Confirms the tips have left the channels. On failure, the channels that still
 				// report a tip are listed in the alarm text and in Details.
-				flag = _tipsComp.CheckTipMound(param.TipsPosInDisk.Select(n => $"{TipMoundList[n - 1]}").ToArray(), false, out bool isTipMoundOk, out List<string> tipNamesInMound);
-				if (!flag || !isTipMoundOk)
+				stepOk = _tipsComp.CheckTipMound(param.TipsPosInDisk.Select(n => $"{TipMoundList[n - 1]}").ToArray(), false, out bool isTipMoundOk, out List<string> tipNamesInMound);
+				if (!stepOk || !isTipMoundOk)
 				{
 					var tipNamesInDiskList = tipNamesInMound.Select(n => n).ToList();
 					var nameList = ChannelTranslation.ChannelTransStringForm(tipNamesInDiskList);
