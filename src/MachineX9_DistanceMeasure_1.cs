@@ -102,11 +102,11 @@ namespace DriverLib.Engine
                 // Gripper initialisation runs in the background while the tips and arm are
                 // positioned. The finally block cancels it and waits for it on every exit path.
                 gripperInitTask = Task.Factory.StartNew(() => InitAllGripper(cts), cts.Token);
-                bool flag3 = false;
-                List<HXAxis> list1 = axisSet.Axis.Select((string p) => AxisDict[p]).ToList();
+                bool objectInHand = false;
+                List<HXAxis> setAxes = axisSet.Axis.Select((string p) => AxisDict[p]).ToList();
                 // When an axis in this set carries a gripper, all Z tips are raised to 0 first so
                 // nothing drags over the tray while X and Y move.
-                if (list1.FindAll((HXAxis p) => p.GripperID != 0).Count > 0)
+                if (setAxes.FindAll((HXAxis p) => p.GripperID != 0).Count > 0)
                 {
                     SetCurrentMoveTipNames(axisSet.TipsZName, isWithGripperMove);
                     isOk = _tipsComp.MoveAbsZ(axisSet.TipsZName, Enumerable.Repeat(0f, axisSet.TipsZName.Length).ToArray(), 100);
@@ -123,11 +123,11 @@ namespace DriverLib.Engine
                 // The gripper and axis positions are read once here, before any moves. The checks
                 // below compare against these snapshots, not live values.
                 HXAxis hXAxis = _grippersComp.Axes.First((HXAxis a) => a.ID == axisSet.Grippers[0]);
-                float num = hXAxis.CurrentPos;
-                float num2 = _axesComp.Axes.First((HXAxis x) => x.ID == axisSet.Axis[0]).CurrentPos;
+                float gripperStartPos = hXAxis.CurrentPos;
+                float firstAxisPos = _axesComp.Axes.First((HXAxis x) => x.ID == axisSet.Axis[0]).CurrentPos;
                 // Returns the first axis to 0 only if it sits above 0 by more than 0.01. At or
                 // below 0 it is left where it is.
-                if (num2 > 0f && Math.Abs(num2 - 0f) > 0.01)
+                if (firstAxisPos > 0f && Math.Abs(firstAxisPos - 0f) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { axisSet.Axis[0] }, isWithGripperMove);
                     isOk = _axesComp.MoveAbs(axisSet.Axis[0], 0f, 100, true, 60);
@@ -141,7 +141,7 @@ namespace DriverLib.Engine
                         return result;
                     }
                 }
-                float num3 = _axesComp.Axes.First((HXAxis a) => a.ID == axisSet.Grippers[2]).CurrentPos;
+                float gripperXPos = _axesComp.Axes.First((HXAxis a) => a.ID == axisSet.Grippers[2]).CurrentPos;
                 HXGripper hXGripper = (HXGripper)_grippersComp.GetComponent(axisSet.Grippers[3]);
                 // Gripper clearance is needed only when the target X lies beyond the gripper's
                 // closing reach.
@@ -152,8 +152,8 @@ namespace DriverLib.Engine
                         // If nothing is known to be gripped, the hand is probed. When an object is
                         // detected and the width axis is open more than 0.1, the hand is driven to
                         // 0 before travel.
-                        isOk = _grippersComp.CheckObjectInHand(axisSet.Grippers[3], false, ref flag3, true);
-                        if (isOk && flag3)
+                        isOk = _grippersComp.CheckObjectInHand(axisSet.Grippers[3], false, ref objectInHand, true);
+                        if (isOk && objectInHand)
                         {
                             HXAxis gripperW = _grippersComp.Axes.First((HXAxis a) => a.ID == axisSet.Grippers[1]);
                             if (Math.Abs(gripperW.CurrentPos) > 0.1)
@@ -172,7 +172,7 @@ namespace DriverLib.Engine
                             }
                         }
                     }
-                    if (Math.Abs(num3 - hXGripper.XLen) > 0.01)
+                    if (Math.Abs(gripperXPos - hXGripper.XLen) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisSet.Axis[1] }, isWithGripperMove);
                         isOk = _axesComp.MoveAbs(axisSet.Axis[1], hXGripper.XLen, 100, true, 60);
@@ -186,7 +186,7 @@ namespace DriverLib.Engine
                             return result;
                         }
                     }
-                    if (Math.Abs(num - hXGripper.InitPos) > 0.1)
+                    if (Math.Abs(gripperStartPos - hXGripper.InitPos) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.Grippers[0] }, isWithGripperMove);
                         isOk = _grippersComp.MoveAbs(axisSet.Grippers[3], hXGripper.InitPos, 100, 0f, 60);
@@ -203,7 +203,7 @@ namespace DriverLib.Engine
                 }
                 // Z target used for every tip except one during point moves: 9 for each of
                 // TipsAll.Count - 1 entries.
-                float[] array = Enumerable.Repeat(9f, _tipsComp.TipsAll.Count - 1).ToArray();
+                float[] tipSeparations = Enumerable.Repeat(9f, _tipsComp.TipsAll.Count - 1).ToArray();
                 // Culture 1 takes explicit point lists. WidthRows[i] and LengthCouloms[i] form one
                 // point, so the two arrays must be the same length.
                 if (param.culture == 1)
@@ -232,18 +232,18 @@ namespace DriverLib.Engine
                         p.X /= 2f;
                         p.Y /= 2f;
                     });
-                    float num2x = bedMinPoint.X + hxDistaneMeasure.DistanceX;
-                    float num3x = bedMinPoint.Y + hxDistaneMeasure.DistanceY;
+                    float baseX = bedMinPoint.X + hxDistaneMeasure.DistanceX;
+                    float baseY = bedMinPoint.Y + hxDistaneMeasure.DistanceY;
                     Task<HxResult> task = null;
                     for (int j = 0; j < points1.Count; j++)
                     {
                         float aXZ = _tipsComp.GetComponent(axisSet.TipsName[0]).CurrentPos;
                         // The tip axis moves only when it is more than 0.01 away from the target
                         // row, so consecutive points in the same row skip that move.
-                        if (Math.Abs(aXZ - (points1[j].Y + num3x)) > 0.01)
+                        if (Math.Abs(aXZ - (points1[j].Y + baseY)) > 0.01)
                         {
                             SetCurrentMoveTipNames(axisSet.TipsName, isWithGripperMove);
-                            isOk = _tipsComp.MoveAbsZ(points1[j].Y + num3x, array, 100);
+                            isOk = _tipsComp.MoveAbsZ(points1[j].Y + baseY, tipSeparations, 100);
                             if (!isOk)
                             {
                                 result.AlarmInfo = "Move Error.";
@@ -255,7 +255,7 @@ namespace DriverLib.Engine
                             }
                         }
                         SetCurrentMoveAxisNames(new string[] { axisSet.ArmName }, isWithGripperMove);
-                        isOk = _axesComp.MoveAbs(axisSet.ArmName, points1[j].X + num2x, 100, true, 60);
+                        isOk = _axesComp.MoveAbs(axisSet.ArmName, points1[j].X + baseX, 100, true, 60);
                         if (!isOk)
                         {
                             result.AlarmInfo = "Move Error.";
@@ -284,8 +284,8 @@ namespace DriverLib.Engine
                         // Waits MeasureDelay milliseconds after each move so the arm settles
                         // before the sensor is read.
                         Thread.Sleep(hxDistaneMeasure.MeasureDelay);
-                        float num4 = 0f;
-                        isOk = _distaneMeasuresComp.GetDistance(name, ref num4, 5);
+                        float measuredDistance = 0f;
+                        isOk = _distaneMeasuresComp.GetDistance(name, ref measuredDistance, 5);
                         if (!isOk)
                         {
                             result.AlarmInfo = "Distance Measure Error.";
@@ -297,36 +297,36 @@ namespace DriverLib.Engine
                         }
                         // Each reading must not exceed Range in culture mode. Plate mode checks
                         // against PlateRange instead.
-                        if (num4 > hxDistaneMeasure.Range)
+                        if (measuredDistance > hxDistaneMeasure.Range)
                         {
                             result.AlarmInfo = "Measure Result Out of Range.";
                             return result;
                         }
                         // Points are dictionary keys. Two equal points, if Point compares by
                         // value, overwrite one reading instead of adding another.
-                        globalCultureDistanceMap[param.TrayType][points1[j]] = num4;
+                        globalCultureDistanceMap[param.TrayType][points1[j]] = measuredDistance;
                     }
                     if (task != null)
                     {
                         task.Wait();
                         if (task.Result.Result != ResultType.Success)
                         {
-                            HxResult result8 = task.Result;
-                            return result8;
+                            HxResult taskResult = task.Result;
+                            return taskResult;
                         }
                     }
                     // Average, Min and Max throw on an empty map, for example when both point
                     // arrays are empty. The catch block then turns that into a Fail result.
-                    float value2 = globalCultureDistanceMap[param.TrayType].Values.Average();
+                    float averageDistance = globalCultureDistanceMap[param.TrayType].Values.Average();
                     float min = globalCultureDistanceMap[param.TrayType].Values.Min();
                     float max = globalCultureDistanceMap[param.TrayType].Values.Max();
                     // Spread is max minus min. For example, readings 12.0, 12.3 and 11.9 give 0.4,
                     // which is checked against MaxVar.
-                    float num5 = max - min;
-                    Logger.SaveLog(string.Format("1Set:{0};Cwl:{1};minCwl:{2};maxCwl:{3};Dcwl:{4}", JsonConvert.SerializeObject(globalCultureDistanceMap[param.TrayType].Values), value2, min, max, num5));
+                    float spread = max - min;
+                    Logger.SaveLog(string.Format("1Set:{0};Cwl:{1};minCwl:{2};maxCwl:{3};Dcwl:{4}", JsonConvert.SerializeObject(globalCultureDistanceMap[param.TrayType].Values), averageDistance, min, max, spread));
                     result.Details = (from m in globalCultureDistanceMap[param.TrayType].Values
                                       select m.ToString()).ToList();
-                    if (num5 > hxDistaneMeasure.MaxVar)
+                    if (spread > hxDistaneMeasure.MaxVar)
                     {
                         result.AlarmInfo = "Measure Result Variance Out of Control.";
                         return result;
@@ -336,10 +336,10 @@ namespace DriverLib.Engine
                 {
                     // Plate mode uses a fixed 128 by 85 footprint. The measuring grid is computed
                     // within it from rows, columns, spacing and margins.
-                    float num6 = 128f;
-                    float num7 = 85f;
+                    float footprintX = 128f;
+                    float footprintY = 85f;
                     globalCultureDistanceMap[param.TrayType] = new Dictionary<Point, float>();
-                    List<Point> measurePoint = GetMeasurePoint((int)param.Rows, (int)param.Columns, param.RowSpace, param.ColumnSpace, param.RowMargin, param.ColumnMargin, num6, num7);
+                    List<Point> measurePoint = GetMeasurePoint((int)param.Rows, (int)param.Columns, param.RowSpace, param.ColumnSpace, param.RowMargin, param.ColumnMargin, footprintX, footprintY);
                     if (measurePoint == null || measurePoint.Count == 0)
                     {
                         result.AlarmInfo = "Calibration Points Not Match Rows And Colouns.";
@@ -355,18 +355,18 @@ namespace DriverLib.Engine
                     // The base is shifted back by half the footprint, with the X sign flipped when
                     // IsReverseX is set, then corrected by the sensor offset. For example, with
                     // bedMin X 200, width 128 and offset 10, X is 200 - 64 + 10 = 146.
-                    float num2x = bedMinPoint.X - ((!IsReverseX) ? 1 : (-1)) * num6 / 2f + hxDistaneMeasure.DistanceX;
-                    float num3x = bedMinPoint.Y - num7 / 2f + hxDistaneMeasure.DistanceY;
+                    float baseX = bedMinPoint.X - ((!IsReverseX) ? 1 : (-1)) * footprintX / 2f + hxDistaneMeasure.DistanceX;
+                    float baseY = bedMinPoint.Y - footprintY / 2f + hxDistaneMeasure.DistanceY;
                     for (int k = 0; k < measurePoint.Count; k++)
                     {
                         float aXZ2 = _tipsComp.GetComponent(axisSet.TipsName[0]).CurrentPos;
                         // The Y target uses the same formula as the move below. The two
                         // expressions must stay identical, or the skip test and the move will
                         // disagree.
-                        if (Math.Abs(aXZ2 - ((IsReverseY ? (-1) : 1) * measurePoint[k].Y + num3x)) > 0.01)
+                        if (Math.Abs(aXZ2 - ((IsReverseY ? (-1) : 1) * measurePoint[k].Y + baseY)) > 0.01)
                         {
                             SetCurrentMoveTipNames(axisSet.TipsName, isWithGripperMove);
-                            isOk = _tipsComp.MoveAbsZ((IsReverseY ? (-1) : 1) * measurePoint[k].Y + num3x, array, 100);
+                            isOk = _tipsComp.MoveAbsZ((IsReverseY ? (-1) : 1) * measurePoint[k].Y + baseY, tipSeparations, 100);
                             if (!isOk)
                             {
                                 result.AlarmInfo = "Move Error.";
@@ -378,7 +378,7 @@ namespace DriverLib.Engine
                             }
                         }
                         SetCurrentMoveAxisNames(new string[] { axisSet.ArmName }, isWithGripperMove);
-                        isOk = _axesComp.MoveAbs(axisSet.ArmName, ((IsReverseX ? (-1) : 1) * measurePoint[k].X + num2x), 100, true, 60);
+                        isOk = _axesComp.MoveAbs(axisSet.ArmName, ((IsReverseX ? (-1) : 1) * measurePoint[k].X + baseX), 100, true, 60);
                         if (!isOk)
                         {
                             result.AlarmInfo = "Move Error.";
@@ -389,8 +389,8 @@ namespace DriverLib.Engine
                             return result;
                         }
                         Thread.Sleep(hxDistaneMeasure.MeasureDelay);
-                        float num4 = 0f;
-                        isOk = _distaneMeasuresComp.GetDistance(name, ref num4, 5);
+                        float measuredDistance = 0f;
+                        isOk = _distaneMeasuresComp.GetDistance(name, ref measuredDistance, 5);
                         if (!isOk)
                         {
                             result.AlarmInfo = "Distance Measure Error.";
@@ -400,21 +400,21 @@ namespace DriverLib.Engine
                         {
                             return result;
                         }
-                        if (num4 > hxDistaneMeasure.PlateRange)
+                        if (measuredDistance > hxDistaneMeasure.PlateRange)
                         {
                             result.AlarmInfo = "Measure Result Out of Range.";
                             return result;
                         }
-                        globalCultureDistanceMap[param.TrayType][measurePoint[k]] = num4;
+                        globalCultureDistanceMap[param.TrayType][measurePoint[k]] = measuredDistance;
                     }
-                    float value = globalCultureDistanceMap[param.TrayType].Values.Average();
+                    float averageDistance = globalCultureDistanceMap[param.TrayType].Values.Average();
                     float min2 = globalCultureDistanceMap[param.TrayType].Values.Min();
                     float max2 = globalCultureDistanceMap[param.TrayType].Values.Max();
-                    float num8 = max2 - min2;
-                    Logger.SaveLog(string.Format("1Set:{0};Cwl:{1};minCwl:{2};maxCwl:{3};Dcwl:{4}", JsonConvert.SerializeObject(globalCultureDistanceMap[param.TrayType].Values), value, min2, max2, num8));
+                    float spread = max2 - min2;
+                    Logger.SaveLog(string.Format("1Set:{0};Cwl:{1};minCwl:{2};maxCwl:{3};Dcwl:{4}", JsonConvert.SerializeObject(globalCultureDistanceMap[param.TrayType].Values), averageDistance, min2, max2, spread));
                     result.Details = (from m in globalCultureDistanceMap[param.TrayType].Values
                                       select m.ToString()).ToList();
-                    if (num8 > hxDistaneMeasure.MaxVar)
+                    if (spread > hxDistaneMeasure.MaxVar)
                     {
                         result.AlarmInfo = "Measure Result Variance Out of Control.";
                         return result;
