@@ -102,10 +102,10 @@ namespace DriverLib.Engine
 
                 if (!CheckTipPosIsInRange(axisPos, tm, out tm)) return tm;
 
-                IEnumerable<string> str = param.TipIds.Select(id => tAxis.TipZAxes[id - 1]);
+                IEnumerable<string> tipZAxisNames = param.TipIds.Select(id => tAxis.TipZAxes[id - 1]);
                 // Tips are confirmed mounted before any motion and again after the tips are
                 // raised, so a tip lost during contact is reported.
-                bRes = _tipsComp.CheckTipMound(str, true, ref tipFinished, ref ngTipAxis);
+                bRes = _tipsComp.CheckTipMound(tipZAxisNames, true, ref tipFinished, ref ngTipAxis);
                 if (!bRes || !tipFinished)
                 {
                     tm.AlarmInfo = $"吸头{string.Join(",", ngTipAxis)}未安装到位！";
@@ -285,8 +285,8 @@ namespace DriverLib.Engine
                     return tm;
                 }
                 if (!CheckAndResponseInterruptSignal(tm, out tm)) return tm;
-                SetCurrentMoveTipNames(str, true);
-                bRes = _tipsComp.MoveAbsZ(str, param.PosZ, 100);
+                SetCurrentMoveTipNames(tipZAxisNames, true);
+                bRes = _tipsComp.MoveAbsZ(tipZAxisNames, param.PosZ, 100);
                 if (!bRes)
                 {
                     tm.AlarmInfo = WaitTipMotStopped();
@@ -324,8 +324,8 @@ namespace DriverLib.Engine
                     }
                     if (!CheckAndResponseInterruptSignal(tm, out tm)) return tm;
                 }
-                SetCurrentMoveTipNames(str, true);
-                bRes = _tipsComp.MoveAbsZ(str, Enumerable.Repeat(param.SafeZ, str.Count()).ToArray(), 100);
+                SetCurrentMoveTipNames(tipZAxisNames, true);
+                bRes = _tipsComp.MoveAbsZ(tipZAxisNames, Enumerable.Repeat(param.SafeZ, tipZAxisNames.Count()).ToArray(), 100);
                 if (!bRes)
                 {
                     tm.AlarmInfo = WaitMotStopped();
@@ -333,7 +333,7 @@ namespace DriverLib.Engine
                 }
                 if (!CheckAndResponseInterruptSignal(tm, out tm)) return tm;
 
-                bRes = _tipsComp.CheckTipMound(str, true, ref tipFinished, ref ngTipAxis);
+                bRes = _tipsComp.CheckTipMound(tipZAxisNames, true, ref tipFinished, ref ngTipAxis);
                 if (!bRes || !tipFinished)
                 {
                     tm.AlarmInfo = $"吸头{string.Join(",", ngTipAxis)}未安装到位！";

@@ -119,16 +119,16 @@ namespace DriverLib.Engine
                 startPoint.X = data.MoundXFirstX;
                 startPoint.Y = data.MoundXFirstY;
                 List<Point> points = GetMovePoint(mode, startPoint, data.CoatingAreaXIn, data.CoatingAreaYIn, data.CoatingAreaXOut, data.CoatingAreaXOut);
-                List<AxisPos> list = new List<AxisPos>();
+                List<AxisPos> axisPosInfo = new List<AxisPos>();
                 List<AxisPos> listTip = new List<AxisPos>();
-                list.Add(new AxisPos(armAxes.XAxisName, data.MoundXFirstX));
+                axisPosInfo.Add(new AxisPos(armAxes.XAxisName, data.MoundXFirstX));
                 listTip.Add(new AxisPos(armAxes.YAxisName, data.MoundXFirstY));
                 // The X extremes of the path and the tip positions at both ends are collected only
                 // when there are path points. An empty path checks only the start X and Y.
                 if (points != null && points.Count() > 0)
                 {
-                    list.Add(new AxisPos(armAxes.XAxisName, points.Max(p => p.X)));
-                    list.Add(new AxisPos(armAxes.XAxisName, points.Min(p => p.X)));
+                    axisPosInfo.Add(new AxisPos(armAxes.XAxisName, points.Max(p => p.X)));
+                    axisPosInfo.Add(new AxisPos(armAxes.XAxisName, points.Min(p => p.X)));
 
                     moundPoint = new Point3D(data.MoundXFirstX, points.Max(p => p.X), data.PipettingZs[0], 0);
                     var tipPos = _tipsComp.Point3D2TipPosXYZ(data.Plates[0], moundPoint, data.MoundSpreadDistance, false);
@@ -143,7 +143,7 @@ namespace DriverLib.Engine
 
                 // The out parameter reassigns result. On failure the alarm is already filled in
                 // and is returned as is.
-                if (!CheckAxisPosIsInRange(list, result, out result))
+                if (!CheckAxisPosIsInRange(axisPosInfo, result, out result))
                 {
                     return result;
                 }
@@ -552,15 +552,15 @@ namespace DriverLib.Engine
                         // A SlowSpeedOfZ of 0 means the default of 30.
                         int zSpeed1 = data.SlowSpeedOfZ == 0 ? 30 : data.SlowSpeedOfZ;
 
-                        foreach (Point point2 in points)
+                        foreach (Point pathPoint in points)
                         {
-                            p3D = new Point3D(point2.X, point2.Y, data.PipettingZs[0], 0);
+                            p3D = new Point3D(pathPoint.X, pathPoint.Y, data.PipettingZs[0], 0);
                             pos = _tipsComp.Point3D2TipPosXYZ(data.Plates[0], p3D, data.MoundSpreadDistance, false);
 
                             SetCurrentMoveAxisNames(new String[] { armAxes.XAxisName }, true);
                             // Each step sends the arm X to the point's X at the slow speed and
                             // then re-spreads the tips at the point's mapped Y.
-                            ret = _axesComp.MoveAbsZ(armAxes.XAxisName, point2.X, zSpeed1, true, 60);
+                            ret = _axesComp.MoveAbsZ(armAxes.XAxisName, pathPoint.X, zSpeed1, true, 60);
                             if (!ret)
                             {
                                 result.AlarmInfo = Convert.ToString(GetMovError());
