@@ -147,24 +147,24 @@ namespace DriverLib.Engine
                         result.AlarmInfo = LanguageInformation("DistanceMeasurementError");
                         return result;
                     }
-                    Point3D point1 = null;
-                    Point3D point2 = null;
+                    Point3D rangeStart = null;
+                    Point3D rangeEnd = null;
 
                     // CorrectionRange is parsed as comma-separated floats, and exactly 2 or 3
-                    // values are accepted. For example, "10,20" gives point1 (10,20) and point2
+                    // values are accepted. For example, "10,20" gives rangeStart (10,20) and rangeEnd
                     // (10+SizeX, 20+SizeY). A third value is parsed but not used.
                     float[] pos = param.CorrectionRange.Split(',').Select(t => float.Parse(t)).ToArray();
                     if (pos.Length == 2 || pos.Length == 3)
                     {
-                        point1 = new Point3D(pos[0], pos[1]);
-                        point2 = new Point3D(pos[0] + dm.SizeX, pos[1] + dm.SizeY);
+                        rangeStart = new Point3D(pos[0], pos[1]);
+                        rangeEnd = new Point3D(pos[0] + dm.SizeX, pos[1] + dm.SizeY);
                     }
                     else
                     { result.AlarmInfo = LanguageInformation("AXisNameError"); return result; }
                     // The offset is the coating position relative to the corner of a 128 x 85 area
-                    // centred on point1. X is mirrored when IsReverseX is set. For example, with
-                    // PosX=100, point1.X=80 and no reversal: 100-(80-64)=84.
-                    Point OffsetPoint = new Point() { X = (IsReverseX ? -1 : 1) * (param.PosX - (point1.X - (IsReverseX ? -1 : 1) * Width / 2)), Y = param.PosY - (point1.Y - Height / 2) };
+                    // centred on rangeStart. X is mirrored when IsReverseX is set. For example, with
+                    // PosX=100, rangeStart.X=80 and no reversal: 100-(80-64)=84.
+                    Point OffsetPoint = new Point() { X = (IsReverseX ? -1 : 1) * (param.PosX - (rangeStart.X - (IsReverseX ? -1 : 1) * Width / 2)), Y = param.PosY - (rangeStart.Y - Height / 2) };
 
                     // 找离Tip头距离最小的那一个距离中心点的坐标
                     double min = double.MaxValue;

@@ -155,10 +155,10 @@ namespace DriverLib.Engine
                     result.AlarmInfo = LanguagesHelper.FindString(Lang, nameof(LanguagesString.DriverLib_MachineT200_ytjbtfpv));//夹具上有载板，不允许取件。
                     return result;
                 }
-                float value1 = _axesComp.Axes.First(t => t.Name == xAxis.ChamberAxisY).CurrentPos;
+                float chamberYPos = _axesComp.Axes.First(t => t.Name == xAxis.ChamberAxisY).CurrentPos;
                 // The chamber Y axis is homed to 0 only when it sits on the positive side; a
                 // negative position is left as it is.
-                if (value1 > 0 && Math.Abs(value1) > 0.01)
+                if (chamberYPos > 0 && Math.Abs(chamberYPos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { xAxis.ChamberAxisY }, true);
                     // Moves wait for completion with a limit of 60, so the interrupt check after

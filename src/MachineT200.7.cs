@@ -70,14 +70,14 @@ namespace DriverLib.Engine
                     return result;
                 }
                 //检查坐标是否超限
-                List<AxisPos> list = new List<AxisPos> {
+                List<AxisPos> axisPosInfo = new List<AxisPos> {
                     new AxisPos(X(axisSetObj),param.AX),
                     new AxisPos(Y(axisSetObj),param.AY),
                     new AxisPos(Z(axisSetObj),param.AZ)
                 };
                 // The result passed in is replaced through the out parameter, so on failure it
                 // carries the alarm set by the range check.
-                if (!this.CheckAxisPosIsInRange(list, result, out result))
+                if (!this.CheckAxisPosIsInRange(axisPosInfo, result, out result))
                 {
                     return result;
                 }
@@ -372,10 +372,10 @@ namespace DriverLib.Engine
                 // The target is the current Z reading plus distance, and it is checked against the
                 // axis limits before any motion. Example: Z at 50.0 with distance -12.5 is checked
                 // as 37.5.
-                List<AxisPos> list = new List<AxisPos> {
+                List<AxisPos> axisPosInfo = new List<AxisPos> {
                     new AxisPos(Z(axisSetObj),armZAxis.ToptionalPosition()+distance)
                 };
-                if (!CheckAxisPosIsInRange(list, result, out result)) return result;
+                if (!CheckAxisPosIsInRange(axisPosInfo, result, out result)) return result;
                 if (this.IsControlEnableInPause)
                     mInterruptTask = Task.Factory.StartNew(() => { this.CheckInterrupt(cts); }, cts.Token);
                 SetCurrentMoveAxisNames(new string[] { Z(axisSetObj) });
@@ -459,10 +459,10 @@ namespace DriverLib.Engine
                 // The plunger (V) target is its current reading plus distance, and it must be
                 // inside the limits before the move starts. Example: V at 10 with distance 5 is
                 // checked as 15.
-                List<AxisPos> list = new List<AxisPos> {
+                List<AxisPos> axisPosInfo = new List<AxisPos> {
                     new AxisPos(V(axisSetObj),armSAxis.ToptionalPosition()+distance)
                 };
-                if (!CheckAxisPosIsInRange(list, result, out result)) return result;
+                if (!CheckAxisPosIsInRange(axisPosInfo, result, out result)) return result;
                 if (this.IsControlEnableInPause)
                     mInterruptTask = Task.Factory.StartNew(() => { this.CheckInterrupt(cts); }, cts.Token);
                 SetCurrentMoveAxisNames(new string[] { V(axisSetObj) });

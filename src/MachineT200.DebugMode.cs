@@ -202,7 +202,7 @@ namespace DriverLib.Engine
         {
             SetLanguage();
             HxResult result = new HxResult() { Information = this.RuningInfo, Result = ResultType.Fail };
-            bool flag = false;
+            bool homeOk = false;
             currentInterruptCammand = InterruptCammand.None;
             Logger.DebugFormat("[HomeZ] {0} 机械手Z轴开始复位...", armId);
             try
@@ -243,8 +243,8 @@ namespace DriverLib.Engine
                 if (gAxisId == 1)
                 {
                     _axesComp.EnableDrive(true);
-                    flag = _axesComp.HomeMove(new string[] { mcAxis.AxisZCtrlNm });
-                    if (!flag)
+                    homeOk = _axesComp.HomeMove(new string[] { mcAxis.AxisZCtrlNm });
+                    if (!homeOk)
                     {
                         result.AlarmInfo = Language.T("设备复位失败,请检查.");
                         result.Result = ResultType.Fail;
@@ -272,8 +272,8 @@ namespace DriverLib.Engine
                         return result;
                     }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
-                    flag = _axesComp.HomeMove(new string[] { mcAxis.TipCtrlNm });
-                    if (!flag)
+                    homeOk = _axesComp.HomeMove(new string[] { mcAxis.TipCtrlNm });
+                    if (!homeOk)
                     {
                         result.AlarmInfo = Language.T("设备复位失败,请检查.");
                         result.Result = ResultType.Fail;

@@ -168,13 +168,13 @@ namespace DriverLib.Engine.Machine.X9.CombinedFunction
                 // Only the first and last entries are read. The channels must be 1-based and in
                 // ascending order. If the last is below the first, the loop does not run and the
                 // result is 0.
-                int num = channelId[channelId.Length - 1] - channelId[0];
+                int channelSpan = channelId[channelId.Length - 1] - channelId[0];
                 channelDistance = 0f;
 
-                int iw = channelId[0];
+                int firstChannel = channelId[0];
                 // Gap k-1 is the distance from channel k to channel k+1. Channels [2,5] sum
                 // gaps[1] + gaps[2] + gaps[3]. The gap array needs at least last-1 entries.
-                for (int j = iw; j < channelId[0] + num; j++)
+                for (int j = firstChannel; j < channelId[0] + channelSpan; j++)
                 {
                     channelDistance += yChannelUnequalGapVal[j - 1];
                 }
