@@ -26,7 +26,7 @@ namespace DriverLib.Engine
         {
             HxResult result;
             CancellationTokenSource cstscAction;
-            Task t1 = null;
+            Task eStopTask = null;
             bool tmpResult;
 
             SetLanguage();
@@ -95,7 +95,7 @@ namespace DriverLib.Engine
                 {
                     // The watcher starts before the channel check below. On an empty channel list
                     // it has already started, and the finally block cancels it.
-                    t1 = Task.Factory.StartNew(() => CheckEStopActionTask(cstscAction), cstscAction.Token);
+                    eStopTask = Task.Factory.StartNew(() => CheckEStopActionTask(cstscAction), cstscAction.Token);
                 }
 
                 if (channelId == null || channelId.Length == 0)
@@ -142,9 +142,9 @@ namespace DriverLib.Engine
                 CancelTask(cstscAction);
                 try
                 {
-                    if (t1 != null)
+                    if (eStopTask != null)
                     {
-                        t1.Wait();
+                        eStopTask.Wait();
                     }
                 }
                 catch (Exception)
@@ -164,7 +164,7 @@ namespace DriverLib.Engine
         {
             HxResult result;
             CancellationTokenSource cstscAction;
-            Task t1 = null;
+            Task eStopTask = null;
             bool tmpResult;
 
             SetLanguage();
@@ -232,7 +232,7 @@ namespace DriverLib.Engine
                 // rejected target therefore never starts it.
                 if (IsControlEnableInPause)
                 {
-                    t1 = Task.Factory.StartNew(() => CheckEStopActionTask(cstscAction), cstscAction.Token);
+                    eStopTask = Task.Factory.StartNew(() => CheckEStopActionTask(cstscAction), cstscAction.Token);
                 }
  
 
@@ -262,9 +262,9 @@ namespace DriverLib.Engine
                 CancelTask(cstscAction);
                 try
                 {
-                    if (t1 != null)
+                    if (eStopTask != null)
                     {
-                        t1.Wait();
+                        eStopTask.Wait();
                     }
                 }
                 catch (Exception)
@@ -282,7 +282,7 @@ namespace DriverLib.Engine
         {
             HxResult result;
             CancellationTokenSource cstscAction;
-            Task t1 = null;
+            Task eStopTask = null;
             bool tmpResult;
 
             SetLanguage();
@@ -365,7 +365,7 @@ namespace DriverLib.Engine
 
                 if (IsControlEnableInPause)
                 {
-                    t1 = Task.Factory.StartNew(() => CheckEStopActionTask(cstscAction), cstscAction.Token);
+                    eStopTask = Task.Factory.StartNew(() => CheckEStopActionTask(cstscAction), cstscAction.Token);
                 }
 
                 // Select is deferred, so names is re-enumerated by each consumer. It always
@@ -398,9 +398,9 @@ namespace DriverLib.Engine
                 CancelTask(cstscAction);
                 try
                 {
-                    if (t1 != null)
+                    if (eStopTask != null)
                     {
-                        t1.Wait();
+                        eStopTask.Wait();
                     }
                 }
                 catch (Exception)
@@ -420,7 +420,7 @@ namespace DriverLib.Engine
             HxResult result;
             AlarmCodeType[] failureCodes = null;
             CancellationTokenSource cstscAction;
-            Task t1 = null;
+            Task eStopTask = null;
             bool tmpResult;
 
             SetLanguage();
@@ -506,7 +506,7 @@ namespace DriverLib.Engine
 
                 if (IsControlEnableInPause)
                 {
-                    t1 = Task.Factory.StartNew(() => CheckEStopActionTask(cstscAction), cstscAction.Token);
+                    eStopTask = Task.Factory.StartNew(() => CheckEStopActionTask(cstscAction), cstscAction.Token);
                 }
 
                 // Tip names come from the channel's position in TipsAll, not from axisSet as in
@@ -551,9 +551,9 @@ namespace DriverLib.Engine
                 CancelTask(cstscAction);
                 try
                 {
-                    if (t1 != null)
+                    if (eStopTask != null)
                     {
-                        t1.Wait();
+                        eStopTask.Wait();
                     }
                 }
                 catch (Exception)

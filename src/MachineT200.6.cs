@@ -124,10 +124,10 @@ namespace DriverLib.Engine
                 // no longer caught here.
                 task = Task.Factory.StartNew(new Action(() =>
                 {
-                    DateTime dt3 = DateTime.Now;
+                    DateTime waitStart = DateTime.Now;
                     while (!cts.IsCancellationRequested)//检测夹爪轴移动时是否有报警
                     {
-                        if ((DateTime.Now - dt3).TotalSeconds > _timeOut)
+                        if ((DateTime.Now - waitStart).TotalSeconds > _timeOut)
                         {
                             break;
                         }

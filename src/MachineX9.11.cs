@@ -21,7 +21,7 @@ namespace DriverLib.Engine
             HxResult result = new HxResult() { Information = Properties.Resources.InfoPlace, Result = ResultType.Fail };
             bool stepOk = false;
             bool nExist = false;
-            Task t2 = null;
+            Task eStopTask = null;
 
             CancellationTokenSource cts = new CancellationTokenSource();
 
@@ -113,7 +113,7 @@ namespace DriverLib.Engine
                 #region 运动之前的安全检查：急停
 
                 //开启急停监控任务（异步编程）
-                t2 = Task.Factory.StartNew(() => EStopMonitor(cts.Token), cts.Token);
+                eStopTask = Task.Factory.StartNew(() => EStopMonitor(cts.Token), cts.Token);
 
                 #endregion
 
@@ -966,9 +966,9 @@ namespace DriverLib.Engine
                 cts.Cancel();
                 try
                 {
-                    // t2 stays null when the method returns before the monitor is started, which
+                    // eStopTask stays null when the method returns before the monitor is started, which
                     // happens on every pre-check failure, so the wait is skipped in that case.
-                    Task tt = t2;
+                    Task tt = eStopTask;
                     if (tt != null)
                     {
                         tt.Wait();

@@ -194,12 +194,12 @@ namespace DriverLib.Engine
                     }
                 }
 
-                HXAxis hXAxis = _grippersComp.Axes.First(a => a.Name == armAxes.GripperAxisName);
-                double hXAxis_tmp1 = hXAxis.ArmZPos;
-                double hXAxis_tmp2 = _axesComp.Axes.First(a => a.Name == armAxes.ZAxisName).ArmZPos;
+                HXAxis gripperAxis = _grippersComp.Axes.First(a => a.Name == armAxes.GripperAxisName);
+                double gripperZPos = gripperAxis.ArmZPos;
+                double armZPos = _axesComp.Axes.First(a => a.Name == armAxes.ZAxisName).ArmZPos;
                 // The arm Z axis is homed to 0 only when it sits above 0 by more than 0.01. A zero
                 // or negative position is left alone.
-                if (hXAxis_tmp2 > 0 && Math.Abs(hXAxis_tmp2) > 0.01)
+                if (armZPos > 0 && Math.Abs(armZPos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new String[] { armAxes.ZAxisName }, true);
                     ret = _axesComp.MoveAbsZ(armAxes.ZAxisName, 0.0f, 100, true, 60);
@@ -264,7 +264,7 @@ namespace DriverLib.Engine
                     }
                     // The gripper width uses the position read before any of the moves above. A
                     // 0.1 tolerance avoids a needless move.
-                    if (Math.Abs(hXAxis_tmp1 - currGripper.Width) > 0.1)
+                    if (Math.Abs(gripperZPos - currGripper.Width) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new String[] { armAxes.GripperAxisName }, true);
                         ret = _grippersComp.MoveAbs(armAxes.GripperName, currGripper.Width, 100, 0, 60);
