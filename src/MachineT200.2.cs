@@ -258,9 +258,9 @@ namespace DriverLib.Engine
                         // mode must be switched off again on every exit path, including a failed
                         // queue step.
                         Adsorption = _axesComp.SetMerge(Moveaxisnname, true);
-                        Adsorption &= _axesComp.ContourInterpolationPrepareStep(GetTipAxisNames(axis)[0], 2, (int)v1y, 15f, 45, .5f, .5f);
+                        Adsorption &= _axesComp.ContourInterpolationPrepareStep(GetTipAxisNames(axis)[0], 2, v1y, 15f, 45, .5f, .5f);
                         foreach (var item in Moveaxisnname)
-                            Adsorption &= _axesComp.SetMove(item, (int)v1y);
+                            Adsorption &= _axesComp.SetMove(item, v1y);
                         foreach (var item in points)
                         {
                             Adsorption = _axesComp.ContourInterpolationMove(GetTipAxisNames(axis)[0], GetTipAxisNames(axis)[1], item.X, item.Y);
@@ -286,7 +286,7 @@ namespace DriverLib.Engine
                     {
                         foreach (var item in points)
                         {
-                            Adsorption = _axesComp.MoveAbsoulte(GetTipAxisNames(axis)[0], GetTipAxisNames(axis)[1], item.X, item.Y, (int)v1y, true);
+                            Adsorption = _axesComp.MoveAbsoulte(GetTipAxisNames(axis)[0], GetTipAxisNames(axis)[1], item.X, item.Y, v1y, true);
                             if (!Adsorption) { result.AlarmInfo = LanguageInformation("MoveError"); return result; }
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         }

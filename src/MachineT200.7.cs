@@ -368,7 +368,7 @@ namespace DriverLib.Engine
                     result.AlarmInfo = Const_ArmAxisNotFound;
                     return result;
                 }
-                HXAxis armZAxis = (HXAxis)this._axesComp.Axes.ByName(Z(axisSetObj));
+                HXAxis armZAxis = this._axesComp.Axes.ByName(Z(axisSetObj));
                 // The target is the current Z reading plus distance, and it is checked against the
                 // axis limits before any motion. Example: Z at 50.0 with distance -12.5 is checked
                 // as 37.5.
@@ -455,7 +455,7 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                HXAxis armSAxis = (HXAxis)this._axesComp.Axes.ByName(V(axisSetObj));
+                HXAxis armSAxis = this._axesComp.Axes.ByName(V(axisSetObj));
                 // The plunger (V) target is its current reading plus distance, and it must be
                 // inside the limits before the move starts. Example: V at 10 with distance 5 is
                 // checked as 15.

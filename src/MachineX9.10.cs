@@ -269,7 +269,7 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.GripAxis }, true);
 
-                        isOper = _grippersComp.MoveAbsToWantedPosition(gripperAxisSet.Name, needPutTipPos, (int)param.moveVelocity, 100f, 60);
+                        isOper = _grippersComp.MoveAbsToWantedPosition(gripperAxisSet.Name, needPutTipPos, param.moveVelocity, 100f, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("GrippierPosAbnormal");
@@ -286,7 +286,7 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNames(new string[] { gripperAxisSet.XAxis }, true);
 
-                        isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.objectHeight, (int)param.moveVelocity, true, 60);
+                        isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.objectHeight, param.moveVelocity, true, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("TransXAxisError");
@@ -326,7 +326,7 @@ namespace DriverLib.Engine
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.BreakAxis }, true);
 
-                            isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, taskAxis.SeparatePosition, (int)param.moveVelocity, 0f, 60);
+                            isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, taskAxis.SeparatePosition, param.moveVelocity, 0f, 60);
                             if (!isOper)
                             {
                                 result.AlarmInfo = GetLanguageInfo("GrippierPosMoveAbnormal");
@@ -357,7 +357,7 @@ namespace DriverLib.Engine
                     if (param.zOffset != 0 || param.yOffset != 0)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripperAxisSet.ZAxis, gripperAxisSet.YAxis }, true);
-                        isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos + param.zOffset, param.axisYpos + param.yOffset, (int)param.moveVelocity, true);
+                        isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos + param.zOffset, param.axisYpos + param.yOffset, param.moveVelocity, true);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("YZGroupTransing");
@@ -369,7 +369,7 @@ namespace DriverLib.Engine
                     else
                     {
                         SetCurrentMoveAxisNames(new string[] { gripperAxisSet.YAxis }, true);
-                        isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.YAxis, param.axisYpos, (int)param.moveVelocity, true, 60);
+                        isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.YAxis, param.axisYpos, param.moveVelocity, true, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("TransXAxisError");
@@ -384,7 +384,7 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.BreakAxis }, true);
 
-                        isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance + param.gripOffset, (int)param.moveVelocity, 0f, 60);
+                        isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance + param.gripOffset, param.moveVelocity, 0f, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("GrippierFollow");
@@ -398,7 +398,7 @@ namespace DriverLib.Engine
                     if (param.xOffset != 0)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripperAxisSet.XAxis }, true);
-                        isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.gripHeight + param.xOffset, (int)param.moveVelocity, true, 60);
+                        isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.gripHeight + param.xOffset, param.moveVelocity, true, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("TransXAxisError");
@@ -411,7 +411,7 @@ namespace DriverLib.Engine
                     // targets. The grip step that follows relies on that.
                     SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.BreakAxis }, true);
 
-                    isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance, (int)param.moveVelocity, 0f, 60);
+                    isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance, param.moveVelocity, 0f, 60);
                     if (!isOper)
                     {
                         result.AlarmInfo = GetLanguageInfo("GrippierFollow");
@@ -421,7 +421,7 @@ namespace DriverLib.Engine
                         return result;
 
                     SetCurrentMoveAxisNames(new string[] { gripperAxisSet.ZAxis, gripperAxisSet.YAxis }, true);
-                    isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos, param.axisYpos, (int)param.moveVelocity, true);
+                    isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos, param.axisYpos, param.moveVelocity, true);
                     if (!isOper)
                     {
                         result.AlarmInfo = GetLanguageInfo("YZGroupTransing");
@@ -445,7 +445,7 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.GripAxis }, true);
 
-                        isOper = _grippersComp.MoveAbsToWantedPosition(gripperAxisSet.Name, needPutTipPos, (int)param.moveVelocity, 100f, 60);
+                        isOper = _grippersComp.MoveAbsToWantedPosition(gripperAxisSet.Name, needPutTipPos, param.moveVelocity, 100f, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("GrippierPosAbnormal");
@@ -460,7 +460,7 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNames(new string[] { gripperAxisSet.XAxis }, true);
 
-                        isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.objectHeight, (int)param.moveVelocity, true, 60);
+                        isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.objectHeight, param.moveVelocity, true, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("TransXAxisError");
@@ -510,7 +510,7 @@ namespace DriverLib.Engine
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.BreakAxis }, true);
 
-                            isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, taskAxis.SeparatePosition, (int)param.moveVelocity, 0f, 60);
+                            isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, taskAxis.SeparatePosition, param.moveVelocity, 0f, 60);
                             if (!isOper)
                             {
                                 result.AlarmInfo = GetLanguageInfo("GrippierFollow");
@@ -535,7 +535,7 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.BreakAxis }, true);
 
-                        isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance + param.gripOffset, (int)param.moveVelocity, 0f, 60);
+                        isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance + param.gripOffset, param.moveVelocity, 0f, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("GrippierFollow");
@@ -547,7 +547,7 @@ namespace DriverLib.Engine
                     if (param.zOffset != 0 || param.yOffset != 0)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripperAxisSet.ZAxis, gripperAxisSet.YAxis }, true);
-                        isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos + param.zOffset, param.axisYpos + param.yOffset, (int)param.moveVelocity, true);
+                        isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos + param.zOffset, param.axisYpos + param.yOffset, param.moveVelocity, true);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("YZGroupTransing");
@@ -559,7 +559,7 @@ namespace DriverLib.Engine
                     if (param.xOffset != 0)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripperAxisSet.XAxis }, true);
-                        isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.gripHeight + param.xOffset, (int)param.moveVelocity, true, 60);
+                        isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.gripHeight + param.xOffset, param.moveVelocity, true, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("TransXAxisError");
@@ -571,7 +571,7 @@ namespace DriverLib.Engine
 
                     SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.BreakAxis }, true);
 
-                    isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance, (int)param.moveVelocity, 0f, 60);
+                    isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance, param.moveVelocity, 0f, 60);
                     if (!isOper)
                     {
                         result.AlarmInfo = GetLanguageInfo("GrippierFollow");
@@ -581,7 +581,7 @@ namespace DriverLib.Engine
                         return result;
 
                     SetCurrentMoveAxisNames(new string[] { gripperAxisSet.ZAxis, gripperAxisSet.YAxis }, true);
-                    isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos, param.axisYpos, (int)param.moveVelocity, true);
+                    isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos, param.axisYpos, param.moveVelocity, true);
                     if (!isOper)
                     {
                         result.AlarmInfo = GetLanguageInfo("YZGroupTransing");
@@ -609,7 +609,7 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.GripAxis }, true);
 
-                        isOper = _grippersComp.MoveAbsToWantedPosition(gripperAxisSet.Name, needPutTipPos, (int)param.moveVelocity, 100f, 60);
+                        isOper = _grippersComp.MoveAbsToWantedPosition(gripperAxisSet.Name, needPutTipPos, param.moveVelocity, 100f, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("GrippierPosAbnormal");
@@ -624,7 +624,7 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNames(new string[] { gripperAxisSet.XAxis }, true);
 
-                        isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.objectHeight, (int)param.moveVelocity, true, 60);
+                        isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.objectHeight, param.moveVelocity, true, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("TransXAxisError");
@@ -648,7 +648,7 @@ namespace DriverLib.Engine
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.BreakAxis }, true);
 
-                            isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, taskAxis.SeparatePosition, (int)param.moveVelocity, 0f, 60);
+                            isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, taskAxis.SeparatePosition, param.moveVelocity, 0f, 60);
                             if (!isOper)
                             {
                                 result.AlarmInfo = GetLanguageInfo("GrippierFollow");
@@ -698,7 +698,7 @@ namespace DriverLib.Engine
 
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.BreakAxis }, true);
 
-                        isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, taskAxis.SeparatePosition, (int)param.moveVelocity, 0f, 60);
+                        isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, taskAxis.SeparatePosition, param.moveVelocity, 0f, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("GrippierFollow");
@@ -726,7 +726,7 @@ namespace DriverLib.Engine
                         if (param.zOffset != 0 || param.yOffset != 0)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripperAxisSet.ZAxis, gripperAxisSet.YAxis }, true);
-                            isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos + param.zOffset, param.axisYpos + param.yOffset, (int)param.moveVelocity, true);
+                            isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos + param.zOffset, param.axisYpos + param.yOffset, param.moveVelocity, true);
                             if (!isOper)
                             {
                                 result.AlarmInfo = GetLanguageInfo("YZGroupTransing");
@@ -739,7 +739,7 @@ namespace DriverLib.Engine
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.BreakAxis }, true);
 
-                            isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance + param.gripOffset, (int)param.moveVelocity, 0f, 60);
+                            isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance + param.gripOffset, param.moveVelocity, 0f, 60);
                             if (!isOper)
                             {
                                 result.AlarmInfo = GetLanguageInfo("GrippierFollow");
@@ -751,7 +751,7 @@ namespace DriverLib.Engine
                         if (param.xOffset != 0)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripperAxisSet.XAxis }, true);
-                            isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.gripHeight + param.xOffset, (int)param.moveVelocity, true, 60);
+                            isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.gripHeight + param.xOffset, param.moveVelocity, true, 60);
                             if (!isOper)
                             {
                                 result.AlarmInfo = GetLanguageInfo("TransXAxisError");
@@ -761,7 +761,7 @@ namespace DriverLib.Engine
                                 return result;
                         }
                         SetCurrentMoveAxisNames(new string[] { gripperAxisSet.ZAxis, gripperAxisSet.YAxis }, true);
-                        isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos, param.axisYpos, (int)param.moveVelocity, true);
+                        isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos, param.axisYpos, param.moveVelocity, true);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("YZGroupTransing");
@@ -774,7 +774,7 @@ namespace DriverLib.Engine
                         // the final YZ move, which is the reverse of the other branches.
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.BreakAxis }, true);
 
-                        isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance, (int)param.moveVelocity, 0f, 60);
+                        isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance, param.moveVelocity, 0f, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("GrippierFollow");
@@ -789,7 +789,7 @@ namespace DriverLib.Engine
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.BreakAxis }, true);
 
-                            isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance + param.gripOffset, (int)param.moveVelocity, 0f, 60);
+                            isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance + param.gripOffset, param.moveVelocity, 0f, 60);
                             if (!isOper)
                             {
                                 result.AlarmInfo = GetLanguageInfo("GrippierFollow");
@@ -801,7 +801,7 @@ namespace DriverLib.Engine
                         if (param.zOffset != 0 || param.yOffset != 0)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripperAxisSet.ZAxis, gripperAxisSet.YAxis }, true);
-                            isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos + param.zOffset, param.axisYpos + param.yOffset, (int)param.moveVelocity, true);
+                            isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos + param.zOffset, param.axisYpos + param.yOffset, param.moveVelocity, true);
                             if (!isOper)
                             {
                                 result.AlarmInfo = GetLanguageInfo("YZGroupTransing");
@@ -813,7 +813,7 @@ namespace DriverLib.Engine
                         if (param.xOffset != 0)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripperAxisSet.XAxis }, true);
-                            isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.gripHeight + param.xOffset, (int)param.moveVelocity, true, 60);
+                            isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.gripHeight + param.xOffset, param.moveVelocity, true, 60);
                             if (!isOper)
                             {
                                 result.AlarmInfo = GetLanguageInfo("TransXAxisError");
@@ -825,7 +825,7 @@ namespace DriverLib.Engine
 
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.BreakAxis }, true);
 
-                        isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance, (int)param.moveVelocity, 0f, 60);
+                        isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance, param.moveVelocity, 0f, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("GrippierFollow");
@@ -835,7 +835,7 @@ namespace DriverLib.Engine
                             return result;
 
                         SetCurrentMoveAxisNames(new string[] { gripperAxisSet.ZAxis, gripperAxisSet.YAxis }, true);
-                        isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos, param.axisYpos, (int)param.moveVelocity, true);
+                        isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos, param.axisYpos, param.moveVelocity, true);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("YZGroupTransing");
@@ -856,7 +856,7 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.GripAxis }, true);
 
-                        isOper = _grippersComp.MoveAbsToWantedPosition(gripperAxisSet.Name, needPutTipPos, (int)param.moveVelocity, 100f, 60);
+                        isOper = _grippersComp.MoveAbsToWantedPosition(gripperAxisSet.Name, needPutTipPos, param.moveVelocity, 100f, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("GrippierPosAbnormal");
@@ -871,7 +871,7 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNames(new string[] { gripperAxisSet.XAxis }, true);
 
-                        isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.objectHeight, (int)param.moveVelocity, true, 60);
+                        isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.objectHeight, param.moveVelocity, true, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("TransXAxisError");
@@ -907,7 +907,7 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.BreakAxis }, true);
 
-                        isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance + param.gripOffset, (int)param.moveVelocity, 0f, 60);
+                        isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance + param.gripOffset, param.moveVelocity, 0f, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("GrippierFollow");
@@ -919,7 +919,7 @@ namespace DriverLib.Engine
                     if (param.zOffset != 0 || param.yOffset != 0)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripperAxisSet.ZAxis, gripperAxisSet.YAxis }, true);
-                        isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos + param.zOffset, param.axisYpos + param.yOffset, (int)param.moveVelocity, true);
+                        isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos + param.zOffset, param.axisYpos + param.yOffset, param.moveVelocity, true);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("YZGroupTransing");
@@ -931,7 +931,7 @@ namespace DriverLib.Engine
                     if (param.xOffset != 0)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripperAxisSet.XAxis }, true);
-                        isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.gripHeight + param.xOffset, (int)param.moveVelocity, true, 60);
+                        isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.gripHeight + param.xOffset, param.moveVelocity, true, 60);
                         if (!isOper)
                         {
                             result.AlarmInfo = GetLanguageInfo("TransXAxisError");
@@ -943,7 +943,7 @@ namespace DriverLib.Engine
 
                     SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.BreakAxis }, true);
 
-                    isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance, (int)param.moveVelocity, 0f, 60);
+                    isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance, param.moveVelocity, 0f, 60);
                     if (!isOper)
                     {
                         result.AlarmInfo = GetLanguageInfo("GrippierFollow");
@@ -953,7 +953,7 @@ namespace DriverLib.Engine
                         return result;
 
                     SetCurrentMoveAxisNames(new string[] { gripperAxisSet.ZAxis, gripperAxisSet.YAxis }, true);
-                    isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos, param.axisYpos, (int)param.moveVelocity, true);
+                    isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos, param.axisYpos, param.moveVelocity, true);
                     if (!isOper)
                     {
                         result.AlarmInfo = GetLanguageInfo("YZGroupTransing");
@@ -970,7 +970,7 @@ namespace DriverLib.Engine
                 // to feedD with param.force, apply the offsets, lift to objectHeight, and confirm.
                 SetCurrentMoveAxisNames(new string[] { gripperAxisSet.XAxis }, true);
 
-                isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.gripHeight, (int)param.moveVelocity, true, 60);
+                isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.gripHeight, param.moveVelocity, true, 60);
                 if (!isOper)
                 {
                     result.AlarmInfo = GetLanguageInfo("TransXAxisError");
@@ -982,7 +982,7 @@ namespace DriverLib.Engine
 
                 // This is the only move that passes param.force. All open moves pass 100 and all
                 // break moves pass 0.
-                isOper = _grippersComp.MoveAbsToWantedPosition(gripperAxisSet.Name, feedD, (int)param.moveVelocity, param.force, 60);
+                isOper = _grippersComp.MoveAbsToWantedPosition(gripperAxisSet.Name, feedD, param.moveVelocity, param.force, 60);
                 if (!isOper)
                 {
                     result.AlarmInfo = GetLanguageInfo("GrippierActionAbnormal");
@@ -1010,7 +1010,7 @@ namespace DriverLib.Engine
                 if (param.zOffset != 0 || param.yOffset != 0)
                 {
                     SetCurrentMoveAxisNames(new string[] { gripperAxisSet.ZAxis, gripperAxisSet.YAxis }, true);
-                    isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos + param.zOffset, param.axisYpos + param.yOffset, (int)param.moveVelocity, true);
+                    isOper = _axesComp.MoveAbsToTarget(gripperAxisSet.ZAxis, gripperAxisSet.YAxis, param.axisZpos + param.zOffset, param.axisYpos + param.yOffset, param.moveVelocity, true);
                     if (!isOper)
                     {
                         result.AlarmInfo = GetLanguageInfo("YZGroupTransing");
@@ -1024,7 +1024,7 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveAxisNamesOfGripper(new string[] { gripperAxisSet.BreakAxis }, true);
 
-                    isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance + param.gripOffset, (int)param.moveVelocity, 0f, 60);
+                    isOper = _grippersComp.MoveBreakAbsToWantedPosition(gripperAxisSet.Name, param.breakDistance + param.gripOffset, param.moveVelocity, 0f, 60);
                     if (!isOper)
                     {
                         result.AlarmInfo = GetLanguageInfo("GrippierFollow");
@@ -1058,7 +1058,7 @@ namespace DriverLib.Engine
 
                 SetCurrentMoveAxisNames(new string[] { gripperAxisSet.XAxis }, true);
                 // The X axis returns to objectHeight at full speed.
-                isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.objectHeight, (int)param.moveVelocity, true, 60);
+                isOper = _axesComp.MoveAbsToWantedPosition(gripperAxisSet.XAxis, param.objectHeight, param.moveVelocity, true, 60);
                 if (!isOper)
                 {
                     result.AlarmInfo = GetLanguageInfo("TransXAxisError");
