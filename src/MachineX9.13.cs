@@ -66,7 +66,7 @@ namespace DriverLib.Engine
 				// FindIndex returns -1 for an unknown ArmId, which becomes 0 here; otherwise the
 				// index is 1-based, e.g. the second entry in ArmIds gives 2.
 				int armNoIndex = ArmIds.FindIndex(n => n == param.ArmId) + 1;
-				AxisSet axisSc = (AxisSet)_axesComp.GetSC(armNoIndex);
+				AxisSet axisSc = _axesComp.GetSC(armNoIndex);
 
 				// 参数NULL 或 轴驱动NULL 报错返回
 				if (axisSc == null || armNoIndex > ArmNum)

@@ -49,12 +49,12 @@ namespace DriverLib.Engine
             {
                 // Throws if the lattice name has no map entry, or if the point is already present,
                 // because Add rejects duplicate keys.
-                machine.globalCultureDistanceMap[(string)ultrasonicParam.latticeName].Add(e, 0.0f);
+                machine.globalCultureDistanceMap[ultrasonicParam.latticeName].Add(e, 0.0f);
             }
 
             internal void AddPointToLatticeAgain(Point e)
             {
-                machine.globalCultureDistanceMap[(string)ultrasonicParam.latticeName].Add(e, 0.0f);
+                machine.globalCultureDistanceMap[ultrasonicParam.latticeName].Add(e, 0.0f);
             }
         }
 

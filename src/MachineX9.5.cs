@@ -348,7 +348,7 @@ namespace DriverLib.Engine {
                     if (!CheckAndResponseInterruptSignal(res, out res)) return res;
                 }
                 //检查夹爪是否抓住板
-                var gripper = (HXGripper)this._grippersComp.GetComponent(arm.GripperName);
+                var gripper = this._grippersComp.GetComponent(arm.GripperName);
                 var grippperZAxis = this._grippersComp.Axes.First(axis => axis.HxAxisName == arm.GripperZAxisName);
                 // For gripper type 3 the height comparison runs in the opposite direction from the
                 // other types.

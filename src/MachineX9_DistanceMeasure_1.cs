@@ -142,7 +142,7 @@ namespace DriverLib.Engine
                     }
                 }
                 float gripperXPos = _axesComp.Axes.First((HXAxis a) => a.ID == axisSet.Grippers[2]).CurrentPos;
-                HXGripper hXGripper = (HXGripper)_grippersComp.GetComponent(axisSet.Grippers[3]);
+                HXGripper hXGripper = _grippersComp.GetComponent(axisSet.Grippers[3]);
                 // Gripper clearance is needed only when the target X lies beyond the gripper's
                 // closing reach.
                 if (param.PosX > hXGripper.MaxGripperCloseDistance)
