@@ -364,18 +364,18 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
 
-                    HXAxis zAxis2 = (HXAxis)_axesComp.GetAxisReal(axisDrive.AllUseAxis[0]);
-                    HXAxis yAxis2 = (HXAxis)_axesComp.GetAxisReal(axisDrive.AllUseAxis[1]);
+                    HXAxis driveZAxis = (HXAxis)_axesComp.GetAxisReal(axisDrive.AllUseAxis[0]);
+                    HXAxis driveYAxis = (HXAxis)_axesComp.GetAxisReal(axisDrive.AllUseAxis[1]);
 
-                    bool checkZAxis = (float)zAxis2 - gripper.ReferenceHeight1 > 0.01f;
-                    bool checkYAxis = (float)yAxis2 - gripper.ReferenceDis1 > 0.01f;
+                    bool checkZAxis = (float)driveZAxis - gripper.ReferenceHeight1 > 0.01f;
+                    bool checkYAxis = (float)driveYAxis - gripper.ReferenceDis1 > 0.01f;
                     if (checkZAxis || checkYAxis)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
 
                         stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
-                            (checkZAxis ? gripper.ReferenceHeight1 : (float)zAxis2),
-                            (checkYAxis ? gripper.ReferenceDis1 : (float)yAxis2), 100, true);
+                            (checkZAxis ? gripper.ReferenceHeight1 : (float)driveZAxis),
+                            (checkYAxis ? gripper.ReferenceDis1 : (float)driveYAxis), 100, true);
                         if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
@@ -539,18 +539,18 @@ namespace DriverLib.Engine
 
                     if (tipUp)
                     {
-                        HXAxis zAxis2 = (HXAxis)_axesComp.GetAxisReal(axisDrive.AllUseAxis[0]);
-                        HXAxis yAxis2 = (HXAxis)_axesComp.GetAxisReal(axisDrive.AllUseAxis[1]);
-                        bool checkZAxis = (float)zAxis2 - gripper.ReferenceHeight1 > 0.01f;
-                        bool checkYAxis = (float)yAxis2 - gripper.ReferenceDis1 > 0.01f;
+                        HXAxis driveZAxis = (HXAxis)_axesComp.GetAxisReal(axisDrive.AllUseAxis[0]);
+                        HXAxis driveYAxis = (HXAxis)_axesComp.GetAxisReal(axisDrive.AllUseAxis[1]);
+                        bool checkZAxis = (float)driveZAxis - gripper.ReferenceHeight1 > 0.01f;
+                        bool checkYAxis = (float)driveYAxis - gripper.ReferenceDis1 > 0.01f;
 
                         if (checkZAxis || checkYAxis)
                         {
                             this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
 
                             stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
-                                checkZAxis ? gripper.ReferenceHeight1 : (float)zAxis2,
-                                checkYAxis ? gripper.ReferenceDis1 : (float)yAxis2, 100, true);
+                                checkZAxis ? gripper.ReferenceHeight1 : (float)driveZAxis,
+                                checkYAxis ? gripper.ReferenceDis1 : (float)driveYAxis, 100, true);
                             if (!stepOk)
                             {
                                 result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
@@ -740,18 +740,18 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
 
-                    HXAxis zAxis2 = (HXAxis)_axesComp.GetAxisReal(axisDrive.AllUseAxis[0]);
-                    HXAxis yAxis2 = (HXAxis)_axesComp.GetAxisReal(axisDrive.AllUseAxis[1]);
-                    bool checkZAxis = (float)zAxis2 - gripper.ReferenceHeight1 > 0.01f;
-                    bool checkYAxis = (float)yAxis2 - gripper.ReferenceDis1 > 0.01f;
+                    HXAxis driveZAxis = (HXAxis)_axesComp.GetAxisReal(axisDrive.AllUseAxis[0]);
+                    HXAxis driveYAxis = (HXAxis)_axesComp.GetAxisReal(axisDrive.AllUseAxis[1]);
+                    bool checkZAxis = (float)driveZAxis - gripper.ReferenceHeight1 > 0.01f;
+                    bool checkYAxis = (float)driveYAxis - gripper.ReferenceDis1 > 0.01f;
 
                     if (checkZAxis || checkYAxis)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1] });
 
                         stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[0], axisDrive.AllUseAxis[1],
-                            (checkZAxis ? gripper.ReferenceHeight1 : (float)zAxis2),
-                            (checkYAxis ? gripper.ReferenceDis1 : (float)yAxis2), 100, true);
+                            (checkZAxis ? gripper.ReferenceHeight1 : (float)driveZAxis),
+                            (checkYAxis ? gripper.ReferenceDis1 : (float)driveYAxis), 100, true);
                         if (!stepOk)
                         {
                             result.AlarmInfo = Properties.Resources.MachineX7_NG_MOVE;
