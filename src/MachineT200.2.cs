@@ -173,7 +173,7 @@ namespace DriverLib.Engine
                     // measured heights. The point nearest to the offset wins. On an exact tie, the
                     // earlier point is kept because the comparison is strict.
                     Point[] ps = globalCultureDistanceMap[param.TipHeadDiameter].Keys.ToArray();
-                    var index1 = 1;
+                    var nearestPointNo = 1;
                     var p = ps[0];
                     var DisPoint = null as Point;
                     for (int i = 0; i < ps.Length; i++)
@@ -186,12 +186,12 @@ namespace DriverLib.Engine
                         {
                             min = ActDis;
                             p = DisPoint;
-                            index1 = i + 1;
+                            nearestPointNo = i + 1;
                         }
                     }
                     float value = globalCultureDistanceMap[param.TipHeadDiameter][p];
 
-                    LogPlugin.Log(string.Format(LanguageInformation("DistanceInfomation"), param.TipHeadDiameter, index1, p.ToJson(), value));
+                    LogPlugin.Log(string.Format(LanguageInformation("DistanceInfomation"), param.TipHeadDiameter, nearestPointNo, p.ToJson(), value));
                     // The corrected coating height is the mapped value minus the sensor's
                     // DistanceTS minus the coating width. For example, 50-20-2 gives 28.
                     param.PosZ = value - dm.DistanceTS - param.CoatingWidth;

@@ -137,15 +137,15 @@ namespace DriverLib.Engine
                 if (!CheckGripperPosIsInRange(axisParameters, result, out result))
                     return result;
 
-                List<AxisPos> axisParameters1 = new List<AxisPos>();
+                List<AxisPos> armAxisParameters = new List<AxisPos>();
                 // Every YZ and X target of the final approach is range-checked before anything
                 // moves. The X axis is checked twice, once for the grip height and once for the
                 // lift height.
-                axisParameters1.Add(new AxisPos(gripperAxisSet.ZAxis, param.axisZpos));
-                axisParameters1.Add(new AxisPos(gripperAxisSet.YAxis, param.axisYpos));
-                axisParameters1.Add(new AxisPos(gripperAxisSet.XAxis, param.gripHeight));
-                axisParameters1.Add(new AxisPos(gripperAxisSet.XAxis, param.objectHeight));
-                if (!CheckAxisPosIsInRange(axisParameters1, result, out result))
+                armAxisParameters.Add(new AxisPos(gripperAxisSet.ZAxis, param.axisZpos));
+                armAxisParameters.Add(new AxisPos(gripperAxisSet.YAxis, param.axisYpos));
+                armAxisParameters.Add(new AxisPos(gripperAxisSet.XAxis, param.gripHeight));
+                armAxisParameters.Add(new AxisPos(gripperAxisSet.XAxis, param.objectHeight));
+                if (!CheckAxisPosIsInRange(armAxisParameters, result, out result))
                     return result;
 
                 // OutHand starts on a thread-pool task and runs at the same time as the steps

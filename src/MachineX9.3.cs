@@ -174,14 +174,14 @@ namespace DriverLib.Engine
                 var needMoveTipNames = data.Plates.Select(plate => armAxes.TipNames[plate - 1]);
                 var allAxes = armAxes.TipNames.Select(name => _tipsComp.GetGripper(name)).ToList();
                 var needMoveArms = allAxes.FindAll(a => a.ArmZEnabled);
-                var needMoveTipNames2 = needMoveArms.Select(a => a.Name);
+                var needMoveArmNames = needMoveArms.Select(a => a.Name);
                 // Only tips whose gripper has ArmZEnabled are raised to PipettingZ first. Tips
                 // without it are left where they are.
                 if (needMoveArms.Count > 0)
                 {
-                    SetCurrentMoveTipNames(needMoveTipNames2, true);
+                    SetCurrentMoveTipNames(needMoveArmNames, true);
 
-                    ret = _tipsComp.MoveAbsZ(needMoveTipNames2, Enumerable.Repeat(data.PipettingZ, needMoveArms.Count).ToArray(),
+                    ret = _tipsComp.MoveAbsZ(needMoveArmNames, Enumerable.Repeat(data.PipettingZ, needMoveArms.Count).ToArray(),
                         100);
                     if (!ret)
                     {
@@ -214,7 +214,7 @@ namespace DriverLib.Engine
                     }
                 }
 
-                double RLRW_tmp2 = _axesComp.Axes.First(a => a.Name == armAxes.RLRWAxisName).ArmZPos; //右臂当前位置
+                double rightArmPos = _axesComp.Axes.First(a => a.Name == armAxes.RLRWAxisName).ArmZPos; //右臂当前位置
                 var currGripper = _grippersComp.GetGripper(armAxes.GripperName);
                 // Gripper preparation runs only when the start X is beyond the gripper's
                 // MinDistance.
@@ -247,7 +247,7 @@ namespace DriverLib.Engine
                     }
                     // The right-arm axis is driven to the gripper's DistanceToArm only if it
                     // differs by more than 0.01.
-                    if (Math.Abs(RLRW_tmp2 - currGripper.DistanceToArm) > 0.01)
+                    if (Math.Abs(rightArmPos - currGripper.DistanceToArm) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new String[] { armAxes.RLRWAxisName }, true);
                         ret = _axesComp.MoveAbsZ(armAxes.RLRWAxisName, currGripper.DistanceToArm, 100, true, 60);
@@ -298,14 +298,14 @@ namespace DriverLib.Engine
                         result.AlarmInfo = Convert.ToString(GetDistaneMeasureError());
                         return result;
                     }
-                    Point3D point3D1 = null;
+                    Point3D baseDevicePoint = null;
                     // BaseDevicePos is a comma list of 2 or 3 numbers. Only X and Y are used. Text
                     // that float.Parse cannot read throws, ends in the catch, and the exception
                     // text becomes the alarm.
                     float[] p = data.BaseDevicePos.Split(',').Select(x => float.Parse(x)).ToArray();
                     if (p.Length == 2 || p.Length == 3)
                     {
-                        point3D1 = new Point3D(p[0], p[1], 0, 0);
+                        baseDevicePoint = new Point3D(p[0], p[1], 0, 0);
                     }
                     else
                     {
@@ -317,8 +317,8 @@ namespace DriverLib.Engine
                     // IsReverseX is set. For example, without reversal, MoundXFirstX 200 and
                     // device X 150 give 200 - (150 - 64) = 114. MoundXFirstY 100 and device Y 50
                     // give 100 - (50 - 42.5) = 92.5.
-                    cameraLefTop.X = (this.IsReverseX ? -1.0f : 1.0f) * (MoundXFirstX - (point3D1.X - (this.IsReverseX ? -1.0f : 1.0f) * tinyXOffset / 2));
-                    cameraLefTop.Y = MoundXFirstY - (point3D1.Y - tinyYOffset / 2);
+                    cameraLefTop.X = (this.IsReverseX ? -1.0f : 1.0f) * (MoundXFirstX - (baseDevicePoint.X - (this.IsReverseX ? -1.0f : 1.0f) * tinyXOffset / 2));
+                    cameraLefTop.Y = MoundXFirstY - (baseDevicePoint.Y - tinyYOffset / 2);
                     Point cleftop = cameraLefTop;
                     Point[] clefts = new Point[data.Plates.Length];
                     float[] zFocs = new float[data.Plates.Length];
@@ -331,17 +331,17 @@ namespace DriverLib.Engine
                         // offset of 18 for plate 5.
                         clefts[i].Y = (data.Plates[i] - data.Plates[0]) * data.PlateLength + cleftop.Y;
                         float dMin = float.MaxValue;
-                        var points1 = globalCultureDistanceMap[data.BaseDeviceID].Keys.ToArray();
-                        Point point2D = points1[0];
+                        var mapPoints = globalCultureDistanceMap[data.BaseDeviceID].Keys.ToArray();
+                        Point point2D = mapPoints[0];
                         double d;
                         Point p2d = null;
                         int dInx = 1;
                         // A linear nearest-neighbour search over all map points. On equal
                         // distances the earlier point is kept. dInx is 1-based and only appears in
-                        // the log. An empty map throws at points1[0] above.
-                        for (int j = 0; j < points1.Length; j++)
+                        // the log. An empty map throws at mapPoints[0] above.
+                        for (int j = 0; j < mapPoints.Length; j++)
                         {
-                            p2d = points1[j];
+                            p2d = mapPoints[j];
                             // The distance is rounded to 3 decimals, so points closer together
                             // than that count as ties.
                             d = Math.Round(Math.Pow(Math.Pow(clefts[i].X - p2d.X, 2) + Math.Pow(clefts[i].Y - p2d.Y, 2), 0.5), 3);

@@ -87,15 +87,15 @@ namespace DriverLib.Engine
                 // range-checked at that corner before anything moves.
                 bedMinPoint = new Point3D(param.PosX, param.PosY, 0f, 0f);
                 bedMaxPoint = new Point3D(param.PosX + hxDistaneMeasure.DistanceX, param.PosY + hxDistaneMeasure.DistanceY, 0f, 0f);
-                List<AxisPos> pos1 = new List<AxisPos>();
-                pos1.Add(new AxisPos(axisSet.ArmName, bedMaxPoint.X));
-                if (!CheckAxisPosIsInRange(pos1, result, out result))
+                List<AxisPos> axisPosInfo = new List<AxisPos>();
+                axisPosInfo.Add(new AxisPos(axisSet.ArmName, bedMaxPoint.X));
+                if (!CheckAxisPosIsInRange(axisPosInfo, result, out result))
                 {
                     return result;
                 }
-                pos1.Clear();
-                pos1.Add(new AxisPos(axisSet.TipsName[0], bedMaxPoint.Y));
-                if (!CheckTipPosIsInRange(pos1, result, out result))
+                axisPosInfo.Clear();
+                axisPosInfo.Add(new AxisPos(axisSet.TipsName[0], bedMaxPoint.Y));
+                if (!CheckTipPosIsInRange(axisPosInfo, result, out result))
                 {
                     return result;
                 }
@@ -216,10 +216,10 @@ namespace DriverLib.Engine
                     // The map entry for this tray type is replaced before measuring. A failed run
                     // therefore leaves only the points read so far, not the previous set.
                     globalCultureDistanceMap[param.TrayType] = new Dictionary<Point, float>();
-                    List<Point> points1 = new List<Point>();
+                    List<Point> culturePoints = new List<Point>();
                     for (int i = 0; i < param.WidthRows.Length; i++)
                     {
-                        points1.Add(new Point
+                        culturePoints.Add(new Point
                         {
                             X = param.WidthRows[i],
                             Y = param.LengthCouloms[i]
@@ -227,7 +227,7 @@ namespace DriverLib.Engine
                     }
                     // Explicit coordinates are halved. For example, a row/column pair of (40, 30)
                     // becomes an offset of (20, 15) from the sensor-corrected base.
-                    points1.ForEach(delegate (Point p)
+                    culturePoints.ForEach(delegate (Point p)
                     {
                         p.X /= 2f;
                         p.Y /= 2f;
@@ -235,15 +235,15 @@ namespace DriverLib.Engine
                     float baseX = bedMinPoint.X + hxDistaneMeasure.DistanceX;
                     float baseY = bedMinPoint.Y + hxDistaneMeasure.DistanceY;
                     Task<HxResult> task = null;
-                    for (int j = 0; j < points1.Count; j++)
+                    for (int j = 0; j < culturePoints.Count; j++)
                     {
-                        float aXZ = _tipsComp.GetComponent(axisSet.TipsName[0]).CurrentPos;
+                        float tipRowPos = _tipsComp.GetComponent(axisSet.TipsName[0]).CurrentPos;
                         // The tip axis moves only when it is more than 0.01 away from the target
                         // row, so consecutive points in the same row skip that move.
-                        if (Math.Abs(aXZ - (points1[j].Y + baseY)) > 0.01)
+                        if (Math.Abs(tipRowPos - (culturePoints[j].Y + baseY)) > 0.01)
                         {
                             SetCurrentMoveTipNames(axisSet.TipsName, isWithGripperMove);
-                            isOk = _tipsComp.MoveAbsZ(points1[j].Y + baseY, tipSeparations, 100);
+                            isOk = _tipsComp.MoveAbsZ(culturePoints[j].Y + baseY, tipSeparations, 100);
                             if (!isOk)
                             {
                                 result.AlarmInfo = "Move Error.";
@@ -255,7 +255,7 @@ namespace DriverLib.Engine
                             }
                         }
                         SetCurrentMoveAxisNames(new string[] { axisSet.ArmName }, isWithGripperMove);
-                        isOk = _axesComp.MoveAbs(axisSet.ArmName, points1[j].X + baseX, 100, true, 60);
+                        isOk = _axesComp.MoveAbs(axisSet.ArmName, culturePoints[j].X + baseX, 100, true, 60);
                         if (!isOk)
                         {
                             result.AlarmInfo = "Move Error.";
@@ -304,7 +304,7 @@ namespace DriverLib.Engine
                         }
                         // Points are dictionary keys. Two equal points, if Point compares by
                         // value, overwrite one reading instead of adding another.
-                        globalCultureDistanceMap[param.TrayType][points1[j]] = measuredDistance;
+                        globalCultureDistanceMap[param.TrayType][culturePoints[j]] = measuredDistance;
                     }
                     if (task != null)
                     {
@@ -359,11 +359,11 @@ namespace DriverLib.Engine
                     float baseY = bedMinPoint.Y - footprintY / 2f + hxDistaneMeasure.DistanceY;
                     for (int k = 0; k < measurePoint.Count; k++)
                     {
-                        float aXZ2 = _tipsComp.GetComponent(axisSet.TipsName[0]).CurrentPos;
+                        float tipRowPos = _tipsComp.GetComponent(axisSet.TipsName[0]).CurrentPos;
                         // The Y target uses the same formula as the move below. The two
                         // expressions must stay identical, or the skip test and the move will
                         // disagree.
-                        if (Math.Abs(aXZ2 - ((IsReverseY ? (-1) : 1) * measurePoint[k].Y + baseY)) > 0.01)
+                        if (Math.Abs(tipRowPos - ((IsReverseY ? (-1) : 1) * measurePoint[k].Y + baseY)) > 0.01)
                         {
                             SetCurrentMoveTipNames(axisSet.TipsName, isWithGripperMove);
                             isOk = _tipsComp.MoveAbsZ((IsReverseY ? (-1) : 1) * measurePoint[k].Y + baseY, tipSeparations, 100);
