@@ -27,7 +27,7 @@ namespace DriverLib.Engine
             HxResult result;
             CancellationTokenSource cstscAction;
             Task eStopTask = null;
-            bool tmpResult;
+            bool stepOk;
 
             SetLanguage();
 
@@ -47,7 +47,7 @@ namespace DriverLib.Engine
                 Result = ResultType.Fail
             };
 
-            tmpResult = true;
+            stepOk = true;
             cstscAction = new CancellationTokenSource();
 
             // The interrupt command is cleared at the start of each action, so an earlier
@@ -109,16 +109,16 @@ namespace DriverLib.Engine
                     // Channel numbers are 1-based, so channel 1 maps to axisSet[0] and channel 8
                     // to axisSet[7]. A channel of 0 or one past the set's size is not caught by
                     // any check above.
-                    tmpResult = _tipsComp.DropTip(channelId.Select(k => axisSet[k - 1]));
+                    stepOk = _tipsComp.DropTip(channelId.Select(k => axisSet[k - 1]));
 
                 }
                 else
                 {
-                    tmpResult = false;
+                    stepOk = false;
                 }
 
                 
-                if (!tmpResult)
+                if (!stepOk)
                 {
                     result.AlarmInfo = L("[Fail: unloadtip command Failure]", "[Fail: unloadtip 命令失败");
                     return result;
@@ -165,7 +165,7 @@ namespace DriverLib.Engine
             HxResult result;
             CancellationTokenSource cstscAction;
             Task eStopTask = null;
-            bool tmpResult;
+            bool stepOk;
 
             SetLanguage();
 
@@ -175,7 +175,7 @@ namespace DriverLib.Engine
                 Result = ResultType.Fail
             };
 
-            tmpResult = true;
+            stepOk = true;
             cstscAction = new CancellationTokenSource();
 
             currentInterruptCammand = InterruptCammand.None;
@@ -217,12 +217,12 @@ namespace DriverLib.Engine
                // reference for the whole relative move.
                HXAxis ax = (HXAxis)_tipsComp[axisSet[0]];
 
-               List<AxisPos> loc = new List<AxisPos>();
-               loc.Add(new AxisPos(axisSet[0], ax.Pos + distance));
+               List<AxisPos> axisPosInfo = new List<AxisPos>();
+               axisPosInfo.Add(new AxisPos(axisSet[0], ax.Pos + distance));
 
                // The range check replaces result through its out parameter. When it returns false,
                // the returned object carries the check's alarm and no move is sent.
-               if (!CheckTipPosIsInRange(loc, result, out result))
+               if (!CheckTipPosIsInRange(axisPosInfo, result, out result))
                 {
                     return result;
 
@@ -240,10 +240,10 @@ namespace DriverLib.Engine
 
                 // The target is absolute: current position plus distance, e.g. 40.0 + 5.5 sends
                 // 45.5. The array holds 9.0 once per tip except one, e.g. 8 tips give 7 entries.
-                tmpResult = _tipsComp.MoveAbsZ(ax.Pos + distance, Repeat(9.0f, _tipsComp.TipsAll.Count() - 1).ToArray(), 30);
+                stepOk = _tipsComp.MoveAbsZ(ax.Pos + distance, Repeat(9.0f, _tipsComp.TipsAll.Count() - 1).ToArray(), 30);
 
 
-                if (!tmpResult)
+                if (!stepOk)
                 {
                     result.AlarmInfo = L("[Fail: Python.MoveAbsZ command Failure]", "[Fail: Python.MoveAbsZ 命令失败");
                     return result;
@@ -283,7 +283,7 @@ namespace DriverLib.Engine
             HxResult result;
             CancellationTokenSource cstscAction;
             Task eStopTask = null;
-            bool tmpResult;
+            bool stepOk;
 
             SetLanguage();
 
@@ -299,7 +299,7 @@ namespace DriverLib.Engine
                 Result = ResultType.Fail
             };
 
-            tmpResult = true;
+            stepOk = true;
             cstscAction = new CancellationTokenSource();
 
             currentInterruptCammand = InterruptCammand.None;
@@ -343,7 +343,7 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-               List<AxisPos> loc = new List<AxisPos>();
+               List<AxisPos> axisPosInfo = new List<AxisPos>();
                float[] pos = new float[channelId.Length];
                for (int i = 0; i < channelId.Length; i++)
                 {
@@ -353,11 +353,11 @@ namespace DriverLib.Engine
                     // e.g. 12.5 with distance -3 gives 9.5. Channels at different heights stay at
                     // different heights.
                     pos[i] = ax.Pos + distance;
-                    loc.Add(new AxisPos(axisSet[channelId[i] -1 ], pos[i]));
+                    axisPosInfo.Add(new AxisPos(axisSet[channelId[i] -1 ], pos[i]));
                 }
 
 
-               if (!CheckTipPosIsInRange(loc, result, out result))
+               if (!CheckTipPosIsInRange(axisPosInfo, result, out result))
                 {
                     return result;
 
@@ -376,10 +376,10 @@ namespace DriverLib.Engine
 
                 // pos and names are built in the same channelId order, so each target lines up
                 // with its tip.
-                tmpResult = _tipsComp.MoveAbsZ(names,pos,30);
+                stepOk = _tipsComp.MoveAbsZ(names,pos,30);
 
 
-                if (!tmpResult)
+                if (!stepOk)
                 {
                     result.AlarmInfo = L("[Fail: Python.MoveAbsZ command Failure]", "[Fail: Python.MoveAbsZ 命令失败");
                     return result;
@@ -421,7 +421,7 @@ namespace DriverLib.Engine
             AlarmCodeType[] failureCodes = null;
             CancellationTokenSource cstscAction;
             Task eStopTask = null;
-            bool tmpResult;
+            bool stepOk;
 
             SetLanguage();
 
@@ -437,7 +437,7 @@ namespace DriverLib.Engine
                 Result = ResultType.Fail
             };
 
-            tmpResult = true;
+            stepOk = true;
             cstscAction = new CancellationTokenSource();
 
             currentInterruptCammand = InterruptCammand.None;
@@ -481,7 +481,7 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-               List<AxisPos> loc = new List<AxisPos>();
+               List<AxisPos> axisPosInfo = new List<AxisPos>();
                float[] pos = new float[channelId.Length];
                for (int i = 0; i < channelId.Length; i++)
                 {
@@ -491,7 +491,7 @@ namespace DriverLib.Engine
 
                     pos[i] = atip.Pos + distance;
 
-                      loc.Add(new AxisPos(axisSet[channelId[i] -1 ], pos[i]));
+                      axisPosInfo.Add(new AxisPos(axisSet[channelId[i] -1 ], pos[i]));
 
                   // Any channel whose target exceeds MaxZPos fails the whole action before
                   // anything moves. Only the upper bound is checked here.
@@ -518,9 +518,9 @@ namespace DriverLib.Engine
                 // A positive distance aspirates that amount and a negative one dispenses its
                 // magnitude, e.g. -2.0 dispenses 2.0. The amount is repeated once per named tip.
                 if (distance > 0)
-                    tmpResult = _tipsComp.Aspirate(ref failureCodes, names, Repeat(distance, names.Count()).ToArray(), false, true);
+                    stepOk = _tipsComp.Aspirate(ref failureCodes, names, Repeat(distance, names.Count()).ToArray(), false, true);
                 else if(distance < 0)
-                    tmpResult = _tipsComp.Dispense(ref failureCodes, names, Repeat(-distance, names.Count()).ToArray(), null, false);
+                    stepOk = _tipsComp.Dispense(ref failureCodes, names, Repeat(-distance, names.Count()).ToArray(), null, false);
                 else
                 {
                     // Zero is rejected only here, after the MaxZPos check and after the watcher
@@ -530,7 +530,7 @@ namespace DriverLib.Engine
 
                 }
 
-                if (!tmpResult)
+                if (!stepOk)
                 {
                     // failureCodes is passed by ref to Aspirate or Dispense, and the alarm lists
                     // whatever codes they set.

@@ -122,8 +122,8 @@ namespace DriverLib.Engine
                 }
                 // The gripper and axis positions are read once here, before any moves. The checks
                 // below compare against these snapshots, not live values.
-                HXAxis hXAxis = _grippersComp.Axes.First((HXAxis a) => a.ID == axisSet.Grippers[0]);
-                float gripperStartPos = hXAxis.CurrentPos;
+                HXAxis gripperAxis = _grippersComp.Axes.First((HXAxis a) => a.ID == axisSet.Grippers[0]);
+                float gripperStartPos = gripperAxis.CurrentPos;
                 float firstAxisPos = _axesComp.Axes.First((HXAxis x) => x.ID == axisSet.Axis[0]).CurrentPos;
                 // Returns the first axis to 0 only if it sits above 0 by more than 0.01. At or
                 // below 0 it is left where it is.
@@ -142,10 +142,10 @@ namespace DriverLib.Engine
                     }
                 }
                 float gripperXPos = _axesComp.Axes.First((HXAxis a) => a.ID == axisSet.Grippers[2]).CurrentPos;
-                HXGripper hXGripper = _grippersComp.GetComponent(axisSet.Grippers[3]);
+                HXGripper gripper = _grippersComp.GetComponent(axisSet.Grippers[3]);
                 // Gripper clearance is needed only when the target X lies beyond the gripper's
                 // closing reach.
-                if (param.PosX > hXGripper.MaxGripperCloseDistance)
+                if (param.PosX > gripper.MaxGripperCloseDistance)
                 {
                     if (!isGriped)
                     {
@@ -172,10 +172,10 @@ namespace DriverLib.Engine
                             }
                         }
                     }
-                    if (Math.Abs(gripperXPos - hXGripper.XLen) > 0.01)
+                    if (Math.Abs(gripperXPos - gripper.XLen) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisSet.Axis[1] }, isWithGripperMove);
-                        isOk = _axesComp.MoveAbs(axisSet.Axis[1], hXGripper.XLen, 100, true, 60);
+                        isOk = _axesComp.MoveAbs(axisSet.Axis[1], gripper.XLen, 100, true, 60);
                         if (!isOk)
                         {
                             result.AlarmInfo = "Move Error.";
@@ -186,10 +186,10 @@ namespace DriverLib.Engine
                             return result;
                         }
                     }
-                    if (Math.Abs(gripperStartPos - hXGripper.InitPos) > 0.1)
+                    if (Math.Abs(gripperStartPos - gripper.InitPos) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.Grippers[0] }, isWithGripperMove);
-                        isOk = _grippersComp.MoveAbs(axisSet.Grippers[3], hXGripper.InitPos, 100, 0f, 60);
+                        isOk = _grippersComp.MoveAbs(axisSet.Grippers[3], gripper.InitPos, 100, 0f, 60);
                         if (!isOk)
                         {
                             result.AlarmInfo = "Gripper IniError.";
@@ -408,10 +408,10 @@ namespace DriverLib.Engine
                         globalCultureDistanceMap[param.TrayType][measurePoint[k]] = measuredDistance;
                     }
                     float averageDistance = globalCultureDistanceMap[param.TrayType].Values.Average();
-                    float min2 = globalCultureDistanceMap[param.TrayType].Values.Min();
-                    float max2 = globalCultureDistanceMap[param.TrayType].Values.Max();
-                    float spread = max2 - min2;
-                    Logger.SaveLog(string.Format("1Set:{0};Cwl:{1};minCwl:{2};maxCwl:{3};Dcwl:{4}", JsonConvert.SerializeObject(globalCultureDistanceMap[param.TrayType].Values), averageDistance, min2, max2, spread));
+                    float min = globalCultureDistanceMap[param.TrayType].Values.Min();
+                    float max = globalCultureDistanceMap[param.TrayType].Values.Max();
+                    float spread = max - min;
+                    Logger.SaveLog(string.Format("1Set:{0};Cwl:{1};minCwl:{2};maxCwl:{3};Dcwl:{4}", JsonConvert.SerializeObject(globalCultureDistanceMap[param.TrayType].Values), averageDistance, min, max, spread));
                     result.Details = (from m in globalCultureDistanceMap[param.TrayType].Values
                                       select m.ToString()).ToList();
                     if (spread > hxDistaneMeasure.MaxVar)
