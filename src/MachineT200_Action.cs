@@ -17,9 +17,9 @@ namespace DriverLib.Engine
         public override HxResult Mix(MixMParam param)
         {
             SetLanguage();
-            HxResult r = new HxResult();
-            r.Information = GetParamDesc(HxString.ArmId.ToString()) + param.ArmId.ToString();
-            r.Result = ResultType.Fail;
+            HxResult result = new HxResult();
+            result.Information = GetParamDesc(HxString.ArmId.ToString()) + param.ArmId.ToString();
+            result.Result = ResultType.Fail;
             // Caches the proportion volume last sent to the tip, so SetProportionVolume is not
             // called again for an unchanged value. Starting at 0 means the first setting is always
             // sent unless the target volume is 0.
@@ -37,23 +37,23 @@ namespace DriverLib.Engine
                 {
                     if (!Connected)
                     {
-                        r.AlarmInfo = GetConnectInfo();
-                        return r;
+                        result.AlarmInfo = GetConnectInfo();
+                        return result;
                     }
                     if (!isInitialize)
                     {
-                        r.AlarmInfo = GetParamDesc(HxString.MachinNotInit.ToString());
-                        return r;
+                        result.AlarmInfo = GetParamDesc(HxString.MachinNotInit.ToString());
+                        return result;
                     }
                     if (!isHome)
                     {
-                        r.AlarmInfo = GetParamDesc(HxString.MachinNotGoHome.ToString());
-                        return r;
+                        result.AlarmInfo = GetParamDesc(HxString.MachinNotGoHome.ToString());
+                        return result;
                     }
                     if (isEMGStop)
                     {
-                        r.AlarmInfo = GetParamDesc(HxString.NeedUnEMStop.ToString());
-                        return r;
+                        result.AlarmInfo = GetParamDesc(HxString.NeedUnEMStop.ToString());
+                        return result;
                     }
                     // FindIndex returns -1 when the arm is missing, so index becomes 0 in that
                     // case; otherwise it is 1-based. An index of 0 or above ArmNum is rejected
@@ -62,27 +62,27 @@ namespace DriverLib.Engine
                     AxisSet ax = _axesComp.GetAxesSetByArmIndex(index);
                     if (ax == null || index > ArmNum)
                     {
-                        r.AlarmInfo = GetParamDesc(HxString.CantFoundAxesSet.ToString());
-                        return r;
+                        result.AlarmInfo = GetParamDesc(HxString.CantFoundAxesSet.ToString());
+                        return result;
                     }
                     // The manual-tip height must not be greater than the mix-tip height; it is the
                     // height Z returns to both before and after mixing.
                     if (param.MoveZZeroToManualTip > param.MoveZZeroToMixTip)
                     {
-                        r.AlarmInfo = GetParamDesc(HxString.CantGoToTipAirHeightMoreZeroPosition.ToString());
-                        return r;
+                        result.AlarmInfo = GetParamDesc(HxString.CantGoToTipAirHeightMoreZeroPosition.ToString());
+                        return result;
                     }
                     if(param.MixCircleNumber <= 0 || param.MixViodCubageForVolume <= 0 )
                     {
-                        r.AlarmInfo = GetParamDesc(HxString.MustSetCircleNumberAndCircleSpeed.ToString());
-                        return r;
+                        result.AlarmInfo = GetParamDesc(HxString.MustSetCircleNumberAndCircleSpeed.ToString());
+                        return result;
                     }
                     var detectZAxis = _axesComp.Axes.First(x => x.Name == ax.AxisDetectZName as string);
                     // A detect Z position below -10 is rejected with an alarm before any motion.
                     if(detectZAxis.CurrentAxisPosition() < -10)
                     {
-                        r.AlarmInfo = GetParamDesc(HxString.DetectAxisAtHome.ToString());
-                        return r;
+                        result.AlarmInfo = GetParamDesc(HxString.DetectAxisAtHome.ToString());
+                        return result;
                     }
                     // All target positions are collected here so the range check can reject them
                     // before any axis moves. The added detect Z entry is the mix volume plus the
@@ -110,13 +110,13 @@ namespace DriverLib.Engine
                             poses.Add(new AxisPos(ax.AxisCheckingZName as string, param.MoveZZeroToMixTip - param.TireCircles));
                     }
 
-                    if (!(CheckAxisPosIsInRange(poses,r,out r)))
-                        return r;
+                    if (!(CheckAxisPosIsInRange(poses,result,out result)))
+                        return result;
                     bool ret = _tipsComp.CheckTipMound(ax.AxisDetectZName as string, true, ref tipMound);
                     if (!ret || !tipMound)
                     {
-                        r.AlarmInfo = GetParamDesc(HxString.NeedLoadTips.ToString());
-                        return r;
+                        result.AlarmInfo = GetParamDesc(HxString.NeedLoadTips.ToString());
+                        return result;
                     }
                     // Starts the background confirmation task, which is tied to tokenSource. The
                     // finally block cancels it and waits for it, so it cannot outlive this call.
@@ -132,11 +132,11 @@ namespace DriverLib.Engine
                         ret = SingleAxisMoveAbs(_axesComp, ax.AxisCheckingZName as string, param.MoveZZeroToManualTip, 100, true, 60);
                         if (!ret)
                         {
-                            r.AlarmInfo = GetParamDesc(HxString.CantResetToTipMoundPosition.ToString());
-                            return r;
+                            result.AlarmInfo = GetParamDesc(HxString.CantResetToTipMoundPosition.ToString());
+                            return result;
                         }
-                        if (!CheckAndResponseInterruptSignal(r, out r))
-                            return r;
+                        if (!CheckAndResponseInterruptSignal(result, out result))
+                            return result;
                     }
                     var axClandX = _axesComp.Axes.First(x => x.Name == ax.AxisCleanAcislX as string);
                     double xClandpos = axClandX.CurrentAxisPosition();
@@ -148,21 +148,21 @@ namespace DriverLib.Engine
                         ret = SingleAxisMoveAbs(_axesComp, ax.AxisCleanAcislX as string, 0, 100, true, 60);
                         if (!ret)
                         {
-                            r.AlarmInfo = GetParamDesc(HxString.CantResetToCleanPosition.ToString());
-                            return r;
+                            result.AlarmInfo = GetParamDesc(HxString.CantResetToCleanPosition.ToString());
+                            return result;
                         }
-                        if (!CheckAndResponseInterruptSignal(r, out r))
-                            return r;
+                        if (!CheckAndResponseInterruptSignal(result, out result))
+                            return result;
                     }
                     SetCurrentMoveAxisNames(new string[] { ax.AxisCheckingYName as string, ax.AxisCheckingXName as string }, true);
                     ret = MultiAxisMoveAbs(_axesComp, ax.AxisCheckingYName as string, ax.AxisCheckingXName as string, param.CheckingPositonY, param.CheckingPositonX, 100, true);
                     if (!ret)
                     {
-                        r.AlarmInfo = GetParamDesc(HxString.CantToCheckingPosition.ToString());
-                        return r;
+                        result.AlarmInfo = GetParamDesc(HxString.CantToCheckingPosition.ToString());
+                        return result;
                     }
-                    if (!CheckAndResponseInterruptSignal(r, out r))
-                        return r;
+                    if (!CheckAndResponseInterruptSignal(result, out result))
+                        return result;
                     if (param.EmptyViodCubage > 0)
                     {
                         // Air is pre-aspirated at the checking position, before the tip goes down,
@@ -172,25 +172,25 @@ namespace DriverLib.Engine
                             ret = _tipsComp.SetProportionVolume(ax.AxisDetectZName as string, param.Volume, 0f, 0f);
                             if (!ret)
                             {
-                                r.AlarmInfo = GetParamDesc(HxString.CantSetProportionVolume.ToString());
-                                return r;
+                                result.AlarmInfo = GetParamDesc(HxString.CantSetProportionVolume.ToString());
+                                return result;
                             }
                             volume = param.Volume;
                         }
                         ret = _tipsComp.Aspirate(ref alarmCode, ax.AxisDetectZName as string, param.EmptyViodCubage, false, true);
                         if (!ret)
                         {
-                            r.AlarmInfo = GetParamDesc(HxString.CantPreAspirate.ToString());
-                            return r;
+                            result.AlarmInfo = GetParamDesc(HxString.CantPreAspirate.ToString());
+                            return result;
                         }
-                        if (!CheckAndResponseInterruptSignal(r, out r))
-                            return r;
+                        if (!CheckAndResponseInterruptSignal(result, out result))
+                            return result;
                     }
                     // Mixing is refused while the mound or volume check is turned on.
                     if (param.IsOpenCheckMound())
                     {
-                        r.AlarmInfo = GetParamDesc(HxString.NeedCloseCheckVolume.ToString());
-                        return r;
+                        result.AlarmInfo = GetParamDesc(HxString.NeedCloseCheckVolume.ToString());
+                        return result;
                     }
                     SetCurrentMoveAxisNames(new string[] { ax.AxisCheckingZName as string }, true);
                     // An OpenTip value other than 1 or 2 stops the call here. Inside the loop this
@@ -201,16 +201,16 @@ namespace DriverLib.Engine
                         ret = SingleAxisMoveAbs(_axesComp, ax.AxisCheckingZName as string, param.MoveZZeroToMixTip - param.MixCircles, 100, true, 60);
                     else
                     {
-                        r.AlarmInfo = GetParamDesc(HxString.NeedCloseCheckVolume.ToString());
-                        return r;
+                        result.AlarmInfo = GetParamDesc(HxString.NeedCloseCheckVolume.ToString());
+                        return result;
                     }
                     if (!ret)
                     {
-                        r.AlarmInfo = GetParamDesc(HxString.NeedMoveAxis.ToString());
-                        return r;
+                        result.AlarmInfo = GetParamDesc(HxString.NeedMoveAxis.ToString());
+                        return result;
                     }
-                    if (!CheckAndResponseInterruptSignal(r, out r))
-                        return r;
+                    if (!CheckAndResponseInterruptSignal(result, out result))
+                        return result;
                     if (param.MixViodCubageForVolume > 0 && param.MixCircleNumber > 0)
                     {
                         for (int i = 0; i < param.MixCircleNumber; i++)
@@ -228,11 +228,11 @@ namespace DriverLib.Engine
                                     ret = SingleAxisMoveAbs(_axesComp, ax.AxisCheckingZName as string, param.MoveZZeroToMixTip - param.MixCircles, 100, true, 60);
                                 if (!ret)
                                 {
-                                    r.AlarmInfo = GetParamDesc(HxString.NeedMoveAxis.ToString());
-                                    return r;
+                                    result.AlarmInfo = GetParamDesc(HxString.NeedMoveAxis.ToString());
+                                    return result;
                                 }
-                                if (!CheckAndResponseInterruptSignal(r, out r))
-                                    return r;
+                                if (!CheckAndResponseInterruptSignal(result, out result))
+                                    return result;
                             }
                             // The proportion volume is set again only when it changes. With Volume
                             // differing from Volume2, each cycle switches it twice: Volume before
@@ -242,19 +242,19 @@ namespace DriverLib.Engine
                                 ret = _tipsComp.SetProportionVolume(ax.AxisDetectZName as string, param.Volume, 0f, 0f);
                                 if (!ret)
                                 {
-                                    r.AlarmInfo = GetParamDesc(HxString.CantSetProportionVolume.ToString());
-                                    return r;
+                                    result.AlarmInfo = GetParamDesc(HxString.CantSetProportionVolume.ToString());
+                                    return result;
                                 }
                                 volume = param.Volume;
                             }
                             ret = _tipsComp.Aspirate(ref alarmCode, ax.AxisDetectZName as string, param.MixViodCubageForVolume, false, true);
                             if (!ret)
                             {
-                                r.AlarmInfo = GetParamDesc(HxString.CantMixViodCubageForVolume.ToString());
-                                return r;
+                                result.AlarmInfo = GetParamDesc(HxString.CantMixViodCubageForVolume.ToString());
+                                return result;
                             }
-                            if (!CheckAndResponseInterruptSignal(r, out r))
-                                return r;
+                            if (!CheckAndResponseInterruptSignal(result, out result))
+                                return result;
                             // Z moves to the dispense height only when the type or offset differs
                             // from the aspirate side. When both are equal, Z stays where it is for
                             // the whole loop.
@@ -267,19 +267,19 @@ namespace DriverLib.Engine
                                     ret = SingleAxisMoveAbs(_axesComp, ax.AxisCheckingZName as string, param.MoveZZeroToMixTip - param.TireCircles, 100, true, 60);
                                 if (!ret)
                                 {
-                                    r.AlarmInfo = GetParamDesc(HxString.CantMoveToTireCircles.ToString());
-                                    return r;
+                                    result.AlarmInfo = GetParamDesc(HxString.CantMoveToTireCircles.ToString());
+                                    return result;
                                 }
-                                if (!CheckAndResponseInterruptSignal(r, out r))
-                                    return r;
+                                if (!CheckAndResponseInterruptSignal(result, out result))
+                                    return result;
                             }
                             if (volume != param.Volume2)
                             {
                                 ret = _tipsComp.SetProportionVolume(ax.AxisDetectZName as string, param.Volume2, 0f, 0f);
                                 if (!ret)
                                 {
-                                    r.AlarmInfo = GetParamDesc(HxString.CantSetProportionVolume.ToString());
-                                    return r;
+                                    result.AlarmInfo = GetParamDesc(HxString.CantSetProportionVolume.ToString());
+                                    return result;
                                 }
                                 volume = param.Volume2;
                             }
@@ -290,53 +290,53 @@ namespace DriverLib.Engine
                             ret = _tipsComp.Dispense(ref alarmCode, ax.AxisDetectZName as string, (i < param.MixCircleNumber - 1) ? param.MixViodCubageForVolume : (param.MixViodCubageForVolume + param.EmptyViodCubage), 0f, false);
                             if (!ret)
                             {
-                                r.AlarmInfo = GetParamDesc(HxString.CantDispenseMixViodCubage.ToString());
-                                return r;
+                                result.AlarmInfo = GetParamDesc(HxString.CantDispenseMixViodCubage.ToString());
+                                return result;
                             }
-                            if (!CheckAndResponseInterruptSignal(r, out r))
-                                return r;
+                            if (!CheckAndResponseInterruptSignal(result, out result))
+                                return result;
                         }
                     }
                     // When the mix loop ran, the last cycle has already pushed the air out, so this
                     // dispense only runs when the loop did not run.
                     if (param.EmptyViodCubage > 0 && !(param.MixViodCubageForVolume > 0 && param.MixCircleNumber > 0))
                     {
-                        if (!CheckAndResponseInterruptSignal(r, out r))
-                            return r;
+                        if (!CheckAndResponseInterruptSignal(result, out result))
+                            return result;
                         ret = _tipsComp.Dispense(ref alarmCode, ax.AxisDetectZName as string, param.EmptyViodCubage, 0f, false);
                         if (!ret)
                         {
-                            r.AlarmInfo = GetParamDesc(HxString.CantPreAspirateCache.ToString());
-                            return r;
+                            result.AlarmInfo = GetParamDesc(HxString.CantPreAspirateCache.ToString());
+                            return result;
                         }
-                        if (!CheckAndResponseInterruptSignal(r, out r))
-                            return r;
+                        if (!CheckAndResponseInterruptSignal(result, out result))
+                            return result;
                     }
                     SetCurrentMoveAxisNames(new string[] { ax.AxisCheckingZName as string }, true);
                     ret = SingleAxisMoveAbs(_axesComp, ax.AxisCheckingZName as string, param.MoveZZeroToManualTip, 100, true, 60);
                     if (!ret)
                     {
-                        r.AlarmInfo = GetParamDesc(HxString.CantResetToTipMoundPosition.ToString());
-                        return r;
+                        result.AlarmInfo = GetParamDesc(HxString.CantResetToTipMoundPosition.ToString());
+                        return result;
                     }
-                    if (!CheckAndResponseInterruptSignal(r, out r))
-                        return r;
+                    if (!CheckAndResponseInterruptSignal(result, out result))
+                        return result;
                     // This line is only reached with ret true, so the result is always Success
                     // here.
-                    r.Result = ret ? ResultType.Success : ResultType.Fail;
-                    if (ret) r.AlarmCode = AlarmCodeType.NoAlarm;
-                    return r;
+                    result.Result = ret ? ResultType.Success : ResultType.Fail;
+                    if (ret) result.AlarmCode = AlarmCodeType.NoAlarm;
+                    return result;
                 }
                 catch (Exception e)
                 {
                     // The full exception text is put into AlarmInfo, and Result stays Fail.
-                    r.AlarmInfo = e.ToString();
-                    return r;
+                    result.AlarmInfo = e.ToString();
+                    return result;
                 }
                 finally
                 {
                     // Cancels and waits for the confirmation task on every exit path, including
-                    // the early returns. A failure while waiting is swallowed, so the result r is
+                    // the early returns. A failure while waiting is swallowed, so the result is
                     // never replaced.
                     CancelDetectConfirm(tokenSource);
                     try
@@ -347,7 +347,7 @@ namespace DriverLib.Engine
                     catch (Exception) { }
                     // Logs the final result after the task has stopped, to pair with the parameter
                     // log written at entry.
-                    ShowLastPackageComment(Convert.ToString(2084, 10) + GetJsonFromObject(r));
+                    ShowLastPackageComment(Convert.ToString(2084, 10) + GetJsonFromObject(result));
                 }
             }
         }
