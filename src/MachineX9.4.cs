@@ -90,8 +90,7 @@ namespace DriverLib.Engine
 			get
 			{
 				// Fan speed is never read on this machine; callers always get zero.
-				int result = 0;
-				return result;
+				return 0;
 			}
 		}
 	}

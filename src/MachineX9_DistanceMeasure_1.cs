@@ -311,8 +311,7 @@ namespace DriverLib.Engine
                         task.Wait();
                         if (task.Result.Result != ResultType.Success)
                         {
-                            HxResult taskResult = task.Result;
-                            return taskResult;
+                            return task.Result;
                         }
                     }
                     // Average, Min and Max throw on an empty map, for example when both point
