@@ -198,11 +198,11 @@ namespace DriverLib.Engine
 
                     //得到里面物料的最大厚度(这里的最大厚度 认为是需要上抬尖的一个极限值)
                     float maxHeight = (IsReverseY ? param.Posy < gripper.ReferenceY1 : param.Posy > gripper.ReferenceY1) ? 0 : tipZAxes.EncUnitsPerUser - 20;
-                    float y2Now = (float)_axesComp.Axes.First(x => x.AxisType == AxisType.DRIVE_X);
+                    float nowX = (float)_axesComp.Axes.First(x => x.AxisType == AxisType.DRIVE_X);
 
                     // Retreat to SafePosx only when the axis is beyond it by more than 0.01. When
                     // it is already at or before the safe position, no move is made.
-                    if (y2Now > param.SafePosx && Math.Abs(y2Now - param.SafePosx) > 0.01)
+                    if (nowX > param.SafePosx && Math.Abs(nowX - param.SafePosx) > 0.01)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
                         stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[2], param.SafePosx, (int)param.AcDcRatio, true, 60);
@@ -350,8 +350,8 @@ namespace DriverLib.Engine
                     HXAxis yAxis = _axesComp.Axes.First(x => x.AxisType == AxisType.DRIVE_Y);
 
                     float maxHeight = (IsReverseY ? (float)yAxis < gripper.ReferenceY1 : (float)yAxis > gripper.ReferenceY1) ? 0 : zAxis.EncUnitsPerUser - 20;
-                    float y2Now = (float)_axesComp.Axes.First(x => x.AxisType == AxisType.DRIVE_X);
-                    if (y2Now > param.SafePosx && Math.Abs(y2Now - param.SafePosx) > 0.01)
+                    float nowX = (float)_axesComp.Axes.First(x => x.AxisType == AxisType.DRIVE_X);
+                    if (nowX > param.SafePosx && Math.Abs(nowX - param.SafePosx) > 0.01)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
 
@@ -495,8 +495,8 @@ namespace DriverLib.Engine
                         ? ((float)yAxis < gripper.ReferenceY1) ^ (param.Posy < gripper.ReferenceY1)
                         : ((float)yAxis > gripper.ReferenceY1) ^ (param.Posy > gripper.ReferenceY1);
 
-                    float nowY = (float)_axesComp.Axes.First(x => x.AxisType == AxisType.DRIVE_X);
-                    if (nowY > param.SafePosx && Math.Abs(nowY - param.SafePosx) > 0.01)
+                    float nowX = (float)_axesComp.Axes.First(x => x.AxisType == AxisType.DRIVE_X);
+                    if (nowX > param.SafePosx && Math.Abs(nowX - param.SafePosx) > 0.01)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
                         stepOk = _axesComp.MoveAbs(axisDrive.AllUseAxis[2], param.SafePosx, (int)param.AcDcRatio, true, 60);
@@ -726,8 +726,8 @@ namespace DriverLib.Engine
                 else
                 {
                     //只需要检测 X2  轴的位置
-                    float nowX2 = (float)_axesComp.Axes.First(x => x.AxisType == AxisType.DRIVE_X);
-                    if (nowX2 > param.SafePosx && Math.Abs(nowX2 - param.SafePosx) > 0.01)
+                    float nowX = (float)_axesComp.Axes.First(x => x.AxisType == AxisType.DRIVE_X);
+                    if (nowX > param.SafePosx && Math.Abs(nowX - param.SafePosx) > 0.01)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { axisDrive.AllUseAxis[2] });
 
@@ -968,10 +968,10 @@ namespace DriverLib.Engine
                 {
                     // eStopTask stays null when the method returns before the monitor is started, which
                     // happens on every pre-check failure, so the wait is skipped in that case.
-                    Task tt = eStopTask;
-                    if (tt != null)
+                    Task monitorTask = eStopTask;
+                    if (monitorTask != null)
                     {
-                        tt.Wait();
+                        monitorTask.Wait();
                     }
                 }
                 catch (Exception)
