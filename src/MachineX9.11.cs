@@ -802,8 +802,8 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
                     //回位夹爪位置 R
-                    HXAxis gripXAxis1 = _grippersComp.Axes.First(x => x.AxisType == AxisType.DRIVE_X);
-                    if (Math.Abs((float)gripXAxis1 - param.ThicknessMaterialSource) > 0.1f)
+                    HXAxis gripXAxis = _grippersComp.Axes.First(x => x.AxisType == AxisType.DRIVE_X);
+                    if (Math.Abs((float)gripXAxis - param.ThicknessMaterialSource) > 0.1f)
                     {
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.name });
 
