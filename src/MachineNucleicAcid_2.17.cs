@@ -20,41 +20,41 @@ namespace DriverLib.Engine
                 Information = string.Concat(Language.Resources.Global_SetStatusFailed, status.ToString(), Language.Resources.Global_Id, id.ToString()),
                 Result = ResultType.Fail
             };
-            bool flag = true;
+            bool lampSet = true;
             DialogHelper.ShowNavigationDialog(string.Format("SterilizingLamp {0}", status));
-            HxResult result2;
+            HxResult finalResult;
             try
             {
                 if (this._axesComp == null)
                 {
                     result.AlarmInfo = (Language.Resources.Global_InstrumentComponentNotInitialized);
-                    result2 = result;
+                    finalResult = result;
                 }
                 else if ((this._axesComp == null) || !this._axesComp.Connected)
                 {
                     // Reached only when the component exists but is not connected, so the alarm
                     // names its port.
                     result.AlarmInfo = string.Concat(Language.Resources.Global_Ports, " ", this._axesComp.ComeX);
-                    result2 = result;
+                    finalResult = result;
                 }
                 else
                 {
                     // Any status other than 0 switches the lamp on, not just 1.
                     if (status == 0)
-                        flag = this._axesComp.SetLamp("zwd", false);
+                        lampSet = this._axesComp.SetLamp("zwd", false);
                     else
                     {
-                        flag = this._axesComp.SetLamp("zwd", true);
+                        lampSet = this._axesComp.SetLamp("zwd", true);
                     }
-                    if (!flag)
+                    if (!lampSet)
                     {
                         result.AlarmInfo = (Language.Resources.Global_DeviceControlFailed);
-                        result2 = result;
+                        finalResult = result;
                     }
                     else
                     {
                         result.Result = (ResultType.Success);
-                        result2 = result;
+                        finalResult = result;
                     }
                 }
             }
@@ -64,7 +64,7 @@ namespace DriverLib.Engine
                 // Exceptions are not rethrown; the full exception text becomes the alarm and the
                 // failed result is returned.
                 result.AlarmInfo = (ex.ToString());
-                result2 = result;
+                finalResult = result;
             }
             finally
             {
@@ -73,7 +73,7 @@ namespace DriverLib.Engine
                 if (result.Result != ResultType.Success)
                     DialogHelper.ShowNavigationDialog(string.Concat(Language.Resources.Gobal_CommandFailedPleaseHangUpAndResetInstrument, result.AlarmInfo));
             }
-            return result2;
+            return finalResult;
         }
     }
 }
