@@ -213,22 +213,22 @@ namespace DriverLib.Engine
 
                 var gripperAxis = _grippersComp.Axes.First(z => z.Name == Saxes.GripperClampAxisName);
 
-                // flag1 means the clamp is open past its hold position; the direction of the
+                // clampOpen means the clamp is open past its hold position; the direction of the
                 // comparison depends on the mount direction, with 3 meaning reversed.
-                bool flag1 = grippersGripper.AxisMountDirection == 3 ?
+                bool clampOpen = grippersGripper.AxisMountDirection == 3 ?
                     gripperAxis.AxisCurTargetPos < grippersGripper.GripperHoldPosition
                     : gripperAxis.AxisCurTargetPos > grippersGripper.GripperHoldPosition;
 
                 var xAxis = (HXAxis)_axesComp[Saxes.XAxisName];
                 var yAxis = (HXAxis)_axesComp[Saxes.YAxisName];
 
-                // flag2 means the destination X is beyond the gripper's safe X, flag3 that X
-                // already is, and flag4 that Y is beyond the safe Y; 0.01 absorbs float noise.
-                var flag2 = param.xPos - grippersGripper.SafeXPosition > 0.01f;
-                var flag3 = xAxis.AxisCurTargetPos - grippersGripper.SafeXPosition > 0.01f;
-                var flag4 = yAxis.AxisCurTargetPos - grippersGripper.SafeYPosition > 0.01f;
+                // targetXBeyondSafe means the destination X is beyond the gripper's safe X, xBeyondSafe that X
+                // already is, and yBeyondSafe that Y is beyond the safe Y; 0.01 absorbs float noise.
+                var targetXBeyondSafe = param.xPos - grippersGripper.SafeXPosition > 0.01f;
+                var xBeyondSafe = xAxis.AxisCurTargetPos - grippersGripper.SafeXPosition > 0.01f;
+                var yBeyondSafe = yAxis.AxisCurTargetPos - grippersGripper.SafeYPosition > 0.01f;
 
-                if (flag1 || flag2 || flag3 || flag4)
+                if (clampOpen || targetXBeyondSafe || xBeyondSafe || yBeyondSafe)
                 {
                     // If the gripper reports holding an object while not marked as gripping, its
                     // rotation is returned to zero before the arm moves.
@@ -258,15 +258,15 @@ namespace DriverLib.Engine
 
                     // X/Y are pulled back to the safe X/Y only when the target also lies past safe
                     // X, and only when the gripper Z is not already at its safe height.
-                    if ((flag3 || flag4) && flag2)
+                    if ((xBeyondSafe || yBeyondSafe) && targetXBeyondSafe)
                     {
                         if (Math.Abs(gripperZPos - grippersGripper.SafeZPosition) > 0.1)
                         {
                             SetCurrentMoveAxisNames(new[] { Saxes.XAxisName, Saxes.YAxisName }, true);
 
                             isMove = _axesComp.MoveAbs(Saxes.XAxisName, Saxes.YAxisName,
-                                    (flag3 ? grippersGripper.SafeXPosition : xAxis.AxisCurTargetPos),
-                                        (flag4 ? grippersGripper.SafeYPosition : yAxis.AxisCurTargetPos),
+                                    (xBeyondSafe ? grippersGripper.SafeXPosition : xAxis.AxisCurTargetPos),
+                                        (yBeyondSafe ? grippersGripper.SafeYPosition : yAxis.AxisCurTargetPos),
                                     100, true);
 
                             if (!isMove)
@@ -282,7 +282,7 @@ namespace DriverLib.Engine
 
                     // The gripper is raised to its safe Z whenever its clamp is open or the target
                     // X passes the safe X.
-                    if (flag1 || flag2)
+                    if (clampOpen || targetXBeyondSafe)
                     {
                         if (Math.Abs(gripperZPos - grippersGripper.SafeZPosition) > 0.1)
                         {
@@ -327,18 +327,18 @@ namespace DriverLib.Engine
                     var currentSeparationDistance = _tipsComp.tips.SeparationDistance;
                     //获得当前的实际吸头位置
                     var currentTipPos = _tipsComp.GetAxis(Saxes.TipYAxisNames[param.tipIndexs[0] - 1]).AxisCurTargetPos;
-                    bool flag = false;
+                    bool spacingChanged = false;
                     for (int i = 0; i < axisPos.Length; i++)
                     {
                         // Any spacing that differs from the current one by more than 0.1 forces a
                         // full spacing move.
                         if (Math.Abs(axisPos[i] - currentSeparationDistance[i]) > 0.1)
                         {
-                            flag = true;
+                            spacingChanged = true;
                             break;
                         }
                     }
-                    if (Math.Abs(currentTipPos - tipsPos3ds[0].Y) > 0.1 || flag)
+                    if (Math.Abs(currentTipPos - tipsPos3ds[0].Y) > 0.1 || spacingChanged)
                     {
                         SetCurrentMoveTipNames(Saxes.TipYAxisNames, true);
                         isMove = _tipsComp.MoveTipsSpacing(tipsPos3ds[0].R, axisPos, 100);
@@ -370,16 +370,16 @@ namespace DriverLib.Engine
                     var currentSeparationDistance = _tipsComp.tips.SeparationDistance;
                     //获得当前的实际吸头位置
                     var currentTipPos = _tipsComp.GetAxis(Saxes.TipYAxisNames[param.tipIndexs[0] - 1]).AxisCurTargetPos;
-                    bool flag = false;
+                    bool spacingChanged = false;
                     for (int i = 0; i < axisPos.Length; i++)
                     {
                         if (Math.Abs(axisPos[i] - currentSeparationDistance[i]) > 0.1)
                         {
-                            flag = true;
+                            spacingChanged = true;
                             break;
                         }
                     }
-                    if (Math.Abs(currentTipPos - tipsPos3ds[0].Y) > 0.1 || flag)
+                    if (Math.Abs(currentTipPos - tipsPos3ds[0].Y) > 0.1 || spacingChanged)
                     {
                         SetCurrentMoveTipNames(Saxes.TipYAxisNames, true);
                         isMove = _tipsComp.MoveTipsSpacing(tipsPos3ds[0].R, axisPos, 100);
