@@ -187,10 +187,10 @@ namespace DriverLib.Engine
                 }
 
                 float currentZ = _axesComp.Axes.First(m => m.Name == axisSet.AxisZId).Position;
-                HXGripper hXGripper1 = (HXGripper)this._grippersComp.Find(axisSet.gripperId);
+                HXGripper gripper = (HXGripper)this._grippersComp.Find(axisSet.gripperId);
                 // The gripper is cleared from the path only when some point lies beyond the
                 // gripper's AvoidX. Otherwise the row stays clear of it.
-                if (param.ArrayX.Max() > hXGripper1.AvoidX)
+                if (param.ArrayX.Max() > gripper.AvoidX)
                 {
                     // When nothing is recorded as gripped, the hand sensor is still read, because
                     // the state may have been changed by hand. If an object is found, gripper Z is
@@ -215,10 +215,10 @@ namespace DriverLib.Engine
                             }
                         }
                     }
-                    if (Math.Abs(currentZ - hXGripper1.DownOffset) > 0.01)
+                    if (Math.Abs(currentZ - gripper.DownOffset) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new[] { axisSet.AxisZId }, true);
-                        DosResult = BaseMove(_axesComp, axisSet.AxisZId, hXGripper1.DownOffset, 100, true, 60);
+                        DosResult = BaseMove(_axesComp, axisSet.AxisZId, gripper.DownOffset, 100, true, 60);
                         if (!DosResult)
                         {
                             HxRes.AlarmInfo = Language.MoveZfail();
@@ -227,10 +227,10 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(HxRes, out HxRes))
                             return HxRes;
                     }
-                    if (Math.Abs(gripperX - hXGripper1.OpenDistance) > 0.1)
+                    if (Math.Abs(gripperX - gripper.OpenDistance) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new[] { axisSet.GripperXId }, true);
-                        DosResult = JawMoveAbs(_grippersComp, axisSet.gripperId, hXGripper1.OpenDistance, 100, 0f, 60);
+                        DosResult = JawMoveAbs(_grippersComp, axisSet.gripperId, gripper.OpenDistance, 100, 0f, 60);
                         if (!DosResult)
                         {
                             HxRes.AlarmInfo = Language.OpenFixJawfail();
@@ -293,7 +293,7 @@ namespace DriverLib.Engine
 
                 float[] downdistancesav = param.SeparationDistance;
                 float[] currentdistances = _tipsComp.tips.SeparationDistance;
-                float v = ((HXAxis)_tipsComp.Find(axisSet.AxesID[param.TipIds[0] - 1])).Position;
+                float firstTipPos = ((HXAxis)_tipsComp.Find(axisSet.AxesID[param.TipIds[0] - 1])).Position;
                 bool hasoffset = false;
                 // The tip group is repositioned when its current spacing differs from the
                 // requested SeparationDistance by more than 0.1 at any index. The loop follows the
@@ -310,7 +310,7 @@ namespace DriverLib.Engine
                 // The tips are repositioned when the first tip's Z is off by more than 0.1 or the
                 // spacing differs. The non-short-circuit | makes no difference here because both
                 // operands are plain bools.
-                if (Math.Abs(v - tippoints[0].DriverZ) > 0.1 | hasoffset)
+                if (Math.Abs(firstTipPos - tippoints[0].DriverZ) > 0.1 | hasoffset)
                 {
                     SetCurrentMoveTipNames(axisSet.AxesID, true);
                     DosResult = this._tipsComp.MoveTipAbsZ(tippoints[0].DriverTipZ, downdistancesav, 100);

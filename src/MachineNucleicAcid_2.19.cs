@@ -81,12 +81,12 @@ namespace DriverLib.Engine
                             {
                                 Tools.LogTools.Info("ADPUnloadTip pause", DebgLogFile);
                                 _tipsComp.Pause();
-                                string[] str = new string[_tipsComp.TipsAll.Count()];
+                                string[] tipNames = new string[_tipsComp.TipsAll.Count()];
                                 int i = 0;
-                                foreach (HXTip t in _tipsComp.TipsAll)
-                                    str[i++] = t.Name;
+                                foreach (HXTip tip in _tipsComp.TipsAll)
+                                    tipNames[i++] = tip.Name;
 
-                                Task scan = LIMS.LIMSManage.Instance.AsyncScanMaterialToHelix(str);
+                                Task scan = LIMS.LIMSManage.Instance.AsyncScanMaterialToHelix(tipNames);
                                 // The scan is awaited by polling, so the pause wait below starts
                                 // only after the LIMS scan has finished.
                                 while (!scan.IsCompleted)
@@ -232,12 +232,12 @@ namespace DriverLib.Engine
                                 if (pauseResult.Result == ResultType.Success)
                                     pauseResult.Result = LIMS.LIMSManage.Instance.PauseOperate(Tools.GetVarInfo(new { armId, distance }), res);
 
-                                string[] str = new string[_tipsComp.TipsAll.Count()];
+                                string[] tipNames = new string[_tipsComp.TipsAll.Count()];
                                 int i = 0;
-                                foreach (HXTip t in _tipsComp.TipsAll)
-                                    str[i++] = t.Name;
+                                foreach (HXTip tip in _tipsComp.TipsAll)
+                                    tipNames[i++] = tip.Name;
 
-                                Task scan = LIMS.LIMSManage.Instance.AsyncScanMaterialToHelix(str);
+                                Task scan = LIMS.LIMSManage.Instance.AsyncScanMaterialToHelix(tipNames);
                                 while (!scan.IsCompleted)
                                     Thread.Sleep(100);
                                 scan.Dispose();
@@ -368,12 +368,12 @@ namespace DriverLib.Engine
                                 if (pauseResult.Result == ResultType.Success)
                                     pauseResult.Result = LIMS.LIMSManage.Instance.PauseOperate(Tools.GetVarInfo(new { armId, distance }), res);
 
-                                string[] str = new string[_tipsComp.TipsAll.Count()];
+                                string[] tipNames = new string[_tipsComp.TipsAll.Count()];
                                 int i = 0;
-                                foreach (HXTip t in _tipsComp.TipsAll)
-                                    str[i++] = t.Name;
+                                foreach (HXTip tip in _tipsComp.TipsAll)
+                                    tipNames[i++] = tip.Name;
 
-                                Task scan = LIMS.LIMSManage.Instance.AsyncScanMaterialToHelix(str);
+                                Task scan = LIMS.LIMSManage.Instance.AsyncScanMaterialToHelix(tipNames);
                                 while (!scan.IsCompleted)
                                     Thread.Sleep(100);
                                 scan.Dispose();
@@ -510,12 +510,12 @@ namespace DriverLib.Engine
                                 if (pauseResult.Result == ResultType.Success)
                                     pauseResult.Result = LIMS.LIMSManage.Instance.PauseOperate(Tools.GetVarInfo(new { armId, distance }), res);
 
-                                string[] str = new string[_tipsComp.TipsAll.Count()];
+                                string[] tipNames = new string[_tipsComp.TipsAll.Count()];
                                 int i = 0;
-                                foreach (HXTip t in _tipsComp.TipsAll)
-                                    str[i++] = t.Name;
+                                foreach (HXTip tip in _tipsComp.TipsAll)
+                                    tipNames[i++] = tip.Name;
 
-                                Task scan = LIMS.LIMSManage.Instance.AsyncScanMaterialToHelix(str);
+                                Task scan = LIMS.LIMSManage.Instance.AsyncScanMaterialToHelix(tipNames);
                                 while (!scan.IsCompleted)
                                     Thread.Sleep(100);
                                 scan.Dispose();
