@@ -27,7 +27,7 @@ namespace DriverLib.Engine
         {
             SetLanguage();
             var returnValue = new HxResult();
-            bool res = false;
+            bool detected = false;
             bool alarm = false;
             // This default text is the message a caller sees when an exception or early exit
             // happens before any step sets a more specific AlarmInfo.
@@ -219,9 +219,9 @@ namespace DriverLib.Engine
 
                 IEnumerable<string> tipNames = param.Channels.Select(channel => axisSet.TipNames[channel - 1]);
                 // The call reports failure in two ways. The return value shows that the query
-                // itself worked, and res shows whether every listed tip is mounted.
-                t = _tipsComp.CheckTipMound(tipNames, true, ref res, ref unmountedTips);
-                if (!t || !res)
+                // itself worked, and detected shows whether every listed tip is mounted.
+                t = _tipsComp.CheckTipMound(tipNames, true, ref detected, ref unmountedTips);
+                if (!t || !detected)
                 {
                     returnValue.AlarmInfo = LanguageResources.TipNotMounted + "枪头：" + string.Join(",", unmountedTips);
                     return returnValue;
@@ -291,8 +291,8 @@ namespace DriverLib.Engine
                     // so open fingers cannot catch on labware.
                     if (!isGriped)
                     {
-                        t = _grippersComp.CheckObjectInHand(axisSet.GripperName, false, ref res, true);
-                        if (t && res)
+                        t = _grippersComp.CheckObjectInHand(axisSet.GripperName, false, ref detected, true);
+                        if (t && detected)
                         {
                             HXAxis fingerAxis = _grippersComp.Axes.First(a => a.Name == axisSet.GripperAxisName);
                             if (Math.Abs(fingerAxis.CurrentPos) > 0.1)
