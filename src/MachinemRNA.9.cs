@@ -107,18 +107,18 @@ namespace DriverLib.Engine
                             var ptinfo = PlateCalibrationInfo[out_id];
                             if (ptinfo != null && ptinfo.CorrectDO != null && ptinfo.CorrectDO.Length > 0)
                             {
-                                bool tempResult1 = true;
+                                bool sensorsOk = true;
                                 for (int i = 0; i < ptinfo.CorrectDO.Length; i++)
                                 {
                                     // Each sensor must both be read successfully and report true.
                                     // The loop stops at the first sensor that fails, so the loop
                                     // order decides which sensor is queried last.
-                                    tempResult1 &= _axesComp.GetDI((string)ptinfo.CorrectDO[i], out bool tempresult11);
-                                    tempResult1 &= tempresult11;
-                                    if (!tempResult1) { break; }
+                                    sensorsOk &= _axesComp.GetDI((string)ptinfo.CorrectDO[i], out bool sensorOn);
+                                    sensorsOk &= sensorOn;
+                                    if (!sensorsOk) { break; }
                                 }
 
-                                if (!tempResult1)
+                                if (!sensorsOk)
                                 {
                                     result.AlarmInfo = "Fail_未检测到校准传感器信号!";
                                     return result;
@@ -129,7 +129,7 @@ namespace DriverLib.Engine
                 }
 
 
-                bool dotemp0 = false;
+                bool moveOk = false;
                 // The in-hand check must both succeed and report a held object. This pre-motion
                 // check uses false as its second argument, while the post-grip check uses true.
                 if (!_grippersComp.CheckObjectInHand(Y_AxisSet.Name, false, out bool tipInHand, true) || !tipInHand)
@@ -149,8 +149,8 @@ namespace DriverLib.Engine
                     // All valid tip Z axes are first moved to 0 together. This happens only when
                     // the tip group actually has Z axes, which is detected by the "Z_" name
                     // fragment, compared case-insensitively.
-                    dotemp0 = _tipsComp.MoveAbsZ(_tipsComp.GetValidAxes.Select(i => i.Name), Enumerable.Repeat<float>(0, _tipsComp.GetValidAxes.Count()).ToArray());
-                    if (!dotemp0)
+                    moveOk = _tipsComp.MoveAbsZ(_tipsComp.GetValidAxes.Select(i => i.Name), Enumerable.Repeat<float>(0, _tipsComp.GetValidAxes.Count()).ToArray());
+                    if (!moveOk)
                     {
                         result.AlarmInfo = "Fail_枪头Z轴抬升失败!";
                         return result;
@@ -185,8 +185,8 @@ namespace DriverLib.Engine
                 if (bzdistance)
                 {
                     SetCurrentMoveTipNames(_grippersComp.GetAxes(Y_AxisSet.Name).Select(i => i.Name), true);
-                    dotemp0 = _tipsComp.MoveZ(ztipnowpos, zDistances);
-                    if (!dotemp0)
+                    moveOk = _tipsComp.MoveZ(ztipnowpos, zDistances);
+                    if (!moveOk)
                     {
                         result.AlarmInfo = "Fail_Z轴移动到安全距离失败!";
                         return result;
@@ -201,15 +201,15 @@ namespace DriverLib.Engine
                 // position is already on the far side of YNoPenetratePos, and whether the
                 // requested YTiltingAngle is. GripperPierceType 3 flips the comparison direction
                 // for both flags, so both must always be read with the same rule.
-                bool tempA11 = (gripper.GripperPierceType == 3) ? (yAxis.Position < gripper.YNoPenetratePos) : (yAxis.Position > gripper.YNoPenetratePos);//当前的位置不是扎穿门板的时候
-                // tempA21 uses the same comparison as tempA11 but on the target angle. The four
+                bool yPierced = (gripper.GripperPierceType == 3) ? (yAxis.Position < gripper.YNoPenetratePos) : (yAxis.Position > gripper.YNoPenetratePos);//当前的位置不是扎穿门板的时候
+                // targetPierced uses the same comparison as yPierced but on the target angle. The four
                 // combinations choose the branches below: pierce now, withdraw through the panel,
                 // stay pierced, or stay clear of the panel.
-                bool tempA21 = gripper.GripperPierceType == 3 ? (param.YTiltingAngle < gripper.YNoPenetratePos) : (param.YTiltingAngle > gripper.YNoPenetratePos);//参数范围是扎穿门板
+                bool targetPierced = gripper.GripperPierceType == 3 ? (param.YTiltingAngle < gripper.YNoPenetratePos) : (param.YTiltingAngle > gripper.YNoPenetratePos);//参数范围是扎穿门板
                 // This branch runs when the arm is not yet through the door panel but the target
                 // is. The tip must go through the panel, so the gripper is retracted and Z is
                 // raised before any Y/R motion.
-                if (!tempA11 && tempA21)
+                if (!yPierced && targetPierced)
                 {
                     var axisR = _tipsComp.Axes.First(n => n.Name.Contains("R_"));
                     var axisY = _axesComp.Axes.First(n => n.Name.Contains("Y_"));
@@ -234,8 +234,8 @@ namespace DriverLib.Engine
                     if ((tempRpos - tempNotPierceTipStopRealPos).Abs() > 0.1f)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                        dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, tempNotPierceTipStopRealPos, param.MoveSpeed, 100);
-                        if (!dotemp0)
+                        moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, tempNotPierceTipStopRealPos, param.MoveSpeed, 100);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_扎穿门板前R夹爪移动安全位置失败!";
                             return result;
@@ -251,8 +251,8 @@ namespace DriverLib.Engine
                     if ((tempzpos) > param.ZUpPos && (tempzpos - param.ZUpPos).Abs() > 0.01f)//只有提升的时候需要判断
                     {
                         SetCurrentMoveAxisNames(new string[] { Z_AxisSet.Name }, true);
-                        dotemp0 = _axesComp.MoveAbs(Z_AxisSet.Name, param.ZUpPos, param.MoveSpeed, true, 60);
-                        if (!dotemp0)
+                        moveOk = _axesComp.MoveAbs(Z_AxisSet.Name, param.ZUpPos, param.MoveSpeed, true, 60);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_枪头扎穿Z轴找零失败!";
                             return result;
@@ -266,20 +266,20 @@ namespace DriverLib.Engine
                     // Each flag uses a 0.01 dead band. "Above wait" sends the axis to the wait
                     // position, "below down" sends it to the down position, and any other value
                     // keeps its current position.
-                    bool bytempMethod1 = (tempYAxis.Position - gripper.PierceTipYWaitPos) > 0.01f;//如果在等待扎穿的高位
-                    bool brtempMethod1 = (tempRAxis.Position - gripper.PierceTipRWaitPos) > 0.01f;
-                    bool bytempMethod2 = (tempYAxis.Position - gripper.PierceTipYDownPos) < 0.01f;//如果在扎穿的低位
-                    bool brtempMethod2 = (tempRAxis.Position - gripper.PierceTipRDownPos) < 0.01f;
-                    if (bytempMethod1 || brtempMethod1 || bytempMethod2 || brtempMethod2)
+                    bool yAboveWait = (tempYAxis.Position - gripper.PierceTipYWaitPos) > 0.01f;//如果在等待扎穿的高位
+                    bool rAboveWait = (tempRAxis.Position - gripper.PierceTipRWaitPos) > 0.01f;
+                    bool yBelowDown = (tempYAxis.Position - gripper.PierceTipYDownPos) < 0.01f;//如果在扎穿的低位
+                    bool rBelowDown = (tempRAxis.Position - gripper.PierceTipRDownPos) < 0.01f;
+                    if (yAboveWait || rAboveWait || yBelowDown || rBelowDown)
                     {
                         SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
                         // When the wait and down conditions are both true, the wait position wins
                         // for that axis, because the nested ternary checks it first.
-                        dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name,
-                            (bytempMethod1 ? gripper.PierceTipYWaitPos : (bytempMethod2 ? gripper.PierceTipYDownPos : tempYAxis.Position)),
-                            (brtempMethod1 ? gripper.PierceTipRWaitPos : (brtempMethod2 ? gripper.PierceTipRDownPos : tempRAxis.Position)),
+                        moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name,
+                            (yAboveWait ? gripper.PierceTipYWaitPos : (yBelowDown ? gripper.PierceTipYDownPos : tempYAxis.Position)),
+                            (rAboveWait ? gripper.PierceTipRWaitPos : (rBelowDown ? gripper.PierceTipRDownPos : tempRAxis.Position)),
                             100, true);
-                        if (!dotemp0)
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_枪头扎穿Y/R轴找零失败!";
                             return result;
@@ -293,8 +293,8 @@ namespace DriverLib.Engine
                         if ((tempYAxis.Position - param.TakeTipPositionStop).Abs() > 0.1f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                            dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, param.TakeTipPositionStop, param.MoveSpeed, 0.0f, 60);
-                            if (!dotemp0)
+                            moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, param.TakeTipPositionStop, param.MoveSpeed, 0.0f, 60);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_枪头扎穿门前R夹爪移动安全位置失败!";
                                 return result;
@@ -307,21 +307,21 @@ namespace DriverLib.Engine
                         // These four flags test Y/R plus the tilt against the pierce safe
                         // distances. The > and < pairs with a 0.01 band mean that almost any
                         // position triggers the staging move; only values within the band skip it.
-                        var tempbY = (yAxis.Position + param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) > 0.01f;
-                        var tempbR = (axisRgpr.Position + param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) > 0.01f;
-                        var tempbY2 = (yAxis.Position + param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) < 0.01f;
-                        var tempbR2 = (axisRgpr.Position + param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) < 0.01f;
-                        if (tempbY || tempbR || tempbY2 || tempbR2)
+                        var yAboveSafe = (yAxis.Position + param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) > 0.01f;
+                        var rAboveSafe = (axisRgpr.Position + param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) > 0.01f;
+                        var yBelowSafe = (yAxis.Position + param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) < 0.01f;
+                        var rBelowSafe = (axisRgpr.Position + param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) < 0.01f;
+                        if (yAboveSafe || rAboveSafe || yBelowSafe || rBelowSafe)
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
                             // In this branch, the below-band case moves Y to
                             // GripperTipYPierceSafeDis itself. R instead goes to RTiltingAngle
                             // minus its safe distance.
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name,
-                                (tempbY ? (yAxis.Position + param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) : (tempbY2 ? gripper.GripperTipYPierceSafeDis : yAxis.Position)),
-                                (tempbR ? (axisRgpr.Position + param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) : (tempbR2 ? (param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) : axisRgpr.Position)),
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name,
+                                (yAboveSafe ? (yAxis.Position + param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) : (yBelowSafe ? gripper.GripperTipYPierceSafeDis : yAxis.Position)),
+                                (rAboveSafe ? (axisRgpr.Position + param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) : (rBelowSafe ? (param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) : axisRgpr.Position)),
                                 100, true);
-                            if (!dotemp0)
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_枪头扎穿Y/R轴移动到第一扎穿位置失败!";
                                 return result;
@@ -331,8 +331,8 @@ namespace DriverLib.Engine
                             // After the Y/Z staging, the gripper goes back to the pre-grip stop
                             // before the tips move through the panel.
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                            dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, tempNotPierceTipStopRealPos, param.MoveSpeed, 0.0f, 60);
-                            if (!dotemp0)
+                            moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, tempNotPierceTipStopRealPos, param.MoveSpeed, 0.0f, 60);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿门板前R夹爪移动安全位置失败!";
                                 return result;
@@ -346,8 +346,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(ztipnowpos - tempY) > 1.0f)//门外
                         {
                             SetCurrentMoveTipNames(_grippersComp.GetAxes(Y_AxisSet.Name).Select(i => i.Name), true);
-                            dotemp0 = _tipsComp.MoveZ(tempY, zDistances);
-                            if (!dotemp0)
+                            moveOk = _tipsComp.MoveZ(tempY, zDistances);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_Z轴移动到扎穿坐标位置失败!";
                                 return result;
@@ -366,8 +366,8 @@ namespace DriverLib.Engine
                                     // With a Y tilt, the gripper opens to PenetrateAngle plus the
                                     // tilt. It returns to plain PenetrateAngle only after Y has
                                     // reached its raised position further down.
-                                    dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle + param.YTiltingAngle, param.MoveSpeed, 0.0f, 60);
-                                    if (!dotemp0)
+                                    moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle + param.YTiltingAngle, param.MoveSpeed, 0.0f, 60);
+                                    if (!moveOk)
                                     {
                                         result.AlarmInfo = "Fail_扎穿时R夹爪移动到位失败!";
                                         return result;
@@ -377,8 +377,8 @@ namespace DriverLib.Engine
                                 else
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                                    dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 0.0f, 60);
-                                    if (!dotemp0)
+                                    moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 0.0f, 60);
+                                    if (!moveOk)
                                     {
                                         result.AlarmInfo = "Fail_扎穿时R夹爪移动到位失败!";
                                         return result;
@@ -392,8 +392,8 @@ namespace DriverLib.Engine
                                     // The Y/Z pair is driven with ZUpPos offset by the Y tilt and
                                     // with the R tilt. Afterwards the pair is driven again to the
                                     // untilted ZUpPos.
-                                    dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos + param.YTiltingAngle, param.RTiltingAngle, param.MoveSpeed, true);
-                                    if (!dotemp0)
+                                    moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos + param.YTiltingAngle, param.RTiltingAngle, param.MoveSpeed, true);
+                                    if (!moveOk)
                                     {
                                         result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到位失败!";
                                         return result;
@@ -403,8 +403,8 @@ namespace DriverLib.Engine
                                 else
                                 {
                                     SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                                    dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos, param.RTiltingAngle, param.MoveSpeed, true);
-                                    if (!dotemp0)
+                                    moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos, param.RTiltingAngle, param.MoveSpeed, true);
+                                    if (!moveOk)
                                     {
                                         result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到位失败!";
                                         return result;
@@ -418,8 +418,8 @@ namespace DriverLib.Engine
                                 if (!(0f == param.YTiltingAngle))
                                 {
                                     SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name }, true);
-                                    dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, param.YUpPos + param.YTiltingAngle, param.MoveSpeed, true, 60);
-                                    if (!dotemp0)
+                                    moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, param.YUpPos + param.YTiltingAngle, param.MoveSpeed, true, 60);
+                                    if (!moveOk)
                                     {
                                         result.AlarmInfo = "Fail_扎穿时Y轴移动到位失败!";
                                         return result;
@@ -429,8 +429,8 @@ namespace DriverLib.Engine
                                 if ((param.YTiltingAngle != 0f) || (param.RTiltingAngle != 0f))
                                 {
                                     SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                                    dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos, param.RTiltingAngle, param.MoveSpeed, true);
-                                    if (!dotemp0)
+                                    moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos, param.RTiltingAngle, param.MoveSpeed, true);
+                                    if (!moveOk)
                                     {
                                         result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到Y轴提升位置失败!";
                                         return result;
@@ -440,8 +440,8 @@ namespace DriverLib.Engine
                                 if (!(0f == param.YTiltingAngle))
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                                    dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 0.0f, 60);
-                                    if (!dotemp0)
+                                    moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 0.0f, 60);
+                                    if (!moveOk)
                                     {
                                         result.AlarmInfo = "Fail_扎穿时R夹爪移动到位失败!";
                                         return result;
@@ -461,11 +461,11 @@ namespace DriverLib.Engine
                                 (tempYAxis.Position + param.RTiltingAngle + param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) < 0.01f)
                             {
                                 SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                                dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name,
+                                moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name,
                                     (tempYAxis.Position + param.YTiltingAngle + param.YTiltingAngle - gripper.GripperTipYPierceSafeDis),
                                     (tempYAxis.Position + param.RTiltingAngle + param.RTiltingAngle - gripper.GripperTipRPierceSafeDis),
                                     param.MoveSpeed, true);
-                                if (!dotemp0)
+                                if (!moveOk)
                                 {
                                     result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动角度位置失败!";
                                     return result;
@@ -474,8 +474,8 @@ namespace DriverLib.Engine
                             }
 
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                            dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 0.0f, 60);
-                            if (!dotemp0)
+                            moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 0.0f, 60);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时R夹爪移动到位失败!";
                                 return result;
@@ -485,7 +485,7 @@ namespace DriverLib.Engine
                     }
 
                 }
-                else if (tempA11 && !tempA21)//向上的时候 门已经扎穿了
+                else if (yPierced && !targetPierced)//向上的时候 门已经扎穿了
                 {
                     var axisR = _tipsComp.Axes.First(n => n.Name.Contains("R_"));
                     var axisY = _axesComp.Axes.First(n => n.Name.Contains("Y_"));
@@ -500,8 +500,8 @@ namespace DriverLib.Engine
                     {
 
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                        dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, tempNotPierceTipStopRealPos, param.MoveSpeed, 100);
-                        if (!dotemp0)
+                        moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, tempNotPierceTipStopRealPos, param.MoveSpeed, 100);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_扎穿门板前R夹爪移动安全位置失败!";
                             return result;
@@ -511,18 +511,18 @@ namespace DriverLib.Engine
 
                     var tempYAxis = (_axesComp.GetSingleAxesInfo(Y_AxisSet.Name) as HXAxis);
                     var tempRAxis = (_axesComp.GetSingleAxesInfo(Z_AxisSet.Name) as HXAxis);
-                    bool bytempMethod1 = (tempYAxis.Position - gripper.PierceTipYWaitPos) > 0.01f;//如果在等待扎穿的高位
-                    bool brtempMethod1 = (tempRAxis.Position - gripper.PierceTipRWaitPos) > 0.01f;
-                    bool bytempMethod2 = (tempYAxis.Position - gripper.PierceTipYDownPos) < 0.01f;//如果在扎穿的低位
-                    bool brtempMethod2 = (tempRAxis.Position - gripper.PierceTipRDownPos) < 0.01f;
-                    if (bytempMethod1 || brtempMethod1 || bytempMethod2 || brtempMethod2)
+                    bool yAboveWait = (tempYAxis.Position - gripper.PierceTipYWaitPos) > 0.01f;//如果在等待扎穿的高位
+                    bool rAboveWait = (tempRAxis.Position - gripper.PierceTipRWaitPos) > 0.01f;
+                    bool yBelowDown = (tempYAxis.Position - gripper.PierceTipYDownPos) < 0.01f;//如果在扎穿的低位
+                    bool rBelowDown = (tempRAxis.Position - gripper.PierceTipRDownPos) < 0.01f;
+                    if (yAboveWait || rAboveWait || yBelowDown || rBelowDown)
                     {
                         SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                        dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name,
-                            (bytempMethod1 ? gripper.PierceTipYWaitPos : (bytempMethod2 ? gripper.PierceTipYDownPos : tempYAxis.Position)),
-                            (brtempMethod1 ? gripper.PierceTipRWaitPos : (brtempMethod2 ? gripper.PierceTipRDownPos : tempRAxis.Position)),
+                        moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name,
+                            (yAboveWait ? gripper.PierceTipYWaitPos : (yBelowDown ? gripper.PierceTipYDownPos : tempYAxis.Position)),
+                            (rAboveWait ? gripper.PierceTipRWaitPos : (rBelowDown ? gripper.PierceTipRDownPos : tempRAxis.Position)),
                             100, true);
-                        if (!dotemp0)
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_枪头扎穿Y/R轴找零失败!";
                             return result;
@@ -535,22 +535,22 @@ namespace DriverLib.Engine
                     // before this method moved anything, so both checks give the same result.
                     if (Math.Abs(ztipnowpos - tempY) > 1.0f)//门外
                     {
-                        var tempbY = (yAxis.Position + param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) > 0.01f;
-                        var tempbR = (axisRgpr.Position + param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) > 0.01f;
-                        var tempbY2 = (yAxis.Position + param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) < 0.01f;
-                        var tempbR2 = (axisRgpr.Position + param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) < 0.01f;
+                        var yAboveSafe = (yAxis.Position + param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) > 0.01f;
+                        var rAboveSafe = (axisRgpr.Position + param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) > 0.01f;
+                        var yBelowSafe = (yAxis.Position + param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) < 0.01f;
+                        var rBelowSafe = (axisRgpr.Position + param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) < 0.01f;
 
-                        if (tempbY || tempbR || tempbY2 || tempbR2)
+                        if (yAboveSafe || rAboveSafe || yBelowSafe || rBelowSafe)
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
                             // While withdrawing, the safe positions are absolute (tilt minus safe
                             // distance) and do not add the current position, unlike the piercing
                             // branch above.
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name,
-                                (tempbY ? (param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) : (tempbY2 ? (param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) : yAxis.Position)),
-                                (tempbR ? (param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) : (tempbR2 ? (param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) : axisRgpr.Position)),
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name,
+                                (yAboveSafe ? (param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) : (yBelowSafe ? (param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) : yAxis.Position)),
+                                (rAboveSafe ? (param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) : (rBelowSafe ? (param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) : axisRgpr.Position)),
                                 100, true);
-                            if (!dotemp0)
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_枪头扎穿Y/R轴移动到安全距离失败!";
                                 return result;
@@ -560,8 +560,8 @@ namespace DriverLib.Engine
 
                         //先夹爪要缩回去
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                        dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, tempNotPierceTipStopRealPos, param.MoveSpeed, 0.0f, 60);
-                        if (!dotemp0)
+                        moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, tempNotPierceTipStopRealPos, param.MoveSpeed, 0.0f, 60);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_扎穿门板前R夹爪移动安全位置失败!";
                             return result;
@@ -571,8 +571,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(ztipnowpos - tempY) > 1.0f)//门外
                         {
                             SetCurrentMoveTipNames(_grippersComp.GetAxes(Y_AxisSet.Name).Select(i => i.Name), true);
-                            dotemp0 = _tipsComp.MoveZ(tempY, zDistances);
-                            if (!dotemp0)
+                            moveOk = _tipsComp.MoveZ(tempY, zDistances);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_Z轴移动到扎穿坐标位置失败!";
                                 return result;
@@ -585,14 +585,14 @@ namespace DriverLib.Engine
                     // When the R tilt is smaller than the Y tilt, the gripper is opened first and
                     // the Y/Z tilt follows. Otherwise the Y/Z tilt runs first and the gripper
                     // opens afterwards.
-                    bool bretract1 = (param.RTiltingAngle < param.YTiltingAngle);
-                    if (bretract1)
+                    bool openGripperFirst = (param.RTiltingAngle < param.YTiltingAngle);
+                    if (openGripperFirst)
                     {
                         if (param.YTiltingAngle != 0f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                            dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle + param.YTiltingAngle, param.MoveSpeed, 0.0f, 60);
-                            if (!dotemp0)
+                            moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle + param.YTiltingAngle, param.MoveSpeed, 0.0f, 60);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时R夹爪移动到位失败!";
                                 return result;
@@ -602,8 +602,8 @@ namespace DriverLib.Engine
                         else
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                            dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 0.0f, 60);
-                            if (!dotemp0)
+                            moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 0.0f, 60);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时R夹爪移动到位失败!";
                                 return result;
@@ -616,8 +616,8 @@ namespace DriverLib.Engine
                         if ((param.YTiltingAngle + param.YTiltingAngle) != 0f || ((param.RTiltingAngle + param.RTiltingAngle) != 0f))
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle + param.YTiltingAngle, param.PenetrateAngle + param.RTiltingAngle, param.MoveSpeed, true);
-                            if (!dotemp0)
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle + param.YTiltingAngle, param.PenetrateAngle + param.RTiltingAngle, param.MoveSpeed, true);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到位失败!";
                                 return result;
@@ -627,8 +627,8 @@ namespace DriverLib.Engine
                         else
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle, param.RTiltingAngle, param.MoveSpeed, true);
-                            if (!dotemp0)
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle, param.RTiltingAngle, param.MoveSpeed, true);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到位失败!";
                                 return result;
@@ -638,8 +638,8 @@ namespace DriverLib.Engine
                         if (!(0f == param.YTiltingAngle))
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, param.YUpPos + param.YTiltingAngle, param.MoveSpeed, true, 60);
-                            if (!dotemp0)
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, param.YUpPos + param.YTiltingAngle, param.MoveSpeed, true, 60);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿后Y轴移动到位失败!";
                                 return result;
@@ -649,8 +649,8 @@ namespace DriverLib.Engine
                         if ((param.YTiltingAngle != 0f) || (param.RTiltingAngle != 0f))
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos, param.RTiltingAngle, param.MoveSpeed, true);
-                            if (!dotemp0)
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos, param.RTiltingAngle, param.MoveSpeed, true);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到Y轴提升位置失败!";
                                 return result;
@@ -660,8 +660,8 @@ namespace DriverLib.Engine
                         if (!(0f == param.YTiltingAngle))
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                            dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 0.0f, 60);
-                            if (!dotemp0)
+                            moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 0.0f, 60);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时R夹爪移动到位失败!";
                                 return result;
@@ -674,8 +674,8 @@ namespace DriverLib.Engine
                         if ((param.YTiltingAngle + param.YTiltingAngle) != 0f || ((param.RTiltingAngle + param.RTiltingAngle) != 0f))
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle + param.YTiltingAngle, param.PenetrateAngle + param.RTiltingAngle, param.MoveSpeed, true);
-                            if (!dotemp0)
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle + param.YTiltingAngle, param.PenetrateAngle + param.RTiltingAngle, param.MoveSpeed, true);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到位失败!";
                                 return result;
@@ -685,8 +685,8 @@ namespace DriverLib.Engine
                         else
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle, param.RTiltingAngle, param.MoveSpeed, true);
-                            if (!dotemp0)
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle, param.RTiltingAngle, param.MoveSpeed, true);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到位失败!";
                                 return result;
@@ -696,8 +696,8 @@ namespace DriverLib.Engine
                         if (!(0f == param.YTiltingAngle))
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, param.YUpPos + param.YTiltingAngle, param.MoveSpeed, true, 60);
-                            if (!dotemp0)
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, param.YUpPos + param.YTiltingAngle, param.MoveSpeed, true, 60);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿后Y轴上升移动到位失败!";
                                 return result;
@@ -707,8 +707,8 @@ namespace DriverLib.Engine
                         // In this order, the gripper opens to PenetrateAngle only after the Y/Z
                         // tilt and the Y raise have completed.
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                        dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 0.0f, 60);
-                        if (!dotemp0)
+                        moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 0.0f, 60);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_扎穿时R夹爪移动到位失败!";
                             return result;
@@ -717,8 +717,8 @@ namespace DriverLib.Engine
                         if ((param.YTiltingAngle != 0f) || (param.RTiltingAngle != 0f))
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos, param.RTiltingAngle, param.MoveSpeed, true);
-                            if (!dotemp0)
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos, param.RTiltingAngle, param.MoveSpeed, true);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到Y轴提升位置失败!";
                                 return result;
@@ -727,7 +727,7 @@ namespace DriverLib.Engine
                         }
                     }
                 }
-                else if (tempA11 && tempA21) //向下扎穿的时候 门已经扎穿了
+                else if (yPierced && targetPierced) //向下扎穿的时候 门已经扎穿了
                 {
                     var axisR = _tipsComp.Axes.First(n => n.Name.Contains("R_"));
                     var axisY = _axesComp.Axes.First(n => n.Name.Contains("Y_"));
@@ -739,8 +739,8 @@ namespace DriverLib.Engine
                     if ((tempRpos - tempNotPierceTipStopRealPos).Abs() > 0.1f)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                        dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, tempNotPierceTipStopRealPos, param.MoveSpeed, 100);
-                        if (!dotemp0)
+                        moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, tempNotPierceTipStopRealPos, param.MoveSpeed, 100);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_扎穿门板前R夹爪移动安全位置失败!";
                             return result;
@@ -750,18 +750,18 @@ namespace DriverLib.Engine
 
                     var tempYAxis = (_axesComp.GetSingleAxesInfo(Y_AxisSet.Name) as HXAxis);
                     var tempRAxis = (_axesComp.GetSingleAxesInfo(Z_AxisSet.Name) as HXAxis);
-                    bool bytempMethod1 = (tempYAxis.Position - gripper.PierceTipYWaitPos) > 0.01f;//如果在等待扎穿的高位
-                    bool brtempMethod1 = (tempRAxis.Position - gripper.PierceTipRWaitPos) > 0.01f;
-                    bool bytempMethod2 = (tempYAxis.Position - gripper.PierceTipYDownPos) < 0.01f;//如果在扎穿的低位
-                    bool brtempMethod2 = (tempRAxis.Position - gripper.PierceTipRDownPos) < 0.01f;
-                    if (bytempMethod1 || brtempMethod1 || bytempMethod2 || brtempMethod2)
+                    bool yAboveWait = (tempYAxis.Position - gripper.PierceTipYWaitPos) > 0.01f;//如果在等待扎穿的高位
+                    bool rAboveWait = (tempRAxis.Position - gripper.PierceTipRWaitPos) > 0.01f;
+                    bool yBelowDown = (tempYAxis.Position - gripper.PierceTipYDownPos) < 0.01f;//如果在扎穿的低位
+                    bool rBelowDown = (tempRAxis.Position - gripper.PierceTipRDownPos) < 0.01f;
+                    if (yAboveWait || rAboveWait || yBelowDown || rBelowDown)
                     {
                         SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                        dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name,
-                            (bytempMethod1 ? gripper.PierceTipYWaitPos : (bytempMethod2 ? gripper.PierceTipYDownPos : tempYAxis.Position)),
-                            (brtempMethod1 ? gripper.PierceTipRWaitPos : (brtempMethod2 ? gripper.PierceTipRDownPos : tempRAxis.Position)),
+                        moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name,
+                            (yAboveWait ? gripper.PierceTipYWaitPos : (yBelowDown ? gripper.PierceTipYDownPos : tempYAxis.Position)),
+                            (rAboveWait ? gripper.PierceTipRWaitPos : (rBelowDown ? gripper.PierceTipRDownPos : tempRAxis.Position)),
                             100, true);
-                        if (!dotemp0)
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_枪头扎穿Y/R轴找零失败!";
                             return result;
@@ -771,18 +771,18 @@ namespace DriverLib.Engine
 
                     if (Math.Abs(ztipnowpos - tempY) > 1.0f)//门外
                     {
-                        var tempbY = (yAxis.Position + param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) > 0.01f;
-                        var tempbR = (axisRgpr.Position + param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) > 0.01f;
-                        var tempbY2 = (yAxis.Position + param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) < 0.01f;
-                        var tempbR2 = (axisRgpr.Position + param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) < 0.01f;
-                        if (tempbY || tempbR || tempbY2 || tempbR2)
+                        var yAboveSafe = (yAxis.Position + param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) > 0.01f;
+                        var rAboveSafe = (axisRgpr.Position + param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) > 0.01f;
+                        var yBelowSafe = (yAxis.Position + param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) < 0.01f;
+                        var rBelowSafe = (axisRgpr.Position + param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) < 0.01f;
+                        if (yAboveSafe || rAboveSafe || yBelowSafe || rBelowSafe)
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name,
-                                (tempbY ? (param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) : yAxis.Position),
-                                (tempbR ? (param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) : axisRgpr.Position),
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name,
+                                (yAboveSafe ? (param.YTiltingAngle - gripper.GripperTipYPierceSafeDis) : yAxis.Position),
+                                (rAboveSafe ? (param.RTiltingAngle - gripper.GripperTipRPierceSafeDis) : axisRgpr.Position),
                                 100, true);
-                            if (!dotemp0)
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_枪头扎穿Y/R轴移动到安全距离失败!";
                                 return result;
@@ -792,8 +792,8 @@ namespace DriverLib.Engine
 
                         //先夹爪要缩回去
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                        dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, tempNotPierceTipStopRealPos, param.MoveSpeed, 0.0f, 60);
-                        if (!dotemp0)
+                        moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, tempNotPierceTipStopRealPos, param.MoveSpeed, 0.0f, 60);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_扎穿门板前R夹爪移动安全位置失败!";
                             return result;
@@ -805,8 +805,8 @@ namespace DriverLib.Engine
                         // Here the tips are moved to tempY unconditionally once they are outside
                         // the panel. No separate 1.0 tolerance is applied, unlike the withdraw
                         // branch.
-                        dotemp0 = _tipsComp.MoveZ(tempY, zDistances);
-                        if (!dotemp0)
+                        moveOk = _tipsComp.MoveZ(tempY, zDistances);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_Z轴移动到扎穿坐标位置失败!";
                             return result;
@@ -814,14 +814,14 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
 
-                    bool bretract1 = (param.RTiltingAngle < param.YTiltingAngle);
-                    if (bretract1)
+                    bool openGripperFirst = (param.RTiltingAngle < param.YTiltingAngle);
+                    if (openGripperFirst)
                     {
                         if (!(0f == param.YTiltingAngle))
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                            dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle + param.YTiltingAngle, param.MoveSpeed, 0.0f, 60);
-                            if (!dotemp0)
+                            moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle + param.YTiltingAngle, param.MoveSpeed, 0.0f, 60);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时R夹爪移动到位失败!";
                                 return result;
@@ -831,8 +831,8 @@ namespace DriverLib.Engine
                         else
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                            dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 0.0f, 60);
-                            if (!dotemp0)
+                            moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 0.0f, 60);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时R夹爪移动到位失败!";
                                 return result;
@@ -842,8 +842,8 @@ namespace DriverLib.Engine
                         if ((param.YTiltingAngle + param.YTiltingAngle) != 0f || ((param.RTiltingAngle + param.RTiltingAngle) != 0f))
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle + param.YTiltingAngle, param.PenetrateAngle + param.RTiltingAngle, param.MoveSpeed, true);
-                            if (!dotemp0)
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle + param.YTiltingAngle, param.PenetrateAngle + param.RTiltingAngle, param.MoveSpeed, true);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到位失败!";
                                 return result;
@@ -853,8 +853,8 @@ namespace DriverLib.Engine
                         else
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle, param.RTiltingAngle, param.MoveSpeed, true);
-                            if (!dotemp0)
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle, param.RTiltingAngle, param.MoveSpeed, true);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到位失败!";
                                 return result;
@@ -864,8 +864,8 @@ namespace DriverLib.Engine
                         if (!(0f == param.YTiltingAngle))
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, param.YUpPos + param.YTiltingAngle, param.MoveSpeed, true, 60);
-                            if (!dotemp0)
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, param.YUpPos + param.YTiltingAngle, param.MoveSpeed, true, 60);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿后Y轴移动到位失败!";
                                 return result;
@@ -876,8 +876,8 @@ namespace DriverLib.Engine
                         // The fourth argument is 100 here, where the retract moves in the other
                         // branches pass 0.0. Keep that value with this step if the move is
                         // changed.
-                        dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 100f, 60);
-                        if (!dotemp0)
+                        moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 100f, 60);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_扎穿时R夹爪移动到位失败!";
                             return result;
@@ -887,8 +887,8 @@ namespace DriverLib.Engine
                         if ((param.YTiltingAngle != 0f) || (param.RTiltingAngle != 0f))
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos, param.RTiltingAngle, param.MoveSpeed, true);
-                            if (!dotemp0)
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos, param.RTiltingAngle, param.MoveSpeed, true);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到Y轴提升位置失败!";
                                 return result;
@@ -901,8 +901,8 @@ namespace DriverLib.Engine
                         if ((param.YTiltingAngle + param.YTiltingAngle) != 0f || ((param.RTiltingAngle + param.RTiltingAngle) != 0f))
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle + param.YTiltingAngle, param.PenetrateAngle + param.RTiltingAngle, param.MoveSpeed, true);
-                            if (!dotemp0)
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle + param.YTiltingAngle, param.PenetrateAngle + param.RTiltingAngle, param.MoveSpeed, true);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到位失败!";
                                 return result;
@@ -912,8 +912,8 @@ namespace DriverLib.Engine
                         else
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle, param.RTiltingAngle, param.MoveSpeed, true);
-                            if (!dotemp0)
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle, param.RTiltingAngle, param.MoveSpeed, true);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到位失败!";
                                 return result;
@@ -924,8 +924,8 @@ namespace DriverLib.Engine
                         if (!(0f == param.YTiltingAngle))
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, param.YUpPos + param.YTiltingAngle, param.MoveSpeed, true, 60);
-                            if (!dotemp0)
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, param.YUpPos + param.YTiltingAngle, param.MoveSpeed, true, 60);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿后Y轴移动到位失败!";
                                 return result;
@@ -933,8 +933,8 @@ namespace DriverLib.Engine
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         }
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                        dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 100f, 60);
-                        if (!dotemp0)
+                        moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 100f, 60);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_扎穿时R夹爪移动到位失败!";
                             return result;
@@ -944,8 +944,8 @@ namespace DriverLib.Engine
                         if ((param.YTiltingAngle != 0f) || (param.RTiltingAngle != 0f))
                         {
                             SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                            dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos, param.RTiltingAngle, param.MoveSpeed, true);
-                            if (!dotemp0)
+                            moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos, param.RTiltingAngle, param.MoveSpeed, true);
+                            if (!moveOk)
                             {
                                 result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到Y轴提升位置失败!";
                                 return result;
@@ -963,8 +963,8 @@ namespace DriverLib.Engine
                     if ((tempRpos - tempNotPierceTipStopRealPos).Abs() > 0.1f)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                        dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, tempNotPierceTipStopRealPos, param.MoveSpeed, 100);
-                        if (!dotemp0)
+                        moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, tempNotPierceTipStopRealPos, param.MoveSpeed, 100);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_扎穿门板前R夹爪移动安全位置失败!";
                             return result;
@@ -977,8 +977,8 @@ namespace DriverLib.Engine
                     if ((param.YTiltingAngle + param.YTiltingAngle) != 0f || ((param.RTiltingAngle + param.RTiltingAngle) != 0f))
                     {
                         SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                        dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle + param.YTiltingAngle, param.PenetrateAngle + param.RTiltingAngle, param.MoveSpeed, true);
-                        if (!dotemp0)
+                        moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle + param.YTiltingAngle, param.PenetrateAngle + param.RTiltingAngle, param.MoveSpeed, true);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到位失败!";
                             return result;
@@ -988,8 +988,8 @@ namespace DriverLib.Engine
                     else
                     {
                         SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                        dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle, param.RTiltingAngle, param.MoveSpeed, true);
-                        if (!dotemp0)
+                        moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.PenetrateAngle, param.RTiltingAngle, param.MoveSpeed, true);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到位失败!";
                             return result;
@@ -1000,8 +1000,8 @@ namespace DriverLib.Engine
                     if (!(0f == param.YTiltingAngle))
                     {
                         SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name }, true);
-                        dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, param.YUpPos + param.YTiltingAngle, param.MoveSpeed, true, 60);
-                        if (!dotemp0)
+                        moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, param.YUpPos + param.YTiltingAngle, param.MoveSpeed, true, 60);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_扎穿后Y轴移动到位失败!";
                             return result;
@@ -1009,8 +1009,8 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
                     SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
-                    dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 100f, 60);
-                    if (!dotemp0)
+                    moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, param.PenetrateAngle, param.MoveSpeed, 100f, 60);
+                    if (!moveOk)
                     {
                         result.AlarmInfo = "Fail_扎穿时R夹爪移动到位失败!";
                         return result;
@@ -1020,8 +1020,8 @@ namespace DriverLib.Engine
                     if ((param.YTiltingAngle != 0f) || (param.RTiltingAngle != 0f))
                     {
                         SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                        dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos, param.RTiltingAngle, param.MoveSpeed, true);
-                        if (!dotemp0)
+                        moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos, param.RTiltingAngle, param.MoveSpeed, true);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = "Fail_扎穿时Z轴Y轴移动到Y轴提升位置失败!";
                             return result;
@@ -1034,8 +1034,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(new string[] { Z_AxisSet.Name }, true);
                 // All branches converge here. Z descends to the take position first, and the
                 // gripper closes only afterwards, so it never closes above the object.
-                dotemp0 = _axesComp.MoveAbs(Z_AxisSet.Name, param.ZDownPos, param.MoveSpeed, true, 60);
-                if (!dotemp0)
+                moveOk = _axesComp.MoveAbs(Z_AxisSet.Name, param.ZDownPos, param.MoveSpeed, true, 60);
+                if (!moveOk)
                 {
                     result.AlarmInfo = "Fail_枪头Z轴找零失败!";
                     return result;
@@ -1045,8 +1045,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.GripperAxis.Name }, true);
                 // The gripper closes to the same stop computed at the top of the method.
                 // BarcodeScanDistance is passed as the fourth argument of this move.
-                dotemp0 = _grippersComp.MoveAbs(Y_AxisSet.Name, yPos, param.MoveSpeed, param.BarcodeScanDistance, 60);
-                if (!dotemp0)
+                moveOk = _grippersComp.MoveAbs(Y_AxisSet.Name, yPos, param.MoveSpeed, param.BarcodeScanDistance, 60);
+                if (!moveOk)
                 {
                     result.AlarmInfo = "Fail_夹爪找零位置失败!";
                     return result;
@@ -1058,8 +1058,8 @@ namespace DriverLib.Engine
                 if (!(0f == param.YTiltingAngle))
                 {
                     SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name }, true);
-                    dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, param.YUpPos + param.YTiltingAngle, param.MoveSpeed, true, 30);
-                    if (!dotemp0)
+                    moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, param.YUpPos + param.YTiltingAngle, param.MoveSpeed, true, 30);
+                    if (!moveOk)
                     {
                         result.AlarmInfo = "Fail_枪头Y轴找零失败!";
                         return result;
@@ -1071,8 +1071,8 @@ namespace DriverLib.Engine
                 if ((param.YTiltingAngle != 0f) || (param.RTiltingAngle != 0f))
                 {
                     SetCurrentMoveAxisNames(new string[] { Y_AxisSet.Name, Z_AxisSet.Name }, true);
-                    dotemp0 = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos, param.RTiltingAngle, param.MoveSpeed, true);
-                    if (!dotemp0)
+                    moveOk = _axesComp.MoveAbs(Y_AxisSet.Name, Z_AxisSet.Name, param.ZUpPos, param.RTiltingAngle, param.MoveSpeed, true);
+                    if (!moveOk)
                     {
                         result.AlarmInfo = "Fail_枪头Y/Z轴找零失败!";
                         return result;
@@ -1087,8 +1087,8 @@ namespace DriverLib.Engine
                 if ((param.YTiltingAngle == 0) && ((param.ZDownPos - 20f) > 20f))
                 {
                     SetCurrentMoveAxisNames(new string[] { Z_AxisSet.Name }, true);
-                    dotemp0 = _axesComp.MoveAbs(Z_AxisSet.Name, param.ZDownPos - 20f, (int)(param.MoveSpeed * 0.5f), true, 60);
-                    if (!dotemp0)
+                    moveOk = _axesComp.MoveAbs(Z_AxisSet.Name, param.ZDownPos - 20f, (int)(param.MoveSpeed * 0.5f), true, 60);
+                    if (!moveOk)
                     {
                         result.AlarmInfo = "Fail_枪头Y轴找零失败!";
                         return result;
@@ -1099,8 +1099,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(new string[] { Z_AxisSet.Name }, true);
                 // This final lift to ZUpPos always runs, so the in-hand check below always reads
                 // the gripper at the raised height.
-                dotemp0 = _axesComp.MoveAbs(Z_AxisSet.Name, param.ZUpPos, param.MoveSpeed, true, 60);
-                if (!dotemp0)
+                moveOk = _axesComp.MoveAbs(Z_AxisSet.Name, param.ZUpPos, param.MoveSpeed, true, 60);
+                if (!moveOk)
                 {
                     result.AlarmInfo = "Fail_枪头Y轴找零失败!";
                     return result;
@@ -1110,8 +1110,8 @@ namespace DriverLib.Engine
                 // This confirms the object is in the gripper after the lift. A failure here
                 // returns before isGriped is set, so the caller does not treat the gripper as
                 // holding an object.
-                dotemp0 = _grippersComp.CheckObjectInHand(Y_AxisSet.Name, true, out bool temp23, true);
-                if (!dotemp0 || !temp23)
+                moveOk = _grippersComp.CheckObjectInHand(Y_AxisSet.Name, true, out bool objectInHand, true);
+                if (!moveOk || !objectInHand)
                 {
                     result.AlarmInfo = "Fail_未检测到枪头!";
                     return result;
@@ -1127,22 +1127,22 @@ namespace DriverLib.Engine
                             var ptinfo = PlateCalibrationInfo[out_id];
                             if (ptinfo != null && ptinfo.CorrectDO != null && ptinfo.CorrectDO.Length > 0)
                             {
-                                bool tempResult1 = true;
+                                bool sensorsOk = true;
                                 for (int i = 0; i < ptinfo.CorrectDO.Length; i++)
                                 {
-                                    tempResult1 &= _axesComp.GetDI((string)ptinfo.CorrectDO[i], out bool tempresult11);
+                                    sensorsOk &= _axesComp.GetDI((string)ptinfo.CorrectDO[i], out bool sensorOn);
                                     // After the pick, the expectation is inverted: every
                                     // calibration sensor must now read false. A sensor that is
                                     // still active, or that cannot be read, fails the pick even
                                     // though the object is held.
-                                    tempResult1 &= !tempresult11;
-                                    if (!tempResult1)
+                                    sensorsOk &= !sensorOn;
+                                    if (!sensorsOk)
                                     {
                                         break;
                                     }
                                 }
 
-                                if (!tempResult1)
+                                if (!sensorsOk)
                                 {
                                     result.AlarmInfo = "Fail_校准传感器非空信号!";
                                     return result;
