@@ -24,7 +24,7 @@ namespace DriverLib.Engine
 			// The result starts as Fail, so every early return reports failure; only the end of
 			// the try block sets Success.
 			HxResult result = new HxResult { Information = MethodBase.GetCurrentMethod() + param.LoadTipMode.ToString(), Result = ResultType.Fail };
-			bool resb = false;
+			bool detected = false;
 			bool isBreak = false;
 			List<string> errTips = null;
 			Task task = null;
@@ -47,7 +47,7 @@ namespace DriverLib.Engine
 				#region 变量
 				int[] sources = param.SourceIDs;
 
-				bool res;
+				bool stepOk;
 				#endregion
 
 				if (!Connected)
@@ -142,8 +142,8 @@ namespace DriverLib.Engine
 
 				IEnumerable<string> tipnames = sources.Select(s => armAxes.TipNames[s - 1]);
 				//检查Tips是否安放到位
-				res = _tipsComp.CheckTipMound(tipnames, false, ref resb, ref errTips);
-				if (!res || !resb)
+				stepOk = _tipsComp.CheckTipMound(tipnames, false, ref detected, ref errTips);
+				if (!stepOk || !detected)
 				{
 					result.AlarmInfo = GetCombinationLanguageInfo(0, 6332, 0, 182, 748, 0, (int)LPStringInfoFrom.Machine_Engine) + GetLanguageInfo(796) + string.Join(GetLanguageInfo(802), errTips);
 					return result;
@@ -161,8 +161,8 @@ namespace DriverLib.Engine
 				if (needMoveZAxes.Count > 0)
 				{
 					SetCurrentMoveTipNames(needMoveAxisNames, true);
-					res = _tipsComp.MoveAbsZ(needMoveAxisNames, Enumerable.Repeat(tipSafeHeight, needMoveZAxes.Count).ToArray(), 100);
-					if (!res) { result.AlarmInfo = GetModeInfo(587); return result; }
+					stepOk = _tipsComp.MoveAbsZ(needMoveAxisNames, Enumerable.Repeat(tipSafeHeight, needMoveZAxes.Count).ToArray(), 100);
+					if (!stepOk) { result.AlarmInfo = GetModeInfo(587); return result; }
 					if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 				}
 
@@ -173,19 +173,19 @@ namespace DriverLib.Engine
 				if (Math.Abs(armFirstAxis.GetPosNew() - armFirstAxis.GetUpPoint()) > 0.01)
 				{
 					SetCurrentMoveAxisNames(new[] { armAxes.ZAxisName }, true);
-					res = _axesComp.AbsMove(armAxes.ZAxisName, 0f, 100, true, 60);
-					if (!res) { result.AlarmInfo = GetModeInfo(317); return result; }
+					stepOk = _axesComp.AbsMove(armAxes.ZAxisName, 0f, 100, true, 60);
+					if (!stepOk) { result.AlarmInfo = GetModeInfo(317); return result; }
 					if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 				}
-				var grip = (HXGripper)_grippersComp.GetOneComponentByKey(armAxes.GripperName);
+				var gripper = (HXGripper)_grippersComp.GetOneComponentByKey(armAxes.GripperName);
 				HXAxis xAxis = _grippersComp.Axes.First(s => s.Name == armAxes.GripperClampAxisName);
-				var isGriperOpened = grip.GripType == GripType.TipGripper ? xAxis.GetPosNew() < grip.OpenPos : xAxis.GetPosNew() > grip.OpenPos;
+				var isGriperOpened = gripper.GripType == GripType.TipGripper ? xAxis.GetPosNew() < gripper.OpenPos : xAxis.GetPosNew() > gripper.OpenPos;
 
 				var armAxis = _axesComp.GetFirstAxisByName(armAxes.XAxisName);
 				var yAxis = _axesComp.GetFirstAxisByName(armAxes.YAxisName);
-				bool isArmAbsFlag = param.LoadTPosition - grip.GetZOnGripperAxis() > 0.01f;
-				bool isYAbsFlag = armAxis.GetPosNew() - grip.GetZOnGripperAxis() > 0.01f;
-				bool isZAbsFlag = yAxis.GetPosNew() - grip.GetYOnGripperAxis() > 0.01f;
+				bool isArmAbsFlag = param.LoadTPosition - gripper.GetZOnGripperAxis() > 0.01f;
+				bool isYAbsFlag = armAxis.GetPosNew() - gripper.GetZOnGripperAxis() > 0.01f;
+				bool isZAbsFlag = yAxis.GetPosNew() - gripper.GetYOnGripperAxis() > 0.01f;
 
 				// The gripper is parked only if it is open or the arm or gripper is off the
 				// expected position. Otherwise this whole block is skipped.
@@ -196,15 +196,15 @@ namespace DriverLib.Engine
 					// check reports the hand empty.
 					if (!isGriped)
 					{
-						res = _grippersComp.CheckObjectInHand(armAxes.GripperName, false, ref resb, true);
-						if (res & resb)
+						stepOk = _grippersComp.CheckObjectInHand(armAxes.GripperName, false, ref detected, true);
+						if (stepOk & detected)
 						{
 							HXAxis wringAxis = _grippersComp.Axes.First(s => s.Name == armAxes.GripperWringAxisName);
 							if (Math.Abs((float)wringAxis.GetPosNew()) > 0.1)
 							{
 								SetCurrentMoveAxisNamesOfGripper(new[] { armAxes.GripperWringAxisName }, true);
-								res = _grippersComp.Wring(armAxes.GripperName, 0f, 100, 30f, 10);
-								if (!res) { result.AlarmInfo = GetModeInfo(21069); return result; }
+								stepOk = _grippersComp.Wring(armAxes.GripperName, 0f, 100, 30f, 10);
+								if (!stepOk) { result.AlarmInfo = GetModeInfo(21069); return result; }
 								if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 							}
 						}
@@ -212,11 +212,11 @@ namespace DriverLib.Engine
 					#endregion
 
 					#region 机械手动
-					if ((isYAbsFlag | isZAbsFlag) & isArmAbsFlag && Math.Abs(gripperFirstAxisPos - grip.GetBottomZWithTip()) > 0.1)
+					if ((isYAbsFlag | isZAbsFlag) & isArmAbsFlag && Math.Abs(gripperFirstAxisPos - gripper.GetBottomZWithTip()) > 0.1)
 					{
 						SetCurrentMoveAxisNames(new[] { armAxes.XAxisName, armAxes.YAxisName }, true);
-						res = _axesComp.AbsMove(armAxes.XAxisName, armAxes.YAxisName, isYAbsFlag ? grip.GetZOnGripperAxis() : armAxis.GetPosNew(), isZAbsFlag ? grip.GetYOnGripperAxis() : yAxis.GetPosNew(), 100, true);
-						if (!res) { result.AlarmInfo = GetModeInfo(887); return result; }
+						stepOk = _axesComp.AbsMove(armAxes.XAxisName, armAxes.YAxisName, isYAbsFlag ? gripper.GetZOnGripperAxis() : armAxis.GetPosNew(), isZAbsFlag ? gripper.GetYOnGripperAxis() : yAxis.GetPosNew(), 100, true);
+						if (!stepOk) { result.AlarmInfo = GetModeInfo(887); return result; }
 						if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 					}
 					#endregion
@@ -224,11 +224,11 @@ namespace DriverLib.Engine
 					#region 夹爪吸头调整
 					if (isGriperOpened | isArmAbsFlag)
 					{
-						if (Math.Abs(gripperFirstAxisPos - grip.GetBottomZWithTip()) > 0.1)
+						if (Math.Abs(gripperFirstAxisPos - gripper.GetBottomZWithTip()) > 0.1)
 						{
 							SetCurrentMoveAxisNamesOfGripper(new[] { armAxes.GripperZAxisName }, true);
-							res = _grippersComp.AbsMove(armAxes.GripperName, grip.GetBottomZWithTip(), 100, 0f, 60);
-							if (!res) { result.AlarmInfo = GetModeInfo(1030); return result; }
+							stepOk = _grippersComp.AbsMove(armAxes.GripperName, gripper.GetBottomZWithTip(), 100, 0f, 60);
+							if (!stepOk) { result.AlarmInfo = GetModeInfo(1030); return result; }
 							if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 						}
 					}
@@ -241,21 +241,21 @@ namespace DriverLib.Engine
 				if (isXYMoveAsync)
 				{
 					SetCurrentMoveAxisNames(new[] { armAxes.XAxisName }, false);
-					res = _axesComp.AbsMove(armAxes.XAxisName, param.LoadTPosition, 100);
-					if (!res) { result.AlarmInfo = GetModeInfo(709); return result; }
+					stepOk = _axesComp.AbsMove(armAxes.XAxisName, param.LoadTPosition, 100);
+					if (!stepOk) { result.AlarmInfo = GetModeInfo(709); return result; }
 
 					#region 判断是否需要移动
-					float[] ss = param.ValueGripperDeckZ;
-					float[] res1s = this._tipsComp.tips.SeparationDistance;
+					float[] targetSpacings = param.ValueGripperDeckZ;
+					float[] currentSpacings = this._tipsComp.tips.SeparationDistance;
 					float p0yPos = (float)_tipsComp.GetFirstAxisByName(armAxes.TipNames[sources[0] - 1]).GetPosNew();
 					bool isAxesWindowDrive = false;
 
 					// Any requested channel spacing that differs from the current one by more than
 					// 0.1 forces a tip move, even if the first channel is already in place.
 					// SeparationDistance must have at least as many entries as ValueGripperDeckZ.
-					for (int ie = 0; ie < ss.Length; ie++)
+					for (int ie = 0; ie < targetSpacings.Length; ie++)
 					{
-						if (Math.Abs(ss[ie] - res1s[ie]) > 0.1)
+						if (Math.Abs(targetSpacings[ie] - currentSpacings[ie]) > 0.1)
 						{
 							isAxesWindowDrive = true;
 							break;
@@ -266,8 +266,8 @@ namespace DriverLib.Engine
 					if (Math.Abs(p0yPos - Points[0].x) > 0.1 | isAxesWindowDrive)
 					{
 						SetCurrentMoveTipNames(armAxes.TipNames, true);
-						res = _tipsComp.MoveTip(Points[0].y, ss, 100);
-						if (!res) { result.AlarmInfo = GetModeInfo(46); return result; }
+						stepOk = _tipsComp.MoveTip(Points[0].y, targetSpacings, 100);
+						if (!stepOk) { result.AlarmInfo = GetModeInfo(46); return result; }
 						if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 					}
 					if (!_axesComp.IsMoveStop(new[] { _axesComp.GetFirstAxisByName(armAxes.XAxisName) }, ref isBreak, 60, 0, true) | isBreak)
@@ -283,14 +283,14 @@ namespace DriverLib.Engine
 				{
 					// The synchronous branch moves the tips first and then X, waiting for X before
 					// going on.
-					float[] ss = param.ValueGripperDeckZ;
-					float[] res1s = this._tipsComp.tips.SeparationDistance;
+					float[] targetSpacings = param.ValueGripperDeckZ;
+					float[] currentSpacings = this._tipsComp.tips.SeparationDistance;
 					float p0yPos = (float)_tipsComp.GetFirstAxisByName(armAxes.TipNames[sources[0] - 1]).GetPosNew();
 					bool isAxesWindowDrive = false;
 
-					for (int ie = 0; ie < ss.Length; ie++)
+					for (int ie = 0; ie < targetSpacings.Length; ie++)
 					{
-						if (Math.Abs(ss[ie] - res1s[ie]) > 0.1)
+						if (Math.Abs(targetSpacings[ie] - currentSpacings[ie]) > 0.1)
 						{
 							isAxesWindowDrive = true;
 							break;
@@ -299,14 +299,14 @@ namespace DriverLib.Engine
 					if (Math.Abs(p0yPos - Points[0].x) > 0.1 | isAxesWindowDrive)
 					{
 						SetCurrentMoveTipNames(armAxes.TipNames, true);
-						res = _tipsComp.MoveTip(Points[0].y, ss, 100);
-						if (!res) { result.AlarmInfo = GetModeInfo(46); return result; }
+						stepOk = _tipsComp.MoveTip(Points[0].y, targetSpacings, 100);
+						if (!stepOk) { result.AlarmInfo = GetModeInfo(46); return result; }
 						if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 					}
 					SetCurrentMoveAxisNames(new string[0], true);
 					SetCurrentMoveAxisNames(new[] { armAxes.XAxisName }, false);
-					res = _axesComp.AbsMove(armAxes.XAxisName, param.LoadTPosition, 100, true, 60);
-					if (!res) { result.AlarmInfo = GetModeInfo(709); return result; }
+					stepOk = _axesComp.AbsMove(armAxes.XAxisName, param.LoadTPosition, 100, true, 60);
+					if (!stepOk) { result.AlarmInfo = GetModeInfo(709); return result; }
 					if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 				}
 				#endregion
@@ -317,15 +317,15 @@ namespace DriverLib.Engine
 				if (param.TipType == 2)
 				{
 					SetCurrentMoveTipNames(tipnames, true);
-					res = _tipsComp.MoveAbsZ(tipnames, param.LoadTipHeights, 100);
-					if (!res) { result.AlarmInfo = GetModeInfo(2215); return result; }
+					stepOk = _tipsComp.MoveAbsZ(tipnames, param.LoadTipHeights, 100);
+					if (!stepOk) { result.AlarmInfo = GetModeInfo(2215); return result; }
 					if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 					// A fixed 3 s dwell with the channels at load height, before retracting to the
 					// stack height.
 					Thread.Sleep(3000);
 					SetCurrentMoveTipNames(tipnames, true);
-					res = _tipsComp.MoveAbsZ(tipnames, Enumerable.Repeat(param.StackTipsHeight, tipnames.Count()).ToArray(), 100);
-					if (!res) { result.AlarmInfo = GetModeInfo(587); return result; }
+					stepOk = _tipsComp.MoveAbsZ(tipnames, Enumerable.Repeat(param.StackTipsHeight, tipnames.Count()).ToArray(), 100);
+					if (!stepOk) { result.AlarmInfo = GetModeInfo(587); return result; }
 				}
 				#endregion
 				#region TECAN Tips
@@ -336,26 +336,26 @@ namespace DriverLib.Engine
 					// of 120 - 40 = 80.
 					float installHeight = 15;
 					SetCurrentMoveTipNames(tipnames, true);
-					res = _tipsComp.MoveAbsZ(tipnames, param.LoadTipHeights.Select(s => s - installHeight).ToArray(), 100);
-					if (!res) { result.AlarmInfo = GetModeInfo(2215); return result; }
+					stepOk = _tipsComp.MoveAbsZ(tipnames, param.LoadTipHeights.Select(s => s - installHeight).ToArray(), 100);
+					if (!stepOk) { result.AlarmInfo = GetModeInfo(2215); return result; }
 					if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
 					installHeight = 40;
 					SetCurrentMoveTipNames(tipnames, true);
-					res = _tipsComp.LoadTip(tipnames, param.LoadTipHeights, 0, 0, param.LoadTipHeights[0] - installHeight);
-					if (!res) { result.AlarmInfo = GetModeInfo(2215); return result; }
+					stepOk = _tipsComp.LoadTip(tipnames, param.LoadTipHeights, 0, 0, param.LoadTipHeights[0] - installHeight);
+					if (!stepOk) { result.AlarmInfo = GetModeInfo(2215); return result; }
 					if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 					SetCurrentMoveTipNames(tipnames, true);
-					res = _tipsComp.MoveAbsZ(tipnames, Enumerable.Repeat(param.StackTipsHeight, tipnames.Count()).ToArray(), 100);
-					if (!res) { result.AlarmInfo = GetModeInfo(587); return result; }
+					stepOk = _tipsComp.MoveAbsZ(tipnames, Enumerable.Repeat(param.StackTipsHeight, tipnames.Count()).ToArray(), 100);
+					if (!stepOk) { result.AlarmInfo = GetModeInfo(587); return result; }
 					if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
 					//检查Tips是否安放到位
 					SetCurrentMoveTipNames(null, true);
 					// After retracting, the tips must now be seated (true). Failed channel names
 					// are translated before they are reported and added to AlarmCollection.
-					res = _tipsComp.CheckTipMound(tipnames, true, ref resb, ref errTips);
-					if (!res || !resb)
+					stepOk = _tipsComp.CheckTipMound(tipnames, true, ref detected, ref errTips);
+					if (!stepOk || !detected)
 					{
 						List<string> machinetips = errTips.Select(s => tipstrans.TipStringFormat(s)).ToList();
 						result.AlarmInfo = GetCombinationLanguageInfo(0, 6332, 0, 182, 748, 0, (int)LPStringInfoFrom.Machine_Engine) + GetLanguageInfo(10632) + string.Join(GetLanguageInfo(802), DriverLib.Engine.Machine.X5.CombinedFunction.ChannelTranslation.ChannelTransStringForm(machinetips));
