@@ -248,7 +248,7 @@ namespace DriverLib.Engine
 
                     var gripperAxis = _grippersComp.Axes.First(x => x.name == axis_trans.GripperAxisName);
 
-                    float pos = gripperAxis.GetCurrentPos();
+                    float gripperPos = gripperAxis.GetCurrentPos();
 
                     // Open position before approach. It uses the same base as the grip target, but
                     // twice FingerReleaseOffset is added instead of subtracted. Example: 30 - 5 +
@@ -257,7 +257,7 @@ namespace DriverLib.Engine
                     float gripperSafePos = param.TipType < 3 ? gripper.MinSize - gripper.MotorActiveHeight + param.FingerReleaseOffset * 2 :
                         gripper.MaxSize - gripper.MotorActiveHeight + param.FingerReleaseOffset * 2;
 
-                    if (Math.Abs(pos - gripperSafePos) > 0.1)
+                    if (Math.Abs(gripperPos - gripperSafePos) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new[] { axis_trans.GripperAxisName }, true);
                         ret = _grippersComp.MoveAbsolute(axis_trans.GripperName, gripperSafePos,
@@ -289,29 +289,29 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
 
-                    HXAxis Xtemp = _axesComp.GetAxisByName(axis_trans.GetAxisX().name);
-                    HXAxis Ytemp = _axesComp.GetAxisByName(axis_trans.GetAxisY().name);
+                    HXAxis xAxis = _axesComp.GetAxisByName(axis_trans.GetAxisX().name);
+                    HXAxis yAxis = _axesComp.GetAxisByName(axis_trans.GetAxisY().name);
 
 
                     //补充一点为了水平移动安全 先移动到第二危险点再水平移动 然后再走到危险点 
 
-                    bool xNeedAdjust = Xtemp.GetCurrentPos() - gripper.SafeMaxX > 0.01f;
+                    bool xNeedAdjust = xAxis.GetCurrentPos() - gripper.SafeMaxX > 0.01f;
                     // These flags clamp XY into the gripper's safe window before any Z-sensitive
                     // move. A position more than 0.01 above SafeMax is pulled to SafeMax. A
                     // position less than 0.01 above SafeMin, or anywhere below it, is pushed to
                     // SafeMin. Example: SafeMinX 10 and X 10.005 count as "almost", so X is moved
                     // to exactly 10. Axes already inside keep their current position in the
                     // combined move.
-                    bool yNeedAdjust = Ytemp.GetCurrentPos() - gripper.SafeMaxY > 0.01f;
+                    bool yNeedAdjust = yAxis.GetCurrentPos() - gripper.SafeMaxY > 0.01f;
 
-                    bool xAlmostAdjust = Xtemp.GetCurrentPos() - gripper.SafeMinX < 0.01f;
-                    bool yAlmostAdjust = Ytemp.GetCurrentPos() - gripper.SafeMinY < 0.01f;
+                    bool xAlmostAdjust = xAxis.GetCurrentPos() - gripper.SafeMinX < 0.01f;
+                    bool yAlmostAdjust = yAxis.GetCurrentPos() - gripper.SafeMinY < 0.01f;
 
                     if (xNeedAdjust || yNeedAdjust || xAlmostAdjust || yAlmostAdjust)
                     {
                         SetCurrentMoveAxisNames(new[] { axis_trans.GetAxisX().name, axis_trans.GetAxisY().name }, true);
                         ret = _axesComp.MoveAbsolute(axis_trans.GetAxisX().name, axis_trans.GetAxisY().name,
-                            xNeedAdjust ? gripper.SafeMaxX : xAlmostAdjust ? gripper.SafeMinX : Xtemp.GetCurrentPos(), yNeedAdjust ? gripper.SafeMaxY : yAlmostAdjust ? gripper.SafeMinY : Ytemp.GetCurrentPos(),
+                            xNeedAdjust ? gripper.SafeMaxX : xAlmostAdjust ? gripper.SafeMinX : xAxis.GetCurrentPos(), yNeedAdjust ? gripper.SafeMaxY : yAlmostAdjust ? gripper.SafeMinY : yAxis.GetCurrentPos(),
                                 100, true);
 
 
@@ -370,7 +370,7 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNames(new[] { axis_trans.GetAxisX().name, axis_trans.GetAxisY().name }, true);
                         ret = _axesComp.MoveAbsolute(axis_trans.GetAxisX().name, axis_trans.GetAxisY().name,
-                            xNeedAdjust ? gripper.SafeMaxX : xAlmostAdjust ? gripper.SafeMinX : Xtemp.GetCurrentPos(), yNeedAdjust ? gripper.SafeMaxY : yAlmostAdjust ? gripper.SafeMinY : Ytemp.GetCurrentPos(),
+                            xNeedAdjust ? gripper.SafeMaxX : xAlmostAdjust ? gripper.SafeMinX : xAxis.GetCurrentPos(), yNeedAdjust ? gripper.SafeMaxY : yAlmostAdjust ? gripper.SafeMinY : yAxis.GetCurrentPos(),
                                 100, true);
                         if (!ret)
                         {
@@ -505,12 +505,12 @@ namespace DriverLib.Engine
 
                     var gripperAxis = _grippersComp.Axes.First(x => x.name == axis_trans.GripperAxisName);
 
-                    float pos = gripperAxis.GetCurrentPos();
+                    float gripperPos = gripperAxis.GetCurrentPos();
 
                     float gripperSafePos = param.TipType < 3 ? gripper.MinSize - gripper.MotorActiveHeight + param.FingerReleaseOffset * 2 :
                         gripper.MaxSize - gripper.MotorActiveHeight + param.FingerReleaseOffset * 2;
 
-                    if (Math.Abs(pos - gripperSafePos) > 0.1)
+                    if (Math.Abs(gripperPos - gripperSafePos) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new[] { axis_trans.GripperAxisName }, true);
                         ret = _grippersComp.MoveAbsolute(axis_trans.GripperName, gripperSafePos,
@@ -541,22 +541,22 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
 
-                    HXAxis Xtemp = _axesComp.GetAxisByName(axis_trans.GetAxisX().name);
-                    HXAxis Ytemp = _axesComp.GetAxisByName(axis_trans.GetAxisY().name);
+                    HXAxis xAxis = _axesComp.GetAxisByName(axis_trans.GetAxisX().name);
+                    HXAxis yAxis = _axesComp.GetAxisByName(axis_trans.GetAxisY().name);
 
                     //补充一点为了水平移动安全 先移动到第二危险点再水平移动 然后再走到危险点 
 
-                    bool xNeedAdjust = Xtemp.GetCurrentPos() - gripper.SafeMaxX > 0.01f;
-                    bool yNeedAdjust = Ytemp.GetCurrentPos() - gripper.SafeMaxY > 0.01f;
+                    bool xNeedAdjust = xAxis.GetCurrentPos() - gripper.SafeMaxX > 0.01f;
+                    bool yNeedAdjust = yAxis.GetCurrentPos() - gripper.SafeMaxY > 0.01f;
 
-                    bool xAlmostAdjust = Xtemp.GetCurrentPos() - gripper.SafeMinX < 0.01f;
-                    bool yAlmostAdjust = Ytemp.GetCurrentPos() - gripper.SafeMinY < 0.01f;
+                    bool xAlmostAdjust = xAxis.GetCurrentPos() - gripper.SafeMinX < 0.01f;
+                    bool yAlmostAdjust = yAxis.GetCurrentPos() - gripper.SafeMinY < 0.01f;
 
                     if (xNeedAdjust || yNeedAdjust || xAlmostAdjust || yAlmostAdjust)
                     {
                         SetCurrentMoveAxisNames(new[] { axis_trans.GetAxisX().name, axis_trans.GetAxisY().name }, true);
                         ret = _axesComp.MoveAbsolute(axis_trans.GetAxisX().name, axis_trans.GetAxisY().name,
-                            xNeedAdjust ? gripper.SafeMaxX : xAlmostAdjust ? gripper.SafeMinX : Xtemp.GetCurrentPos(), yNeedAdjust ? gripper.SafeMaxY : yAlmostAdjust ? gripper.SafeMinY : Ytemp.GetCurrentPos(),
+                            xNeedAdjust ? gripper.SafeMaxX : xAlmostAdjust ? gripper.SafeMinX : xAxis.GetCurrentPos(), yNeedAdjust ? gripper.SafeMaxY : yAlmostAdjust ? gripper.SafeMinY : yAxis.GetCurrentPos(),
                                 100, true);
 
 
@@ -718,12 +718,12 @@ namespace DriverLib.Engine
 
                     var gripperAxis = _grippersComp.Axes.First(x => x.name == axis_trans.GripperAxisName);
 
-                    float pos = gripperAxis.GetCurrentPos();
+                    float gripperPos = gripperAxis.GetCurrentPos();
 
                     float gripperSafePos = param.TipType < 3 ? gripper.MinSize - gripper.MotorActiveHeight + param.FingerReleaseOffset * 2 :
                         gripper.MaxSize - gripper.MotorActiveHeight + param.FingerReleaseOffset * 2;
 
-                    if (Math.Abs(pos - gripperSafePos) > 0.1)
+                    if (Math.Abs(gripperPos - gripperSafePos) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new[] { axis_trans.GripperAxisName }, true);
                         ret = _grippersComp.MoveAbsolute(axis_trans.GripperName, gripperSafePos,
@@ -790,20 +790,20 @@ namespace DriverLib.Engine
                     {
                         //补充一点为了水平移动安全 先移动到第二危险点再水平移动 然后再走到危险点 
 
-                        HXAxis Xtemp = _axesComp.GetAxisByName(axis_trans.GetAxisX().name);
-                        HXAxis Ytemp = _axesComp.GetAxisByName(axis_trans.GetAxisY().name);
+                        HXAxis xAxis = _axesComp.GetAxisByName(axis_trans.GetAxisX().name);
+                        HXAxis yAxis = _axesComp.GetAxisByName(axis_trans.GetAxisY().name);
 
-                        bool xNeedAdjust = Xtemp.GetCurrentPos() - gripper.SafeMaxX > 0.01f;
-                        bool yNeedAdjust = Ytemp.GetCurrentPos() - gripper.SafeMaxY > 0.01f;
+                        bool xNeedAdjust = xAxis.GetCurrentPos() - gripper.SafeMaxX > 0.01f;
+                        bool yNeedAdjust = yAxis.GetCurrentPos() - gripper.SafeMaxY > 0.01f;
 
-                        bool xAlmostAdjust = Xtemp.GetCurrentPos() - gripper.SafeMinX < 0.01f;
-                        bool yAlmostAdjust = Ytemp.GetCurrentPos() - gripper.SafeMinY < 0.01f;
+                        bool xAlmostAdjust = xAxis.GetCurrentPos() - gripper.SafeMinX < 0.01f;
+                        bool yAlmostAdjust = yAxis.GetCurrentPos() - gripper.SafeMinY < 0.01f;
 
                         if (xNeedAdjust || yNeedAdjust || xAlmostAdjust || yAlmostAdjust)
                         {
                             SetCurrentMoveAxisNames(new[] { axis_trans.GetAxisX().name, axis_trans.GetAxisY().name }, true);
                             ret = _axesComp.MoveAbsolute(axis_trans.GetAxisX().name, axis_trans.GetAxisY().name,
-                                xNeedAdjust ? gripper.SafeMaxX : xAlmostAdjust ? gripper.SafeMinX : Xtemp.GetCurrentPos(), yNeedAdjust ? gripper.SafeMaxY : yAlmostAdjust ? gripper.SafeMinY : Ytemp.GetCurrentPos(),
+                                xNeedAdjust ? gripper.SafeMaxX : xAlmostAdjust ? gripper.SafeMinX : xAxis.GetCurrentPos(), yNeedAdjust ? gripper.SafeMaxY : yAlmostAdjust ? gripper.SafeMinY : yAxis.GetCurrentPos(),
                                     100, true);
 
                             if (!ret)
@@ -1004,12 +1004,12 @@ namespace DriverLib.Engine
                     var gripperAxis = _grippersComp.Axes.First(x => x.name == axis_trans.GripperAxisName);
 
 
-                    float pos = gripperAxis.GetCurrentPos();
+                    float gripperPos = gripperAxis.GetCurrentPos();
 
                     float gripperSafePos = param.TipType < 3 ? gripper.MinSize - gripper.MotorActiveHeight + param.FingerReleaseOffset * 2 :
                         gripper.MaxSize - gripper.MotorActiveHeight + param.FingerReleaseOffset * 2;
 
-                    if (Math.Abs(pos - gripperSafePos) > 0.1)
+                    if (Math.Abs(gripperPos - gripperSafePos) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new[] { axis_trans.GripperAxisName }, true);
                         ret = _grippersComp.MoveAbsolute(axis_trans.GripperName, gripperSafePos,
@@ -1042,14 +1042,14 @@ namespace DriverLib.Engine
 
                     //补充一点为了水平移动安全 先移动到第二危险点再水平移动 然后再走到危险点 
 
-                    HXAxis Xtemp = _axesComp.GetAxisByName(axis_trans.GetAxisX().name);
-                    HXAxis Ytemp = _axesComp.GetAxisByName(axis_trans.GetAxisY().name);
+                    HXAxis xAxis = _axesComp.GetAxisByName(axis_trans.GetAxisX().name);
+                    HXAxis yAxis = _axesComp.GetAxisByName(axis_trans.GetAxisY().name);
 
-                    bool xNeedAdjust = Xtemp.GetCurrentPos() - gripper.SafeMaxX > 0.01f;
-                    bool yNeedAdjust = Ytemp.GetCurrentPos() - gripper.SafeMaxY > 0.01f;
+                    bool xNeedAdjust = xAxis.GetCurrentPos() - gripper.SafeMaxX > 0.01f;
+                    bool yNeedAdjust = yAxis.GetCurrentPos() - gripper.SafeMaxY > 0.01f;
 
-                    bool xAlmostAdjust = Xtemp.GetCurrentPos() - gripper.SafeMinX < 0.01f;
-                    bool yAlmostAdjust = Ytemp.GetCurrentPos() - gripper.SafeMinY < 0.01f;
+                    bool xAlmostAdjust = xAxis.GetCurrentPos() - gripper.SafeMinX < 0.01f;
+                    bool yAlmostAdjust = yAxis.GetCurrentPos() - gripper.SafeMinY < 0.01f;
 
 
 
@@ -1057,7 +1057,7 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNames(new[] { axis_trans.GetAxisX().name, axis_trans.GetAxisY().name }, true);
                         ret = _axesComp.MoveAbsolute(axis_trans.GetAxisX().name, axis_trans.GetAxisY().name,
-                            xNeedAdjust ? gripper.SafeMaxX : xAlmostAdjust ? gripper.SafeMinX : Xtemp.GetCurrentPos(), yNeedAdjust ? gripper.SafeMaxY : yAlmostAdjust ? gripper.SafeMinY : Ytemp.GetCurrentPos(),
+                            xNeedAdjust ? gripper.SafeMaxX : xAlmostAdjust ? gripper.SafeMinX : xAxis.GetCurrentPos(), yNeedAdjust ? gripper.SafeMaxY : yAlmostAdjust ? gripper.SafeMinY : yAxis.GetCurrentPos(),
                                 100, true);
 
 
