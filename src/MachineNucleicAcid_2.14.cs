@@ -135,10 +135,10 @@ namespace DriverLib.Engine
                 if (!CheckTipPosIsInRange(axisPos, HxRes, out HxRes)) { return HxRes; }
 
                 // 判断点位前是否有枪头
-                IEnumerable<string> tipId1 = param.TipIds.Select(m => axisSet.tips[m - 1]);
+                IEnumerable<string> tipNames = param.TipIds.Select(m => axisSet.tips[m - 1]);
                 // This checks that every tip to be used is mounted before any motion. Without it
                 // the row would be run with missing tips.
-                DosResult = _tipsComp.CheckTipMound(tipId1, true, ref DosBool, ref tipErrors);
+                DosResult = _tipsComp.CheckTipMound(tipNames, true, ref DosBool, ref tipErrors);
                 if (!DosResult || !DosBool)
                 {
                     HxRes.AlarmInfo = Language.NotHaveTip() + ": " + string.Join(",", tipErrors);
@@ -149,15 +149,15 @@ namespace DriverLib.Engine
                 // through cts.
                 task = Task.Factory.StartNew(() => MonitorTipState(cts.Token), cts.Token);
 
-                List<HXAxis> fftemp = axisSet.TipZIds.Select(m => _tipsComp.Find(m) as HXAxis).ToList();
+                List<HXAxis> tipZAxes = axisSet.TipZIds.Select(m => _tipsComp.Find(m) as HXAxis).ToList();
                 // Only tips more than 0.01 away from DropOffsetZ are moved, so tips already at the
                 // safe height are not moved again.
-                List<HXAxis> fftemp2 = fftemp.FindAll(m => Math.Abs(m.Position - param.DropOffsetZ) > 0.01);
-                IEnumerable<string> useAxesIds = fftemp2.Select(m => m.Name);
-                if (fftemp2.Count > 0)
+                List<HXAxis> offHeightAxes = tipZAxes.FindAll(m => Math.Abs(m.Position - param.DropOffsetZ) > 0.01);
+                IEnumerable<string> useAxesIds = offHeightAxes.Select(m => m.Name);
+                if (offHeightAxes.Count > 0)
                 {
                     SetCurrentMoveTipNames(useAxesIds, true);
-                    DosResult = _tipsComp.MoveAbsZ(useAxesIds, Enumerable.Repeat(param.DropOffsetZ, fftemp2.Count()).ToArray(), 100);
+                    DosResult = _tipsComp.MoveAbsZ(useAxesIds, Enumerable.Repeat(param.DropOffsetZ, offHeightAxes.Count()).ToArray(), 100);
                     if (!DosResult)
                     {
                         HxRes.AlarmInfo = Language.MoveTipZFail();
@@ -335,8 +335,8 @@ namespace DriverLib.Engine
                 // upDistance is 20. Every tip is first placed 20 above its working Z, and after
                 // each dip it goes back to that height, so X moves happen with the tips raised.
                 float upDistance = 20f;
-                SetCurrentMoveTipNames(tipId1, true);
-                DosResult = this._tipsComp.MoveAbsZ(tipId1, param.ArrayZ.Select(m => m - upDistance).ToArray(), 100);
+                SetCurrentMoveTipNames(tipNames, true);
+                DosResult = this._tipsComp.MoveAbsZ(tipNames, param.ArrayZ.Select(m => m - upDistance).ToArray(), 100);
                 if (!DosResult)
                 {
                     HxRes.AlarmInfo = Language.MoveTipZfail();
@@ -495,7 +495,7 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(HxRes, out HxRes))
                     return HxRes;
 
-                DosResult = _tipsComp.CheckTipMound(tipId1, true, ref DosBool, ref tipErrors);
+                DosResult = _tipsComp.CheckTipMound(tipNames, true, ref DosBool, ref tipErrors);
                 if (!DosResult || !DosBool)
                 {
                     HxRes.AlarmInfo = Language.NotHaveTip() + ": " + string.Join(",", tipErrors);

@@ -130,11 +130,11 @@ namespace DriverLib.Engine
                 // comparisons use this snapshot, not a fresh reading.
                 HXAxis drv1 = _grippersComp.Axes.First(p => p.Name.Length <= 4);
                 float drv1Pos = drv1.CurrPos;
-                HXAxis drv2 = (HXAxis)_axesComp.GetByName(protocol.currAxisSet.Z.Name);
-                if (Math.Abs(drv2.CurrPos - drv2.OriginalPosition) > 0.01)
+                HXAxis zAxis = (HXAxis)_axesComp.GetByName(protocol.currAxisSet.Z.Name);
+                if (Math.Abs(zAxis.CurrPos - zAxis.OriginalPosition) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new[] { protocol.currAxisSet.Z.Name }, true);
-                    isDriverSelected = _axesComp.MoveAbs(protocol.currAxisSet.Z.Name, drv2.OriginalPosition, 100, true, 60);
+                    isDriverSelected = _axesComp.MoveAbs(protocol.currAxisSet.Z.Name, zAxis.OriginalPosition, 100, true, 60);
                     if (!isDriverSelected)
                     {
                         ret.AlarmInfo = GetMoveZAlarmInfo();

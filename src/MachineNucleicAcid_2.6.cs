@@ -40,9 +40,9 @@ namespace DriverLib.Engine
             #region 参数拷贝
             // Round-trips the parameters through JSON to get a private copy, so rewriting InitZ,
             // InitY and AbsAxisZ below never alters the caller's object.
-            var str = Extend.JSON.Serialize(CommandParam);
-            Log("接收参数:" + str);
-            CommandParam = JsonConvert.DeserializeObject<CoatingMParamSH>(str);
+            var paramJson = Extend.JSON.Serialize(CommandParam);
+            Log("接收参数:" + paramJson);
+            CommandParam = JsonConvert.DeserializeObject<CoatingMParamSH>(paramJson);
             // The last decimal digit of TriggerModeWord selects the mode. For example, 23 gives 3,
             // which takes the branch that picks the shortest consumable; any other digit takes the
             // insertion branch.

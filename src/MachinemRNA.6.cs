@@ -69,7 +69,7 @@ namespace DriverLib.Engine
                 this._axesComp.ClearAbortFlag();
 
                 //动作2：初始化待回零的轴名称
-                string[] zs1 = new string[] { };
+                string[] homeAxisNames = new string[] { };
 
                 List<string> _needle = null;
 
@@ -148,13 +148,13 @@ namespace DriverLib.Engine
 
 
                     //操作步骤5-让X轴回零位
-                    zs1 = new string[] { _axis.CarrierX };
+                    homeAxisNames = new string[] { _axis.CarrierX };
                     // X homes before R, and each step waits for the previous one; any failure
                     // stops the sequence with that axis named in the alarm.
-                    this.setResult = this._axesComp.HomeMove(zs1);
+                    this.setResult = this._axesComp.HomeMove(homeAxisNames);
                     if (!this.setResult)
                     {
-                        result.AlarmInfo = string.Format(Resources.MachineOperationFail, "取枪头Z轴归零", string.Join(",", zs1));
+                        result.AlarmInfo = string.Format(Resources.MachineOperationFail, "取枪头Z轴归零", string.Join(",", homeAxisNames));
                         return result;
                     }
                     //执行停顿,主要是判断是否有急停
@@ -162,11 +162,11 @@ namespace DriverLib.Engine
                         return result;
 
                     //操作步骤6-让R轴回零位
-                    zs1 = new string[] { _axis.CarrierR };
-                    this.setResult = this._axesComp.HomeMove(zs1);
+                    homeAxisNames = new string[] { _axis.CarrierR };
+                    this.setResult = this._axesComp.HomeMove(homeAxisNames);
                     if (!this.setResult)
                     {
-                        result.AlarmInfo = string.Format(Resources.MachineOperationFail, "取枪头Z轴归零", string.Join(",", zs1));
+                        result.AlarmInfo = string.Format(Resources.MachineOperationFail, "取枪头Z轴归零", string.Join(",", homeAxisNames));
                         return result;
                     }
                     //执行停顿,主要是判断是否有急停
