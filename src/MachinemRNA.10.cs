@@ -156,26 +156,26 @@ namespace DriverLib.Engine
                 //检测放置位是否空闲
                 if (param.SelectedTrays && !string.IsNullOrEmpty(param.strSeletcTrayInfo))
                 {
-                    int nIndex;
+                    int plateId;
                     // The first character of the tray text is skipped and the rest is read as the
                     // calibration index, so "T3" gives 3. If the rest is empty or not a number,
                     // the sensor check is skipped without an error.
-                    if (int.TryParse(param.strSeletcTrayInfo.Substring(1), out nIndex))
+                    if (int.TryParse(param.strSeletcTrayInfo.Substring(1), out plateId))
                     {
-                        if (PlateCalibrationInfo.ContainsKey(nIndex))
+                        if (PlateCalibrationInfo.ContainsKey(plateId))
                         {
-                            PlateInfo info = PlateCalibrationInfo[nIndex];
+                            PlateInfo info = PlateCalibrationInfo[plateId];
                             if (info != null && info.DIAllCalibration != null && info.DIAllCalibration.Length > 0)
                             {
                                 bool checkSuccessful = true;
                                 for (int i = 0; i < info.DIAllCalibration.Length; i++)
                                 {
-                                    bool getDI = false;
+                                    bool diOn = false;
                                     // Every calibration input must be read successfully and report
                                     // false, meaning the target spot is empty. The first failed
                                     // read or set input stops the loop and aborts the placement.
-                                    checkSuccessful &= _axesComp.GetDI((string)info.DIAllCalibration[i], ref getDI);
-                                    checkSuccessful &= !getDI;
+                                    checkSuccessful &= _axesComp.GetDI((string)info.DIAllCalibration[i], ref diOn);
+                                    checkSuccessful &= !diOn;
                                     if (!checkSuccessful)
                                         break;
                                 }
@@ -204,9 +204,9 @@ namespace DriverLib.Engine
                 }
 
                 // Only tip axes that resolve are counted. If none do, the tip Z lift is skipped.
-                var listTip = linewAxis.TipNames.Select(name => (HXAxis)_tipsComp.GetAxis(name)).ToList();
-                var listAxis = listTip.FindAll(t => t != null);
-                if (listAxis.Count > 0)
+                var tipAxes = linewAxis.TipNames.Select(name => (HXAxis)_tipsComp.GetAxis(name)).ToList();
+                var foundTipAxes = tipAxes.FindAll(t => t != null);
+                if (foundTipAxes.Count > 0)
                 {
                     SetCurrentMoveTipNames(linewAxis.TipZAxisNames, true);
                     // Tip Z axes are raised to 0 before any horizontal travel so they cannot
@@ -1112,20 +1112,20 @@ namespace DriverLib.Engine
                 // successfully and be true before the gripper leaves.
                 if (param.SelectedTrays && !string.IsNullOrEmpty(param.strSeletcTrayInfo))
                 {
-                    int nIndex;
-                    if (int.TryParse(param.strSeletcTrayInfo.Substring(1), out nIndex))
+                    int plateId;
+                    if (int.TryParse(param.strSeletcTrayInfo.Substring(1), out plateId))
                     {
-                        if (PlateCalibrationInfo.ContainsKey(nIndex))
+                        if (PlateCalibrationInfo.ContainsKey(plateId))
                         {
-                            PlateInfo info = PlateCalibrationInfo[nIndex];
+                            PlateInfo info = PlateCalibrationInfo[plateId];
                             if (info != null && info.DIAllCalibration != null && info.DIAllCalibration.Length > 0)
                             {
                                 bool checkSuccessful = true;
                                 for (int i = 0; i < info.DIAllCalibration.Length; i++)
                                 {
-                                    bool getDI = false;
-                                    checkSuccessful &= _axesComp.GetDI((string)info.DIAllCalibration[i], ref getDI);
-                                    checkSuccessful &= getDI;
+                                    bool diOn = false;
+                                    checkSuccessful &= _axesComp.GetDI((string)info.DIAllCalibration[i], ref diOn);
+                                    checkSuccessful &= diOn;
                                     if (!checkSuccessful)
                                         break;
                                 }
@@ -1201,20 +1201,20 @@ namespace DriverLib.Engine
                 // must read successfully and be true.
                 if (param.SelectedTrays && !string.IsNullOrEmpty(param.strSeletcTrayInfo))
                 {
-                    int nIndex;
-                    if (int.TryParse(param.strSeletcTrayInfo.Substring(1), out nIndex))
+                    int plateId;
+                    if (int.TryParse(param.strSeletcTrayInfo.Substring(1), out plateId))
                     {
-                        if (PlateCalibrationInfo.ContainsKey(nIndex))
+                        if (PlateCalibrationInfo.ContainsKey(plateId))
                         {
-                            PlateInfo info = PlateCalibrationInfo[nIndex];
+                            PlateInfo info = PlateCalibrationInfo[plateId];
                             if (info != null && info.DIAllCalibration != null && info.DIAllCalibration.Length > 0)
                             {
                                 bool checkSuccessful = true;
                                 for (int i = 0; i < info.DIAllCalibration.Length; i++)
                                 {
-                                    bool getDI = false;
-                                    checkSuccessful &= _axesComp.GetDI((string)info.DIAllCalibration[i], ref getDI);
-                                    checkSuccessful &= getDI;
+                                    bool diOn = false;
+                                    checkSuccessful &= _axesComp.GetDI((string)info.DIAllCalibration[i], ref diOn);
+                                    checkSuccessful &= diOn;
                                     if (!checkSuccessful)
                                         break;
                                 }
