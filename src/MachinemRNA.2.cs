@@ -25,8 +25,8 @@ namespace DriverLib.Engine
             // Result starts as Fail, so every early return below reports failure unless the end of
             // the method sets Success.
             result.Result = ResultType.Fail;
-            bool res = false;
-            bool mounded = false;
+            bool stepOk = false;
+            bool allMounted = false;
             bool timeout = false;
             Task aimTipAsyncTask = null;
             CancellationTokenSource aimTipCancelToken = new CancellationTokenSource();
@@ -345,8 +345,8 @@ namespace DriverLib.Engine
 
                 // Every requested tip must have a tip mounted. Channels reported without one are
                 // listed in the alarm text.
-                res = _tipsComp.CheckTipMound(tipNames, true, ref mounded, ref unloadChannels);
-                if (!res || !mounded)
+                stepOk = _tipsComp.CheckTipMound(tipNames, true, ref allMounted, ref unloadChannels);
+                if (!stepOk || !allMounted)
                 {
                     result.AlarmInfo = TipNotMountedInfo + GetText(796) + string.Join(GetText(802), DriverLib.Engine.Machine.X5.CombinedFunction.ChannelTranslation.ChannelTransStringForm(unloadChannels));
                     return result;
@@ -367,8 +367,8 @@ namespace DriverLib.Engine
                 if (zDAxes.Count > 0)
                 {
                     SetCurrentMoveTipNames(zDNames, true);
-                    res = _tipsComp.MoveAbsZ(zDNames, Enumerable.Repeat(param.ZMax, zDAxes.Count()).ToArray(), 100);
-                    if (!res)
+                    stepOk = _tipsComp.MoveAbsZ(zDNames, Enumerable.Repeat(param.ZMax, zDAxes.Count()).ToArray(), 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = TipZUpErrorInfo;
                         return result;
@@ -387,8 +387,8 @@ namespace DriverLib.Engine
                 if (Math.Abs(rotateAxis.AxisPosition - rotateAxis.HomePosition) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { TipsAxes.RotateAxisName }, true);
-                    res = _axesComp.MoveAbs(TipsAxes.RotateAxisName, 0f, 100, true, 60);
-                    if (!res)
+                    stepOk = _axesComp.MoveAbs(TipsAxes.RotateAxisName, 0f, 100, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = RotateMoveErrorInfo;
                         return result;
@@ -415,16 +415,16 @@ namespace DriverLib.Engine
                     // back within 0.1 of 0 before the arm moves.
                     if (!isGriped)
                     {
-                        bool have = false;
-                        res = _grippersComp.CheckObjectInHand(TipsAxes.GripperName, false, ref have, true);
-                        if (res && have)
+                        bool objectInHand = false;
+                        stepOk = _grippersComp.CheckObjectInHand(TipsAxes.GripperName, false, ref objectInHand, true);
+                        if (stepOk && objectInHand)
                         {
                             HXAxis axisGripper = _grippersComp.Axes.First(axis => axis.AxisName == TipsAxes.GripperAxisName);
                             if (Math.Abs(axisGripper.AxisPosition) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { TipsAxes.GripperAxisName }, true);
-                                res = _grippersComp.MoveAbsRotate(TipsAxes.GripperName, 0f, 100, 30f, 10);
-                                if (!res)
+                                stepOk = _grippersComp.MoveAbsRotate(TipsAxes.GripperName, 0f, 100, 30f, 10);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = GripperMoveErrorInfo;
                                     return result;
@@ -439,8 +439,8 @@ namespace DriverLib.Engine
                     if ((needAvoidTipX | needAvoidTipY) & needAvoidX && Math.Abs(gripperWidth - gripper.GripWidth) > 0.1)
                     {
                         SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName, TipsAxes.YAxisName }, true);
-                        res = _axesComp.MoveAbsXY(TipsAxes.XAxisName, TipsAxes.YAxisName, needAvoidTipX ? gripper.SafeX : axisX.AxisPosition, needAvoidTipY ? gripper.SafeY : axisY.AxisPosition, 100, true);
-                        if (!res)
+                        stepOk = _axesComp.MoveAbsXY(TipsAxes.XAxisName, TipsAxes.YAxisName, needAvoidTipX ? gripper.SafeX : axisX.AxisPosition, needAvoidTipY ? gripper.SafeY : axisY.AxisPosition, 100, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = XYMoveErrorInfo;
                             return result;
@@ -454,8 +454,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripperWidth - gripper.GripWidth) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { TipsAxes.GripperWidthAxisName }, true);
-                            res = _grippersComp.MoveAbsWidth(TipsAxes.GripperName, gripper.GripWidth, 100, 0f, 60);
-                            if (!res)
+                            stepOk = _grippersComp.MoveAbsWidth(TipsAxes.GripperName, gripper.GripWidth, 100, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = GripperOpenErrorInfo;
                                 return result;
@@ -474,8 +474,8 @@ namespace DriverLib.Engine
                 if (isXYMoveAsync)
                 {
                     SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                    res = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX, 100);
-                    if (!res)
+                    stepOk = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = TipXMoveErrorInfo;
                         return result;
@@ -498,8 +498,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(moveTipVel - TipPosition[0].TipY) > 0.1 || notEqual)
                     {
                         SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
-                        res = _tipsComp.MoveAbsY(TipPosition[0].BaseY, spacing, 100);
-                        if (!res)
+                        stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY, spacing, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = TipsMoveErrorInfo;
                             return result;
@@ -532,8 +532,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(moveTipVel - TipPosition[0].TipY) > 0.1 || notEqual)
                     {
                         SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
-                        res = _tipsComp.MoveAbsY(TipPosition[0].BaseY, spacing, 100);
-                        if (!res)
+                        stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY, spacing, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = TipsMoveErrorInfo;
                             return result;
@@ -542,8 +542,8 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                    res = _axesComp.MoveAbs(TipsAxes.XAxisName, param.PositionX, 100, true, 60);
-                    if (!res)
+                    stepOk = _axesComp.MoveAbs(TipsAxes.XAxisName, param.PositionX, 100, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = TipXMoveErrorInfo;
                         return result;
@@ -555,8 +555,8 @@ namespace DriverLib.Engine
                 // aspirate in this step uses them.
                 if (param.AspirateCheckEnabled)
                 {
-                    res = _tipsComp.SetAspirateCheckParam(tipNames, param.CheckAirEnabled, param.CheckClotEnabled, param.CheckEmptyEnabled, param.CheckAirThresholds, param.CheckClotThresholds, param.CheckEmptyThresholds);
-                    if (!res)
+                    stepOk = _tipsComp.SetAspirateCheckParam(tipNames, param.CheckAirEnabled, param.CheckClotEnabled, param.CheckEmptyEnabled, param.CheckAirThresholds, param.CheckClotThresholds, param.CheckEmptyThresholds);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = SetCheckParamErrorInfo;
                         return result;
@@ -565,9 +565,9 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(null, true);
                 // Sets the aspirate, dispense and stop flow rates for the whole step. Mixing
                 // replaces them, and they are restored after the mix block.
-                res = _tipsComp.SetVelocity(tipNames,
+                stepOk = _tipsComp.SetVelocity(tipNames,
                     param.AspirateFlowRate, param.DispenseFlowRate, param.StopFlowRate, 0f, 0f, 0f);
-                if (!res)
+                if (!stepOk)
                 {
                     result.AlarmInfo = SetVelocityErrorInfo;
                     return result;
@@ -579,9 +579,9 @@ namespace DriverLib.Engine
                 if (param.LeadingAirEnabled && param.LeadingAirVolume > 0 && (!param.AirAfterDetect || !param.LiquidDetectEnabled))
                 {
                     SetCurrentMoveAxisNames(null, true);
-                    res = _tipsComp.Aspirate(ref tipsErr, tipNames,
+                    stepOk = _tipsComp.Aspirate(ref tipsErr, tipNames,
                         Enumerable.Repeat(param.LeadingAirVolume, tipAxisNames.Count()).ToArray(), true, false);
-                    if (!res)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = AspirateErrorInfo;
                         result.Details = new List<string>();
@@ -672,19 +672,19 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveTipNames(tipNames, true);
                     // All tips move to DetectStartZ at ZSpeed before the search.
-                    res = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.DetectStartZ, tipNames.Count()).ToArray(), (int)param.ZSpeed);
-                    if (!res)
+                    stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.DetectStartZ, tipNames.Count()).ToArray(), (int)param.ZSpeed);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = TipZMoveErrorInfo;
                         return result;
                     }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     // tipsErr is filled in the order of tipNames. Index i here matches TipIDs[i].
-                    liquidDetected = res = _tipsComp.SOPALiqDet(ref tipsErr, tipNames, param.ZSpeed, param.DetectSensitivity,
+                    liquidDetected = stepOk = _tipsComp.SOPALiqDet(ref tipsErr, tipNames, param.ZSpeed, param.DetectSensitivity,
                         Enumerable.Repeat(param.DetectStartZ, tipNames.Count()).ToArray(),
                         Enumerable.Repeat(param.DetectEndZ, tipNames.Count()).ToArray(),
                         zRampupStart < 500f, 200, param.DetectMethod, false, null);
-                    if (!res)
+                    if (!stepOk)
                     {
                         for (int i = 0; i < tipsErr.Length; i++)
                         {
@@ -714,9 +714,9 @@ namespace DriverLib.Engine
                         if (param.DetectRetryTimes < 1)
                         {
                             SetCurrentMoveTipNames(warning070Tips, true);
-                            res = _tipsComp.MoveAbsZ(warning070Tips, Enumerable.Repeat(param.DetectEndZ, warning070Tips.Count()).ToArray(),
+                            stepOk = _tipsComp.MoveAbsZ(warning070Tips, Enumerable.Repeat(param.DetectEndZ, warning070Tips.Count()).ToArray(),
                                 (int)param.ZSpeed);
-                            if (!res)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TipZMoveErrorInfo;
                                 return result;
@@ -729,10 +729,10 @@ namespace DriverLib.Engine
                         // channels only.
                         for (int i = 0; i < param.DetectRetryTimes; i++)
                         {
-                            res = _tipsComp.HomeMove(warning070Tips);
+                            stepOk = _tipsComp.HomeMove(warning070Tips);
                             SetCurrentMoveTipNames(warning070Tips, true);
-                            res = _tipsComp.MoveAbsZ(warning070Tips, Enumerable.Repeat(param.DetectStartZ, warning070Tips.Count()).ToArray(), (int)param.ZSpeed);
-                            if (!res)
+                            stepOk = _tipsComp.MoveAbsZ(warning070Tips, Enumerable.Repeat(param.DetectStartZ, warning070Tips.Count()).ToArray(), (int)param.ZSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TipZMoveErrorInfo;
                                 return result;
@@ -742,9 +742,9 @@ namespace DriverLib.Engine
                             if (param.LeadingAirEnabled && param.LeadingAirVolume > 0 && !param.AirAfterDetect)
                             {
                                 SetCurrentMoveAxisNames(null, true);
-                                res = _tipsComp.Aspirate(ref tipsErr, warning070Tips,
+                                stepOk = _tipsComp.Aspirate(ref tipsErr, warning070Tips,
                                     Enumerable.Repeat(param.LeadingAirVolume, warning070Tips.Count()).ToArray(), true, false);
-                                if (!res)
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = AspirateErrorInfo;
                                 }
@@ -752,13 +752,13 @@ namespace DriverLib.Engine
                                 Thread.Sleep(param.LeadingAirDelay);
                                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             }
-                            liquidDetected = res = _tipsComp.SOPALiqDet(ref tipsErr, warning070Tips, param.ZSpeed, param.DetectSensitivity,
+                            liquidDetected = stepOk = _tipsComp.SOPALiqDet(ref tipsErr, warning070Tips, param.ZSpeed, param.DetectSensitivity,
                                 Enumerable.Repeat(param.DetectStartZ, warning070Tips.Count()).ToArray(),
                                 Enumerable.Repeat(param.DetectEndZ, warning070Tips.Count()).ToArray(),
                                 zRampupStart < 500f, 200, param.DetectMethod, false, null);
                             // Once a retry succeeds for every remaining channel, the detect alarm
                             // is withdrawn and the retry loop ends.
-                            if (res)
+                            if (stepOk)
                             {
                                 channel070Id.Clear();
                                 warning070Tips.Clear();
@@ -813,9 +813,9 @@ namespace DriverLib.Engine
                             else
                             {
                                 SetCurrentMoveTipNames(warning070Tips, true);
-                                res = _tipsComp.MoveAbsZ(warning070Tips, Enumerable.Repeat(param.DetectEndZ, warning070Tips.Count()).ToArray(),
+                                stepOk = _tipsComp.MoveAbsZ(warning070Tips, Enumerable.Repeat(param.DetectEndZ, warning070Tips.Count()).ToArray(),
                                     (int)param.ZSpeed);
-                                if (!res)
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = TipZMoveErrorInfo;
                                     return result;
@@ -856,14 +856,14 @@ namespace DriverLib.Engine
                     if (param.AirAfterDetect)
                     {
                         SetCurrentMoveTipNames(tipNames, true);
-                        res = _tipsComp.MoveAbsZ(tipNames, detectedZ.Select(P => P).ToArray(), (int)param.ZSpeed);
-                        if (!res)
+                        stepOk = _tipsComp.MoveAbsZ(tipNames, detectedZ.Select(P => P).ToArray(), (int)param.ZSpeed);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = TipZMoveErrorInfo;
                             return result;
                         }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
-                        res = _tipsComp.HomeMove(tipNames);
+                        stepOk = _tipsComp.HomeMove(tipNames);
                         // The air cycle only runs when detection passed, or when the error
                         // handling mode keeps going with failed channels (1, 2 and 5, or 4 if at
                         // least one channel passed).
@@ -871,9 +871,9 @@ namespace DriverLib.Engine
                             (param.DetectErrorHandling == 4 && passChannelIds.Count > 0) || param.DetectErrorHandling == 5)
                         {
                             SetCurrentMoveTipNames(tipNames, true);
-                            res = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.DetectStartZ, tipNames.Count()).ToArray(),
+                            stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.DetectStartZ, tipNames.Count()).ToArray(),
                                 (int)param.ZRetractSpeed);
-                            if (!res)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TipZMoveErrorInfo;
                                 return result;
@@ -883,10 +883,10 @@ namespace DriverLib.Engine
                             if (param.LeadingAirEnabled && param.LeadingAirVolume > 0)
                             {
                                 SetCurrentMoveAxisNames(null, true);
-                                res = _tipsComp.Aspirate(ref tipsErr, tipNames,
+                                stepOk = _tipsComp.Aspirate(ref tipsErr, tipNames,
                                    Enumerable.Repeat(param.LeadingAirVolume, tipNames.Count()).ToArray(),
                                     true, false);
-                                if (!res)
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = AspirateErrorInfo;
                                 }
@@ -894,8 +894,8 @@ namespace DriverLib.Engine
                                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             }
 
-                            res = _tipsComp.MoveAbsZ(tipNames, detectedZ, (int)param.ZSpeed);
-                            if (!res)
+                            stepOk = _tipsComp.MoveAbsZ(tipNames, detectedZ, (int)param.ZSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TipZMoveErrorInfo;
                                 return result;
@@ -970,7 +970,7 @@ namespace DriverLib.Engine
                         {
                             case 0:
                                 SetCurrentMoveTipNames(tipNames, true);
-                                res = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(),
+                                stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(),
                                     (int)param.ZRetractSpeed);
                                 result.AlarmInfo = LiquidDetectErrorInfo;
                                 return result;
@@ -1000,7 +1000,7 @@ namespace DriverLib.Engine
                                 break;
                             case 3:
                                 SetCurrentMoveTipNames(tipNames, true);
-                                res = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(),
+                                stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(),
                                     (int)param.ZRetractSpeed);
                                 result.AlarmInfo = LiquidDetectMaxHeightInfo;
                                 return result;
@@ -1008,7 +1008,7 @@ namespace DriverLib.Engine
                                 if (passChannelIds.Count == 0)
                                 {
                                     SetCurrentMoveTipNames(tipNames, true);
-                                    res = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(),
+                                    stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(),
                                         (int)param.ZRetractSpeed);
                                     result.AlarmInfo = LiquidDetectErrorInfo;
                                     return result;
@@ -1118,8 +1118,8 @@ namespace DriverLib.Engine
                                     if (param.MixAspirateXPercents[pos] != param.MixDispenseXPercents[pos] || pos == 0)
                                     {
                                         SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                                        res = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.MixAspirateXPercents[pos] * 0.01f, 30);
-                                        if (!res)
+                                        stepOk = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.MixAspirateXPercents[pos] * 0.01f, 30);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = XMoveErrorInfo;
                                             result.Result = ResultType.Fail;
@@ -1130,8 +1130,8 @@ namespace DriverLib.Engine
                                     if (param.MixAspirateYPercents[pos] != param.MixDispenseYPercents[pos] || pos == 0)
                                     {
                                         SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
-                                        res = _tipsComp.MoveAbsY(TipPosition[0].BaseY + param.WellDiameter / 2f * param.MixAspirateYPercents[pos] * 0.01f, spacing, 30);
-                                        if (!res)
+                                        stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY + param.WellDiameter / 2f * param.MixAspirateYPercents[pos] * 0.01f, spacing, 30);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = TipsMoveErrorInfo;
                                             return result;
@@ -1148,8 +1148,8 @@ namespace DriverLib.Engine
                                         }
                                     }
                                     SetCurrentMoveAxisNames(null, true);
-                                    res = _tipsComp.SetVelocity(tipNames, param.MixAspirateFlowRates[pos], 0f, 0f, param.MixDispenseFlowRates[pos], 0f, 0f);
-                                    if (!res)
+                                    stepOk = _tipsComp.SetVelocity(tipNames, param.MixAspirateFlowRates[pos], 0f, 0f, param.MixDispenseFlowRates[pos], 0f, 0f);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = SetMixVelocityErrorInfo;
                                         return result;
@@ -1157,8 +1157,8 @@ namespace DriverLib.Engine
                                     SetCurrentMoveTipNames(tipNames, true);
                                     // Every tip aspirates the mix volume with liquid tracking,
                                     // starting from the height detection left it at.
-                                    res = _tipsComp.Aspirate(ref tipsErr, tipNames, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
-                                    if (!res)
+                                    stepOk = _tipsComp.Aspirate(ref tipsErr, tipNames, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = AspirateErrorInfo;
                                         return result;
@@ -1167,8 +1167,8 @@ namespace DriverLib.Engine
                                     if (param.MixAspirateXPercents[pos] != param.MixDispenseXPercents[pos])
                                     {
                                         SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                                        res = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.MixDispenseXPercents[pos] * 0.01f, 30);
-                                        if (!res)
+                                        stepOk = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.MixDispenseXPercents[pos] * 0.01f, 30);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = XMoveErrorInfo;
                                             result.Result = ResultType.Fail;
@@ -1179,8 +1179,8 @@ namespace DriverLib.Engine
                                     if (param.MixAspirateYPercents[pos] != param.MixDispenseYPercents[pos])
                                     {
                                         SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
-                                        res = _tipsComp.MoveAbsY(TipPosition[0].BaseY + param.WellDiameter / 2f * param.MixDispenseYPercents[pos] * 0.01f, spacing, 30);
-                                        if (!res)
+                                        stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY + param.WellDiameter / 2f * param.MixDispenseYPercents[pos] * 0.01f, spacing, 30);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = TipsMoveErrorInfo;
                                             return result;
@@ -1197,8 +1197,8 @@ namespace DriverLib.Engine
                                         }
                                     }
                                     SetCurrentMoveTipNames(tipNames, true);
-                                    res = _tipsComp.Dispense(ref tipsErr, tipNames, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, null, false);
-                                    if (!res)
+                                    stepOk = _tipsComp.Dispense(ref tipsErr, tipNames, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, null, false);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = DispenseErrorInfo;
                                         return result;
@@ -1210,8 +1210,8 @@ namespace DriverLib.Engine
                                     if (param.MixAspirateXPercents[pos] != param.MixDispenseXPercents[pos] || pos == 0)
                                     {
                                         SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                                        res = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.MixAspirateXPercents[pos] * 0.01f, 30);
-                                        if (!res)
+                                        stepOk = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.MixAspirateXPercents[pos] * 0.01f, 30);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = XMoveErrorInfo;
                                             result.Result = ResultType.Fail;
@@ -1222,8 +1222,8 @@ namespace DriverLib.Engine
                                     if (param.MixAspirateYPercents[pos] != param.MixDispenseYPercents[pos] || pos == 0)
                                     {
                                         SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
-                                        res = _tipsComp.MoveAbsY(TipPosition[0].BaseY + param.WellDiameter / 2f * param.MixAspirateYPercents[pos] * 0.01f, spacing, 30);
-                                        if (!res)
+                                        stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY + param.WellDiameter / 2f * param.MixAspirateYPercents[pos] * 0.01f, spacing, 30);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = TipsMoveErrorInfo;
                                             return result;
@@ -1242,16 +1242,16 @@ namespace DriverLib.Engine
                                     // Failed channels are first placed at their substituted
                                     // heights in errorZ. Both arrays follow channel order.
                                     SetCurrentMoveTipNames(warning070Tips, true);
-                                    res = _tipsComp.MoveAbsZ(warning070Tips, errorZ, (int)param.ZSpeed);
-                                    if (!res)
+                                    stepOk = _tipsComp.MoveAbsZ(warning070Tips, errorZ, (int)param.ZSpeed);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = TipZMoveErrorInfo;
                                         return result;
                                     }
                                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                                     SetCurrentMoveAxisNames(null, true);
-                                    res = _tipsComp.SetVelocity(tipNames, param.MixAspirateFlowRates[pos], 0f, 0f, param.MixDispenseFlowRates[pos], 0f, 0f);
-                                    if (!res)
+                                    stepOk = _tipsComp.SetVelocity(tipNames, param.MixAspirateFlowRates[pos], 0f, 0f, param.MixDispenseFlowRates[pos], 0f, 0f);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = SetMixVelocityErrorInfo;
                                         return result;
@@ -1259,8 +1259,8 @@ namespace DriverLib.Engine
                                     if (param.DetectErrorHandling == 1)
                                     {
                                         SetCurrentMoveTipNames(passTips, true);
-                                        res = _tipsComp.Aspirate(ref tipsErr, passTips, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
-                                        if (!res)
+                                        stepOk = _tipsComp.Aspirate(ref tipsErr, passTips, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = AspirateErrorInfo;
                                             return result;
@@ -1269,8 +1269,8 @@ namespace DriverLib.Engine
                                         SetCurrentMoveTipNames(warning070Tips, true);
                                         // In modes 1 and 5 the failed channels aspirate
                                         // separately, with the first flag set to false.
-                                        res = _tipsComp.Aspirate(ref tipsErr, warning070Tips, Enumerable.Repeat(param.MixVolume, warning070Tips.Count()).ToArray(), false, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
-                                        if (!res)
+                                        stepOk = _tipsComp.Aspirate(ref tipsErr, warning070Tips, Enumerable.Repeat(param.MixVolume, warning070Tips.Count()).ToArray(), false, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = AspirateErrorInfo;
                                             return result;
@@ -1280,8 +1280,8 @@ namespace DriverLib.Engine
                                     else if (param.DetectErrorHandling == 2)
                                     {
                                         SetCurrentMoveTipNames(tipNames, true);
-                                        res = _tipsComp.Aspirate(ref tipsErr, tipNames, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
-                                        if (!res)
+                                        stepOk = _tipsComp.Aspirate(ref tipsErr, tipNames, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = AspirateErrorInfo;
                                             return result;
@@ -1291,8 +1291,8 @@ namespace DriverLib.Engine
                                     else if (param.DetectErrorHandling == 4)
                                     {
                                         SetCurrentMoveTipNames(passTips, true);
-                                        res = _tipsComp.Aspirate(ref tipsErr, passTips, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
-                                        if (!res)
+                                        stepOk = _tipsComp.Aspirate(ref tipsErr, passTips, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = AspirateErrorInfo;
                                             return result;
@@ -1302,16 +1302,16 @@ namespace DriverLib.Engine
                                     else if (param.DetectErrorHandling == 5)
                                     {
                                         SetCurrentMoveTipNames(passTips, true);
-                                        res = _tipsComp.Aspirate(ref tipsErr, passTips, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
-                                        if (!res)
+                                        stepOk = _tipsComp.Aspirate(ref tipsErr, passTips, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = AspirateErrorInfo;
                                             return result;
                                         }
                                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                                         SetCurrentMoveTipNames(warning070Tips, true);
-                                        res = _tipsComp.Aspirate(ref tipsErr, warning070Tips, Enumerable.Repeat(param.MixVolume, warning070Tips.Count()).ToArray(), false, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
-                                        if (!res)
+                                        stepOk = _tipsComp.Aspirate(ref tipsErr, warning070Tips, Enumerable.Repeat(param.MixVolume, warning070Tips.Count()).ToArray(), false, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = AspirateErrorInfo;
                                             return result;
@@ -1321,8 +1321,8 @@ namespace DriverLib.Engine
                                     if (param.MixAspirateXPercents[pos] != param.MixDispenseXPercents[pos])
                                     {
                                         SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                                        res = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.MixDispenseXPercents[pos] * 0.01f, 30);
-                                        if (!res)
+                                        stepOk = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.MixDispenseXPercents[pos] * 0.01f, 30);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = XMoveErrorInfo;
                                             result.Result = ResultType.Fail;
@@ -1333,8 +1333,8 @@ namespace DriverLib.Engine
                                     if (param.MixAspirateYPercents[pos] != param.MixDispenseYPercents[pos])
                                     {
                                         SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
-                                        res = _tipsComp.MoveAbsY(TipPosition[0].BaseY + param.WellDiameter / 2f * param.MixDispenseYPercents[pos] * 0.01f, spacing, 30);
-                                        if (!res)
+                                        stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY + param.WellDiameter / 2f * param.MixDispenseYPercents[pos] * 0.01f, spacing, 30);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = TipsMoveErrorInfo;
                                             return result;
@@ -1353,16 +1353,16 @@ namespace DriverLib.Engine
                                     if (param.DetectErrorHandling == 1)
                                     {
                                         SetCurrentMoveTipNames(passTips, true);
-                                        res = _tipsComp.Dispense(ref tipsErr, passTips, Enumerable.Repeat(param.MixVolume, passTips.Count()).ToArray(), param.MixTrackLiquid, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, null, false);
-                                        if (!res)
+                                        stepOk = _tipsComp.Dispense(ref tipsErr, passTips, Enumerable.Repeat(param.MixVolume, passTips.Count()).ToArray(), param.MixTrackLiquid, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, null, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = DispenseErrorInfo;
                                             return result;
                                         }
                                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                                         SetCurrentMoveTipNames(warning070Tips, true);
-                                        res = _tipsComp.Dispense(ref tipsErr, warning070Tips, Enumerable.Repeat(param.MixVolume, warning070Tips.Count()).ToArray(), false, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, null, false);
-                                        if (!res)
+                                        stepOk = _tipsComp.Dispense(ref tipsErr, warning070Tips, Enumerable.Repeat(param.MixVolume, warning070Tips.Count()).ToArray(), false, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, null, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = DispenseErrorInfo;
                                             return result;
@@ -1372,8 +1372,8 @@ namespace DriverLib.Engine
                                     else if (param.DetectErrorHandling == 2)
                                     {
                                         SetCurrentMoveTipNames(tipNames, true);
-                                        res = _tipsComp.Dispense(ref tipsErr, tipNames, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), param.MixTrackLiquid, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, null, false);
-                                        if (!res)
+                                        stepOk = _tipsComp.Dispense(ref tipsErr, tipNames, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), param.MixTrackLiquid, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, null, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = DispenseErrorInfo;
                                             return result;
@@ -1383,8 +1383,8 @@ namespace DriverLib.Engine
                                     else if (param.DetectErrorHandling == 4)
                                     {
                                         SetCurrentMoveTipNames(passTips, true);
-                                        res = _tipsComp.Dispense(ref tipsErr, passTips, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), param.MixTrackLiquid, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, null, false);
-                                        if (!res)
+                                        stepOk = _tipsComp.Dispense(ref tipsErr, passTips, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), param.MixTrackLiquid, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, null, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = DispenseErrorInfo;
                                             return result;
@@ -1394,16 +1394,16 @@ namespace DriverLib.Engine
                                     else if (param.DetectErrorHandling == 5)
                                     {
                                         SetCurrentMoveTipNames(passTips, true);
-                                        res = _tipsComp.Dispense(ref tipsErr, passTips, Enumerable.Repeat(param.MixVolume, passTips.Count()).ToArray(), param.MixTrackLiquid, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, null, false);
-                                        if (!res)
+                                        stepOk = _tipsComp.Dispense(ref tipsErr, passTips, Enumerable.Repeat(param.MixVolume, passTips.Count()).ToArray(), param.MixTrackLiquid, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, null, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = DispenseErrorInfo;
                                             return result;
                                         }
                                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                                         SetCurrentMoveTipNames(warning070Tips, true);
-                                        res = _tipsComp.Dispense(ref tipsErr, warning070Tips, Enumerable.Repeat(param.MixVolume, warning070Tips.Count()).ToArray(), false, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, null, false);
-                                        if (!res)
+                                        stepOk = _tipsComp.Dispense(ref tipsErr, warning070Tips, Enumerable.Repeat(param.MixVolume, warning070Tips.Count()).ToArray(), false, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, null, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = DispenseErrorInfo;
                                             return result;
@@ -1420,8 +1420,8 @@ namespace DriverLib.Engine
                                 if (param.MixAspirateXPercents[pos] != param.MixDispenseXPercents[pos] || cycle == 0)
                                 {
                                     SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                                    res = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.MixAspirateXPercents[pos] * 0.01f, 30);
-                                    if (!res)
+                                    stepOk = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.MixAspirateXPercents[pos] * 0.01f, 30);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = XMoveErrorInfo;
                                         result.Result = ResultType.Fail;
@@ -1432,8 +1432,8 @@ namespace DriverLib.Engine
                                 if (param.MixAspirateYPercents[pos] != param.MixDispenseYPercents[pos] || cycle == 0)
                                 {
                                     SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
-                                    res = _tipsComp.MoveAbsY(TipPosition[0].BaseY + param.WellDiameter / 2f * param.MixAspirateYPercents[pos] * 0.01f, spacing, 30);
-                                    if (!res)
+                                    stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY + param.WellDiameter / 2f * param.MixAspirateYPercents[pos] * 0.01f, spacing, 30);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = TipsMoveErrorInfo;
                                         return result;
@@ -1467,8 +1467,8 @@ namespace DriverLib.Engine
                                     else
                                         mixAspirateZ = detectedZ.Select(z => z + aspirateOffset).ToArray();
                                     SetCurrentMoveTipNames(tipNames, true);
-                                    res = _tipsComp.MoveAbsZ(tipNames, mixAspirateZ, (int)param.ZSpeed);
-                                    if (!res)
+                                    stepOk = _tipsComp.MoveAbsZ(tipNames, mixAspirateZ, (int)param.ZSpeed);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = TipZMoveErrorInfo;
                                         return result;
@@ -1476,15 +1476,15 @@ namespace DriverLib.Engine
                                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                                 }
                                 SetCurrentMoveAxisNames(null, true);
-                                res = _tipsComp.SetVelocity(tipNames, param.MixAspirateFlowRates[pos], 0f, 0f, param.MixDispenseFlowRates[pos], 0f, 0f);
-                                if (!res)
+                                stepOk = _tipsComp.SetVelocity(tipNames, param.MixAspirateFlowRates[pos], 0f, 0f, param.MixDispenseFlowRates[pos], 0f, 0f);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = SetMixVelocityErrorInfo;
                                     return result;
                                 }
                                 SetCurrentMoveTipNames(tipNames, true);
-                                res = _tipsComp.Aspirate(ref tipsErr, tipNames, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), false, param.AspirateCheckEnabled);
-                                if (!res)
+                                stepOk = _tipsComp.Aspirate(ref tipsErr, tipNames, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), false, param.AspirateCheckEnabled);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = AspirateErrorInfo;
                                     return result;
@@ -1501,8 +1501,8 @@ namespace DriverLib.Engine
                                     else
                                         mixDispenseZ = !liquidDetected ? detectedZ : detectedZ.Select(z => z + dispenseOffset).ToArray();
                                     SetCurrentMoveTipNames(tipNames, true);
-                                    res = _tipsComp.MoveAbsZ(tipNames, mixDispenseZ, (int)param.ZRetractSpeed);
-                                    if (!res)
+                                    stepOk = _tipsComp.MoveAbsZ(tipNames, mixDispenseZ, (int)param.ZRetractSpeed);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = TipZMoveBackErrorInfo;
                                         return result;
@@ -1512,8 +1512,8 @@ namespace DriverLib.Engine
                                 if (param.MixAspirateXPercents[pos] != param.MixDispenseXPercents[pos])
                                 {
                                     SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                                    res = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.MixDispenseXPercents[pos] * 0.01f, 30);
-                                    if (!res)
+                                    stepOk = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.MixDispenseXPercents[pos] * 0.01f, 30);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = XMoveErrorInfo;
                                         result.Result = ResultType.Fail;
@@ -1524,8 +1524,8 @@ namespace DriverLib.Engine
                                 if (param.MixAspirateYPercents[pos] != param.MixDispenseYPercents[pos])
                                 {
                                     SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
-                                    res = _tipsComp.MoveAbsY(TipPosition[0].BaseY + param.WellDiameter / 2f * param.MixDispenseYPercents[pos] * 0.01f, spacing, 30);
-                                    if (!res)
+                                    stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY + param.WellDiameter / 2f * param.MixDispenseYPercents[pos] * 0.01f, spacing, 30);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = TipsMoveErrorInfo;
                                         return result;
@@ -1542,8 +1542,8 @@ namespace DriverLib.Engine
                                     }
                                 }
                                 SetCurrentMoveTipNames(null, true);
-                                res = _tipsComp.Dispense(ref tipsErr, tipNames, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), null, false);
-                                if (!res)
+                                stepOk = _tipsComp.Dispense(ref tipsErr, tipNames, Enumerable.Repeat(param.MixVolume, tipAxisNames.Count()).ToArray(), null, false);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = DispenseErrorInfo;
                                     return result;
@@ -1555,8 +1555,8 @@ namespace DriverLib.Engine
                     // After mixing the tips return to the well centre, and the main flow rates are
                     // restored before the real aspirate.
                     SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                    res = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX, 30);
-                    if (!res)
+                    stepOk = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX, 30);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = XMoveErrorInfo;
                         result.Result = ResultType.Fail;
@@ -1564,8 +1564,8 @@ namespace DriverLib.Engine
                     }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
-                    res = _tipsComp.MoveAbsY(TipPosition[0].BaseY, spacing, 30);
-                    if (!res)
+                    stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY, spacing, 30);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = TipsMoveErrorInfo;
                         return result;
@@ -1578,8 +1578,8 @@ namespace DriverLib.Engine
                         return result;
                     }
                     SetCurrentMoveAxisNames(null, true);
-                    res = _tipsComp.SetVelocity(tipNames, param.AspirateFlowRate, param.DispenseFlowRate, 0f, 0f, 0f, 0f);
-                    if (!res)
+                    stepOk = _tipsComp.SetVelocity(tipNames, param.AspirateFlowRate, param.DispenseFlowRate, 0f, 0f, 0f, 0f);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = SetVelocityErrorInfo;
                         return result;
@@ -1596,8 +1596,8 @@ namespace DriverLib.Engine
                         if (param.MultiPositionEnabled && param.PositionCount > 0)
                         {
                             SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                            res = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.PositionXPercents[pos] * 0.01f, 30);
-                            if (!res)
+                            stepOk = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.PositionXPercents[pos] * 0.01f, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = XMoveErrorInfo;
                                 result.Result = ResultType.Fail;
@@ -1605,8 +1605,8 @@ namespace DriverLib.Engine
                             }
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
-                            res = _tipsComp.MoveAbsY(TipPosition[0].BaseY + param.WellDiameter / 2f * param.PositionYPercents[pos] * 0.01f, spacing, 30);
-                            if (!res)
+                            stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY + param.WellDiameter / 2f * param.PositionYPercents[pos] * 0.01f, spacing, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TipsMoveErrorInfo;
                                 return result;
@@ -1630,8 +1630,8 @@ namespace DriverLib.Engine
                                     if (param.MixEnabled && param.MixVolume > 0 && param.MixCycles > 0)
                                     {
                                         SetCurrentMoveTipNames(tipNames, true);
-                                        res = _tipsComp.MoveAbsZ(tipNames, param.StartZ, (int)param.ZSpeed);
-                                        if (!res)
+                                        stepOk = _tipsComp.MoveAbsZ(tipNames, param.StartZ, (int)param.ZSpeed);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = TipZMoveErrorInfo;
                                             return result;
@@ -1649,10 +1649,10 @@ namespace DriverLib.Engine
                                 if (pos == positionCount - 1 && param.ConditioningEnabled)
                                     volumes = volumes.Select(v => v + param.ConditioningVolume).ToArray();
                                 SetCurrentMoveAxisNames(null, true);
-                                res = _tipsComp.Aspirate(ref tipsErr, moveAverageBubbleTips, volumes, param.LiquidDetectEnabled, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, param.AspirateCheckEnabled);
+                                stepOk = _tipsComp.Aspirate(ref tipsErr, moveAverageBubbleTips, volumes, param.LiquidDetectEnabled, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, param.AspirateCheckEnabled);
                                 // AspirateDelay is only waited after the last position.
                                 if (pos == positionCount - 1) Thread.Sleep(param.AspirateDelay);
-                                if (!res)
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = AspirateErrorInfo;
                                     result.Details = new List<string>();
@@ -1688,8 +1688,8 @@ namespace DriverLib.Engine
                                     if (!haveOk)
                                     {
                                         SetCurrentMoveTipNames(tipNames, true);
-                                        res = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(), (int)param.ZRetractSpeed);
-                                        if (!res)
+                                        stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(), (int)param.ZRetractSpeed);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = TipZUpErrorInfo;
                                             return result;
@@ -1704,8 +1704,8 @@ namespace DriverLib.Engine
                                 if (pos == 0)
                                 {
                                     SetCurrentMoveTipNames(tipNames, true);
-                                    res = _tipsComp.MoveAbsZ(tipNames, param.StartZ, (int)param.ZSpeed);
-                                    if (!res)
+                                    stepOk = _tipsComp.MoveAbsZ(tipNames, param.StartZ, (int)param.ZSpeed);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = TipZMoveErrorInfo;
                                         return result;
@@ -1721,8 +1721,8 @@ namespace DriverLib.Engine
                                     if (passTips != null && passTips.Count > 0)
                                     {
                                         SetCurrentMoveAxisNames(passTips, true);
-                                        res = _tipsComp.Aspirate(ref tipsErr, passTips, passVolumes, true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, param.AspirateCheckEnabled);
-                                        if (!res)
+                                        stepOk = _tipsComp.Aspirate(ref tipsErr, passTips, passVolumes, true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, param.AspirateCheckEnabled);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = AspirateErrorInfo;
                                             result.Details = new List<string>();
@@ -1759,8 +1759,8 @@ namespace DriverLib.Engine
                                     else haveOk = true;
                                     SetCurrentMoveAxisNames(warning070Tips, true);
                                     if (pos == positionCount - 1) Thread.Sleep(param.AspirateDelay);
-                                    res = _tipsComp.Aspirate(ref tipsErr, warning070Tips, errorVolumes, false, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, param.AspirateCheckEnabled);
-                                    if (!res)
+                                    stepOk = _tipsComp.Aspirate(ref tipsErr, warning070Tips, errorVolumes, false, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, param.AspirateCheckEnabled);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = AspirateErrorInfo;
                                         result.Details = new List<string>();
@@ -1793,8 +1793,8 @@ namespace DriverLib.Engine
                                         if (!haveOk)
                                         {
                                             SetCurrentMoveTipNames(tipNames, true);
-                                            res = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(), (int)param.ZRetractSpeed);
-                                            if (!res)
+                                            stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(), (int)param.ZRetractSpeed);
+                                            if (!stepOk)
                                             {
                                                 result.AlarmInfo = TipZUpErrorInfo;
                                                 return result;
@@ -1809,9 +1809,9 @@ namespace DriverLib.Engine
                                     SetCurrentMoveAxisNames(moveAverageBubbleTips, true);
                                     // Mode 2 aspirates all tips together with this position's
                                     // volumes, including for channels whose level was substituted.
-                                    res = _tipsComp.Aspirate(ref tipsErr, moveAverageBubbleTips, param.Volumes.Select(v => v + (pos == 0 && param.PreExcessEnabled ? param.PreExcessVolume : 0f) + (pos == positionCount - 1 && param.ConditioningEnabled ? param.ConditioningVolume : 0f)).ToArray(), param.LiquidDetectEnabled, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
+                                    stepOk = _tipsComp.Aspirate(ref tipsErr, moveAverageBubbleTips, param.Volumes.Select(v => v + (pos == 0 && param.PreExcessEnabled ? param.PreExcessVolume : 0f) + (pos == positionCount - 1 && param.ConditioningEnabled ? param.ConditioningVolume : 0f)).ToArray(), param.LiquidDetectEnabled, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
                                     if (pos == positionCount - 1) Thread.Sleep(param.AspirateDelay);
-                                    if (!res)
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = AspirateErrorInfo;
                                         result.Details = new List<string>();
@@ -1845,8 +1845,8 @@ namespace DriverLib.Engine
                                         if (!haveOk)
                                         {
                                             SetCurrentMoveTipNames(tipNames, true);
-                                            res = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(), (int)param.ZRetractSpeed);
-                                            if (!res)
+                                            stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(), (int)param.ZRetractSpeed);
+                                            if (!stepOk)
                                             {
                                                 result.AlarmInfo = TipZUpErrorInfo;
                                                 return result;
@@ -1861,9 +1861,9 @@ namespace DriverLib.Engine
                                     if (passTips != null && passTips.Count > 0)
                                     {
                                         SetCurrentMoveAxisNames(passTips, true);
-                                        res = _tipsComp.Aspirate(ref tipsErr, passTips, passVolumes, true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, param.AspirateCheckEnabled);
+                                        stepOk = _tipsComp.Aspirate(ref tipsErr, passTips, passVolumes, true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, param.AspirateCheckEnabled);
                                         if (pos == positionCount - 1) Thread.Sleep(param.AspirateDelay);
-                                        if (!res)
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = AspirateErrorInfo;
                                             result.Details = new List<string>();
@@ -1897,8 +1897,8 @@ namespace DriverLib.Engine
                                             if (!haveOk)
                                             {
                                                 SetCurrentMoveTipNames(tipNames, true);
-                                                res = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(), (int)param.ZRetractSpeed);
-                                                if (!res)
+                                                stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(), (int)param.ZRetractSpeed);
+                                                if (!stepOk)
                                                 {
                                                     result.AlarmInfo = TipZUpErrorInfo;
                                                     return result;
@@ -1915,8 +1915,8 @@ namespace DriverLib.Engine
                                     if (passTips != null && passTips.Count > 0)
                                     {
                                         SetCurrentMoveAxisNames(passTips, true);
-                                        res = _tipsComp.Aspirate(ref tipsErr, passTips, passVolumes, true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, param.AspirateCheckEnabled);
-                                        if (!res)
+                                        stepOk = _tipsComp.Aspirate(ref tipsErr, passTips, passVolumes, true, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, param.AspirateCheckEnabled);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = AspirateErrorInfo;
                                             result.Details = new List<string>();
@@ -1951,9 +1951,9 @@ namespace DriverLib.Engine
                                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                                     }
                                     SetCurrentMoveAxisNames(warning070Tips, true);
-                                    res = _tipsComp.Aspirate(ref tipsErr, warning070Tips, errorVolumes, false, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
+                                    stepOk = _tipsComp.Aspirate(ref tipsErr, warning070Tips, errorVolumes, false, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, false);
                                     if (pos == positionCount - 1) Thread.Sleep(param.AspirateDelay);
-                                    if (!res)
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = AspirateErrorInfo;
                                         result.Details = new List<string>();
@@ -1985,8 +1985,8 @@ namespace DriverLib.Engine
                                         if (!haveOk)
                                         {
                                             SetCurrentMoveTipNames(tipNames, true);
-                                            res = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(), (int)param.ZRetractSpeed);
-                                            if (!res)
+                                            stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(), (int)param.ZRetractSpeed);
+                                            if (!stepOk)
                                             {
                                                 result.AlarmInfo = TipZUpErrorInfo;
                                                 return result;
@@ -2005,8 +2005,8 @@ namespace DriverLib.Engine
                             if (pos == 0)
                             {
                                 SetCurrentMoveTipNames(tipNames, true);
-                                res = _tipsComp.MoveAbsZ(tipNames, param.StartZ, (int)param.ZSpeed);
-                                if (!res)
+                                stepOk = _tipsComp.MoveAbsZ(tipNames, param.StartZ, (int)param.ZSpeed);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = TipZMoveErrorInfo;
                                     return result;
@@ -2019,9 +2019,9 @@ namespace DriverLib.Engine
                             if (pos == positionCount - 1 && param.ConditioningEnabled)
                                 volumes = volumes.Select(v => v + param.ConditioningVolume).ToArray();
                             SetCurrentMoveAxisNames(null, true);
-                            res = _tipsComp.Aspirate(ref tipsErr, tipNames, volumes, param.LiquidDetectEnabled, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, param.AspirateCheckEnabled);
+                            stepOk = _tipsComp.Aspirate(ref tipsErr, tipNames, volumes, param.LiquidDetectEnabled, param.TrackLiquid, param.SubmergeDepth, param.TrackingRatio, false, param.AspirateCheckEnabled);
                             if (pos == positionCount - 1) Thread.Sleep(param.AspirateDelay);
-                            if (!res)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = AspirateErrorInfo;
                                 result.Details = new List<string>();
@@ -2055,8 +2055,8 @@ namespace DriverLib.Engine
                                 if (!haveOk)
                                 {
                                     SetCurrentMoveTipNames(tipNames, true);
-                                    res = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(), (int)param.ZRetractSpeed);
-                                    if (!res)
+                                    stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(), (int)param.ZRetractSpeed);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = TipZUpErrorInfo;
                                         return result;
@@ -2072,8 +2072,8 @@ namespace DriverLib.Engine
                     if (param.MultiPositionEnabled)
                     {
                         SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                        res = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX, 30);
-                        if (!res)
+                        stepOk = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX, 30);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = XMoveErrorInfo;
                             result.Result = ResultType.Fail;
@@ -2081,8 +2081,8 @@ namespace DriverLib.Engine
                         }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
-                        res = _tipsComp.MoveAbsY(TipPosition[0].BaseY, spacing, 30);
-                        if (!res)
+                        stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY, spacing, 30);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = TipsMoveErrorInfo;
                             return result;
@@ -2102,16 +2102,16 @@ namespace DriverLib.Engine
                 if (param.ConditioningEnabled && param.ConditioningVolume > 0)
                 {
                     SetCurrentMoveTipNames(tipNames, true);
-                    res = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TopZ, tipNames.Count()).ToArray(), param.SpecialSpeed);
-                    if (!res)
+                    stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TopZ, tipNames.Count()).ToArray(), param.SpecialSpeed);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = TipZMoveToTopErrorInfo;
                         return result;
                     }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     SetCurrentMoveAxisNames(null, true);
-                    res = _tipsComp.Dispense(ref tipsErr, tipNames, Enumerable.Repeat(param.ConditioningVolume, tipAxisNames.Count()).ToArray(), null, false);
-                    if (!res)
+                    stepOk = _tipsComp.Dispense(ref tipsErr, tipNames, Enumerable.Repeat(param.ConditioningVolume, tipAxisNames.Count()).ToArray(), null, false);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = DispenseErrorInfo;
                         return result;
@@ -2123,8 +2123,8 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveTipNames(tipNames, true);
                     // Touch-off starts at TopZ, moving at SpecialSpeed.
-                    res = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TopZ, tipNames.Count()).ToArray(), param.SpecialSpeed);
-                    if (!res)
+                    stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TopZ, tipNames.Count()).ToArray(), param.SpecialSpeed);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = TipZMoveToTopErrorInfo;
                         return result;
@@ -2134,8 +2134,8 @@ namespace DriverLib.Engine
                     {
                         case 0:
                             SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                            res = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.TouchOffXPercent * 0.01f, 30);
-                            if (!res)
+                            stepOk = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX + param.WellDiameter / 2f * param.TouchOffXPercent * 0.01f, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = XMoveErrorInfo;
                                 result.Result = ResultType.Fail;
@@ -2143,8 +2143,8 @@ namespace DriverLib.Engine
                             }
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
-                            res = _tipsComp.MoveAbsY(TipPosition[0].BaseY + param.WellDiameter / 2f * param.TouchOffYPercent * 0.01f, spacing, 30);
-                            if (!res)
+                            stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY + param.WellDiameter / 2f * param.TouchOffYPercent * 0.01f, spacing, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TipsMoveErrorInfo;
                                 return result;
@@ -2158,8 +2158,8 @@ namespace DriverLib.Engine
                             Thread.Sleep(param.TouchOffDelay);
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                            res = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX, 30);
-                            if (!res)
+                            stepOk = _axesComp.StartMoveAbs(TipsAxes.XAxisName, param.PositionX, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = XMoveErrorInfo;
                                 result.Result = ResultType.Fail;
@@ -2167,8 +2167,8 @@ namespace DriverLib.Engine
                             }
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
-                            res = _tipsComp.MoveAbsY(TipPosition[0].BaseY, spacing, 30);
-                            if (!res)
+                            stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY, spacing, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TipsMoveErrorInfo;
                                 return result;
@@ -2183,8 +2183,8 @@ namespace DriverLib.Engine
                             break;
                         case 1:
                             SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                            res = _axesComp.MoveRel(TipsAxes.XAxisName, param.TouchOffDistance, param.SpecialSpeed, true);
-                            if (!res)
+                            stepOk = _axesComp.MoveRel(TipsAxes.XAxisName, param.TouchOffDistance, param.SpecialSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TouchOffMoveErrorInfo;
                                 return result;
@@ -2192,8 +2192,8 @@ namespace DriverLib.Engine
                             Thread.Sleep(param.TouchOffDelay);
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                            res = _axesComp.MoveRel(TipsAxes.XAxisName, -param.TouchOffDistance, param.SpecialSpeed, true);
-                            if (!res)
+                            stepOk = _axesComp.MoveRel(TipsAxes.XAxisName, -param.TouchOffDistance, param.SpecialSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TouchOffBackErrorInfo;
                                 return result;
@@ -2202,8 +2202,8 @@ namespace DriverLib.Engine
                             break;
                         case 2:
                             SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                            res = _axesComp.MoveRel(TipsAxes.XAxisName, -param.TouchOffDistance, param.SpecialSpeed, true);
-                            if (!res)
+                            stepOk = _axesComp.MoveRel(TipsAxes.XAxisName, -param.TouchOffDistance, param.SpecialSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TouchOffMoveErrorInfo;
                                 return result;
@@ -2211,8 +2211,8 @@ namespace DriverLib.Engine
                             Thread.Sleep(param.TouchOffDelay);
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             SetCurrentMoveAxisNames(new string[] { TipsAxes.XAxisName }, true);
-                            res = _axesComp.MoveRel(TipsAxes.XAxisName, param.TouchOffDistance, param.SpecialSpeed, true);
-                            if (!res)
+                            stepOk = _axesComp.MoveRel(TipsAxes.XAxisName, param.TouchOffDistance, param.SpecialSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TouchOffBackErrorInfo;
                                 return result;
@@ -2223,8 +2223,8 @@ namespace DriverLib.Engine
                             SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
                             // IsReverseY flips the sign of the Y offset. Mode 3 and mode 4 always
                             // move in opposite directions.
-                            res = _tipsComp.MoveAbsY(TipPosition[0].BaseY + (IsReverseY ? -1f : 1f) * param.TouchOffDistance, spacing, 30);
-                            if (!res)
+                            stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY + (IsReverseY ? -1f : 1f) * param.TouchOffDistance, spacing, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TipsMoveErrorInfo;
                                 return result;
@@ -2232,8 +2232,8 @@ namespace DriverLib.Engine
                             Thread.Sleep(param.TouchOffDelay);
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
-                            res = _tipsComp.MoveAbsY(TipPosition[0].BaseY, spacing, 30);
-                            if (!res)
+                            stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY, spacing, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TipsMoveErrorInfo;
                                 return result;
@@ -2242,8 +2242,8 @@ namespace DriverLib.Engine
                             break;
                         case 4:
                             SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
-                            res = _tipsComp.MoveAbsY(TipPosition[0].BaseY + (IsReverseY ? 1f : -1f) * param.TouchOffDistance, spacing, 30);
-                            if (!res)
+                            stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY + (IsReverseY ? 1f : -1f) * param.TouchOffDistance, spacing, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TipsMoveErrorInfo;
                                 return result;
@@ -2251,8 +2251,8 @@ namespace DriverLib.Engine
                             Thread.Sleep(param.TouchOffDelay);
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             SetCurrentMoveTipNames(TipsAxes.YAxisNames, true);
-                            res = _tipsComp.MoveAbsY(TipPosition[0].BaseY, spacing, 30);
-                            if (!res)
+                            stepOk = _tipsComp.MoveAbsY(TipPosition[0].BaseY, spacing, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = TipsMoveErrorInfo;
                                 return result;
@@ -2265,8 +2265,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveTipNames(tipNames, true);
                 // All tips retract to ZMax before trailing air, so the air is drawn above the
                 // liquid.
-                res = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(), (int)param.ZRetractSpeed);
-                if (!res)
+                stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(), (int)param.ZRetractSpeed);
+                if (!stepOk)
                 {
                     result.AlarmInfo = TipZUpErrorInfo;
                     return result;
@@ -2276,10 +2276,10 @@ namespace DriverLib.Engine
                 if (param.TrailingAirEnabled && param.TrailingAirVolume > 0)
                 {
                     SetCurrentMoveAxisNames(null, true);
-                    res = _tipsComp.Aspirate(ref tipsErr, tipNames,
+                    stepOk = _tipsComp.Aspirate(ref tipsErr, tipNames,
                         Enumerable.Repeat(param.TrailingAirVolume, tipAxisNames.Count()).ToArray(),
                         true, false);
-                    if (!res)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = AspirateErrorInfo;
                         result.Details = new List<string>();
@@ -2323,9 +2323,9 @@ namespace DriverLib.Engine
                     }
                 }
 
-                // Success depends on the last operation's res. A passing step clears AlarmCode.
-                result.Result = res ? ResultType.Success : ResultType.Fail;
-                if (res) result.AlarmCode = AlarmCodeType.ALARM_NULL;
+                // Success depends on the last operation's stepOk. A passing step clears AlarmCode.
+                result.Result = stepOk ? ResultType.Success : ResultType.Fail;
+                if (stepOk) result.AlarmCode = AlarmCodeType.ALARM_NULL;
                 return result;
             }
             catch (Exception ex)
