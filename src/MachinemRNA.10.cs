@@ -27,7 +27,7 @@ namespace DriverLib.Engine
             // The result starts as Fail with a not-connected message. Each early return only adds
             // AlarmInfo.
             HxResult result = new HxResult();
-            result.Information = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_0", "TheMachineIsNotConnected") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_0", "TheMachineIsNotConnected");
+            result.Information = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_0", "TheMachineIsNotConnected") : LanguageCom.GetLanguageValueByKey("EngineTip_0", "TheMachineIsNotConnected");
             result.Result = ResultType.Fail;
 
             bool checkedSuccessed = false;
@@ -59,19 +59,19 @@ namespace DriverLib.Engine
 
                 if (!isInitialize)
                 {
-                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_1", "MachineIsNotInitialized") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_1", "MachineIsNotInitialized");
+                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_1", "MachineIsNotInitialized") : LanguageCom.GetLanguageValueByKey("EngineTip_1", "MachineIsNotInitialized");
                     return result;
                 }
 
                 if (!isHome)
                 {
-                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_2", "MachineIsNotHomePosition") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_2", "MachineIsNotHomePosition");
+                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_2", "MachineIsNotHomePosition") : LanguageCom.GetLanguageValueByKey("EngineTip_2", "MachineIsNotHomePosition");
                     return result;
                 }
 
                 if (isEMGStop)
                 {
-                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_3", "MachineIsEMGStop") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_3", "MachineIsEMGStop");
+                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_3", "MachineIsEMGStop") : LanguageCom.GetLanguageValueByKey("EngineTip_3", "MachineIsEMGStop");
                     return result;
                 }
 
@@ -80,14 +80,14 @@ namespace DriverLib.Engine
                 var linewAxis = (AxisSet)_axesComp.GetAxisSet(1);
                 if (linewAxis == null)
                 {
-                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_15", "了解详情请联系管理员") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_15", "了解详情请联系管理员");
+                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_15", "了解详情请联系管理员") : LanguageCom.GetLanguageValueByKey("EngineTip_15", "了解详情请联系管理员");
                     return result;
                 }
 
                 var hoisterAxis = (AxisSet)_axesComp.GetAxisSet(2);
                 if (hoisterAxis == null)
                 {
-                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_15", "了解详情请联系管理员") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_15", "了解详情请联系管理员");
+                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_15", "了解详情请联系管理员") : LanguageCom.GetLanguageValueByKey("EngineTip_15", "了解详情请联系管理员");
                     return result;
                 }
 
@@ -118,7 +118,7 @@ namespace DriverLib.Engine
                 // method stops before any axis moves.
                 if (fGripperYOrginPos < 0 || fGripperYOrginPos > gripperY.AxisSetting.LogicMachineRange)
                 {
-                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_16", "双臂抓手Y轴打开位置超出运动范围") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_16", "双臂抓手Y轴打开位置超出运动范围");
+                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_16", "双臂抓手Y轴打开位置超出运动范围") : LanguageCom.GetLanguageValueByKey("EngineTip_16", "双臂抓手Y轴打开位置超出运动范围");
                     return result;
                 }
 
@@ -127,7 +127,7 @@ namespace DriverLib.Engine
                 // final depth.
                 if (param.fZAxisPosition > param.fZAxisFinalHostPosition)
                 {
-                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_17", "目标位不可以大于最终目标位") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_17", "目标位不可以大于最终目标位");
+                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_17", "目标位不可以大于最终目标位") : LanguageCom.GetLanguageValueByKey("EngineTip_17", "目标位不可以大于最终目标位");
                     return result;
                 }
 
@@ -174,14 +174,14 @@ namespace DriverLib.Engine
                                     // Every calibration input must be read successfully and report
                                     // false, meaning the target spot is empty. The first failed
                                     // read or set input stops the loop and aborts the placement.
-                                    checkSuccessful &= _axesComp.GetDI((string)info.DIAllCalibration[i], ref diOn);
+                                    checkSuccessful &= _axesComp.GetDI(info.DIAllCalibration[i], ref diOn);
                                     checkSuccessful &= !diOn;
                                     if (!checkSuccessful)
                                         break;
                                 }
                                 if (!checkSuccessful)
                                 {
-                                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_18", "放置位校准孔位上板有物料") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_18", "放置位校准孔位上板有物料");
+                                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_18", "放置位校准孔位上板有物料") : LanguageCom.GetLanguageValueByKey("EngineTip_18", "放置位校准孔位上板有物料");
                                     return result;
                                 }
                             }
@@ -199,7 +199,7 @@ namespace DriverLib.Engine
 
                 if (!checkedSuccessed || !currenOpenHandStatus)
                 {
-                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_19", "抓手没有抓取物体") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_19", "抓手没有抓取物体");
+                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_19", "抓手没有抓取物体") : LanguageCom.GetLanguageValueByKey("EngineTip_19", "抓手没有抓取物体");
                     return result;
                 }
 
@@ -214,7 +214,7 @@ namespace DriverLib.Engine
                     checkedSuccessed = _tipsComp.MoveAbsZ(linewAxis.TipZAxisNames, Enumerable.Repeat(0.0f, linewAxis.TipZAxisNames.Length).ToArray(), 100);
                     if (!checkedSuccessed)
                     {
-                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_21", "放吸头Z失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_21", "放吸头Z失败");
+                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_21", "放吸头Z失败") : LanguageCom.GetLanguageValueByKey("EngineTip_21", "放吸头Z失败");
                         return result;
                     }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
@@ -247,7 +247,7 @@ namespace DriverLib.Engine
 
                     if (!checkedSuccessed)
                     {
-                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_21", "放吸头Z失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_21", "放吸头Z失败");
+                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_21", "放吸头Z失败") : LanguageCom.GetLanguageValueByKey("EngineTip_21", "放吸头Z失败");
                         return result;
                     }
                     
@@ -294,7 +294,7 @@ namespace DriverLib.Engine
                             (int)param.fAxisMoveSpeed, true, 60);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_22", "升降轴回原点失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_22", "升降轴回原点失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_22", "升降轴回原点失败") : LanguageCom.GetLanguageValueByKey("EngineTip_22", "升降轴回原点失败");
                             return result;
                         }
 
@@ -318,7 +318,7 @@ namespace DriverLib.Engine
                             isOverMaxY ? gripper.SafeMaxY : isUnderMinY ? gripper.SafeMinY : axisYCurrent.CurrentMachinePos, 100, true);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                             return result;
                         }
 
@@ -334,7 +334,7 @@ namespace DriverLib.Engine
                                 gripperX.AxisSetting.OrignPos, (int)param.fAxisMoveSpeed, 0, 60);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_26", "抓手返回原点失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_26", "抓手返回原点失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_26", "抓手返回原点失败") : LanguageCom.GetLanguageValueByKey("EngineTip_26", "抓手返回原点失败");
                                 return result;
                             }
 
@@ -351,7 +351,7 @@ namespace DriverLib.Engine
 
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_21", "放吸头Z失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_21", "放吸头Z失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_21", "放吸头Z失败") : LanguageCom.GetLanguageValueByKey("EngineTip_21", "放吸头Z失败");
                             return result;
                         }
 
@@ -373,7 +373,7 @@ namespace DriverLib.Engine
                             isOverMaxY ? gripper.SafeMaxY : isUnderMinY ? gripper.SafeMinY : axisYCurrent.CurrentMachinePos, 100, true);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_31", "水平轴和升降轴回到安全位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_31", "水平轴和升降轴回到安全位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_31", "水平轴和升降轴回到安全位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_31", "水平轴和升降轴回到安全位置失败");
                             return result;
                         }
 
@@ -384,7 +384,7 @@ namespace DriverLib.Engine
                             param.fGripperAxisXpos + param.fGripperAxisXOffset, (int)param.fAxisMoveSpeed, 0, 60);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_32", "从安全位置抓手偏移到指定位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_32", "从安全位置抓手偏移到指定位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_32", "从安全位置抓手偏移到指定位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_32", "从安全位置抓手偏移到指定位置失败");
                             return result;
                         }
 
@@ -399,7 +399,7 @@ namespace DriverLib.Engine
                         param.fAxisYpulseValue + param.fAxisYOffset, (int)param.fAxisMoveSpeed, true);
                     if (!checkedSuccessed)
                     {
-                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                         return result;
                     }
 
@@ -412,7 +412,7 @@ namespace DriverLib.Engine
                             param.fGripperAxisXpos + param.fGripperAxisXOffset, (int)param.fAxisMoveSpeed, 0, 60);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
                             return result;
                         }
 
@@ -428,7 +428,7 @@ namespace DriverLib.Engine
                             (int)param.fAxisMoveSpeed, true, 60);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
                             return result;
                         }
 
@@ -445,7 +445,7 @@ namespace DriverLib.Engine
                             param.fGripperAxisXpos, (int)param.fAxisMoveSpeed, 0, 60);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
                             return result;
                         }
 
@@ -461,7 +461,7 @@ namespace DriverLib.Engine
                             param.fAxisXpulseValue, param.fAxisYpulseValue, (int)param.fAxisMoveSpeed, true);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                             return result;
                         }
 
@@ -484,7 +484,7 @@ namespace DriverLib.Engine
                             (int)param.fAxisMoveSpeed, true, 60);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_22", "升降轴回原点失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_22", "升降轴回原点失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_22", "升降轴回原点失败") : LanguageCom.GetLanguageValueByKey("EngineTip_22", "升降轴回原点失败");
                             return result;
                         }
 
@@ -505,7 +505,7 @@ namespace DriverLib.Engine
                             isOverMaxY ? gripper.SafeMaxY : isUnderMinY ? gripper.SafeMinY : axisYCurrent.CurrentMachinePos, 100, true);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                             return result;
                         }
 
@@ -526,7 +526,7 @@ namespace DriverLib.Engine
                                 gripperX.AxisSetting.OrignPos, (int)param.fAxisMoveSpeed, 0, 60);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_26", "抓手返回原点失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_26", "抓手返回原点失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_26", "抓手返回原点失败") : LanguageCom.GetLanguageValueByKey("EngineTip_26", "抓手返回原点失败");
                                 return result;
                             }
 
@@ -538,7 +538,7 @@ namespace DriverLib.Engine
 
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_21", "放吸头Z失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_21", "放吸头Z失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_21", "放吸头Z失败") : LanguageCom.GetLanguageValueByKey("EngineTip_21", "放吸头Z失败");
                             return result;
                         }
 
@@ -552,7 +552,7 @@ namespace DriverLib.Engine
                         param.fGripperAxisXpos + param.fGripperAxisXOffset, (int)param.fAxisMoveSpeed, 0, 60);
                     if (!checkedSuccessed)
                     {
-                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
+                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
                         return result;
                     }
 
@@ -564,7 +564,7 @@ namespace DriverLib.Engine
                         param.fAxisYpulseValue + param.fAxisYOffset, (int)param.fAxisMoveSpeed, true);
                     if (!checkedSuccessed)
                     {
-                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                         return result;
                     }
 
@@ -577,7 +577,7 @@ namespace DriverLib.Engine
                             (int)param.fAxisMoveSpeed, true, 60);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
                             return result;
                         }
 
@@ -591,7 +591,7 @@ namespace DriverLib.Engine
                             param.fAxisXpulseValue, param.fAxisYpulseValue, (int)param.fAxisMoveSpeed, true);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                             return result;
                         }
 
@@ -605,7 +605,7 @@ namespace DriverLib.Engine
                             param.fGripperAxisXpos, (int)param.fAxisMoveSpeed, 0, 60);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
                             return result;
                         }
 
@@ -637,7 +637,7 @@ namespace DriverLib.Engine
                             (int)param.fAxisMoveSpeed, true, 60);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_22", "升降轴回原点失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_22", "升降轴回原点失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_22", "升降轴回原点失败") : LanguageCom.GetLanguageValueByKey("EngineTip_22", "升降轴回原点失败");
                             return result;
                         }
 
@@ -655,7 +655,7 @@ namespace DriverLib.Engine
                                 gripperX.AxisSetting.OrignPos, (int)param.fAxisMoveSpeed, 0, 60);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
                                 return result;
                             }
 
@@ -667,7 +667,7 @@ namespace DriverLib.Engine
 
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_21", "放吸头Z失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_21", "放吸头Z失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_21", "放吸头Z失败") : LanguageCom.GetLanguageValueByKey("EngineTip_21", "放吸头Z失败");
                             return result;
                         }
 
@@ -693,7 +693,7 @@ namespace DriverLib.Engine
                                 isOverMaxY ? gripper.SafeMaxY : isUnderMinY ? gripper.SafeMinY : axisYCurrent.CurrentMachinePos, 100, true);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                                 return result;
                             }
 
@@ -705,7 +705,7 @@ namespace DriverLib.Engine
                             gripperX.AxisSetting.OrignPos, (int)param.fAxisMoveSpeed, 0, 60);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_26", "抓手返回原点失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_26", "抓手返回原点失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_26", "抓手返回原点失败") : LanguageCom.GetLanguageValueByKey("EngineTip_26", "抓手返回原点失败");
                             return result;
                         }
 
@@ -723,7 +723,7 @@ namespace DriverLib.Engine
 
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_21", "放吸头Z失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_21", "放吸头Z失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_21", "放吸头Z失败") : LanguageCom.GetLanguageValueByKey("EngineTip_21", "放吸头Z失败");
                                 return result;
                             }
 
@@ -736,7 +736,7 @@ namespace DriverLib.Engine
                             param.fAxisYpulseValue + param.fAxisYOffset, (int)param.fAxisMoveSpeed, true);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                             return result;
                         }
 
@@ -749,7 +749,7 @@ namespace DriverLib.Engine
                                 param.fGripperAxisXpos + param.fGripperAxisXOffset, (int)param.fAxisMoveSpeed, 0, 60);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
                                 return result;
                             }
 
@@ -763,7 +763,7 @@ namespace DriverLib.Engine
                                 (int)param.fAxisMoveSpeed, true, 60);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
                                 return result;
                             }
 
@@ -777,7 +777,7 @@ namespace DriverLib.Engine
                                 param.fAxisXpulseValue, param.fAxisYpulseValue, (int)param.fAxisMoveSpeed, true);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                                 return result;
                             }
 
@@ -792,7 +792,7 @@ namespace DriverLib.Engine
                                 param.fGripperAxisXpos, (int)param.fAxisMoveSpeed, 0, 60);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
                                 return result;
                             }
 
@@ -808,7 +808,7 @@ namespace DriverLib.Engine
                                 param.fGripperAxisXpos + param.fGripperAxisXOffset, (int)param.fAxisMoveSpeed, 0, 60);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
                                 return result;
                             }
 
@@ -821,7 +821,7 @@ namespace DriverLib.Engine
                             param.fAxisYpulseValue + param.fAxisYOffset, (int)param.fAxisMoveSpeed, true);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                             return result;
                         }
 
@@ -834,7 +834,7 @@ namespace DriverLib.Engine
                                 (int)param.fAxisMoveSpeed, true, 60);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
                                 return result;
                             }
 
@@ -849,7 +849,7 @@ namespace DriverLib.Engine
                                 param.fGripperAxisXpos, (int)param.fAxisMoveSpeed, 0, 60);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
                                 return result;
                             }
 
@@ -863,7 +863,7 @@ namespace DriverLib.Engine
                                 param.fAxisXpulseValue, param.fAxisYpulseValue, (int)param.fAxisMoveSpeed, true);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                                 return result;
                             }
 
@@ -881,7 +881,7 @@ namespace DriverLib.Engine
                             (int)param.fAxisMoveSpeed, true, 60);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_22", "升降轴回原点失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_22", "升降轴回原点失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_22", "升降轴回原点失败") : LanguageCom.GetLanguageValueByKey("EngineTip_22", "升降轴回原点失败");
                             return result;
                         }
 
@@ -902,7 +902,7 @@ namespace DriverLib.Engine
                             isOverMaxY ? gripper.SafeMaxY : isUnderMinY ? gripper.SafeMinY : axisYCurrent.CurrentMachinePos, 100, true);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                             return result;
                         }
 
@@ -918,7 +918,7 @@ namespace DriverLib.Engine
                             param.fGripperAxisXpos + param.fGripperAxisXOffset, (int)param.fAxisMoveSpeed, 0, 60);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
                             return result;
                         }
 
@@ -930,7 +930,7 @@ namespace DriverLib.Engine
                             param.fAxisYpulseValue + param.fAxisYOffset, (int)param.fAxisMoveSpeed, true);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                             return result;
                         }
 
@@ -943,7 +943,7 @@ namespace DriverLib.Engine
                                 (int)param.fAxisMoveSpeed, true, 60);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
                                 return result;
                             }
 
@@ -957,7 +957,7 @@ namespace DriverLib.Engine
                                 param.fAxisXpulseValue, param.fAxisYpulseValue, (int)param.fAxisMoveSpeed, true);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                                 return result;
                             }
 
@@ -971,7 +971,7 @@ namespace DriverLib.Engine
                                 param.fGripperAxisXpos, (int)param.fAxisMoveSpeed, 0, 60);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
                                 return result;
                             }
 
@@ -986,7 +986,7 @@ namespace DriverLib.Engine
                             param.fAxisYpulseValue + param.fAxisYOffset, (int)param.fAxisMoveSpeed, true);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                             return result;
                         }
 
@@ -999,7 +999,7 @@ namespace DriverLib.Engine
                                 param.fGripperAxisXpos + param.fGripperAxisXOffset, (int)param.fAxisMoveSpeed, 0, 60);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
                                 return result;
                             }
 
@@ -1013,7 +1013,7 @@ namespace DriverLib.Engine
                                 (int)param.fAxisMoveSpeed, true, 60);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
                                 return result;
                             }
 
@@ -1025,7 +1025,7 @@ namespace DriverLib.Engine
                             param.fGripperAxisXpos, (int)param.fAxisMoveSpeed, 0, 60);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
                             return result;
                         }
 
@@ -1038,7 +1038,7 @@ namespace DriverLib.Engine
                                 param.fAxisXpulseValue, param.fAxisYpulseValue, (int)param.fAxisMoveSpeed, true);
                             if (!checkedSuccessed)
                             {
-                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                                result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                                 return result;
                             }
 
@@ -1060,7 +1060,7 @@ namespace DriverLib.Engine
                             (int)param.fAxisMoveSpeed, true, 60);
                         if (!checkedSuccessed)
                         {
-                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
+                            result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
                             return result;
                         }
 
@@ -1075,7 +1075,7 @@ namespace DriverLib.Engine
                     (int)(param.fAxisMoveSpeed * 0.5f), true, 60);
                 if (!checkedSuccessed)
                 {
-                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
+                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
                     return result;
                 }
 
@@ -1089,7 +1089,7 @@ namespace DriverLib.Engine
                     fGripperYOrginPos, (int)param.fAxisMoveSpeed, 100, 60);
                 if (!checkedSuccessed)
                 {
-                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
+                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
                     return result;
                 }
 
@@ -1102,7 +1102,7 @@ namespace DriverLib.Engine
                     ref currenOpenHandStatus, true);
                 if (!checkedSuccessed || !currenOpenHandStatus)
                 {
-                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_19", "抓手没有抓取物体") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_19", "抓手没有抓取物体");
+                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_19", "抓手没有抓取物体") : LanguageCom.GetLanguageValueByKey("EngineTip_19", "抓手没有抓取物体");
                     return result;
                 }
                 #endregion
@@ -1124,14 +1124,14 @@ namespace DriverLib.Engine
                                 for (int i = 0; i < info.DIAllCalibration.Length; i++)
                                 {
                                     bool diOn = false;
-                                    checkSuccessful &= _axesComp.GetDI((string)info.DIAllCalibration[i], ref diOn);
+                                    checkSuccessful &= _axesComp.GetDI(info.DIAllCalibration[i], ref diOn);
                                     checkSuccessful &= diOn;
                                     if (!checkSuccessful)
                                         break;
                                 }
                                 if (!checkSuccessful)
                                 {
-                                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_18", "放置位校准孔位上板有物料") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_18", "放置位校准孔位上板有物料");
+                                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_18", "放置位校准孔位上板有物料") : LanguageCom.GetLanguageValueByKey("EngineTip_18", "放置位校准孔位上板有物料");
                                     return result;
                                 }
                             }
@@ -1149,7 +1149,7 @@ namespace DriverLib.Engine
                         (int)param.fAxisMoveSpeed, true, 60);
                     if (!checkedSuccessed)
                     {
-                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
+                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
                         return result;
                     }
 
@@ -1164,7 +1164,7 @@ namespace DriverLib.Engine
                         param.fAxisYpulseValue + param.fAxisYOffset, (int)param.fAxisMoveSpeed, true);
                     if (!checkedSuccessed)
                     {
-                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
+                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_23", "移动指定偏移位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_23", "移动指定偏移位置失败");
                         return result;
                     }
 
@@ -1178,7 +1178,7 @@ namespace DriverLib.Engine
                         param.fGripperAxisXpos + param.fGripperAxisXOffset, (int)param.fAxisMoveSpeed, 0, 60);
                     if (!checkedSuccessed)
                     {
-                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
+                        result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_29", "到达抓手最终位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_29", "到达抓手最终位置失败");
                         return result;
                     }
 
@@ -1191,7 +1191,7 @@ namespace DriverLib.Engine
                     (int)param.fAxisMoveSpeed, true, 60);
                 if (!checkedSuccessed)
                 {
-                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
+                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_30", "执行Z移动提高位置失败") : LanguageCom.GetLanguageValueByKey("EngineTip_30", "执行Z移动提高位置失败");
                     return result;
                 }
 
@@ -1213,14 +1213,14 @@ namespace DriverLib.Engine
                                 for (int i = 0; i < info.DIAllCalibration.Length; i++)
                                 {
                                     bool diOn = false;
-                                    checkSuccessful &= _axesComp.GetDI((string)info.DIAllCalibration[i], ref diOn);
+                                    checkSuccessful &= _axesComp.GetDI(info.DIAllCalibration[i], ref diOn);
                                     checkSuccessful &= diOn;
                                     if (!checkSuccessful)
                                         break;
                                 }
                                 if (!checkSuccessful)
                                 {
-                                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? (string)LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_18", "放置位校准孔位上板有物料") : (string)LanguageCom.GetLanguageValueByKey("EngineTip_18", "放置位校准孔位上板有物料");
+                                    result.AlarmInfo = machineModel == MachineModelType.Matrix32 ? LanguageCom.GetLanguageValueByKey("mRNA_EngineTip_18", "放置位校准孔位上板有物料") : LanguageCom.GetLanguageValueByKey("EngineTip_18", "放置位校准孔位上板有物料");
                                     return result;
                                 }
                             }

@@ -113,7 +113,7 @@ namespace DriverLib.Engine
                                     // Each sensor must both be read successfully and report true.
                                     // The loop stops at the first sensor that fails, so the loop
                                     // order decides which sensor is queried last.
-                                    sensorsOk &= _axesComp.GetDI((string)ptinfo.CorrectDO[i], out bool sensorOn);
+                                    sensorsOk &= _axesComp.GetDI(ptinfo.CorrectDO[i], out bool sensorOn);
                                     sensorsOk &= sensorOn;
                                     if (!sensorsOk) { break; }
                                 }
@@ -1130,7 +1130,7 @@ namespace DriverLib.Engine
                                 bool sensorsOk = true;
                                 for (int i = 0; i < ptinfo.CorrectDO.Length; i++)
                                 {
-                                    sensorsOk &= _axesComp.GetDI((string)ptinfo.CorrectDO[i], out bool sensorOn);
+                                    sensorsOk &= _axesComp.GetDI(ptinfo.CorrectDO[i], out bool sensorOn);
                                     // After the pick, the expectation is inverted: every
                                     // calibration sensor must now read false. A sensor that is
                                     // still active, or that cannot be read, fails the pick even
