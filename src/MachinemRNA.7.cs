@@ -23,7 +23,7 @@ namespace DriverLib.Engine
             result.Information = LanguageInfo.E + param.ArmId.ToString();
             result.Result = ResultType.Fail;
             bool isSuccessed = false;
-            bool judge = false;
+            bool detected = false;
             bool isMoveError = false;
             AlarmCodeType[] alarmCodes = null;
             List<string> noMoundTips = null;
@@ -181,22 +181,22 @@ namespace DriverLib.Engine
                     return result;
                 }
                 //检查吸头位置状态
-                List<AxisPos> safelst = new List<AxisPos>();
-                List<AxisPos> poslst = new List<AxisPos>();
+                List<AxisPos> armAxisPoses = new List<AxisPos>();
+                List<AxisPos> tipAxisPoses = new List<AxisPos>();
                 // Only the arm X target is checked here. The tip Y and Z targets collected in
-                // poslst are checked together further down.
-                safelst.Add(new AxisPos(curArm.X1, param.PositionX));
-                poslst.Add(new AxisPos(curArm.TipYs[0], channelPoints[0].x));
-                poslst.Add(new AxisPos(curArm.TipYs[_tipsComp.TipsAll.Length - 1], channelPoints[0].x));
-                if (!CheckAxisPosIsInRange(safelst, result, out result))
+                // tipAxisPoses are checked together further down.
+                armAxisPoses.Add(new AxisPos(curArm.X1, param.PositionX));
+                tipAxisPoses.Add(new AxisPos(curArm.TipYs[0], channelPoints[0].x));
+                tipAxisPoses.Add(new AxisPos(curArm.TipYs[_tipsComp.TipsAll.Length - 1], channelPoints[0].x));
+                if (!CheckAxisPosIsInRange(armAxisPoses, result, out result))
                 {
                     return result;
                 }
                 // Every Z the run may reach is added here, so a range failure stops the run before
                 // anything moves: safe height, the start Z, each mode 1 and mode 2 step target,
                 // and the detection end.
-                poslst.Add(new AxisPos(curArm.TipZs[param.Channels[0] - 1], param.SafeZ));
-                poslst.Add(new AxisPos(curArm.TipZs[param.Channels[0] - 1], param.ZPositions[0]));
+                tipAxisPoses.Add(new AxisPos(curArm.TipZs[param.Channels[0] - 1], param.SafeZ));
+                tipAxisPoses.Add(new AxisPos(curArm.TipZs[param.Channels[0] - 1], param.ZPositions[0]));
                 if (param.MixTimes > 0)
                 {
                     for (int i = 0; i < param.StepCount; i++)
@@ -204,30 +204,30 @@ namespace DriverLib.Engine
                         if (param.AspirateZModes[i] == 1)
                         {
                             //反Z方向
-                            poslst.Add(new AxisPos(curArm.TipZs[param.Channels[0] - 1], param.MixZ + param.AspirateZDistances[i]));
+                            tipAxisPoses.Add(new AxisPos(curArm.TipZs[param.Channels[0] - 1], param.MixZ + param.AspirateZDistances[i]));
                         }
                         else if (param.AspirateZModes[i] == 2)
                         {
                             //正Z方向
-                            poslst.Add(new AxisPos(curArm.TipZs[param.Channels[0] - 1], param.ZPositions[0] - param.AspirateZDistances[i]));
+                            tipAxisPoses.Add(new AxisPos(curArm.TipZs[param.Channels[0] - 1], param.ZPositions[0] - param.AspirateZDistances[i]));
                         }
                         if (param.DispenseZModes[i] == 1)
                         {
                             //反Z方向
-                            poslst.Add(new AxisPos(curArm.TipZs[param.Channels[0] - 1], param.MixZ + param.DispenseZDistances[i]));
+                            tipAxisPoses.Add(new AxisPos(curArm.TipZs[param.Channels[0] - 1], param.MixZ + param.DispenseZDistances[i]));
                         }
                         else if (param.DispenseZModes[i] == 2)
                         {
                             //正Z方向
-                            poslst.Add(new AxisPos(curArm.TipZs[param.Channels[0] - 1], param.ZPositions[0] - param.DispenseZDistances[i]));
+                            tipAxisPoses.Add(new AxisPos(curArm.TipZs[param.Channels[0] - 1], param.ZPositions[0] - param.DispenseZDistances[i]));
                         }
                     }
                 }
                 if (param.LiquidDetect)
                 {
-                    poslst.Add(new AxisPos(curArm.TipZs[param.Channels[0] - 1], param.DetectEndZ));
+                    tipAxisPoses.Add(new AxisPos(curArm.TipZs[param.Channels[0] - 1], param.DetectEndZ));
                 }
-                if (!CheckTipPosIsInRange(poslst, result, out result))
+                if (!CheckTipPosIsInRange(tipAxisPoses, result, out result))
                 {
                     return result;
                 }
@@ -235,8 +235,8 @@ namespace DriverLib.Engine
                 var tipNames = param.Channels.Select(a => curArm.Tips[a - 1]);
                 // The run only goes on if the check itself succeeds and every listed tip reports a
                 // tip fitted. Otherwise the channels without tips are named in the alarm.
-                isSuccessed = _tipsComp.CheckTipMound(tipNames, true, out judge, out noMoundTips);
-                if (!isSuccessed || !judge)
+                isSuccessed = _tipsComp.CheckTipMound(tipNames, true, out detected, out noMoundTips);
+                if (!isSuccessed || !detected)
                 {
                     result.AlarmInfo = LanguageInfo.MachineBase_Mix1 + ":" + string.Join("、", ChannelTranslation.ChannelTransStringForm(noMoundTips));
                     return result;
@@ -289,26 +289,26 @@ namespace DriverLib.Engine
                     }
                 }
                 // 检查抓手当前位置
-                var cG = (HXGripper)_grippersComp.GetCompItem(curArm.Gripper);
-                var zL = _grippersComp.Axes.First(a => a.AxisName == curArm.GripperZ);
+                var gripper = (HXGripper)_grippersComp.GetCompItem(curArm.Gripper);
+                var gripperZ = _grippersComp.Axes.First(a => a.AxisName == curArm.GripperZ);
                 // The sense of "away from grip zero" depends on the gripper type. Type 3 counts
                 // positions below GripZero, and other types count positions above it.
-                bool direction = cG.GripType == 3 ? zL.PositionCurrent() < cG.GripZero : zL.PositionCurrent() > cG.GripZero;
+                bool direction = gripper.GripType == 3 ? gripperZ.PositionCurrent() < gripper.GripZero : gripperZ.PositionCurrent() > gripper.GripZero;
                 //判断轴和夹爪是否在零点不一致
-                var xyAx = (HXAxis)_axesComp.GetCompItem(curArm.X1);
-                var yAx = (HXAxis)_axesComp.GetCompItem(curArm.X2);
+                var xAxis = (HXAxis)_axesComp.GetCompItem(curArm.X1);
+                var yAxis = (HXAxis)_axesComp.GetCompItem(curArm.X2);
                 // These comparisons are one-sided. Only a position more than 0.01 beyond the fixed
                 // grip position sets the flag, and a position short of it does not.
-                var compenX = param.PositionX - cG.FixGripPosX > 0.01f;
-                var xPos = xyAx.PositionCurrent() - cG.FixGripPosX > 0.01f;
-                var yPos = yAx.PositionCurrent() - cG.FixGripPosY > 0.01f;
-                if (direction || compenX || xPos || yPos)
+                var targetXOver = param.PositionX - gripper.FixGripPosX > 0.01f;
+                var xOver = xAxis.PositionCurrent() - gripper.FixGripPosX > 0.01f;
+                var yOver = yAxis.PositionCurrent() - gripper.FixGripPosY > 0.01f;
+                if (direction || targetXOver || xOver || yOver)
                 {
                     //抓手手指X轴校准
                     if (!isGriped)
                     {
-                        var check = _grippersComp.CheckObjectInHand(curArm.Gripper, false, out judge, true);
-                        if (check && judge)
+                        var checkOk = _grippersComp.CheckObjectInHand(curArm.Gripper, false, out detected, true);
+                        if (checkOk && detected)
                         {
                             var finger = _grippersComp.Axes.First(a => a.AxisName == curArm.GripperFinger);
                             if (Math.Abs(finger.PositionCurrent()) > 0.1)
@@ -330,10 +330,10 @@ namespace DriverLib.Engine
                     }
 
                     //同时判断XY轴及zl轴
-                    if ((xPos || yPos) && compenX && Math.Abs(gripCompZ - cG.FixGripPosZ) > 0.1)
+                    if ((xOver || yOver) && targetXOver && Math.Abs(gripCompZ - gripper.FixGripPosZ) > 0.1)
                     {
                         SetCurrentMoveAxisNames(new string[] { curArm.X1, curArm.X2 }, true);
-                        if (!_axesComp.MoveXYZ(curArm.X1, curArm.X2, xPos ? cG.FixGripPosX : xyAx.PositionCurrent(), yPos ? cG.FixGripPosY : yAx.PositionCurrent(), 100, true))
+                        if (!_axesComp.MoveXYZ(curArm.X1, curArm.X2, xOver ? gripper.FixGripPosX : xAxis.PositionCurrent(), yOver ? gripper.FixGripPosY : yAxis.PositionCurrent(), 100, true))
                         {
                             result.AlarmInfo = LanguageInfo.MachineBase_Mix11;
                             return result;
@@ -346,12 +346,12 @@ namespace DriverLib.Engine
                         }
                     }
 
-                    if (direction || compenX)
+                    if (direction || targetXOver)
                     {
-                        if (Math.Abs(gripCompZ - cG.FixGripPosZ) > 0.1)
+                        if (Math.Abs(gripCompZ - gripper.FixGripPosZ) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { curArm.GripperZ }, true);
-                            if (!_grippersComp.SimpleMove(curArm.Gripper, cG.FixGripPosZ, 100, 0f, 60))
+                            if (!_grippersComp.SimpleMove(curArm.Gripper, gripper.FixGripPosZ, 100, 0f, 60))
                             {
                                 result.AlarmInfo = LanguageInfo.MachineBase_Mix12;
                                 return result;
