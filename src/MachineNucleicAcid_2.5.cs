@@ -14,17 +14,17 @@ namespace DriverLib.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override HxResult Choice(ChoiceMParamSH param)
         {
-            HxResult hR;
+            HxResult result;
             SetLanguage();
-            hR = new HxResult
+            result = new HxResult
             {
                 Information = "Machine start loading information: loadingParam:" + JsonConvert.SerializeObject(param),
                 Result = ResultType.Fail
             };
-            bool res = false;
-            bool noneBool = false;
-            List<string> noneString = null;
-            Task t1 = null;
+            bool stepOk = false;
+            bool allMounted = false;
+            List<string> unmountedTips = null;
+            Task statusTimerTask = null;
             CancellationTokenSource cts = new CancellationTokenSource();
             // Resets any pending interrupt before the run, so a stop left over from an earlier
             // command does not end this one at the first interrupt check.
@@ -39,23 +39,23 @@ namespace DriverLib.Engine
             {
                 if (!Connected)
                 {
-                    hR.AlarmInfo = this.GetConnectInfo();
-                    return hR;
+                    result.AlarmInfo = this.GetConnectInfo();
+                    return result;
                 }
                 if (!isInitialize)
                 {
-                    hR.AlarmInfo = "The machine is not initialized!";
-                    return hR;
+                    result.AlarmInfo = "The machine is not initialized!";
+                    return result;
                 }
                 if (!isHome)
                 {
-                    hR.AlarmInfo = "The machine is not regressed to the origin!";
-                    return hR;
+                    result.AlarmInfo = "The machine is not regressed to the origin!";
+                    return result;
                 }
                 if (isEMGStop)
                 {
-                    hR.AlarmInfo = "The machine is in emergency stop!";
-                    return hR;
+                    result.AlarmInfo = "The machine is in emergency stop!";
+                    return result;
                 }
                 // FindIndex returns -1 when the id is missing, so an unknown arm becomes index 0
                 // here instead of failing the lookup.
@@ -66,20 +66,20 @@ namespace DriverLib.Engine
                 // bound is checked only after that access.
                 if (axes == null || armId > ArmNum)
                 {
-                    hR.AlarmInfo = Description.MC10028;
-                    return hR;
+                    result.AlarmInfo = Description.MC10028;
+                    return result;
                 }
                 if (param.CheckTo == 0)
                 {
-                    hR.AlarmInfo = param.Name + ";" + Description.MT30186;
-                    return hR;
+                    result.AlarmInfo = param.Name + ";" + Description.MT30186;
+                    return result;
                 }
                 // Every handling distance has to be positive, because these values are later sent
                 // as row spacing to MoveAbsZRowSpacing.
                 if (param.HandlDist.Any(a => a <= 0))
                 {
-                    hR.AlarmInfo = param.Name + ";" + Description.MT30187;
-                    return hR;
+                    result.AlarmInfo = param.Name + ";" + Description.MT30187;
+                    return result;
                 }
 
                 //transport
@@ -104,7 +104,7 @@ namespace DriverLib.Engine
                 axesPos.Add(new AxisPos(_axesComp.GetArmAxisName(param.ArmId), param.TrayAX));
                 // The arm target is checked before any motion, so a bad TrayAX fails with nothing
                 // moved.
-                if (!CheckAxisPosIsInRange(axesPos, hR, out hR)) return hR;
+                if (!CheckAxisPosIsInRange(axesPos, result, out result)) return result;
                 axesPos.Clear();
 
                 axesPos.Add(new AxisPos(axes.AName[0], tipsOrder[0].Z));
@@ -115,21 +115,21 @@ namespace DriverLib.Engine
                 // In one-step mode TrayAZ is recalculated from the camera later, so only the
                 // handling height can be checked at this point.
                 if (!param.OneStepMode) axesPos.Add(new AxisPos(_axesComp.GetTipAxes()[param.Num[0] - 1], param.TrayAZ[0]));
-                if (!CheckTipPosIsInRange(axesPos, hR, out hR)) return hR;
+                if (!CheckTipPosIsInRange(axesPos, result, out result)) return result;
 
                 IEnumerable<string> tips = param.Num.Select(n => string.Format($"tip{n}"));
                 // The tips must still be mounted before the run. The same check at the end
                 // confirms nothing was lost while moving.
-                res = _tipsComp.CheckTipMound(tips, true, ref noneBool, ref noneString);
-                if (!res || !noneBool)
+                stepOk = _tipsComp.CheckTipMound(tips, true, ref allMounted, ref unmountedTips);
+                if (!stepOk || !allMounted)
                 {
-                    hR.AlarmInfo = Description.MD04072 + string.Join(Description.MC10163, noneString);
-                    return hR;
+                    result.AlarmInfo = Description.MD04072 + string.Join(Description.MC10163, unmountedTips);
+                    return result;
                 }
 
                 // The status timer is started off the calling thread. The second Enabled check
                 // under the lock stops two callers from both starting it.
-                t1 = Task.Factory.StartNew(() =>
+                statusTimerTask = Task.Factory.StartNew(() =>
                 {
                     try
                     {
@@ -163,14 +163,14 @@ namespace DriverLib.Engine
                 if (UseSAxes.Count() > 0)
                 {
                     SetCurrentMoveTipNames(SAxesName, true);
-                    res = _tipsComp.MoveAbsZ(SAxesName,
+                    stepOk = _tipsComp.MoveAbsZ(SAxesName,
                         Enumerable.Repeat(param.HandlZ, UseSAxes.Count()).ToArray(), 100);
-                    if (!res)
+                    if (!stepOk)
                     {
-                        hR.AlarmInfo = Description.MD03026;
-                        return hR;
+                        result.AlarmInfo = Description.MD03026;
+                        return result;
                     }
-                    if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                    if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
                 DriverLibrary.HXAxis gripperZAxis = _grippersComp.Axes.First(g => g.Name == _grippersComp.GetGripZAxisName(param.ArmId));
@@ -181,13 +181,13 @@ namespace DriverLib.Engine
                 if (armTPosition > 0.0f && Math.Abs(armTPosition) > 0.01d)
                 {
                     SetCurrentMoveAxisNames(new string[] { _axesComp.GetArmAxisName(param.ArmId) }, true);
-                    res = _axesComp.MoveAbsT(_axesComp.GetArmAxisName(param.ArmId), 0.0F, 100, true, 60);
-                    if (!res)
+                    stepOk = _axesComp.MoveAbsT(_axesComp.GetArmAxisName(param.ArmId), 0.0F, 100, true, 60);
+                    if (!stepOk)
                     {
-                        hR.AlarmInfo = Description.MR10020;
-                        return hR;
+                        result.AlarmInfo = Description.MR10020;
+                        return result;
                     }
-                    if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                    if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
                 DriverLibrary.HXAxis YAxis = _axesComp.Axes.First(a => a.Name == "mainDriveAxisY");
                 float mgLightATZPosition = (float)YAxis.XUserValue;
@@ -198,23 +198,23 @@ namespace DriverLib.Engine
                 {
                     if (!isGriped)
                     {
-                        res = this._grippersComp.CheckObjectInHand(this._grippersComp.GetGripperId(param.ArmId), false, ref noneBool, true);
+                        stepOk = this._grippersComp.CheckObjectInHand(this._grippersComp.GetGripperId(param.ArmId), false, ref allMounted, true);
                         // The gripper Y is homed only when the hand reports empty, so a held
                         // object is never moved by homing.
-                        if (res & noneBool)
+                        if (stepOk & allMounted)
                         {
                             DriverLibrary.HXAxis gripperYAxis = _grippersComp.Axes.First(g => g.Name == "GripperTranslationY");
                             if (Math.Abs(gripperYAxis.XUserValue) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(
                                     new string[] { this._grippersComp.GetGripYAxisName(param.ArmId) }, true);
-                                res = this._grippersComp.GHomeAxis(this._grippersComp.GetGripperId(param.ArmId), 0.0F, 100, 30.0F, 10);
-                                if (!res)
+                                stepOk = this._grippersComp.GHomeAxis(this._grippersComp.GetGripperId(param.ArmId), 0.0F, 100, 30.0F, 10);
+                                if (!stepOk)
                                 {
-                                    hR.AlarmInfo = Description.MR10040;
-                                    return hR;
+                                    result.AlarmInfo = Description.MR10040;
+                                    return result;
                                 }
-                                if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                                if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             }
                         }
                     }
@@ -225,15 +225,15 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNames(new string[] { _axesComp.GetArmAxisName(param.ArmId) },
                             true);
-                        res = _axesComp.MoveAbsT(_axesComp.GetArmAxisName(param.ArmId),
+                        stepOk = _axesComp.MoveAbsT(_axesComp.GetArmAxisName(param.ArmId),
                             grippers.grippersToArmDistance, 100, true, 60);
-                        if (!res)
+                        if (!stepOk)
                         {
-                            hR.AlarmInfo = Description.MR10012;
-                            return hR;
+                            result.AlarmInfo = Description.MR10012;
+                            return result;
                         }
 
-                        if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                        if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
 
                     // The gripper Z is raised to its upper soft limit so it stays above the tips
@@ -241,14 +241,14 @@ namespace DriverLib.Engine
                     if (Math.Abs(gripperZPosition - grippers.USLimit) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { _grippersComp.GetGripZAxisName(param.ArmId) }, true);
-                        res = _grippersComp.GMoveAbsT(_grippersComp.GetGripperId(param.ArmId), grippers.USLimit, 100, 0.0F, 60);
-                        if (!res)
+                        stepOk = _grippersComp.GMoveAbsT(_grippersComp.GetGripperId(param.ArmId), grippers.USLimit, 100, 0.0F, 60);
+                        if (!stepOk)
                         {
-                            hR.AlarmInfo = Description.MR10032;
-                            return hR;
+                            result.AlarmInfo = Description.MR10032;
+                            return result;
                         }
 
-                        if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                        if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
                 }
 
@@ -261,15 +261,15 @@ namespace DriverLib.Engine
                     localCultureDishDistance = 0;
                     if (!globalCultureDistanceMap.ContainsKey(param.CultureDishName))
                     {
-                        hR.AlarmInfo = Description.MR10060 + param.CultureDishName;
-                        return hR;
+                        result.AlarmInfo = Description.MR10060 + param.CultureDishName;
+                        return result;
                     }
                     string cameraName = "Camera";
                     DriverLibrary.HXDistaneMeasure camera = (DriverLibrary.HXDistaneMeasure)_distaneMeasuresComp[cameraName];
                     if (camera is null)
                     {
-                        hR.AlarmInfo = "The current configuration does not have an adjustment Camera!";
-                        return hR;
+                        result.AlarmInfo = "The current configuration does not have an adjustment Camera!";
+                        return result;
                     }
                     bool camareByString = false;
                     // This flag is fixed to false, so the nearest-measured-point branch below
@@ -284,8 +284,8 @@ namespace DriverLib.Engine
                         }
                         else
                         {
-                            hR.AlarmInfo = Description.MC10028;
-                            return hR;
+                            result.AlarmInfo = Description.MC10028;
+                            return result;
                         }
 
                         Point tipPosition = new Point
@@ -342,7 +342,7 @@ namespace DriverLib.Engine
                 axesPos = new List<AxisPos>();
                 // Only the highest target is checked, and only against the first tip axis.
                 axesPos.Add(new AxisPos(_axesComp.GetTipAxes()[0], param.TrayAZ.Max()));
-                if (!CheckTipPosIsInRange(axesPos, hR, out hR)) return hR;
+                if (!CheckTipPosIsInRange(axesPos, result, out result)) return result;
 
                 var hdist = param.HandlDist;
                 var sepDist = this._tipsComp.tips.SeparationDistance;
@@ -363,37 +363,37 @@ namespace DriverLib.Engine
                 if (Math.Abs(tipZPos - tipsOrder[0].Z) > 0.1 | isDifferentSpacing)
                 {
                     SetCurrentMoveTipNames(axes.AName, true);
-                    res = _tipsComp.MoveAbsZRowSpacing(tipsOrder[0].Y, hdist, 100);
-                    if (!res)
+                    stepOk = _tipsComp.MoveAbsZRowSpacing(tipsOrder[0].Y, hdist, 100);
+                    if (!stepOk)
                     {
-                        hR.AlarmInfo = Description.MD03086;
-                        return hR;
+                        result.AlarmInfo = Description.MD03086;
+                        return result;
                     }
-                    if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                    if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
                 SetCurrentMoveAxisNames(new string[] { _axesComp.GetArmAxisName(param.ArmId) },
                     true);
                 // The arm moves to the target only once the tips are spaced and at height, so they
                 // never travel lowered.
-                res = _axesComp.MoveAbsT(_axesComp.GetArmAxisName(param.ArmId), param.TrayAX, 100, true, 60);
-                if (!res)
+                stepOk = _axesComp.MoveAbsT(_axesComp.GetArmAxisName(param.ArmId), param.TrayAX, 100, true, 60);
+                if (!stepOk)
                 {
-                    hR.AlarmInfo = Description.MR10010;
-                    return hR;
+                    result.AlarmInfo = Description.MR10010;
+                    return result;
                 }
 
-                if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 SetCurrentMoveTipNames(tips, true);
-                res = _tipsComp.MoveAbsZ(tips, param.TrayAZ, 100);
-                if (!res)
+                stepOk = _tipsComp.MoveAbsZ(tips, param.TrayAZ, 100);
+                if (!stepOk)
                 {
-                    hR.AlarmInfo = Description.MD02016;
-                    return hR;
+                    result.AlarmInfo = Description.MD02016;
+                    return result;
                 }
 
-                if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 // Presumably prepares the lengthened tip for the given seat before the extra
                 // approach moves. What it does is not shown here.
@@ -402,56 +402,56 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveAxisNames(new string[] { _axesComp.GetArmAxisName(param.ArmId) }, true);
 
-                    res = _axesComp.MoveAbsT(_axesComp.GetArmAxisName(param.ArmId),
+                    stepOk = _axesComp.MoveAbsT(_axesComp.GetArmAxisName(param.ArmId),
                         param.TrayAX + param.AdditionalLength, 30, true, 60);
-                    if (!res)
+                    if (!stepOk)
                     {
-                        hR.AlarmInfo = Description.MR10010;
-                        return hR;
+                        result.AlarmInfo = Description.MR10010;
+                        return result;
                     }
 
-                    if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                    if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
                 if (!(param.AdditionalHeight == 0))
                 {
                     SetCurrentMoveTipNames(axes.AName, true);
-                    res = _tipsComp.MoveAbsZRowSpacing(
+                    stepOk = _tipsComp.MoveAbsZRowSpacing(
                         tipsOrder[0].Y + (IsReverseY ? -1f : 1f) * param.AdditionalHeight, hdist, 30);
-                    if (!res)
+                    if (!stepOk)
                     {
-                        hR.AlarmInfo = Description.MD03086;
-                        return hR;
+                        result.AlarmInfo = Description.MD03086;
+                        return result;
                     }
 
-                    if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                    if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
                 SetCurrentMoveTipNames(tips, true);
                 // The tips go back to the common handling height before the final mounted check.
-                res = _tipsComp.MoveAbsZ(tips, Enumerable.Repeat(param.HandlZ, tips.Count()).ToArray(), 100);
-                if (!res)
+                stepOk = _tipsComp.MoveAbsZ(tips, Enumerable.Repeat(param.HandlZ, tips.Count()).ToArray(), 100);
+                if (!stepOk)
                 {
-                    hR.AlarmInfo = Description.MD03026;
-                    return hR;
+                    result.AlarmInfo = Description.MD03026;
+                    return result;
                 }
 
-                if (!CheckAndResponseInterruptSignal(hR, out hR)) return hR;
+                if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
-                res = _tipsComp.CheckTipMound(tips, true, ref noneBool, ref noneString);
-                if (!res || !noneBool)
+                stepOk = _tipsComp.CheckTipMound(tips, true, ref allMounted, ref unmountedTips);
+                if (!stepOk || !allMounted)
                 {
-                    hR.AlarmInfo = Description.MD04072 + string.Join(Description.MC10163, noneString);
-                    return hR;
+                    result.AlarmInfo = Description.MD04072 + string.Join(Description.MC10163, unmountedTips);
+                    return result;
                 }
 
-                hR.Result = ResultType.Success;
-                return hR;
+                result.Result = ResultType.Success;
+                return result;
             }
             catch (Exception ex)
             {
-                hR.AlarmInfo = ex.ToString();
-                return hR;
+                result.AlarmInfo = ex.ToString();
+                return result;
             }
             finally
             {
@@ -460,9 +460,9 @@ namespace DriverLib.Engine
                 cts.Cancel();
                 try
                 {
-                    if (t1 != null)
+                    if (statusTimerTask != null)
                     {
-                        Task.WaitAll(t1);
+                        Task.WaitAll(statusTimerTask);
                     }
                 }
                 catch (Exception)
@@ -470,7 +470,7 @@ namespace DriverLib.Engine
                 }
 
                 // This log is written on every path, including early alarm returns and exceptions.
-                this.gRichTextBox.Print("Machine loading completed , loading Result:" + JsonConvert.SerializeObject(hR));
+                this.gRichTextBox.Print("Machine loading completed , loading Result:" + JsonConvert.SerializeObject(result));
             }
         }
     }
