@@ -316,9 +316,9 @@ namespace DriverLib.Engine
                 // caught below and reported as the alarm text.
                 var gripperAxis = this._grippersComp.Axes.First(w => w.ShortName.ToLower().StartsWith("open"));
                 this.SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperZAxisName }, true);
-                // The result is kept in isAxesMove1 and not checked here, so a failed open does
+                // The result is kept in gripperOpened and not checked here, so a failed open does
                 // not abort homing. It only decides later whether the gripper re-home step runs.
-                bool isAxesMove1 = isHomeTip = this._grippersComp.Move(axisSet.GripperName, gripperAxis.GetPositionMax(), 100, 100f, 10);
+                bool gripperOpened = isHomeTip = this._grippersComp.Move(axisSet.GripperName, gripperAxis.GetPositionMax(), 100, 100f, 10);
                 if (!this.CheckAndResponseInterruptSignal(result, out result))
                     return result;
                 //轨道归零
@@ -384,7 +384,7 @@ namespace DriverLib.Engine
                 // Runs the final gripper re-home unless the first open move at the start of the
                 // sequence succeeded and this is not the first run. An emergency-stop-free first
                 // run always forces it.
-                if (!(isAxesMove1 && !isFirstRun) || isEMGStopFreeFirstRun)
+                if (!(gripperOpened && !isFirstRun) || isEMGStopFreeFirstRun)
                 {
                     //抓手归零
                     gripperAxis = this._grippersComp.Axes.First(w => w.ShortName.ToLower().StartsWith("open"));

@@ -147,11 +147,11 @@ namespace DriverLib.Engine
                 // before logging.
                 task = Task.Factory.StartNew(() => WatchInterruptSignal(tokenSource), tokenSource.Token);
 
-                bool objected = false;
-                bool isobject = false;
+                bool stepOk = false;
+                bool objectInHand = false;
                 //检查吸头与夹爪是否有吸头
-                objected = _grippersComp.CheckObjectInHand(gripper.gripperName, true, ref isobject, true);
-                if (!objected || !isobject)
+                stepOk = _grippersComp.CheckObjectInHand(gripper.gripperName, true, ref objectInHand, true);
+                if (!stepOk || !objectInHand)
                 {
                     hxResult.AlarmInfo = GetResourceStr("吸头与夹爪没有吸头, 确认吸头是否安装正常");
                     return hxResult;
@@ -165,8 +165,8 @@ namespace DriverLib.Engine
                 if (remainingAxes.Count() > 0)
                 {
                     SetCurrentMoveTipNames(gripper.axesDisplacement.Values, true);
-                    objected = _tipsComp.MoveAbsZ(gripper.axesDisplacement.Values, Enumerable.Repeat<float>(0.0f, gripper.axesDisplacement.Values.Length).ToArray(), 100);
-                    if (!objected)
+                    stepOk = _tipsComp.MoveAbsZ(gripper.axesDisplacement.Values, Enumerable.Repeat<float>(0.0f, gripper.axesDisplacement.Values.Length).ToArray(), 100);
+                    if (!stepOk)
                     {
                         hxResult.AlarmInfo = GetResourceStr("吸头Z轴回到待机位置失败");
                         return hxResult;
@@ -176,7 +176,7 @@ namespace DriverLib.Engine
 
                 //提到指定高度
                 float[] separationDistance = Enumerable.Repeat<float>(9.00f, _tipsComp.TipsAll.Count() - 1).ToArray();
-                float[] separationDistanceNeww = _tipsComp.tips.SeparationDistance;
+                float[] currentSeparationDistance = _tipsComp.tips.SeparationDistance;
                 float currentTipZ = _tipsComp.GetAxis(gripper.axesDisplacement.Values[0]).RealPos;
                 bool isSeparationDistanceEqual = false;
                 // The flag is set to true as soon as any current gap differs from 9.00 by more
@@ -184,7 +184,7 @@ namespace DriverLib.Engine
                 // that array must be at least as long.
                 for (int i = 0; i < separationDistance.Length; i++)
                 {
-                    if (Math.Abs(separationDistance[i] - separationDistanceNeww[i]) > 0.1f)
+                    if (Math.Abs(separationDistance[i] - currentSeparationDistance[i]) > 0.1f)
                     {
                         isSeparationDistanceEqual = true;
                         break;
@@ -197,8 +197,8 @@ namespace DriverLib.Engine
                     SetCurrentMoveTipNames(gripper.axesDisplacement.Values, true);
                     // Respacing keeps the tips at the Z height read before this step, so only the
                     // gaps change, not the height.
-                    objected = _tipsComp.MoveAbsZ(currentTipZ, separationDistance,  100);
-                    if (!objected)
+                    stepOk = _tipsComp.MoveAbsZ(currentTipZ, separationDistance,  100);
+                    if (!stepOk)
                     {
                         hxResult.AlarmInfo = GetResourceStr("孔距调整失败");
                         return hxResult;
@@ -229,8 +229,8 @@ namespace DriverLib.Engine
                     if (currentY > param.SafeZPos && Math.Abs(currentY - param.SafeZPos) > 0.01f)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["Z"] }, true);
-                        objected = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.SafeZPos, param.Velocity, true, 60);
-                        if (!objected)
+                        stepOk = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.SafeZPos, param.Velocity, true, 60);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("Y轴移动到吸头放置位置失败");
                             return hxResult;
@@ -253,11 +253,11 @@ namespace DriverLib.Engine
                     {
                         // The X/Y park move runs at a fixed speed of 100, not at param.Velocity.
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                        objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"]
+                        stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"]
                             , offsetFromLeft ? XAxis.SafePos : reachRightLimit ? XAxis.UpperLimitValue : _axesComp.MotorPulseToDistance(XAxis.AxisIndex, XAxis.RealPos)
                             , offsetFromTop ? YAxis.SafePos : reachBottomLimit ? YAxis.UpperLimitValue : _axesComp.MotorPulseToDistance(YAxis.AxisIndex, YAxis.RealPos)
                             , 100, true);
-                        if (!objected)
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                             return hxResult;
@@ -271,8 +271,8 @@ namespace DriverLib.Engine
                             - _grippersComp.MotorPulseToDistance(gripperClawZAxis.AxisIndex, gripperClawZAxis.RealSend)) > 0.1f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                            objected = _grippersComp.MoveAbsDist(gripper.gripperName, _grippersComp.MotorPulseToDistance(gripperClawZAxis.AxisIndex, gripperClawZAxis.RealSend), param.Velocity, 0, 60);
-                            if (!objected)
+                            stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, _grippersComp.MotorPulseToDistance(gripperClawZAxis.AxisIndex, gripperClawZAxis.RealSend), param.Velocity, 0, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("夹爪释放吸头失败");
                                 return hxResult;
@@ -287,8 +287,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(currentTipZ - tipYTarget) > 1.00f)
                     {
                         SetCurrentMoveTipNames(gripper.axesDisplacement.Values, true);
-                        objected = _tipsComp.MoveAbsZ(tipYTarget, separationDistance,  100);
-                        if (!objected)
+                        stepOk = _tipsComp.MoveAbsZ(tipYTarget, separationDistance,  100);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("孔距调整失败");
                             return hxResult;
@@ -306,11 +306,11 @@ namespace DriverLib.Engine
                     if (offsetFromLeft || offsetFromTop || reachRightLimit || reachBottomLimit)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                        objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"]
+                        stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"]
                         , offsetFromLeft ? XAxis.SafePos : reachRightLimit ? XAxis.UpperLimitValue : _axesComp.MotorPulseToDistance(XAxis.AxisIndex, XAxis.RealPos)
                         , offsetFromTop ? YAxis.SafePos : reachBottomLimit ? YAxis.UpperLimitValue : _axesComp.MotorPulseToDistance(YAxis.AxisIndex, YAxis.RealPos)
                         , 100, true);
-                        if (!objected)
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("XY轴移动到安全位置失败");
                             return hxResult;
@@ -322,8 +322,8 @@ namespace DriverLib.Engine
                         if (param.XOffset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                            objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4 + param.XOffset2, param.Velocity, 0, 60);
-                            if (!objected)
+                            stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4 + param.XOffset2, param.Velocity, 0, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到1放置高度失败");
                                 return hxResult;
@@ -333,8 +333,8 @@ namespace DriverLib.Engine
                         else
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                            objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
-                            if (!objected)
+                            stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到1放置高度失败");
                                 return hxResult;
@@ -349,8 +349,8 @@ namespace DriverLib.Engine
                     if (param.Offset1 != 0.0f || param.Offset2 != 0.0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                        objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos + param.Offset1, param.YPos + param.Offset2, param.Velocity, true);
-                        if (!objected)
+                        stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos + param.Offset1, param.YPos + param.Offset2, param.Velocity, true);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                             return hxResult;
@@ -360,8 +360,8 @@ namespace DriverLib.Engine
                     else
                     {
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                        objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
-                        if (!objected)
+                        stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                             return hxResult;
@@ -372,8 +372,8 @@ namespace DriverLib.Engine
                     if (param.XOffset2 != 0.0f)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                        objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4 + param.XOffset2, param.Velocity, 0, 60);
-                        if (!objected)
+                        stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4 + param.XOffset2, param.Velocity, 0, 60);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到2放置高度失败");
                             return hxResult;
@@ -384,8 +384,8 @@ namespace DriverLib.Engine
                     if (param.ZOffset2 != 0.0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["Z"] }, true);
-                        objected = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"].ToString(), param.ZPos + param.ZOffset2, param.Velocity, true, 60);
-                        if (!objected)
+                        stepOk = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"].ToString(), param.ZPos + param.ZOffset2, param.Velocity, true, 60);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("Z轴移动到吸头安装高度失败");
                             return hxResult;
@@ -399,8 +399,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(_grippersComp.MotorPulseToDistance(gripperZAxis.AxisIndex, gripperZAxis.RealPos) - param.Value4) > 0.1f)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                        objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
-                        if (!objected)
+                        stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到2放置高度失败");
                             return hxResult;
@@ -411,8 +411,8 @@ namespace DriverLib.Engine
                     if (param.Offset1 != 0.0f || param.Offset2 != 0.0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                        objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
-                        if (!objected)
+                        stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                             return hxResult;
@@ -429,8 +429,8 @@ namespace DriverLib.Engine
                     if (currentY > param.SafeZPos && Math.Abs(currentY - param.SafeZPos) > 0.01f)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["Z"] }, true);
-                        objected = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.SafeZPos, param.Velocity, true, 60);
-                        if (!objected)
+                        stepOk = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.SafeZPos, param.Velocity, true, 60);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("Y轴移动到吸头放置位置失败");
                             return hxResult;
@@ -448,11 +448,11 @@ namespace DriverLib.Engine
                     if (offsetFromLeft | offsetFromTop | reachRightLimit | reachBottomLimit)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                        objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"]
+                        stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"]
                             , offsetFromLeft ? XAxis.SafePos : reachRightLimit ? XAxis.UpperLimitValue : _axesComp.MotorPulseToDistance(XAxis.AxisIndex, XAxis.RealPos)
                             , offsetFromTop ? YAxis.SafePos : reachBottomLimit ? YAxis.UpperLimitValue : _axesComp.MotorPulseToDistance(YAxis.AxisIndex, YAxis.RealPos)
                             , 100, true);
-                        if (!objected)
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                             return hxResult;
@@ -469,8 +469,8 @@ namespace DriverLib.Engine
                      || (tipYZAxis.RealPos > gripper.progressiveZ1 + gripper.upperUpSafeZOfyAxis && tipYTarget < gripper.progressiveZ1 + gripper.upperUpSafeZOfyAxis))
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                            objected = _grippersComp.MoveAbsDist(gripper.gripperName, gripper.releaseOpenZ, param.Velocity, 0, 60);
-                            if (!objected)
+                            stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, gripper.releaseOpenZ, param.Velocity, 0, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("夹爪释放吸头失败");
                                 return hxResult;
@@ -479,8 +479,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveTipNames(gripper.axesDisplacement.Values, true);
-                        objected = _tipsComp.MoveAbsZ(tipYTarget, separationDistance,  100);
-                        if (!objected)
+                        stepOk = _tipsComp.MoveAbsZ(tipYTarget, separationDistance,  100);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("孔距调整失败");
                             return hxResult;
@@ -491,8 +491,8 @@ namespace DriverLib.Engine
                     if (param.XOffset2 != 0.0f)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                        objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4 + param.XOffset2, param.Velocity, 0, 60);
-                        if (!objected)
+                        stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4 + param.XOffset2, param.Velocity, 0, 60);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到2放置高度失败");
                             return hxResult;
@@ -502,8 +502,8 @@ namespace DriverLib.Engine
                     else
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                        objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
-                        if (!objected)
+                        stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到2放置高度失败");
                             return hxResult;
@@ -517,8 +517,8 @@ namespace DriverLib.Engine
                     if (param.Offset1 != 0.0f || param.Offset2 != 0.0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                        objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos + param.Offset1, param.YPos + param.Offset2, param.Velocity, true);
-                        if (!objected)
+                        stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos + param.Offset1, param.YPos + param.Offset2, param.Velocity, true);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                             return hxResult;
@@ -528,8 +528,8 @@ namespace DriverLib.Engine
                     else
                     {
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                        objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
-                        if (!objected)
+                        stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                             return hxResult;
@@ -540,8 +540,8 @@ namespace DriverLib.Engine
                     if (param.ZOffset2 != 0.0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["Z"] }, true);
-                        objected = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.ZPos + param.ZOffset2, param.Velocity, true, 60);
-                        if (!objected)
+                        stepOk = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.ZPos + param.ZOffset2, param.Velocity, true, 60);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("Z轴移动到吸头安装高度失败");
                             return hxResult;
@@ -552,8 +552,8 @@ namespace DriverLib.Engine
                     if (param.Offset1 != 0.0f || param.Offset2 != 0.0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                        objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
-                        if (!objected)
+                        stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                             return hxResult;
@@ -564,8 +564,8 @@ namespace DriverLib.Engine
                     if (param.XOffset2 != 0.0f)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                        objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
-                        if (!objected)
+                        stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到2放置高度失败");
                             return hxResult;
@@ -586,8 +586,8 @@ namespace DriverLib.Engine
                     if (currentY > param.SafeZPos && Math.Abs(currentY - param.SafeZPos) > 0.01f)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["Z"] }, true);
-                        objected = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.SafeZPos, param.Velocity, true, 60);
-                        if (!objected)
+                        stepOk = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.SafeZPos, param.Velocity, true, 60);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("Y轴移动到吸头放置位置失败");
                             return hxResult;
@@ -600,8 +600,8 @@ namespace DriverLib.Engine
                      || (tipYZAxis.RealPos > gripper.progressiveZ1 + gripper.upperUpSafeZOfyAxis && tipYTarget < gripper.progressiveZ1 + gripper.upperUpSafeZOfyAxis))
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                            objected = _grippersComp.MoveAbsDist(gripper.gripperName, gripper.releaseOpenZ, param.Velocity, 0, 60);
-                            if (!objected)
+                            stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, gripper.releaseOpenZ, param.Velocity, 0, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到2放置高度失败");
                                 return hxResult;
@@ -610,8 +610,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveTipNames(gripper.axesDisplacement.Values, true);
-                        objected = _tipsComp.MoveAbsZ(tipYTarget, separationDistance, 100);
-                        if (!objected)
+                        stepOk = _tipsComp.MoveAbsZ(tipYTarget, separationDistance, 100);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("孔距调整失败");
                             return hxResult;
@@ -633,11 +633,11 @@ namespace DriverLib.Engine
                         if (offsetFromLeft || offsetFromTop || reachRightLimit || reachBottomLimit)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                            objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"]
+                            stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"]
                                 , offsetFromLeft ? XAxis.SafePos : reachRightLimit ? XAxis.UpperLimitValue : _axesComp.MotorPulseToDistance(XAxis.AxisIndex, XAxis.RealPos)
                                 , offsetFromTop ? YAxis.SafePos : reachBottomLimit ? YAxis.UpperLimitValue : _axesComp.MotorPulseToDistance(YAxis.AxisIndex, YAxis.RealPos)
                                 , 100, true);
-                            if (!objected)
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                                 return hxResult;
@@ -646,8 +646,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                        objected = _grippersComp.MoveAbsDist(gripper.gripperName, gripper.releaseOpenZ, param.Velocity, 0, 60);
-                        if (!objected)
+                        stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, gripper.releaseOpenZ, param.Velocity, 0, 60);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("夹爪释放吸头失败");
                             return hxResult;
@@ -661,8 +661,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(tipYZAxis.RealPos - tipYTarget) > 0.01f)
                         {
                             SetCurrentMoveTipNames(gripper.axesDisplacement.Values, true);
-                            objected = _tipsComp.MoveAbsZ(tipYTarget, separationDistance, 100);
-                            if (!objected)
+                            stepOk = _tipsComp.MoveAbsZ(tipYTarget, separationDistance, 100);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("孔距调整失败");
                                 return hxResult;
@@ -673,8 +673,8 @@ namespace DriverLib.Engine
                         if (param.Offset1 != 0.0f || param.Offset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                            objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos + param.Offset1, param.YPos + param.Offset2, param.Velocity, true);
-                            if (!objected)
+                            stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos + param.Offset1, param.YPos + param.Offset2, param.Velocity, true);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                                 return hxResult;
@@ -684,8 +684,8 @@ namespace DriverLib.Engine
                         else
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                            objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
-                            if (!objected)
+                            stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                                 return hxResult;
@@ -696,8 +696,8 @@ namespace DriverLib.Engine
                         if (param.XOffset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                            objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4 + param.XOffset2, param.Velocity, 0, 60);
-                            if (!objected)
+                            stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4 + param.XOffset2, param.Velocity, 0, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到2放置高度失败");
                                 return hxResult;
@@ -708,8 +708,8 @@ namespace DriverLib.Engine
                         if (param.ZOffset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["Z"] }, true);
-                            objected = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.ZPos + param.ZOffset2, param.Velocity, true, 60);
-                            if (!objected)
+                            stepOk = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.ZPos + param.ZOffset2, param.Velocity, true, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("Z轴移动到吸头安装高度失败");
                                 return hxResult;
@@ -720,8 +720,8 @@ namespace DriverLib.Engine
                         if (param.Offset1 != 0.0f || param.Offset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                            objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
-                            if (!objected)
+                            stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                                 return hxResult;
@@ -733,8 +733,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(_grippersComp.MotorPulseToDistance(gripperZAxis.AxisIndex, gripperZAxis.RealPos) - param.Value4) > 0.1f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                            objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
-                            if (!objected)
+                            stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到2放置高度失败");
                                 return hxResult;
@@ -747,8 +747,8 @@ namespace DriverLib.Engine
                         if (param.XOffset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                            objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4 + param.XOffset2, param.Velocity, 0, 60);
-                            if (!objected)
+                            stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4 + param.XOffset2, param.Velocity, 0, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到2放置高度失败");
                                 return hxResult;
@@ -759,8 +759,8 @@ namespace DriverLib.Engine
                         if (param.Offset1 != 0.0f || param.Offset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                            objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos + param.Offset1, param.YPos + param.Offset2, param.Velocity, true);
-                            if (!objected)
+                            stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos + param.Offset1, param.YPos + param.Offset2, param.Velocity, true);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                                 return hxResult;
@@ -770,8 +770,8 @@ namespace DriverLib.Engine
                         else
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                            objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
-                            if (!objected)
+                            stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                                 return hxResult;
@@ -782,8 +782,8 @@ namespace DriverLib.Engine
                         if (param.ZOffset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["Z"] }, true);
-                            objected = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.ZPos + param.ZOffset2, param.Velocity, true, 60);
-                            if (!objected)
+                            stepOk = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.ZPos + param.ZOffset2, param.Velocity, true, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("Z轴移动到吸头安装高度失败");
                                 return hxResult;
@@ -795,8 +795,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(_grippersComp.MotorPulseToDistance(gripperZAxis.AxisIndex, gripperZAxis.RealPos) - param.Value4) > 0.1f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                            objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
-                            if (!objected)
+                            stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到2放置高度失败");
                                 return hxResult;
@@ -807,8 +807,8 @@ namespace DriverLib.Engine
                         if (param.Offset1 != 0.0f || param.Offset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                            objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
-                            if (!objected)
+                            stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                                 return hxResult;
@@ -823,8 +823,8 @@ namespace DriverLib.Engine
                     if (currentY > param.SafeZPos && Math.Abs(currentY - param.SafeZPos) > 0.01f)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["Z"] }, true);
-                        objected = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.SafeZPos, param.Velocity, true, 60);
-                        if (!objected)
+                        stepOk = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.SafeZPos, param.Velocity, true, 60);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("Y轴移动到吸头放置位置失败");
                             return hxResult;
@@ -841,11 +841,11 @@ namespace DriverLib.Engine
                     if (offsetFromLeft || offsetFromTop || reachRightLimit || reachBottomLimit)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                        objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"]
+                        stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"]
                             , offsetFromLeft ? XAxis.SafePos : reachRightLimit ? XAxis.UpperLimitValue : _axesComp.MotorPulseToDistance(XAxis.AxisIndex, XAxis.RealPos)
                             , offsetFromTop ? YAxis.SafePos : reachBottomLimit ? YAxis.UpperLimitValue : _axesComp.MotorPulseToDistance(YAxis.AxisIndex, YAxis.RealPos)
                             , 100, true);
-                        if (!objected)
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                             return hxResult;
@@ -861,8 +861,8 @@ namespace DriverLib.Engine
                         if (param.XOffset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                            objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4 + param.XOffset2, param.Velocity, 0, 60);
-                            if (!objected)
+                            stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4 + param.XOffset2, param.Velocity, 0, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到2放置高度失败");
                                 return hxResult;
@@ -872,8 +872,8 @@ namespace DriverLib.Engine
                         else
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                            objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
-                            if (!objected)
+                            stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到2放置高度失败");
                                 return hxResult;
@@ -884,8 +884,8 @@ namespace DriverLib.Engine
                         if (param.Offset1 != 0.0f || param.Offset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                            objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos + param.Offset1, param.YPos + param.Offset2, param.Velocity, true);
-                            if (!objected)
+                            stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos + param.Offset1, param.YPos + param.Offset2, param.Velocity, true);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                                 return hxResult;
@@ -895,8 +895,8 @@ namespace DriverLib.Engine
                         else
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                            objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
-                            if (!objected)
+                            stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                                 return hxResult;
@@ -907,8 +907,8 @@ namespace DriverLib.Engine
                         if (param.ZOffset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["Z"] }, true);
-                            objected = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.ZPos + param.ZOffset2, param.Velocity, true, 60);
-                            if (!objected)
+                            stepOk = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.ZPos + param.ZOffset2, param.Velocity, true, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("Z轴移动到吸头安装高度失败");
                                 return hxResult;
@@ -919,8 +919,8 @@ namespace DriverLib.Engine
                         if (param.Offset1 != 0.0f || param.Offset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                            objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
-                            if (!objected)
+                            stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                                 return hxResult;
@@ -931,8 +931,8 @@ namespace DriverLib.Engine
                         if (param.XOffset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                            objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
-                            if (!objected)
+                            stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到2放置高度失败");
                                 return hxResult;
@@ -945,8 +945,8 @@ namespace DriverLib.Engine
                         if (param.Offset1 != 0.0f || param.Offset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                            objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos + param.Offset1, param.YPos + param.Offset2, param.Velocity, true);
-                            if (!objected)
+                            stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos + param.Offset1, param.YPos + param.Offset2, param.Velocity, true);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                                 return hxResult;
@@ -956,8 +956,8 @@ namespace DriverLib.Engine
                         else
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                            objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
-                            if (!objected)
+                            stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                                 return hxResult;
@@ -968,8 +968,8 @@ namespace DriverLib.Engine
                         if (param.XOffset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                            objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4 + param.XOffset2, param.Velocity, 0, 60);
-                            if (!objected)
+                            stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4 + param.XOffset2, param.Velocity, 0, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到2放置高度失败");
                                 return hxResult;
@@ -980,8 +980,8 @@ namespace DriverLib.Engine
                         if (param.ZOffset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["Z"] }, true);
-                            objected = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.ZPos + param.ZOffset2, param.Velocity, true, 60);
-                            if (!objected)
+                            stepOk = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"], param.ZPos + param.ZOffset2, param.Velocity, true, 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("Z轴移动到吸头安装高度失败");
                                 return hxResult;
@@ -992,8 +992,8 @@ namespace DriverLib.Engine
                         // Without the switch the claw always finishes at Value4, whether or not
                         // XOffset2 was used earlier.
                         SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                        objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
-                        if (!objected)
+                        stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4, param.Velocity, 0, 60);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到2放置高度失败");
                             return hxResult;
@@ -1003,8 +1003,8 @@ namespace DriverLib.Engine
                         if (param.Offset1 != 0.0f || param.Offset2 != 0.0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                            objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
-                            if (!objected)
+                            stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos, param.YPos, param.Velocity, true);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                                 return hxResult;
@@ -1020,8 +1020,8 @@ namespace DriverLib.Engine
                     if (param.ZPos - zSafePos > zSafePos)
                     {
                         SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["Z"] }, true);
-                        objected = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"].ToString(), param.ZPos - zSafePos, param.Velocity, true, 60);
-                        if (!objected)
+                        stepOk = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"].ToString(), param.ZPos - zSafePos, param.Velocity, true, 60);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = GetResourceStr("Z轴移动到吸头安装高度失败");
                             return hxResult;
@@ -1034,8 +1034,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["Z"] }, true);
                 // The final approach to ZPos runs at half of param.Velocity, with the fraction cut
                 // off by the int cast. For example, 25 becomes 12.
-                objected = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"].ToString(), param.ZPos, (int)(param.Velocity * 0.5f), true, 60);
-                if (!objected)
+                stepOk = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"].ToString(), param.ZPos, (int)(param.Velocity * 0.5f), true, 60);
+                if (!stepOk)
                 {
                     hxResult.AlarmInfo = GetResourceStr("Z轴移动到吸头安装高度失败");
                     return hxResult;
@@ -1046,8 +1046,8 @@ namespace DriverLib.Engine
                 // The gripper is moved to the displacement checked at the start. For example, 58
                 // from the example above. The 100 argument is passed here where the other gripper
                 // moves pass 0.
-                objected = _grippersComp.MoveAbsDist(gripper.gripperName, (float)tipDisplacementZ, param.Velocity, 100, 60);
-                if (!objected)
+                stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, (float)tipDisplacementZ, param.Velocity, 100, 60);
+                if (!stepOk)
                 {
                     hxResult.AlarmInfo = GetResourceStr("Z轴移动到吸头安装高度失败");
                     return hxResult;
@@ -1055,8 +1055,8 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult;
 
                 // 检查状态
-                objected = _grippersComp.CheckObjectInHand(gripper.gripperName, false, ref isobject, true);
-                if (!objected || !isobject)
+                stepOk = _grippersComp.CheckObjectInHand(gripper.gripperName, false, ref objectInHand, true);
+                if (!stepOk || !objectInHand)
                 {
                     hxResult.AlarmInfo = GetResourceStr("吸头与夹爪没有吸头, 确认吸头是否安装正常");
                     return hxResult;
@@ -1066,8 +1066,8 @@ namespace DriverLib.Engine
                 if (param.ZOffset2 != 0.0f)
                 {
                     SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["Z"] }, true);
-                    objected = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"].ToString(), param.ZPos + param.ZOffset2, param.Velocity, true, 60);
-                    if (!objected)
+                    stepOk = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"].ToString(), param.ZPos + param.ZOffset2, param.Velocity, true, 60);
+                    if (!stepOk)
                     {
                         hxResult.AlarmInfo = GetResourceStr("Z轴移动到吸头安装高度失败");
                         return hxResult;
@@ -1079,8 +1079,8 @@ namespace DriverLib.Engine
                 if (param.Offset1 != 0.0f || param.Offset2 != 0.0f)
                 {
                     SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"] }, true);
-                    objected = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos + param.Offset1, param.YPos + param.Offset2, param.Velocity, true);
-                    if (!objected)
+                    stepOk = _axesComp.MoveAbsDistXY(gripper.axesDisplacement["X"], gripper.axesDisplacement["Y"], param.XPos + param.Offset1, param.YPos + param.Offset2, param.Velocity, true);
+                    if (!stepOk)
                     {
                         hxResult.AlarmInfo = GetResourceStr("X/Y轴移动到安全位置失败");
                         return hxResult;
@@ -1091,8 +1091,8 @@ namespace DriverLib.Engine
                 if (param.XOffset2 != 0.0f)
                 {
                     SetCurrentMoveAxisNamesOfGripper(new string[] { gripper.axesClampClosed["Z"] }, true);
-                    objected = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4 + param.XOffset2, param.Velocity, 0, 60);
-                    if (!objected)
+                    stepOk = _grippersComp.MoveAbsDist(gripper.gripperName, param.Value4 + param.XOffset2, param.Velocity, 0, 60);
+                    if (!stepOk)
                     {
                         hxResult.AlarmInfo = GetResourceStr("夹爪Z轴移动到2放置高度失败");
                         return hxResult;
@@ -1102,8 +1102,8 @@ namespace DriverLib.Engine
 
                 //Z轴复位置
                 SetCurrentMoveAxisNames(new string[] { gripper.axesDisplacement["Z"] }, true);
-                objected = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"].ToString(), param.SafeZPos, param.Velocity, true, 60);
-                if (!objected)
+                stepOk = _axesComp.MoveAbsDist(gripper.axesDisplacement["Z"].ToString(), param.SafeZPos, param.Velocity, true, 60);
+                if (!stepOk)
                 {
                     hxResult.AlarmInfo = GetResourceStr("Z轴移动到吸头安装高度失败");
                     return hxResult;
