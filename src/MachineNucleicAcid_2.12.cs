@@ -187,8 +187,8 @@ namespace DriverLib.Engine
                         checkRes = _grippersComp.CheckObjectInHand(param.TipsComponents[0].TipRGripperName, false, out var check, true);
                         if (checkRes && check)
                         {
-                            HXAxis _gripAxis2 = _grippersComp.Axes.First<HXAxis>((n) => n.Name == "Z");
-                            if (Math.Abs(_gripAxis2.MeasuredPos) > 0.1)
+                            HXAxis _gripZAxis = _grippersComp.Axes.First<HXAxis>((n) => n.Name == "Z");
+                            if (Math.Abs(_gripZAxis.MeasuredPos) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[1] { "Z" }, true);
                                 checkRes = _grippersComp.MovePos(param.TipsComponents[0].TipRGripperName, 0, 100, 30, 10);

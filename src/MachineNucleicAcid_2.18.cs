@@ -237,9 +237,9 @@ namespace DriverLib.Engine
                         isMove = _grippersComp.CheckObjectInHand(Saxes.GripperName, false, ref isChecked, true);
                         if (isMove && isChecked)
                         {
-                            var gripperAxis2 = _grippersComp.Axes.First(z => z.Name == Saxes.GripperRotateAxisName);
+                            var rotateAxis = _grippersComp.Axes.First(z => z.Name == Saxes.GripperRotateAxisName);
 
-                            if (Math.Abs(gripperAxis2.AxisCurTargetPos) > 0.1)
+                            if (Math.Abs(rotateAxis.AxisCurTargetPos) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new[] { Saxes.GripperRotateAxisName }, true);
 

@@ -28,7 +28,7 @@ namespace DriverLib.Engine
             // earlier command does not abort this pick. CheckAndResponseInterruptSignal is
             // consulted after every motion.
             MachineBase.currentInterruptCammand = InterruptCammand.None;
-            Task act1 = null;
+            Task cameraTask = null;
 
             try
             {
@@ -81,7 +81,7 @@ namespace DriverLib.Engine
 
                 // The camera work starts before the remaining parameter checks. Any early return
                 // from this point is still cancelled and stopped by the finally block.
-                act1 = WorkHandle.Run(new Action(goRun), tokenSourceCommonCamera.Token);
+                cameraTask = WorkHandle.Run(new Action(goRun), tokenSourceCommonCamera.Token);
 
                 // An exact float comparison with 0 is used, so only a volume of exactly zero is
                 // rejected.
@@ -166,8 +166,8 @@ namespace DriverLib.Engine
                 var tempSpaceDis = _tipsComp.tips.SeparationDistance;
                 // The reference tip is the first axis of the gripper bound to the Y axis set. Its
                 // position, read once here, is the base for the later Z distance decisions.
-                var nowTip1 = _tipsComp.TipByName(_grippersComp.GetAxes(Y_AxisSet.Name).Select(i => i.Name).ToArray()[0]);
-                var ztipnowpos = _tipsComp.GetAxisPos(nowTip1);
+                var gripperTip = _tipsComp.TipByName(_grippersComp.GetAxes(Y_AxisSet.Name).Select(i => i.Name).ToArray()[0]);
+                var ztipnowpos = _tipsComp.GetAxisPos(gripperTip);
                 bool bzdistance = false;
                 for (int i = 0; i < zDistances.Length; i++)
                 {
@@ -1174,9 +1174,9 @@ namespace DriverLib.Engine
                 // already been built.
                 try
                 {
-                    if (act1 != null)
+                    if (cameraTask != null)
                     {
-                        WorkHandle.Stop(act1);
+                        WorkHandle.Stop(cameraTask);
                     }
                 }
                 catch (Exception)
