@@ -102,7 +102,7 @@ namespace DriverLib.Engine
 
 
                 //所有轴到移动到设置的位置
-                bool bSafe = false;
+                bool objectInHand = false;
                 float fTipMoveToStartHeight = 0;
                 // The TipsABC tips are lifted to height 0 only when at least one tip has no
                 // interference with the tip bed. With every tip interfering, this lift is skipped.
@@ -151,8 +151,8 @@ namespace DriverLib.Engine
                     {
                         // The gripper jaw is reopened only when nothing is gripped and the hand
                         // check reports it safe.
-                        ret = _grippersComp.CheckObjectInHand(axisSet.Name, false, ref bSafe, true);
-                        if (ret && bSafe)
+                        ret = _grippersComp.CheckObjectInHand(axisSet.Name, false, ref objectInHand, true);
+                        if (ret && objectInHand)
                         {
                             var gripperGripper = _grippersComp.Axes.First(axis => axis.AxisType == EnumAxisType.Gripper);
                             if (Math.Abs(gripperGripper.ActualPosition) > 0.1)

@@ -316,13 +316,13 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 //2 步骤
-                HXAxis ythPosition = _grippersComp.Axes.First(t => t.Name.Contains(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4588)));
+                HXAxis yAxis = _grippersComp.Axes.First(t => t.Name.Contains(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4588)));
 
                 SetCurrentMoveAxisNamesOfGripper(new[] { Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4588) }, true);
                 // lastIsSuccess records only whether this first safe-position move succeeded. No
                 // failure returns here, so homing goes on, and the result decides below whether
                 // the move is repeated.
-                bool lastIsSuccess = isSuccess = this.LRGripperMoveTo(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4007), ythPosition.SafePosition, 100, 100, 10);
+                bool lastIsSuccess = isSuccess = this.LRGripperMoveTo(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4007), yAxis.SafePosition, 100, 100, 10);
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 //3 步骤
@@ -359,13 +359,13 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 //5 步骤
-                HXAxis rxPosition = _grippersComp.Axes.First(t => t.Name.Contains(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_2128)));
-                var py = (HXGripper)_grippersComp.GetGripper(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4588));
+                HXAxis rAxis = _grippersComp.Axes.First(t => t.Name.Contains(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_2128)));
+                var gripper = (HXGripper)_grippersComp.GetGripper(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4588));
                 // With infrared enabled, the gripper first moves to 10 above its minimum position
                 // before GrMoveHome. A failure here aborts with its own alarm text.
-                if (py.IsEnableInfrared) //红外
+                if (gripper.IsEnableInfrared) //红外
                 {
-                    isSuccess = this.LRGripperMoveTo(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_3296), rxPosition.MinPosition + 10, 100, 0, 60);
+                    isSuccess = this.LRGripperMoveTo(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_3296), rAxis.MinPosition + 10, 100, 0, 60);
                     if (!isSuccess)
                     {
                         result.AlarmInfo = Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_9804);
@@ -387,9 +387,9 @@ namespace DriverLib.Engine
                 // move to the safe position and the gripper homing.
                 if (!(lastIsSuccess && !isFirstRun) || isEMGStopFreeFirstRun)
                 {
-                    ythPosition = _grippersComp.Axes.First(t => t.Name.Contains(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4588)));
+                    yAxis = _grippersComp.Axes.First(t => t.Name.Contains(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4588)));
                     SetCurrentMoveAxisNamesOfGripper(new[] { Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4588) }, true);
-                    isSuccess = this.LRGripperMoveTo(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4007), ythPosition.SafePosition, 100, 100, 10);
+                    isSuccess = this.LRGripperMoveTo(Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4007), yAxis.SafePosition, 100, 100, 10);
                     if (!isSuccess)
                     {
                         result.AlarmInfo = string.Format("{0}.{1}", Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_8673), Core.LangCS.iFindString(Core.LangCS.str_Melvelia_Engine_MachineOperation_MachinemRNA_cs_4588));
