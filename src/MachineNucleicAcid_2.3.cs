@@ -219,20 +219,20 @@ namespace DriverLib.Engine
                     res.AlarmInfo = "[前台]轴系发送急停，请进入校准界面初始化后再试！";
                     return res;
                 }
-                // FindIndex returns -1 when armId is not in ArmIds, so Index becomes 0. Otherwise
-                // Index is the 1-based position, e.g. the second entry gives 2.
-                int Index = this.ArmIds.FindIndex(pred => pred == armId) + 1;
-                AxisSet axisSet = _axesComp.GetArmAxisSet(Index);
-                // Index 0 from an unknown armId, or a position past ArmNum, is rejected here
+                // FindIndex returns -1 when armId is not in ArmIds, so armIndex becomes 0. Otherwise
+                // armIndex is the 1-based position, e.g. the second entry gives 2.
+                int armIndex = this.ArmIds.FindIndex(pred => pred == armId) + 1;
+                AxisSet axisSet = _axesComp.GetArmAxisSet(armIndex);
+                // armIndex 0 from an unknown armId, or a position past ArmNum, is rejected here
                 // together with a null axis set.
-                if (axisSet == null || Index > this.ArmNum)
+                if (axisSet == null || armIndex > this.ArmNum)
                 {
                     res.AlarmInfo = "[前台]找不到对应的XY轴系!";
                     return res;
                 }
                 // Arm 1 moves X as an axis and Y through the tips. Every other arm moves a plain
                 // X/Y axis pair and skips the tip range check.
-                if (Index == 1)
+                if (armIndex == 1)
                 {
                     List<AxisPos> axisPoss = new List<AxisPos>()
                     {

@@ -31,9 +31,9 @@ namespace DriverLib.Engine
 
             isExist = false;
 
-            bool bRet = false;
-            bool bTipMount = false;
-            List<string> whichCh = null;
+            bool checkOk = false;
+            bool allMounted = false;
+            List<string> unmountedTips = null;
 
             do
             {
@@ -56,15 +56,15 @@ namespace DriverLib.Engine
                 }
 
                 // Each requested channel (1-based) is looked up in the arm's AxisChoiceChannelZ names.
-                bRet = _tipsComp.CheckTipMound(channelId.Select(i => axes.AxisChoiceChannelZ[i - 1]), true,
-                    ref bTipMount, ref whichCh);
+                checkOk = _tipsComp.CheckTipMound(channelId.Select(i => axes.AxisChoiceChannelZ[i - 1]), true,
+                    ref allMounted, ref unmountedTips);
 
                 // Tips count as present if the check reports mounted or if fewer channels come
-                // back in whichCh than were requested; whichCh must be non-null here whenever the
+                // back in unmountedTips than were requested; unmountedTips must be non-null here whenever the
                 // check returns.
-                isExist = bTipMount || whichCh.Count != channelId.Length;
+                isExist = allMounted || unmountedTips.Count != channelId.Length;
 
-                res = bRet ? 0 : -1;
+                res = checkOk ? 0 : -1;
 
             } while (false);
 
