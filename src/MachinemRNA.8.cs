@@ -34,7 +34,7 @@ namespace DriverLib.Engine
             HxResult returnValue = new HxResult();
             Task task = null;
             CancellationTokenSource cancelTokenScanner = new CancellationTokenSource();
-            bool xymove = true;
+            bool moveOk = true;
             bool isPositionError = false;   //坐标错误
             try
             {
@@ -117,8 +117,8 @@ namespace DriverLib.Engine
                 {
                     // x移动同信号发送
                     SetCurrentMoveAxisNames(new string[] { axSet.Name }, true);
-                    xymove = _axesComp.MoveOne(axSet.Name, x, 100);
-                    if (!xymove)
+                    moveOk = _axesComp.MoveOne(axSet.Name, x, 100);
+                    if (!moveOk)
                     {
                         returnValue.AlarmInfo = $"{HxLanguageResource.Get("MoveFailure")}"; //执行MoveXYZA指令异常！
                         returnValue.Result = ResultType.Fail;
@@ -127,8 +127,8 @@ namespace DriverLib.Engine
 
                     SetCurrentMoveTipNames(axSet.OtherParams, true);
                     //Z同信号发送
-                    xymove = _tipsComp.MoveZOne(y, Enumerable.ToArray(Enumerable.Repeat(9f, _tipsComp.TipsAll.Count())), 100);
-                    if (!xymove)
+                    moveOk = _tipsComp.MoveZOne(y, Enumerable.ToArray(Enumerable.Repeat(9f, _tipsComp.TipsAll.Count())), 100);
+                    if (!moveOk)
                     {
                         returnValue.AlarmInfo = HxLanguageResource.Get("TipsMoveFailure");
                         return returnValue;
@@ -152,8 +152,8 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveTipNames(axSet.OtherParams, true);
                     //Z同信号发送
-                    xymove = _tipsComp.MoveZOne(y, Enumerable.ToArray(Enumerable.Repeat(9f, _tipsComp.TipsAll.Count())), 100);
-                    if (!xymove)
+                    moveOk = _tipsComp.MoveZOne(y, Enumerable.ToArray(Enumerable.Repeat(9f, _tipsComp.TipsAll.Count())), 100);
+                    if (!moveOk)
                     {
                         returnValue.AlarmInfo = HxLanguageResource.Get("TipsMoveFailure");
                         return returnValue;
@@ -164,8 +164,8 @@ namespace DriverLib.Engine
 
                     // x移动同信号发送
                     SetCurrentMoveAxisNames(new string[] { axSet.Name }, true);
-                    xymove = _axesComp.MoveOne(axSet.Name, x, 100, true, 60);
-                    if (!xymove)
+                    moveOk = _axesComp.MoveOne(axSet.Name, x, 100, true, 60);
+                    if (!moveOk)
                     {
                         returnValue.AlarmInfo = $"{HxLanguageResource.Get("MoveFailure")}"; //执行MoveXYZA指令异常！
                         returnValue.Result = ResultType.Fail;
@@ -216,7 +216,7 @@ namespace DriverLib.Engine
             HxResult returnValue = new HxResult();
             Task task = null;
             CancellationTokenSource cancelTokenScanner = new CancellationTokenSource();
-            bool xymove = true;
+            bool moveOk = true;
             bool isPositionError = false;   //坐标错误
             try
             {
@@ -288,8 +288,8 @@ namespace DriverLib.Engine
                     {
                         // x移动同信号发送
                         SetCurrentMoveAxisNames(new string[] { axSet.Name }, true);
-                        xymove = _axesComp.MoveOne(axSet.Name, x, 100);
-                        if (!xymove)
+                        moveOk = _axesComp.MoveOne(axSet.Name, x, 100);
+                        if (!moveOk)
                         {
                             returnValue.AlarmInfo = $"{HxLanguageResource.Get("MoveFailure")}"; //执行MoveXYZA指令异常！
                             returnValue.Result = ResultType.Fail;
@@ -298,8 +298,8 @@ namespace DriverLib.Engine
 
                         SetCurrentMoveTipNames(axSet.OtherParams, true);
                         //Z同信号发送
-                        xymove = _tipsComp.MoveZOne(y, Enumerable.ToArray(Enumerable.Repeat(9f, _tipsComp.TipsAll.Count())), 100);
-                        if (!xymove)
+                        moveOk = _tipsComp.MoveZOne(y, Enumerable.ToArray(Enumerable.Repeat(9f, _tipsComp.TipsAll.Count())), 100);
+                        if (!moveOk)
                         {
                             returnValue.AlarmInfo = HxLanguageResource.Get("TipsMoveFailure");
                             return returnValue;
@@ -321,8 +321,8 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveTipNames(axSet.OtherParams, true);
                         //Z同信号发送
-                        xymove = _tipsComp.MoveZOne(y, Enumerable.ToArray(Enumerable.Repeat(9f, _tipsComp.TipsAll.Count())), 100);
-                        if (!xymove)
+                        moveOk = _tipsComp.MoveZOne(y, Enumerable.ToArray(Enumerable.Repeat(9f, _tipsComp.TipsAll.Count())), 100);
+                        if (!moveOk)
                         {
                             returnValue.AlarmInfo = HxLanguageResource.Get("TipsMoveFailure");
                             return returnValue;
@@ -333,8 +333,8 @@ namespace DriverLib.Engine
 
                         // x移动同信号发送
                         SetCurrentMoveAxisNames(new string[] { axSet.Name }, true);
-                        xymove = _axesComp.MoveOne(axSet.Name, x, 100, true, 60);
-                        if (!xymove)
+                        moveOk = _axesComp.MoveOne(axSet.Name, x, 100, true, 60);
+                        if (!moveOk)
                         {
                             returnValue.AlarmInfo = $"{HxLanguageResource.Get("MoveFailure")}"; //执行MoveXYZA指令异常！
                             returnValue.Result = ResultType.Fail;
@@ -363,8 +363,8 @@ namespace DriverLib.Engine
                     SetCurrentMoveAxisNames(new string[] { axSet.Name, axSet.GripperAxisName }, true);
                     // The travel and gripper axes are issued as one two-axis move. No interrupt
                     // check follows on this path, unlike the first-arm path.
-                    xymove = _axesComp.MoveTwo(axSet.Name, axSet.GripperAxisName, x, y, 100, true);
-                    if (!xymove)
+                    moveOk = _axesComp.MoveTwo(axSet.Name, axSet.GripperAxisName, x, y, 100, true);
+                    if (!moveOk)
                     {
                         returnValue.AlarmInfo = $"{HxLanguageResource.Get("MoveFailure")}"; //执行MoveXYZA指令异常！
                         return returnValue;
