@@ -93,8 +93,8 @@ namespace DriverLib.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                int FFUSpeedValue = 0;
-                return FFUSpeedValue;
+                int speed = 0;
+                return speed;
             }
         }
     }
