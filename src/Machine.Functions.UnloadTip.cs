@@ -23,7 +23,7 @@ namespace DriverLib.Engine
                 Information = Resources.ChannelNumber + param.ChannelCount.ToString(),
                 Result = ResultType.Fail
             };
-            bool flag = true;
+            bool stepOk = true;
             Task task = null;
             var cancelSource = new CancellationTokenSource();
 
@@ -150,11 +150,11 @@ namespace DriverLib.Engine
                 if (lowAxes.Count > 0)
                 {
                     SetCurrentMoveTipNames(otherOp, true);
-                    flag = _tipsComp.MoveAbsZ(
+                    stepOk = _tipsComp.MoveAbsZ(
                         otherOp,
                         Enumerable.Repeat<float>(param.SafeZ, lowAxes.Count).ToArray<float>(),
                         100);
-                    if (!flag)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Resources.MoveZToSafeFailed;
                         return result;
@@ -173,8 +173,8 @@ namespace DriverLib.Engine
                 if (z2Mp > 0f && Math.Abs(z2Mp) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { axisSet.Z2AxisName }, true);
-                    flag = _axesComp.MoveAbs(axisSet.Z2AxisName, 0f, 100, true, 60);
-                    if (!flag)
+                    stepOk = _axesComp.MoveAbs(axisSet.Z2AxisName, 0f, 100, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Resources.MoveZ2Failed;
                         return result;
@@ -206,15 +206,15 @@ namespace DriverLib.Engine
                         // When nothing is recorded as gripped but the sensor reports a valid
                         // result, the hold axis is closed to 0 before moving. A failed check skips
                         // this step without aborting.
-                        flag = _grippersComp.CheckObjectInHand(axisSet.GripperName, false, out var isValid, true);
-                        if (flag & isValid)
+                        stepOk = _grippersComp.CheckObjectInHand(axisSet.GripperName, false, out var isValid, true);
+                        if (stepOk & isValid)
                         {
                             HXAxis holdT = _grippersComp.Axes.First(axis => axis.Name == axisSet.GripperHoldAxisName);
                             if (Math.Abs(holdT.MachinePos) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperHoldAxisName }, true);
-                                flag = _grippersComp.MoveHoldAbs(axisSet.GripperName, 0f, 100, 30f, 10);
-                                if (!flag)
+                                stepOk = _grippersComp.MoveHoldAbs(axisSet.GripperName, 0f, 100, 30f, 10);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = Resources.MoveHoldFailed;
                                     return result;
@@ -238,14 +238,14 @@ namespace DriverLib.Engine
                             axisSet.YAxisName
                         }, true);
 
-                        flag = _axesComp.MoveAbsXY(
+                        stepOk = _axesComp.MoveAbsXY(
                             axisSet.XAxisName,
                             axisSet.YAxisName,
                             needXMove ? valGripper.SafeX : nowx.MachinePos,
                             needYMove ? valGripper.SafeY : holdy.MachinePos,
                             100,
                             true);
-                        if (!flag)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Resources.MoveXYFailed;
                             return result;
@@ -264,9 +264,9 @@ namespace DriverLib.Engine
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperAngleAxisName }, true);
 
-                            flag = _grippersComp.MoveAngleAbs(axisSet.GripperName, valGripper.SafeAngle, 100, 0f, 60);
+                            stepOk = _grippersComp.MoveAngleAbs(axisSet.GripperName, valGripper.SafeAngle, 100, 0f, 60);
 
-                            if (!flag)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Resources.MoveAngleFailed;
                                 return result;
@@ -285,8 +285,8 @@ namespace DriverLib.Engine
                 if (isXYMoveAsync)
                 {
                     SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, false);
-                    flag = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.X, 100);
-                    if (!flag)
+                    stepOk = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.X, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Resources.MoveXFailed;
                         return result;
@@ -311,8 +311,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(firstTipPos - axisPoses[0].X) > 0.1 | isSeparationChanged)
                     {
                         SetCurrentMoveTipNames(axisSet.TipAxisNames, true);
-                        flag = _tipsComp.MoveSeparation(axisPoses[0].Z, targetDelta, 100);
-                        if (!flag)
+                        stepOk = _tipsComp.MoveSeparation(axisPoses[0].Z, targetDelta, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Resources.MoveSeparationFailed;
                             return result;
@@ -351,8 +351,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(firstTipPos - axisPoses[0].X) > 0.1 | isSeparationChanged)
                     {
                         SetCurrentMoveTipNames(axisSet.TipAxisNames, true);
-                        flag = _tipsComp.MoveSeparation(axisPoses[0].Z, targetDelta, 100);
-                        if (!flag)
+                        stepOk = _tipsComp.MoveSeparation(axisPoses[0].Z, targetDelta, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Resources.MoveSeparationFailed;
                             return result;
@@ -362,8 +362,8 @@ namespace DriverLib.Engine
                     }
                     SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, false);
 
-                    flag = _axesComp.MoveAbs(axisSet.XAxisName, param.X, 100, true, 60);
-                    if (!flag)
+                    stepOk = _axesComp.MoveAbs(axisSet.XAxisName, param.X, 100, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Resources.MoveXFailed;
                         return result;
@@ -378,8 +378,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveTipNames(validTipChannels, true);
                 // Each selected channel goes to its own Z. The k-th Zs entry belongs to the k-th
                 // channel in arm order.
-                flag = _tipsComp.MoveAbsZ(validTipChannels, param.Zs, 100);
-                if (!flag)
+                stepOk = _tipsComp.MoveAbsZ(validTipChannels, param.Zs, 100);
+                if (!stepOk)
                 {
                     result.AlarmInfo = Resources.MoveZDownFailed;
                     return result;
@@ -388,8 +388,8 @@ namespace DriverLib.Engine
 
                 // Tip identifiers take the form "<channel>_0". The vacuum check below uses the
                 // same format.
-                flag = _tipsComp.DropTip(param.tipChannels.Select(q => q.ToString() + "_0"));
-                if (!flag)
+                stepOk = _tipsComp.DropTip(param.tipChannels.Select(q => q.ToString() + "_0"));
+                if (!stepOk)
                 {
                     result.AlarmInfo = Resources.DropTipFailed;
                     return result;
@@ -402,8 +402,8 @@ namespace DriverLib.Engine
                     // The scrape slides X by ScrapeOffsetX at a reduced speed of 30. At the same
                     // time the tips lift ScrapeLiftZ from their eject depth, so the tip edges drag
                     // across the rack.
-                    flag = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.X + param.ScrapeOffsetX, 30);
-                    if (!flag)
+                    stepOk = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.X + param.ScrapeOffsetX, 30);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Resources.XAxisMoveStopFailed;
                         result.Result = ResultType.Fail;
@@ -412,8 +412,8 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                     SetCurrentMoveTipNames(validTipChannels, true);
-                    flag = _tipsComp.MoveAbsZ(validTipChannels, param.Zs.Select(z => z - param.ScrapeLiftZ).ToArray(), 30);
-                    if (!flag)
+                    stepOk = _tipsComp.MoveAbsZ(validTipChannels, param.Zs.Select(z => z - param.ScrapeLiftZ).ToArray(), 30);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Resources.ScrapeLiftFailed;
                         return result;
@@ -430,8 +430,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveTipNames(validTipChannels, true);
                 // All selected channels return to SafeZ whether or not a scrape was done, before
                 // the vacuum check.
-                flag = _tipsComp.MoveAbsZ(validTipChannels, Enumerable.Repeat<float>(param.SafeZ, validTipChannels.Count()).ToArray<float>(), 100);
-                if (!flag)
+                stepOk = _tipsComp.MoveAbsZ(validTipChannels, Enumerable.Repeat<float>(param.SafeZ, validTipChannels.Count()).ToArray<float>(), 100);
+                if (!stepOk)
                 {
                     result.AlarmInfo = Resources.MoveZToSafeFailed;
                     return result;
@@ -442,9 +442,9 @@ namespace DriverLib.Engine
                 // The check is called with false, meaning no tip is expected. It fails if the call
                 // fails or if anytips comes back false, and the failing names are cut back to
                 // channel numbers for the alarm.
-                flag = _tipsComp.CheckTipMound(param.tipChannels.Select(q => q.ToString() + "_0"), false, out var anytips, out var failedTipNames);
+                stepOk = _tipsComp.CheckTipMound(param.tipChannels.Select(q => q.ToString() + "_0"), false, out var anytips, out var failedTipNames);
 
-                if (!flag || !anytips)
+                if (!stepOk || !anytips)
                 {
                     List<string> lerrMsgInfo = failedTipNames.Select(q => q.Split('_')[0]).ToList();
                     result.AlarmInfo = Resources.TipCheckFailed + ": " + string.Join(",", ChannelTranslation.ChannelTransStringForm(lerrMsgInfo));
