@@ -143,18 +143,18 @@ namespace DriverLib.Engine
                     hxResult.AlarmInfo = HXErrorCodeID.放枪头位置参数错误;
                     return hxResult;
                 }
-                List<AxisPos> list = new List<AxisPos>();
-                list.Add(new AxisPos(z_Axes.SpinnerXAxis.Axis, param.Spinner_TargetPosition));
-                list.Add(new AxisPos(z_Axes.GripperAxis.Axis, param.Gripper_X_TargetPosition));
-                list.Add(new AxisPos(z_Axes.ZDriveAxis.Axis, param.Z1_Eject_TipsPostionDown));
+                List<AxisPos> checkPositions = new List<AxisPos>();
+                checkPositions.Add(new AxisPos(z_Axes.SpinnerXAxis.Axis, param.Spinner_TargetPosition));
+                checkPositions.Add(new AxisPos(z_Axes.GripperAxis.Axis, param.Gripper_X_TargetPosition));
+                checkPositions.Add(new AxisPos(z_Axes.ZDriveAxis.Axis, param.Z1_Eject_TipsPostionDown));
                 // Validating the eject position minus 10 in advance matters because the rough move
                 // below targets that point; without it a range fault would show up only
                 // mid-sequence.
-                list.Add(new AxisPos(z_Axes.ZDriveAxis.Axis, param.Z1_Eject_TipsPostionDown - 10));//防止回0位 Z轴卡住
-                list.Add(new AxisPos(z_Axes.ZDriveAxis.Axis, param.Z1_TipsPostionPickUp));
+                checkPositions.Add(new AxisPos(z_Axes.ZDriveAxis.Axis, param.Z1_Eject_TipsPostionDown - 10));//防止回0位 Z轴卡住
+                checkPositions.Add(new AxisPos(z_Axes.ZDriveAxis.Axis, param.Z1_TipsPostionPickUp));
 
 
-                if (!CheckAxisPosIsInRange(list, hxResult, out hxResult))
+                if (!CheckAxisPosIsInRange(checkPositions, hxResult, out hxResult))
                 {
                     return hxResult;
                 }
@@ -292,8 +292,8 @@ namespace DriverLib.Engine
                 }
                 else if (Model == ModelType.Lite_Choice || Model == ModelType.T200)
                 {
-                    float z2CurPos = _axesComp.Axes.First(x => x.Axis == z_Axes.YDriveAxis.Axis).Position;
-                    if (z2CurPos > 0 && Math.Abs(z2CurPos) > 0.01)
+                    float yCurPos = _axesComp.Axes.First(x => x.Axis == z_Axes.YDriveAxis.Axis).Position;
+                    if (yCurPos > 0 && Math.Abs(yCurPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { z_Axes.YDriveAxis.Axis }, true);
                         res = _axesComp.Move(z_Axes.YDriveAxis.Axis, 0, speedRatio: 100, isAbs: true, timeoutSeconds: 60);

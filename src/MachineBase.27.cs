@@ -19,7 +19,7 @@ namespace DriverLib.Engine
         /// <returns></returns>	
         public HxResult LoadTip_Old(LoadTipsMParamWH param)
         {
-            string str = string.Empty;
+            string paramJson = string.Empty;
             SetLanguage();
             HxResult result = new HxResult()
             {
@@ -29,7 +29,7 @@ namespace DriverLib.Engine
             bool tipMoundCheckRet = true;
             bool tipsMaxExceeded = false;
             List<string> checkIdList = null;
-            Task task1 = null;
+            Task monitorTask = null;
             //取消运动标志
             CancellationTokenSource cancelToken = new CancellationTokenSource();
 
@@ -38,9 +38,9 @@ namespace DriverLib.Engine
             // Round-trips the argument through JSON: the incoming value is logged, and the method
             // then works on a deep copy, so the caller's object keeps its original x, y and z when
             // they are rewritten below.
-            str = JsonConvert.SerializeObject(param);
-            WriteLog(Language.FindKeyPath("LOADTIPFAL4", str));
-            param = JsonConvert.DeserializeObject<LoadTipsMParamWH>(str);
+            paramJson = JsonConvert.SerializeObject(param);
+            WriteLog(Language.FindKeyPath("LOADTIPFAL4", paramJson));
+            param = JsonConvert.DeserializeObject<LoadTipsMParamWH>(paramJson);
 
             try
             {
@@ -151,7 +151,7 @@ namespace DriverLib.Engine
                 }
 
                 //实例化并启动 MachineStatus.LoadTips
-                task1 = Task.Factory.StartNew(() => MonitorInterruptSignal(cancelToken.Token), cancelToken.Token);
+                monitorTask = Task.Factory.StartNew(() => MonitorInterruptSignal(cancelToken.Token), cancelToken.Token);
 
                 //执行操作
                 IEnumerable<string> currentPjtPostions = param.TipIndexs.Select(index => _axesComp.GetAxis(current_as.ZAxisNames[index - 1])).Select(axis => axis.Name);
@@ -327,9 +327,9 @@ namespace DriverLib.Engine
                 // cannot replace the result being returned.
                 try
                 {
-                    if (task1 != null)
+                    if (monitorTask != null)
                     {
-                        task1.Wait();
+                        monitorTask.Wait();
                     }
                 }
                 catch (Exception)

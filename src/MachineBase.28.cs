@@ -20,7 +20,7 @@ namespace DriverLib.Engine
                 Information = ErrorInfo.THE_ARMID_IS + param.ArmId.ToString(),
                 Result = ResultType.Fail
             };
-            bool r = false;
+            bool isValid = false;
             List<string> hasTipNames = null;
             Task bgTask = null;
             CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
@@ -101,26 +101,26 @@ namespace DriverLib.Engine
                 param.ChannelemergenceZs = channelEndPoints.Select(i => i.Z).ToArray();
                 Log.Info("The adjusted command is: " + JsonConvert.SerializeObject(param));
 
-                List<AxisPos> list = new List<AxisPos>();
+                List<AxisPos> checkPositions = new List<AxisPos>();
                 // The X/Y limits are checked against the smallest and largest offsets of all
                 // channels, not just the selected ones, so the whole head has to fit at the
                 // target.
-                list.Add(new AxisPos(arm.X, _tipsComp.ChannelPosOffset.Values.Min(i => i.X) + param.EndPointX));
-                list.Add(new AxisPos(arm.X, _tipsComp.ChannelPosOffset.Values.Max(i => i.X) + param.EndPointX));
-                list.Add(new AxisPos(arm.Y, _tipsComp.ChannelPosOffset.Values.Min(i => i.Y) + param.EndPointY));
-                list.Add(new AxisPos(arm.Y, _tipsComp.ChannelPosOffset.Values.Max(i => i.Y) + param.EndPointY));
+                checkPositions.Add(new AxisPos(arm.X, _tipsComp.ChannelPosOffset.Values.Min(i => i.X) + param.EndPointX));
+                checkPositions.Add(new AxisPos(arm.X, _tipsComp.ChannelPosOffset.Values.Max(i => i.X) + param.EndPointX));
+                checkPositions.Add(new AxisPos(arm.Y, _tipsComp.ChannelPosOffset.Values.Min(i => i.Y) + param.EndPointY));
+                checkPositions.Add(new AxisPos(arm.Y, _tipsComp.ChannelPosOffset.Values.Max(i => i.Y) + param.EndPointY));
 
                 // Zstop is range-checked on the first selected channel's axis only.
-                list.Add(new AxisPos(arm.ChannelZs[param.ChannelIndexes[0] - 1], param.Zstop));
+                checkPositions.Add(new AxisPos(arm.ChannelZs[param.ChannelIndexes[0] - 1], param.Zstop));
                 for (int j = 0; j < param.ChannelIndexes.Length; j++)
-                    list.Add(new AxisPos(arm.ChannelZs[param.ChannelIndexes[j] - 1], channelEndPoints[j].Z));
+                    checkPositions.Add(new AxisPos(arm.ChannelZs[param.ChannelIndexes[j] - 1], channelEndPoints[j].Z));
 
-                if (!CheckAxisPosIsInRange(list, result, out result))
+                if (!CheckAxisPosIsInRange(checkPositions, result, out result))
                     return result;
                 // The false argument checks that no tips are present yet. When that check fails,
                 // hasTipNames lists the channels that already hold tips.
-                bool tipmound = _tipsComp.CheckTipMound(param.ChannelIndexes.Select(i => arm.ChannelZs[i - 1]), false, ref r, ref hasTipNames);
-                if (!tipmound || !r)
+                bool stepOk = _tipsComp.CheckTipMound(param.ChannelIndexes.Select(i => arm.ChannelZs[i - 1]), false, ref isValid, ref hasTipNames);
+                if (!stepOk || !isValid)
                 {
                     result.AlarmInfo = ErrorInfo.CHANNEL_HAS_TIP + string.Join(",", hasTipNames);
                     return result;
@@ -136,13 +136,13 @@ namespace DriverLib.Engine
 
                 // Every Z channel of the arm that is above Zstop is brought to Zstop, selected or
                 // not, before the arm travels in X/Y.
-                List<HXAxis> vaxes = axes.FindAll(i => i.CurrentPos > param.Zstop);
+                List<HXAxis> lowAxes = axes.FindAll(i => i.CurrentPos > param.Zstop);
 
-                if (vaxes.Count() > 0)
+                if (lowAxes.Count() > 0)
                 {
-                    SetCurrentMoveAxisNames(vaxes.Select(i => i.Name), true);
-                    tipmound = _axesComp.MoveAbsSingleSync(vaxes.Select(i => i.Name).ToArray(), Enumerable.Repeat(param.Zstop, vaxes.Count()).ToArray(), 100);
-                    if (!tipmound)
+                    SetCurrentMoveAxisNames(lowAxes.Select(i => i.Name), true);
+                    stepOk = _axesComp.MoveAbsSingleSync(lowAxes.Select(i => i.Name).ToArray(), Enumerable.Repeat(param.Zstop, lowAxes.Count()).ToArray(), 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = ErrorInfo.MOVE_MOTION_ERROR;
                         return result;
@@ -160,8 +160,8 @@ namespace DriverLib.Engine
                     if (z1CurrentPos > 0 && Math.Abs(z1CurrentPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new[] { arm.Z1 }, true);
-                        tipmound = _axesComp.MoveAbsSingleSync(arm.Z1, 0, 100);
-                        if (!tipmound)
+                        stepOk = _axesComp.MoveAbsSingleSync(arm.Z1, 0, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = ErrorInfo.MOVE_MOTION_ERROR;
                             return result;
@@ -178,17 +178,17 @@ namespace DriverLib.Engine
                     {
                         if (!isGriped)
                         {
-                            // When nothing is gripped and this check sets r, gripper Y is returned
+                            // When nothing is gripped and this check sets isValid, gripper Y is returned
                             // to 0 if it sits more than 0.1 away.
-                            tipmound = _grippersComp.CheckObjectInHand(arm.Gripper, false, ref r, true);
-                            if (tipmound && r)
+                            stepOk = _grippersComp.CheckObjectInHand(arm.Gripper, false, ref isValid, true);
+                            if (stepOk && isValid)
                             {
                                 var axis_GripperY = _grippersComp.Axes.First(i => i.Name == arm.GripperY);
                                 if (Math.Abs(axis_GripperY.CurrentPos) > 0.1)
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(new[] { arm.GripperY }, true);
-                                    tipmound = _grippersComp.Move(arm.Gripper, 0, 100, 30f, 10);
-                                    if (!tipmound)
+                                    stepOk = _grippersComp.Move(arm.Gripper, 0, 100, 30f, 10);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = ErrorInfo.MOVE_MOTION_ERROR;
                                         return result;
@@ -203,8 +203,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(z2CurrentPos - gripper.YSafePosZ) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new[] { arm.Z2 }, true);
-                            tipmound = _axesComp.MoveAbsSingleSync(arm.Z2, gripper.YSafePosZ, 100);
-                            if (!tipmound)
+                            stepOk = _axesComp.MoveAbsSingleSync(arm.Z2, gripper.YSafePosZ, 100);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = ErrorInfo.MOVE_MOTION_ERROR;
                                 return result;
@@ -218,8 +218,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripperZCurrentPos - gripper.CurrentSafePosZ) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new[] { arm.GripperZ }, true);
-                            tipmound = _grippersComp.Move(arm.Gripper, gripper.CurrentSafePosZ, 100);
-                            if (!tipmound)
+                            stepOk = _grippersComp.Move(arm.Gripper, gripper.CurrentSafePosZ, 100);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = ErrorInfo.MOVE_MOTION_ERROR;
                                 return result;
@@ -230,8 +230,8 @@ namespace DriverLib.Engine
                     }
                 }
                 SetCurrentMoveAxisNames(new[] { arm.X, arm.Y }, true);
-                tipmound = _axesComp.MoveZsynMove(arm.X, arm.Y, param.EndPointX, param.EndPointY, 100); //move x,y
-                if (!tipmound)
+                stepOk = _axesComp.MoveZsynMove(arm.X, arm.Y, param.EndPointX, param.EndPointY, 100); //move x,y
+                if (!stepOk)
                 {
                     result.AlarmInfo = ErrorInfo.MOVE_MOTION_ERROR;
                     return result;
@@ -245,8 +245,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(csAxes, true);
                 // This first descent stops short of the tip seat. For example, an emergence Z of
                 // 120 gives 120 - 15 = 105.
-                tipmound = _axesComp.MoveAbsSingleSync(csAxes, param.ChannelemergenceZs.Select(i => i - downSpeedForAxes).ToArray(), 100);
-                if (!tipmound)
+                stepOk = _axesComp.MoveAbsSingleSync(csAxes, param.ChannelemergenceZs.Select(i => i - downSpeedForAxes).ToArray(), 100);
+                if (!stepOk)
                 {
                     result.AlarmInfo = ErrorInfo.MOVE_MOTION_ERROR;
                     return result;
@@ -258,8 +258,8 @@ namespace DriverLib.Engine
                 // then retract to Zstop at speed 100.
                 if (param.TipSeatSearchEnabled == 0)
                 {
-                    tipmound = _axesComp.MoveAbsSingleSync(csAxes, param.ChannelemergenceZs, 50);
-                    if (!tipmound)
+                    stepOk = _axesComp.MoveAbsSingleSync(csAxes, param.ChannelemergenceZs, 50);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = ErrorInfo.MOVE_MOTION_ERROR;
                         return result;
@@ -268,8 +268,8 @@ namespace DriverLib.Engine
                         return result;
 
                     SetCurrentMoveAxisNames(csAxes, true);
-                    tipmound = _axesComp.MoveAbsSingleSync(csAxes, Enumerable.Repeat(param.Zstop, csAxes.Count()).ToArray(), 100);
-                    if (!tipmound)
+                    stepOk = _axesComp.MoveAbsSingleSync(csAxes, Enumerable.Repeat(param.Zstop, csAxes.Count()).ToArray(), 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = ErrorInfo.MOVE_MOTION_ERROR;
                         return result;
@@ -284,8 +284,8 @@ namespace DriverLib.Engine
                     // 100.
                     Point3D[] endPoints = param.ChannelIndexes.Select(i => _tipsComp.ChannelPosOffset[$"A{i}"]).ToArray();
                     SetCurrentMoveAxisNames(csAxes.Concat(new[] { arm.X, arm.Y }), true);
-                    tipmound = _axesComp.MoveASynmoveSync(arm.X, arm.Y, csAxes.ToArray(), param.ChannelemergenceZs.Select(i => i + downSpeedForAxes).ToArray(), param.ChannelemergenceZs.Select(i => i + downSpeedForChannel).ToArray(), param.ChannelemergenceZs, Enumerable.Repeat(param.Zstop, csAxes.Count()).ToArray(), new int[] { 50, 100 }, endPoints);
-                    if (!tipmound)
+                    stepOk = _axesComp.MoveASynmoveSync(arm.X, arm.Y, csAxes.ToArray(), param.ChannelemergenceZs.Select(i => i + downSpeedForAxes).ToArray(), param.ChannelemergenceZs.Select(i => i + downSpeedForChannel).ToArray(), param.ChannelemergenceZs, Enumerable.Repeat(param.Zstop, csAxes.Count()).ToArray(), new int[] { 50, 100 }, endPoints);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = ErrorInfo.MOVE_MOTION_ERROR;
                         return result;
@@ -295,8 +295,8 @@ namespace DriverLib.Engine
                 }
 
                 // The true argument checks that tips are now present on every selected channel.
-                tipmound = _tipsComp.CheckTipMound(param.ChannelIndexes.Select(i => arm.ChannelZs[i - 1]), true, ref r, ref hasTipNames);
-                if (!tipmound || !r)//装吸头
+                stepOk = _tipsComp.CheckTipMound(param.ChannelIndexes.Select(i => arm.ChannelZs[i - 1]), true, ref isValid, ref hasTipNames);
+                if (!stepOk || !isValid)//装吸头
                 {
                     result.AlarmInfo = ErrorInfo.LOAD_TIP_FAIL + string.Join(",", hasTipNames);
                     return result;
