@@ -25,7 +25,7 @@ namespace DriverLib.Engine
                 Information = "Error:The mechine type is not correct:" + JsonConvert.SerializeObject(param).ToString(),
                 Result = ResultType.Fail
             };
-            bool flag = false;
+            bool stepOk = false;
             bool isOccupied = false;
             Task move_task = null;
             var ct = new CancellationTokenSource();
@@ -122,8 +122,8 @@ namespace DriverLib.Engine
                     return result;
                 // The tip must be mounted before any motion; a failed query counts the same as an
                 // unmounted tip.
-                flag = _tipsComp.CheckTipMound(axis.Tip_Axis[param.TipIndexs[0] - 1], true, ref isOccupied);
-                if (!flag || !isOccupied)
+                stepOk = _tipsComp.CheckTipMound(axis.Tip_Axis[param.TipIndexs[0] - 1], true, ref isOccupied);
+                if (!stepOk || !isOccupied)
                 {
                     result.AlarmInfo = "Error:排枪枪头未挂载!";
                     result.Result = ResultType.Fail;
@@ -157,14 +157,14 @@ namespace DriverLib.Engine
                     if (isSafe)
                     {
                         SetCurrentMoveTipNames(unsafeTipNames, true);
-                        flag = _tipsComp.MoveAbsZ(unsafeTipNames, Enumerable.Repeat(param.CleanPlatePort, unsafeTipAxes.Count()).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(unsafeTipNames, Enumerable.Repeat(param.CleanPlatePort, unsafeTipAxes.Count()).ToArray(), 100);
                     }
                     else
                     {
                         SetCurrentMoveTipNames(axis.Tip_Axis, true);
-                        flag = _tipsComp.MoveAbsZ(axis.Tip_Axis, Enumerable.Repeat(param.CleanPlatePort, axis.Tip_Axis.Count()).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(axis.Tip_Axis, Enumerable.Repeat(param.CleanPlatePort, axis.Tip_Axis.Count()).ToArray(), 100);
                     }
-                    if (!flag)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Error:Move CleanPlatePort failed,Tip ZAxis hit the limited position!";
                         return result;
@@ -184,8 +184,8 @@ namespace DriverLib.Engine
                     if (curXAxis > 0.0 && Math.Abs(curXAxis) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { axis.X_Axis }, true);
-                        flag = _axesComp.MoveAbsAll(axis.X_Axis, 0, 100, true, 60);
-                        if (!flag)
+                        stepOk = _axesComp.MoveAbsAll(axis.X_Axis, 0, 100, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Error:CMP move to Safefy X-Axis position failed!";
                             return result;
@@ -201,8 +201,8 @@ namespace DriverLib.Engine
                     {
                         if (!isGriped)
                         {
-                            flag = _grippersComp.CheckObjectInHand(axis.Gripper_Axis, false, ref isOccupied, true);
-                            if (flag && isOccupied)
+                            stepOk = _grippersComp.CheckObjectInHand(axis.Gripper_Axis, false, ref isOccupied, true);
+                            if (stepOk && isOccupied)
                             {
                                 var gripAxis = _grippersComp.Axes.First(f => f.Name == axis.Gripper_Axis);
                                 float curGripExtend = gripAxis.GetCurPosition();
@@ -212,8 +212,8 @@ namespace DriverLib.Engine
                                 if (Math.Abs(curGripExtend) > 0.1)
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(new string[] { axis.Gripper_Axis }, true);
-                                    flag = _grippersComp.MoveAbs(axis.Gripper_Axis, 0, 100, 30f, 10);
-                                    if (!flag)
+                                    stepOk = _grippersComp.MoveAbs(axis.Gripper_Axis, 0, 100, 30f, 10);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = "Error:CMP Extend move to sefty position failed!";
                                         return result;
@@ -229,8 +229,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(curY - curGripper.TipBaseDiameter) > 0.01)//夹子移动到位
                         {
                             SetCurrentMoveAxisNames(new string[] { axis.Y_Axis }, true);
-                            flag = _axesComp.MoveAbsAll(axis.Y_Axis, curGripper.TipBaseDiameter, 100, true, 60);
-                            if (!flag)
+                            stepOk = _axesComp.MoveAbsAll(axis.Y_Axis, curGripper.TipBaseDiameter, 100, true, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = "Error:CMP move to position failed!";
                                 return result;
@@ -241,8 +241,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(curCMPPOS - (float)curGripper.ObjBaseDiameter) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axis.Gripper_Axis }, true);
-                            flag = _grippersComp.MoveAbs(axis.Gripper_Axis, (float)curGripper.ObjBaseDiameter, 100, 0, 60);
-                            if (!flag)
+                            stepOk = _grippersComp.MoveAbs(axis.Gripper_Axis, (float)curGripper.ObjBaseDiameter, 100, 0, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = "Error:Gripper move to position failed!";
                                 return result;
@@ -301,8 +301,8 @@ namespace DriverLib.Engine
                 // Tip base is stepped to TipBaseHeight only when it is off by more than 0.01.
                 if (Math.Abs(curTipBaseHeight - tipBaseHeight) > 0.01)
                 {
-                    flag = _tipsComp.StepDestToTipBasePos(tipBaseHeight, 100);
-                    if (!flag)
+                    stepOk = _tipsComp.StepDestToTipBasePos(tipBaseHeight, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Error:Move CMP to beging position failed,Arguments:StepLength may be error!";
                         return result;
@@ -311,8 +311,8 @@ namespace DriverLib.Engine
                         return result;
                 }
                 SetCurrentMoveAxisNames(new string[] { axis.X_Axis, axis.Y_Axis }, true);
-                flag = _axesComp.MoveAbsAll(axis.X_Axis, axis.Y_Axis, param.XAxis, param.YAxis, 100, true);
-                if (!flag)
+                stepOk = _axesComp.MoveAbsAll(axis.X_Axis, axis.Y_Axis, param.XAxis, param.YAxis, 100, true);
+                if (!stepOk)
                 {
                     result.AlarmInfo = "Error:Move To StepItemPos Failed!";
                     return result;
@@ -332,8 +332,8 @@ namespace DriverLib.Engine
                 {
                     hasTipDown = true;
                     SetCurrentMoveTipNames(new string[] { axis.Tip_Axis[param.TipIndexs[0] - 1] }, true);
-                    flag = _tipsComp.MoveAbsTip(axis.Tip_Axis[param.TipIndexs[0] - 1], param.ZAxis[0], 100);
-                    if (!flag)
+                    stepOk = _tipsComp.MoveAbsTip(axis.Tip_Axis[param.TipIndexs[0] - 1], param.ZAxis[0], 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Error:Move Tip_Axis not safe with Tips Mound,Move failed";
                         return result;
@@ -347,8 +347,8 @@ namespace DriverLib.Engine
                     SetCurrentMoveTipNames(axis.Tip_Axis, true);
                     // Moves every tip on the arm, so hasTipDown stays false and retraction later
                     // takes the two-stage path.
-                    flag = _tipsComp.MoveAbsZ(axis.Tip_Axis, antiMove.Select(f => f - antiSinkHeight).ToArray(), 100);
-                    if (!flag)
+                    stepOk = _tipsComp.MoveAbsZ(axis.Tip_Axis, antiMove.Select(f => f - antiSinkHeight).ToArray(), 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Error:Move Tip_Axis not safe with Tips Mound,Move failed";
                         return result;
@@ -361,8 +361,8 @@ namespace DriverLib.Engine
                     if (isSafe)
                     {
                         SetCurrentMoveTipNames(new string[] { axis.Tip_Axis[param.TipIndexs[0] - 1] }, true);
-                        flag = _tipsComp.MoveAbsTip(axis.Tip_Axis[param.TipIndexs[0] - 1], param.ZAxis[0], 100);
-                        if (!flag)
+                        stepOk = _tipsComp.MoveAbsTip(axis.Tip_Axis[param.TipIndexs[0] - 1], param.ZAxis[0], 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Error:Move Tip_Axis not safe with Tips Mound,Move failed";
                             return result;
@@ -385,9 +385,9 @@ namespace DriverLib.Engine
                 {
                     Thread.Sleep(param.WaitTime);
                     SetCurrentMoveAxisNames(new string[] { axis.X_Axis, axis.Y_Axis }, true);
-                    flag = _axesComp.MoveAbsAll(axis.X_Axis, axis.Y_Axis,
+                    stepOk = _axesComp.MoveAbsAll(axis.X_Axis, axis.Y_Axis,
                         param.XAxis + param.InX, param.YAxis + param.InY, 30, true);
-                    if (!flag)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Error:Feed and Stick tips in Failed!";
                         return result;
@@ -405,8 +405,8 @@ namespace DriverLib.Engine
                 if (hasTipDown)
                 {
                     SetCurrentMoveTipNames(new string[] { axis.Tip_Axis[param.TipIndexs[0] - 1] }, true);
-                    flag = _tipsComp.MoveAbsTip(axis.Tip_Axis[param.TipIndexs[0] - 1], param.CleanPlatePort, 100);
-                    if (!flag)
+                    stepOk = _tipsComp.MoveAbsTip(axis.Tip_Axis[param.TipIndexs[0] - 1], param.CleanPlatePort, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Error:Move Tip_Axis not safe with Tips Mound,Move failed";
                         return result;
@@ -417,15 +417,15 @@ namespace DriverLib.Engine
                 else
                 {
                     SetCurrentMoveTipNames(new string[] { axis.Tip_Axis[param.TipIndexs[0] - 1] }, true);
-                    flag = _tipsComp.MoveAbsTip(axis.Tip_Axis[param.TipIndexs[0] - 1], param.ZAxis[0] - antiSinkHeight, 100);
-                    if (!flag)
+                    stepOk = _tipsComp.MoveAbsTip(axis.Tip_Axis[param.TipIndexs[0] - 1], param.ZAxis[0] - antiSinkHeight, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Error:Move Tip_Axis not safe with Tips Mound,Move failed";
                         return result;
                     }
                     SetCurrentMoveTipNames(axis.Tip_Axis, true);
-                    flag = _tipsComp.MoveAbsZ(axis.Tip_Axis, Enumerable.Repeat(param.CleanPlatePort, axis.Tip_Axis.Length).ToArray(), 100);
-                    if (!flag)
+                    stepOk = _tipsComp.MoveAbsZ(axis.Tip_Axis, Enumerable.Repeat(param.CleanPlatePort, axis.Tip_Axis.Length).ToArray(), 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Error:Move CleanPlatePort failed,Tip ZAxis hit the limited position!";
                         return result;
@@ -435,8 +435,8 @@ namespace DriverLib.Engine
                 }
                 // Mounting is confirmed again after the probe, so a tip lost during contact is
                 // reported as a failure.
-                flag = _tipsComp.CheckTipMound(axis.Tip_Axis[param.TipIndexs[0] - 1], true, ref isOccupied);
-                if (!flag || !isOccupied)
+                stepOk = _tipsComp.CheckTipMound(axis.Tip_Axis[param.TipIndexs[0] - 1], true, ref isOccupied);
+                if (!stepOk || !isOccupied)
                 {
                     result.AlarmInfo = "Error:排枪枪头未挂载!";
                     return result;

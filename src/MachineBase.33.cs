@@ -18,11 +18,11 @@ namespace DriverLib.Engine
         public virtual HxResult StatusLamp(int status)
         {
             HxResult result;
-            bool flag = true;
+            bool lampSet = true;
             SetLanguage();
-            string oldValue = GetHxResultString("HxXyMachineMain_ResultString_SetStatusLamp");
-            result = new HxResult() { Information = oldValue + status.ToString(), Result = ResultType.Fail };
-            LogHelper.Info(oldValue + status + " -- (Start)");
+            string resultTitle = GetHxResultString("HxXyMachineMain_ResultString_SetStatusLamp");
+            result = new HxResult() { Information = resultTitle + status.ToString(), Result = ResultType.Fail };
+            LogHelper.Info(resultTitle + status + " -- (Start)");
             try
             {
                 if (_axesComp == null)
@@ -37,8 +37,8 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                flag = AxisDriverHelper.SetGpioIoOutPut(_axesComp, "3-3-1-02-0002", status, 0);
-                if (!flag)
+                lampSet = AxisDriverHelper.SetGpioIoOutPut(_axesComp, "3-3-1-02-0002", status, 0);
+                if (!lampSet)
                 {
                     result.AlarmInfo = GetHxResultString("EquipmentCheckerChecker_SetGpioIoOutPut");
                     return result;
@@ -51,7 +51,7 @@ namespace DriverLib.Engine
             }
             finally
             {
-                LogHelper.Info(oldValue + status + " -- (Stop), Result:" + result.ToJson());
+                LogHelper.Info(resultTitle + status + " -- (Stop), Result:" + result.ToJson());
             }
             return result;
         }
@@ -62,14 +62,14 @@ namespace DriverLib.Engine
         public virtual HxResult UnloadTip(UnloadTipsMParam param)
         {
             SetLanguage();
-            string oldValue = GetHxResultString("HxXyMachineMain_ResultString_UnloadTip");
-            HxResult result = new HxResult() { Information = oldValue + param.ArmId.ToString(), Result = ResultType.Fail };
-            bool ret = false;
+            string resultTitle = GetHxResultString("HxXyMachineMain_ResultString_UnloadTip");
+            HxResult result = new HxResult() { Information = resultTitle + param.ArmId.ToString(), Result = ResultType.Fail };
+            bool stepOk = false;
             bool isObjInHand = false;
-            Task task = null;
+            Task monitorTask = null;
             CancellationTokenSource cts = new CancellationTokenSource();
             currentInterruptCammand = InterruptCammand.None;
-            LogHelper.Info(oldValue + " -- (Start), " + param.ToJson());
+            LogHelper.Info(resultTitle + " -- (Start), " + param.ToJson());
 
             try
             {
@@ -112,10 +112,10 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                List<AxisPos> list = new List<AxisPos>() { new AxisPos(axisSet.XAxisName, param.XPos), new AxisPos(axisSet.YAxisName, param.YPos), new AxisPos(axisSet.ZAxisName, param.ZPos) };
-                if (!CheckAxisPosIsInRange(list, result, out result)) return result;
+                List<AxisPos> checkPositions = new List<AxisPos>() { new AxisPos(axisSet.XAxisName, param.XPos), new AxisPos(axisSet.YAxisName, param.YPos), new AxisPos(axisSet.ZAxisName, param.ZPos) };
+                if (!CheckAxisPosIsInRange(checkPositions, result, out result)) return result;
 
-                task = Task.Factory.StartNew(() => MonitorUnloadTip(param, cts.Token), cts.Token);
+                monitorTask = Task.Factory.StartNew(() => MonitorUnloadTip(param, cts.Token), cts.Token);
 
                 if (Model == ModelType.X1 || Model == ModelType.Choice)
                 {
@@ -127,8 +127,8 @@ namespace DriverLib.Engine
                     if (z2CurPos > 0 && Math.Abs(z2CurPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisSet.Z2AxisName }, true);
-                        ret = AxisDriverHelper.CurAxePtp(_axesComp, axisSet.Z2AxisName, 0f, 100m, true, axisStopTime: 60);
-                        if (!ret)
+                        stepOk = AxisDriverHelper.CurAxePtp(_axesComp, axisSet.Z2AxisName, 0f, 100m, true, axisStopTime: 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = GetHxResultString("HxXyGoMethod_AxisResetTimeout");
                             return result;
@@ -144,15 +144,15 @@ namespace DriverLib.Engine
                         // 判断手上是否有枪头，有枪头就先把抓取器Z回到零位
                         if (!isGriped)
                         {
-                            ret = _grippersComp.CheckObjectInHand(axisSet.GripperAxisName, false, ref isObjInHand, true);
-                            if (ret && isObjInHand)
+                            stepOk = _grippersComp.CheckObjectInHand(axisSet.GripperAxisName, false, ref isObjInHand, true);
+                            if (stepOk && isObjInHand)
                             {
                                 HXAxis gripperZAxis = _grippersComp.Axes.First(x => x.Name == axisSet.GripperZAxisName);
                                 if (Math.Abs(gripperZAxis.GetCurPos()) > 0.1)
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperZAxisName }, true);
-                                    ret = _grippersComp.CurAxePtp(axisSet.GripperAxisName, 0f, 100m, 30f, 10);
-                                    if (!ret)
+                                    stepOk = _grippersComp.CurAxePtp(axisSet.GripperAxisName, 0f, 100m, 30f, 10);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = GetHxResultString("HxXyGoMethod_AxisResetTimeout");
                                         return result;
@@ -165,8 +165,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripperArmZCurPos - hxGripper.GetPosition()) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { axisSet.GripperArmZAxisName }, true);
-                            ret = AxisDriverHelper.CurAxePtp(_axesComp, axisSet.GripperArmZAxisName, hxGripper.GetPosition(), 100m, true, axisStopTime: 60);
-                            if (!ret)
+                            stepOk = AxisDriverHelper.CurAxePtp(_axesComp, axisSet.GripperArmZAxisName, hxGripper.GetPosition(), 100m, true, axisStopTime: 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = GetHxResultString("HxXyGoMethod_AxisResetTimeout");
                                 return result;
@@ -177,8 +177,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripperXCurPos - hxGripper.GetWaitPos()) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperXAxisName }, true);
-                            ret = _grippersComp.CurAxePtp(axisSet.GripperAxisName, hxGripper.GetWaitPos(), 100m, 0f, 60);
-                            if (!ret)
+                            stepOk = _grippersComp.CurAxePtp(axisSet.GripperAxisName, hxGripper.GetWaitPos(), 100m, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = GetHxResultString("HxXyGoMethod_AxisResetTimeout");
                                 return result;
@@ -195,8 +195,8 @@ namespace DriverLib.Engine
                     if (z2CurPos > 0 && Math.Abs(z2CurPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisSet.Z2AxisName }, true);
-                        ret = AxisDriverHelper.CurAxePtp(_axesComp, axisSet.Z2AxisName, 0f, 100m, true, axisStopTime: 60);
-                        if (!ret)
+                        stepOk = AxisDriverHelper.CurAxePtp(_axesComp, axisSet.Z2AxisName, 0f, 100m, true, axisStopTime: 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = GetHxResultString("HxXyGoMethod_AxisResetTimeout");
                             return result;
@@ -211,8 +211,8 @@ namespace DriverLib.Engine
                 if (armZCurPos > param.SafeZPos && Math.Abs(armZCurPos - param.SafeZPos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { axisSet.ZAxisName }, true);
-                    ret = AxisDriverHelper.CurAxePtp(_axesComp, axisSet.ZAxisName, param.SafeZPos, 100m, true, axisStopTime: 60);
-                    if (!ret)
+                    stepOk = AxisDriverHelper.CurAxePtp(_axesComp, axisSet.ZAxisName, param.SafeZPos, 100m, true, axisStopTime: 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = GetHxResultString("HxXyGoMethod_AxisResetTimeout");
                         return result;
@@ -223,8 +223,8 @@ namespace DriverLib.Engine
 
                 SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName, axisSet.YAxisName, axisSet.ZAxisName }, true);
 
-                ret = AxisDriverHelper.CurAxesPtpBlend(_axesComp, axisSet.XAxisName, axisSet.YAxisName, axisSet.ZAxisName, param.XPos, param.YPos, param.ZPos, 100m, true);
-                if (!ret)
+                stepOk = AxisDriverHelper.CurAxesPtpBlend(_axesComp, axisSet.XAxisName, axisSet.YAxisName, axisSet.ZAxisName, param.XPos, param.YPos, param.ZPos, 100m, true);
+                if (!stepOk)
                 {
                     result.AlarmInfo = GetHxResultString("HxXyGoMethod_AxisResetTimeout");
                     return result;
@@ -234,8 +234,8 @@ namespace DriverLib.Engine
 
                 SetCurrentMoveAxisNames(new string[] { axisSet.TipAxisName }, true);
 
-                ret = _tipsComp.CurTipPtp(axisSet.TipAxisName);
-                if (!ret)
+                stepOk = _tipsComp.CurTipPtp(axisSet.TipAxisName);
+                if (!stepOk)
                 {
                     result.AlarmInfo = GetHxResultString("HxXyAdjustBackDebugUnusePos");
                     return result;
@@ -245,8 +245,8 @@ namespace DriverLib.Engine
 
                 SetCurrentMoveAxisNames(new string[] { axisSet.ZAxisName }, true);
 
-                ret = AxisDriverHelper.CurAxePtp(_axesComp, axisSet.ZAxisName, param.SafeZPos, 100m, true, axisStopTime: 60);
-                if (!ret)
+                stepOk = AxisDriverHelper.CurAxePtp(_axesComp, axisSet.ZAxisName, param.SafeZPos, 100m, true, axisStopTime: 60);
+                if (!stepOk)
                 {
                     result.AlarmInfo = GetHxResultString("HxXyGoMethod_AxisResetTimeout");
                     return result;
@@ -254,9 +254,9 @@ namespace DriverLib.Engine
 
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
-                ret = _tipsComp.CheckTipMound(axisSet.TipAxisName, false, ref isObjInHand);
+                stepOk = _tipsComp.CheckTipMound(axisSet.TipAxisName, false, ref isObjInHand);
 
-                if (!ret || !isObjInHand)
+                if (!stepOk || !isObjInHand)
                 {
                     result.AlarmInfo = GetHxResultString("Server_ResultString_UnloadTipFail");
                     return result;
@@ -275,13 +275,13 @@ namespace DriverLib.Engine
                 AxisDriverHelper.SafeCancel(cts);
                 try
                 {
-                    if (task != null) task.Wait();
+                    if (monitorTask != null) monitorTask.Wait();
                 }
                 catch (Exception)
                 {
                 }
 
-                LogHelper.Info(oldValue + " -- (Stop), Result:" + result.ToJson());
+                LogHelper.Info(resultTitle + " -- (Stop), Result:" + result.ToJson());
             }
         }
     }

@@ -14,9 +14,9 @@ namespace DriverLib.Engine
         public virtual HxResult UnloadTip(UnloadTipsMParamWH param)
         {
             HxResult res;
-            bool b;
+            bool stepOk;
             bool isExist;
-            Task response = null;
+            Task historyTask = null;
             string strParam;
             List<string> lstNoTip = null;
             CancellationTokenSource cts;
@@ -26,7 +26,7 @@ namespace DriverLib.Engine
             // The result starts as Fail, so every early return reports failure unless the last
             // check succeeds.
             res = new HxResult() { Information = resource.GetString("Strings.UnloadTip") + param.ArmId.ToString(), Result = ResultType.Fail };
-            b = true;
+            stepOk = true;
             isExist = false;
             cts = new CancellationTokenSource();
             // The interrupt state is cleared so a command left from an earlier run does not stop
@@ -64,9 +64,9 @@ namespace DriverLib.Engine
                 }
                 // Arm sets are looked up one past the position in ArmIds: the first arm id maps to
                 // AxisSets[1], and an id not in ArmIds yields 0.
-                int i = ArmIds.FindIndex(t => t == param.ArmId) + 1;
-                axisSet = this._axesComp.AxisSetList[i];
-                if (axisSet == null || i > ArmNum)
+                int armIndex = ArmIds.FindIndex(t => t == param.ArmId) + 1;
+                axisSet = this._axesComp.AxisSetList[armIndex];
+                if (axisSet == null || armIndex > ArmNum)
                 {
                     res.AlarmInfo = resource.GetString("Strings.ArmIDError");
                     return res;
@@ -115,7 +115,7 @@ namespace DriverLib.Engine
 
                 // The history record is written in the background. The finally block cancels the
                 // token and waits for this task.
-                response = Task.Factory.StartNew(() => History.Instance.Bad_Insert_NoThrow(currentHXLab, "UnloadTip"), cts.Token);
+                historyTask = Task.Factory.StartNew(() => History.Instance.Bad_Insert_NoThrow(currentHXLab, "UnloadTip"), cts.Token);
 
                 //托盘和上下料，运动前，抬升至安全高度
                 IEnumerable<string> axisNames = param.Positions.Select(p => isAxisByName(axisSet.AxisZs[p - 1])).Select(t => t.AxisName);
@@ -128,8 +128,8 @@ namespace DriverLib.Engine
                 if (lifts.Count() > 0)
                 {
                     this.SetCurrentMoveAxisNames(lifts.Select(t => t.AxisName), true);
-                    b = this._axesComp.MoveAbsSingleSync(lifts.Select(t => t.AxisName), Enumerable.Repeat(param.SafeZ, lifts.Count()).ToArray(), 100, true, 60);
-                    if (!b)
+                    stepOk = this._axesComp.MoveAbsSingleSync(lifts.Select(t => t.AxisName), Enumerable.Repeat(param.SafeZ, lifts.Count()).ToArray(), 100, true, 60);
+                    if (!stepOk)
                     {
                         res.AlarmInfo = GetAlarmInfo_ZSafePosMoveFail();
                         return res;
@@ -149,8 +149,8 @@ namespace DriverLib.Engine
                     if (xPos_cur_pos > 0f && Math.Abs(xPos_cur_pos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new[] { axisSet.ScanAxisName }, true);
-                        b = _axesComp.MoveAbsSingleSync(axisSet.ScanAxisName, 0f, 100, true, 60);
-                        if (!b)
+                        stepOk = _axesComp.MoveAbsSingleSync(axisSet.ScanAxisName, 0f, 100, true, 60);
+                        if (!stepOk)
                         {
                             res.AlarmInfo = GetAlarmInfo_ScanAxisInZeroFail();
                             return res;
@@ -168,17 +168,17 @@ namespace DriverLib.Engine
                     {
                         if (!this.isGriped)
                         {
-                            b = this._grippersComp.CheckObjectInHand(axisSet.LoadGripperName, false, ref isExist, true);
+                            stepOk = this._grippersComp.CheckObjectInHand(axisSet.LoadGripperName, false, ref isExist, true);
                             // The single & evaluates both operands; the gripper is opened to 0
                             // only when the check succeeded and an object was found.
-                            if (b & isExist)
+                            if (stepOk & isExist)
                             {
                                 var gx_z = this._grippersComp.Axes.First(t => t.AxisName == axisSet.GripperXName);
                                 if (Math.Abs(gx_z.CurrentPos) > 0.1)
                                 {
                                     this.SetCurrentMoveAxisNamesOfGripper(new[] { axisSet.GripperXName }, true);
-                                    b = this._grippersComp.MoveAbsSingleSync(axisSet.LoadGripperName, 0f, 100, 30, 10);//放托板抓开手爪在0位
-                                    if (!b)
+                                    stepOk = this._grippersComp.MoveAbsSingleSync(axisSet.LoadGripperName, 0f, 100, 30, 10);//放托板抓开手爪在0位
+                                    if (!stepOk)
                                     {
                                         res.AlarmInfo = this.GetAlarmInfo_GripperExecuteFail();
                                         return res;
@@ -195,8 +195,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(tz_cur_pos - gz.GripperThickness) > 0.01)
                         {
                             this.SetCurrentMoveAxisNames(new string[] { axisSet.FullTrayZName }, true);
-                            b = this._axesComp.MoveAbsSingleSync(axisSet.FullTrayZName, gz.GripperThickness, 100, true, 60);
-                            if (!b)
+                            stepOk = this._axesComp.MoveAbsSingleSync(axisSet.FullTrayZName, gz.GripperThickness, 100, true, 60);
+                            if (!stepOk)
                             {
                                 res.AlarmInfo = GetAlarmInfo_FullTrayZPosMoveFail();
                                 return res;
@@ -209,8 +209,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gx.CurrentPos - gz.BoardSize) > 0.1)
                         {
                             this.SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperXName }, true);
-                            b = this._grippersComp.MoveAbsSingleSync(axisSet.LoadGripperName, gz.BoardSize, 100, 0, 60);   //移动托板到新位置
-                            if (!b)
+                            stepOk = this._grippersComp.MoveAbsSingleSync(axisSet.LoadGripperName, gz.BoardSize, 100, 0, 60);   //移动托板到新位置
+                            if (!stepOk)
                             {
                                 res.AlarmInfo = GetAlarmInfo_GripperExecuteFail();
                                 return res;
@@ -224,8 +224,8 @@ namespace DriverLib.Engine
 
                 //行架头的 XY 运动
                 this.SetCurrentMoveAxisNames(new string[] { axisSet.AxisX, axisSet.AxisY }, true);
-                b = this._axesComp.MoveAbsSXY(axisSet.AxisX, axisSet.AxisY, param.OffsetX, param.OffsetY, 100, true);//行架头移动到相应的坐标
-                if (!b)
+                stepOk = this._axesComp.MoveAbsSXY(axisSet.AxisX, axisSet.AxisY, param.OffsetX, param.OffsetY, 100, true);//行架头移动到相应的坐标
+                if (!stepOk)
                 {
                     res.AlarmInfo = GetAlarmInfo_SelectArmMoveFail();
                     return res;
@@ -237,8 +237,8 @@ namespace DriverLib.Engine
                 this.SetCurrentMoveAxisNames(axisNames, true);
                 // axisNames is lazily evaluated in Positions order, so each name lines up with its
                 // Z target by index.
-                b = this._axesComp.MoveAbsSingleSync(axisNames, param.OffsetGripObjectThickness, 100, true, 60);
-                if (!b)
+                stepOk = this._axesComp.MoveAbsSingleSync(axisNames, param.OffsetGripObjectThickness, 100, true, 60);
+                if (!stepOk)
                 {
                     res.AlarmInfo = GetAlarmInfo_UnloadTipActionFail();
                     return res;
@@ -247,8 +247,8 @@ namespace DriverLib.Engine
                     return res;
 
                 //因机型定义为首次脱枪头使用吹气，后续脱吸头可以只用夹爪顶起，故此函数不用机型判断吹气
-                b = this._tipsComp.DropTip(param.Positions.Select(t => axisSet.AxisZs[t - 1]));
-                if (!b)
+                stepOk = this._tipsComp.DropTip(param.Positions.Select(t => axisSet.AxisZs[t - 1]));
+                if (!stepOk)
                 {
                     res.AlarmInfo = GetAlarmInfo_DropTipFail();
                     return res;
@@ -259,8 +259,8 @@ namespace DriverLib.Engine
                 this.SetCurrentMoveAxisNames(axisNames, true);
                 // All dropped heads return to SafeZ before the tip check, so the check runs with
                 // the heads raised.
-                b = this._axesComp.MoveAbsSingleSync(axisNames, Enumerable.Repeat(param.SafeZ, axisNames.Count()).ToArray(), 100, true, 60);//回到安全Z位
-                if (!b)
+                stepOk = this._axesComp.MoveAbsSingleSync(axisNames, Enumerable.Repeat(param.SafeZ, axisNames.Count()).ToArray(), 100, true, 60);//回到安全Z位
+                if (!stepOk)
                 {
                     res.AlarmInfo = GetAlarmInfo_ZSafePosMoveFail();
                     return res;
@@ -268,10 +268,10 @@ namespace DriverLib.Engine
                 if (!this.CheckAndResponseInterruptSignal(res, out res))
                     return res;
 
-                b = this._tipsComp.CheckTipMound(param.Positions.Select(t => axisSet.AxisZs[t - 1]), false, ref isExist, ref lstNoTip);
+                stepOk = this._tipsComp.CheckTipMound(param.Positions.Select(t => axisSet.AxisZs[t - 1]), false, ref isExist, ref lstNoTip);
                 // Success requires both a completed check and isExist true; lstNoTip supplies the
                 // positions named in the alarm.
-                if (!b || !isExist)
+                if (!stepOk || !isExist)
                 {
                     res.AlarmInfo = string.Format(resource.GetString("Strings.BoX1DropTipFail3"), "#", string.Join(",", lstNoTip));
                     return res;
@@ -294,8 +294,8 @@ namespace DriverLib.Engine
                 cts.Cancel();
                 try
                 {
-                    if (response != null)
-                        response.Wait();
+                    if (historyTask != null)
+                        historyTask.Wait();
                 }
                 catch (Exception) { }
                 Info("UnloadTip" + JsonConvert.SerializeObject(res));
