@@ -35,9 +35,9 @@ namespace DriverLib.Engine
             // The JSON round trip gives p as a separate copy of the parameters. The pick depth
             // written into p later never changes the caller's object, and the logged text shows
             // the values as they were received.
-            string args = JsonConvert.SerializeObject(param);
-            Log.Instance.Debug("The Start Parameters Is : {0}", args);
-            ChoiceMParam p = JsonConvert.DeserializeObject<ChoiceMParam>(args);
+            string paramJson = JsonConvert.SerializeObject(param);
+            Log.Instance.Debug("The Start Parameters Is : {0}", paramJson);
+            ChoiceMParam p = JsonConvert.DeserializeObject<ChoiceMParam>(paramJson);
             try
             {
                 #region initialize
@@ -102,20 +102,20 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                List<AxisPos> jobs = new List<AxisPos>();
-                jobs.Add(new AxisPos(axis.CAxes, p.PickPosX));
-                jobs.Add(new AxisPos(axis.SAxes, p.PickPosY));
-                jobs.Add(new AxisPos(axis.ZAxes, p.TipPos_Z));
-                jobs.Add(new AxisPos(axis.ZAxes, p.PickSupplies_MoveRelVal_mm));
+                List<AxisPos> checkPositions = new List<AxisPos>();
+                checkPositions.Add(new AxisPos(axis.CAxes, p.PickPosX));
+                checkPositions.Add(new AxisPos(axis.SAxes, p.PickPosY));
+                checkPositions.Add(new AxisPos(axis.ZAxes, p.TipPos_Z));
+                checkPositions.Add(new AxisPos(axis.ZAxes, p.PickSupplies_MoveRelVal_mm));
                 //检查坐标是否超限
-                if (!CheckAxisPosIsInRange(jobs, result, out result)) return result;
+                if (!CheckAxisPosIsInRange(checkPositions, result, out result)) return result;
 
                 //检查枪头位置
-                bool hasTip = false, keepTip = false;
+                bool stepOk = false, isValid = false;
                 // A tip must be detected and held before any motion starts. Otherwise the step
                 // fails without moving.
-                hasTip = _tipsComp.CheckTipMound(axis.ZAxes, true, ref keepTip);
-                if (!hasTip || !keepTip)
+                stepOk = _tipsComp.CheckTipMound(axis.ZAxes, true, ref isValid);
+                if (!stepOk || !isValid)
                 {
                     result.AlarmInfo = CamStackLanguage.CamStackLanguageType.types2;
                     result.Result = ResultType.Fail;
@@ -131,14 +131,14 @@ namespace DriverLib.Engine
                 //Go Z
                 SetCurrentMoveAxisNames(new string[] { axis.ZAxes }, true);
                 HXAxis ZAxis = _axesComp.Axes.First(a => a.AxisDef.Name == axis.ZAxes);
-                var cp = ZAxis.GetCurrentPosition();
+                var zCurPos = ZAxis.GetCurrentPosition();
                 // Z is raised to the pick-supplies height only when it currently sits above that
                 // height by more than 0.01. A Z already at or below it is left where it is.
-                if (cp > p.PickSupplies_MoveRelVal_mm && Math.Abs(cp - p.PickSupplies_MoveRelVal_mm) > 0.01)
+                if (zCurPos > p.PickSupplies_MoveRelVal_mm && Math.Abs(zCurPos - p.PickSupplies_MoveRelVal_mm) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { axis.ZAxes }, true);
-                    hasTip = _axesComp.AbsMoveAndWaitStop(axis.ZAxes, p.PickSupplies_MoveRelVal_mm, 100, true, 60);
-                    if (!hasTip)
+                    stepOk = _axesComp.AbsMoveAndWaitStop(axis.ZAxes, p.PickSupplies_MoveRelVal_mm, 100, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = MachineLanguage.MachineLanguageType.types6;
                         result.Result = ResultType.Fail;
@@ -151,16 +151,16 @@ namespace DriverLib.Engine
                 if (Model == ModelType.X1 || Model == ModelType.Choice)
                 {
                     var jaw = _grippersComp.Axes.First(a => a.AxisDef.Name == axis.Jaw);
-                    var cz = jaw.GetCurrentPosition();
-                    var caz = _axesComp.Axes.First(a => a.AxisDef.Name == axis.BAxes).GetCurrentPosition();
+                    var jawCurPos = jaw.GetCurrentPosition();
+                    var bStartPos = _axesComp.Axes.First(a => a.AxisDef.Name == axis.BAxes).GetCurrentPosition();
                     // The B axis is brought back to 0 only from a positive position.
-                    if (caz > 0)
+                    if (bStartPos > 0)
                     {
-                        if (caz > 0 && Math.Abs(caz) > 0.01)
+                        if (bStartPos > 0 && Math.Abs(bStartPos) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { axis.BAxes }, true);
-                            hasTip = _axesComp.AbsMoveAndWaitStop(axis.BAxes, 0f, 100, true, 60);
-                            if (!hasTip)
+                            stepOk = _axesComp.AbsMoveAndWaitStop(axis.BAxes, 0f, 100, true, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineLanguage.MachineLanguageType.types7;
                                 result.Result = ResultType.Fail;
@@ -170,7 +170,7 @@ namespace DriverLib.Engine
                         }
                     }
 
-                    var ca = _axesComp.Axes.First(a => a.AxisDef.Name == axis.BAxes).GetCurrentPosition();
+                    var bCurPos = _axesComp.Axes.First(a => a.AxisDef.Name == axis.BAxes).GetCurrentPosition();
                     var gripper = (HXGripper)_grippersComp.GetGripper(axis.GAxes);
                     // The gripper is cleared only when the pick X lies beyond its retract space
                     // position. Nearer picks skip this block.
@@ -181,32 +181,32 @@ namespace DriverLib.Engine
                         {
                             // When nothing is gripped but the check finds an object in hand, the C
                             // axis is driven to 0 if it is more than 0.1 away.
-                            hasTip = _grippersComp.CheckObjectInHand(axis.GAxes, false, ref keepTip, true);
-                            if (hasTip && keepTip)
+                            stepOk = _grippersComp.CheckObjectInHand(axis.GAxes, false, ref isValid, true);
+                            if (stepOk && isValid)
                             {
-                                var cax = _grippersComp.Axes.First(a => a.AxisDef.Name == axis.CAxes);
-                                if (Math.Abs(cax.GetCurrentPosition()) > 0.1)
+                                var cAxis = _grippersComp.Axes.First(a => a.AxisDef.Name == axis.CAxes);
+                                if (Math.Abs(cAxis.GetCurrentPosition()) > 0.1)
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(new string[] { axis.CAxes }, true);
-                                    hasTip = _grippersComp.GripperGoTargetPos(axis.GAxes, 0f, 100, 30f, 10);
-                                    if (!hasTip)
+                                    stepOk = _grippersComp.GripperGoTargetPos(axis.GAxes, 0f, 100, 30f, 10);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = MachineLanguage.MachineLanguageType.types8;
                                         return result;
                                     }
                                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
-                                    cz = jaw.GetCurrentPosition();
+                                    jawCurPos = jaw.GetCurrentPosition();
                                 }
                             }
                         }
 
                         // B is moved to the release-tip position only when it is more than 0.01
                         // away from it.
-                        if (Math.Abs(ca - gripper.ReleaseTipPos) > 0.01)
+                        if (Math.Abs(bCurPos - gripper.ReleaseTipPos) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { axis.BAxes }, true);
-                            hasTip = _axesComp.AbsMoveAndWaitStop(axis.BAxes, gripper.ReleaseTipPos, 100, true, 60);
-                            if (!hasTip)
+                            stepOk = _axesComp.AbsMoveAndWaitStop(axis.BAxes, gripper.ReleaseTipPos, 100, true, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineLanguage.MachineLanguageType.MachineLanguageType9;
                                 result.Result = ResultType.Fail;
@@ -215,13 +215,13 @@ namespace DriverLib.Engine
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         }
 
-                        // cz holds the jaw's position, read again after the jaw was closed to 0
+                        // jawCurPos holds the jaw's position, read again after the jaw was closed to 0
                         // above, and is compared with ToZero using a 0.1 tolerance.
-                        if (Math.Abs(cz - gripper.ToZero) > 0.1)
+                        if (Math.Abs(jawCurPos - gripper.ToZero) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axis.GAxes }, true);
-                            hasTip = _grippersComp.GripperGoTargetPos(axis.GAxes, gripper.ToZero, 100, 0f, 60);
-                            if (!hasTip)
+                            stepOk = _grippersComp.GripperGoTargetPos(axis.GAxes, gripper.ToZero, 100, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineLanguage.MachineLanguageType.MachineLanguageType10;
                                 result.Result = ResultType.Fail;
@@ -233,14 +233,14 @@ namespace DriverLib.Engine
                 }
                 else if (Model == ModelType.Lite_Choice || Model == ModelType.T200)
                 {
-                    var caz = _axesComp.Axes.First(a => a.AxisDef.Name == axis.BAxes).GetCurrentPosition();
-                    if (caz > 0)
+                    var bStartPos = _axesComp.Axes.First(a => a.AxisDef.Name == axis.BAxes).GetCurrentPosition();
+                    if (bStartPos > 0)
                     {
-                        if (caz > 0 && Math.Abs(caz) > 0.01)
+                        if (bStartPos > 0 && Math.Abs(bStartPos) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { axis.BAxes }, true);
-                            hasTip = _axesComp.AbsMoveAndWaitStop(axis.BAxes, 0f, 100, true, 60);
-                            if (!hasTip)
+                            stepOk = _axesComp.AbsMoveAndWaitStop(axis.BAxes, 0f, 100, true, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineLanguage.MachineLanguageType.types7;
                                 return result;
@@ -293,11 +293,11 @@ namespace DriverLib.Engine
                 // Details returns the tip Z position to the caller.
                 result.Details = new List<string>() { p.TipPos_Z.ToString() };
                 //Check Pick Data
-                jobs = new List<AxisPos>();
+                checkPositions = new List<AxisPos>();
                 // The tip Z and the current pick depth are range-checked again before the approach moves.
-                jobs.Add(new AxisPos(axis.ZAxes, p.TipPos_Z));
-                jobs.Add(new AxisPos(axis.ZAxes, p.PickSupplies_MoveRelVal_mm));
-                if (!CheckAxisPosIsInRange(jobs, result, out result)) return result;
+                checkPositions.Add(new AxisPos(axis.ZAxes, p.TipPos_Z));
+                checkPositions.Add(new AxisPos(axis.ZAxes, p.PickSupplies_MoveRelVal_mm));
+                if (!CheckAxisPosIsInRange(checkPositions, result, out result)) return result;
                 if (p.PickSupplies_MoveRelVal_mm > p.TipPos_Z)
                 {
                     result.AlarmInfo = MachineLanguage.MachineLanguageType.types5;
@@ -306,8 +306,8 @@ namespace DriverLib.Engine
                 //Go XY -------To pick pos-------
                 SetCurrentMoveAxisNames(new string[] { axis.CAxes, axis.SAxes }, true);
                 // X and Y move before Z descends to the tip position.
-                hasTip = _axesComp.TwoAxisAbsMoveAndWaitStop(axis.CAxes, axis.SAxes, p.PickPosX, p.PickPosY, 100, true);
-                if (!hasTip)
+                stepOk = _axesComp.TwoAxisAbsMoveAndWaitStop(axis.CAxes, axis.SAxes, p.PickPosX, p.PickPosY, 100, true);
+                if (!stepOk)
                 {
                     result.AlarmInfo = MachineLanguage.MachineLanguageType.types9;
                     result.Result = ResultType.Fail;
@@ -317,8 +317,8 @@ namespace DriverLib.Engine
 
                 //Go Z  to Tip
                 SetCurrentMoveAxisNames(new string[] { axis.ZAxes }, true);
-                hasTip = _axesComp.AbsMoveAndWaitStop(axis.ZAxes, p.TipPos_Z, 100, true, 60);
-                if (!hasTip)
+                stepOk = _axesComp.AbsMoveAndWaitStop(axis.ZAxes, p.TipPos_Z, 100, true, 60);
+                if (!stepOk)
                 {
                     result.AlarmInfo = MachineLanguage.MachineLanguageType.types10;
                     result.Result = ResultType.Fail;
@@ -334,8 +334,8 @@ namespace DriverLib.Engine
                     SetCultureDishPickVel(p.PickSupplies_MoveRelVal_mm);
                     SetCurrentMoveAxisNames(new string[] { axis.CAxes, axis.SAxes }, true);
                     // The offset move runs at speed 30 instead of 100.
-                    hasTip = _axesComp.TwoAxisAbsMoveAndWaitStop(axis.CAxes, axis.SAxes, p.PickPosX + p.TipOffsetPickPos_x, p.PickPosY + p.TipOffsetPickPos_y, 30, true);
-                    if (!hasTip)
+                    stepOk = _axesComp.TwoAxisAbsMoveAndWaitStop(axis.CAxes, axis.SAxes, p.PickPosX + p.TipOffsetPickPos_x, p.PickPosY + p.TipOffsetPickPos_y, 30, true);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = MachineLanguage.MachineLanguageType.types11;
                         result.Result = ResultType.Fail;
@@ -351,8 +351,8 @@ namespace DriverLib.Engine
                 //Go Z 到指定位置
                 {
                     SetCurrentMoveAxisNames(new string[] { axis.ZAxes }, true);
-                    hasTip = _axesComp.AbsMoveAndWaitStop(axis.ZAxes, p.PickSupplies_MoveRelVal_mm, 100, true, 60);
-                    if (!hasTip)
+                    stepOk = _axesComp.AbsMoveAndWaitStop(axis.ZAxes, p.PickSupplies_MoveRelVal_mm, 100, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = MachineLanguage.MachineLanguageType.types6;
                         result.Result = ResultType.Fail;
@@ -365,8 +365,8 @@ namespace DriverLib.Engine
 
                 // The tip is checked again after the pick move to confirm it is still mounted. A
                 // pass here is the only path to Success.
-                hasTip = _tipsComp.CheckTipMound(axis.ZAxes, true, ref keepTip);
-                if (!hasTip || !keepTip)
+                stepOk = _tipsComp.CheckTipMound(axis.ZAxes, true, ref isValid);
+                if (!stepOk || !isValid)
                 {
                     result.AlarmInfo = CamStackLanguage.CamStackLanguageType.types2;
                     result.Result = ResultType.Fail;
