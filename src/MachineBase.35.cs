@@ -275,14 +275,14 @@ namespace DriverLib.Engine
                 }
                 HXAxis xAxis = (HXAxis)_axesComp.GetAxis(axis.XName);
 
-                List<AxisPos> poss = new List<AxisPos>();
+                List<AxisPos> checkPositions = new List<AxisPos>();
                 // The range check uses the projected end position, TargetPos + distance. A move
                 // that would leave the allowed range is refused before any motion or e-stop wait
                 // starts.
-                poss.Add(new AxisPos(axis.XName, xAxis.TargetPos + distance));
+                checkPositions.Add(new AxisPos(axis.XName, xAxis.TargetPos + distance));
                 // CheckAxisPosIsInRange replaces result through its out parameter. From here on,
                 // result refers to whatever object that method returned.
-                if (!CheckAxisPosIsInRange(poss, result, out result))
+                if (!CheckAxisPosIsInRange(checkPositions, result, out result))
                     return result;
 
                 if (IsControlEnableInPause)
@@ -376,9 +376,9 @@ namespace DriverLib.Engine
                 }
                 HXAxis yAxis = (HXAxis)_axesComp.GetAxis(axis.YName);
 
-                List<AxisPos> poss = new List<AxisPos>();
-                poss.Add(new AxisPos(axis.YName, yAxis.TargetPos + distance));
-                if (!CheckAxisPosIsInRange(poss, result, out result))
+                List<AxisPos> checkPositions = new List<AxisPos>();
+                checkPositions.Add(new AxisPos(axis.YName, yAxis.TargetPos + distance));
+                if (!CheckAxisPosIsInRange(checkPositions, result, out result))
                     return result;
 
                 if (IsControlEnableInPause)
@@ -484,7 +484,7 @@ namespace DriverLib.Engine
                         return result;
                     }
 
-                    List<AxisPos> poss = new List<AxisPos>();
+                    List<AxisPos> checkPositions = new List<AxisPos>();
                     float[] calcPos = new float[channelId.Length];
                     for (int i = 0; i < channelId.Length; i++)
                     {
@@ -493,12 +493,12 @@ namespace DriverLib.Engine
                         // into a failure result with the exception text.
                         HXAxis zAxis = (HXAxis)_axesComp.GetAxis(axis._RegularAxes[channelId[i] - 1]);
                         calcPos[i] = zAxis.TargetPos + distance;
-                        poss.Add(new AxisPos(axis._RegularAxes[channelId[i] - 1], calcPos[i]));
+                        checkPositions.Add(new AxisPos(axis._RegularAxes[channelId[i] - 1], calcPos[i]));
                     }
 
                     // Every channel target is checked together, and one value out of range blocks
                     // the whole group move.
-                    if (!CheckAxisPosIsInRange(poss, result, out result))
+                    if (!CheckAxisPosIsInRange(checkPositions, result, out result))
                         return result;
                     if (IsControlEnableInPause)
                         semaphoreCheckTask = IOComp.Instance.WaitEStopOutFinish(new Action(delegate ()
@@ -526,7 +526,7 @@ namespace DriverLib.Engine
                     }
 
                     //移动针座
-                    List<AxisPos> poss = new List<AxisPos>();
+                    List<AxisPos> checkPositions = new List<AxisPos>();
                     float[] calcPos = new float[channelId.Length];
                     for (int i = 0; i < channelId.Length; i++)
                     {
@@ -535,9 +535,9 @@ namespace DriverLib.Engine
                         // CheckAxisPosIsInRange.
                         HXAxis zTipAxis = (HXAxis)_tipsComp.GetAxis(axis._RegularAxes[channelId[i] - 1]);
                         calcPos[i] = zTipAxis.TargetPos + distance;
-                        poss.Add(new AxisPos(axis._RegularAxes[channelId[i] - 1], calcPos[i]));
+                        checkPositions.Add(new AxisPos(axis._RegularAxes[channelId[i] - 1], calcPos[i]));
                     }
-                    if (!CheckTipPosIsInRange(poss, result, out result))
+                    if (!CheckTipPosIsInRange(checkPositions, result, out result))
                         return result;
                     if (IsControlEnableInPause)
                         semaphoreCheckTask = IOComp.Instance.WaitEStopOutFinish(new Action(delegate ()
@@ -598,9 +598,9 @@ namespace DriverLib.Engine
                     // Models other than the two Choice types move Z through the gantry axis, and
                     // channelId is not used.
                     HXAxis zAxis = (HXAxis)_axesComp.GetAxis(axis._GantryAxis);
-                    List<AxisPos> poss = new List<AxisPos>();
-                    poss.Add(new AxisPos(axis._GantryAxis, zAxis.TargetPos + distance));
-                    if (!CheckAxisPosIsInRange(poss, result, out result))
+                    List<AxisPos> checkPositions = new List<AxisPos>();
+                    checkPositions.Add(new AxisPos(axis._GantryAxis, zAxis.TargetPos + distance));
+                    if (!CheckAxisPosIsInRange(checkPositions, result, out result))
                         return result;
 
                     if (IsControlEnableInPause)

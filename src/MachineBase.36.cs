@@ -25,8 +25,8 @@ namespace DriverLib.Engine
             // The result starts as Fail and only the final success path changes it, so every early
             // return and caught exception reports a failure.
             HxResult result = new HxResult() { Information = GetConnectInfo(), Result = ResultType.Fail };
-            bool b = true;
-            Task task = null;
+            bool stepOk = true;
+            Task pauseTask = null;
             var token = new CancellationTokenSource();
             // Clears any interrupt left over from an earlier command before this move starts.
             currentInterruptCammand = InterruptCammand.None;
@@ -92,16 +92,16 @@ namespace DriverLib.Engine
                     // The pause handler runs in the background while the move is in progress. The
                     // finally block cancels it and waits for it to finish.
                     if (IsControlEnableInPause)
-                        task = Task.Factory.StartNew(Pause, token.Token);
+                        pauseTask = Task.Factory.StartNew(Pause, token.Token);
                     var names = channelId.Select(i => _tipsComp[axisSet.Tips[i - 1]]).Select(tip => tip.TipName);
                     SetCurrentMoveAxisNames(names, true);
                     // The sign of the distance chooses the operation. Positive aspirates that
                     // amount on each channel; negative dispenses its magnitude, so -20 dispenses
                     // 20 per channel.
                     if (distance > 0)
-                        b = _tipsComp.Aspirate(out _, names, Enumerable.Repeat(distance, names.Count()).ToArray(), false, true);
+                        stepOk = _tipsComp.Aspirate(out _, names, Enumerable.Repeat(distance, names.Count()).ToArray(), false, true);
                     else if (distance < 0)
-                        b = _tipsComp.Dispense(out _, names, Enumerable.Repeat(-distance, names.Count()).ToArray(), null, false);
+                        stepOk = _tipsComp.Dispense(out _, names, Enumerable.Repeat(-distance, names.Count()).ToArray(), null, false);
                     else
                     {
                         // Zero is rejected only after the pause task has started. The finally
@@ -110,7 +110,7 @@ namespace DriverLib.Engine
                         return result;
                     }
 
-                    if (!b)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Language.Msg("运动超时");
                         return result;
@@ -129,12 +129,12 @@ namespace DriverLib.Engine
                         return result;
 
                     if (IsControlEnableInPause)
-                        task = Task.Factory.StartNew(() => WaitPause(), token.Token);
+                        pauseTask = Task.Factory.StartNew(() => WaitPause(), token.Token);
                     SetCurrentMoveAxisNames(new[] { axisSet.S }, true);
                     // Relative move of the S axis by distance. A false return is reported as a
                     // motion timeout.
-                    b = _axesComp.Pline(axisSet.S, distance, 100, true);
-                    if (!b)
+                    stepOk = _axesComp.Pline(axisSet.S, distance, 100, true);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Language.Msg("运动超时");
                         return result;
@@ -157,7 +157,7 @@ namespace DriverLib.Engine
                 {
                     // Exceptions from the wait, such as those caused by the cancellation, are
                     // ignored so the result is still logged.
-                    task?.Wait();
+                    pauseTask?.Wait();
                 }
                 catch (Exception)
                 {
@@ -181,26 +181,26 @@ namespace DriverLib.Engine
             if (axisSet == null || armId > ArmNum)
                 return -1;
 
-            bool b;
+            bool checkRan;
             if (Model == ModelType.Choice || Model == ModelType.Choice_SH)
             {
                 if (channelId == null || channelId.Length == 0)
                     return -1;
 
                 // Channel ids are 1-based and are turned into tip names through axisSet.Tips.
-                b = _tipsComp.CheckTipMound(channelId.Select(id => axisSet.Tips[id - 1]), true, out mounted, out List<string> tipNames);
+                checkRan = _tipsComp.CheckTipMound(channelId.Select(id => axisSet.Tips[id - 1]), true, out mounted, out List<string> tipNames);
                 isExist = mounted || tipNames.Count != channelId.Length;
             }
             else
             {
                 // Single-head path: checks only the S axis, and channelId is not used.
-                b = _tipsComp.CheckTipMound(axisSet.S, true, out mounted);
+                checkRan = _tipsComp.CheckTipMound(axisSet.S, true, out mounted);
                 isExist = mounted;
             }
 
             // The return code reflects only whether the check ran. Whether a tip is mounted is
             // reported through isExist.
-            return b ? 0 : -1;
+            return checkRan ? 0 : -1;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -217,8 +217,8 @@ namespace DriverLib.Engine
                 return -1;
 
             // Returns one mounted flag per requested channel.
-            bool b = _tipsComp.CheckTipMound(channelId.Select(id => axisSet.Tips[id - 1]), out isExist);
-            return b ? 0 : -1;
+            bool checkRan = _tipsComp.CheckTipMound(channelId.Select(id => axisSet.Tips[id - 1]), out isExist);
+            return checkRan ? 0 : -1;
         }
         #endregion X轴
         /// <summary>
@@ -231,7 +231,7 @@ namespace DriverLib.Engine
             // emergency stop, and motion only after all three pass.
             SetLanguage();
             HxResult result = new HxResult() { Information = GetConnectInfo(), Result = ResultType.Fail };
-            bool b = true;
+            bool homeOk = true;
             LogInformation($"AxisHome({axisName})");
             try
             {
@@ -254,8 +254,8 @@ namespace DriverLib.Engine
                 }
 
                 // Homes only the named axis. A false return is reported as a motion timeout.
-                b = _axesComp.HomeMove(new[] { axisName });
-                if (!b)
+                homeOk = _axesComp.HomeMove(new[] { axisName });
+                if (!homeOk)
                 {
                     result.AlarmInfo = Language.Msg("运动超时");
                     return result;
@@ -361,8 +361,8 @@ namespace DriverLib.Engine
                 }
 
                 // A false return is reported with the same timeout message as a failed move.
-                bool b = _axesComp.AxisAlarmReset(axisName);
-                if (!b)
+                bool resetOk = _axesComp.AxisAlarmReset(axisName);
+                if (!resetOk)
                 {
                     result.AlarmInfo = Language.Msg("运动超时");
                     return result;

@@ -140,8 +140,8 @@ namespace DriverLib.Engine
                 Information = GetGripperMoveInfo() + ReadString(7468) + distance,
                 Result = ResultType.Fail
             };
-            bool flag = true;
-            Task task = null;
+            bool moveOk = true;
+            Task pauseTask = null;
             CancellationTokenSource canceltoken = new CancellationTokenSource();
 
             // The interrupt command is cleared before any check, so a stop requested before this
@@ -180,28 +180,28 @@ namespace DriverLib.Engine
                 // that into a failed result carrying the exception text.
                 HXAxis axis = _grippersComp.Axes.First(a => a.Name == GetGripperAxisName(axisSet));
 
-                List<AxisPos> list = new List<AxisPos>
+                List<AxisPos> checkPositions = new List<AxisPos>
                 {
                     new AxisPos(GetGripperAxisName(axisSet), GetAxisPosition(axis) + distance)
                 };
                 // The out parameter replaces result, so any alarm text set by the range check is
                 // what gets returned and logged.
-                if (!CheckGripperPosIsInRange(list, result, out result))
+                if (!CheckGripperPosIsInRange(checkPositions, result, out result))
                 {
                     return result;
                 }
 
                 // The pause-control loop runs only while this move is in progress; the finally
                 // block cancels its token and waits for it, so it never outlives the call.
-                if (IsControlEnableInPause) task = Task.Factory.StartNew(new Action(() => PauseControlLoop(canceltoken)), canceltoken.Token);
+                if (IsControlEnableInPause) pauseTask = Task.Factory.StartNew(new Action(() => PauseControlLoop(canceltoken)), canceltoken.Token);
 
                 SetCurrentMoveAxisNamesOfGripper(new string[] { GetGripperAxisName(axisSet) }, true);
                 // The target is absolute: the current position plus distance, the same value
                 // range-checked above. Opening (distance > 0) uses 100 as the fifth argument and
                 // closing uses 30, so the two directions are driven differently.
-                flag = GripperMoveAbsolute(_grippersComp, GetGripperId(axisSet),
+                moveOk = GripperMoveAbsolute(_grippersComp, GetGripperId(axisSet),
                     GetAxisPosition(axis) + distance, 30, distance > 0f ? 100f : 30f, 60);
-                if (!flag)
+                if (!moveOk)
                 {
                     result.AlarmInfo = GetMoveFailedInfo();
                     return result;
@@ -224,8 +224,8 @@ namespace DriverLib.Engine
                 CancelTokenSource(canceltoken);
                 try
                 {
-                    if (task != null)
-                        WaitTask(task);
+                    if (pauseTask != null)
+                        WaitTask(pauseTask);
                 }
                 catch (Exception)
                 {
@@ -247,8 +247,8 @@ namespace DriverLib.Engine
                 Information = GetGripperRotateInfo() + ReadString(7468) + distance,
                 Result = ResultType.Fail
             };
-            bool flag = true;
-            Task task = null;
+            bool moveOk = true;
+            Task pauseTask = null;
             CancellationTokenSource canceltoken = new CancellationTokenSource();
 
             currentInterruptCammand = InterruptCammand.None;
@@ -289,22 +289,22 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                List<AxisPos> list = new List<AxisPos>
+                List<AxisPos> checkPositions = new List<AxisPos>
                 {
                     new AxisPos(GetRotateAxisName(axisSet), GetAxisPosition(axis) + distance)
                 };
-                if (!CheckGripperPosIsInRange(list, result, out result))
+                if (!CheckGripperPosIsInRange(checkPositions, result, out result))
                 {
                     return result;
                 }
 
-                if (IsControlEnableInPause) task = Task.Factory.StartNew(new Action(() => PauseControlLoop(canceltoken)), canceltoken.Token);
+                if (IsControlEnableInPause) pauseTask = Task.Factory.StartNew(new Action(() => PauseControlLoop(canceltoken)), canceltoken.Token);
 
                 SetCurrentMoveAxisNamesOfGripper(new string[] { GetRotateAxisName(axisSet) }, true);
                 // Rotation always passes 0 as the fifth argument, whatever the direction.
-                flag = GripperRotateAbsolute(_grippersComp, GetGripperId(axisSet),
+                moveOk = GripperRotateAbsolute(_grippersComp, GetGripperId(axisSet),
                     GetAxisPosition(axis) + distance, 30, 0f, 60);
-                if (!flag)
+                if (!moveOk)
                 {
                     result.AlarmInfo = GetMoveFailedInfo();
                     return result;
@@ -324,8 +324,8 @@ namespace DriverLib.Engine
                 CancelTokenSource(canceltoken);
                 try
                 {
-                    if (task != null)
-                        WaitTask(task);
+                    if (pauseTask != null)
+                        WaitTask(pauseTask);
                 }
                 catch (Exception)
                 {
@@ -380,8 +380,8 @@ namespace DriverLib.Engine
                 Information = GetZMoveInfo() + ReadString(7468) + distance,
                 Result = ResultType.Fail
             };
-            bool flag = true;
-            Task task = null;
+            bool moveOk = true;
+            Task pauseTask = null;
             CancellationTokenSource canceltoken = new CancellationTokenSource();
 
             currentInterruptCammand = InterruptCammand.None;
@@ -417,23 +417,23 @@ namespace DriverLib.Engine
                 // check and the relative move API apply.
                 HXAxis axis = GetAxis(_axesComp, GetZAxisName(axisSet));
 
-                List<AxisPos> list = new List<AxisPos>
+                List<AxisPos> checkPositions = new List<AxisPos>
                 {
                     new AxisPos(GetZAxisName(axisSet), GetAxisPosition(axis) + distance)
                 };
-                if (!CheckAxisPosIsInRange(list, result, out result))
+                if (!CheckAxisPosIsInRange(checkPositions, result, out result))
                 {
                     return result;
                 }
 
-                if (IsControlEnableInPause) task = Task.Factory.StartNew(new Action(() => PauseControlLoop(canceltoken)), canceltoken.Token);
+                if (IsControlEnableInPause) pauseTask = Task.Factory.StartNew(new Action(() => PauseControlLoop(canceltoken)), canceltoken.Token);
 
                 SetCurrentMoveAxisNames(new string[] { GetZAxisName(axisSet) }, true);
                 // This is a relative move of distance only, while the range check above used
                 // current position plus distance; both must describe the same target.
-                flag = AxisMoveRelative(_axesComp, GetZAxisName(axisSet), distance, 30, true);
+                moveOk = AxisMoveRelative(_axesComp, GetZAxisName(axisSet), distance, 30, true);
 
-                if (!flag)
+                if (!moveOk)
                 {
                     result.AlarmInfo = GetMoveFailedInfo();
                     return result;
@@ -453,8 +453,8 @@ namespace DriverLib.Engine
                 CancelTokenSource(canceltoken);
                 try
                 {
-                    if (task != null)
-                        WaitTask(task);
+                    if (pauseTask != null)
+                        WaitTask(pauseTask);
                 }
                 catch (Exception)
                 {
