@@ -37,9 +37,9 @@ namespace DriverLib.Engine
             IsRun = false;
             // Clearing each axis flag as well lets axis-level work see the stop; this throws if
             // InitMachine has not been called yet.
-            foreach (HXAxis item in _axesComp.AxesComponent.Values)
+            foreach (HXAxis axis in _axesComp.AxesComponent.Values)
             {
-                item.IsRun = false;
+                axis.IsRun = false;
             }
             this.WriteLog("请求终止操作");
             ResultOutPut?.Enqueue(new EngineMessage()
@@ -127,7 +127,7 @@ namespace DriverLib.Engine
                     {
                         WriteLog("进入异常处理", LogLevel.Info);
 
-                        HXAxis axises = _axesComp.GetAxisByType(Axistype.AxisGrab);
+                        HXAxis grabAxis = _axesComp.GetAxisByType(Axistype.AxisGrab);
                         HandleException(cts.Token, param);
                         break;
                     }

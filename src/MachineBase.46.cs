@@ -29,7 +29,7 @@ namespace DriverLib.Engine
             {
                 DriverLibrary.Log.Record(DriverLibrary.Log.LogType.Infomation, $"开始脱枪头指令");
                 DriverLibrary.Log.Record(DriverLibrary.Log.LogType.Infomation, $"指令：{paramStr}");
-                bool flag = false;
+                bool channelFound = false;
                 // The lift target is rounded to a whole unit, so a base of 49.6 sends Z to 50.
                 if (isAboveBase(getAxis("Z")))
                     getAxis("Z").GoAbs((float)Math.Round(m_param.basezAxisVal),
@@ -49,18 +49,18 @@ namespace DriverLib.Engine
                     HXAxis hXAxis = getChannelZAxis(m_param.armId);
                     string curChannel = null;
                     // This searches channels 1 to 12 for the one that owns the Z axis of armId. If
-                    // none matches, flag stays false, nothing moves, an error is logged, and the
+                    // none matches, channelFound stays false, nothing moves, an error is logged, and the
                     // method still returns true.
                     for (int id = 1; id <= 12; ++id)
                     {
                         if (getChannelName(id) == getChannelNameOf(hXAxis))
                         {
                             curChannel = getChannelName(id);
-                            flag = true;
+                            channelFound = true;
                             break;
                         }
                     }
-                    if (flag)
+                    if (channelFound)
                     {
                         // The XY move has to finish before Z descends to the corrected height, so
                         // the channel does not lower onto the wrong spot.
