@@ -98,13 +98,13 @@ namespace DriverLib.Engine
 
 
                 // The point is built from the values as received; Offset is overwritten just
-                // below, so p1.Z keeps the original Offset[0].
-                Point3D p1 = new Point3D(param.Immersion, param.ImmersionNum, param.Offset[0], 0);
-                // Snapshot of the locations taken before Location[0].Z is averaged, so p2 still
+                // below, so immersionPoint.Z keeps the original Offset[0].
+                Point3D immersionPoint = new Point3D(param.Immersion, param.ImmersionNum, param.Offset[0], 0);
+                // Snapshot of the locations taken before Location[0].Z is averaged, so locationPoints still
                 // holds each location's own Z.
-                Point3D[] p2 = param.Location.Select(m => new Point3D(m.X, m.Y, m.Z, 0)).ToArray();
+                Point3D[] locationPoints = param.Location.Select(m => new Point3D(m.X, m.Y, m.Z, 0)).ToArray();
                 param.Location[0].Z = param.Location.Average(m => m.Z);
-                var p2Y = p2[0].Y;
+                var firstLocationY = locationPoints[0].Y;
                 // From here on, Offset holds the Z of each location and is used as the per-tip Z
                 // target when lowering. The earlier Immersion check compared against the old
                 // values.
@@ -114,7 +114,7 @@ namespace DriverLib.Engine
 
                 #region 取枪头
                 List<AxisPos> axisPos = new List<AxisPos>();
-                axisPos.Add(new AxisPos(curAxes, p1.X));
+                axisPos.Add(new AxisPos(curAxes, immersionPoint.X));
 
                 // The arm position is range-checked on its own before the tip X/Y/Z targets are
                 // added and checked together.
@@ -122,10 +122,10 @@ namespace DriverLib.Engine
 
                 CheckAxis(axisPos);
 
-                axisPos.Add(new AxisPos(GetXName(), p2[0].X));
-                axisPos.Add(new AxisPos(GetYName(), p2Y));
+                axisPos.Add(new AxisPos(GetXName(), locationPoints[0].X));
+                axisPos.Add(new AxisPos(GetYName(), firstLocationY));
                 // The highest Z among the locations is used for the range check.
-                axisPos.Add(new AxisPos(GetZName(), p2.Max(m => m.Z)));
+                axisPos.Add(new AxisPos(GetZName(), locationPoints.Max(m => m.Z)));
 
                 if (!CheckTipPosIsInRange(axisPos, retResult, out retResult)) return retResult;
 
@@ -183,10 +183,10 @@ namespace DriverLib.Engine
                 bool needMoveGap = GetAxisPosition(noErrAxis) < GetAxisPosition(firstGrip) ? true : false;
                 var curGripperPos = GetAxisPosition(gripperX);
 
-                var flag = param.Location[0].Z - firstGrip.PositionPlaceTip > 0.01;
-                var flag1 = GetAxisPosition(armAxes.YAxis) - firstGrip.PositionPlaceTip > 0.01f;
-                var flag2 = GetAxisPosition(armAxes.ZAxis) - firstGrip.PositionPlaceTip > 0.01f;
-                if (needMoveGap | flag | flag1 | flag2)
+                var targetZAbovePlace = param.Location[0].Z - firstGrip.PositionPlaceTip > 0.01;
+                var yAbovePlace = GetAxisPosition(armAxes.YAxis) - firstGrip.PositionPlaceTip > 0.01f;
+                var zAbovePlace = GetAxisPosition(armAxes.ZAxis) - firstGrip.PositionPlaceTip > 0.01f;
+                if (needMoveGap | targetZAbovePlace | yAbovePlace | zAbovePlace)
                 {
                     // When not already gripping and an object is detected in hand, the first
                     // picking gripper is returned to 0 before any retract move.
@@ -195,8 +195,8 @@ namespace DriverLib.Engine
                         isMoveStop = _grippersComp.CheckObjectInHand(pickTipGrippers.First(), false, ref isInHand, true);
                         if (isMoveStop && isInHand)
                         {
-                            var first = _grippersComp.Axes.First(m => pickTipGrippers.Contains(m.name));
-                            if (Math.Abs(GetAxisPosition(first)) > 0.1)//先让枪复位
+                            var pickGripperAxis = _grippersComp.Axes.First(m => pickTipGrippers.Contains(m.name));
+                            if (Math.Abs(GetAxisPosition(pickGripperAxis)) > 0.1)//先让枪复位
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { pickTipGrippers.First() }, true);
                                 isMoveStop = _grippersComp.AxisMoveAbs(pickTipGrippers.First(), 0, 100, 30f, 10);
@@ -213,10 +213,10 @@ namespace DriverLib.Engine
                     // Y/Z move only when the target Z and at least one of Y or Z are above
                     // PositionPlaceTip, and the gripper is not already there. An axis that is not
                     // above keeps its current position.
-                    if ((flag1 | flag2) && flag && Math.Abs(curGripperPos - firstGrip.PositionPlaceTip) > 0.1)
+                    if ((yAbovePlace | zAbovePlace) && targetZAbovePlace && Math.Abs(curGripperPos - firstGrip.PositionPlaceTip) > 0.1)
                     {
                         SetCurrentMoveAxisNames(new string[] { GetZName(), GetYName() }, true);
-                        isMoveStop = XYZAxesAbsMove(_axesComp, GetZName(), GetYName(), flag2 ? firstGrip.PositionPlaceTip : GetAxisPosition(armAxes.ZAxis), flag1 ? firstGrip.PositionPlaceTip : GetAxisPosition(armAxes.YAxis), 100, true);
+                        isMoveStop = XYZAxesAbsMove(_axesComp, GetZName(), GetYName(), zAbovePlace ? firstGrip.PositionPlaceTip : GetAxisPosition(armAxes.ZAxis), yAbovePlace ? firstGrip.PositionPlaceTip : GetAxisPosition(armAxes.YAxis), 100, true);
                         if (!isMoveStop)
                         {
                             retResult.AlarmInfo = Res("str_unloadTip_axesMoveAbsYZError");
@@ -225,7 +225,7 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(retResult, out retResult)) return retResult;
                     }
 
-                    if (needMoveGap | flag)
+                    if (needMoveGap | targetZAbovePlace)
                     {
                         if (Math.Abs(curGripperPos - firstGrip.PositionPlaceTip) > 0.1)//让吸枪到缩进枪头的距离
                         {
@@ -250,7 +250,7 @@ namespace DriverLib.Engine
                 if (isXYMoveAsync)
                 {
                     SetCurrentMoveAxisNames(new string[] { GetXName() }, false);
-                    isMoveStop = _axesComp.AxisMoveAbs(GetXName(), p2[0].X, 100);
+                    isMoveStop = _axesComp.AxisMoveAbs(GetXName(), locationPoints[0].X, 100);
                     if (!isMoveStop)
                     {
                         retResult.AlarmInfo = Res("str_unloadTip_axesMoveAbsXError");
@@ -272,15 +272,15 @@ namespace DriverLib.Engine
                         }
                     }
 
-                    if (Math.Abs(curTipsZ - p2[0].Z) > 0.1 | needMoveTipZ)
+                    if (Math.Abs(curTipsZ - locationPoints[0].Z) > 0.1 | needMoveTipZ)
                     {
                         SetCurrentMoveTipNames(_tipsComp.TipsAll, true);
-                        var res = _tipsComp.MoveAbsZSEP(
-                            p2[0].Z,
+                        var sepMoveOk = _tipsComp.MoveAbsZSEP(
+                            locationPoints[0].Z,
                             param.Volume,
                             100
                             );
-                        if (!res)
+                        if (!sepMoveOk)
                         {
                             retResult.AlarmInfo = Res("str_unloadTip_tipsSEPMoveError");
                             return retResult;
@@ -313,15 +313,15 @@ namespace DriverLib.Engine
                         }
                     }
 
-                    if (Math.Abs(curTipsZ - p2[0].Z) > 0.1 | needMoveTipZ)
+                    if (Math.Abs(curTipsZ - locationPoints[0].Z) > 0.1 | needMoveTipZ)
                     {
                         SetCurrentMoveTipNames(_tipsComp.TipsAll, true);
-                        var res = _tipsComp.MoveAbsZSEP(
-                            p2[0].Z,
+                        var sepMoveOk = _tipsComp.MoveAbsZSEP(
+                            locationPoints[0].Z,
                             param.Volume,
                             100
                             );
-                        if (!res)
+                        if (!sepMoveOk)
                         {
                             retResult.AlarmInfo = Res("str_unloadTip_tipsSEPMoveError");
                             return retResult;
@@ -330,7 +330,7 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNames(new string[] { GetXName() }, false);
-                    isMoveStop = AxesMoveAbsXWithOutLock(_axesComp, GetXName(), p2[0].X, 100, true, 60);
+                    isMoveStop = AxesMoveAbsXWithOutLock(_axesComp, GetXName(), locationPoints[0].X, 100, true, 60);
                     if (!isMoveStop)
                     {
                         retResult.AlarmInfo = Res("str_unloadTip_axesMoveAbsXError");
@@ -364,7 +364,7 @@ namespace DriverLib.Engine
                 if (param.isCheck)
                 {
                     SetCurrentMoveAxisNames(new string[] { GetXName() }, true);
-                    isMoveStop = _axesComp.AxisMoveAbs(GetXName(), p2[0].X + param.DistanceToSlot,
+                    isMoveStop = _axesComp.AxisMoveAbs(GetXName(), locationPoints[0].X + param.DistanceToSlot,
                         30);
                     if (!isMoveStop)
                     {
