@@ -117,31 +117,31 @@ namespace DriverLib.Engine
                 Log.AddLog(LogInfoType.SYS, this["SYSPOS"] + JsonConvert.SerializeObject(param));
                 #endregion
 
-                List<AxisPos> axises = new List<AxisPos>();
-                axises.Add(new AxisPos(axisSet.XAxisName, param.Position0X));//X
-                axises.Add(new AxisPos(axisSet.YAxisName, param.Position0Y));//Y
+                List<AxisPos> checkPositions = new List<AxisPos>();
+                checkPositions.Add(new AxisPos(axisSet.XAxisName, param.Position0X));//X
+                checkPositions.Add(new AxisPos(axisSet.YAxisName, param.Position0Y));//Y
 
                 //检查轴坐标是否超范围
-                if (!this.CheckAxisPosIsInRange(axises, result, out result)) return result;
+                if (!this.CheckAxisPosIsInRange(checkPositions, result, out result)) return result;
 
                 //避免X,Y轴碰撞
-                MoveArmToInitial(axises);
+                MoveArmToInitial(checkPositions);
 
                 //取第一个通道高度
-                axises.Add(new AxisPos(axisSet.ZAxisNames[param.SH_AtDecks[0] - 1], param.Position0Z.Max()));//Z
+                checkPositions.Add(new AxisPos(axisSet.ZAxisNames[param.SH_AtDecks[0] - 1], param.Position0Z.Max()));//Z
 
-                axises.Add(new AxisPos(axisSet.ZAxisNames[param.SH_AtDecks[0] - 1], param.IntilizationHeigh));//Z1
+                checkPositions.Add(new AxisPos(axisSet.ZAxisNames[param.SH_AtDecks[0] - 1], param.IntilizationHeigh));//Z1
 
                 //检查取针地址是否超范围
-                if (!this.CheckTipPosIsInRange(axises, result, out result)) return result;
+                if (!this.CheckTipPosIsInRange(checkPositions, result, out result)) return result;
 
                 //未安装枪头提示
-                var paras = param.SH_AtDecks.Select(index => axisSet.TipNames[index - 1]);
+                var deckTipNames = param.SH_AtDecks.Select(index => axisSet.TipNames[index - 1]);
                 bool isExist = false;
                 List<string> infos = new List<string>();
-                bool tipith = this._tipsComp.CheckTipMound(paras, false, out isExist, out infos);
+                bool tipCheckOk = this._tipsComp.CheckTipMound(deckTipNames, false, out isExist, out infos);
 
-                if (!tipith || !isExist)
+                if (!tipCheckOk || !isExist)
                 {
                     result.AlarmInfo = this["ENERGYNOINSTALLED"] + this["tips"] + string.Join(";", infos);
                     return result;
@@ -154,16 +154,16 @@ namespace DriverLib.Engine
                 // Only axes whose Id is positive and a multiple of 3 count here, for example 3, 6
                 // and 9. When none match, the first lift is skipped.
                 List<HXAxis> zAxes = axes.FindAll(x => x.Id % 3 == 0 && x.Id > 0);
-                var zaxename = zAxes.Select(x => x.Name);
+                var zAxisNames = zAxes.Select(x => x.Name);
                 if (zAxes.Count() > 0)
                 {
-                    _tipsComp.CheckSafeMoveZ(zaxename, Enumerable.Repeat(IntilizationHeigh, zAxes.Count()).ToArray(), out bool bsafeh, out List<int> safenum, out bool bsafel, out float[] samesafepos);
+                    _tipsComp.CheckSafeMoveZ(zAxisNames, Enumerable.Repeat(IntilizationHeigh, zAxes.Count()).ToArray(), out bool bsafeh, out List<int> safenum, out bool bsafel, out float[] samesafepos);
                     // If every matching Z axis can reach 45 safely, only those axes move.
                     // Otherwise every tip channel of the arm is driven to 45.
                     if (bsafeh)
                     {
-                        SetCurrentMoveTipNames(zaxename, true);
-                        isOk = _tipsComp.MoveAbsZ(zaxename, Enumerable.Repeat(IntilizationHeigh, zAxes.Count()).ToArray());
+                        SetCurrentMoveTipNames(zAxisNames, true);
+                        isOk = _tipsComp.MoveAbsZ(zAxisNames, Enumerable.Repeat(IntilizationHeigh, zAxes.Count()).ToArray());
                     }
                     else
                     {
@@ -263,13 +263,13 @@ namespace DriverLib.Engine
                 }
 
                 //移到取针点,并将夹紧器光到可取针位置
-                float tipsheight = param.SH_IntilizationHeigh;
-                float tipsnowheight = _tipsComp[axisSet.TipAxisName].GetCmdPos();
+                float targetTipsHeight = param.SH_IntilizationHeigh;
+                float curTipsHeight = _tipsComp[axisSet.TipAxisName].GetCmdPos();
                 // The current position is read from TipAxisName alone, and the move goes to the
                 // first deck's converted Z.
-                if (Math.Abs(tipsnowheight - tipsheight) > 0.01)
+                if (Math.Abs(curTipsHeight - targetTipsHeight) > 0.01)
                 {
-                    isOk = _tipsComp.MoveAbsZCurrent(tipsheight, 100);
+                    isOk = _tipsComp.MoveAbsZCurrent(targetTipsHeight, 100);
                     if (!isOk)
                     {
                         result.AlarmInfo = "MoveAbsZ sReturn Failed,BC1002";
@@ -284,8 +284,8 @@ namespace DriverLib.Engine
 
                 //桌面取针如果安全高度和XY坐标与取针通道坐标不匹配，则移动到指定XY上方
                 Task<bool> waitTask = null;
-                List<HXAxis> axesz = axes.FindAll(x => x.Id % 3 == 0 && x.Id > 0);
-                if (axesz.Count() > 0)
+                List<HXAxis> tipZAxes = axes.FindAll(x => x.Id % 3 == 0 && x.Id > 0);
+                if (tipZAxes.Count() > 0)
                 {
                     float initx = _axesComp[axisSet.XAxisName].GetCmdPos();
                     float inity = _axesComp[axisSet.YAxisName].GetCmdPos();
@@ -339,12 +339,12 @@ namespace DriverLib.Engine
 
                     // The approach sits 10 above each requested Z: Position0Z {120, 118} becomes
                     // {110, 108}.
-                    _tipsComp.CheckSafeMoveZ(paras, param.Position0Z.Select(x => x - tipOffset).ToArray(), out bool bsafeh, out List<int> safenum, out bool bsafel, out float[] samesafepos);
+                    _tipsComp.CheckSafeMoveZ(deckTipNames, param.Position0Z.Select(x => x - tipOffset).ToArray(), out bool bsafeh, out List<int> safenum, out bool bsafel, out float[] samesafepos);
                     //1.XBOT上所有取针通道都安全，同一移动，2.XBOT上单个取针通道安全，单个移动，3.XBOT上所有取针通道都不安全，枪头高度10mm，试吸能吸到枪头就安全
                     if (bsafeh)
                     {
-                        SetCurrentMoveTipNames(paras, true);
-                        isOk = _tipsComp.MoveAbsZ(paras, param.Position0Z.Select(x => x - tipOffset).ToArray());
+                        SetCurrentMoveTipNames(deckTipNames, true);
+                        isOk = _tipsComp.MoveAbsZ(deckTipNames, param.Position0Z.Select(x => x - tipOffset).ToArray());
                     }
                     else if (bsafel)
                     {
@@ -367,9 +367,9 @@ namespace DriverLib.Engine
 
                     //工位装口
                     tipOffset = 20;
-                    SetCurrentMoveTipNames(paras, true);
+                    SetCurrentMoveTipNames(deckTipNames, true);
                     // The final target uses only the first entry: Position0Z[0] = 120 gives 100.
-                    isOk = _tipsComp.LoadTip(paras, 0, 0, (int)param.SH_PressDepth, param.Position0Z[0] - tipOffset);
+                    isOk = _tipsComp.LoadTip(deckTipNames, 0, 0, (int)param.SH_PressDepth, param.Position0Z[0] - tipOffset);
                     if (!isOk)
                     {
                         result.AlarmInfo = "8MoveAbsZ sReturn Failed,BSH1001";
@@ -378,11 +378,11 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     // After pick-up, the tips rise to the mean converted height, moving only the
                     // picked channels when that is safe.
-                    _tipsComp.CheckSafeMoveZ(paras, Enumerable.Repeat(param.IntilizationHeigh, paras.Count()).ToArray(), out bsafeh, out safenum, out bsafel, out samesafepos);
+                    _tipsComp.CheckSafeMoveZ(deckTipNames, Enumerable.Repeat(param.IntilizationHeigh, deckTipNames.Count()).ToArray(), out bsafeh, out safenum, out bsafel, out samesafepos);
                     if (bsafeh)
                     {
-                        SetCurrentMoveTipNames(paras, true);
-                        isOk = _tipsComp.MoveAbsZ(paras, Enumerable.Repeat(param.IntilizationHeigh, paras.Count()).ToArray());
+                        SetCurrentMoveTipNames(deckTipNames, true);
+                        isOk = _tipsComp.MoveAbsZ(deckTipNames, Enumerable.Repeat(param.IntilizationHeigh, deckTipNames.Count()).ToArray());
                     }
                     else if (bsafel)
                     {
@@ -407,7 +407,7 @@ namespace DriverLib.Engine
                     // where the pre-check passed false.
                     SetCurrentMoveTipNames(null, true);
                     //判断是否装载到枪头 (XBOT枚举 /Desk空气枪头传感器/弹偏酶标仪是和桌子XBOT集成一体)
-                    isOk = _tipsComp.CheckTipMound(paras, true, out isExist, out infos);
+                    isOk = _tipsComp.CheckTipMound(deckTipNames, true, out isExist, out infos);
                     if (!isOk || !isExist)
                     {
                         result.AlarmInfo = this["ENERGYNOINSTALLED"] + this["tips"] + string.Join(";", infos);
@@ -419,11 +419,11 @@ namespace DriverLib.Engine
                     // Routine 2 goes down to the requested Z exactly, dwells, then lifts. It calls
                     // neither LoadTip nor CheckTipMound.
                     float tipOffset = 0;
-                    _tipsComp.CheckSafeMoveZ(paras, param.Position0Z.Select(x => x - tipOffset).ToArray(), out bool bsafeh, out List<int> safenum, out bool bsafel, out float[] samesafepos);
+                    _tipsComp.CheckSafeMoveZ(deckTipNames, param.Position0Z.Select(x => x - tipOffset).ToArray(), out bool bsafeh, out List<int> safenum, out bool bsafel, out float[] samesafepos);
                     if (bsafeh)
                     {
-                        SetCurrentMoveTipNames(paras, true);
-                        isOk = _tipsComp.MoveAbsZ(paras, param.Position0Z.Select(x => x - tipOffset).ToArray());
+                        SetCurrentMoveTipNames(deckTipNames, true);
+                        isOk = _tipsComp.MoveAbsZ(deckTipNames, param.Position0Z.Select(x => x - tipOffset).ToArray());
                     }
                     else if(bsafel)
                     {
@@ -444,11 +444,11 @@ namespace DriverLib.Engine
                     // This blocks the calling thread for 3 s at pick height. No interrupt is
                     // checked during the dwell.
                     Thread.Sleep(3000);
-                    _tipsComp.CheckSafeMoveZ(paras, Enumerable.Repeat(param.IntilizationHeigh, paras.Count()).ToArray(), out bsafeh, out safenum, out bsafel, out samesafepos);
+                    _tipsComp.CheckSafeMoveZ(deckTipNames, Enumerable.Repeat(param.IntilizationHeigh, deckTipNames.Count()).ToArray(), out bsafeh, out safenum, out bsafel, out samesafepos);
                     if (bsafeh)
                     {
-                        SetCurrentMoveTipNames(paras, true);
-                        isOk = _tipsComp.MoveAbsZ(paras, Enumerable.Repeat(param.IntilizationHeigh, paras.Count()).ToArray());
+                        SetCurrentMoveTipNames(deckTipNames, true);
+                        isOk = _tipsComp.MoveAbsZ(deckTipNames, Enumerable.Repeat(param.IntilizationHeigh, deckTipNames.Count()).ToArray());
                     }
                     else if (bsafel)
                     {
@@ -470,11 +470,11 @@ namespace DriverLib.Engine
                 {
                     // The approach sits 15 above each requested Z: 120 becomes 105.
                     float tipOffset = 15;
-                    _tipsComp.CheckSafeMoveZ(paras, param.Position0Z.Select(x => x - tipOffset).ToArray(), out bool bsafeh, out List<int> safenum, out bool bsafel, out float[] samesafepos);
+                    _tipsComp.CheckSafeMoveZ(deckTipNames, param.Position0Z.Select(x => x - tipOffset).ToArray(), out bool bsafeh, out List<int> safenum, out bool bsafel, out float[] samesafepos);
                     if (bsafeh)
                     {
-                        SetCurrentMoveTipNames(paras, true);
-                        isOk = _tipsComp.MoveAbsZ(paras, param.Position0Z.Select(x => x - tipOffset).ToArray());
+                        SetCurrentMoveTipNames(deckTipNames, true);
+                        isOk = _tipsComp.MoveAbsZ(deckTipNames, param.Position0Z.Select(x => x - tipOffset).ToArray());
                     }
                     else if (bsafel)
                     {
@@ -495,21 +495,21 @@ namespace DriverLib.Engine
 
                     //工位装口
                     tipOffset = 20;
-                    SetCurrentMoveTipNames(paras, true);
+                    SetCurrentMoveTipNames(deckTipNames, true);
                     // Unlike routine 1, this passes the whole Position0Z array and a press depth
                     // of 0.
-                    isOk = _tipsComp.LoadTip(paras, param.Position0Z, 0, 0, param.Position0Z[0] - tipOffset);
+                    isOk = _tipsComp.LoadTip(deckTipNames, param.Position0Z, 0, 0, param.Position0Z[0] - tipOffset);
                     if (!isOk)
                     {
                         result.AlarmInfo = "8MoveAbsZ sReturn Failed,BSH1001";
                         return result;
                     }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
-                    _tipsComp.CheckSafeMoveZ(paras, Enumerable.Repeat(param.IntilizationHeigh, paras.Count()).ToArray(), out  bsafeh, out  safenum, out  bsafel, out  samesafepos);
+                    _tipsComp.CheckSafeMoveZ(deckTipNames, Enumerable.Repeat(param.IntilizationHeigh, deckTipNames.Count()).ToArray(), out  bsafeh, out  safenum, out  bsafel, out  samesafepos);
                     if (bsafeh)
                     {
-                        SetCurrentMoveTipNames(paras, true);
-                        isOk = _tipsComp.MoveAbsZ(paras, Enumerable.Repeat(param.IntilizationHeigh, paras.Count()).ToArray());
+                        SetCurrentMoveTipNames(deckTipNames, true);
+                        isOk = _tipsComp.MoveAbsZ(deckTipNames, Enumerable.Repeat(param.IntilizationHeigh, deckTipNames.Count()).ToArray());
                     }
                     else if (bsafel)
                     {
@@ -532,7 +532,7 @@ namespace DriverLib.Engine
 
                     SetCurrentMoveTipNames(null, true);
                     //判断是否装载到枪头 (XBOT枚举 /Desk空气枪头传感器/弹偏酶标仪是和桌子XBOT集成一体)
-                    isOk = _tipsComp.CheckTipMound(paras, true, out isExist, out infos);
+                    isOk = _tipsComp.CheckTipMound(deckTipNames, true, out isExist, out infos);
                     if (!isOk || !isExist)
                     {
                         result.AlarmInfo = this["ENERGYNOINSTALLED"] + this["tips"] + string.Join(";", infos);
