@@ -24,7 +24,7 @@ namespace DriverLib.Engine
             };
             bool isSuccess = true;
             bool isExist = false;
-            Task task = null;
+            Task monitorTask = null;
             CancellationTokenSource cts = new CancellationTokenSource();
             currentInterruptCammand = InterruptCammand.None;
 
@@ -69,9 +69,9 @@ namespace DriverLib.Engine
 
                 // FindIndex returns -1 for an unknown arm, so index becomes 0 and the lookup and
                 // the ArmNum check below reject it; known arms map to 1-based indices.
-                int index = ArmIds.FindIndex(p => p == param.ArmNo) + 1;
-                var armXY = (AxisSet)_axesComp.GetAxisSet(index);
-                if (armXY == null || index > ArmNum)
+                int armIndex = ArmIds.FindIndex(p => p == param.ArmNo) + 1;
+                var armXY = (AxisSet)_axesComp.GetAxisSet(armIndex);
+                if (armXY == null || armIndex > ArmNum)
                 {
                     result.AlarmInfo = LanguageLoader.GetLanguage("LowApp_InvalidArm");
                     return result;
@@ -102,15 +102,15 @@ namespace DriverLib.Engine
                 // The requested X, Y and first fix depth describe a single reference point; each
                 // tip's own position is derived from it.
                 var doorPosition = new Point3D(param.PipetteX, param.PipetteY, param.TipFixDepth[0], 0f);
-                var tipsComps = param.TipIds.Select(p => GetTipPosition(armXY, doorPosition, p)).ToArray();
+                var tipPositions = param.TipIds.Select(p => GetTipPosition(armXY, doorPosition, p)).ToArray();
                 // Y becomes the mean of the tips' Y values, so a group of tips is centred on the
                 // arm; for example tips at Y 10 and 19 give 14.5. X comes from the first tip only,
                 // so all selected tips are assumed to share X.
-                param.PipetteY = tipsComps.Select(p => p.Y).Average();
-                param.PipetteX = tipsComps[0].X;
+                param.PipetteY = tipPositions.Select(p => p.Y).Average();
+                param.PipetteX = tipPositions[0].X;
                 // From here on TipFixDepth holds one depth per tip, in the same order as TipIds,
                 // which is the order MoveAbsZ receives them in further down.
-                param.TipFixDepth = tipsComps.Select(p => p.Z).ToArray();
+                param.TipFixDepth = tipPositions.Select(p => p.Z).ToArray();
                 logger.Debug("修正后的卸载吸头参数:" + JsonConvert.SerializeObject(param));
 
                 List<AxisPos> axisPoses = new List<AxisPos>();
@@ -132,14 +132,14 @@ namespace DriverLib.Engine
                 }
 
                 //设置运动信号捕获
-                task = Task.Factory.StartNew(() => ExceptionHandling(), cts.Token);
+                monitorTask = Task.Factory.StartNew(() => ExceptionHandling(), cts.Token);
 
                 //吸头的轴名
                 var tipAxes = param.TipIds.Select(p => armXY.TipAxes[p - 1]);
-                var axisNames = armXY.TipAxes.Select(p => _tipsComp.GetAxis(p)).ToList();
+                var tipAxisList = armXY.TipAxes.Select(p => _tipsComp.GetAxis(p)).ToList();
                 // Every tip axis, selected or not, that sits above the destination height is
                 // raised before the arm moves, so no tip is left hanging low during the XY travel.
-                var downAxis = axisNames.FindAll(p => p.NowPosition > param.DestinationPosition);
+                var downAxis = tipAxisList.FindAll(p => p.NowPosition > param.DestinationPosition);
                 var downAxes = downAxis.Select(p => p.Name);
                 if (downAxis.Count > 0)
                 {
@@ -411,9 +411,9 @@ namespace DriverLib.Engine
                 CancelToken(cts);
                 try
                 {
-                    if (task != null)
+                    if (monitorTask != null)
                     {
-                        _ = CloseTask(task);
+                        _ = CloseTask(monitorTask);
                     }
                 }
                 catch (Exception)

@@ -29,19 +29,19 @@ namespace DriverLib.Engine
             #region 参数定义
 
             bool tipsMount = false;
-            Task task = null;
+            Task idleTask = null;
             var cancellation = new CancellationTokenSource();
 
             #endregion
 
             currentInterruptCammand = InterruptCammand.None;
 
-            var str = JsonConvert.SerializeObject(param);
-            WriteLog($"点胶数据组:{str}");
+            var paramJson = JsonConvert.SerializeObject(param);
+            WriteLog($"点胶数据组:{paramJson}");
             // The serialize/deserialize round trip logs the incoming settings and replaces param
             // with a fresh copy, so the later writes to PositionX, PositionY and TipHeights land
             // on that copy rather than on the object the caller passed in.
-            param = JsonConvert.DeserializeObject<CoatingMParamWH>(str);
+            param = JsonConvert.DeserializeObject<CoatingMParamWH>(paramJson);
 
             // ArmId packs two values: the last digit selects the path mode for GetMovePoint, and
             // values below 10 select the right-hand merged-motion branch. For example, ArmId 13
@@ -119,10 +119,10 @@ namespace DriverLib.Engine
                 #endregion
 
                 Point3D culture = null, center = null, bottomLeftCorner = null;
-                string dmID = "ZU";
+                string distanceMeasureId = "ZU";
 
-                HXDistaneMeasure dm = (HXDistaneMeasure)_distaneMeasuresComp[dmID];
-                if (dm == null)
+                HXDistaneMeasure distanceMeasure = (HXDistaneMeasure)_distaneMeasuresComp[distanceMeasureId];
+                if (distanceMeasure == null)
                 {
                     ret.AlarmInfo = "【工艺安全检查】高度传感器执行轴不存在！";
                     return ret;
@@ -136,7 +136,7 @@ namespace DriverLib.Engine
                 if (temp.Length == 2 || temp.Length == 3)
                 {
                     culture = new Point3D(temp[0], temp[1], 0, 0);
-                    bottomLeftCorner = new Point3D(temp[0] + dm.XOffset, temp[1] + dm.YOffset, 0, 0);
+                    bottomLeftCorner = new Point3D(temp[0] + distanceMeasure.XOffset, temp[1] + distanceMeasure.YOffset, 0, 0);
                 }
                 else
                 {
@@ -218,7 +218,7 @@ namespace DriverLib.Engine
 
                 // This placeholder task only idles until cancellation. The finally block cancels
                 // it and waits for it on every exit path.
-                task = Task.Factory.StartNew(() =>
+                idleTask = Task.Factory.StartNew(() =>
                 {
                     while (!cancellation.IsCancellationRequested)
                     {
@@ -341,12 +341,12 @@ namespace DriverLib.Engine
                     if (param.Remeasure || !globalCultureDistanceMap.ContainsKey(param.CultureKey))
                     {
                         var measuredMap = new Dictionary<Point, float>();
-                        var allCultureList = GetMeasurePoint(dm.Width, dm.Height, dm.Spacing, dm.mode, height, lengh);
+                        var allCultureList = GetMeasurePoint(distanceMeasure.Width, distanceMeasure.Height, distanceMeasure.Spacing, distanceMeasure.mode, height, lengh);
                         allCultureList.ForEach(A => WriteLog($"识别坐标{A.X},{A.Y}"));
                         // This is the grid origin in machine coordinates. Because reverse is true,
                         // X is offset by +height/2 and the grid X values are negated when moving.
-                        float culturedzu = culture.X - (reverse ? -1f : 1f) * height / 2f + dm.XOffset;
-                        float BottomYzu = culture.Y - lengh / 2f + dm.YOffset;
+                        float culturedzu = culture.X - (reverse ? -1f : 1f) * height / 2f + distanceMeasure.XOffset;
+                        float BottomYzu = culture.Y - lengh / 2f + distanceMeasure.YOffset;
                         for (int i = 0; i < allCultureList.Count; i++)
                         {
                             SetCurrentMoveAxisNames(new[] { axisSet.Xaios, axisSet.Yaios }, true);
@@ -360,7 +360,7 @@ namespace DriverLib.Engine
                             if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
 
                             float distance = 0;
-                            ok = _distaneMeasuresComp.GetDistance(dmID, ref distance, 5);
+                            ok = _distaneMeasuresComp.GetDistance(distanceMeasureId, ref distance, 5);
                             if (!ok)
                             {
                                 ret.AlarmInfo = "【对镜头】高度传感器获取值异常！";        // 高度传感器异常
@@ -369,7 +369,7 @@ namespace DriverLib.Engine
                             if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
                             // A reading larger than TestCenterZ aborts the job instead of being
                             // stored.
-                            if (distance > dm.TestCenterZ)
+                            if (distance > distanceMeasure.TestCenterZ)
                             {
                                 ret.AlarmInfo = "【对镜头】识别执行中止失败！";
                                 return ret;
@@ -386,7 +386,7 @@ namespace DriverLib.Engine
 
                         // The spread between the highest and lowest measured points must stay
                         // within AllowableError. Otherwise the surface is rejected.
-                        if (dsingle > dm.AllowableError)
+                        if (dsingle > distanceMeasure.AllowableError)
                         {
                             ret.AlarmInfo = "【对镜头】校准失败！";        // 对焦失败						
                             return ret;
@@ -443,7 +443,7 @@ namespace DriverLib.Engine
                         WriteLog(string.Format("使用{0}针头，采用第{1}点{2}的值，高度值{3}", param.Tips[i], inRange, JsonConvert.SerializeObject(key), tempPostures[i]));
                     }
 
-                    measureStart = new Point3D(0, 0, -dm.ReducedHeightOfTheTipRelativeToTheMeasuringPoint, 0);
+                    measureStart = new Point3D(0, 0, -distanceMeasure.ReducedHeightOfTheTipRelativeToTheMeasuringPoint, 0);
                     tipsMountPosition = param.Tips.Select(A => new Point3D(measureStart.X, measureStart.Y, measureStart.Z, A)).ToArray();
                     for (int i = 0; i < tipsMountPosition.Length; i++)
                     {
@@ -586,7 +586,7 @@ namespace DriverLib.Engine
 
                 try
                 {
-                    if (task != null) task.Wait();
+                    if (idleTask != null) idleTask.Wait();
                 }
                 catch (Exception)
                 { }
