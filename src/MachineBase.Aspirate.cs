@@ -24,8 +24,8 @@ namespace DriverLib.Engine
                 Result = ResultType.Fail
             };
 
-            bool moveTipsResult1 = false;
-            bool bFlag = false;
+            bool stepOk = false;
+            bool isValid = false;
 
             Task taskSafeCheck = null;
 
@@ -272,13 +272,13 @@ namespace DriverLib.Engine
                                               axisSet.Tips[a - 1]
                                           ).ToArray();
 
-                moveTipsResult1 = _tipsComp.CheckTipMound(
+                stepOk = _tipsComp.CheckTipMound(
                     strAxisNames,
                     true,
-                    out bFlag,
+                    out isValid,
                     out List<string> msgList);
 
-                if (!moveTipsResult1 || !bFlag)
+                if (!stepOk || !isValid)
                 {
                     result.AlarmInfo =
                         $"枪头带没有装载就执行Aspirate," +
@@ -321,7 +321,7 @@ namespace DriverLib.Engine
                     if (canMove)
                     {
                         SetCurrentMoveTipNames(sAvaliableAxis, true);
-                        moveTipsResult1 = _tipsComp.MoveAbsZ(
+                        stepOk = _tipsComp.MoveAbsZ(
                             sAvaliableAxis,
                             Enumerable.Repeat(param.AspirateZ, lsTipsInArmAvailble.Count()).ToArray(),
                             100);
@@ -329,13 +329,13 @@ namespace DriverLib.Engine
                     else
                     {
                         SetCurrentMoveTipNames(axisSet.Tips, true);
-                        moveTipsResult1 = _tipsComp.MoveAbsZ(
+                        stepOk = _tipsComp.MoveAbsZ(
                             axisSet.Tips,
                             Enumerable.Repeat(param.AspirateZ, axisSet.Tips.Count()).ToArray(),
                             100);
                     }
 
-                    if (!moveTipsResult1)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = $"移动枪头带失败";
                         return result;
@@ -353,8 +353,8 @@ namespace DriverLib.Engine
                     if (armZPos > 0 && Math.Abs(armZPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisSet.Z }, true);
-                        moveTipsResult1 = _axesComp.MoveAxisAbs(axisSet.Z, 0f, 100, true, 60);
-                        if (!moveTipsResult1)
+                        stepOk = _axesComp.MoveAxisAbs(axisSet.Z, 0f, 100, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = $"移动Z轴到原点失败";
                             return result;
@@ -368,15 +368,15 @@ namespace DriverLib.Engine
                     {
                         if (!isGriped)
                         {
-                            moveTipsResult1 = _grippersComp.CheckObjectInHand(axisSet.Gripper, false, out bFlag, true);
-                            if (moveTipsResult1 && bFlag)
+                            stepOk = _grippersComp.CheckObjectInHand(axisSet.Gripper, false, out isValid, true);
+                            if (stepOk && isValid)
                             {
                                 HXAxis gripperClampAxis = _grippersComp.Axes.First(a => a.Name == axisSet.GripperClamp);
                                 if (Math.Abs(gripperClampAxis.Position) > 0.1)
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperClamp }, true);
-                                    moveTipsResult1 = _grippersComp.MoveClampAbs(axisSet.Gripper, 0f, 100, 30f, 10);
-                                    if (!moveTipsResult1)
+                                    stepOk = _grippersComp.MoveClampAbs(axisSet.Gripper, 0f, 100, 30f, 10);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = $"夹爪松开失败";
                                         return result;
@@ -389,8 +389,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripperZPos - gripper.SafeZ) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { axisSet.GripperZ }, true);
-                            moveTipsResult1 = _axesComp.MoveAxisAbs(axisSet.GripperZ, gripper.SafeZ, 100, true, 60);
-                            if (!moveTipsResult1)
+                            stepOk = _axesComp.MoveAxisAbs(axisSet.GripperZ, gripper.SafeZ, 100, true, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = $"移动夹爪到避让位置失败";
                                 return result;
@@ -401,8 +401,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripperRotatePos - gripper.SafeRotate) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperRotate }, true);
-                            moveTipsResult1 = _grippersComp.MoveRotateAbs(axisSet.Gripper, gripper.SafeRotate, 100, 0f, 60);
-                            if (!moveTipsResult1)
+                            stepOk = _grippersComp.MoveRotateAbs(axisSet.Gripper, gripper.SafeRotate, 100, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = $"旋转夹爪到避让位置失败";
                                 return result;
@@ -418,8 +418,8 @@ namespace DriverLib.Engine
                 float currentMountPos = _tipsComp.GetAxisById(axisSet.TipBase).Position;
                 if (Math.Abs(currentMountPos - mountPos) > 0.01)
                 {
-                    moveTipsResult1 = _tipsComp.MoveTipBaseAbs(mountPos, 100);
-                    if (!moveTipsResult1)
+                    stepOk = _tipsComp.MoveTipBaseAbs(mountPos, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = $"移动枪头座到指定高度失败";
                         return result;
@@ -459,13 +459,13 @@ namespace DriverLib.Engine
 
                 #region 设置速度，循环回吸
                 SetCurrentMoveAxisNames(null, true);
-                moveTipsResult1 = _tipsComp.SetVelocity(
+                stepOk = _tipsComp.SetVelocity(
                     strAxisNames,
                     param.velMax,
                     param.acc,
                     param.dec);
 
-                if (!moveTipsResult1)
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"{result.AlarmInfo}-注射模块吸液动作，设置速度失败";
                     return result;
@@ -477,13 +477,13 @@ namespace DriverLib.Engine
                 if (param.isCircle && param.circleVol > 0)
                 {
                     SetCurrentMoveAxisNames(null, true);
-                    moveTipsResult1 = _tipsComp.Aspirate(
+                    stepOk = _tipsComp.Aspirate(
                         out tipsResultAspira,
                         strAxisNames,
                         Enumerable.Repeat(param.circleVol, sTipsAxis.Count()).ToArray(),
                         false, true);
 
-                    if (!moveTipsResult1)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = $"循环回吸液量失败";
                         return result;
@@ -525,7 +525,7 @@ namespace DriverLib.Engine
                 if (canMove)
                 {
                     SetCurrentMoveTipNames(strAxisNames, true);
-                    moveTipsResult1 = _tipsComp.MoveAbsZ(
+                    stepOk = _tipsComp.MoveAbsZ(
                         strAxisNames,
                         finalPos,
                         (int)param.LQZSpeed);
@@ -533,18 +533,18 @@ namespace DriverLib.Engine
                 else if (needMoveXY)
                 {
                     SetCurrentMoveTipNames(axisSet.Tips, true);
-                    moveTipsResult1 = _tipsComp.MoveAbsZ(
+                    stepOk = _tipsComp.MoveAbsZ(
                         axisSet.Tips,
                         limitArray.Select(a => a - safeDistance).ToArray(),
                         100);
-                    if (!moveTipsResult1)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = $"注射模块吸液动作移动注射模块失败";
                         return result;
                     }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     SetCurrentMoveTipNames(strAxisNames, true);
-                    moveTipsResult1 = _tipsComp.MoveAbsZ(
+                    stepOk = _tipsComp.MoveAbsZ(
                         strAxisNames,
                         limitArray,
                         (int)param.LQZSpeed);
@@ -554,7 +554,7 @@ namespace DriverLib.Engine
                     result.AlarmInfo = $"注射模块吸液动作移动注射模块失败,{result.Information}";
                     return result;
                 }
-                if (!moveTipsResult1)
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"注射模块吸液动作移动注射模块失败";
                     return result;
@@ -600,7 +600,7 @@ namespace DriverLib.Engine
                             if (canMove)
                             {
                                 SetCurrentMoveTipNames(strAxisNames, true);
-                                moveTipsResult1 = _tipsComp.MoveAbsZ(
+                                stepOk = _tipsComp.MoveAbsZ(
                                     strAxisNames,
                                     checkFinalPos,
                                     100);
@@ -608,7 +608,7 @@ namespace DriverLib.Engine
                             else if (needMoveXY)
                             {
                                 SetCurrentMoveTipNames(axisSet.Tips, true);
-                                moveTipsResult1 = _tipsComp.MoveAbsZ(
+                                stepOk = _tipsComp.MoveAbsZ(
                                     axisSet.Tips,
                                     limitArray,
                                     100);
@@ -619,7 +619,7 @@ namespace DriverLib.Engine
                                 return result;
                             }
 
-                            if (!moveTipsResult1)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = $"注射模块吸液动作移动注射模块失败";
                                 return result;
@@ -632,12 +632,12 @@ namespace DriverLib.Engine
                         if (current_VelMax_Checking != param.velMax1)
                         {
                             SetCurrentMoveAxisNames(null, true);
-                            moveTipsResult1 = _tipsComp.SetVelocity(
+                            stepOk = _tipsComp.SetVelocity(
                                 strAxisNames,
                                 param.velMax1,
                                 0f,
                                 0f);
-                            if (!moveTipsResult1)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = $"{result.AlarmInfo}-枪头吸液动作，复位设置速度失败";
                                 return result;
@@ -645,12 +645,12 @@ namespace DriverLib.Engine
                             current_VelMax_Checking = param.velMax1;
                         }
                         SetCurrentMoveAxisNames(strAxisNames, true);
-                        moveTipsResult1 = _tipsComp.Aspirate(
+                        stepOk = _tipsComp.Aspirate(
                             out tipsResultAspira,
                             strAxisNames,
                             Enumerable.Repeat(param.liquidLoading, sTipsAxis.Count()).ToArray(),
                             false, true);
-                        if (!moveTipsResult1)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = $"枪头吸液动作，移动注射模块枪头失败";
                             return result;
@@ -682,7 +682,7 @@ namespace DriverLib.Engine
                             if (canMove)
                             {
                                 SetCurrentMoveTipNames(strAxisNames, true);
-                                moveTipsResult1 = _tipsComp.MoveAbsZ(
+                                stepOk = _tipsComp.MoveAbsZ(
                                     strAxisNames,
                                     checkFinalPos,
                                     100);
@@ -690,7 +690,7 @@ namespace DriverLib.Engine
                             else if (needMoveXY)
                             {
                                 SetCurrentMoveTipNames(axisSet.Tips, true);
-                                moveTipsResult1 = _tipsComp.MoveAbsZ(
+                                stepOk = _tipsComp.MoveAbsZ(
                                     axisSet.Tips,
                                     limitArray,
                                     100);
@@ -701,7 +701,7 @@ namespace DriverLib.Engine
                                 return result;
                             }
 
-                            if (!moveTipsResult1)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = $"执行檢查气泡-移動枪头失败_2";
                                 return result;
@@ -713,12 +713,12 @@ namespace DriverLib.Engine
                         if (current_VelMax_Checking != param.velMax)
                         {
                             SetCurrentMoveAxisNames(null, true);
-                            moveTipsResult1 = _tipsComp.SetVelocity(
+                            stepOk = _tipsComp.SetVelocity(
                                 strAxisNames,
                                 param.velMax,
                                 0f,
                                 0f);
-                            if (!moveTipsResult1)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = $"{result.AlarmInfo}-枪头吸液动作，复位设置速度失败";
                                 return result;
@@ -726,13 +726,13 @@ namespace DriverLib.Engine
                             current_VelMax_Checking = param.velMax;
                         }
                         SetCurrentMoveAxisNames(null, true);
-                        moveTipsResult1 = _tipsComp.Dispense(
+                        stepOk = _tipsComp.Dispense(
                             out tipsResultAspira,
                             strAxisNames,
                             Enumerable.Repeat(param.liquidLoading, sTipsAxis.Count()).ToArray(),
                             null, false);
 
-                        if (!moveTipsResult1)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = $"枪头排液动作，移动注射模块枪头失败";
                             return result;
@@ -741,13 +741,13 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNames(null, true);
-                    moveTipsResult1 = _tipsComp.SetVelocity(
+                    stepOk = _tipsComp.SetVelocity(
                        strAxisNames,
                        param.velMax,
                        param.acc,
                        param.dec);
 
-                    if (!moveTipsResult1)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = $"{result.AlarmInfo}-注射模块吸液动作，设置速度失败";
                         return result;
@@ -779,7 +779,7 @@ namespace DriverLib.Engine
                     if (canMove)
                     {
                         SetCurrentMoveTipNames(strAxisNames, true);
-                        moveTipsResult1 = _tipsComp.MoveAbsZ(
+                        stepOk = _tipsComp.MoveAbsZ(
                             strAxisNames,
                             param.Zoffset,
                             (int)param.LQZSpeed);
@@ -787,7 +787,7 @@ namespace DriverLib.Engine
                     else if (needMoveXY)
                     {
                         SetCurrentMoveTipNames(axisSet.Tips, true);
-                        moveTipsResult1 = _tipsComp.MoveAbsZ(
+                        stepOk = _tipsComp.MoveAbsZ(
                             axisSet.Tips,
                             limitArray,
                             (int)param.LQZSpeed);
@@ -797,19 +797,19 @@ namespace DriverLib.Engine
                         result.AlarmInfo = $"注射模块吸液动作移动注射模块失败,{result.Information}";
                         return result;
                     }
-                    if (!moveTipsResult1)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = $"注射模块吸液动作移动注射模块失败";
                         return result;
                     }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     SetCurrentMoveAxisNames(null, true);
-                    moveTipsResult1 = _tipsComp.Aspirate(
+                    stepOk = _tipsComp.Aspirate(
                         out tipsResultAspira,
                         sAxisNameTipsCheck,
                         lsAspiraVolTipsCheck.ToArray(),
                         false, true);
-                    if (!moveTipsResult1)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = $"枪头吸液动作，移动注射模块枪头失败";
                         return result;
@@ -830,7 +830,7 @@ namespace DriverLib.Engine
                     if (canMove)
                     {
                         SetCurrentMoveTipNames(strAxisNames, true);
-                        moveTipsResult1 = _tipsComp.MoveAbsZ(
+                        stepOk = _tipsComp.MoveAbsZ(
                            strAxisNames,
                            param.Zoffset.Select(a => a - param.countingHeight).ToArray(),
                            param.tipCheckSpeed);
@@ -838,7 +838,7 @@ namespace DriverLib.Engine
                     else if (needMoveXY)
                     {
                         SetCurrentMoveTipNames(axisSet.Tips, true);
-                        moveTipsResult1 = _tipsComp.MoveAbsZ(
+                        stepOk = _tipsComp.MoveAbsZ(
                             axisSet.Tips,
                             limitArray,
                             param.tipCheckSpeed);
@@ -849,7 +849,7 @@ namespace DriverLib.Engine
                         return result;
                     }
 
-                    if (!moveTipsResult1)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = $"枪头移动至指定高度失败";
                         return result;
@@ -857,12 +857,12 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                     SetCurrentMoveAxisNames(null, true);
-                    moveTipsResult1 = _tipsComp.Dispense(
+                    stepOk = _tipsComp.Dispense(
                         out tipsResultAspira,
                         strAxisNames,
                         Enumerable.Repeat(param.countingLengthMax, sTipsAxis.Count()).ToArray(),
                         null, false);
-                    if (!moveTipsResult1)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = $"枪头排液动作，移动注射模块枪头失败";
                         return result;
@@ -881,7 +881,7 @@ namespace DriverLib.Engine
                     if (canMove)
                     {
                         SetCurrentMoveTipNames(strAxisNames, true);
-                        moveTipsResult1 = _tipsComp.MoveAbsZ(
+                        stepOk = _tipsComp.MoveAbsZ(
                            strAxisNames,
                            param.Zoffset.Select(a => a - param.tipCheckHeight).ToArray(),
                            param.tipCheckSpeed);
@@ -889,7 +889,7 @@ namespace DriverLib.Engine
                     else if (needMoveXY)
                     {
                         SetCurrentMoveTipNames(axisSet.Tips, true);
-                        moveTipsResult1 = _tipsComp.MoveAbsZ(
+                        stepOk = _tipsComp.MoveAbsZ(
                             axisSet.Tips,
                             limitArray,
                             param.tipCheckSpeed);
@@ -900,7 +900,7 @@ namespace DriverLib.Engine
                         return result;
                     }
 
-                    if (!moveTipsResult1)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = $"枪头移动至指定高度失败";
                         return result;
@@ -1005,7 +1005,7 @@ namespace DriverLib.Engine
                 if (canMove)
                 {
                     SetCurrentMoveTipNames(strAxisNames, true);
-                    moveTipsResult1 = _tipsComp.MoveAbsZ(
+                    stepOk = _tipsComp.MoveAbsZ(
                         strAxisNames,
                         Enumerable.Repeat(param.AspirateZ, strAxisNames.Count()).ToArray(),
                         100);
@@ -1013,7 +1013,7 @@ namespace DriverLib.Engine
                 else if (needMoveXY)
                 {
                     SetCurrentMoveTipNames(axisSet.Tips, true);
-                    moveTipsResult1 = _tipsComp.MoveAbsZ(
+                    stepOk = _tipsComp.MoveAbsZ(
                         axisSet.Tips,
                         Enumerable.Repeat(param.AspirateZ, axisSet.Tips.Length).ToArray(),
                         100);
@@ -1024,7 +1024,7 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                if (!moveTipsResult1)
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"移动枪头带失败";
                     return result;
@@ -1036,12 +1036,12 @@ namespace DriverLib.Engine
                 if (param.isAspirationBack && param.AspirationBackMel > 0)
                 {
                     SetCurrentMoveAxisNames(null, true);
-                    moveTipsResult1 = _tipsComp.Aspirate(
+                    stepOk = _tipsComp.Aspirate(
                         out tipsResultAspira,
                         strAxisNames,
                         Enumerable.Repeat(param.AspirationBackMel, sTipsAxis.Count()).ToArray(),
                         false, true);
-                    if (!moveTipsResult1)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = $"回吸液量失败";
                         return result;
@@ -1054,8 +1054,8 @@ namespace DriverLib.Engine
 
                 #endregion
 
-                result.Result = moveTipsResult1 ? ResultType.Success : ResultType.Fail;
-                if (moveTipsResult1) result.AlarmCode = AlarmCodeType.No_Alarm;
+                result.Result = stepOk ? ResultType.Success : ResultType.Fail;
+                if (stepOk) result.AlarmCode = AlarmCodeType.No_Alarm;
 
                 return result;
             }

@@ -24,7 +24,7 @@ namespace DriverLib.Engine
                 Result = ResultType.Fail
             };
 
-            bool result = false;
+            bool stepOk = false;
             bool detected = false;
             float vel = 0;
             Task initTask = null;
@@ -199,9 +199,9 @@ namespace DriverLib.Engine
 
                 // Fails when the check itself fails or no tip is detected. notSetupTips names the
                 // missing ones in the alarm.
-                result = _tipsComp.CheckTipMound(tipNames, true, ref detected, ref notSetupTips);
+                stepOk = _tipsComp.CheckTipMound(tipNames, true, ref detected, ref notSetupTips);
 
-                if (!result || !detected)
+                if (!stepOk || !detected)
                 {
                     Result.AlarmInfo = ($"{StringResources.Tip_Miss}!{string.Join(",", notSetupTips)}");
 
@@ -234,16 +234,16 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveTipNames(unsafeTipNames, true);
 
-                        result = _tipsComp.MoveAbsZ(unsafeTipNames, Enumerable.Repeat(param.ZMax, unsafeAxes.Count()).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(unsafeTipNames, Enumerable.Repeat(param.ZMax, unsafeAxes.Count()).ToArray(), 100);
                     }
                     else
                     {
                         // 抬起机械臂上所有吸头
                         SetCurrentMoveTipNames(axes.TipNames, true);
-                        result = _tipsComp.MoveAbsZ(axes.TipNames, Enumerable.Repeat(param.ZMax, axes.TipNames.Count()).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(axes.TipNames, Enumerable.Repeat(param.ZMax, axes.TipNames.Count()).ToArray(), 100);
                     }
 
-                    if (!result)
+                    if (!stepOk)
                     {
                         Result.AlarmInfo = StringResources.Drug_Tips_Z_Axis_Max_Position_Error;
 
@@ -270,9 +270,9 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNames(new string[] { axes.ArmYName }, true);
 
-                        result = _axesComp.MoveAbs(axes.ArmYName, 0, 100, true, 60);
+                        stepOk = _axesComp.MoveAbs(axes.ArmYName, 0, 100, true, 60);
 
-                        if (!result)
+                        if (!stepOk)
                         {
                             Result.AlarmInfo = StringResources.Result_Error1;
 
@@ -293,20 +293,20 @@ namespace DriverLib.Engine
                         if (!isGriped)
                         {
                             // 检查夹爪上是否有物体
-                            result = _grippersComp.CheckObjectInHand(axes.GripperName, false, ref detected, true);
+                            stepOk = _grippersComp.CheckObjectInHand(axes.GripperName, false, ref detected, true);
 
                             // With an object held, the gripper Z axis is raised to 0 first, so the
                             // held object clears the deck while the arm X moves.
-                            if (result & detected)
+                            if (stepOk & detected)
                             {
                                 var gripperZAxis = _grippersComp.Axes.First(it => it.Name == axes.GripperZName);
 
                                 if (Math.Abs(gripperZAxis.CurPos) > 0.1)
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(new string[] { axes.GripperZName }, true);
-                                    result = _grippersComp.MoveAbsZ(axes.GripperName, 0, 100, 30f, 10);
+                                    stepOk = _grippersComp.MoveAbsZ(axes.GripperName, 0, 100, 30f, 10);
 
-                                    if (!result)
+                                    if (!stepOk)
                                     {
                                         Result.AlarmInfo = StringResources.Drug_TraInstruments_Miss_Tip;
 
@@ -324,9 +324,9 @@ namespace DriverLib.Engine
                         if (Math.Abs(curX - gripper.AvoidPositionX) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { axes.ArmXName }, true);
-                            result = _axesComp.MoveAbs(axes.ArmXName, gripper.AvoidPositionX, 100, true, 60);
+                            stepOk = _axesComp.MoveAbs(axes.ArmXName, gripper.AvoidPositionX, 100, true, 60);
 
-                            if (!result)
+                            if (!stepOk)
                             {
                                 Result.AlarmInfo = StringResources.Result_Error2;
 
@@ -343,9 +343,9 @@ namespace DriverLib.Engine
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axes.GripperClawName }, true);
 
-                            result = _grippersComp.MoveAbs(axes.GripperName, gripper.DefaultOpened, 100, 0f, 60);
+                            stepOk = _grippersComp.MoveAbs(axes.GripperName, gripper.DefaultOpened, 100, 0f, 60);
 
-                            if (!result)
+                            if (!stepOk)
                             {
                                 Result.AlarmInfo = StringResources.Drug_Tips_GripPlate_Risk;
                                 return Result;
@@ -357,15 +357,15 @@ namespace DriverLib.Engine
                     }
                 }
 
-                var val = param.CirculatedSpeed;
+                var circulatedSpeed = param.CirculatedSpeed;
                 var tipZCurPos = _tipsComp.GetAxis(axes.PumpName).CurPos;
 
                 // The pump axis moves only when it differs from the target by more than 0.01.
-                if (Math.Abs(tipZCurPos - val) > 0.01)
+                if (Math.Abs(tipZCurPos - circulatedSpeed) > 0.01)
                 {
-                    result = _tipsComp.MoveAbsZ(val, 100);
+                    stepOk = _tipsComp.MoveAbsZ(circulatedSpeed, 100);
 
-                    if (!result)
+                    if (!stepOk)
                     {
                         Result.AlarmInfo = StringResources.Tip_Extract_Error;
 
@@ -380,9 +380,9 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(new string[] { axes.XName, axes.YName }, true);
 
                 // XY moves only after all tips are at ZMax and the gripper has been cleared.
-                result = _axesComp.MoveAbs(axes.XName, axes.YName, param.OperationX, param.OperationY, 100, true);
+                stepOk = _axesComp.MoveAbs(axes.XName, axes.YName, param.OperationX, param.OperationY, 100, true);
 
-                if (!result)
+                if (!stepOk)
                 {
                     Result.AlarmInfo = StringResources.Move_XY_Error;
 
@@ -401,9 +401,9 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNames(null, true);
                         // 设置
-                        result = _tipsComp.SetVelocity(tipNames, param.AspirateSpeed, 0f, 0f);
+                        stepOk = _tipsComp.SetVelocity(tipNames, param.AspirateSpeed, 0f, 0f);
 
-                        if (!result)
+                        if (!stepOk)
                         {
                             Result.AlarmInfo = StringResources.Set_SuckUp_Speed_Error;
 
@@ -415,9 +415,9 @@ namespace DriverLib.Engine
                     SetCurrentMoveAxisNames(tipNames, true);
                     // The reserve is aspirated once, before the cycles. It is pushed out only with
                     // the last dispense.
-                    result = _tipsComp.Aspirate(ref alarms, tipNames, Enumerable.Repeat(param.Reserve, tipAxisNames.Count()).ToArray(), false, true);
+                    stepOk = _tipsComp.Aspirate(ref alarms, tipNames, Enumerable.Repeat(param.Reserve, tipAxisNames.Count()).ToArray(), false, true);
 
-                    if (!result)
+                    if (!stepOk)
                     {
                         Result.AlarmInfo = StringResources.Tip_Capacity_Miss;
 
@@ -453,16 +453,16 @@ namespace DriverLib.Engine
                 if (pathSafe)
                 {
                     SetCurrentMoveTipNames(tipNames, true);
-                    result = _tipsComp.MoveAbsZ(tipNames, aspirateHeights, 100);
+                    stepOk = _tipsComp.MoveAbsZ(tipNames, aspirateHeights, 100);
                 }
                 else if (needLiftSafe)
                 {
                     // 先抬吸头至安全高度
                     SetCurrentMoveTipNames(axes.TipNames, true);
 
-                    result = _tipsComp.MoveAbsZ(axes.TipNames, liftSafeHeights.Select(it => it - liftOffset).ToArray(), 100);
+                    stepOk = _tipsComp.MoveAbsZ(axes.TipNames, liftSafeHeights.Select(it => it - liftOffset).ToArray(), 100);
 
-                    if (!result)
+                    if (!stepOk)
                     {
                         Result.AlarmInfo = StringResources.Move_Default_Status_Error;
 
@@ -474,7 +474,7 @@ namespace DriverLib.Engine
 
                     SetCurrentMoveTipNames(tipNames, true);
 
-                    result = _tipsComp.MoveAbsZ(tipNames, liftSafeHeights, 100);
+                    stepOk = _tipsComp.MoveAbsZ(tipNames, liftSafeHeights, 100);
                 }
                 else
                 {
@@ -482,7 +482,7 @@ namespace DriverLib.Engine
                     return Result;
                 }
 
-                if (!result)
+                if (!stepOk)
                 {
                     Result.AlarmInfo = StringResources.Move_Default_Status_Error;
                     return Result;
@@ -519,13 +519,13 @@ namespace DriverLib.Engine
                             if (pathSafe)
                             {
                                 SetCurrentMoveTipNames(tipNames, true);
-                                result = _tipsComp.MoveAbsZ(tipNames, zPos, 100);
+                                stepOk = _tipsComp.MoveAbsZ(tipNames, zPos, 100);
                             }
                             else if (needLiftSafe)
                             {
                                 SetCurrentMoveTipNames(axes.TipNames, true);
 
-                                result = _tipsComp.MoveAbsZ(axes.TipNames, liftSafeHeights, 100);
+                                stepOk = _tipsComp.MoveAbsZ(axes.TipNames, liftSafeHeights, 100);
                             }
                             else
                             {
@@ -533,7 +533,7 @@ namespace DriverLib.Engine
                                 return Result;
                             }
 
-                            if (!result)
+                            if (!stepOk)
                             {
                                 Result.AlarmInfo = StringResources.Move_Default_Status_Error;
                                 return Result;
@@ -548,9 +548,9 @@ namespace DriverLib.Engine
                             SetCurrentMoveAxisNames(null, true);
 
                             // 设置
-                            result = _tipsComp.SetVelocity(tipNames, param.AspirateSpeed, 0f, 0f);
+                            stepOk = _tipsComp.SetVelocity(tipNames, param.AspirateSpeed, 0f, 0f);
 
-                            if (!result)
+                            if (!stepOk)
                             {
                                 Result.AlarmInfo = StringResources.Set_SuckUp_Speed_Error;
 
@@ -563,9 +563,9 @@ namespace DriverLib.Engine
                         SetCurrentMoveAxisNames(tipNames, true);
 
                         // Every cycle aspirates the same CirculatedVolume into each used tip.
-                        result = _tipsComp.Aspirate(ref alarms, tipNames, Enumerable.Repeat(param.CirculatedVolume, tipAxisNames.Count()).ToArray(), false, true);
+                        stepOk = _tipsComp.Aspirate(ref alarms, tipNames, Enumerable.Repeat(param.CirculatedVolume, tipAxisNames.Count()).ToArray(), false, true);
 
-                        if (!result)
+                        if (!stepOk)
                         {
                             Result.AlarmInfo = StringResources.Tips_Aspirate;
 
@@ -595,13 +595,13 @@ namespace DriverLib.Engine
                             if (pathSafe)
                             {
                                 SetCurrentMoveTipNames(tipNames, true);
-                                result = _tipsComp.MoveAbsZ(tipNames, dispenseHeights, 100);
+                                stepOk = _tipsComp.MoveAbsZ(tipNames, dispenseHeights, 100);
                             }
                             else if (needLiftSafe)
                             {
                                 SetCurrentMoveTipNames(axes.TipNames, true);
 
-                                result = _tipsComp.MoveAbsZ(axes.TipNames, liftSafeHeights, 100);
+                                stepOk = _tipsComp.MoveAbsZ(axes.TipNames, liftSafeHeights, 100);
                             }
                             else
                             {
@@ -609,7 +609,7 @@ namespace DriverLib.Engine
                                 return Result;
                             }
 
-                            if (!result)
+                            if (!stepOk)
                             {
                                 Result.AlarmInfo = StringResources.Tip_Above_Miss;
 
@@ -627,9 +627,9 @@ namespace DriverLib.Engine
                             SetCurrentMoveAxisNames(null, true);
 
                             // 设置
-                            result = _tipsComp.SetVelocity(tipNames, param.DispenseSpeed, 0f, 0f);
+                            stepOk = _tipsComp.SetVelocity(tipNames, param.DispenseSpeed, 0f, 0f);
 
-                            if (!result)
+                            if (!stepOk)
                             {
                                 Result.AlarmInfo = StringResources.Set_SuckUp_Speed_Error;
 
@@ -643,9 +643,9 @@ namespace DriverLib.Engine
 
                         // The last cycle also returns the reserve. For example, count 3, volume
                         // 100, reserve 20 dispenses 100, 100, 120.
-                        result = _tipsComp.Dispense(ref alarms, tipNames, Enumerable.Repeat(i < param.CirculatedCount - 1 ? param.CirculatedVolume : param.CirculatedVolume + param.Reserve, tipAxisNames.Count()).ToArray(), null, false);
+                        stepOk = _tipsComp.Dispense(ref alarms, tipNames, Enumerable.Repeat(i < param.CirculatedCount - 1 ? param.CirculatedVolume : param.CirculatedVolume + param.Reserve, tipAxisNames.Count()).ToArray(), null, false);
 
-                        if (!result)
+                        if (!stepOk)
                         {
                             Result.AlarmInfo = StringResources.Dilution_Dispense_Error;
 
@@ -663,30 +663,30 @@ namespace DriverLib.Engine
                 if (pathSafe)
                 {
                     SetCurrentMoveTipNames(tipNames, true);
-                    result = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(), 100);
+                    stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.ZMax, tipNames.Count()).ToArray(), 100);
                 }
                 else if (needLiftSafe)
                 {
                     SetCurrentMoveTipNames(axes.TipNames, true);
 
-                    result = _tipsComp.MoveAbsZ(axes.TipNames, Enumerable.Repeat(param.ZMax, axes.TipNames.Length).ToArray(), 100);
+                    stepOk = _tipsComp.MoveAbsZ(axes.TipNames, Enumerable.Repeat(param.ZMax, axes.TipNames.Length).ToArray(), 100);
                 }
                 else
                 {
                     Result.AlarmInfo = StringResources.Drug_Tips_Z_Axis_Max_Position_Error;
                     return Result;
                 }
-                if (!result)
+                if (!stepOk)
                 {
                     Result.AlarmInfo = StringResources.Drug_Tips_Z_Axis_Max_Position_Error;
                     return Result;
                 }
 
-                // result is always true at this point, because every failure above has already
+                // stepOk is always true at this point, because every failure above has already
                 // returned.
-                Result.Result = result ? ResultType.Success : ResultType.Fail;
+                Result.Result = stepOk ? ResultType.Success : ResultType.Fail;
 
-                if (result)
+                if (stepOk)
                     Result.AlarmCode = AlarmCodeType.None;
 
                 return Result;
