@@ -77,7 +77,7 @@ namespace DriverLib.Engine
 
                 //获取 Tips 对应的机械臂
                 int cur_arm_id = ArmIds.FindIndex(c => c == param.Arm_id) + 1;
-                AxisSet current_as = (AxisSet)_axesComp[cur_arm_id];
+                AxisSet current_as = _axesComp[cur_arm_id];
                 if (current_as == null || (cur_arm_id > ArmNum))
                 {
                     result.AlarmInfo = Language.FindKeyPath("SVC504");
@@ -199,7 +199,7 @@ namespace DriverLib.Engine
                     }
 
                     float gripperZPos = _axesComp.Axes.First(item => item.Name == current_as.GripperZAxisName).Position;
-                    HXGripper gripperEndCof = (HXGripper)_grippersComp[current_as.GripperName];
+                    HXGripper gripperEndCof = _grippersComp[current_as.GripperName];
                     // The gripper is parked at its end configuration only when the target X is
                     // beyond gripperEndCof.X. In that case gripperEndCof.Z is its Z park height
                     // and gripperEndCof.Y is the opening-axis target.

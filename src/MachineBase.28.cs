@@ -171,7 +171,7 @@ namespace DriverLib.Engine
                     }
 
                     float z2CurrentPos = _axesComp.Axes.First(i => i.Name == arm.Z2).CurrentPos;
-                    HXGripper gripper = (HXGripper)_grippersComp[arm.Gripper];
+                    HXGripper gripper = _grippersComp[arm.Gripper];
                     // The gripper is cleared only when the target X lies beyond the gripper's safe
                     // X.
                     if (param.EndPointX > gripper.SafePosX)

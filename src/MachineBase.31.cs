@@ -171,7 +171,7 @@ namespace DriverLib.Engine
                     }
 
                     var bCurPos = _axesComp.Axes.First(a => a.AxisDef.Name == axis.BAxes).GetCurrentPosition();
-                    var gripper = (HXGripper)_grippersComp.GetGripper(axis.GAxes);
+                    var gripper = _grippersComp.GetGripper(axis.GAxes);
                     // The gripper is cleared only when the pick X lies beyond its retract space
                     // position. Nearer picks skip this block.
                     if (p.PickPosX > gripper.GripperRetractSpacePos)
@@ -267,7 +267,7 @@ namespace DriverLib.Engine
                         return result;
                     }
                     string distanceMeasureName = "DistanceMeasure";
-                    var distanceMeasure = (HXDistaneMeasure)_distaneMeasuresComp.DistaneMeasures(distanceMeasureName);
+                    var distanceMeasure = _distaneMeasuresComp.DistaneMeasures(distanceMeasureName);
                     if (distanceMeasure == null)
                     {
                         result.AlarmInfo = MachineLanguage.MachineLanguageType.types2;

@@ -161,7 +161,7 @@ namespace DriverLib.Engine
                    
 
                     var tz_cur_pos = this._axesComp.Axes.First(t => t.AxisName == axisSet.FullTrayZName).CurrentPos;
-                    var gz = (HXGripper)_grippersComp.GetGripper(axisSet.LoadGripperName);
+                    var gz = _grippersComp.GetGripper(axisSet.LoadGripperName);
                     // An OffsetX beyond the gripper's full stroke is taken as the unloading side,
                     // and only then is the tray prepared.
                     if (param.OffsetX > gz.StrokeFull)//如果是下料

@@ -67,7 +67,7 @@ namespace DriverLib.Engine
                 // {3,7} and armId 7, newArmId is 2. An unknown arm is therefore sent as set 0, and
                 // only the null check below stops it.
                 newArmId = ArmIds.FindIndex(i => i == armId) + 1;
-                axis = (AxisSet)_axesComp.GetAxisSet(newArmId);
+                axis = _axesComp.GetAxisSet(newArmId);
                 if (axis == null)
                 {
                     result.AlarmInfo = LangResource.Instance.AxisSetIsNull;
@@ -267,13 +267,13 @@ namespace DriverLib.Engine
 
                 int newArmId = armId;
                 newArmId = ArmIds.FindIndex(i => i == armId) + 1;
-                AxisSet axis = (AxisSet)_axesComp.GetAxisSet(newArmId);
+                AxisSet axis = _axesComp.GetAxisSet(newArmId);
                 if (axis == null)
                 {
                     result.AlarmInfo = LangResource.Instance.AxisSetIsNull;
                     return result;
                 }
-                HXAxis xAxis = (HXAxis)_axesComp.GetAxis(axis.XName);
+                HXAxis xAxis = _axesComp.GetAxis(axis.XName);
 
                 List<AxisPos> checkPositions = new List<AxisPos>();
                 // The range check uses the projected end position, TargetPos + distance. A move
@@ -368,13 +368,13 @@ namespace DriverLib.Engine
 
                 int newArmId = armId;
                 newArmId = ArmIds.FindIndex(i => i == armId) + 1;
-                AxisSet axis = (AxisSet)_axesComp.GetAxisSet(newArmId);
+                AxisSet axis = _axesComp.GetAxisSet(newArmId);
                 if (axis == null)
                 {
                     result.AlarmInfo = LangResource.Instance.AxisSetIsNull;
                     return result;
                 }
-                HXAxis yAxis = (HXAxis)_axesComp.GetAxis(axis.YName);
+                HXAxis yAxis = _axesComp.GetAxis(axis.YName);
 
                 List<AxisPos> checkPositions = new List<AxisPos>();
                 checkPositions.Add(new AxisPos(axis.YName, yAxis.TargetPos + distance));
@@ -465,7 +465,7 @@ namespace DriverLib.Engine
                 int newArmId = armId;
                 bool isOk;
                 newArmId = ArmIds.FindIndex(i => i == armId) + 1;
-                AxisSet axis = (AxisSet)_axesComp.GetAxisSet(newArmId);
+                AxisSet axis = _axesComp.GetAxisSet(newArmId);
                 if (axis == null)
                 {
                     result.AlarmInfo = LangResource.Instance.AxisSetIsNull;
@@ -491,7 +491,7 @@ namespace DriverLib.Engine
                         // Channel ids are 1-based, so channel 1 maps to _RegularAxes[0]. An id of
                         // 0, or one above the axis count, throws, and the catch block turns that
                         // into a failure result with the exception text.
-                        HXAxis zAxis = (HXAxis)_axesComp.GetAxis(axis._RegularAxes[channelId[i] - 1]);
+                        HXAxis zAxis = _axesComp.GetAxis(axis._RegularAxes[channelId[i] - 1]);
                         calcPos[i] = zAxis.TargetPos + distance;
                         checkPositions.Add(new AxisPos(axis._RegularAxes[channelId[i] - 1], calcPos[i]));
                     }
@@ -533,7 +533,7 @@ namespace DriverLib.Engine
                         // Choice_SH reads positions from the tip component rather than the axis
                         // component, and checks them with CheckTipPosIsInRange, not
                         // CheckAxisPosIsInRange.
-                        HXAxis zTipAxis = (HXAxis)_tipsComp.GetAxis(axis._RegularAxes[channelId[i] - 1]);
+                        HXAxis zTipAxis = _tipsComp.GetAxis(axis._RegularAxes[channelId[i] - 1]);
                         calcPos[i] = zTipAxis.TargetPos + distance;
                         checkPositions.Add(new AxisPos(axis._RegularAxes[channelId[i] - 1], calcPos[i]));
                     }
@@ -597,7 +597,7 @@ namespace DriverLib.Engine
                 {
                     // Models other than the two Choice types move Z through the gantry axis, and
                     // channelId is not used.
-                    HXAxis zAxis = (HXAxis)_axesComp.GetAxis(axis._GantryAxis);
+                    HXAxis zAxis = _axesComp.GetAxis(axis._GantryAxis);
                     List<AxisPos> checkPositions = new List<AxisPos>();
                     checkPositions.Add(new AxisPos(axis._GantryAxis, zAxis.TargetPos + distance));
                     if (!CheckAxisPosIsInRange(checkPositions, result, out result))

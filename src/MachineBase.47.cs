@@ -20,7 +20,7 @@ namespace DriverLib.Engine
             // any move.
             float rotatePos = rotateAxis.CurPos;
             float fbPos = this._axesComp.Axes.First((HXAxis e) => e.Name == axisS.AxisGrabFB).CurPos;
-            HXGripper gripperByType = (HXGripper)this._grippersComp.GetGripperByType(axisS.Gripper);
+            HXGripper gripperByType = this._grippersComp.GetGripperByType(axisS.Gripper);
 
             // The open step runs only when the gripper is not marked as gripping and a hand check
             // reports an object; a failed check skips opening without an alarm.

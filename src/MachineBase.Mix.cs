@@ -150,7 +150,7 @@ namespace DriverLib.Engine
 
                 // Only the first listed tip's capacity is checked. The same volume is used for
                 // every tip.
-                HXTip tip = (HXTip)_tipsComp[axes.TipNames[param.TipOrders[0] - 1]];
+                HXTip tip = _tipsComp[axes.TipNames[param.TipOrders[0] - 1]];
 
                 //检查体积范围
                 if ((param.CirculatedVolume + param.Reserve) > tip.Capacity)
@@ -285,7 +285,7 @@ namespace DriverLib.Engine
 
                     var curX = _axesComp.Axes.First(it => it.Name == axes.ArmXName).CurPos;
 
-                    var gripper = (HXGripper)_grippersComp[axes.GripperName];
+                    var gripper = _grippersComp[axes.GripperName];
                     // Gripper avoidance applies only when the target X lies past the gripper's
                     // avoid boundary.
                     if (param.OperationX > gripper.AvoidBoundaryX)

@@ -208,7 +208,7 @@ namespace DriverLib.Engine
                     //移动夹爪角度到取针位置
                     float gpAngle = _axesComp.Axes.First(axis => axis.Name.Contains(axisSet.GripperRotateAxisName)).GetCmdPos();
 
-                    HXGripper hXGripper = (HXGripper)_grippersComp[axisSet.GripperName];
+                    HXGripper hXGripper = _grippersComp[axisSet.GripperName];
                     // The gripper set-up runs only when Position0X is above
                     // GripperTipShakeMinHeight.
                     if (param.Position0X > hXGripper.GripperTipShakeMinHeight)

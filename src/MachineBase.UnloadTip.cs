@@ -70,7 +70,7 @@ namespace DriverLib.Engine
                 // FindIndex returns -1 for an unknown arm, so index becomes 0 and the lookup and
                 // the ArmNum check below reject it; known arms map to 1-based indices.
                 int armIndex = ArmIds.FindIndex(p => p == param.ArmNo) + 1;
-                var armXY = (AxisSet)_axesComp.GetAxisSet(armIndex);
+                var armXY = _axesComp.GetAxisSet(armIndex);
                 if (armXY == null || armIndex > ArmNum)
                 {
                     result.AlarmInfo = LanguageLoader.GetLanguage("LowApp_InvalidArm");

@@ -86,7 +86,7 @@ namespace DriverLib.Engine
                 // FindIndex returns -1 when the id is not in ArmIds, which gives armIndex 0. Index
                 // 0 of _axesComp is then read before the range check below runs.
                 int armIndex = ArmIds.FindIndex(A => A == param.armId) + 1;
-                var axisSet = (AxisSet)_axesComp[armIndex];
+                var axisSet = _axesComp[armIndex];
                 if (axisSet == null || armIndex > ArmNum)
                 {
                     ret.AlarmInfo = "【工艺安全检查】机械手ID不存在！";          // 机械手ID错误
@@ -121,7 +121,7 @@ namespace DriverLib.Engine
                 Point3D culture = null, center = null, bottomLeftCorner = null;
                 string distanceMeasureId = "ZU";
 
-                HXDistaneMeasure distanceMeasure = (HXDistaneMeasure)_distaneMeasuresComp[distanceMeasureId];
+                HXDistaneMeasure distanceMeasure = _distaneMeasuresComp[distanceMeasureId];
                 if (distanceMeasure == null)
                 {
                     ret.AlarmInfo = "【工艺安全检查】高度传感器执行轴不存在！";
@@ -268,7 +268,7 @@ namespace DriverLib.Engine
                     }
 
                     var qzjH = _axesComp.Axes.First(A => A.Name == axisSet.Z1Axis).CurrentPosValue;       // 当前安全高度
-                    var blenderInstance = (HXGripper)_grippersComp[axisSet.GripperId];
+                    var blenderInstance = _grippersComp[axisSet.GripperId];
 
                     // This compares PositionX with the gripper's ObjectHeigth. The whole
                     // gripper/Z1 safety block runs only when PositionX exceeds that value.
