@@ -95,7 +95,7 @@ namespace DriverLib.Engine
             HxResult hxResult = new HxResult();
             hxResult.Information = $"{LoadTipInfo}{param.Position_id_MTHT}";
             hxResult.Result = ResultType.Fail;
-            bool res = true;
+            bool stepOk = true;
             bool ishavetip = false;
             Task fallback_task = null;
             CancellationTokenSource fallback_token = new CancellationTokenSource();
@@ -160,8 +160,8 @@ namespace DriverLib.Engine
                 }
                 // Before loading, the laser must report no tip on this spinner axis (state false);
                 // a read failure and an existing tip share the same alarm.
-                res = _tipsComp.CheckTipMound(z_Axes.SpinnerXAxis.Axis, state: false, ref ishavetip);
-                if (!res || !ishavetip)
+                stepOk = _tipsComp.CheckTipMound(z_Axes.SpinnerXAxis.Axis, state: false, ref ishavetip);
+                if (!stepOk || !ishavetip)
                 {
                     hxResult.AlarmInfo = HXErrorCodeID.激光传感器通讯状态异常;
                     return hxResult;
@@ -180,8 +180,8 @@ namespace DriverLib.Engine
                 {
                     //将z轴平滑抬升高pickup高度，避免横向偏移后架子卡住枪头
                     SetCurrentMoveAxisNames(new string[] { z_Axes.ZDriveAxis.Axis }, true);
-                    res = _axesComp.Move(z_Axes.ZDriveAxis.Axis, param.Z1_TipsPostionPickUp, speedRatio: 100, isAbs: true, timeoutSeconds: 60);
-                    if (!res)
+                    stepOk = _axesComp.Move(z_Axes.ZDriveAxis.Axis, param.Z1_TipsPostionPickUp, speedRatio: 100, isAbs: true, timeoutSeconds: 60);
+                    if (!stepOk)
                     {
                         hxResult.AlarmInfo = HXErrorCodeID.电机通讯异常;
                         return hxResult;
@@ -206,8 +206,8 @@ namespace DriverLib.Engine
                     if (yCurPos > 0 && Math.Abs(yCurPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { z_Axes.YDriveAxis.Axis }, true);
-                        res = _axesComp.Move(z_Axes.YDriveAxis.Axis, 0, speedRatio: 100, isAbs: true, timeoutSeconds: 60);
-                        if (!res)
+                        stepOk = _axesComp.Move(z_Axes.YDriveAxis.Axis, 0, speedRatio: 100, isAbs: true, timeoutSeconds: 60);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = HXErrorCodeID.电机通讯异常;
                             return hxResult;
@@ -230,8 +230,8 @@ namespace DriverLib.Engine
                         {
                             //移动到夹爪位置，获取第三个挡光传感器状态，PE3如果挡住了，说明夹到了，就把z1往上拉到合适位置
                             //夹爪闭合后，一定是夹到枪头，则把z1往上移动到PE3 OFF（传感器格挡枪头）
-                            res = _grippersComp.CheckObjectInHand(AXIS_NAME_GRIPPER, state: false, ref ishavetip, isDetectGripperPE2: true);
-                            if (res && ishavetip)
+                            stepOk = _grippersComp.CheckObjectInHand(AXIS_NAME_GRIPPER, state: false, ref ishavetip, isDetectGripperPE2: true);
+                            if (stepOk && ishavetip)
                             {
                                 HXAxis gripperZaxis = _grippersComp.Axes.First(x => x.Axis == z_Axes.GripperZAxis.Axis);
                                 // With a tip already detected in the gripper, its Z axis is
@@ -240,9 +240,9 @@ namespace DriverLib.Engine
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(new string[] { z_Axes.GripperZAxis.Axis }, true);
                                     //避免夹爪夹枪头不牢，将夹爪Z夹爪下降到0后再上升到最高，然后重新夹取
-                                    res = _grippersComp.Move(AXIS_NAME_GRIPPER, 0, 100, 30, 10);
+                                    stepOk = _grippersComp.Move(AXIS_NAME_GRIPPER, 0, 100, 30, 10);
 
-                                    if (!res)
+                                    if (!stepOk)
                                     {
                                         hxResult.AlarmInfo = HXErrorCodeID.电机通讯异常;
                                         return hxResult;
@@ -260,8 +260,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(_grippersComp.Axes.First(x => x.Axis == z_Axes.GripperZAxis.Axis).Position - hxGripper.MoveRange[1]) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { z_Axes.GripperZAxis.Axis }, true);
-                            res = _axesComp.Move(z_Axes.GripperZAxis.Axis, hxGripper.MoveRange[1], speedRatio: 100, isAbs: true, timeoutSeconds: 60);
-                            if (!res)
+                            stepOk = _axesComp.Move(z_Axes.GripperZAxis.Axis, hxGripper.MoveRange[1], speedRatio: 100, isAbs: true, timeoutSeconds: 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = HXErrorCodeID.电机通讯异常;
                                 return hxResult;
@@ -276,8 +276,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(hxGripper.Position - hxGripper.MoveRange[0]) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { z_Axes.GripperAxis.Axis }, true);
-                            res = _grippersComp.Move(AXIS_NAME_GRIPPER, hxGripper.MoveRange[0], speedRatio: 100, index: 0, timeoutSeconds: 60);
-                            if (!res)
+                            stepOk = _grippersComp.Move(AXIS_NAME_GRIPPER, hxGripper.MoveRange[0], speedRatio: 100, index: 0, timeoutSeconds: 60);
+                            if (!stepOk)
                             {
                                 hxResult.AlarmInfo = HXErrorCodeID.电机通讯异常;
                                 return hxResult;
@@ -296,8 +296,8 @@ namespace DriverLib.Engine
                     if (yCurPos > 0 && Math.Abs(yCurPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { z_Axes.YDriveAxis.Axis }, true);
-                        res = _axesComp.Move(z_Axes.YDriveAxis.Axis, 0, speedRatio: 100, isAbs: true, timeoutSeconds: 60);
-                        if (!res)
+                        stepOk = _axesComp.Move(z_Axes.YDriveAxis.Axis, 0, speedRatio: 100, isAbs: true, timeoutSeconds: 60);
+                        if (!stepOk)
                         {
                             hxResult.AlarmInfo = HXErrorCodeID.电机通讯异常;
                             return hxResult;
@@ -310,8 +310,8 @@ namespace DriverLib.Engine
                 }
                 //超精度传感器打开
                 SetCurrentMoveAxisNames(new string[] { z_Axes.SpinnerXAxis.Axis }, true);
-                res = _tipsComp.ActivateHighAccuracyLaser(z_Axes.SpinnerXAxis.Axis);
-                if (!res)
+                stepOk = _tipsComp.ActivateHighAccuracyLaser(z_Axes.SpinnerXAxis.Axis);
+                if (!stepOk)
                 {
                     hxResult.AlarmInfo = HXErrorCodeID.激光传感器打开失败;
                     return hxResult;
@@ -325,9 +325,9 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(new string[] { z_Axes.SpinnerXAxis.Axis, z_Axes.GripperAxis.Axis, z_Axes.ZDriveAxis.Axis }, true);
                 // The three axes move together to just 10 above eject-down at full speed; the last
                 // stretch is covered separately at reduced speed.
-                res = _axesComp.MoveAbsTo(z_Axes.SpinnerXAxis.Axis, z_Axes.GripperAxis.Axis, z_Axes.ZDriveAxis.Axis, param.Spinner_TargetPosition, param.Gripper_X_TargetPosition, param.Z1_Eject_TipsPostionDown - 10,
+                stepOk = _axesComp.MoveAbsTo(z_Axes.SpinnerXAxis.Axis, z_Axes.GripperAxis.Axis, z_Axes.ZDriveAxis.Axis, param.Spinner_TargetPosition, param.Gripper_X_TargetPosition, param.Z1_Eject_TipsPostionDown - 10,
                     speedRatio: 100, adsorbtionState: true);
-                if (!res)
+                if (!stepOk)
                 {
                     hxResult.AlarmInfo = HXErrorCodeID.电机通讯异常;
                     return hxResult;
@@ -340,8 +340,8 @@ namespace DriverLib.Engine
                 ////z压下
                 SetCurrentMoveAxisNames(new string[] { z_Axes.ZDriveAxis.Axis }, true);
                 // The final press onto the tip runs at speed ratio 20 rather than 100.
-                res = _axesComp.Move(z_Axes.ZDriveAxis.Axis, param.Z1_Eject_TipsPostionDown, speedRatio: 20, isAbs: true, timeoutSeconds: 60);
-                if (!res)
+                stepOk = _axesComp.Move(z_Axes.ZDriveAxis.Axis, param.Z1_Eject_TipsPostionDown, speedRatio: 20, isAbs: true, timeoutSeconds: 60);
+                if (!stepOk)
                 {
                     hxResult.AlarmInfo = HXErrorCodeID.电机通讯异常;
                     return hxResult;
@@ -354,8 +354,8 @@ namespace DriverLib.Engine
                 ////z抬升
                 SetCurrentMoveAxisNames(new string[] { z_Axes.ZDriveAxis.Axis }, true);
 
-                res = _axesComp.Move(z_Axes.ZDriveAxis.Axis, param.Z1_TipsPostionPickUp, speedRatio: 100, isAbs: true, timeoutSeconds: 60);
-                if (!res)
+                stepOk = _axesComp.Move(z_Axes.ZDriveAxis.Axis, param.Z1_TipsPostionPickUp, speedRatio: 100, isAbs: true, timeoutSeconds: 60);
+                if (!stepOk)
                 {
                     hxResult.AlarmInfo = HXErrorCodeID.电机通讯异常;
                     return hxResult;
@@ -368,8 +368,8 @@ namespace DriverLib.Engine
 
 
                 //检查枪头是否吸到
-                res = _tipsComp.CheckTipMound(z_Axes.SpinnerXAxis.Axis, state: true, ref ishavetip);
-                if (!res || !ishavetip)
+                stepOk = _tipsComp.CheckTipMound(z_Axes.SpinnerXAxis.Axis, state: true, ref ishavetip);
+                if (!stepOk || !ishavetip)
                 {
                     hxResult.AlarmInfo = HXErrorCodeID.激光传感器通讯状态异常;
                     return hxResult;
