@@ -24,16 +24,16 @@ namespace DriverLib.Engine
                 Result = ResultType.Fail
             };
             bool stepOk = true;
-            Task task = null;
+            Task monitorTask = null;
             var cancelSource = new CancellationTokenSource();
 
             MachineBase.currentInterruptCammand = InterruptCammand.None;
-            string paraInfo = JsonConvert.SerializeObject(param);
-            OutputLog("begin UnloadTip(UnloadTipsM param){ param=" + paraInfo);
+            string paramJson = JsonConvert.SerializeObject(param);
+            OutputLog("begin UnloadTip(UnloadTipsM param){ param=" + paramJson);
             // Serializing and then deserializing gives a separate copy of the parameter object, so
             // the reordering and reversal below never change the caller's instance. The copy also
             // holds exactly the values written to the log on the line above.
-            param = JsonConvert.DeserializeObject<UnloadTipsMParamSH>(paraInfo);
+            param = JsonConvert.DeserializeObject<UnloadTipsMParamSH>(paramJson);
             param.SeplistFixingArmCollect = ToArmOrder(param.SeplistFixingArmCollect);
             param.tipChannels = ToArmOrder(param.tipChannels);
             // Zs is reversed in place so that it matches the arm order given to the channel
@@ -138,7 +138,7 @@ namespace DriverLib.Engine
 
                 // The monitor task runs alongside all the motion. The finally block cancels it and
                 // waits for it on every exit path, including early returns.
-                task = Task.Factory.StartNew(new Action(() => MonitorUnloadTip(param, cancelSource.Token)), cancelSource.Token);
+                monitorTask = Task.Factory.StartNew(new Action(() => MonitorUnloadTip(param, cancelSource.Token)), cancelSource.Token);
 
                 IEnumerable<string> validTipChannels = param.tipChannels.Select(channel => axisSet.ZAxisNames[channel - 1]);
 
@@ -146,12 +146,12 @@ namespace DriverLib.Engine
                 // Any Z axis sitting lower than SafeZ, selected or not, is raised before X, Y or
                 // the gripper move. This stops a hanging tip from colliding during travel.
                 List<HXAxis> lowAxes = tipZAxes.FindAll(axis => axis.MachinePos > param.SafeZ);
-                IEnumerable<string> otherOp = lowAxes.Select(axis => axis.Name);
+                IEnumerable<string> lowAxisNames = lowAxes.Select(axis => axis.Name);
                 if (lowAxes.Count > 0)
                 {
-                    SetCurrentMoveTipNames(otherOp, true);
+                    SetCurrentMoveTipNames(lowAxisNames, true);
                     stepOk = _tipsComp.MoveAbsZ(
-                        otherOp,
+                        lowAxisNames,
                         Enumerable.Repeat<float>(param.SafeZ, lowAxes.Count).ToArray<float>(),
                         100);
                     if (!stepOk)
@@ -167,10 +167,10 @@ namespace DriverLib.Engine
 
                 HXAxis firstAngleAxis = _grippersComp.Axes.First(axis => axis.Name == axisSet.GripperAngleAxisName);
                 float angleNowPos = firstAngleAxis.MachinePos;
-                float z2Mp = _axesComp.Axes.First(axis => axis.Name == axisSet.Z2AxisName).MachinePos;
+                float z2CurPos = _axesComp.Axes.First(axis => axis.Name == axisSet.Z2AxisName).MachinePos;
                 // Z2 is homed to 0 only when it is positive and more than 0.01 away. Negative
                 // positions are left as they are.
-                if (z2Mp > 0f && Math.Abs(z2Mp) > 0.01)
+                if (z2CurPos > 0f && Math.Abs(z2CurPos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { axisSet.Z2AxisName }, true);
                     stepOk = _axesComp.MoveAbs(axisSet.Z2AxisName, 0f, 100, true, 60);
@@ -191,11 +191,11 @@ namespace DriverLib.Engine
                 // it lies on the wrong side of AngleLimit for its direction.
                 bool needToAngleMove = (valGripper.Direction == 3) ? angleAxis.MachinePos < valGripper.AngleLimit : angleAxis.MachinePos > valGripper.AngleLimit;
 
-                HXAxis nowx = (HXAxis)_axesComp.FindChannel(axisSet.XAxisName);
-                HXAxis holdy = (HXAxis)_axesComp.FindChannel(axisSet.YAxisName);
+                HXAxis xAxis = (HXAxis)_axesComp.FindChannel(axisSet.XAxisName);
+                HXAxis yAxis = (HXAxis)_axesComp.FindChannel(axisSet.YAxisName);
                 bool needXYMove = param.X - valGripper.SafeX > 0.01f;
-                bool needXMove = nowx.MachinePos - valGripper.SafeX > 0.01f;
-                bool needYMove = holdy.MachinePos - valGripper.SafeY > 0.01f;
+                bool needXMove = xAxis.MachinePos - valGripper.SafeX > 0.01f;
+                bool needYMove = yAxis.MachinePos - valGripper.SafeY > 0.01f;
                 // Clearing the gripper is needed if the gripper angle is outside its limit, or if
                 // the target X, the current X or the current Y is beyond the gripper's safe
                 // position by more than 0.01.
@@ -209,8 +209,8 @@ namespace DriverLib.Engine
                         stepOk = _grippersComp.CheckObjectInHand(axisSet.GripperName, false, out var isValid, true);
                         if (stepOk & isValid)
                         {
-                            HXAxis holdT = _grippersComp.Axes.First(axis => axis.Name == axisSet.GripperHoldAxisName);
-                            if (Math.Abs(holdT.MachinePos) > 0.1)
+                            HXAxis holdAxis = _grippersComp.Axes.First(axis => axis.Name == axisSet.GripperHoldAxisName);
+                            if (Math.Abs(holdAxis.MachinePos) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperHoldAxisName }, true);
                                 stepOk = _grippersComp.MoveHoldAbs(axisSet.GripperName, 0f, 100, 30f, 10);
@@ -241,8 +241,8 @@ namespace DriverLib.Engine
                         stepOk = _axesComp.MoveAbsXY(
                             axisSet.XAxisName,
                             axisSet.YAxisName,
-                            needXMove ? valGripper.SafeX : nowx.MachinePos,
-                            needYMove ? valGripper.SafeY : holdy.MachinePos,
+                            needXMove ? valGripper.SafeX : xAxis.MachinePos,
+                            needYMove ? valGripper.SafeY : yAxis.MachinePos,
                             100,
                             true);
                         if (!stepOk)
@@ -446,10 +446,10 @@ namespace DriverLib.Engine
 
                 if (!stepOk || !anytips)
                 {
-                    List<string> lerrMsgInfo = failedTipNames.Select(q => q.Split('_')[0]).ToList();
-                    result.AlarmInfo = Resources.TipCheckFailed + ": " + string.Join(",", ChannelTranslation.ChannelTransStringForm(lerrMsgInfo));
+                    List<string> failedChannels = failedTipNames.Select(q => q.Split('_')[0]).ToList();
+                    result.AlarmInfo = Resources.TipCheckFailed + ": " + string.Join(",", ChannelTranslation.ChannelTransStringForm(failedChannels));
                     result.AlarmCode = AlarmCodeType.VacuumError;
-                    result.Details = ChannelTranslation.ChannelTransStringForm(lerrMsgInfo);
+                    result.Details = ChannelTranslation.ChannelTransStringForm(failedChannels);
                     result.AlarmCollection.Add(new AlarmSummarize() { AlarmCode = result.AlarmCode, AlarmInfo = result.AlarmInfo, Details = new List<string>(result.Details) });
                     return result;
                 }
@@ -471,9 +471,9 @@ namespace DriverLib.Engine
                 cancelSource.Cancel();
                 try
                 {
-                    if (task != null)
+                    if (monitorTask != null)
                     {
-                        task.Wait();
+                        monitorTask.Wait();
                     }
                 }
                 catch (Exception)
