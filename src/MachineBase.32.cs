@@ -27,7 +27,7 @@ namespace DriverLib.Engine
             };
             bool stepOk = false;
             bool isOccupied = false;
-            Task move_task = null;
+            Task monitorTask = null;
             var ct = new CancellationTokenSource();
             // Clears any interrupt left over from an earlier command before this run starts
             // watching for new ones.
@@ -132,7 +132,7 @@ namespace DriverLib.Engine
                 // Background monitor that polls for interrupt signals until cancelled or until a
                 // check reports that the run must stop; it uses its own result object, so its
                 // findings never reach the returned result.
-                move_task = Task.Factory.StartNew(() =>
+                monitorTask = Task.Factory.StartNew(() =>
                 {
                     var monitorResult = new HxResult();
                     do
@@ -176,7 +176,7 @@ namespace DriverLib.Engine
                 if (Model == ModelType.X1 || Model == ModelType.Choice || Model == ModelType.Choice_SH)//夹子到CMP/OMP位置，夹子位置微调
                 {
                     var pipeAxis = _grippersComp.Axes.First(f => f.Name == axis.Gripper_Axis);
-                    float curCMPPOS = pipeAxis.GetCurPosition();
+                    float gripperCurPos = pipeAxis.GetCurPosition();
                     //先移动CMP水平方向以后贴近排枪,避免非法抢占水平方向
                     float curXAxis = _axesComp.Axes.First(f => f.Name == axis.X_Axis).GetCurPosition();
                     // X is driven to 0 first so the gripper approaches along Y without crossing
@@ -238,7 +238,7 @@ namespace DriverLib.Engine
                             if (!CheckAndResponseInterruptSignal(result, out result))
                                 return result;
                         }
-                        if (Math.Abs(curCMPPOS - (float)curGripper.ObjBaseDiameter) > 0.1)
+                        if (Math.Abs(gripperCurPos - (float)curGripper.ObjBaseDiameter) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axis.Gripper_Axis }, true);
                             stepOk = _grippersComp.MoveAbs(axis.Gripper_Axis, (float)curGripper.ObjBaseDiameter, 100, 0, 60);
@@ -458,9 +458,9 @@ namespace DriverLib.Engine
                 ct.Cancel();
                 try
                 {
-                    if (move_task != null)
+                    if (monitorTask != null)
                     {
-                        move_task.Wait();
+                        monitorTask.Wait();
                     }
                 }
                 catch (Exception)

@@ -141,8 +141,8 @@ namespace DriverLib.Engine
 
                 if (this.Model == ModelType.X1 || this.Model == ModelType.Choice)
                 {
-                    var gx = this._grippersComp.Axes.First(t => t.AxisName == axisSet.GripperXName);
-                    float gx_cur_pos = gx.CurrentPos;
+                    var gripperXAxis = this._grippersComp.Axes.First(t => t.AxisName == axisSet.GripperXName);
+                    float gx_cur_pos = gripperXAxis.CurrentPos;
                     float xPos_cur_pos = this._axesComp.Axes.First(t => t.AxisName == axisSet.ScanAxisName).CurrentPos;
                     // The scan axis is homed only when it sits above zero by more than 0.01; zero
                     // or negative positions are left alone.
@@ -161,10 +161,10 @@ namespace DriverLib.Engine
                    
 
                     var tz_cur_pos = this._axesComp.Axes.First(t => t.AxisName == axisSet.FullTrayZName).CurrentPos;
-                    var gz = _grippersComp.GetGripper(axisSet.LoadGripperName);
+                    var loadGripper = _grippersComp.GetGripper(axisSet.LoadGripperName);
                     // An OffsetX beyond the gripper's full stroke is taken as the unloading side,
                     // and only then is the tray prepared.
-                    if (param.OffsetX > gz.StrokeFull)//如果是下料
+                    if (param.OffsetX > loadGripper.StrokeFull)//如果是下料
                     {
                         if (!this.isGriped)
                         {
@@ -173,8 +173,8 @@ namespace DriverLib.Engine
                             // only when the check succeeded and an object was found.
                             if (stepOk & isExist)
                             {
-                                var gx_z = this._grippersComp.Axes.First(t => t.AxisName == axisSet.GripperXName);
-                                if (Math.Abs(gx_z.CurrentPos) > 0.1)
+                                var gripperXAxisCheck = this._grippersComp.Axes.First(t => t.AxisName == axisSet.GripperXName);
+                                if (Math.Abs(gripperXAxisCheck.CurrentPos) > 0.1)
                                 {
                                     this.SetCurrentMoveAxisNamesOfGripper(new[] { axisSet.GripperXName }, true);
                                     stepOk = this._grippersComp.MoveAbsSingleSync(axisSet.LoadGripperName, 0f, 100, 30, 10);//放托板抓开手爪在0位
@@ -192,10 +192,10 @@ namespace DriverLib.Engine
 
                         // A 0.01 tolerance avoids a redundant tray Z move when it is already at
                         // the gripper thickness.
-                        if (Math.Abs(tz_cur_pos - gz.GripperThickness) > 0.01)
+                        if (Math.Abs(tz_cur_pos - loadGripper.GripperThickness) > 0.01)
                         {
                             this.SetCurrentMoveAxisNames(new string[] { axisSet.FullTrayZName }, true);
-                            stepOk = this._axesComp.MoveAbsSingleSync(axisSet.FullTrayZName, gz.GripperThickness, 100, true, 60);
+                            stepOk = this._axesComp.MoveAbsSingleSync(axisSet.FullTrayZName, loadGripper.GripperThickness, 100, true, 60);
                             if (!stepOk)
                             {
                                 res.AlarmInfo = GetAlarmInfo_FullTrayZPosMoveFail();
@@ -206,10 +206,10 @@ namespace DriverLib.Engine
                         }
 
                         // The tray is pushed to BoardSize only when it is off by more than 0.1.
-                        if (Math.Abs(gx.CurrentPos - gz.BoardSize) > 0.1)
+                        if (Math.Abs(gripperXAxis.CurrentPos - loadGripper.BoardSize) > 0.1)
                         {
                             this.SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperXName }, true);
-                            stepOk = this._grippersComp.MoveAbsSingleSync(axisSet.LoadGripperName, gz.BoardSize, 100, 0, 60);   //移动托板到新位置
+                            stepOk = this._grippersComp.MoveAbsSingleSync(axisSet.LoadGripperName, loadGripper.BoardSize, 100, 0, 60);   //移动托板到新位置
                             if (!stepOk)
                             {
                                 res.AlarmInfo = GetAlarmInfo_GripperExecuteFail();
