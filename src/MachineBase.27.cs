@@ -26,7 +26,7 @@ namespace DriverLib.Engine
                 Information = Language.FindKeyPath("LOADTIPFAL2", param.Arm_id.ToString()),
                 Result = ResultType.Fail
             };
-            bool tipMoundCheckRet = true;
+            bool stepOk = true;
             bool tipsMaxExceeded = false;
             List<string> checkIdList = null;
             Task monitorTask = null;
@@ -123,28 +123,28 @@ namespace DriverLib.Engine
                 WriteLog(Language.FindKeyPath("SVC508", JsonConvert.SerializeObject(param)));
 
                 //检查枪头安装位是否都在行程范围内
-                var tipMoundList = new List<AxisPos>();
+                var checkPositions = new List<AxisPos>();
                 // Only the extremes of X and Y, plus armSpace and every pick height, are
                 // range-checked. With seats at X = 10, 19, 28 only 10 and 28 are tested.
-                tipMoundList.Add(new AxisPos(current_as.XAxisName, tipArray.Min(item => item.X)));
-                tipMoundList.Add(new AxisPos(current_as.XAxisName, tipArray.Max(item => item.X)));
-                tipMoundList.Add(new AxisPos(current_as.YAxisName, tipArray.Min(item => item.Y)));
-                tipMoundList.Add(new AxisPos(current_as.YAxisName, tipArray.Max(item => item.Y)));
-                tipMoundList.Add(new AxisPos(current_as.ZAxisNames[param.TipIndexs[0] - 1], param.armSpace));
+                checkPositions.Add(new AxisPos(current_as.XAxisName, tipArray.Min(item => item.X)));
+                checkPositions.Add(new AxisPos(current_as.XAxisName, tipArray.Max(item => item.X)));
+                checkPositions.Add(new AxisPos(current_as.YAxisName, tipArray.Min(item => item.Y)));
+                checkPositions.Add(new AxisPos(current_as.YAxisName, tipArray.Max(item => item.Y)));
+                checkPositions.Add(new AxisPos(current_as.ZAxisNames[param.TipIndexs[0] - 1], param.armSpace));
 
                 for (int i = 0; i < param.TipIndexs.Length; i++)
                 {
-                    tipMoundList.Add(new AxisPos(current_as.ZAxisNames[param.TipIndexs[i] - 1], tipArray[i].Z));
+                    checkPositions.Add(new AxisPos(current_as.ZAxisNames[param.TipIndexs[i] - 1], tipArray[i].Z));
                 }
 
-                if (!this.CheckAxisPosIsInRange(tipMoundList, result, out result)) return result;
+                if (!this.CheckAxisPosIsInRange(checkPositions, result, out result)) return result;
 
                 //tip座检测
-                tipMoundCheckRet = _tipsComp.CheckTipMound(param.TipIndexs.Select(index => current_as.ZAxisNames[index - 1]), false, out tipsMaxExceeded, out checkIdList);
+                stepOk = _tipsComp.CheckTipMound(param.TipIndexs.Select(index => current_as.ZAxisNames[index - 1]), false, out tipsMaxExceeded, out checkIdList);
                 // A pre-check that runs before any motion. It fails both when the check itself
                 // reports false and when the out flag tsMaxExceeded is false, and the listed IDs
                 // go into the alarm.
-                if (!tipMoundCheckRet || !tipsMaxExceeded)
+                if (!stepOk || !tipsMaxExceeded)
                 {
                     result.AlarmInfo = Language.FindKeyPath("SVC511", "LOADTIPS", string.Join(",", checkIdList));
                     return result;
@@ -154,21 +154,21 @@ namespace DriverLib.Engine
                 monitorTask = Task.Factory.StartNew(() => MonitorInterruptSignal(cancelToken.Token), cancelToken.Token);
 
                 //执行操作
-                IEnumerable<string> currentPjtPostions = param.TipIndexs.Select(index => _axesComp.GetAxis(current_as.ZAxisNames[index - 1])).Select(axis => axis.Name);
+                IEnumerable<string> tipAxisNames = param.TipIndexs.Select(index => _axesComp.GetAxis(current_as.ZAxisNames[index - 1])).Select(axis => axis.Name);
 
                 List<HXAxis> allArmHxAxis = current_as.ZAxisNames.Select(name => _axesComp.GetAxis(name)).ToList();
                 // Any Z axis of this arm that is not at armSpace is raised first, not only the
                 // ones used for the pick. This keeps every tip clear before the arm travels in
                 // X/Y. The comparison is an exact float equality, so an axis even slightly off
                 // armSpace is moved.
-                List<HXAxis> itemList = allArmHxAxis.FindAll(item => item.Position != param.armSpace);
-                if (itemList.Count() > 0)
+                List<HXAxis> axesToLift = allArmHxAxis.FindAll(item => item.Position != param.armSpace);
+                if (axesToLift.Count() > 0)
                 {
-                    SetCurrentMoveAxisNames(itemList.Select(xwp => xwp.Name), true); // 设置当前正在移动的轴
-                    tipMoundCheckRet = _axesComp.MoveAbsSingleSync(itemList.Select(item => item.Name),
-                        Enumerable.Repeat(param.armSpace, itemList.Count()).ToArray(),
+                    SetCurrentMoveAxisNames(axesToLift.Select(xwp => xwp.Name), true); // 设置当前正在移动的轴
+                    stepOk = _axesComp.MoveAbsSingleSync(axesToLift.Select(item => item.Name),
+                        Enumerable.Repeat(param.armSpace, axesToLift.Count()).ToArray(),
                         100, true, 60);  // 使用最高速度
-                    if (!(tipMoundCheckRet))
+                    if (!(stepOk))
                     {
                         result.AlarmInfo = Language.FindKeyPath("SVC512", Language.FindKeyPath("ARMZ"));
                         return result;
@@ -189,8 +189,8 @@ namespace DriverLib.Engine
                     if (armHeightPos > 0 && Math.Abs(armHeightPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { current_as.HeightAxisName }, true); // 设置当前正在移动的轴
-                        tipMoundCheckRet = _axesComp.MoveAbsSingleSync(current_as.HeightAxisName, 0.0f, 100, true, 60);
-                        if (!(tipMoundCheckRet))
+                        stepOk = _axesComp.MoveAbsSingleSync(current_as.HeightAxisName, 0.0f, 100, true, 60);
+                        if (!(stepOk))
                         {
                             result.AlarmInfo = Language.FindKeyPath("SVC512", Language.FindKeyPath("ARMZ"));
                             return result;
@@ -209,17 +209,17 @@ namespace DriverLib.Engine
                         {
                             // The gripper is closed to 0 only when the hand check reports true
                             // with the flag set and the gripper axis is more than 0.1 from zero.
-                            tipMoundCheckRet = _grippersComp.CheckObjectInHand(current_as.GripperName, false, out tipsMaxExceeded, true);
-                            if (tipMoundCheckRet && tipsMaxExceeded)
+                            stepOk = _grippersComp.CheckObjectInHand(current_as.GripperName, false, out tipsMaxExceeded, true);
+                            if (stepOk && tipsMaxExceeded)
                             {
-                                HXAxis gripperhxAxis1 = _grippersComp.Axes.First(item => item.Name == current_as.GripperAxisName);
-                                float gripperPos1 = gripperhxAxis1.Position;
-                                if (Math.Abs(gripperPos1) > 0.1)
+                                HXAxis clampAxis = _grippersComp.Axes.First(item => item.Name == current_as.GripperAxisName);
+                                float clampAxisPos = clampAxis.Position;
+                                if (Math.Abs(clampAxisPos) > 0.1)
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(new string[] { current_as.GripperAxisName }, true); // 设置当前正在移动的轴
-                                    tipMoundCheckRet = _grippersComp.MoveAbsSingleSync(current_as.GripperName,
+                                    stepOk = _grippersComp.MoveAbsSingleSync(current_as.GripperName,
                                         0.0f, 100, 30.0f, 10);
-                                    if (!(tipMoundCheckRet))
+                                    if (!(stepOk))
                                     {
                                         result.AlarmInfo = Language.FindKeyPath("SVC512", Language.FindKeyPath("GRIP") + "1");
                                         return result;
@@ -231,8 +231,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripperZPos - gripperEndCof.Z) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { current_as.GripperZAxisName }, true); // 设置当前正在移动的轴
-                            tipMoundCheckRet = _axesComp.MoveAbsSingleSync(current_as.GripperZAxisName, gripperEndCof.Z, 100, true, 60);
-                            if (!(tipMoundCheckRet))
+                            stepOk = _axesComp.MoveAbsSingleSync(current_as.GripperZAxisName, gripperEndCof.Z, 100, true, 60);
+                            if (!(stepOk))
                             {
                                 result.AlarmInfo = Language.FindKeyPath("SVC512", Language.FindKeyPath("GRIPZ"));
                                 return result;
@@ -242,8 +242,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripperPos - gripperEndCof.Y) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { current_as.GripperOpenAxisName }, true); // 设置当前正在移动的轴
-                            tipMoundCheckRet = _grippersComp.MoveAbsSingleSync(current_as.GripperName, gripperEndCof.Y, 100, 0.0f, 60);
-                            if (!(tipMoundCheckRet))
+                            stepOk = _grippersComp.MoveAbsSingleSync(current_as.GripperName, gripperEndCof.Y, 100, 0.0f, 60);
+                            if (!(stepOk))
                             {
                                 result.AlarmInfo = Language.FindKeyPath("SVC512", Language.FindKeyPath("ENDOSCOPE"));
                                 return result;
@@ -255,9 +255,9 @@ namespace DriverLib.Engine
 
                 //首先运动到目的位置
                 SetCurrentMoveAxisNames(new string[] { current_as.XAxisName, current_as.YAxisName }, true); // 设置当前正在移动的轴
-                tipMoundCheckRet = _axesComp.MoveAbsChanMultiSync(current_as.XAxisName, current_as.YAxisName, param.x, param.y,
+                stepOk = _axesComp.MoveAbsChanMultiSync(current_as.XAxisName, current_as.YAxisName, param.x, param.y,
                     100, true);   // 使用最高速度
-                if (!(tipMoundCheckRet))
+                if (!(stepOk))
                 {
                     result.AlarmInfo = Language.FindKeyPath("SVC512", Language.FindKeyPath("ARMXY"));
                     return result;
@@ -265,23 +265,23 @@ namespace DriverLib.Engine
                 if (!(CheckAndResponseInterruptSignal(result, out result))) return result;
 
                 //挑取吸头时首先移动枪座，然后下移
-                SetCurrentMoveAxisNames(currentPjtPostions, true); // 设置当前正在移动的轴
+                SetCurrentMoveAxisNames(tipAxisNames, true); // 设置当前正在移动的轴
                 // The pick is done in two stages: a fast move at speed 100 to TipPicZTransitValue
                 // above each seat height, then a slow move at 50 to the exact height to seat the
                 // tips. Example: z = 120 with a transit value of -10 gives a fast stop at 110,
                 // then a slow move to 120.
-                tipMoundCheckRet = _axesComp.MoveAbsSingleSync(currentPjtPostions,
+                stepOk = _axesComp.MoveAbsSingleSync(tipAxisNames,
                     param.z.Select(item => item + TipPicZTransitValue).ToArray(), 100, true, 60);
-                if (!(tipMoundCheckRet))
+                if (!(stepOk))
                 {
                     result.AlarmInfo = Language.FindKeyPath("SVC512", Language.FindKeyPath("TIPSZT"));
                     return result;
                 }
                 if (!(CheckAndResponseInterruptSignal(result, out result))) return result;
 
-                tipMoundCheckRet = _axesComp.MoveAbsSingleSync(currentPjtPostions,
+                stepOk = _axesComp.MoveAbsSingleSync(tipAxisNames,
                param.z, 50, true, 60);//以速度50运动到此高度
-                if (!(tipMoundCheckRet))
+                if (!(stepOk))
                 {
                     result.AlarmInfo = Language.FindKeyPath("SVC512", Language.FindKeyPath("TIPSZT"));
                     return result;
@@ -289,11 +289,11 @@ namespace DriverLib.Engine
                 if (!(CheckAndResponseInterruptSignal(result, out result))) return result;
 
                 //等待挑取枪头完毕
-                SetCurrentMoveAxisNames(currentPjtPostions, true); // 设置当前正在移动的轴
+                SetCurrentMoveAxisNames(tipAxisNames, true); // 设置当前正在移动的轴
                 // The pick axes are raised back to armSpace before the tips are verified.
-                tipMoundCheckRet = _axesComp.MoveAbsSingleSync(currentPjtPostions,
-                    Enumerable.Repeat(param.armSpace, currentPjtPostions.Count()).ToArray(), 100, true, 60);
-                if (!(tipMoundCheckRet))
+                stepOk = _axesComp.MoveAbsSingleSync(tipAxisNames,
+                    Enumerable.Repeat(param.armSpace, tipAxisNames.Count()).ToArray(), 100, true, 60);
+                if (!(stepOk))
                 {
                     result.AlarmInfo = Language.FindKeyPath("SVC512", Language.FindKeyPath("ARMZ"));
                     return result;
@@ -302,8 +302,8 @@ namespace DriverLib.Engine
 
                 // The same seat check is repeated with the flag set to true after the pick, and
                 // success is reported only if it passes.
-                tipMoundCheckRet = _tipsComp.CheckTipMound(param.TipIndexs.Select(index => current_as.ZAxisNames[index - 1]), true, out tipsMaxExceeded, out checkIdList);
-                if (!tipMoundCheckRet || !tipsMaxExceeded)
+                stepOk = _tipsComp.CheckTipMound(param.TipIndexs.Select(index => current_as.ZAxisNames[index - 1]), true, out tipsMaxExceeded, out checkIdList);
+                if (!stepOk || !tipsMaxExceeded)
                 {
                     result.AlarmInfo = Language.FindKeyPath("SVC511", "LOADTIPS", string.Join(",", checkIdList));
                     return result;
