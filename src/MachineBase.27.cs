@@ -27,7 +27,7 @@ namespace DriverLib.Engine
                 Result = ResultType.Fail
             };
             bool stepOk = true;
-            bool tipsMaxExceeded = false;
+            bool isValid = false;
             List<string> checkIdList = null;
             Task monitorTask = null;
             //取消运动标志
@@ -140,11 +140,11 @@ namespace DriverLib.Engine
                 if (!this.CheckAxisPosIsInRange(checkPositions, result, out result)) return result;
 
                 //tip座检测
-                stepOk = _tipsComp.CheckTipMound(param.TipIndexs.Select(index => current_as.ZAxisNames[index - 1]), false, out tipsMaxExceeded, out checkIdList);
+                stepOk = _tipsComp.CheckTipMound(param.TipIndexs.Select(index => current_as.ZAxisNames[index - 1]), false, out isValid, out checkIdList);
                 // A pre-check that runs before any motion. It fails both when the check itself
-                // reports false and when the out flag tsMaxExceeded is false, and the listed IDs
+                // reports false and when the out flag isValid is false, and the listed IDs
                 // go into the alarm.
-                if (!stepOk || !tipsMaxExceeded)
+                if (!stepOk || !isValid)
                 {
                     result.AlarmInfo = Language.FindKeyPath("SVC511", "LOADTIPS", string.Join(",", checkIdList));
                     return result;
@@ -209,8 +209,8 @@ namespace DriverLib.Engine
                         {
                             // The gripper is closed to 0 only when the hand check reports true
                             // with the flag set and the gripper axis is more than 0.1 from zero.
-                            stepOk = _grippersComp.CheckObjectInHand(current_as.GripperName, false, out tipsMaxExceeded, true);
-                            if (stepOk && tipsMaxExceeded)
+                            stepOk = _grippersComp.CheckObjectInHand(current_as.GripperName, false, out isValid, true);
+                            if (stepOk && isValid)
                             {
                                 HXAxis clampAxis = _grippersComp.Axes.First(item => item.Name == current_as.GripperAxisName);
                                 float clampAxisPos = clampAxis.Position;
@@ -302,8 +302,8 @@ namespace DriverLib.Engine
 
                 // The same seat check is repeated with the flag set to true after the pick, and
                 // success is reported only if it passes.
-                stepOk = _tipsComp.CheckTipMound(param.TipIndexs.Select(index => current_as.ZAxisNames[index - 1]), true, out tipsMaxExceeded, out checkIdList);
-                if (!stepOk || !tipsMaxExceeded)
+                stepOk = _tipsComp.CheckTipMound(param.TipIndexs.Select(index => current_as.ZAxisNames[index - 1]), true, out isValid, out checkIdList);
+                if (!stepOk || !isValid)
                 {
                     result.AlarmInfo = Language.FindKeyPath("SVC511", "LOADTIPS", string.Join(",", checkIdList));
                     return result;
