@@ -93,7 +93,7 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                List<AxisPos> axisPoss = new List<AxisPos>
+                List<AxisPos> checkPositions = new List<AxisPos>
                 {
                     new AxisPos(axisSet.x, param.X),
                     new AxisPos(axisSet.y, param.Y),
@@ -105,7 +105,7 @@ namespace DriverLib.Engine
                 // Both Z targets are range-checked before any motion, so an out-of-range value
                 // fails with nothing moved. The out parameter replaces result with the range
                 // check's own message.
-                if (!CheckAxisPosIsInRange(axisPoss, result, out result))
+                if (!CheckAxisPosIsInRange(checkPositions, result, out result))
                     return result;
 
                 if (!_tipsComp.CheckTipMound(axisSet.tipMoundName, true, ref hasObject) || !hasObject)
@@ -165,13 +165,13 @@ namespace DriverLib.Engine
                     }
 
                     var fingerAxis = _axesComp?.Axes.First(p => p.IsGripperWidth);
-                    var tempfingerPosBefore = (float)fingerAxis.CurrentPosition;
-                    var tempGripper = _grippersComp.GetGripper(axisSet.GripperName);
+                    var fingerPosBefore = (float)fingerAxis.CurrentPosition;
+                    var choiceGripper = _grippersComp.GetGripper(axisSet.GripperName);
 
 
                     // The gripper is prepared only when the target X lies beyond the gripper's
                     // MaxInnerRedius; otherwise it keeps its current width and finger position.
-                    if (param.X > tempGripper.MaxInnerRedius)
+                    if (param.X > choiceGripper.MaxInnerRedius)
                     {
                         if (!self.isGriped)
                         {
@@ -201,10 +201,10 @@ namespace DriverLib.Engine
 
                         // Finger axis tolerance is 0.010, tighter than the 0.1 used for the
                         // equal-width opening below.
-                        if ((tempfingerPosBefore - tempGripper.Tips.BufferPos).GetAbs() > 0.010f)
+                        if ((fingerPosBefore - choiceGripper.Tips.BufferPos).GetAbs() > 0.010f)
                         {
                             SetCurrentMoveAxisNames(new[] { axisSet.FingerAxisName }, true);
-                            if (!self.M4AxisMoveToPos(axisSet.FingerAxisName, tempGripper.Tips.BufferPos, 100, true))
+                            if (!self.M4AxisMoveToPos(axisSet.FingerAxisName, choiceGripper.Tips.BufferPos, 100, true))
                             {
                                 result.AlarmInfo = _语言资略Lang[EngineLanguage._执行到夹爪开合轴到取放枪指定位置失败_轴名_坐标_速度];
                                 result.Result = ResultType.Fail;
@@ -217,11 +217,11 @@ namespace DriverLib.Engine
 
                         // E.g. a current width of 12.05 against a ReadyWidth of 12.00 is within
                         // 0.1 and causes no move.
-                        if ((equalPosBefore - tempGripper.Tips.ReadyWidth).GetAbs() > 0.1f)
+                        if ((equalPosBefore - choiceGripper.Tips.ReadyWidth).GetAbs() > 0.1f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new[] { axisSet.GripperName }, true);
 
-                            if (!self.M4GripperEqualWidthAndFingerMoveToPosition(axisSet.GripperName, tempGripper.Tips.ReadyWidth, 100, 0.0f))
+                            if (!self.M4GripperEqualWidthAndFingerMoveToPosition(axisSet.GripperName, choiceGripper.Tips.ReadyWidth, 100, 0.0f))
                             {
                                 result.AlarmInfo = _语言资略Lang[EngineLanguage._执行到枪头接取前夹爪张开指定位置失败];
                                 result.Result = ResultType.Fail;

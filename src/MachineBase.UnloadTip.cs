@@ -139,18 +139,18 @@ namespace DriverLib.Engine
                 var tipAxisList = armXY.TipAxes.Select(p => _tipsComp.GetAxis(p)).ToList();
                 // Every tip axis, selected or not, that sits above the destination height is
                 // raised before the arm moves, so no tip is left hanging low during the XY travel.
-                var downAxis = tipAxisList.FindAll(p => p.NowPosition > param.DestinationPosition);
-                var downAxes = downAxis.Select(p => p.Name);
-                if (downAxis.Count > 0)
+                var lowTipAxes = tipAxisList.FindAll(p => p.NowPosition > param.DestinationPosition);
+                var lowTipAxisNames = lowTipAxes.Select(p => p.Name);
+                if (lowTipAxes.Count > 0)
                 {
-                    _tipsComp.CheckSafeMoveZ(downAxes, Enumerable.Repeat(param.DestinationPosition, downAxis.Count()).ToArray(), out isZAbsRst,
+                    _tipsComp.CheckSafeMoveZ(lowTipAxisNames, Enumerable.Repeat(param.DestinationPosition, lowTipAxes.Count()).ToArray(), out isZAbsRst,
                         out unsafeTips, out isYAbsRst, out destinationHeights);
                     // If the safe-move check rejects raising only these axes, all visual tip axes
                     // are raised together instead.
                     if (isZAbsRst)
                     {
-                        SetCurrentMoveTipNames(downAxes, true);
-                        isSuccess = _tipsComp.MoveAbsZ(downAxes, Enumerable.Repeat(param.DestinationPosition, downAxis.Count()).ToArray(), 100);
+                        SetCurrentMoveTipNames(lowTipAxisNames, true);
+                        isSuccess = _tipsComp.MoveAbsZ(lowTipAxisNames, Enumerable.Repeat(param.DestinationPosition, lowTipAxes.Count()).ToArray(), 100);
                     }
                     else
                     {
@@ -175,11 +175,11 @@ namespace DriverLib.Engine
                 if (!(Model != ModelType.X1 && Model != ModelType.Choice) || Model == ModelType.Choice_SH)
                 {
                     HXAxis gripperZ = _grippersComp.Axes.First(p => p.Name == armXY.GripperZAxisName);
-                    float zNowG = gripperZ.NowPosition;
-                    float yNowA = _axesComp.Axes.First(p => p.Name == armXY.PipetteYAxis).NowPosition;
+                    float gripperZNowPos = gripperZ.NowPosition;
+                    float pipetteYNowPos = _axesComp.Axes.First(p => p.Name == armXY.PipetteYAxis).NowPosition;
                     // The pipette Y axis is brought back to 0 only when it sits at a positive
                     // position; positions at or below zero are left where they are.
-                    if (yNowA > 0 && Math.Abs(yNowA) > 0.01)
+                    if (pipetteYNowPos > 0 && Math.Abs(pipetteYNowPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new[] { armXY.PipetteYAxis }, true);
                         isSuccess = _axesComp.MoveAbs(armXY.PipetteYAxis, 0f, 100,
@@ -196,12 +196,12 @@ namespace DriverLib.Engine
                         }
                     }
 
-                    float yNowG = _axesComp.Axes.First(p => p.Name == armXY.GripperYAxis).NowPosition;
-                    HXGripper hgFoundLimitAbsZ = (HXGripper)_grippersComp.GetAxisSet(armXY.GripperSetName);
+                    float gripperYNowPos = _axesComp.Axes.First(p => p.Name == armXY.GripperYAxis).NowPosition;
+                    HXGripper gripperSet = (HXGripper)_grippersComp.GetAxisSet(armXY.GripperSetName);
 
                     // The gripper is parked only when the target X is beyond the gripper's limit
                     // value.
-                    if (param.PipetteX > hgFoundLimitAbsZ.Z)
+                    if (param.PipetteX > gripperSet.Z)
                     {
                         // When not already gripping, the gripper Z is brought back to 0 only if an
                         // object is detected in the hand.
@@ -230,10 +230,10 @@ namespace DriverLib.Engine
                             }
                         }
 
-                        if (Math.Abs(yNowG - hgFoundLimitAbsZ.Y) > 0.01)
+                        if (Math.Abs(gripperYNowPos - gripperSet.Y) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new[] { armXY.GripperYAxis }, true);
-                            isSuccess = _axesComp.MoveAbs(armXY.GripperYAxis, hgFoundLimitAbsZ.Y, 100,
+                            isSuccess = _axesComp.MoveAbs(armXY.GripperYAxis, gripperSet.Y, 100,
                                 wait: true, runningTimeout: 60);
                             if (!isSuccess)
                             {
@@ -249,11 +249,11 @@ namespace DriverLib.Engine
 
                         // The gripper Z tolerance (0.1) is coarser than the Y tolerance (0.01), so
                         // small Z offsets do not trigger a move.
-                        if (Math.Abs(zNowG - hgFoundLimitAbsZ.HomeDistance) > 0.1)
+                        if (Math.Abs(gripperZNowPos - gripperSet.HomeDistance) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new[] { armXY.GripperZAxisName }, true);
                             isSuccess = _grippersComp.StopToCoverByLimit(armXY.GripperSetName,
-                                hgFoundLimitAbsZ.HomeDistance,
+                                gripperSet.HomeDistance,
                                 100, 0f, 60);
                             if (!isSuccess)
                             {
