@@ -26,7 +26,7 @@ namespace DriverLib.Engine
 
             bool stepOk = false;
             bool detected = false;
-            float vel = 0;
+            float lastVelocity = 0;
             Task initTask = null;
             AlarmCodeType[] alarms = null;
             bool pathSafe = false;
@@ -395,9 +395,9 @@ namespace DriverLib.Engine
                 // 预留量体积
                 if (param.Reserve > 0)
                 {
-                    // vel remembers the last velocity sent, starting at 0. SetVelocity is issued
+                    // lastVelocity remembers the last velocity sent, starting at 0. SetVelocity is issued
                     // only when the wanted speed differs, here and in the loop.
-                    if (vel != param.AspirateSpeed)
+                    if (lastVelocity != param.AspirateSpeed)
                     {
                         SetCurrentMoveAxisNames(null, true);
                         // 设置
@@ -409,7 +409,7 @@ namespace DriverLib.Engine
 
                             return Result;
                         }
-                        vel = param.AspirateSpeed;
+                        lastVelocity = param.AspirateSpeed;
                     }
 
                     SetCurrentMoveAxisNames(tipNames, true);
@@ -543,7 +543,7 @@ namespace DriverLib.Engine
                                 return Result;
                         }
 
-                        if (vel != param.AspirateSpeed)
+                        if (lastVelocity != param.AspirateSpeed)
                         {
                             SetCurrentMoveAxisNames(null, true);
 
@@ -557,7 +557,7 @@ namespace DriverLib.Engine
                                 return Result;
                             }
 
-                            vel = param.AspirateSpeed;
+                            lastVelocity = param.AspirateSpeed;
                         }
 
                         SetCurrentMoveAxisNames(tipNames, true);
@@ -620,9 +620,9 @@ namespace DriverLib.Engine
                                 return Result;
                         }
 
-                        // Shares vel with aspirating, so the speed is re-sent whenever aspirate
+                        // Shares lastVelocity with aspirating, so the speed is re-sent whenever aspirate
                         // and dispense speeds differ.
-                        if (vel != param.DispenseSpeed)
+                        if (lastVelocity != param.DispenseSpeed)
                         {
                             SetCurrentMoveAxisNames(null, true);
 
@@ -636,7 +636,7 @@ namespace DriverLib.Engine
                                 return Result;
                             }
 
-                            vel = param.DispenseSpeed;
+                            lastVelocity = param.DispenseSpeed;
                         }
 
                         SetCurrentMoveAxisNames(tipNames, true);
