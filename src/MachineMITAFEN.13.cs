@@ -95,8 +95,8 @@ namespace DriverLib.Engine
 				AlarmCodeType tipFailure = default(AlarmCodeType);
 				// The move is carried out as an aspirate by `distance` on the S axis. `tipFailure`
 				// receives the alarm code when it fails.
-				bool flag = tipsComp.Aspirate(ref tipFailure, axisSet.SAxis, distance, true, false);
-				if (flag)
+				bool moveOk = tipsComp.Aspirate(ref tipFailure, axisSet.SAxis, distance, true, false);
+				if (moveOk)
 				{
 					hxResult.Result = ResultType.Success;
 					return hxResult;
@@ -139,17 +139,17 @@ namespace DriverLib.Engine
 		public override int ADPCheckTip(int armId, out bool isExist, int[] channelId = null)
 		{
 			isExist = false;
-			bool flag = false;
-			int num = this.ArmIds.FindIndex((int m) => m == armId) + 1;
-			TipsComp tipsComp = (num == 1 ? this._tipsComp : this._tipsComp2);
-			DriverLibrary.AxisSet axisSet = this._axesComp.GetAxisSet(num);
+			bool tipExists = false;
+			int armIndex = this.ArmIds.FindIndex((int m) => m == armId) + 1;
+			TipsComp tipsComp = (armIndex == 1 ? this._tipsComp : this._tipsComp2);
+			DriverLibrary.AxisSet axisSet = this._axesComp.GetAxisSet(armIndex);
 			// An unknown armId gives index 0, and an index above ArmNum is rejected here.
-			if (axisSet == null || num > base.ArmNum)
+			if (axisSet == null || armIndex > base.ArmNum)
 			{
 				return -1;
 			}
-			bool result = tipsComp.CheckTipMound(axisSet.SAxis, true, ref flag);
-			isExist = flag;
+			bool result = tipsComp.CheckTipMound(axisSet.SAxis, true, ref tipExists);
+			isExist = tipExists;
 			return (result ? 0 : -1);
 		}
 
@@ -244,8 +244,8 @@ namespace DriverLib.Engine
 				// The target is recomputed from the current position. The fourth argument is 100
 				// when distance > 0 and 30 otherwise. For example, distance 5 gives 100, and
 				// distance -5 or 0 gives 30.
-				bool sAxis1 = grippersComp.MoveGripperAbsolute(axisSet.Id, (float)axisUsingComponent.GetPosi() + distance, 30, distance > 0f ? 100f : 30f, 60);
-				if (!sAxis1)
+				bool moveOk = grippersComp.MoveGripperAbsolute(axisSet.Id, (float)axisUsingComponent.GetPosi() + distance, 30, distance > 0f ? 100f : 30f, 60);
+				if (!moveOk)
 				{
 					hxResult.AlarmInfo = waitCommandDoneFailedStr();
 					return hxResult;
@@ -340,8 +340,8 @@ namespace DriverLib.Engine
 				}
 				base.SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.DAxis }, true);
 				// The fourth argument is always 0 for rotation, whatever the direction.
-				bool dAxis = grippersComp.RotateGripperAbsolute(axisSet.Id, (float)gripperAxis.GetPosi() + distance, 30, 0f, 60);
-				if (!dAxis)
+				bool rotateOk = grippersComp.RotateGripperAbsolute(axisSet.Id, (float)gripperAxis.GetPosi() + distance, 30, 0f, 60);
+				if (!rotateOk)
 				{
 					hxResult.AlarmInfo = waitCommandDoneFailedStr();
 					return hxResult;
@@ -418,7 +418,7 @@ namespace DriverLib.Engine
 			MachineBase.currentInterruptCammand = InterruptCammand.None;
 			std.std.Printf(string.Concat(HxString.HXs000_0_03, " distance = ", distance.ToString()));
 			DriverLibrary.AxisSet axisSet;
-			HXAxis hxaxi;
+			HXAxis dAxis;
 			List<AxisPos> axisPoss;
 			try
 			{
@@ -445,15 +445,15 @@ namespace DriverLib.Engine
 					return hxResult;
 				}
 				// The cast requires the axis returned for the D axis to be an HXAxis.
-				hxaxi = (HXAxis)this._axesComp.GetAxis(axisSet.DAxis);
-				if (hxaxi == null)
+				dAxis = (HXAxis)this._axesComp.GetAxis(axisSet.DAxis);
+				if (dAxis == null)
 				{
 					hxResult.AlarmInfo = AxisIsNullInformationStr();
 					return hxResult;
 				}
 				axisPoss = new List<AxisPos>()
 				{
-					new AxisPos(axisSet.DAxis, (float)hxaxi.GetPosi() + distance)
+					new AxisPos(axisSet.DAxis, (float)dAxis.GetPosi() + distance)
 				};
 				// The range check uses the general axis limits here, not the gripper limits.
 				if (!CheckAxisPosIsInRange(axisPoss, hxResult, out hxResult))
@@ -466,8 +466,8 @@ namespace DriverLib.Engine
 				}
 				SetCurrentMoveAxisNames(new string[] { axisSet.DAxis }, true);
 				// The move is relative, so the target computed above is checked but never sent.
-				bool axis = this._axesComp.axisMoveRelative(axisSet.DAxis, distance, 30, true);
-				if (!axis)
+				bool moveOk = this._axesComp.axisMoveRelative(axisSet.DAxis, distance, 30, true);
+				if (!moveOk)
 				{
 					hxResult.AlarmInfo = waitCommandDoneFailedStr();
 					return hxResult;
