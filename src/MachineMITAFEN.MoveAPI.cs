@@ -61,8 +61,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(new string[] { axisSet.Y }, true);
                 // Relative move of distance on Y, passing 30 and true to RMove; a false return is
                 // reported as a Y move failure.
-                bool b = _axesComp.RMove(axisSet.Y, distance, 30, true);
-                if (!b) { hxResult.AlarmInfo = DriverLib.Engine.Properties.Resources.YMoveRFail; return hxResult; }
+                bool moveOk = _axesComp.RMove(axisSet.Y, distance, 30, true);
+                if (!moveOk) { hxResult.AlarmInfo = DriverLib.Engine.Properties.Resources.YMoveRFail; return hxResult; }
 
                 hxResult.Result = ResultType.Success;
                 return hxResult;
@@ -123,8 +123,8 @@ namespace DriverLib.Engine
                     task = Task.Factory.StartNew(() => SetControlEnabled(), cancellationTokenSource.Token);
                 // Homes the Manipulator axis of this arm's set, passing 60 to GoHome; false maps
                 // to ManipulatorHomeFail.
-                bool b = grippersComp.GoHome(axisSet.Manipulator, 60);
-                if (!b) { hxResult.AlarmInfo = DriverLib.Engine.Properties.Resources.ManipulatorHomeFail; return hxResult; }
+                bool homeOk = grippersComp.GoHome(axisSet.Manipulator, 60);
+                if (!homeOk) { hxResult.AlarmInfo = DriverLib.Engine.Properties.Resources.ManipulatorHomeFail; return hxResult; }
 
                 hxResult.Result = ResultType.Success;
                 return hxResult;
@@ -178,8 +178,8 @@ namespace DriverLib.Engine
                     task = Task.Factory.StartNew(() => SetControlEnabled(), cancellationTokenSource.Token);
                 // Same flow as GripperHome, but homes the GripperGrip axis; a failure also reports
                 // ManipulatorHomeFail.
-                bool b = grippersComp.GoHome(axisSet.GripperGrip, 60);
-                if (!b) { hxResult.AlarmInfo = DriverLib.Engine.Properties.Resources.ManipulatorHomeFail; return hxResult; }
+                bool homeOk = grippersComp.GoHome(axisSet.GripperGrip, 60);
+                if (!homeOk) { hxResult.AlarmInfo = DriverLib.Engine.Properties.Resources.ManipulatorHomeFail; return hxResult; }
 
                 hxResult.Result = ResultType.Success;
                 return hxResult; ;
@@ -233,8 +233,8 @@ namespace DriverLib.Engine
                     task = Task.Factory.StartNew(() => SetControlEnabled(), cancellationTokenSource.Token);
                 // Homes the GripperRotate axis with the same gripper selection and the same 60
                 // passed to GoHome.
-                bool b = grippersComp.GoHome(axisSet.GripperRotate, 60);
-                if (!b) { hxResult.AlarmInfo = DriverLib.Engine.Properties.Resources.ManipulatorHomeFail; return hxResult; }
+                bool homeOk = grippersComp.GoHome(axisSet.GripperRotate, 60);
+                if (!homeOk) { hxResult.AlarmInfo = DriverLib.Engine.Properties.Resources.ManipulatorHomeFail; return hxResult; }
 
                 hxResult.Result = ResultType.Success;
                 return hxResult;

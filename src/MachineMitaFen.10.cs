@@ -22,7 +22,7 @@ namespace DriverLib.Engine
             // Result starts as Fail, so every early return and the catch report failure. Only the
             // final step sets Success.
             HxResult results = new HxResult() { Information = "Pick", Result = ResultType.Fail };
-            bool b = false;
+            bool stepOk = false;
             bool pickResult = false;
             Task moveGripper = null;
             bool shakeOUpPos = false;
@@ -119,8 +119,8 @@ namespace DriverLib.Engine
                 // the gripper height is subtracted; otherwise the gripper pick height is. Twice
                 // the Z offset is then removed, e.g. 50 - 30 - 2*2 = 16. The value is
                 // range-checked here and used for the close move later.
-                float f = showkerHeight > GetGripperHeight(gripper) ? showkerHeight - GetGripperHeight(gripper) - GetPickOffsetZ(param) * 2: showkerHeight - GetGripperPickHeight(gripper) - GetPickOffsetZ(param) * 2;
-                posGrippers.Add(new AxisPos(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerRight), f));
+                float gripCloseTarget = showkerHeight > GetGripperHeight(gripper) ? showkerHeight - GetGripperHeight(gripper) - GetPickOffsetZ(param) * 2: showkerHeight - GetGripperPickHeight(gripper) - GetPickOffsetZ(param) * 2;
+                posGrippers.Add(new AxisPos(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerRight), gripCloseTarget));
                 if (GetGripperCount(gripper) > 1) posGrippers.Add(new AxisPos(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerCenter), GetGripperWidth(param)));
                 // The range check replaces results with its own outcome and returns false when a
                 // gripper target is out of range.
@@ -151,8 +151,8 @@ namespace DriverLib.Engine
                 // Before any motion, the object check is called with false, and after the retract
                 // it is called with true. Either call failing, or leaving pickResult false, ends
                 // the pick as failed.
-                b = _grippersComp.CheckObjectInHand(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerRight), false, ref pickResult, true);
-                if (!b || !pickResult)
+                stepOk = _grippersComp.CheckObjectInHand(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerRight), false, ref pickResult, true);
+                if (!stepOk || !pickResult)
                 {
                     results.AlarmInfo = "operation is interrupt";
                     return results;
@@ -161,18 +161,18 @@ namespace DriverLib.Engine
                 var LeftAxis = _grippersComp.Axes.First(v => v.AxisId == (int)AXISID.LEFT);
                 float leftPos = LeftAxis.TargetPos;
                 showkerHeight = GetShakeHeight(param);
-                // Open target before the pick. It mirrors f but adds twice the offset instead of
+                // Open target before the pick. It mirrors gripCloseTarget but adds twice the offset instead of
                 // subtracting it, e.g. 50 - 30 + 2*2 = 24. The gripper therefore starts 4*offset
                 // wider than where it closes.
-                float f1 = showkerHeight > GetGripperHeight(gripper) ? showkerHeight - GetGripperHeight(gripper) + GetPickOffsetZ(param) * 2 : showkerHeight - GetGripperPickHeight(gripper) + GetPickOffsetZ(param) * 2;
-                // The gripper is opened only when its current target differs from f1 by more than
+                float gripOpenTarget = showkerHeight > GetGripperHeight(gripper) ? showkerHeight - GetGripperHeight(gripper) + GetPickOffsetZ(param) * 2 : showkerHeight - GetGripperPickHeight(gripper) + GetPickOffsetZ(param) * 2;
+                // The gripper is opened only when its current target differs from gripOpenTarget by more than
                 // 0.1, which avoids a redundant move.
-                if (Math.Abs(leftPos - f1) > 0.1)
+                if (Math.Abs(leftPos - gripOpenTarget) > 0.1)
                 {
                     SetCurrentMoveAxisNamesOfGripper(new string[] { _grippersComp.GetGripperName((int)FfuCollectionName.ShakerRight) }, true);
-                    b = _grippersComp.MoveTo(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerRight), f1, (int)GetPickZSpeed(param), 100, 60);
+                    stepOk = _grippersComp.MoveTo(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerRight), gripOpenTarget, (int)GetPickZSpeed(param), 100, 60);
 
-                    if (!b)
+                    if (!stepOk)
                     {
                         results.AlarmInfo = "operation is failed.";
                         return results;
@@ -186,9 +186,9 @@ namespace DriverLib.Engine
                 if (Math.Abs(cautopos) > 0.1)
                 {
                     SetCurrentMoveAxisNamesOfGripper(new string[] { _grippersComp.GetGripperName((int)FfuCollectionName.ShakerCenter) }, true);
-                    b = _grippersComp2.MoveTo(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerCenter), 0, 100, 0, 10);
+                    stepOk = _grippersComp2.MoveTo(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerCenter), 0, 100, 0, 10);
 
-                    if (!b)
+                    if (!stepOk)
                     {
                         results.AlarmInfo = "operation is failed.";
                         return results;
@@ -204,8 +204,8 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveAxisNames(new string[] { _axesComp.GetAxisName((int)FfuCollectionName.ShakerTop) }, true);
 
-                    b = _axesComp.MoveTo(_axesComp.GetAxisName((int)FfuCollectionName.ShakerTop), 0, 100, true, 60);
-                    if (!b)
+                    stepOk = _axesComp.MoveTo(_axesComp.GetAxisName((int)FfuCollectionName.ShakerTop), 0, 100, true, 60);
+                    if (!stepOk)
                     {
                         results.AlarmInfo = $"{AlarmPrefix}operation is failed.{_axesComp.GetAxisName((int)FfuCollectionName.ShakerTop)}";
                         return results;
@@ -217,8 +217,8 @@ namespace DriverLib.Engine
                 if (PostCupDown > 0 && Math.Abs(PostCupDown) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { _axesComp.GetAxisName((int)FfuCollectionName.ShakerCenter) }, true);
-                    b = _axesComp.MoveTo(_axesComp.GetAxisName((int)FfuCollectionName.ShakerCenter), 0, 100, true, 60);
-                    if (!b)
+                    stepOk = _axesComp.MoveTo(_axesComp.GetAxisName((int)FfuCollectionName.ShakerCenter), 0, 100, true, 60);
+                    if (!stepOk)
                     {
                         results.AlarmInfo = $"{AlarmPrefix}operation is failed.{_axesComp.GetAxisName((int)FfuCollectionName.ShakerCenter)}";
                         return results;
@@ -232,10 +232,10 @@ namespace DriverLib.Engine
                 // operation.
                 if (!shakeOUpPos || shakeCUpPos)
                 {
-                    b = _axesComp.ChangeDO("DO192099", true);
-                    b &= _axesComp.ChangeDO("DO192125", false);
+                    stepOk = _axesComp.ChangeDO("DO192099", true);
+                    stepOk &= _axesComp.ChangeDO("DO192125", false);
 
-                    if (!b)
+                    if (!stepOk)
                     {
                         results.AlarmInfo = $"{AlarmPrefix}EFEM is stop, and has no permissions to operate !";
                         return results;
@@ -251,8 +251,8 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveAxisNames(new string[] { _axesComp.GetAxisName((int)FfuCollectionName.PrePosZ) }, true);
 
-                    b = _axesComp.MoveTo(_axesComp.GetAxisName((int)FfuCollectionName.PrePosZ), 0, 100, true, 60);
-                    if (!b)
+                    stepOk = _axesComp.MoveTo(_axesComp.GetAxisName((int)FfuCollectionName.PrePosZ), 0, 100, true, 60);
+                    if (!stepOk)
                     {
                         results.AlarmInfo = $"{AlarmPrefix}operation is failed.{_axesComp.GetAxisName((int)FfuCollectionName.PrePosZ)}";
                         return results;
@@ -266,9 +266,9 @@ namespace DriverLib.Engine
                 if (Math.Abs(Yupdown) > 0.1)
                 {
                     SetCurrentMoveAxisNamesOfGripper(new string[] { _grippersComp.GetGripperName((int)FfuCollectionName.ShakerCenter) }, true);
-                    b = _grippersComp.MoveTo(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerCenter), GetGripperWidth(param), (int)GetPickZSpeed(param), 0, 5);
+                    stepOk = _grippersComp.MoveTo(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerCenter), GetGripperWidth(param), (int)GetPickZSpeed(param), 0, 5);
 
-                    if (!b)
+                    if (!stepOk)
                     {
                         results.AlarmInfo = "operation is failed.";
                         return results;
@@ -280,8 +280,8 @@ namespace DriverLib.Engine
                 // X and Y move together only after Z and the shaker axes are parked, so the travel
                 // happens with everything raised.
                 SetCurrentMoveAxisNames(new string[] { _axesComp.GetAxisName((int)FfuCollectionName.PrePosX), _axesComp.GetAxisName((int)FfuCollectionName.PrePosY) }, true);
-                b = _axesComp.MoveTo(_axesComp.GetAxisName((int)FfuCollectionName.PrePosX), _axesComp.GetAxisName((int)FfuCollectionName.PrePosY), GetPickX(param), GetPickY(param), 100, true);
-                if (!b)
+                stepOk = _axesComp.MoveTo(_axesComp.GetAxisName((int)FfuCollectionName.PrePosX), _axesComp.GetAxisName((int)FfuCollectionName.PrePosY), GetPickX(param), GetPickY(param), 100, true);
+                if (!stepOk)
                 {
                     results.AlarmInfo = "operation is failed.";
                     return results;
@@ -289,10 +289,10 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(results, out results)) return results;
 
                 SetCurrentMoveAxisNames(new string[] {_axesComp.GetAxisName((int)FfuCollectionName.PrePosZ)}, true);
-                // Lowers to TopZ at pick speed, then closes the gripper to f with the configured
+                // Lowers to TopZ at pick speed, then closes the gripper to gripCloseTarget with the configured
                 // force.
-                b = _axesComp.MoveTo(_axesComp.GetAxisName((int)FfuCollectionName.PrePosZ).ToString(), GetTopZ(param), (int)GetPickZSpeed(param), true, 60);
-                if (!b)
+                stepOk = _axesComp.MoveTo(_axesComp.GetAxisName((int)FfuCollectionName.PrePosZ).ToString(), GetTopZ(param), (int)GetPickZSpeed(param), true, 60);
+                if (!stepOk)
                 {
                     results.AlarmInfo = "operation is failed.";
                     return results;
@@ -300,9 +300,9 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(results, out results)) return results;
 
                 SetCurrentMoveAxisNamesOfGripper(new string[] { _grippersComp.GetGripperName((int)FfuCollectionName.ShakerRight) }, true);
-                b = _grippersComp.MoveTo(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerRight), f, (int)GetPickZSpeed(param), GetPickAndPlaceForce(param), 60);
+                stepOk = _grippersComp.MoveTo(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerRight), gripCloseTarget, (int)GetPickZSpeed(param), GetPickAndPlaceForce(param), 60);
 
-                if (!b)
+                if (!stepOk)
                 {
                     results.AlarmInfo = "operation is failed.";
                     return results;
@@ -311,8 +311,8 @@ namespace DriverLib.Engine
 
                 SetCurrentMoveAxisNames(new string[] { _axesComp.GetAxisName((int)FfuCollectionName.PrePosZ) }, true);
                 // Retracts at half the pick speed, truncated to int, e.g. a speed of 45 gives 22.
-                b = _axesComp.MoveTo(_axesComp.GetAxisName((int)FfuCollectionName.PrePosZ).ToString(), GetRetractZ(param), (int)(GetPickZSpeed(param) * 0.5f), true, 60);
-                if (!b)
+                stepOk = _axesComp.MoveTo(_axesComp.GetAxisName((int)FfuCollectionName.PrePosZ).ToString(), GetRetractZ(param), (int)(GetPickZSpeed(param) * 0.5f), true, 60);
+                if (!stepOk)
                 {
                     results.AlarmInfo = "operation is failed.";
                     return results;
@@ -320,8 +320,8 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(results, out results)) return results;
                 #endregion
 
-                b = _grippersComp.CheckObjectInHand(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerRight), true, ref pickResult, true);
-                if (!b || !pickResult)
+                stepOk = _grippersComp.CheckObjectInHand(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerRight), true, ref pickResult, true);
+                if (!stepOk || !pickResult)
                 {
                     results.AlarmInfo = "operation is interrupt";
                     return results;
