@@ -76,42 +76,42 @@ namespace DriverLib.Engine
 
                 // Each required axis must resolve to an AxisSet. A missing one refuses the place
                 // with the same alarm text.
-                AxisSet _axis_get_fd = _axesComp.GetAxisSet(axisTypes.get_fd.ToString()) as AxisSet;
+                AxisSet _axis_get_fd = _axesComp.GetAxisSet(axisTypes.get_fd.ToString());
                 if (_axis_get_fd == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
                     return result;
                 }
 
-                AxisSet _axis_get_xTbm = _axesComp.GetAxisSet(axisTypes.get_xTbm.ToString()) as AxisSet;
+                AxisSet _axis_get_xTbm = _axesComp.GetAxisSet(axisTypes.get_xTbm.ToString());
                 if (_axis_get_xTbm == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
                     return result;
                 }
 
-                AxisSet _axis_get_yg = _axesComp.GetAxisSet(axisTypes.get_yg.ToString()) as AxisSet;
+                AxisSet _axis_get_yg = _axesComp.GetAxisSet(axisTypes.get_yg.ToString());
                 if (_axis_get_yg == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
                     return result;
                 }
 
-                AxisSet _axis_get_ModuleGrip = _axesComp.GetAxisSet(axisTypes.get_ModuleGrip.ToString()) as AxisSet;
+                AxisSet _axis_get_ModuleGrip = _axesComp.GetAxisSet(axisTypes.get_ModuleGrip.ToString());
                 if (_axis_get_ModuleGrip == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
                     return result;
                 }
 
-                AxisSet _axis_get_gm = _axesComp.GetAxisSet(axisTypes.get_gm.ToString()) as AxisSet;
+                AxisSet _axis_get_gm = _axesComp.GetAxisSet(axisTypes.get_gm.ToString());
                 if (_axis_get_gm == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
                     return result;
                 }
 
-                HXGripper _get_gripper = _grippersComp.GetGripper(_axis_get_gm.Name) as HXGripper;
+                HXGripper _get_gripper = _grippersComp.GetGripper(_axis_get_gm.Name);
 
                 HXAxis _get_gripper_axis = _grippersComp.Axes.First((o) => o.Type == AxisType.Grip_1);
 
@@ -120,9 +120,9 @@ namespace DriverLib.Engine
                 // gripper maximum. Both add twice eatVal. Example: position 50, home 30, eatVal 2
                 // gives 50 - 30 + 4 = 24. Position 20, max 40, eatVal 2 gives -16, which the range
                 // check below rejects.
-                float offset_gripper = (p as GripTransportMParam_MITAFEN).position_Gripper - _get_gripper.GetHomeLength() > 0 ?
-                                       (p as GripTransportMParam_MITAFEN).position_Gripper - _get_gripper.GetHomeLength() + p.eatVal * 2 :
-                                       (p as GripTransportMParam_MITAFEN).position_Gripper - _get_gripper.GetMax() + p.eatVal * 2;
+                float offset_gripper = p.position_Gripper - _get_gripper.GetHomeLength() > 0 ?
+                                       p.position_Gripper - _get_gripper.GetHomeLength() + p.eatVal * 2 :
+                                       p.position_Gripper - _get_gripper.GetMax() + p.eatVal * 2;
 
                 // The stroke must lie within 0 and the Grip_1 axis maximum, or the place is
                 // refused before anything moves.
@@ -141,7 +141,7 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                HXAxis _get_drumahssembly = _axesComp.GetAxisById((int)_axis_get_fd.AxisIDs.First()) as HXAxis;
+                HXAxis _get_drumahssembly = _axesComp.GetAxisById(_axis_get_fd.AxisIDs.First());
 
                 // When both Y is below 130 and Z is below 200, placing is allowed only if the
                 // shaker has reached its pick position through ShakerMove. The drum axis must also
@@ -505,7 +505,7 @@ namespace DriverLib.Engine
                 }
 
                 // The fd axis must resolve to an AxisSet before the shaker is moved.
-                AxisSet _axis_shaker = _axesComp.GetAxisSet(AxisType.fd.ToString()) as AxisSet;
+                AxisSet _axis_shaker = _axesComp.GetAxisSet(AxisType.fd.ToString());
                 if (_axis_shaker == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";

@@ -49,7 +49,7 @@ namespace DriverLib.Engine
                 // index the second.
                 int Idx = ArmIds.FindIndex(id => id == param.ArmId) + 1;
                 TipsComp tips = Idx == 1 ? _tipsComp : _tipsComp2;
-                AxisSet axes = _axesComp[Idx] as AxisSet;
+                AxisSet axes = _axesComp[Idx];
                 // An unknown arm gives Idx 0, which is only rejected here if no axis set sits at
                 // index 0; the ArmNum check rejects indices past the configured arm count.
                 if (axes is null || Idx > ArmNum)
@@ -257,7 +257,7 @@ namespace DriverLib.Engine
                 }
                 int Idx = ArmIds.FindIndex(id => id == armId) + 1;
                 TipsComp tips = Idx == 1 ? _tipsComp : _tipsComp2;
-                AxisSet axes = _axesComp[Idx] as AxisSet;
+                AxisSet axes = _axesComp[Idx];
                 if (axes is null || Idx > ArmNum)
                 {
                     result.AlarmInfo = plcConnInfo.ArmNotFound.GetValue();
@@ -329,7 +329,7 @@ namespace DriverLib.Engine
                     return result;
                 }
                 int Idx = ArmIds.FindIndex(id => id == armId) + 1;
-                AxisSet axes = _axesComp[Idx] as AxisSet;
+                AxisSet axes = _axesComp[Idx];
                 // There is no ArmNum check here, unlike the unload methods, so any index that
                 // resolves to an AxisSet is accepted.
                 if (axes is null)

@@ -114,18 +114,18 @@ namespace DriverLib.Engine
                 var pamCoord_dict = new Dictionary<Point, List<int>>();
                 // Pamout values are cast to int, so a fractional value such as 3.7 becomes 3. They
                 // are used as pump numbers.
-                pamCoord_dict.Add(new Point() { X = param.XPoins[0], Y = param.YPoins[0] }, new List<int> { (int)param.Pamout[0] });
+                pamCoord_dict.Add(new Point() { X = param.XPoins[0], Y = param.YPoins[0] }, new List<int> { param.Pamout[0] });
 
                 for (int i = 1; i < param.XPoins.Length; i++)
                 {
                     Point coord_ckPoint = pamCoord_dict.Keys.FirstOrDefault(t => Math.Abs(Math.Abs(t.X - param.XPoins[i])) < 1 && Math.Abs(Math.Abs(t.Y - param.YPoins[i])) < 1);
                     if (coord_ckPoint == null)
                     {
-                        pamCoord_dict.Add(new Point() { X = param.XPoins[i], Y = param.YPoins[i] }, new List<int> { (int)param.Pamout[i] });
+                        pamCoord_dict.Add(new Point() { X = param.XPoins[i], Y = param.YPoins[i] }, new List<int> { param.Pamout[i] });
                     }
                     else
                     {
-                        pamCoord_dict[coord_ckPoint].Add((int)param.Pamout[i]);
+                        pamCoord_dict[coord_ckPoint].Add(param.Pamout[i]);
                     }
                 }
 
@@ -154,7 +154,7 @@ namespace DriverLib.Engine
                     // which pumps run.
                     var pamOuts = pamCoord_dict[coord].Select(o => param.Velocity);
                     this.SetCurrentMoveAxisNames(pamIds, true);
-                    succ = _axesComp.MovePump(pamIds, pamOuts.ToArray(), (int)param.PumpID);
+                    succ = _axesComp.MovePump(pamIds, pamOuts.ToArray(), param.PumpID);
                     if (!succ) { v_hxStatu.AlarmInfo = string.Concat(this.ToText()._local("xunifanyi.com|16484"), " ", string.Join(",", pamIds)); return v_hxStatu; }
                     if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
                 }

@@ -235,8 +235,8 @@ namespace DriverLib.Engine
                     return result;
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
-                XAxis c1 =(XAxis)_axesComp.GetAxesByType(Definition.AxisType.Z1);
-                XAxis cAxis2 = (XAxis)_axesComp.GetAxesByType(Definition.AxisType.Z2);
+                XAxis c1 =_axesComp.GetAxesByType(Definition.AxisType.Z1);
+                XAxis cAxis2 = _axesComp.GetAxesByType(Definition.AxisType.Z2);
                 axisget = new string[] { Definition.AxisType.Z1.ToString(), Definition.AxisType.Z2.ToString() };
                 // Z1 and Z2 move together to their own SafePos at speed 60 before the tip slots
                 // and gripper axes move.

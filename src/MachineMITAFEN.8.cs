@@ -37,7 +37,7 @@ namespace DriverLib.Engine
                 // check on the next lines must reject bad ids before tipsComp is used.
                 var tipsComp = ArmId == 1 ? _tipsComp : _tipsComp2;
 
-                var cAxis = _axesComp.GetAxisSet(ArmId) as AxisSet;
+                var cAxis = _axesComp.GetAxisSet(ArmId);
                 if (cAxis == null || ArmId > ArmNum) { result.AlarmInfo = GetParamErrorInfo(); return result; }
 
                 // Z grows downward here: the start height must not be below the load height, or

@@ -42,7 +42,7 @@ namespace DriverLib.Engine
                 armId = ArmIds.FindIndex(aid => aid == armId) + 1;
                 AxisSet axisSet = _axesComp.GetAxisSet(armId);
                 if (axisSet == null) { hxResult.AlarmInfo = DriverLib.Engine.Properties.Resources.NoFoundInstrument; return hxResult; }
-                HXAxis yAxis = (HXAxis)_axesComp.GetAxis(axisSet.Y);
+                HXAxis yAxis = _axesComp.GetAxis(axisSet.Y);
 
                 List<AxisPos> axesPos = new List<AxisPos>();
                 // The range check is done on the target absolute position, current Y plus the

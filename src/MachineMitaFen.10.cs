@@ -113,7 +113,7 @@ namespace DriverLib.Engine
                     return results;
                 }
                 var posGrippers = new List<AxisPos>();
-                HXGripper gripper = (HXGripper)_grippersComp.GetGripper(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerRight));
+                HXGripper gripper = _grippersComp.GetGripper(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerRight));
                 var showkerHeight = GetShakeHeight(param);
                 // Close target for the gripper. When the shaker height exceeds the gripper height,
                 // the gripper height is subtracted; otherwise the gripper pick height is. Twice
