@@ -65,35 +65,35 @@ namespace DriverLib.Engine
                 }
 
 
-                AxisSet xAxisSet = (AxisSet)_axesComp.GetAxisSet(AxisMemberID.XAxisSet);
+                AxisSet xAxisSet = _axesComp.GetAxisSet(AxisMemberID.XAxisSet);
                 if (xAxisSet == null)
                 {
                     res.AlarmInfo = MachineMsg.PARAM_ERROR;
                     return res;
                 }
 
-                AxisSet yAxisSet = (AxisSet)_axesComp.GetAxisSet(AxisMemberID.YAxisSet);
+                AxisSet yAxisSet = _axesComp.GetAxisSet(AxisMemberID.YAxisSet);
                 if (yAxisSet == null)
                 {
                     res.AlarmInfo = MachineMsg.PARAM_ERROR;
                     return res;
                 }
 
-                AxisSet zAxisSet = (AxisSet)_axesComp.GetAxisSet(AxisMemberID.ZAxisSet);
+                AxisSet zAxisSet = _axesComp.GetAxisSet(AxisMemberID.ZAxisSet);
                 if (zAxisSet == null)
                 {
                     res.AlarmInfo = MachineMsg.PARAM_ERROR;
                     return res;
                 }
 
-                AxisSet clipAxisSet = (AxisSet)_axesComp.GetAxisSet(AxisMemberID.ClipAxisSet);
+                AxisSet clipAxisSet = _axesComp.GetAxisSet(AxisMemberID.ClipAxisSet);
                 if (clipAxisSet == null)
                 {
                     res.AlarmInfo = MachineMsg.PARAM_ERROR;
                     return res;
                 }
 
-                AxisSet gripAxisSet = (AxisSet)_axesComp.GetAxisSet(AxisMemberID.GripAxisSet);
+                AxisSet gripAxisSet = _axesComp.GetAxisSet(AxisMemberID.GripAxisSet);
                 if (gripAxisSet == null)
                 {
                     res.AlarmInfo = MachineMsg.PARAM_ERROR;
@@ -194,7 +194,7 @@ namespace DriverLib.Engine
                     return res;
                 }
 
-                var tubeGripperAxis = (HXAxis)_grippersComp.Axes.First(t => t.Name == clipAxisSet.Gripper);
+                var tubeGripperAxis = _grippersComp.Axes.First(t => t.Name == clipAxisSet.Gripper);
                 // Only drive the tube gripper when it is more than 0.1 mm from its grip opening.
                 if (Math.Abs(HXAxis.UnitToMillimeter(tubeGripperAxis) - gripperXPosLeft) > 0.1)
                 {
@@ -210,7 +210,7 @@ namespace DriverLib.Engine
                         return res;
                 }
 
-                var capGripperAxis = (HXAxis)_grippersComp2.Axes.First(t => t.Name == gripAxisSet.Gripper);
+                var capGripperAxis = _grippersComp2.Axes.First(t => t.Name == gripAxisSet.Gripper);
                 if (!param.AutoMove)
                 {
                     // Before picking a cap the cap gripper must be open at zero; a screw-driven
@@ -242,7 +242,7 @@ namespace DriverLib.Engine
                     }
                 }
 
-                float xGantryPos = HXAxis.UnitToMillimeter((HXAxis)_axesComp.Axes.First(t => t.Name == xAxisSet.Name));
+                float xGantryPos = HXAxis.UnitToMillimeter(_axesComp.Axes.First(t => t.Name == xAxisSet.Name));
                 // X, Y and the clip Z are sent to 0 only when they sit above 0, clearing the
                 // gantry before the clip axes move across.
                 if (xGantryPos > 0f && Math.Abs(xGantryPos) > 0.01)
@@ -258,7 +258,7 @@ namespace DriverLib.Engine
                         return res;
                 }
 
-                float yGantryPos = HXAxis.UnitToMillimeter((HXAxis)_axesComp.Axes.First(t => t.Name == yAxisSet.Name));
+                float yGantryPos = HXAxis.UnitToMillimeter(_axesComp.Axes.First(t => t.Name == yAxisSet.Name));
                 if (yGantryPos > 0f && Math.Abs(yGantryPos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new[] { yAxisSet.Name }, true);
@@ -292,7 +292,7 @@ namespace DriverLib.Engine
                         return res;
                 }
 
-                float zGantryPos = HXAxis.UnitToMillimeter((HXAxis)_axesComp.Axes.First(t => t.Name == clipAxisSet.Z));
+                float zGantryPos = HXAxis.UnitToMillimeter(_axesComp.Axes.First(t => t.Name == clipAxisSet.Z));
                 if (zGantryPos > 0f && Math.Abs(zGantryPos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new[] { clipAxisSet.Z }, true);
@@ -317,7 +317,7 @@ namespace DriverLib.Engine
                     // moved.
                     if (param.TubeIndex != currentSlotNo_gripper2 || param.TubeColIndex != currentTubeCol_gripper2)
                     {
-                        float ycur = HXAxis.UnitToMillimeter((HXAxis)_axesComp.Axes.First(t => t.Name == gripAxisSet.Y));
+                        float ycur = HXAxis.UnitToMillimeter(_axesComp.Axes.First(t => t.Name == gripAxisSet.Y));
                         if (Math.Abs(ycur) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new[] { gripAxisSet.Y }, true);
@@ -333,7 +333,7 @@ namespace DriverLib.Engine
                     }
                     else
                     {
-                        var capGripperX = (HXAxis)_axesComp.GetAxis(gripAxisSet.X);
+                        var capGripperX = _axesComp.GetAxis(gripAxisSet.X);
                         if (Math.Abs(HXAxis.UnitToMillimeter(capGripperX) - param.CapX) > param.CapDiameter / 2f)
                         {
                             res.AlarmInfo = MachineMsg.THE_CAP_RACK_POS_IS_CHANGED_REINIT_MACHINE + " [cap gripper]";
@@ -444,7 +444,7 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(res, out res))
                     return res;
 
-                var sensorX = (HXAxis)_grippersComp.Axes.First(t => t.Name == clipAxisSet.Rotate);
+                var sensorX = _grippersComp.Axes.First(t => t.Name == clipAxisSet.Rotate);
                 // ScrewAngle is clamped to the rotate axis Sps so the screw speed never exceeds
                 // the axis speed value.
                 if (param.ScrewAngle > Convert.ToInt32(sensorX.Sps))

@@ -34,7 +34,7 @@ namespace DriverLib.Engine
                 param.PlateOffsetZ = plateInfo.OffsetZ;
             // The XY target is shifted by the TubeZ2 gripper's calibrated offset before any range
             // check. The checks and moves below all use the shifted value.
-            var offsetGripper = (HXGripper)this._grippersComp2.Find(AxisType.TubeZ2.ToString());
+            var offsetGripper = this._grippersComp2.Find(AxisType.TubeZ2.ToString());
             param.X += offsetGripper.OffsetX;
             param.Y += offsetGripper.OffsetY;
 
@@ -61,31 +61,31 @@ namespace DriverLib.Engine
                     return executeResult;
                 }
 
-                var xAxis = (AxisSet)_axesComp.Find(1);
+                var xAxis = _axesComp.Find(1);
                 if (xAxis == null)
                 {
                     executeResult.AlarmInfo = CultureInfo.GetText("轴对象获取失败，机械配置可能不正确！");
                     return executeResult;
                 }
-                var xAxis2 = (AxisSet)_axesComp.Find(2);
+                var xAxis2 = _axesComp.Find(2);
                 if (xAxis2 == null)
                 {
                     executeResult.AlarmInfo = CultureInfo.GetText("轴对象获取失败，机械配置可能不正确！");
                     return executeResult;
                 }
-                var yAxis = (AxisSet)_axesComp.Find(3);
+                var yAxis = _axesComp.Find(3);
                 if (yAxis == null)
                 {
                     executeResult.AlarmInfo = CultureInfo.GetText("轴对象获取失败，机械配置可能不正确！");
                     return executeResult;
                 }
-                var tubeAxisSet = (AxisSet)_axesComp.Find(4);
+                var tubeAxisSet = _axesComp.Find(4);
                 if (tubeAxisSet == null)
                 {
                     executeResult.AlarmInfo = CultureInfo.GetText("轴对象获取失败，机械配置可能不正确！");
                     return executeResult;
                 }
-                var capAxisSet = (AxisSet)_axesComp.Find(5);
+                var capAxisSet = _axesComp.Find(5);
                 if (capAxisSet == null)
                 {
                     executeResult.AlarmInfo = CultureInfo.GetText("轴对象获取失败，机械配置可能不正确！");
@@ -100,7 +100,7 @@ namespace DriverLib.Engine
                 }
 
                 List<AxisPos> axisPosList = new List<AxisPos>();
-                var gripper = (HXGripper)this._grippersComp.Find(tubeAxisSet.GripperKey);
+                var gripper = this._grippersComp.Find(tubeAxisSet.GripperKey);
                 // Tube gripper targets depend on which gripper reference applies. X is used when
                 // the tube is wider than X, and XL otherwise. xmin squeezes past the diameter by 2
                 // * TubeGripOffset, and xmax opens by 2 * TubeOpenOffset.
@@ -113,7 +113,7 @@ namespace DriverLib.Engine
 
                 axisPosList.Clear();
 
-                var gripper2 = (HXGripper)this._grippersComp2.Find(capAxisSet.GripperKey);
+                var gripper2 = this._grippersComp2.Find(capAxisSet.GripperKey);
                 // Cap gripper positions run in the opposite sense to the tube gripper. Closing on
                 // the cap is X - CapDiameter + 2 * CapGripOffset, and opening subtracts 2 *
                 // CapOpenOffset.

@@ -57,7 +57,7 @@ namespace DriverLib.Engine
                 // map to 1..ArmNum in list order. The null or ArmNum check below rejects anything
                 // that is not resolved.
                 int armId = ArmIds.FindIndex((int index) => { return index == param.armId; }) + 1;
-                AxisSet axisSet = (AxisSet)_axesComp.getObj(armId);
+                AxisSet axisSet = _axesComp.getObj(armId);
                 if (axisSet == null || armId > ArmNum)
                 {
                     returnresult.AlarmInfo = engineLan["Qpcr machine 0A1 outside the measurement range"];
@@ -151,7 +151,7 @@ namespace DriverLib.Engine
                         return returnresult;
                     }
                     var testTipInPutMDName = "TestTipInPut";
-                    var qPCrDistaneMeasureModule = (HXDistaneMeasure)_distaneMeasuresComp.getObj(testTipInPutMDName);
+                    var qPCrDistaneMeasureModule = _distaneMeasuresComp.getObj(testTipInPutMDName);
                     if (qPCrDistaneMeasureModule == null)
                     {
                         returnresult.AlarmInfo = engineLan["testing tip input not found"];

@@ -55,7 +55,7 @@ namespace DriverLib.Engine
 
                 // Only arm 1 is used, and the check below fails if the machine has fewer arms.
                 int nIndex = 1;
-                AxisSet axisSet = (AxisSet)GetAxisSet(_axesComp, nIndex);
+                AxisSet axisSet = GetAxisSet(_axesComp, nIndex);
                 if (axisSet == null || nIndex > ArmNum)
                 {
                     result.AlarmInfo = (string)ArmNotFoundText(); return result;
@@ -384,7 +384,7 @@ namespace DriverLib.Engine
         public override HxResult FFU(int status)
         {
             SetLanguage();
-            WriteLog(ConcatValue(LoadString(4890), (object)status));
+            WriteLog(ConcatValue(LoadString(4890), status));
             HxResult hxResult = new HxResult
             {
                 Information = (string)ConcatText(FfuInfoText(), status.ToString()),
@@ -427,7 +427,7 @@ namespace DriverLib.Engine
             {
                 // The final result is logged on every exit path, including early returns and
                 // exceptions.
-                WriteLog((string)ConcatText((string)LoadString(4930), (string)ToJson((object)hxResult)));
+                WriteLog((string)ConcatText((string)LoadString(4930), (string)ToJson(hxResult)));
             }
         }
 
@@ -440,7 +440,7 @@ namespace DriverLib.Engine
                 Information = (string)ConcatFour(FloodlightInfoText(), status.ToString(), LoadString(4802), id.ToString()),
                 Result = ResultType.Fail
             };
-            WriteLog(ConcatValue(LoadString(6366), (object)status));
+            WriteLog(ConcatValue(LoadString(6366), status));
             try
             {
                 bool result;
@@ -476,7 +476,7 @@ namespace DriverLib.Engine
             }
             finally
             {
-                WriteLog((string)ConcatText((string)LoadString(6420), (string)ToJson((object)hxResult)));
+                WriteLog((string)ConcatText((string)LoadString(6420), (string)ToJson(hxResult)));
             }
         }
     }

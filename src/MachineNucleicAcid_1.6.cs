@@ -57,8 +57,8 @@ namespace DriverLib.Engine
                 DriverLibrary.AlarmCodeType Alarmcodetype = default(DriverLibrary.AlarmCodeType);
 
                 //初始化移液轴
-                int armID = ArmIds.FindIndex(ids => (int)param.ArmId == ids) + 1;
-                DriverLibrary.AxisSet armAxes = (DriverLibrary.AxisSet)_axesComp.GetAxisSet(armID);
+                int armID = ArmIds.FindIndex(ids => param.ArmId == ids) + 1;
+                DriverLibrary.AxisSet armAxes = _axesComp.GetAxisSet(armID);
                 if (armAxes == null || armID > ArmNum)
                 {
                     rst.AlarmInfo = LangPack.CurrentLanguageContent.ArmIDError;

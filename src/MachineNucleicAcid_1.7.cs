@@ -77,13 +77,13 @@ namespace DriverLib.Engine
                 }
 
 
-                AxisSet txMotor = (AxisSet)_axesComp.GetAxisSet(1);
+                AxisSet txMotor = _axesComp.GetAxisSet(1);
                 if (txMotor == null)
                 {
                     hxresult.AlarmInfo = ResManager.GetString("Initialized_error");
                     return hxresult;
                 }
-                AxisSet tzMotor = (AxisSet)_axesComp.GetAxisSet(2);
+                AxisSet tzMotor = _axesComp.GetAxisSet(2);
                 if (tzMotor == null)
                 {
                     hxresult.AlarmInfo = ResManager.GetString("Initialized_error");
@@ -104,7 +104,7 @@ namespace DriverLib.Engine
                 #endregion
 
                 List<AxisPos> checkPos = new List<AxisPos>();
-                HXGripper grip = (HXGripper)_grippersComp.FindGripper(txMotor.ApplicationName);
+                HXGripper grip = _grippersComp.FindGripper(txMotor.ApplicationName);
                 // This is the gripper target used for the range check and for the later close
                 // moves. For example, SpitZ 100, GripOffset 5 and PlateBottomOffset 3 give 100 - 5
                 // - 3*2 = 89.

@@ -54,13 +54,13 @@ namespace DriverLib.Engine
                 // Axis set index 1 is used as the grip axis and index 2 as the extend axis.
                 // ElementAt throws if fewer sets exist, and the catch below reports that as the
                 // alarm.
-                var gripAxis = this._axesComp.AxisSets.ElementAt(1) as AxisSet;
+                var gripAxis = this._axesComp.AxisSets.ElementAt(1);
                 if (gripAxis == null)
                 {
                     res.AlarmInfo = Translate("参数未配置！");
                     return res;
                 }
-                var extendAxis = this._axesComp.AxisSets.ElementAt(2) as AxisSet;
+                var extendAxis = this._axesComp.AxisSets.ElementAt(2);
                 if (extendAxis == null)
                 {
                     res.AlarmInfo = Translate("参数未配置！");

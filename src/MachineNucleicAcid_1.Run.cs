@@ -63,14 +63,14 @@ namespace DriverLib.Engine
                 // The ones digit of Arm picks the arm, and a value below 10 also turns on
                 // synchronized scan motion. For example, Arm 3 gives p = 3 with scanning, and Arm
                 // 13 gives p = 3 without it.
-                int p = ((int)param.Arm % 10);
-                bool isDoScan = (int)param.Arm < 10;
+                int p = (param.Arm % 10);
+                bool isDoScan = param.Arm < 10;
                 bool isReverseX = IsReverseX;
                 // ArmIds is searched with a zero-based index, and AxisSets is read one slot
                 // higher. A p not in ArmIds gives index 0.
-                int armIndex = ArmIds.FindIndex(item => (int)item == p) + 1;
-                AxisSet axis = _axesComp.GetAxisSet(armIndex) as DriverLibrary.AxisSet;
-                if ((object)axis == null || armIndex > ArmNum)
+                int armIndex = ArmIds.FindIndex(item => item == p) + 1;
+                AxisSet axis = _axesComp.GetAxisSet(armIndex);
+                if (axis == null || armIndex > ArmNum)
                 {
                     retResult.AlarmInfo = Language.Resource("ArgsError");
                     return retResult;
@@ -201,7 +201,7 @@ namespace DriverLib.Engine
                         return retResult;
                     }
                     const string testDistanceMeasure = "XZDT_CLXP";
-                    DriverLibrary.HXDistaneMeasure distanceMeasure = (DriverLibrary.HXDistaneMeasure)_distaneMeasuresComp[testDistanceMeasure];
+                    DriverLibrary.HXDistaneMeasure distanceMeasure = _distaneMeasuresComp[testDistanceMeasure];
                     if (distanceMeasure == null)
                     {
                         retResult.AlarmInfo = $"Not found DistanceMeasure :(testDistanceMeasure)";
