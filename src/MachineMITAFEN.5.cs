@@ -131,15 +131,15 @@ namespace DriverLib.Engine
 
                 List<AxisPos> waitPoss1 = new List<AxisPos>();
 
-                HXGripper hXGripper_16 = (HXGripper)_grippersComp.GetAxis(clipAxisSet.Gripper);
+                HXGripper tubeGripper = (HXGripper)_grippersComp.GetAxis(clipAxisSet.Gripper);
 
                 // Tube grip and release openings come from the tube diameter against the gripper
                 // width, or against its minimum width when the tube is not wider; grip closes by
                 // twice the grip space and release opens by twice the release space.
-                float gripperXPosLeft = param.TubeDiameter > hXGripper_16.WidthMm ? param.TubeDiameter - hXGripper_16.WidthMm - param.TubeGripSpace * 2f :
-                    param.TubeDiameter - hXGripper_16.MinWidthMm - param.TubeGripSpace * 2f;
-                float gripperXPosRight = param.TubeDiameter > hXGripper_16.WidthMm ? param.TubeDiameter - hXGripper_16.WidthMm + param.TubeReleaseSpace * 2f :
-                    param.TubeDiameter - hXGripper_16.MinWidthMm + param.TubeReleaseSpace * 2f;
+                float gripperXPosLeft = param.TubeDiameter > tubeGripper.WidthMm ? param.TubeDiameter - tubeGripper.WidthMm - param.TubeGripSpace * 2f :
+                    param.TubeDiameter - tubeGripper.MinWidthMm - param.TubeGripSpace * 2f;
+                float gripperXPosRight = param.TubeDiameter > tubeGripper.WidthMm ? param.TubeDiameter - tubeGripper.WidthMm + param.TubeReleaseSpace * 2f :
+                    param.TubeDiameter - tubeGripper.MinWidthMm + param.TubeReleaseSpace * 2f;
 
                 waitPoss1.Add(new AxisPos(clipAxisSet.GripperAxis, gripperXPosLeft));
                 waitPoss1.Add(new AxisPos(clipAxisSet.GripperAxis, gripperXPosRight));
@@ -149,12 +149,12 @@ namespace DriverLib.Engine
                 if (!CheckGripperPosIsInRange(waitPoss1, res, out res)) return res;
                 CheckAxisPosIsOutOfRange(waitPoss1);
 
-                HXGripper hXGripper_16_2 = (HXGripper)_grippersComp2.GetAxis(gripAxisSet.Gripper);
+                HXGripper capGripper = (HXGripper)_grippersComp2.GetAxis(gripAxisSet.Gripper);
 
                 // Cap gripper positions are measured from its full width, so a larger cap gives a
                 // smaller value.
-                float gripperXPos2Left = hXGripper_16_2.WidthMm - param.CapDiameter + param.CapGripSpace * 2f;
-                float gripperXPos2Right = hXGripper_16_2.WidthMm - param.CapDiameter - param.CapReleaseSpace * 2f;
+                float gripperXPos2Left = capGripper.WidthMm - param.CapDiameter + param.CapGripSpace * 2f;
+                float gripperXPos2Right = capGripper.WidthMm - param.CapDiameter - param.CapReleaseSpace * 2f;
 
                 waitPoss1.Add(new AxisPos(gripAxisSet.GripperAxis, gripperXPos2Left));
                 waitPoss1.Add(new AxisPos(gripAxisSet.GripperAxis, gripperXPos2Right));

@@ -191,34 +191,34 @@ namespace DriverLib.Engine
                 _grippersComp2.GrabOpen();
                 _tipsComp.EjectTip();
                 _tipsComp2.EjectTip();
-                bool mss2 = false;
+                bool stepOk = false;
                 //复位Grip
                 float gotopos1 = ((Gripper)GrippersComp.Axes.FirstOrDefault()).ZeroOffsetPos + 12;
                 if (gotopos1 > ((Gripper)GrippersComp.Axes.FirstOrDefault()).Position) gotopos1 = ((Gripper)GrippersComp.Axes.FirstOrDefault()).Position;
                 SetCurrentMoveAxisNamesOfGripper(new[] { axis21.AxisNames[0] }, true);
-                mss2 = GrippersComp.CloseGripperToPos(axis21.AAxes[0], gotopos1, speedrate: 100, gripspeed: 100);
+                stepOk = GrippersComp.CloseGripperToPos(axis21.AAxes[0], gotopos1, speedrate: 100, gripspeed: 100);
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 // X, Z1 and Y are homed before Z1 and the "Axes" set are homed again and the Z
                 // axes are moved.
                 axisget = new string[] { Definition.AxisType.X.ToString(), Definition.AxisType.Z1.ToString(), Definition.AxisType.Y.ToString() };
-                mss2 = _axesComp.HomeMove(axisget);
-                if (!mss2)
+                stepOk = _axesComp.HomeMove(axisget);
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"{MachResult.HOME_MOVE_FAILED}:{String.Join(",", axisget)}";
                     return result;
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
-                bool r6 = false, t6 = false;
-                _axesComp.GetDO(DOMDefine.DIO_InSlotState, ref r6, true);
-                _axesComp.GetDO(DOMDefine.DIO_InTipState, ref t6, true);
+                bool slotStateOn = false, tipStateOn = false;
+                _axesComp.GetDO(DOMDefine.DIO_InSlotState, ref slotStateOn, true);
+                _axesComp.GetDO(DOMDefine.DIO_InTipState, ref tipStateOn, true);
                 // The sensor outputs are written only when they differ from the wanted state: slot
                 // output on, tip output off.
-                if (!r6 || t6)
+                if (!slotStateOn || tipStateOn)
                 {
-                    mss2 = _axesComp.SetDO(DOMDefine.DIO_InSlotState, true);
-                    mss2 &= _axesComp.SetDO(DOMDefine.DIO_InTipState, false);
-                    if (!mss2)
+                    stepOk = _axesComp.SetDO(DOMDefine.DIO_InSlotState, true);
+                    stepOk &= _axesComp.SetDO(DOMDefine.DIO_InTipState, false);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = $"{MachResult.SET_AD_SENSOR_STATUS_ERROR}:{DOMDefine.DIO_InSlotState},{DOMDefine.DIO_InSlotState}";
                         return result;
@@ -228,20 +228,20 @@ namespace DriverLib.Engine
                 //复位Z1,C2
                
                 axisget = new string[] { Definition.AxisType.Z1.ToString(), axis24.AxisNames[0] };
-                mss2 = _axesComp.HomeMove(axisget);
-                if (!mss2)
+                stepOk = _axesComp.HomeMove(axisget);
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"{MachResult.HOME_MOVE_FAILED}:{String.Join(",", axisget)}";
                     return result;
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
-                XAxis c1 =_axesComp.GetAxesByType(Definition.AxisType.Z1);
-                XAxis cAxis2 = _axesComp.GetAxesByType(Definition.AxisType.Z2);
+                XAxis z1Axis =_axesComp.GetAxesByType(Definition.AxisType.Z1);
+                XAxis z2Axis = _axesComp.GetAxesByType(Definition.AxisType.Z2);
                 axisget = new string[] { Definition.AxisType.Z1.ToString(), Definition.AxisType.Z2.ToString() };
                 // Z1 and Z2 move together to their own SafePos at speed 60 before the tip slots
                 // and gripper axes move.
-                mss2 = _axesComp.SetXSPos(Definition.AxisType.Z1.ToString(), Definition.AxisType.Z2.ToString(), c1.SafePos, cAxis2.SafePos, 60, true);
-                if (!mss2)
+                stepOk = _axesComp.SetXSPos(Definition.AxisType.Z1.ToString(), Definition.AxisType.Z2.ToString(), z1Axis.SafePos, z2Axis.SafePos, 60, true);
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"{MachResult.SET_AXES_POS_FAIL}:{String.Join(",", axisget)}";
                     return result;
@@ -252,14 +252,14 @@ namespace DriverLib.Engine
                 {
                     // For channels 1 to 5, torque is turned off and the open output on, before the
                     // tip-slot axes are homed.
-                    mss2 &= _axesComp.SetDO($"{DOMDefine.DIO_TipsTorqueState}{im}", false);
-                    mss2 &= _axesComp.SetDO($"{DOMDefine.DIO_TipsOpenState}{im}", true);
+                    stepOk &= _axesComp.SetDO($"{DOMDefine.DIO_TipsTorqueState}{im}", false);
+                    stepOk &= _axesComp.SetDO($"{DOMDefine.DIO_TipsOpenState}{im}", true);
                 }
 
                 //复位Arm,NO_AXIS1
                 axisget = _tipsComp2.TipsSlots.Where(p => p.Name == DOMDefine.Pos_SS2).FirstOrDefault().AAxes.Select(p => p.Name).Union(axis23.AAxes.Select(p => p.Name)).ToArray();
-                mss2 = _axesComp.HomeMove(axisget);
-                if (!mss2)
+                stepOk = _axesComp.HomeMove(axisget);
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"{MachResult.HOME_MOVE_FAILED}:{String.Join(",", axisget)}";
                     return result;
@@ -269,52 +269,52 @@ namespace DriverLib.Engine
                 {
                     // After homing, both the open and torque outputs of channels 1 to 5 are turned
                     // off.
-                    mss2 &= _axesComp.SetDO($"{DOMDefine.DIO_TipsOpenState}{im}", false);
-                    mss2 &= _axesComp.SetDO($"{DOMDefine.DIO_TipsTorqueState}{im}", false);
+                    stepOk &= _axesComp.SetDO($"{DOMDefine.DIO_TipsOpenState}{im}", false);
+                    stepOk &= _axesComp.SetDO($"{DOMDefine.DIO_TipsTorqueState}{im}", false);
                 }
 
-                mss2 = _tipsComp2.EjectTip(DOMDefine.Pos_SS2);
-                if (!mss2)
+                stepOk = _tipsComp2.EjectTip(DOMDefine.Pos_SS2);
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"{MachResult.HOME_MOVE_FAILED}:{DOMDefine.Pos_SS2}";
                     return result;
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 //激活GripArm1
-                mss2 = _axesComp.SetDO(DOMDefine.DIO_BoosterGripState, false);
-                mss2 &= _axesComp.SetDO(DOMDefine.DIO_BoosterRelaxState, true);
-                if (!mss2)
+                stepOk = _axesComp.SetDO(DOMDefine.DIO_BoosterGripState, false);
+                stepOk &= _axesComp.SetDO(DOMDefine.DIO_BoosterRelaxState, true);
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"{MachResult.HOME_MOVE_FAILED}:{DOMDefine.DIO_BoosterRelaxState}";
                     return result;
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 Thread.Sleep(1000);
-                mss2 = _axesComp.SetDO(DOMDefine.DIO_BoosterGripState, true);
-                mss2 &= _axesComp.SetDO(DOMDefine.DIO_BoosterRelaxState, false);
-                if (!mss2)
+                stepOk = _axesComp.SetDO(DOMDefine.DIO_BoosterGripState, true);
+                stepOk &= _axesComp.SetDO(DOMDefine.DIO_BoosterRelaxState, false);
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"{MachResult.HOME_MOVE_FAILED}:{DOMDefine.DIO_BoosterRelaxState}";
                     return result;
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 //复位Gripper
-                mss2 = _grippersComp.CheckCondition(axis21.AAxes[0].Name, 60);
-                if (!mss2)
+                stepOk = _grippersComp.CheckCondition(axis21.AAxes[0].Name, 60);
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"{MachResult.HOME_MOVE_FAILED}:{axis21.AAxes[0].Name}";
                     return result;
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 // Closes gripper axis 0 to the first gripper's current Position.
-                mss2 = _grippersComp.CloseGripperToPos(axis21.AAxes[0], ((Gripper)GrippersComp.Axes.FirstOrDefault()).Position, speedrate: 100, gripspeed: 100);
+                stepOk = _grippersComp.CloseGripperToPos(axis21.AAxes[0], ((Gripper)GrippersComp.Axes.FirstOrDefault()).Position, speedrate: 100, gripspeed: 100);
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 // axis22's first axis must pass CheckCondition within 60 before its other axes are
                 // homed.
                 HXGripper axis211 = (HXGripper)GrippersComp2.GetGripByName(axis22.AAxes[0].Name);
-                mss2 = _grippersComp2.CheckCondition(axis22.AAxes[0].Name, 60);
-                if (!mss2)
+                stepOk = _grippersComp2.CheckCondition(axis22.AAxes[0].Name, 60);
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"{MachResult.HOME_MOVE_FAILED}:{axis22.AAxes[0].Name}";
                     return result;
@@ -322,24 +322,24 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 //复位两个Gripper在Pan,CanPan轴
                 axisget = new string[] { axis22.AAxes[1].Name };
-                mss2 = _axesComp.HomeMove(axisget);
-                if (!mss2)
+                stepOk = _axesComp.HomeMove(axisget);
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"{MachResult.HOME_MOVE_FAILED}:{String.Join(",", axisget)}";
                     return result;
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 axisget = new string[] { axis21.AAxes[1].Name };
-                mss2 = _axesComp.HomeMove(axisget);
-                if (!mss2)
+                stepOk = _axesComp.HomeMove(axisget);
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"{MachResult.HOME_MOVE_FAILED}:{String.Join(",", axisget)}";
                     return result;
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 axisget = new string[] { axis22.AAxes[2].Name };
-                mss2 = _axesComp.HomeMove(axisget);
-                if (!mss2)
+                stepOk = _axesComp.HomeMove(axisget);
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"{MachResult.HOME_MOVE_FAILED}:{String.Join(",", axisget)}";
                     return result;

@@ -58,11 +58,11 @@ namespace DriverLib.Engine
 
                 bool error = false;
                 //check tip mount
-                bool rest = tipsComp.CheckTipMound(cAxis.Yaw, false, ref error);
+                bool stepOk = tipsComp.CheckTipMound(cAxis.Yaw, false, ref error);
                 // Before loading, the check is run with false and must return true with error set;
                 // after loading it is run with true. Both results must hold or the tip state is
                 // treated as wrong.
-                if (!rest || !error) { result.AlarmInfo = GetCheckTipStateErrorInfo(); return result; }
+                if (!stepOk || !error) { result.AlarmInfo = GetCheckTipStateErrorInfo(); return result; }
 
                 // The vacuum watch runs in parallel; if the sensor does not respond it raises an
                 // Alarm interrupt, which the CheckAndResponseInterruptSignal calls after each step
@@ -76,8 +76,8 @@ namespace DriverLib.Engine
                 if (loadTipSite > param.StartLocalZ && Math.Abs(loadTipSite - param.StartLocalZ) > 1e-2)
                 {
                     SetCurrentMoveAxisNames(new string[] { cAxis.Pitch });
-                    rest = _axesComp.CombZMove(cAxis.Pitch, param.StartLocalZ, 100, true, 60);
-                    if (!rest) { result.AlarmInfo = GetMoveToErrorInfo(); return result; }
+                    stepOk = _axesComp.CombZMove(cAxis.Pitch, param.StartLocalZ, 100, true, 60);
+                    if (!stepOk) { result.AlarmInfo = GetMoveToErrorInfo(); return result; }
                     if (!CheckAndResponseInterruptSignal(result, out result)) { return result; }
                 }
 
@@ -90,9 +90,9 @@ namespace DriverLib.Engine
                 // current state differs.
                 if (!pullupDown1State || pullupDown2State)
                 {
-                    rest = _axesComp.SetDO(AbsComp.DoSSigPullupDownRelease1, true);
-                    rest &= _axesComp.SetDO(AbsComp.DoSSigPullupDownRelease2, false);
-                    if (!rest) { result.AlarmInfo = $"{GetMoveToErrorInfo()} to {AbsComp.DoSSigPullupDownRelease1}=true and {AbsComp.DoSSigPullupDownRelease2}=false"; return result; }
+                    stepOk = _axesComp.SetDO(AbsComp.DoSSigPullupDownRelease1, true);
+                    stepOk &= _axesComp.SetDO(AbsComp.DoSSigPullupDownRelease2, false);
+                    if (!stepOk) { result.AlarmInfo = $"{GetMoveToErrorInfo()} to {AbsComp.DoSSigPullupDownRelease1}=true and {AbsComp.DoSSigPullupDownRelease2}=false"; return result; }
                     if (!CheckAndResponseInterruptSignal(result, out result)) { return result; }
                 }
 
@@ -103,8 +103,8 @@ namespace DriverLib.Engine
                 if (loadTipSite > 0 && Math.Abs(loadTipSite) > 1e-2)
                 {
                     SetCurrentMoveAxisNames(new string[] { cAxis.Tips[0] });
-                    rest = _axesComp.CombZMove(cAxis.Tips[0], 0, 100, true, 60);
-                    if (!rest) { result.AlarmInfo = $"{GetMoveToErrorInfo()} {cAxis.Tips[0]}"; return result; }
+                    stepOk = _axesComp.CombZMove(cAxis.Tips[0], 0, 100, true, 60);
+                    if (!stepOk) { result.AlarmInfo = $"{GetMoveToErrorInfo()} {cAxis.Tips[0]}"; return result; }
                     if (!CheckAndResponseInterruptSignal(result, out result)) { return result; }
                 }
 
@@ -113,8 +113,8 @@ namespace DriverLib.Engine
                 if (loadTipSite > 0 && Math.Abs(loadTipSite) > 1e-2)
                 {
                     SetCurrentMoveAxisNames(new string[] { cAxis.PullupDown1 });
-                    rest = _axesComp.CombZMove(cAxis.PullupDown1, 0, 100, true, 60);
-                    if (!rest) { result.AlarmInfo = $"{GetMoveToErrorInfo()} {cAxis.PullupDown1}:{ParseResult()}"; return result; }
+                    stepOk = _axesComp.CombZMove(cAxis.PullupDown1, 0, 100, true, 60);
+                    if (!stepOk) { result.AlarmInfo = $"{GetMoveToErrorInfo()} {cAxis.PullupDown1}:{ParseResult()}"; return result; }
                     if (!CheckAndResponseInterruptSignal(result, out result)) { return result; }
                 }
 
@@ -122,30 +122,30 @@ namespace DriverLib.Engine
                 if (ArmId == 1)
                 {
                     SetCurrentMoveAxisNames(new string[] { cAxis.Yaw });
-                    rest = tipsComp.OpenTipLeftAxles(cAxis.Yaw);
-                    if (!rest) { result.AlarmInfo = $"Failed to OpenTipLeftAxles {cAxis.Yaw}:{ParseResult()}"; return result; }
+                    stepOk = tipsComp.OpenTipLeftAxles(cAxis.Yaw);
+                    if (!stepOk) { result.AlarmInfo = $"Failed to OpenTipLeftAxles {cAxis.Yaw}:{ParseResult()}"; return result; }
                     if (!CheckAndResponseInterruptSignal(result, out result)) { return result; }
                 }
                 //Move above the load height
                 SetCurrentMoveAxisNames(new string[] { cAxis.ArmID, cAxis.PullupClamp, cAxis.Pitch });
-                rest = _axesComp.CombAxisMove(cAxis.ArmID, cAxis.PullupClamp, cAxis.Pitch, param.StartLocalX, param.StartLocalY, param.LoadZMm - 10, 100, true);
-                if (!rest) { result.AlarmInfo = GetCombAxisMoveError(); return result; }
+                stepOk = _axesComp.CombAxisMove(cAxis.ArmID, cAxis.PullupClamp, cAxis.Pitch, param.StartLocalX, param.StartLocalY, param.LoadZMm - 10, 100, true);
+                if (!stepOk) { result.AlarmInfo = GetCombAxisMoveError(); return result; }
                 if (!CheckAndResponseInterruptSignal(result, out result)) { return result; }
                 //Descend slowly to the load height
                 SetCurrentMoveAxisNames(new string[] { cAxis.Pitch });
                 // The final approach to the load height runs at speed 20 instead of 100 so the arm
                 // presses onto the tip gently.
-                rest = _axesComp.CombZMove(cAxis.Pitch, param.LoadZMm, 20, true, 60);
-                if (!rest) { result.AlarmInfo = GetCombAxisMoveError(); return result; }
+                stepOk = _axesComp.CombZMove(cAxis.Pitch, param.LoadZMm, 20, true, 60);
+                if (!stepOk) { result.AlarmInfo = GetCombAxisMoveError(); return result; }
                 if (!CheckAndResponseInterruptSignal(result, out result)) { return result; }
                 //Upper
                 SetCurrentMoveAxisNames(new string[] { cAxis.Pitch });
-                rest = _axesComp.CombZMove(cAxis.Pitch, param.StartLocalZ, 100, true, 60);
-                if (!rest) { result.AlarmInfo = GetMoveToErrorInfo(); return result; }
+                stepOk = _axesComp.CombZMove(cAxis.Pitch, param.StartLocalZ, 100, true, 60);
+                if (!stepOk) { result.AlarmInfo = GetMoveToErrorInfo(); return result; }
                 if (!CheckAndResponseInterruptSignal(result, out result)) { return result; }
                 //check tip
-                rest = tipsComp.CheckTipMound(cAxis.Yaw, true, ref error);
-                if (!rest || !error) { result.AlarmInfo = GetCheckTipStateErrorInfo(); return result; }
+                stepOk = tipsComp.CheckTipMound(cAxis.Yaw, true, ref error);
+                if (!stepOk || !error) { result.AlarmInfo = GetCheckTipStateErrorInfo(); return result; }
 
                 result.Result = ResultType.Success;
                 return result;
@@ -181,10 +181,10 @@ namespace DriverLib.Engine
             {
                 Hlog.Info(nameof(cpTest), "current task start");
 
-                bool rest = _axesComp.ResponseSG(new string[] { AbsComp.DiSSigVacuumSensor }, AbsComp.DiSSigVacuumOn);
+                bool vacuumOk = _axesComp.ResponseSG(new string[] { AbsComp.DiSSigVacuumSensor }, AbsComp.DiSSigVacuumOn);
                 lock (cts)
                 {
-                    if (!rest && !cts.IsCancellationRequested)
+                    if (!vacuumOk && !cts.IsCancellationRequested)
                     {
                         currentInterruptCammand = InterruptCammand.Alarm;
                         cts.Cancel();

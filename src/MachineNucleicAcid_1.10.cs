@@ -27,9 +27,9 @@ namespace DriverLib.Engine
             // Positions above ArmNum are rejected even when an axis set exists for them.
             if (axsset != null && !(armId > ArmNum))
             {
-                bool result2 = _tipsComp.CheckTipMound(axsset.AxisS, true, ref isExit);
+                bool tipCheckOk = _tipsComp.CheckTipMound(axsset.AxisS, true, ref isExit);
                 isExist = isExit;
-                result = ((result2 == true) ? 0 : -1);
+                result = ((tipCheckOk == true) ? 0 : -1);
             }
             else
             {

@@ -450,8 +450,8 @@ namespace DriverLib.Engine
                 if (!CheckAxisPosIsInRange(poses, result, out result))
                     return result;
                 //检查吸头是否取完
-                var b = _tipsComp.CheckTipMound(axisSet.OD, false, ref ableLoad);
-                if (!b || !ableLoad)
+                var tipCheckOk = _tipsComp.CheckTipMound(axisSet.OD, false, ref ableLoad);
+                if (!tipCheckOk || !ableLoad)
                 {
                     result.AlarmInfo = Resources.AppResource.Get(AppResKey.Machine_TipsFinish);
                     return result;
@@ -554,8 +554,8 @@ namespace DriverLib.Engine
                     return result;
 
                 //查看是否装载到吸头
-                b = _tipsComp.CheckTipMound(axisSet.OD, true, ref ableLoad);
-                if (!b || !ableLoad)
+                tipCheckOk = _tipsComp.CheckTipMound(axisSet.OD, true, ref ableLoad);
+                if (!tipCheckOk || !ableLoad)
                 {
                     result.AlarmInfo = Resources.AppResource.Get(AppResKey.Machine_TipsFinish);
                     return result;

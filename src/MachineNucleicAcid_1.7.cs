@@ -108,8 +108,8 @@ namespace DriverLib.Engine
                 // This is the gripper target used for the range check and for the later close
                 // moves. For example, SpitZ 100, GripOffset 5 and PlateBottomOffset 3 give 100 - 5
                 // - 3*2 = 89.
-                float v1 = param.SpitZ - grip.GripOffset - param.PlateBottomOffset * 2;
-                checkPos.Add(new AxisPos(txMotor.GetTZMotorName(), v1));
+                float gripCloseTarget = param.SpitZ - grip.GripOffset - param.PlateBottomOffset * 2;
+                checkPos.Add(new AxisPos(txMotor.GetTZMotorName(), gripCloseTarget));
 
 
                 if (grip.GetIsLargeTransport())
@@ -190,11 +190,11 @@ namespace DriverLib.Engine
                 // This is the gripper position before descending. For example, SpitZ 100,
                 // GripOffset 5 and GripperOffset 2 give 100 - 5 + 2*2 = 99. The move is skipped
                 // when the gripper is already within 0.1 of it.
-                float v2 = param.SpitZ - grip.GripOffset + param.GripperOffset * 2;
-                if ((Math.Abs(currentTysy - v2)) > 0.1)
+                float gripOpenTarget = param.SpitZ - grip.GripOffset + param.GripperOffset * 2;
+                if ((Math.Abs(currentTysy - gripOpenTarget)) > 0.1)
                 {
                     SetCurrentMoveAxisNamesOfGripper(new string[] { txMotor.GetTZMotorName() }, true);
-                    ret = _grippersComp.MoveAxisAsync(txMotor.ApplicationName, v2, (int)param.TXArmXYSpeed, 100f, 60);
+                    ret = _grippersComp.MoveAxisAsync(txMotor.ApplicationName, gripOpenTarget, (int)param.TXArmXYSpeed, 100f, 60);
                     if (!ret)
                     {
                         hxresult.AlarmInfo = ResManager.GetString("Pick_GripAFailure");
@@ -255,7 +255,7 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNamesOfGripper(new string[] { txMotor.GetTZMotorName() }, true);
-                    ret = _grippersComp.MoveAxisAsync(txMotor.ApplicationName, v1, (int)param.TXArmXYSpeed, param.DelayTime, 60);
+                    ret = _grippersComp.MoveAxisAsync(txMotor.ApplicationName, gripCloseTarget, (int)param.TXArmXYSpeed, param.DelayTime, 60);
                     if (!ret)
                     {
                         hxresult.AlarmInfo = ResManager.GetString("Pick_MoveToError");
@@ -361,8 +361,8 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNamesOfGripper(new string[] { txMotor.GetTZMotorName() }, true);
-                    // The gripper closes to v1, the same target checked for range earlier.
-                    ret = _grippersComp.MoveAxisAsync(txMotor.ApplicationName, v1, (int)param.TXArmXYSpeed, param.DelayTime, 60);
+                    // The gripper closes to gripCloseTarget, the same target checked for range earlier.
+                    ret = _grippersComp.MoveAxisAsync(txMotor.ApplicationName, gripCloseTarget, (int)param.TXArmXYSpeed, param.DelayTime, 60);
                     if (!ret)
                     {
                         hxresult.AlarmInfo = ResManager.GetString("Pick_MoveToError");
