@@ -44,15 +44,15 @@ namespace DriverLib.Engine
                     result.AlarmInfo = plcConnInfo.EMGStopForAxes.GetValue();
                     return result;
                 }
-                // FindIndex returns -1 for an unknown arm, so Idx becomes 0; arm numbering is
-                // 1-based from here on. Idx 1 selects the first tip component and every other
+                // FindIndex returns -1 for an unknown arm, so armIndex becomes 0; arm numbering is
+                // 1-based from here on. armIndex 1 selects the first tip component and every other
                 // index the second.
-                int Idx = ArmIds.FindIndex(id => id == param.ArmId) + 1;
-                TipsComp tips = Idx == 1 ? _tipsComp : _tipsComp2;
-                AxisSet axes = _axesComp[Idx];
-                // An unknown arm gives Idx 0, which is only rejected here if no axis set sits at
+                int armIndex = ArmIds.FindIndex(id => id == param.ArmId) + 1;
+                TipsComp tips = armIndex == 1 ? _tipsComp : _tipsComp2;
+                AxisSet axes = _axesComp[armIndex];
+                // An unknown arm gives armIndex 0, which is only rejected here if no axis set sits at
                 // index 0; the ArmNum check rejects indices past the configured arm count.
-                if (axes is null || Idx > ArmNum)
+                if (axes is null || armIndex > ArmNum)
                 {
                     result.AlarmInfo = plcConnInfo.ArmNotFound.GetValue();
                     return result;
@@ -82,17 +82,17 @@ namespace DriverLib.Engine
                 task = Task.Run(() => errStopMonitor(cts.Token), cts.Token);
                 #endregion
                 // 判断上下传感器状态
-                bool upState1 = false;
-                bool unState1 = false;
-                _axesComp.GetDO("YK4Output6", ref upState1, true);
-                _axesComp.GetDO("YK7Output6", ref unState1, true);
+                bool upOutputOn = false;
+                bool unOutputOn = false;
+                _axesComp.GetDO("YK4Output6", ref upOutputOn, true);
+                _axesComp.GetDO("YK7Output6", ref unOutputOn, true);
                 // The pusher must be up (YK4Output6 on, YK7Output6 off) before X/Y travel. The two
                 // outputs are always driven as a complementary pair, never both on.
-                if (upState1 is false || unState1)
+                if (upOutputOn is false || unOutputOn)
                 {
-                    bool _UpResult = _axesComp.DO("YK4Output6", 1, true);
-                    _UpResult &= _axesComp.DO("YK7Output6", 0, false);
-                    if (!_UpResult)
+                    bool doSetOk = _axesComp.DO("YK4Output6", 1, true);
+                    doSetOk &= _axesComp.DO("YK7Output6", 0, false);
+                    if (!doSetOk)
                     {
                         result.AlarmInfo = DateTime.Now + ":" + "Tip轴Up失败";
                         return result;
@@ -105,8 +105,8 @@ namespace DriverLib.Engine
                 if ((zNegPos > 0) && Math.Abs(zNegPos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { axes.ZNegtive });
-                    var bRst = axes.Z_MTo(0, 100, true, 60);
-                    if (!bRst)
+                    var moveOk = axes.Z_MTo(0, 100, true, 60);
+                    if (!moveOk)
                     {
                         result.AlarmInfo = DateTime.Now + "移动负z轴:" + _axesComp[axes.ZNegtive].AxisName + "到0失败";
                         return result;
@@ -117,8 +117,8 @@ namespace DriverLib.Engine
                 if ((zPosPos > 0) && Math.Abs(zPosPos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { axes.ZPositive });
-                    var bRst = axes.ZP_MTo(0, 100, true, 60);
-                    if (!bRst)
+                    var moveOk = axes.ZP_MTo(0, 100, true, 60);
+                    if (!moveOk)
                     {
                         result.AlarmInfo = DateTime.Now + "移动正z轴:" + _axesComp[axes.ZPositive].AxisName + "到0失败";
                         return result;
@@ -131,8 +131,8 @@ namespace DriverLib.Engine
                 if ((zTipPos > AttachRelativeHeight(param)) && Math.Abs(zTipPos - AttachRelativeHeight(param)) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { axes.ZTip });
-                    var bRst = axes.ZT_MTo(AttachRelativeHeight(param), 100, true, 60);
-                    if (!bRst)
+                    var moveOk = axes.ZT_MTo(AttachRelativeHeight(param), 100, true, 60);
+                    if (!moveOk)
                     {
                         result.AlarmInfo = DateTime.Now + "移动Z Tip轴" + axes.ZTip + "到" + AttachRelativeHeight(param) + "失败";
                         return result;
@@ -143,9 +143,9 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(new string[] { axes.XNegtive, axes.YNegtive, axes.ZNegtive });
                 // X, Y and negative Z travel together to the pickup point at the attach height,
                 // which is safe only after both Z axes have been retracted above.
-                bool tempRes = axes.XYZ_MTo(axes.XNegtive, axes.YNegtive, axes.ZNegtive, ADPPickupPosX(param), ADPPickupPosY(param),
+                bool stepOk = axes.XYZ_MTo(axes.XNegtive, axes.YNegtive, axes.ZNegtive, ADPPickupPosX(param), ADPPickupPosY(param),
                     AttachRelativeHeight(param), 100, true);
-                if (!tempRes)
+                if (!stepOk)
                 {
                     result.AlarmInfo = DateTime.Now + "move failed";
                     return result;
@@ -154,12 +154,12 @@ namespace DriverLib.Engine
 
                 // The first arm registers the tip axis as a moving axis and other arms register it
                 // as a tip, so interrupt handling treats the two differently.
-                if (Idx == 1)
+                if (armIndex == 1)
                     SetCurrentMoveAxisNames(new string[] { axes.ZTip });
                 else
                     SetCurrentMoveTipNames(new string[] { axes.ZTip });
-                tempRes = axes.UnloadTipZ_Search(tips, axes.ZTip);
-                if (!tempRes)
+                stepOk = axes.UnloadTipZ_Search(tips, axes.ZTip);
+                if (!stepOk)
                 {
                     result.AlarmInfo = plcConnInfo.UnloadTipSearchMountError.GetValue();
                     return result;
@@ -171,9 +171,9 @@ namespace DriverLib.Engine
                 if (IsHeightError(param)) //ADP尝试卸一次针
                 {
                     SetCurrentMoveAxisNames(new string[] { axes.XNegtive, axes.YNegtive, axes.ZNegtive });
-                    tempRes = axes.XYZ_MTo(axes.XNegtive, axes.YNegtive, axes.ZNegtive, ADPPickupPosX(param) + TipAttchXPosX(param), ADPPickupPosY(param) + TipAttchYPosZ(param),
+                    stepOk = axes.XYZ_MTo(axes.XNegtive, axes.YNegtive, axes.ZNegtive, ADPPickupPosX(param) + TipAttchXPosX(param), ADPPickupPosY(param) + TipAttchYPosZ(param),
                         AttachRelativeHeight(param) + TipAttchXPosZ(param), 30, true);
-                    if (!tempRes)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = DateTime.Now + "move failed";
                         return result;
@@ -184,19 +184,19 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(new string[] { axes.ZTip });
                 // The tip axis must reach the mount height here to strip the tip, before the
                 // sensor confirms the result.
-                tempRes = axes.ZT_MTo(TipMountHeight(param), 100, true, 60);
-                if (!tempRes)
+                stepOk = axes.ZT_MTo(TipMountHeight(param), 100, true, 60);
+                if (!stepOk)
                 {
                     result.AlarmInfo = DateTime.Now + "移动Z Tip轴" + axes.ZTip + "到" + TipMountHeight(param) + "失败";
                     return result;
                 }
                 if (CheckAndResponseInterruptSignal(result, out result) is false) return result;
 
-                bool sensorbox = false;
+                bool tipMounted = false;
                 // With false passed in, success requires the sensor box to report true afterwards;
                 // either a failed read or a false state fails the unload.
-                tempRes = tips.CheckTipMound(axes.ZTip, false, ref sensorbox);
-                if (!tempRes || !sensorbox)
+                stepOk = tips.CheckTipMound(axes.ZTip, false, ref tipMounted);
+                if (!stepOk || !tipMounted)
                 {
                     result.AlarmInfo = plcConnInfo.TipSensorBoxStateWrong.GetValue();
                     return result;
@@ -255,10 +255,10 @@ namespace DriverLib.Engine
                     result.AlarmInfo = plcConnInfo.EMGStopForAxes.GetValue();
                     return result;
                 }
-                int Idx = ArmIds.FindIndex(id => id == armId) + 1;
-                TipsComp tips = Idx == 1 ? _tipsComp : _tipsComp2;
-                AxisSet axes = _axesComp[Idx];
-                if (axes is null || Idx > ArmNum)
+                int armIndex = ArmIds.FindIndex(id => id == armId) + 1;
+                TipsComp tips = armIndex == 1 ? _tipsComp : _tipsComp2;
+                AxisSet axes = _axesComp[armIndex];
+                if (axes is null || armIndex > ArmNum)
                 {
                     result.AlarmInfo = plcConnInfo.ArmNotFound.GetValue();
                     return result;
@@ -272,8 +272,8 @@ namespace DriverLib.Engine
                 #endregion
 
                 SetCurrentMoveAxisNames(new string[] { axes.ZTip });
-                var tempRes = axes.UnloadTipZ_Search(tips, axes.ZTip);
-                if (!tempRes)
+                var stepOk = axes.UnloadTipZ_Search(tips, axes.ZTip);
+                if (!stepOk)
                 {
                     result.AlarmInfo = plcConnInfo.UnloadTipSearchMountError.GetValue();
                     return result;
@@ -328,8 +328,8 @@ namespace DriverLib.Engine
                     result.AlarmInfo = plcConnInfo.EMGStopForAxes.GetValue();
                     return result;
                 }
-                int Idx = ArmIds.FindIndex(id => id == armId) + 1;
-                AxisSet axes = _axesComp[Idx];
+                int armIndex = ArmIds.FindIndex(id => id == armId) + 1;
+                AxisSet axes = _axesComp[armIndex];
                 // There is no ArmNum check here, unlike the unload methods, so any index that
                 // resolves to an AxisSet is accepted.
                 if (axes is null)
@@ -338,8 +338,8 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                bool tempRes = true;
-                if (Idx == 1 || Idx == 2)
+                bool stepOk = true;
+                if (armIndex == 1 || armIndex == 2)
                 {
                     #region 传Z轴当前位置用于判断水平扫描Z轴方向是否发生碰撞
                     var zAxis = _axesComp[axes.ZNegtive];
@@ -347,8 +347,8 @@ namespace DriverLib.Engine
                     // example 12.5 plus -3 gives 9.5, which is then range-checked before the
                     // relative move.
                     var zPostion = new AxisPos(axes.ZNegtive, (float)zAxis.Status.ActualPosition + distance);
-                    var ar = new List<AxisPos> { zPostion };
-                    if (CheckAxisPosIsInRange(ar, result, out result) is false)
+                    var checkPositions = new List<AxisPos> { zPostion };
+                    if (CheckAxisPosIsInRange(checkPositions, result, out result) is false)
                         return result;
                     #endregion
 
@@ -358,29 +358,29 @@ namespace DriverLib.Engine
                     #endregion
 
                     SetCurrentMoveAxisNames(new string[] { axes.ZNegtive });
-                    tempRes = axes.Z_MRelTo(axes.ZNegtive, distance, 30, true);
-                    if (!tempRes)
+                    stepOk = axes.Z_MRelTo(axes.ZNegtive, distance, 30, true);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = DateTime.Now + "移动轴" + ":" + "相对移动" + distance + "失败";
                         return result;
                     }
                 }
-                else if (Idx == 3) //主页面控制轴清针/接针
+                else if (armIndex == 3) //主页面控制轴清针/接针
                 {
                     // A positive distance drives the pusher down (YK4 off, YK7 on) and zero or a
                     // negative distance drives it up. Only the sign matters; the magnitude is
                     // ignored.
                     if (distance > 0)
                     {
-                        tempRes = _axesComp.DO("YK4Output6", 0, false);
-                        tempRes &= _axesComp.DO("YK7Output6", 1, true);
+                        stepOk = _axesComp.DO("YK4Output6", 0, false);
+                        stepOk &= _axesComp.DO("YK7Output6", 1, true);
                     }
                     else
                     {
-                        tempRes = _axesComp.DO("YK4Output6", 1, true);
-                        tempRes &= _axesComp.DO("YK7Output6", 0, false);
+                        stepOk = _axesComp.DO("YK4Output6", 1, true);
+                        stepOk &= _axesComp.DO("YK7Output6", 0, false);
                     }
-                    if (!tempRes)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = DateTime.Now + "移动轴" + ":" + "相对移动" + distance + "失败";
                         return result;
