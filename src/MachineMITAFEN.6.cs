@@ -21,7 +21,7 @@ namespace DriverLib.Engine
             {
                 if (this.isRunning)
                 {
-                    Stopwatch st = Stopwatch.StartNew();
+                    Stopwatch stopwatch = Stopwatch.StartNew();
                     // Clear the confirmation signal before publishing the command, so a signal
                     // left set by an earlier command is not taken as this one's reply.
                     responsed_signal.Reset();
@@ -30,14 +30,14 @@ namespace DriverLib.Engine
                     // it.
                     this.isImmediatelyPause = MachineBase.currentInterruptCammand == InterruptCammand.Puse ? isImmediatelyPause : false;
                     // Polls in 100 ms slices, so the limit is honoured to about 100 ms.
-                    while (!responsed_signal.WaitOne(100) && st.Elapsed < TimeSpan.FromSeconds(timeoutSeconds))
+                    while (!responsed_signal.WaitOne(100) && stopwatch.Elapsed < TimeSpan.FromSeconds(timeoutSeconds))
                     {
                     }
-                    st.Stop();
+                    stopwatch.Stop();
                     // Success is judged by elapsed time, not by the signal, so a reply that lands
                     // at or past the limit is reported as Timeout. A zero or negative limit always
                     // gives Timeout.
-                    result.Result = st.Elapsed < TimeSpan.FromSeconds(timeoutSeconds) ? ResultType.Success : ResultType.Timeout;
+                    result.Result = stopwatch.Elapsed < TimeSpan.FromSeconds(timeoutSeconds) ? ResultType.Success : ResultType.Timeout;
                     return result;
                 }
                 else
@@ -45,22 +45,22 @@ namespace DriverLib.Engine
 
                     if (this.currentMoveAxisNamesForLongtime.Count > 0)
                     {
-                        Task t = null;
+                        Task monitorTask = null;
                         var cts = new CancellationTokenSource();
                         try
                         {
                             // Watches the long-running axis moves while waiting for the reply.
-                            t = Task.Factory.StartNew(Monitor, cts.Token);
+                            monitorTask = Task.Factory.StartNew(Monitor, cts.Token);
 
-                            Stopwatch st = Stopwatch.StartNew();
+                            Stopwatch stopwatch = Stopwatch.StartNew();
                             responsed_signal.Reset();
                             MachineBase.currentInterruptCammand = (InterruptCammand)interruptCammand;
                             this.isImmediatelyPause = MachineBase.currentInterruptCammand == InterruptCammand.Puse ? isImmediatelyPause : false;
-                            while (!responsed_signal.WaitOne(100) && st.Elapsed < TimeSpan.FromSeconds(timeoutSeconds))
+                            while (!responsed_signal.WaitOne(100) && stopwatch.Elapsed < TimeSpan.FromSeconds(timeoutSeconds))
                             {
                             }
-                            st.Stop();
-                            result.Result = st.Elapsed < TimeSpan.FromSeconds(timeoutSeconds) ? ResultType.Success : ResultType.Timeout;
+                            stopwatch.Stop();
+                            result.Result = stopwatch.Elapsed < TimeSpan.FromSeconds(timeoutSeconds) ? ResultType.Success : ResultType.Timeout;
                             return result;
                         }
                         catch (Exception ex) { result.AlarmInfo = ex.ToString(); return result; }
@@ -69,7 +69,7 @@ namespace DriverLib.Engine
                             // Cancel, then wait for the watcher to finish so it never outlives
                             // this call; its errors are ignored.
                             cts.Cancel();
-                            try { if (t != null) { t.Wait(); } } catch (Exception) { }
+                            try { if (monitorTask != null) { monitorTask.Wait(); } } catch (Exception) { }
                         }
                     }
                     // Not running and no long moves: nothing to interrupt.

@@ -25,7 +25,7 @@ namespace DriverLib.Engine
             bool tipMounted = false;
             AlarmCodeType alarmCode = default(AlarmCodeType);
             float curVolTemp = 0;
-            Task t = null;
+            Task monitorTask = null;
             var tokenSource = new CancellationTokenSource();
             MachineBase.currentInterruptCammand = InterruptCammand.None;
             LogHelper.WriteLog(string.Format(_langDict[2052], JsonConvert.SerializeObject(param)));
@@ -135,7 +135,7 @@ namespace DriverLib.Engine
                 }
                 // Background updating runs during motion and is cancelled and awaited in the
                 // finally block.
-                t = Task.Factory.StartNew(() => TaskMethodUpdate(tokenSource.Token), tokenSource.Token);
+                monitorTask = Task.Factory.StartNew(() => TaskMethodUpdate(tokenSource.Token), tokenSource.Token);
                 SetCurrentMoveAxisNames(new string[] { axisSet.ZAxis }, true);
                 var zPos = _axesComp.Axes.First(_ => _.Name == axisSet.ZAxis).Position;
                 // Z rises to the safe height only when it is above it by more than 0.01; positions
@@ -201,8 +201,8 @@ namespace DriverLib.Engine
                 {
                     if (curVolTemp != param.mixHeight)
                     {
-                        var culSen = tipsComp.SetCurLiquidVolume(axisSet.DigitalPumpAxis, param.mixHeight, 0, 0);
-                        if (!culSen)
+                        var volumeSetOk = tipsComp.SetCurLiquidVolume(axisSet.DigitalPumpAxis, param.mixHeight, 0, 0);
+                        if (!volumeSetOk)
                         {
                             result.AlarmInfo = _langDict[3323];
                             return result;
@@ -274,8 +274,8 @@ namespace DriverLib.Engine
                         // curVolTemp starts at 0, so a height of 0 is never sent.
                         if (curVolTemp != param.mixHeight)
                         {
-                            var culSen = tipsComp.SetCurLiquidVolume(axisSet.DigitalPumpAxis, param.mixHeight, 0, 0);
-                            if (!culSen)
+                            var volumeSetOk = tipsComp.SetCurLiquidVolume(axisSet.DigitalPumpAxis, param.mixHeight, 0, 0);
+                            if (!volumeSetOk)
                             {
                                 result.AlarmInfo = _langDict[3323];
                                 return result;
@@ -314,8 +314,8 @@ namespace DriverLib.Engine
                         // setting twice per cycle when the two differ.
                         if (curVolTemp != param.blowHeight)
                         {
-                            var culSen = tipsComp.SetCurLiquidVolume(axisSet.DigitalPumpAxis, param.blowHeight, 0, 0);
-                            if (!culSen)
+                            var volumeSetOk = tipsComp.SetCurLiquidVolume(axisSet.DigitalPumpAxis, param.blowHeight, 0, 0);
+                            if (!volumeSetOk)
                             {
                                 result.AlarmInfo = _langDict[3323];
                                 return result;
@@ -387,8 +387,8 @@ namespace DriverLib.Engine
                 tokenSource.Cancel();
                 try
                 {
-                    if (t != null)
-                        t.Wait();
+                    if (monitorTask != null)
+                        monitorTask.Wait();
                 }
                 catch (Exception)
                 {
