@@ -88,26 +88,26 @@ namespace DriverLib.Engine
                 }
 
                 //夹爪轴位置只需检查一次
-                List<AxisPos> axes = new List<AxisPos>();
+                List<AxisPos> gripperCheckPos = new List<AxisPos>();
                 // The ZPos check is added only when CheckGripperPitch is true. Otherwise the list
                 // passed on is empty.
-                if (_grippersComp.CheckGripperPitch()) axes.Add(new AxisPos(gripConfig.Name, param.ZPos));
+                if (_grippersComp.CheckGripperPitch()) gripperCheckPos.Add(new AxisPos(gripConfig.Name, param.ZPos));
                 // The check result comes back through the out parameter into res. On failure, res
                 // already carries the alarm text and is returned as it is.
-                if (!CheckGripperPosIsInRange(axes, res, out res))
+                if (!CheckGripperPosIsInRange(gripperCheckPos, res, out res))
                 {
                     return res;
                 }
 
-                List<AxisPos> axes2 = new List<AxisPos>();
-                axes2.Add(new AxisPos(extendAxis.name, param.YNearPos));
-                axes2.Add(new AxisPos(extendAxis.name, param.YPos));
-                axes2.Add(new AxisPos(gripAxis.name, param.NearPos));
-                axes2.Add(new AxisPos(gripAxis.name, param.GripPos));
+                List<AxisPos> axisCheckPos = new List<AxisPos>();
+                axisCheckPos.Add(new AxisPos(extendAxis.name, param.YNearPos));
+                axisCheckPos.Add(new AxisPos(extendAxis.name, param.YPos));
+                axisCheckPos.Add(new AxisPos(gripAxis.name, param.NearPos));
+                axisCheckPos.Add(new AxisPos(gripAxis.name, param.GripPos));
                 // The extend and grip axes are range-checked at every target they will be sent to
                 // in the no-offset path. This happens before any motion, so a bad parameter fails
                 // without moving the robot.
-                if (!CheckAxisPosIsInRange(axes2, res, out res))
+                if (!CheckAxisPosIsInRange(axisCheckPos, res, out res))
                 {
                     return res;
                 }
@@ -123,21 +123,21 @@ namespace DriverLib.Engine
 
                 #region 动作开始
                 //尝试取板，判断夹爪上是否已有板，如已取板不允许报错退出
-                bool ans = _grippersComp.CheckObjectInHand(gripAxis.name, true, ref ret, true);
+                bool checkOk = _grippersComp.CheckObjectInHand(gripAxis.name, true, ref ret, true);
 
-                // Both must hold: ans for the sensor read itself and ret for the state it reports.
+                // Both must hold: checkOk for the sensor read itself and ret for the state it reports.
                 // Either being false aborts the place.
-                if (!ans || !ret)
+                if (!checkOk || !ret)
                 {
                     res.AlarmInfo = Translate("CheckObjectInHand操作失败！");
                     return res;
                 }
 
-                var axis = this._axesComp.Axes.First(t => t.Name == gripAxis.name);
-                var pos = axis.AxisStatus.ActualPosition;
+                var gripHxAxis = this._axesComp.Axes.First(t => t.Name == gripAxis.name);
+                var gripActualPos = gripHxAxis.AxisStatus.ActualPosition;
                 // The grip axis is driven to 0 only when its actual position is above 0 by more
                 // than 0.01. Negative or near-zero readings skip the move.
-                if (pos > 0 && Math.Abs(pos) > 0.01)
+                if (gripActualPos > 0 && Math.Abs(gripActualPos) > 0.01)
                 {
                     this.SetCurrentMoveAxisNames(new string[] { gripConfig.Name });
                     ret = this._axesComp.MoveAsixPos(gripAxis.name, 0, param.Speed, true);
@@ -152,12 +152,12 @@ namespace DriverLib.Engine
                     }
                 }
 
-                var axis2 = this._axesComp.Axes.First(t => t.Name == extendAxis.name);
-                var pos2 = axis2.AxisStatus.ActualPosition;
+                var extendHxAxis = this._axesComp.Axes.First(t => t.Name == extendAxis.name);
+                var extendActualPos = extendHxAxis.AxisStatus.ActualPosition;
                 // The extend axis is pulled back to YNearPos only when it currently sits beyond it
                 // by more than 0.01. If it is already at or short of YNearPos, no move or re-check
                 // happens.
-                if (pos2 > param.YNearPos && Math.Abs(pos2 - param.YNearPos) > 0.01)
+                if (extendActualPos > param.YNearPos && Math.Abs(extendActualPos - param.YNearPos) > 0.01)
                 {
                     this.SetCurrentMoveAxisNames(new string[] { extendAxis.name });
                     ret = this._axesComp.MoveAsixPos(extendAxis.name, param.YNearPos, param.Speed, true);
@@ -173,8 +173,8 @@ namespace DriverLib.Engine
                     }
 
                     //检测夹爪上是否已有板、
-                    ans = _grippersComp.CheckObjectInHand(gripAxis.name, true, ref ret, true);
-                    if (!ans || !ret)
+                    checkOk = _grippersComp.CheckObjectInHand(gripAxis.name, true, ref ret, true);
+                    if (!checkOk || !ret)
                     {
                         res.AlarmInfo = Translate("CheckObjectInHand操作失败！");
                         return res;
@@ -202,8 +202,8 @@ namespace DriverLib.Engine
                     }
 
                     //检测夹爪上是否已有板、
-                    ans = _grippersComp.CheckObjectInHand(gripAxis.name, true, ref ret, true);
-                    if (!ans || !ret)
+                    checkOk = _grippersComp.CheckObjectInHand(gripAxis.name, true, ref ret, true);
+                    if (!checkOk || !ret)
                     {
                         res.AlarmInfo = Translate("CheckObjectInHand操作失败！");
                         return res;
@@ -225,8 +225,8 @@ namespace DriverLib.Engine
                     }
 
                     //检测夹爪上是否已有板、
-                    ans = _grippersComp.CheckObjectInHand(gripAxis.name, true, ref ret, true);
-                    if (!ans || !ret)
+                    checkOk = _grippersComp.CheckObjectInHand(gripAxis.name, true, ref ret, true);
+                    if (!checkOk || !ret)
                     {
                         res.AlarmInfo = Translate("CheckObjectInHand操作失败！");
                         return res;
@@ -249,8 +249,8 @@ namespace DriverLib.Engine
 
                     // After grabbing, the hand check is called with false where the earlier checks
                     // pass true.
-                    ans = _grippersComp.CheckObjectInHand(gripAxis.name, false, ref ret, true);
-                    if (!ans || !ret)
+                    checkOk = _grippersComp.CheckObjectInHand(gripAxis.name, false, ref ret, true);
+                    if (!checkOk || !ret)
                     {
                         res.AlarmInfo = Translate("CheckObjectInHand操作失败！");
                         return res;
@@ -304,17 +304,17 @@ namespace DriverLib.Engine
                     }
 
                     //检测夹爪上是否已有板、
-                    ans = _grippersComp.CheckObjectInHand(gripAxis.name, true, ref ret, true);
-                    if (!ans || !ret)
+                    checkOk = _grippersComp.CheckObjectInHand(gripAxis.name, true, ref ret, true);
+                    if (!checkOk || !ret)
                     {
                         res.AlarmInfo = Translate("CheckObjectInHand操作失败！");
                         return res;
                     }
                     //夹板
                     this.SetCurrentMoveAxisNamesOfGripper(new string[] { gripConfig.Name });
-                    // The position passed is the grip axis reading cached in axis, taken now, not
+                    // The position passed is the grip axis reading cached in gripHxAxis, taken now, not
                     // griperAxisPos.
-                    ret = this._grippersComp.GrabPlate(gripAxis.name, axis.AxisStatus.ActualPosition, param.Speed, 100, 60);
+                    ret = this._grippersComp.GrabPlate(gripAxis.name, gripHxAxis.AxisStatus.ActualPosition, param.Speed, 100, 60);
                     if (!ret)
                     {
                         res.AlarmInfo = Translate("移载机械手移动轴移动出错！");
@@ -324,8 +324,8 @@ namespace DriverLib.Engine
                     {
                         return res;
                     }
-                    ans = _grippersComp.CheckObjectInHand(gripAxis.name, false, ref ret, true);
-                    if (!ans || !ret)
+                    checkOk = _grippersComp.CheckObjectInHand(gripAxis.name, false, ref ret, true);
+                    if (!checkOk || !ret)
                     {
                         res.AlarmInfo = Translate("CheckObjectInHand操作失败！");
                         return res;
@@ -386,8 +386,8 @@ namespace DriverLib.Engine
                     }
 
                     //检测夹爪上是否已有板、
-                    ans = _grippersComp.CheckObjectInHand(gripAxis.name, true, ref ret, true);
-                    if (!ans || !ret)
+                    checkOk = _grippersComp.CheckObjectInHand(gripAxis.name, true, ref ret, true);
+                    if (!checkOk || !ret)
                     {
                         res.AlarmInfo = Translate("CheckObjectInHand操作失败！");
                         return res;
@@ -440,8 +440,8 @@ namespace DriverLib.Engine
                     }
 
                     //检测夹爪上是否已有板、
-                    ans = _grippersComp.CheckObjectInHand(gripAxis.name, true, ref ret, true);
-                    if (!ans || !ret)
+                    checkOk = _grippersComp.CheckObjectInHand(gripAxis.name, true, ref ret, true);
+                    if (!checkOk || !ret)
                     {
                         res.AlarmInfo = Translate("CheckObjectInHand操作失败！");
                         return res;
@@ -459,8 +459,8 @@ namespace DriverLib.Engine
                         return res;
                     }
 
-                    ans = _grippersComp.CheckObjectInHand(gripAxis.name, false, ref ret, true);
-                    if (!ans || !ret)
+                    checkOk = _grippersComp.CheckObjectInHand(gripAxis.name, false, ref ret, true);
+                    if (!checkOk || !ret)
                     {
                         res.AlarmInfo = Translate("CheckObjectInHand操作失败！");
                         return res;
