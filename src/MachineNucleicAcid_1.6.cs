@@ -23,7 +23,7 @@ namespace DriverLib.Engine
             SetLanguage();
             HxResult rst = new HxResult();
             rst.Result = ResultType.Fail;
-            bool rbStop = false;
+            bool stepOk = false;
             bool isMounded = false;
             float prevTipInx = 0f;
             //建立取消移动的CancellationTokenSource
@@ -54,7 +54,7 @@ namespace DriverLib.Engine
                     rst.AlarmInfo = LangPack.CurrentLanguageContent.EMGStop;
                     return rst;
                 }
-                DriverLibrary.AlarmCodeType Alarmcodetype = default(DriverLibrary.AlarmCodeType);
+                DriverLibrary.AlarmCodeType alarmCode = default(DriverLibrary.AlarmCodeType);
 
                 //初始化移液轴
                 int armID = ArmIds.FindIndex(ids => param.ArmId == ids) + 1;
@@ -113,9 +113,9 @@ namespace DriverLib.Engine
 
                 // Both the call result and the out flag must be true; either one false means there
                 // is no usable tip mounted.
-                bool IsMound = _tipsComp.CheckTipMound(armAxes.Aspirate, true, ref isMounded);
+                bool tipCheckOk = _tipsComp.CheckTipMound(armAxes.Aspirate, true, ref isMounded);
 
-                if (!IsMound || !isMounded)
+                if (!tipCheckOk || !isMounded)
                 {
                     rst.AlarmInfo = LangPack.CurrentLanguageContent.StandardNotMounded;
                     return rst;
@@ -134,8 +134,8 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveAxisNames(new string[] { armAxes.Z }, true);
 
-                    rbStop = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipPos, 100, true, 60);
-                    if (!rbStop)
+                    stepOk = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipPos, 100, true, 60);
+                    if (!stepOk)
                     {
                         rst.AlarmInfo = LangPack.CurrentLanguageContent.ZretuntToMixPosErr;
                         return rst;
@@ -148,8 +148,8 @@ namespace DriverLib.Engine
                 if (armSTip.Pos > 0 && Math.Abs(armSTip.Pos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { armAxes.STip }, true);
-                    rbStop = _axesComp.RunToPos_Old(armAxes.STip, 0f, 100, true, 60);
-                    if (!rbStop)
+                    stepOk = _axesComp.RunToPos_Old(armAxes.STip, 0f, 100, true, 60);
+                    if (!stepOk)
                     {
                         rst.AlarmInfo = LangPack.CurrentLanguageContent.STipretuntToZeroErr;
                         return rst;
@@ -159,8 +159,8 @@ namespace DriverLib.Engine
                 }
 
                 SetCurrentMoveAxisNames(new string[] { armAxes.X, armAxes.Y }, true);
-                rbStop = _axesComp.RunToPos_Old(armAxes.X, armAxes.Y, param.X, param.Y, 100, true);
-                if (!rbStop)
+                stepOk = _axesComp.RunToPos_Old(armAxes.X, armAxes.Y, param.X, param.Y, 100, true);
+                if (!stepOk)
                 {
                     rst.AlarmInfo = LangPack.CurrentLanguageContent.XYmixPositionErr;
                     return rst;
@@ -174,8 +174,8 @@ namespace DriverLib.Engine
                     // here.
                     if (prevTipInx != param.SelectedTipInx)
                     {
-                        rbStop = _tipsComp.AutoMatchTipPos(armAxes.Aspirate, param.SelectedTipInx, 0, 0);
-                        if (!rbStop)
+                        stepOk = _tipsComp.AutoMatchTipPos(armAxes.Aspirate, param.SelectedTipInx, 0, 0);
+                        if (!stepOk)
                         {
                             rst.AlarmInfo = LangPack.CurrentLanguageContent.TipInitErr;
                             return rst;
@@ -183,8 +183,8 @@ namespace DriverLib.Engine
                         prevTipInx = param.SelectedTipInx;
                     }
                     SetCurrentMoveAxisNames(new string[] { armAxes.Aspirate }, true);
-                    rbStop = _tipsComp.Aspirate(ref Alarmcodetype, armAxes.Aspirate, param.PreSuckVolume, false, true);
-                    if (!rbStop)
+                    stepOk = _tipsComp.Aspirate(ref alarmCode, armAxes.Aspirate, param.PreSuckVolume, false, true);
+                    if (!stepOk)
                     {
                         rst.AlarmInfo = LangPack.CurrentLanguageContent.TipPreAspirateErr;
                         return rst;
@@ -215,8 +215,8 @@ namespace DriverLib.Engine
                                 // NormalHoleSpacing_X. Every per-index array must hold at least
                                 // wipTimes entries, or the index throws and the catch reports the
                                 // exception text.
-                                rbStop = _axesComp.RunToPos_Old(armAxes.X, armAxes.Y, param.X + param.NormalHoleSpacing_X / 2 * param.ManualXPosOffset_X[i] * 0.01f, param.Y + param.NormalHoleSpacing_X / 2 * param.ManualYPosOffset_Y[i] * 0.01f, 30, true);
-                                if (!rbStop)
+                                stepOk = _axesComp.RunToPos_Old(armAxes.X, armAxes.Y, param.X + param.NormalHoleSpacing_X / 2 * param.ManualXPosOffset_X[i] * 0.01f, param.Y + param.NormalHoleSpacing_X / 2 * param.ManualYPosOffset_Y[i] * 0.01f, 30, true);
+                                if (!stepOk)
                                 {
                                     rst.AlarmInfo = LangPack.CurrentLanguageContent.XYmixPositionErr;
                                     rst.Result = ResultType.Fail;
@@ -232,15 +232,15 @@ namespace DriverLib.Engine
                                 {
                                     SetCurrentMoveAxisNames(new string[] { armAxes.Z }, true);
                                     if (param.MixBottomOptions[i] == 1)
-                                        rbStop = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipPos + param.MixBottom_bottomOffsets[i], 100, true, 60);
+                                        stepOk = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipPos + param.MixBottom_bottomOffsets[i], 100, true, 60);
                                     else if (param.MixBottomOptions[i] == 2)
-                                        rbStop = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipLimitPos - param.MixBottom_bottomOffsets[i], 100, true, 60);
+                                        stepOk = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipLimitPos - param.MixBottom_bottomOffsets[i], 100, true, 60);
                                     else
                                     {
                                         rst.AlarmInfo = LangPack.CurrentLanguageContent.NoMotionParamSet;
                                         return rst;
                                     }
-                                    if (!rbStop)
+                                    if (!stepOk)
                                     {
                                         rst.AlarmInfo = LangPack.CurrentLanguageContent.ZmixCmdErr;
                                         return rst;
@@ -253,8 +253,8 @@ namespace DriverLib.Engine
                                 // cycles.
                                 if (prevTipInx != param.PerOpenNoMixVolume[i])
                                 {
-                                    rbStop = _tipsComp.AutoMatchTipPos(armAxes.Aspirate, param.PerOpenNoMixVolume[i], 0, 0);
-                                    if (!rbStop)
+                                    stepOk = _tipsComp.AutoMatchTipPos(armAxes.Aspirate, param.PerOpenNoMixVolume[i], 0, 0);
+                                    if (!stepOk)
                                     {
                                         rst.AlarmInfo = LangPack.CurrentLanguageContent.TipInitErr;
                                         return rst;
@@ -262,8 +262,8 @@ namespace DriverLib.Engine
                                     prevTipInx = param.PerOpenNoMixVolume[i];
                                 }
                                 SetCurrentMoveAxisNames(new string[] { armAxes.Aspirate }, true);
-                                rbStop = _tipsComp.Aspirate(ref Alarmcodetype, armAxes.Aspirate, param.MixVolume, false, false);
-                                if (!rbStop)
+                                stepOk = _tipsComp.Aspirate(ref alarmCode, armAxes.Aspirate, param.MixVolume, false, false);
+                                if (!stepOk)
                                 {
                                     rst.AlarmInfo = LangPack.CurrentLanguageContent.TipAspirateErr;
                                     return rst;
@@ -278,15 +278,15 @@ namespace DriverLib.Engine
                                 {
                                     SetCurrentMoveAxisNames(new string[] { armAxes.Z }, true);
                                     if (param.MixTopOptions[i] == 1)
-                                        rbStop = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipPos + param.MixTop_topOffsets[i], 100, true, 60);
+                                        stepOk = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipPos + param.MixTop_topOffsets[i], 100, true, 60);
                                     else if (param.MixTopOptions[i] == 2)
-                                        rbStop = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipLimitPos - param.MixTop_topOffsets[i], 100, true, 60);
+                                        stepOk = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipLimitPos - param.MixTop_topOffsets[i], 100, true, 60);
                                     else
                                     {
                                         rst.AlarmInfo = LangPack.CurrentLanguageContent.NoMotionParamSet;
                                         return rst;
                                     }
-                                    if (!rbStop)
+                                    if (!stepOk)
                                     {
                                         rst.AlarmInfo = LangPack.CurrentLanguageContent.ZmixCmdErr;
                                         return rst;
@@ -295,8 +295,8 @@ namespace DriverLib.Engine
                                         return rst;
                                 }
                                 SetCurrentMoveAxisNames(new string[] { armAxes.X, armAxes.Y }, true);
-                                rbStop = _axesComp.RunToPos_Old(armAxes.X, armAxes.Y, param.X + param.NormalHoleSpacing_X / 2 * param.PerOpenYPosOffset_X[i] * 0.01f, param.Y + param.NormalHoleSpacing_X / 2 * param.DisYPosOffset_Y[i] * 0.01f, 30, true);
-                                if (!rbStop)
+                                stepOk = _axesComp.RunToPos_Old(armAxes.X, armAxes.Y, param.X + param.NormalHoleSpacing_X / 2 * param.PerOpenYPosOffset_X[i] * 0.01f, param.Y + param.NormalHoleSpacing_X / 2 * param.DisYPosOffset_Y[i] * 0.01f, 30, true);
+                                if (!stepOk)
                                 {
                                     rst.AlarmInfo = LangPack.CurrentLanguageContent.XYmixPositionErr;
                                     rst.Result = ResultType.Fail;
@@ -306,8 +306,8 @@ namespace DriverLib.Engine
                                     return rst;
                                 if (prevTipInx != param.PerClosedNoMixVolume[i])
                                 {
-                                    rbStop = _tipsComp.AutoMatchTipPos(armAxes.Aspirate, param.PerClosedNoMixVolume[i], 0, 0);
-                                    if (!rbStop)
+                                    stepOk = _tipsComp.AutoMatchTipPos(armAxes.Aspirate, param.PerClosedNoMixVolume[i], 0, 0);
+                                    if (!stepOk)
                                     {
                                         rst.AlarmInfo = LangPack.CurrentLanguageContent.TipInitErr;
                                         return rst;
@@ -315,8 +315,8 @@ namespace DriverLib.Engine
                                     prevTipInx = param.PerClosedNoMixVolume[i];
                                 }
                                 SetCurrentMoveAxisNames(new string[] { armAxes.Aspirate }, true);
-                                rbStop = _tipsComp.Dispense(ref Alarmcodetype, armAxes.Aspirate, param.MixVolume, 0, false);
-                                if (!rbStop)
+                                stepOk = _tipsComp.Dispense(ref alarmCode, armAxes.Aspirate, param.MixVolume, 0, false);
+                                if (!stepOk)
                                 {
                                     rst.AlarmInfo = LangPack.CurrentLanguageContent.TipDispenseErr;
                                     return rst;
@@ -331,8 +331,8 @@ namespace DriverLib.Engine
                         if (param.isEnbaleWIP)
                         {
                             SetCurrentMoveAxisNames(new string[] { armAxes.X, armAxes.Y }, true);
-                            rbStop = _axesComp.RunToPos_Old(armAxes.X, armAxes.Y, param.X, param.Y, 30, true);
-                            if (!rbStop)
+                            stepOk = _axesComp.RunToPos_Old(armAxes.X, armAxes.Y, param.X, param.Y, 30, true);
+                            if (!stepOk)
                             {
                                 rst.AlarmInfo = LangPack.CurrentLanguageContent.XYmixPositionErr;
                                 rst.Result = ResultType.Fail;
@@ -354,11 +354,11 @@ namespace DriverLib.Engine
                             {
                                 SetCurrentMoveAxisNames(new string[] { armAxes.Z }, true);
                                 if (param.MixBottomOption == 1)
-                                    rbStop = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipPos + param.MixBottom_bottomOffset, 100, true, 60);
+                                    stepOk = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipPos + param.MixBottom_bottomOffset, 100, true, 60);
                                 else if (param.MixBottomOption == 2)
-                                    rbStop = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipLimitPos - param.MixBottom_bottomOffset, 100, true, 60);
+                                    stepOk = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipLimitPos - param.MixBottom_bottomOffset, 100, true, 60);
 
-                                if (!rbStop)
+                                if (!stepOk)
                                 {
                                     rst.AlarmInfo = LangPack.CurrentLanguageContent.ZmixCmdErr;
                                     return rst;
@@ -368,8 +368,8 @@ namespace DriverLib.Engine
                             }
                             if (prevTipInx != param.SelectedTipInx)
                             {
-                                rbStop = _tipsComp.AutoMatchTipPos(armAxes.Aspirate, param.SelectedTipInx, 0, 0);
-                                if (!rbStop)
+                                stepOk = _tipsComp.AutoMatchTipPos(armAxes.Aspirate, param.SelectedTipInx, 0, 0);
+                                if (!stepOk)
                                 {
                                     rst.AlarmInfo = LangPack.CurrentLanguageContent.TipInitErr;
                                     return rst;
@@ -377,8 +377,8 @@ namespace DriverLib.Engine
                                 prevTipInx = param.SelectedTipInx;
                             }
                             SetCurrentMoveAxisNames(new string[] { armAxes.Aspirate }, true);
-                            rbStop = _tipsComp.Aspirate(ref Alarmcodetype, armAxes.Aspirate, param.MixVolume, false, false);
-                            if (!rbStop)
+                            stepOk = _tipsComp.Aspirate(ref alarmCode, armAxes.Aspirate, param.MixVolume, false, false);
+                            if (!stepOk)
                             {
                                 rst.AlarmInfo = LangPack.CurrentLanguageContent.TipAspirateErr;
                                 return rst;
@@ -390,11 +390,11 @@ namespace DriverLib.Engine
                             {
                                 SetCurrentMoveAxisNames(new string[] { armAxes.Z }, true);
                                 if (param.MixTopOption == 1)
-                                    rbStop = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipPos + param.MixTop_topOffset, 100, true, 60);
+                                    stepOk = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipPos + param.MixTop_topOffset, 100, true, 60);
                                 else if (param.MixTopOption == 2)
-                                    rbStop = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipLimitPos - param.MixTop_topOffset, 100, true, 60);
+                                    stepOk = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipLimitPos - param.MixTop_topOffset, 100, true, 60);
 
-                                if (!rbStop)
+                                if (!stepOk)
                                 {
                                     rst.AlarmInfo = LangPack.CurrentLanguageContent.ZmixCmdErr;
                                     return rst;
@@ -404,8 +404,8 @@ namespace DriverLib.Engine
                             }
                             if (prevTipInx != param.SelectedDispenseTipInx)
                             {
-                                rbStop = _tipsComp.AutoMatchTipPos(armAxes.Aspirate, param.SelectedDispenseTipInx, 0, 0);
-                                if (!rbStop)
+                                stepOk = _tipsComp.AutoMatchTipPos(armAxes.Aspirate, param.SelectedDispenseTipInx, 0, 0);
+                                if (!stepOk)
                                 {
                                     rst.AlarmInfo = LangPack.CurrentLanguageContent.TipInitErr;
                                     return rst;
@@ -416,8 +416,8 @@ namespace DriverLib.Engine
                             // Each cycle dispenses only the mix volume; the pre-aspirated volume
                             // is returned by the separate step after mixing. For example, with
                             // MixVolume 100 and PreSuckVolume 20, every cycle dispenses 100.
-                            rbStop = _tipsComp.Dispense(ref Alarmcodetype, armAxes.Aspirate, param.MixVolume, 0, false);
-                            if (!rbStop)
+                            stepOk = _tipsComp.Dispense(ref alarmCode, armAxes.Aspirate, param.MixVolume, 0, false);
+                            if (!stepOk)
                             {
                                 rst.AlarmInfo = LangPack.CurrentLanguageContent.TipDispenseErr;
                                 return rst;
@@ -436,8 +436,8 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(rst, out rst))
                         return rst;
                     SetCurrentMoveAxisNames(new string[] { armAxes.Aspirate }, true);
-                    rbStop = _tipsComp.Dispense(ref Alarmcodetype, armAxes.Aspirate, param.PreSuckVolume, 0, false);
-                    if (!rbStop)
+                    stepOk = _tipsComp.Dispense(ref alarmCode, armAxes.Aspirate, param.PreSuckVolume, 0, false);
+                    if (!stepOk)
                     {
                         rst.AlarmInfo = LangPack.CurrentLanguageContent.TipDispenseErrWhenDispense;
                         return rst;
@@ -449,8 +449,8 @@ namespace DriverLib.Engine
                 //Z轴移开
                 SetCurrentMoveAxisNames(new string[] { armAxes.Z }, true);
                 // Z is retracted to SrcTipPos so the arm leaves the well before reporting Success.
-                rbStop = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipPos, 100, true, 60);
-                if (!rbStop)
+                stepOk = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipPos, 100, true, 60);
+                if (!stepOk)
                 {
                     rst.AlarmInfo = LangPack.CurrentLanguageContent.ZretuntToMixPosErr;
                     return rst;
@@ -459,9 +459,9 @@ namespace DriverLib.Engine
                     return rst;
 
                 // rbStop is always true at this point, since every earlier false returned.
-                rst.Result = rbStop ? ResultType.Success : ResultType.Fail;
+                rst.Result = stepOk ? ResultType.Success : ResultType.Fail;
 
-                if (rbStop) rst.AlarmCode = DriverLibrary.AlarmCodeType.None;
+                if (stepOk) rst.AlarmCode = DriverLibrary.AlarmCodeType.None;
             }
             catch (Exception ex)
             {
