@@ -238,10 +238,10 @@ namespace DriverLib.Engine
 
                 // FixSpin must be on and SpinLock off before moving. SetOutput results are ANDed,
                 // so either failure aborts.
-                bool bDo = false, bDi = false;
-                _axesComp.GetDO("FixSpin", ref bDo, true);
-                _axesComp.GetDO("SpinLock", ref bDi, true);
-                if (!bDo || bDi)
+                bool fixSpinOn = false, spinLockOn = false;
+                _axesComp.GetDO("FixSpin", ref fixSpinOn, true);
+                _axesComp.GetDO("SpinLock", ref spinLockOn, true);
+                if (!fixSpinOn || spinLockOn)
                 {
                     isSucceed = _axesComp.SetOutput("FixSpin", true);
                     isSucceed &= _axesComp.SetOutput("SpinLock", false);

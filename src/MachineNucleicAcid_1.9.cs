@@ -33,7 +33,7 @@ namespace DriverLib.Engine
             bool isSuccess = true;
             Task waitCommandTask = null;
 
-            CancellationTokenSource _ct = new CancellationTokenSource();
+            CancellationTokenSource cancelSource = new CancellationTokenSource();
             // Clear any interrupt left from an earlier command so it does not abort this one.
             MachineBase.currentInterruptCammand = InterruptCammand.None;
             Log.Write($"\r\n=======UnloadTip INTO======== \r\n{JsonConvert.SerializeObject(param)}");
@@ -89,7 +89,7 @@ namespace DriverLib.Engine
                 // This task polls controller orders for the whole procedure. It is always started
                 // here, whatever IsControlEnableInPause says, and it is cancelled and awaited in
                 // finally.
-                waitCommandTask = Task.Factory.StartNew(new Action(GetControllerOrders), _ct.Token);
+                waitCommandTask = Task.Factory.StartNew(new Action(GetControllerOrders), cancelSource.Token);
 
                 //如果有Z轴则先移动Z轴至安全位置
                 double axis0Postion = _axesComp.Axes.First(p => p.AxisName == axisStr.AxisZ.Name).CurrentPos;
@@ -204,7 +204,7 @@ namespace DriverLib.Engine
                 // Cancel first and then wait, so the polling task has ended before the END log is
                 // written. Anything the wait throws, including cancellation, is caught so it
                 // cannot replace the result.
-                _ct.Cancel();
+                cancelSource.Cancel();
                 try
                 {
                     waitCommandTask?.Wait();
@@ -232,7 +232,7 @@ namespace DriverLib.Engine
                 Result = ResultType.Fail
             };
             Task waitCommandTask = null;
-            CancellationTokenSource _ct = new CancellationTokenSource();
+            CancellationTokenSource cancelSource = new CancellationTokenSource();
             MachineBase.currentInterruptCammand = InterruptCammand.None;
             try
             {
@@ -264,7 +264,7 @@ namespace DriverLib.Engine
                 // The controller-order polling runs only when IsControlEnableInPause is set.
                 // Otherwise waitCommandTask stays null and finally skips the wait.
                 if (IsControlEnableInPause)
-                    waitCommandTask = Task.Factory.StartNew( new Action( GetControllerOrders), _ct.Token);
+                    waitCommandTask = Task.Factory.StartNew( new Action( GetControllerOrders), cancelSource.Token);
                 SetCurrentMoveAxisNames(new string[] { axisStr.AxisTips.Name });
                 // Only the unload runs here. There is no positioning beforehand and no
                 // tip-presence check afterwards, and channelId is not used.
@@ -285,7 +285,7 @@ namespace DriverLib.Engine
             }
             finally
             {
-                _ct.Cancel();
+                cancelSource.Cancel();
                 try
                 {
                     waitCommandTask?.Wait();
@@ -315,7 +315,7 @@ namespace DriverLib.Engine
                 Result = ResultType.Fail
             };
             Task waitCommandTask = null;
-            CancellationTokenSource _ct = new CancellationTokenSource();
+            CancellationTokenSource cancelSource = new CancellationTokenSource();
             MachineBase.currentInterruptCammand = InterruptCammand.None;
             try
             {
@@ -351,7 +351,7 @@ namespace DriverLib.Engine
                 if (!CheckAxisPosIsInRange(posSafes, result, out result))
                     return result;
                 if (IsControlEnableInPause)
-                    waitCommandTask = Task.Factory.StartNew( new Action( GetControllerOrders), _ct.Token);
+                    waitCommandTask = Task.Factory.StartNew( new Action( GetControllerOrders), cancelSource.Token);
 
                 SetCurrentMoveAxisNames(new string[] { axisSetZ.AxisZ.Name });
                 // Speed 30, waiting for completion. The alarm is FailZMove rather than an axis
@@ -372,7 +372,7 @@ namespace DriverLib.Engine
             }
             finally
             {
-                _ct.Cancel();
+                cancelSource.Cancel();
                 try
                 {
                     waitCommandTask?.Wait();
@@ -402,7 +402,7 @@ namespace DriverLib.Engine
                 Result = ResultType.Fail
             };
             Task waitOrdersTask = null;
-            CancellationTokenSource _ct = new CancellationTokenSource();
+            CancellationTokenSource cancelSource = new CancellationTokenSource();
             MachineBase.currentInterruptCammand = InterruptCammand.None;
             try
             {
@@ -437,7 +437,7 @@ namespace DriverLib.Engine
                 if (!CheckTipPosIsInRange(posSafes, result, out result))
                     return result;
                 if (IsControlEnableInPause)
-                    waitOrdersTask = Task.Factory.StartNew(new Action(WaitMachineStatus),_ct.Token);
+                    waitOrdersTask = Task.Factory.StartNew(new Action(WaitMachineStatus),cancelSource.Token);
                 AlarmCodeType errCode = AlarmCodeType.None; ;
                 bool isSuccess=false;
                 // A positive distance aspirates by that amount. Zero or a negative distance
@@ -464,7 +464,7 @@ namespace DriverLib.Engine
             }
             finally
             {
-                _ct.Cancel();
+                cancelSource.Cancel();
                 try
                 {
                     waitOrdersTask?.Wait();
