@@ -231,28 +231,28 @@ namespace DriverLib.Engine
 
                     Point target = firstPointPhy;
                     float offset = 0;
-                    float x = float.MaxValue;
+                    float minDistance = float.MaxValue;
                     float distance = 0;
                     // Each culture table entry is searched for the key point nearest the computed
-                    // position. On a tie the earlier point is kept, and find is the 1-based
+                    // position. On a tie the earlier point is kept, and nearestNo is the 1-based
                     // position used only for the log. An empty table throws at points[0].
                     Point[] points = globalCultureDistanceMap[param.Culture].Keys.ToArray();
-                    Point index = points[0];
+                    Point nearestPoint = points[0];
                     Point current = null;
-                    int find = 1;
+                    int nearestNo = 1;
                     for (int i = 0; i < points.Length; i++)
                     {
                         current = points[i];
                         distance = float.Parse(Math.Round(Math.Sqrt(Math.Pow(target.X - current.X, 2) + Math.Pow(target.Y - current.Y, 2)), 3).ToString());
-                        if (distance < x)
+                        if (distance < minDistance)
                         {
-                            x = distance;
-                            index = current;
-                            find = i + 1;
+                            minDistance = distance;
+                            nearestPoint = current;
+                            nearestNo = i + 1;
                         }
                     }
-                    offset = globalCultureDistanceMap[param.Culture][index];
-                    TraceLogInfo(string.Format(Language.Resource("FindIndex"), param.Culture, find, JsonConvert.SerializeObject(index), offset));
+                    offset = globalCultureDistanceMap[param.Culture][nearestPoint];
+                    TraceLogInfo(string.Format(Language.Resource("FindIndex"), param.Culture, nearestNo, JsonConvert.SerializeObject(nearestPoint), offset));
 
 
                     // The scanned height replaces TipSafeHeigth for the rest of the run. For
