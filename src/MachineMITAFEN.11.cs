@@ -76,57 +76,57 @@ namespace DriverLib.Engine
 
                 // Each required axis must resolve to an AxisSet. A missing one refuses the place
                 // with the same alarm text.
-                AxisSet _axis_get_fd = _axesComp.GetAxisSet(axisTypes.get_fd.ToString());
-                if (_axis_get_fd == null)
+                AxisSet fdAxisSet = _axesComp.GetAxisSet(axisTypes.get_fd.ToString());
+                if (fdAxisSet == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
                     return result;
                 }
 
-                AxisSet _axis_get_xTbm = _axesComp.GetAxisSet(axisTypes.get_xTbm.ToString());
-                if (_axis_get_xTbm == null)
+                AxisSet xTbmAxisSet = _axesComp.GetAxisSet(axisTypes.get_xTbm.ToString());
+                if (xTbmAxisSet == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
                     return result;
                 }
 
-                AxisSet _axis_get_yg = _axesComp.GetAxisSet(axisTypes.get_yg.ToString());
-                if (_axis_get_yg == null)
+                AxisSet ygAxisSet = _axesComp.GetAxisSet(axisTypes.get_yg.ToString());
+                if (ygAxisSet == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
                     return result;
                 }
 
-                AxisSet _axis_get_ModuleGrip = _axesComp.GetAxisSet(axisTypes.get_ModuleGrip.ToString());
-                if (_axis_get_ModuleGrip == null)
+                AxisSet moduleGripAxisSet = _axesComp.GetAxisSet(axisTypes.get_ModuleGrip.ToString());
+                if (moduleGripAxisSet == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
                     return result;
                 }
 
-                AxisSet _axis_get_gm = _axesComp.GetAxisSet(axisTypes.get_gm.ToString());
-                if (_axis_get_gm == null)
+                AxisSet gmAxisSet = _axesComp.GetAxisSet(axisTypes.get_gm.ToString());
+                if (gmAxisSet == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
                     return result;
                 }
 
-                HXGripper _get_gripper = _grippersComp.GetGripper(_axis_get_gm.Name);
+                HXGripper gmGripper = _grippersComp.GetGripper(gmAxisSet.Name);
 
-                HXAxis _get_gripper_axis = _grippersComp.Axes.First((o) => o.Type == AxisType.Grip_1);
+                HXAxis gripperAxis = _grippersComp.Axes.First((o) => o.Type == AxisType.Grip_1);
 
                 // Derived release stroke. When position_Gripper is beyond the gripper's home
                 // length, the stroke is measured from home. Otherwise it is measured from the
                 // gripper maximum. Both add twice eatVal. Example: position 50, home 30, eatVal 2
                 // gives 50 - 30 + 4 = 24. Position 20, max 40, eatVal 2 gives -16, which the range
                 // check below rejects.
-                float offset_gripper = p.position_Gripper - _get_gripper.GetHomeLength() > 0 ?
-                                       p.position_Gripper - _get_gripper.GetHomeLength() + p.eatVal * 2 :
-                                       p.position_Gripper - _get_gripper.GetMax() + p.eatVal * 2;
+                float offset_gripper = p.position_Gripper - gmGripper.GetHomeLength() > 0 ?
+                                       p.position_Gripper - gmGripper.GetHomeLength() + p.eatVal * 2 :
+                                       p.position_Gripper - gmGripper.GetMax() + p.eatVal * 2;
 
                 // The stroke must lie within 0 and the Grip_1 axis maximum, or the place is
                 // refused before anything moves.
-                if (offset_gripper < 0 || offset_gripper > _get_gripper_axis.Max)
+                if (offset_gripper < 0 || offset_gripper > gripperAxis.Max)
                 {
                     result.AlarmInfo = $"Input position_Gripper [not] in range.";
                     return result;
@@ -141,20 +141,20 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                HXAxis _get_drumahssembly = _axesComp.GetAxisById(_axis_get_fd.AxisIDs.First());
+                HXAxis drumAssemblyAxis = _axesComp.GetAxisById(fdAxisSet.AxisIDs.First());
 
                 // When both Y is below 130 and Z is below 200, placing is allowed only if the
                 // shaker has reached its pick position through ShakerMove. The drum axis must also
                 // have commanded and encoder positions within 0.1 of each other. Otherwise the
                 // move is refused before any axis starts.
-                if (p.yPos < 130 && p.zPos < 200 && (!isShakerInPickPos || Math.Abs(_get_drumahssembly.CmdPosition - _get_drumahssembly.EncPosition) > 0.1f))
+                if (p.yPos < 130 && p.zPos < 200 && (!isShakerInPickPos || Math.Abs(drumAssemblyAxis.CmdPosition - drumAssemblyAxis.EncPosition) > 0.1f))
                 {
                     result.AlarmInfo = $"The Py or Pz position must greater than 130 or 200 (AN-yg inside),or auto shaker at Get position(auto shaker will happen TORQUE LIMIT)";
                     return result;
                 }
 
                 List<AxisPos> gripScreenAxis = new List<AxisPos>();
-                if (_get_gripper.HomeDirection == GripperDirection.Forward)
+                if (gmGripper.HomeDirection == GripperDirection.Forward)
                     gripScreenAxis.Add(new AxisPos(axisTypes.get_gm.ToString(), p.gripPos));
 
                 // The gripper position is range-checked only when the gripper homes forward.
@@ -221,12 +221,12 @@ namespace DriverLib.Engine
                 #endregion
 
                 #region Get Shaker->HOME
-                HXAxis _aget_axis_shaker = _grippersComp2.Axes.First((o) => o.Type == AxisType.shaker);
+                HXAxis shakerAxis = _grippersComp2.Axes.First((o) => o.Type == AxisType.shaker);
                 // The shaker is brought back only when its commanded angle differs from 0 by more
                 // than 0.1. Already-parked axes are not moved again.
-                if (Math.Abs(_aget_axis_shaker.CmdPosition) > 0.1)
+                if (Math.Abs(shakerAxis.CmdPosition) > 0.1)
                 {
-                    SetCurrentMoveAxisNamesOfGripper(new string[] { _axis_get_gm.Name }, true);
+                    SetCurrentMoveAxisNamesOfGripper(new string[] { gmAxisSet.Name }, true);
                     ret = _grippersComp2.MoveTo(axisTypes.get_gm.ToString(), 0, 100, 0, 10);
                     if (!ret)
                     {
@@ -241,17 +241,17 @@ namespace DriverLib.Engine
 
                 #region get_fd toHOME
                 // The homing decision uses the commanded position, not the encoder position.
-                float Max_get_fd = _axesComp.Axes.First((o) => o.Type == axisTypes.get_fd).CmdPosition;
+                float fdCmdPos = _axesComp.Axes.First((o) => o.Type == axisTypes.get_fd).CmdPosition;
 
                 // Axes are homed in order: fd, then xTbm, and only when their commanded position
                 // is positive. A negative position is left as it is.
-                if (Max_get_fd > 0 && Math.Abs(Max_get_fd) > 0.01)
+                if (fdCmdPos > 0 && Math.Abs(fdCmdPos) > 0.01)
                 {
-                    SetCurrentMoveAxisNames(new string[] { _axis_get_fd.Name }, true);
+                    SetCurrentMoveAxisNames(new string[] { fdAxisSet.Name }, true);
                     ret = _axesComp.MoveTo(axisTypes.get_fd.ToString(), 0, 100, true, 60);
                     if (!ret)
                     {
-                        result.AlarmInfo = $"{"Axis".lg(result)} {_axis_get_fd.Name} {"来料取料电机归零失败。".lg(this)}OR 您的操作被停止，将退出！";
+                        result.AlarmInfo = $"{"Axis".lg(result)} {fdAxisSet.Name} {"来料取料电机归零失败。".lg(this)}OR 您的操作被停止，将退出！";
                         return result;
                     }
 
@@ -261,15 +261,15 @@ namespace DriverLib.Engine
                 #endregion
 
                 #region get_xTbm to HOME
-                float Max_get_xTbm = (_axesComp.Axes.First((o) => o.Type == axisTypes.get_xTbm).CmdPosition);
+                float xTbmCmdPos = (_axesComp.Axes.First((o) => o.Type == axisTypes.get_xTbm).CmdPosition);
 
-                if (Max_get_xTbm > 0 && Math.Abs(Max_get_xTbm) > 0.01)
+                if (xTbmCmdPos > 0 && Math.Abs(xTbmCmdPos) > 0.01)
                 {
-                    SetCurrentMoveAxisNames(new string[] { _axis_get_xTbm.Name }, true);
+                    SetCurrentMoveAxisNames(new string[] { xTbmAxisSet.Name }, true);
                     ret = _axesComp.MoveTo(axisTypes.get_xTbm.ToString(), 0, 100, true, 60);
                     if (!ret)
                     {
-                        result.AlarmInfo = $"{"Axis".lg(result)} {_axis_get_xTbm.Name} {"来料取料左右电机归零失败。".lg(this)}OR 您的操作被停止，将退出！";
+                        result.AlarmInfo = $"{"Axis".lg(result)} {xTbmAxisSet.Name} {"来料取料左右电机归零失败。".lg(this)}OR 您的操作被停止，将退出！";
                         return result;
                     }
 
@@ -308,7 +308,7 @@ namespace DriverLib.Engine
                 // height. A lower Z is left where it is.
                 if (currentZ > p.xPos_eat && Math.Abs(currentZ - p.xPos_eat) > 0.01)
                 {
-                    SetCurrentMoveAxisNames(new string[] { _axis_get_ModuleGrip.Name }, true);
+                    SetCurrentMoveAxisNames(new string[] { moduleGripAxisSet.Name }, true);
 
                     ret = _axesComp.MoveTo(axisTypes.get_ModuleGrip.ToString(), p.xPos_eat, (int)p.axisSpeed_Global, true, 60);
                     if (!ret)
@@ -332,16 +332,16 @@ namespace DriverLib.Engine
                 #region Grip -> pos
 
 
-                HXAxis _aget_Gripper_1 = _grippersComp.Axes.First((o) => o.Type == AxisType.Grip_1);
+                HXAxis grip1Axis = _grippersComp.Axes.First((o) => o.Type == AxisType.Grip_1);
 
-                float grip_offset = _aget_Gripper_1.CmdPosition;
+                float grip_offset = grip1Axis.CmdPosition;
 
                 // The gripper is driven to gripPos only when its commanded position differs from 0
                 // by more than 0.1.
                 if (Math.Abs(grip_offset) > 0.1)
                 {
-                    SetCurrentMoveAxisNamesOfGripper(new string[] { _axis_get_gm.Name }, true);
-                    ret = _grippersComp.MoveTo(_axis_get_gm.Name, p.gripPos, (int)p.speed_terrace, 0, 5);
+                    SetCurrentMoveAxisNamesOfGripper(new string[] { gmAxisSet.Name }, true);
+                    ret = _grippersComp.MoveTo(gmAxisSet.Name, p.gripPos, (int)p.speed_terrace, 0, 5);
                     if (!ret)
                     {
                         result.AlarmInfo = "Get Gripper Backup failed,OR do Operation is stop!";
@@ -355,9 +355,9 @@ namespace DriverLib.Engine
 
                 #region Move X Y
                 // Y and Z travel together as one interpolated move, after the Z parking above.
-                SetCurrentMoveAxisNames(new string[] { _axis_get_xTbm.Name, _axis_get_ModuleGrip.Name }, true);
+                SetCurrentMoveAxisNames(new string[] { xTbmAxisSet.Name, moduleGripAxisSet.Name }, true);
 
-                ret = _axesComp.MoveTo_XY(_axis_get_xTbm.Name, _axis_get_ModuleGrip.Name, p.yPos, p.zPos, 100, true);
+                ret = _axesComp.MoveTo_XY(xTbmAxisSet.Name, moduleGripAxisSet.Name, p.yPos, p.zPos, 100, true);
                 if (!ret)
                 {
                     result.AlarmInfo = "move to x ,y failed.";
@@ -377,7 +377,7 @@ namespace DriverLib.Engine
                 #endregion
 
                 #region  Move Z To Get Postion
-                SetCurrentMoveAxisNames(new string[] { _axis_get_ModuleGrip.Name }, true);
+                SetCurrentMoveAxisNames(new string[] { moduleGripAxisSet.Name }, true);
 
                 // The descent to the place height runs at half the global speed.
                 ret = _axesComp.MoveTo(axisTypes.get_ModuleGrip.ToString().ToString(), p.xPos, (int)(p.axisSpeed_Global * 0.5f), true, 60);
@@ -390,7 +390,7 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(result, out result))
                     return result;
 
-                SetCurrentMoveAxisNamesOfGripper(new string[] { _axis_get_ModuleGrip.Name }, true);
+                SetCurrentMoveAxisNamesOfGripper(new string[] { moduleGripAxisSet.Name }, true);
                 // The gripper opens by the stroke derived above, which releases the part at the
                 // place height.
                 ret = _grippersComp.MoveTo(axisTypes.get_gm.ToString(), offset_gripper, (int)p.axisSpeed_Global, 100, 60);
@@ -403,7 +403,7 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(result, out result))
                     return result;
 
-                SetCurrentMoveAxisNames(new string[] { _axis_get_ModuleGrip.Name }, true);
+                SetCurrentMoveAxisNames(new string[] { moduleGripAxisSet.Name }, true);
 
                 // Z goes back up to the parking height after the release.
                 ret = _axesComp.MoveTo(axisTypes.get_ModuleGrip.ToString().ToString(), p.xPos_eat, (int)p.axisSpeed_Global, true, 60);
@@ -505,8 +505,8 @@ namespace DriverLib.Engine
                 }
 
                 // The fd axis must resolve to an AxisSet before the shaker is moved.
-                AxisSet _axis_shaker = _axesComp.GetAxisSet(AxisType.fd.ToString());
-                if (_axis_shaker == null)
+                AxisSet shakerAxisSet = _axesComp.GetAxisSet(AxisType.fd.ToString());
+                if (shakerAxisSet == null)
                 {
                     result.AlarmInfo = $"Dictionary: _axes_get_dic has not(null) ,wait moment!";
                     return result;
