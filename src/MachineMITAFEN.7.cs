@@ -124,7 +124,7 @@ namespace DriverLib.Engine
             currentTubeCol_gripper2 = 0;
             isShakerInPickPos = false;
             HxResult result = new HxResult { Information = "Interrupted by emgStop or user press stop button.", Result = ResultType.Fail };
-            Task task0 = null;
+            Task protectionTask = null;
             try
             {
                 if (!Connected)
@@ -144,39 +144,39 @@ namespace DriverLib.Engine
                 }
                 // All required grippers, tip slots and the "Axes" set are looked up before
                 // anything moves. A missing one aborts with no motion.
-                AxisSet axis21 = GrippersComp2.Grippers.Where(p => p.Name == DOMDefine.Grip_Name2).FirstOrDefault<Gripper>();
-                if (axis21 == null)
+                AxisSet gripper2Set = GrippersComp2.Grippers.Where(p => p.Name == DOMDefine.Grip_Name2).FirstOrDefault<Gripper>();
+                if (gripper2Set == null)
                 {
                     result.AlarmInfo = MachResult.NOT_F_GRIPPER_ARMS;
                     return result;
                 }
-                AxisSet axis22 = GrippersComp2.Grippers.Where(p => p.Name == DOMDefine.Grip_Name1).FirstOrDefault<Gripper>();
-                if (axis22 == null)
+                AxisSet gripper1Set = GrippersComp2.Grippers.Where(p => p.Name == DOMDefine.Grip_Name1).FirstOrDefault<Gripper>();
+                if (gripper1Set == null)
                 {
                     result.AlarmInfo = MachResult.NOT_F_GRIPPER_ARMS;
                     return result;
                 }
-                AxisSet baseAxisSSpos2 = TipsComp2.TipsSlots.Where(p => p.Name == DOMDefine.Pos_SS2).FirstOrDefault();
-                if (baseAxisSSpos2 == null)
+                AxisSet tipSlot2Set = TipsComp2.TipsSlots.Where(p => p.Name == DOMDefine.Pos_SS2).FirstOrDefault();
+                if (tipSlot2Set == null)
                 {
                     result.AlarmInfo = MachResult.NOT_F_SLOT_STYPE;
                     return result;
                 }
-                AxisSet axis23 = TipsComp.TipsSlots.Where(p => p.Name == DOMDefine.Pos_SS).FirstOrDefault();
-                if (axis23 == null)
+                AxisSet tipSlotSet = TipsComp.TipsSlots.Where(p => p.Name == DOMDefine.Pos_SS).FirstOrDefault();
+                if (tipSlotSet == null)
                 {
                     result.AlarmInfo = MachResult.NOT_F_SLOT_STYPE;
                     return result;
                 }
-                AxisSet axis24 = _axesComp.GetAxisSetByName("Axes");
-                if (axis24 == null)
+                AxisSet axesSet = _axesComp.GetAxisSetByName("Axes");
+                if (axesSet == null)
                 {
                     result.AlarmInfo = MachResult.NOT_F_SLOT_STYPE;
                     return result;
                 }
                 // The protection task runs for the whole routine. It is cancelled through cts in
                 // the finally block on every exit path.
-                task0 = Task.Factory.StartNew(() => up_protection(cts.Token), cts.Token);
+                protectionTask = Task.Factory.StartNew(() => up_protection(cts.Token), cts.Token);
                 // The interrupt signal is reset right after Interrupt, so that call does not trip
                 // the CheckAndResponseInterruptSignal checks below.
                 Interrupt(3, true,30);
@@ -193,10 +193,10 @@ namespace DriverLib.Engine
                 _tipsComp2.EjectTip();
                 bool stepOk = false;
                 //复位Grip
-                float gotopos1 = ((Gripper)GrippersComp.Axes.FirstOrDefault()).ZeroOffsetPos + 12;
-                if (gotopos1 > ((Gripper)GrippersComp.Axes.FirstOrDefault()).Position) gotopos1 = ((Gripper)GrippersComp.Axes.FirstOrDefault()).Position;
-                SetCurrentMoveAxisNamesOfGripper(new[] { axis21.AxisNames[0] }, true);
-                stepOk = GrippersComp.CloseGripperToPos(axis21.AAxes[0], gotopos1, speedrate: 100, gripspeed: 100);
+                float gripHomePos = ((Gripper)GrippersComp.Axes.FirstOrDefault()).ZeroOffsetPos + 12;
+                if (gripHomePos > ((Gripper)GrippersComp.Axes.FirstOrDefault()).Position) gripHomePos = ((Gripper)GrippersComp.Axes.FirstOrDefault()).Position;
+                SetCurrentMoveAxisNamesOfGripper(new[] { gripper2Set.AxisNames[0] }, true);
+                stepOk = GrippersComp.CloseGripperToPos(gripper2Set.AAxes[0], gripHomePos, speedrate: 100, gripspeed: 100);
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 // X, Z1 and Y are homed before Z1 and the "Axes" set are homed again and the Z
@@ -227,7 +227,7 @@ namespace DriverLib.Engine
                 }
                 //复位Z1,C2
                
-                axisget = new string[] { Definition.AxisType.Z1.ToString(), axis24.AxisNames[0] };
+                axisget = new string[] { Definition.AxisType.Z1.ToString(), axesSet.AxisNames[0] };
                 stepOk = _axesComp.HomeMove(axisget);
                 if (!stepOk)
                 {
@@ -257,7 +257,7 @@ namespace DriverLib.Engine
                 }
 
                 //复位Arm,NO_AXIS1
-                axisget = _tipsComp2.TipsSlots.Where(p => p.Name == DOMDefine.Pos_SS2).FirstOrDefault().AAxes.Select(p => p.Name).Union(axis23.AAxes.Select(p => p.Name)).ToArray();
+                axisget = _tipsComp2.TipsSlots.Where(p => p.Name == DOMDefine.Pos_SS2).FirstOrDefault().AAxes.Select(p => p.Name).Union(tipSlotSet.AAxes.Select(p => p.Name)).ToArray();
                 stepOk = _axesComp.HomeMove(axisget);
                 if (!stepOk)
                 {
@@ -299,29 +299,29 @@ namespace DriverLib.Engine
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 //复位Gripper
-                stepOk = _grippersComp.CheckCondition(axis21.AAxes[0].Name, 60);
+                stepOk = _grippersComp.CheckCondition(gripper2Set.AAxes[0].Name, 60);
                 if (!stepOk)
                 {
-                    result.AlarmInfo = $"{MachResult.HOME_MOVE_FAILED}:{axis21.AAxes[0].Name}";
+                    result.AlarmInfo = $"{MachResult.HOME_MOVE_FAILED}:{gripper2Set.AAxes[0].Name}";
                     return result;
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 // Closes gripper axis 0 to the first gripper's current Position.
-                stepOk = _grippersComp.CloseGripperToPos(axis21.AAxes[0], ((Gripper)GrippersComp.Axes.FirstOrDefault()).Position, speedrate: 100, gripspeed: 100);
+                stepOk = _grippersComp.CloseGripperToPos(gripper2Set.AAxes[0], ((Gripper)GrippersComp.Axes.FirstOrDefault()).Position, speedrate: 100, gripspeed: 100);
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
-                // axis22's first axis must pass CheckCondition within 60 before its other axes are
+                // gripper1Set's first axis must pass CheckCondition within 60 before its other axes are
                 // homed.
-                HXGripper axis211 = (HXGripper)GrippersComp2.GetGripByName(axis22.AAxes[0].Name);
-                stepOk = _grippersComp2.CheckCondition(axis22.AAxes[0].Name, 60);
+                HXGripper gripper1 = (HXGripper)GrippersComp2.GetGripByName(gripper1Set.AAxes[0].Name);
+                stepOk = _grippersComp2.CheckCondition(gripper1Set.AAxes[0].Name, 60);
                 if (!stepOk)
                 {
-                    result.AlarmInfo = $"{MachResult.HOME_MOVE_FAILED}:{axis22.AAxes[0].Name}";
+                    result.AlarmInfo = $"{MachResult.HOME_MOVE_FAILED}:{gripper1Set.AAxes[0].Name}";
                     return result;
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 //复位两个Gripper在Pan,CanPan轴
-                axisget = new string[] { axis22.AAxes[1].Name };
+                axisget = new string[] { gripper1Set.AAxes[1].Name };
                 stepOk = _axesComp.HomeMove(axisget);
                 if (!stepOk)
                 {
@@ -329,7 +329,7 @@ namespace DriverLib.Engine
                     return result;
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
-                axisget = new string[] { axis21.AAxes[1].Name };
+                axisget = new string[] { gripper2Set.AAxes[1].Name };
                 stepOk = _axesComp.HomeMove(axisget);
                 if (!stepOk)
                 {
@@ -337,7 +337,7 @@ namespace DriverLib.Engine
                     return result;
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
-                axisget = new string[] { axis22.AAxes[2].Name };
+                axisget = new string[] { gripper1Set.AAxes[2].Name };
                 stepOk = _axesComp.HomeMove(axisget);
                 if (!stepOk)
                 {
@@ -363,8 +363,8 @@ namespace DriverLib.Engine
                 // is caught and ignored, so cleanup and logging still run.
                 try
                 {
-                    if (task0 != null)
-                        task0.Dispose();
+                    if (protectionTask != null)
+                        protectionTask.Dispose();
                 }
                 catch (System.Exception)
                 {
