@@ -272,13 +272,13 @@ namespace DriverLib.Engine
                         return res;
                 }
 
-                bool isUp1 = false;
-                bool isDu1 = false;
-                _axesComp.GetDO("CapRackUD", ref isUp1, true);
-                _axesComp.GetDO("CapRackDU", ref isDu1, true);
+                bool capRackUpOn = false;
+                bool capRackDownOn = false;
+                _axesComp.GetDO("CapRackUD", ref capRackUpOn, true);
+                _axesComp.GetDO("CapRackDU", ref capRackDownOn, true);
                 // The cap rack is raised when UD is off or DU is on; both outputs are set so they
                 // never both drive at once.
-                if (!isUp1 | isDu1)
+                if (!capRackUpOn | capRackDownOn)
                 {
                     executResult = _axesComp.SetDO("CapRackUD", true);
                     executResult &= _axesComp.SetDO("CapRackDU", false);

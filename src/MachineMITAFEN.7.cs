@@ -54,11 +54,11 @@ namespace DriverLib.Engine
                     }
                 }
 
-                float moveSpeed2 = speed;
+                float shakeSpeed = speed;
                 float shakeTime = time;
                 // Zero speed or zero time is rejected before any hardware call. Other values,
                 // negative ones included, go to the axis unchecked.
-                if (moveSpeed2 == 0 || shakeTime == 0)
+                if (shakeSpeed == 0 || shakeTime == 0)
                 {
                     result.AlarmInfo = $"Invalid args {nameof(speed)}, {nameof(time)}";
                     return result;
@@ -72,13 +72,13 @@ namespace DriverLib.Engine
                 // From here to the end, every exit path (axis failure, success, exception) calls
                 // Set again, so the signal is never left reset.
                 shakerRunning_signal.Reset();
-                string osAxis2 = AxisType.OscillatingShaker.ToString();
+                string shakerAxisName = AxisType.OscillatingShaker.ToString();
                 // The shaker axis is registered as a long-running move only for the duration of
                 // the blocking Shake call, then cleared with null.
-                SetCurrentMoveAxisNamesForLongtime(new[] { osAxis2 }, true);
-                bool shakerReps = _axesComp.Shake(osAxis2, moveSpeed2, shakeTime);
+                SetCurrentMoveAxisNamesForLongtime(new[] { shakerAxisName }, true);
+                bool shakeOk = _axesComp.Shake(shakerAxisName, shakeSpeed, shakeTime);
                 SetCurrentMoveAxisNamesForLongtime(null, true);
-                if (!shakerReps)
+                if (!shakeOk)
                 {
                     shakerRunning_signal.Set();
                     result.AlarmInfo = $"{nameof(Shake)} HomeMove Failed";
