@@ -148,12 +148,12 @@ namespace DriverLib.Engine
                 }
 
                 // 设置XYZ轨迹
-                List<AxisPos> move = new List<AxisPos>();
+                List<AxisPos> axisChecks = new List<AxisPos>();
                 List<AxisPos> tipsmove = new List<AxisPos>();
-                move.Add(new AxisPos(comp.XName, param.PosX));
-                move.Add(new AxisPos(comp.YName, param.PosY));
-                move.Add(new AxisPos(comp.ZName, param.ZSafe));
-                move.Add(new AxisPos(comp.ZName, param.ZStart));
+                axisChecks.Add(new AxisPos(comp.XName, param.PosX));
+                axisChecks.Add(new AxisPos(comp.YName, param.PosY));
+                axisChecks.Add(new AxisPos(comp.ZName, param.ZSafe));
+                axisChecks.Add(new AxisPos(comp.ZName, param.ZStart));
                 tipsmove.Add(new AxisPos(comp.TipName, param.MixVolume));
 
                 // 混匀轨迹
@@ -161,20 +161,20 @@ namespace DriverLib.Engine
                 {
                     if (param.MixAspirateDirection == 1)
                     {
-                        move.Add(new AxisPos(comp.ZName, param.LiquidLevel + param.MixAspirateOffset));
+                        axisChecks.Add(new AxisPos(comp.ZName, param.LiquidLevel + param.MixAspirateOffset));
                     }
                     else if (param.MixAspirateDirection == 2)
                     {
-                        move.Add(new AxisPos(comp.ZName, param.MixReferenceZ - param.MixAspirateOffset));
+                        axisChecks.Add(new AxisPos(comp.ZName, param.MixReferenceZ - param.MixAspirateOffset));
                     }
 
                     if (param.MixDispenseDirection == 1)
                     {
-                        move.Add(new AxisPos(comp.ZName, param.LiquidLevel + param.MixDispenseOffset));
+                        axisChecks.Add(new AxisPos(comp.ZName, param.LiquidLevel + param.MixDispenseOffset));
                     }
                     else if (param.MixDispenseDirection == 2)
                     {
-                        move.Add(new AxisPos(comp.ZName, param.MixReferenceZ - param.MixDispenseOffset));
+                        axisChecks.Add(new AxisPos(comp.ZName, param.MixReferenceZ - param.MixDispenseOffset));
                     }
                 }
 
@@ -213,19 +213,19 @@ namespace DriverLib.Engine
                     {
                         case 1:
                             shakePos = param.PosX + param.ShakeDistance;
-                            move.Add(new AxisPos(comp.XName, shakePos));
+                            axisChecks.Add(new AxisPos(comp.XName, shakePos));
                             break;
                         case 2:
                             shakePos = param.PosX - param.ShakeDistance;
-                            move.Add(new AxisPos(comp.XName, shakePos));
+                            axisChecks.Add(new AxisPos(comp.XName, shakePos));
                             break;
                         case 3:
                             shakePos = param.PosY + param.ShakeDistance;
-                            move.Add(new AxisPos(comp.YName, shakePos));
+                            axisChecks.Add(new AxisPos(comp.YName, shakePos));
                             break;
                         case 4:
                             shakePos = param.PosY - param.ShakeDistance;
-                            move.Add(new AxisPos(comp.YName, shakePos));
+                            axisChecks.Add(new AxisPos(comp.YName, shakePos));
                             break;
                     }
                 }
@@ -233,7 +233,7 @@ namespace DriverLib.Engine
                 tipsmove.Add(new AxisPos(comp.TipName, param.IsLeadingAirGap ? param.LeadingAirGap + param.MixVolume : param.MixVolume));
                 if (param.IsDetectLLI)
                 {
-                    move.Add(new AxisPos(comp.ZName, param.LLIEndZ));
+                    axisChecks.Add(new AxisPos(comp.ZName, param.LLIEndZ));
                 }
 
                 // Arm 1 checks its tip axis together with X, Y and Z through the axis range check.
@@ -241,14 +241,14 @@ namespace DriverLib.Engine
                 // drops AxisPos entries that compare equal.
                 if (armid == 1)
                 {
-                    if (!this.CheckAxisPosIsInRange(move.Union(tipsmove).ToList(), hxResult, out hxResult))
+                    if (!this.CheckAxisPosIsInRange(axisChecks.Union(tipsmove).ToList(), hxResult, out hxResult))
                     {
                         return hxResult;
                     }
                 }
                 else
                 {
-                    if (!this.CheckAxisPosIsInRange(move, hxResult, out hxResult))
+                    if (!this.CheckAxisPosIsInRange(axisChecks, hxResult, out hxResult))
                     {
                         return hxResult;
                     }
@@ -442,8 +442,8 @@ namespace DriverLib.Engine
                         // Scales LLISpeed by the Z axis global speed and truncates to int. For
                         // example, LLISpeed 40 over speed 20 gives 2, while LLISpeed 15 over speed
                         // 20 truncates to 0.
-                        int cs = (int)(param.LLISpeed / speed);
-                        aspirateMove = this._axesComp.MoveSRelatively(comp.ZName, param.LLIEndZ, cs, true, 60);
+                        int lliMoveSpeed = (int)(param.LLISpeed / speed);
+                        aspirateMove = this._axesComp.MoveSRelatively(comp.ZName, param.LLIEndZ, lliMoveSpeed, true, 60);
                         LLITask.Wait();
                         // Counts as detected only when the detection task finished and returned
                         // true. If the task was cancelled or faulted, Wait throws instead, and the
@@ -468,14 +468,14 @@ namespace DriverLib.Engine
                     // gives the elapsed time across a wrap. The loop polls every 100 ms and gives
                     // up after 30 s.
                     int outTime = Environment.TickCount; // 记录当前时间
-                    bool over30 = false;
-                    while (!axis.IsMoveDone() && !over30)
+                    bool timedOut = false;
+                    while (!axis.IsMoveDone() && !timedOut)
                     {
                         Thread.Sleep(100);
-                        over30 = Environment.TickCount - outTime >= 30000;
+                        timedOut = Environment.TickCount - outTime >= 30000;
                     }
 
-                    if (over30)
+                    if (timedOut)
                     {
                         this.AddLog("液液界面吸液数据获取异常！");
                         hxResult.AlarmInfo = "Z轴移动失败！";
@@ -519,9 +519,9 @@ namespace DriverLib.Engine
 
                             // Reuses the trajectory list for this single check only. The full
                             // trajectory was already validated above.
-                            move.Clear();
-                            move.Add(new AxisPos(comp.ZName, aspirateZ + reLLDis));
-                            if (!this.CheckAxisPosIsInRange(move, hxResult, out hxResult))
+                            axisChecks.Clear();
+                            axisChecks.Add(new AxisPos(comp.ZName, aspirateZ + reLLDis));
+                            if (!this.CheckAxisPosIsInRange(axisChecks, hxResult, out hxResult))
                             {
                                 return hxResult;
                             }
