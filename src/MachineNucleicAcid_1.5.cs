@@ -471,11 +471,11 @@ namespace DriverLib.Engine
                     );
 
                 //如果Z不在安全高度,先移动到安全高度
-                float z = _axesComp.Axes.First(a => a.Name == axisSet.Z).CurrentValue();
+                float currentZ = _axesComp.Axes.First(a => a.Name == axisSet.Z).CurrentValue();
                 // Z is only lowered to the safe height when it sits above FirstTipsZ by more than
                 // 0.01. A Z at or below that height, or within the 0.01 band, is left where it is,
                 // so small encoder jitter does not trigger a move.
-                if (z > param.FirstTipsZ && Math.Abs(z - param.FirstTipsZ) > 0.01)
+                if (currentZ > param.FirstTipsZ && Math.Abs(currentZ - param.FirstTipsZ) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { axisSet.Z }, true);
                     if (!_axesComp.LinkMove(axisSet.Z, param.FirstTipsZ, 100))
@@ -489,10 +489,10 @@ namespace DriverLib.Engine
                 }
 
                 //W轴移动到工作位置
-                float w = _axesComp.Axes.First(a => a.Name == axisSet.W).CurrentValue();
+                float currentW = _axesComp.Axes.First(a => a.Name == axisSet.W).CurrentValue();
                 // W is driven back to 0 only when it is positive and more than 0.01 away. A
                 // negative W is never moved here.
-                if (w > 0 && Math.Abs(w) > 0.01)
+                if (currentW > 0 && Math.Abs(currentW) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { axisSet.W }, true);
                     if (!_axesComp.LinkMove(axisSet.W, 0, 100))

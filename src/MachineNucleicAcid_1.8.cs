@@ -522,7 +522,7 @@ namespace DriverLib.Engine
             ret.Result = ResultType.Fail;
 
 
-            bool ans = true;
+            bool lampSetOk = true;
             Log("设置杀毒灯{0}", status);
             try
             {
@@ -538,10 +538,10 @@ namespace DriverLib.Engine
                     ret.AlarmInfo = Translate("设备未连接{0}", this._axesComp.GetComCardNames());
                     return ret;
                 }
-                 if (status == 0) ans = this._axesComp.SetAxisloadOn("uvcontrol", false);
-                 else ans = this._axesComp.SetAxisloadOn("uvcontrol", true);
+                 if (status == 0) lampSetOk = this._axesComp.SetAxisloadOn("uvcontrol", false);
+                 else lampSetOk = this._axesComp.SetAxisloadOn("uvcontrol", true);
 
-                if (!ans)
+                if (!lampSetOk)
                 {
                     // The same alarm text is used whether the switch-on or the switch-off request
                     // failed.
