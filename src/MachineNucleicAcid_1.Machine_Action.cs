@@ -18,7 +18,7 @@ namespace DriverLib.Engine
 
 			CancellationTokenSource cts = new CancellationTokenSource();
 			Task task = null;
-			bool bsuccess = false;
+			bool moveOk = false;
 			MachineBase.currentInterruptCammand = InterruptCammand.None;
 			Log.MyLog("PullAndPress start, param: " + param.ToString());
 			try
@@ -40,18 +40,18 @@ namespace DriverLib.Engine
 				}
 
 				MachineNucAcid_ArmDevPairInfo armInfo = new MachineNucAcid_ArmDevPairInfo();
-				// FindIndex gives -1 when the arm id is unknown, so ArmIndex becomes 0; ids are
+				// FindIndex gives -1 when the arm id is unknown, so armIndex becomes 0; ids are
 				// counted from 1, e.g. the third entry in ArmIds gives 3.
-				int ArmIndex = this.ArmIds.FindIndex(s => s == param.ArmId) + 1;
-				armInfo.ArmDriveAxis = _axesComp.Find(ArmIndex);
+				int armIndex = this.ArmIds.FindIndex(s => s == param.ArmId) + 1;
+				armInfo.ArmDriveAxis = _axesComp.Find(armIndex);
 				// An index above ArmNum is rejected even when _axesComp.Find returned an axis for
 				// it.
-				if (armInfo.ArmDriveAxis == null || ArmIndex > this.ArmNum)
+				if (armInfo.ArmDriveAxis == null || armIndex > this.ArmNum)
 				{
 					result.AlarmInfo = NaA_ttt_Buquancshixiao;
 					return result;
 				}
-				_axesComp.SetDriverCmdStateMachine(ArmIndex);
+				_axesComp.SetDriverCmdStateMachine(armIndex);
 				_axesComp.SetLockDriver(1);
 				// The backoff height must not exceed the pull height; with the comparisons further
 				// down, Z values that are larger are treated as higher than the ones they are
@@ -78,29 +78,29 @@ namespace DriverLib.Engine
 				task = Task.Factory.StartNew(new Action(LockArmTask), cts.Token);
 
                 //1.判断Z轴是否在轨道最上面，不在，移动Z轴到顶部
-                float CurrentZ = _axesComp.Axes.First(m => m.Dgn.Name == AxisChange.AxisChange_Z(armInfo.ArmDriveAxis)).Position;
+                float currentZ = _axesComp.Axes.First(m => m.Dgn.Name == AxisChange.AxisChange_Z(armInfo.ArmDriveAxis)).Position;
                 // Z is only brought down to the safe height when it is above it by more than 0.01;
                 // a Z already at or below that height is left where it is.
-                if (CurrentZ > param.PullPosition_Safe)
+                if (currentZ > param.PullPosition_Safe)
                 {
-                    if (Math.Abs(CurrentZ - param.PullPosition_Safe) > 0.01)
+                    if (Math.Abs(currentZ - param.PullPosition_Safe) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { AxisChange.AxisChange_Z(armInfo.ArmDriveAxis) }, true);
-                        bsuccess = _axesComp.MoveWithInRange(AxisChange.AxisChange_Z(armInfo.ArmDriveAxis), param.PullPosition_Safe, 100, true, 60);
-                        if (bsuccess == false) { result.AlarmInfo = Move_error; return result; }
+                        moveOk = _axesComp.MoveWithInRange(AxisChange.AxisChange_Z(armInfo.ArmDriveAxis), param.PullPosition_Safe, 100, true, 60);
+                        if (moveOk == false) { result.AlarmInfo = Move_error; return result; }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
                 }
 
                 //2.判断X轴是否在轨道零位，不在，移动X轴到零位
-                float CurrentOpenX = _axesComp.Axes.First(m => m.Dgn.Name == AxisChange.AxisChange_X(armInfo.ArmDriveAxis)).Position;//清零位置X
+                float currentOpenX = _axesComp.Axes.First(m => m.Dgn.Name == AxisChange.AxisChange_X(armInfo.ArmDriveAxis)).Position;//清零位置X
                 // X is only homed when it is positive and more than 0.01 from zero; a negative X
                 // skips this step.
-                if (CurrentOpenX > 0 && Math.Abs(CurrentOpenX) > 0.01)
+                if (currentOpenX > 0 && Math.Abs(currentOpenX) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { AxisChange.AxisChange_X(armInfo.ArmDriveAxis) }, true);
-                    bsuccess = _axesComp.MoveWithInRange(AxisChange.AxisChange_X(armInfo.ArmDriveAxis), 0, 100, true, 60);
-                    if (!bsuccess) { result.AlarmInfo = Move_error; return result; }
+                    moveOk = _axesComp.MoveWithInRange(AxisChange.AxisChange_X(armInfo.ArmDriveAxis), 0, 100, true, 60);
+                    if (!moveOk) { result.AlarmInfo = Move_error; return result; }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
@@ -108,30 +108,30 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(new string[] { AxisChange.AxisChange_X(armInfo.ArmDriveAxis),AxisChange.AxisChange_Y(armInfo.ArmDriveAxis),AxisChange.AxisChange_Z(armInfo.ArmDriveAxis) }, true);
                 // This single move takes Z straight to PullPosition together with X and Y, so the
                 // Z level used for the rack offset move below is PullPosition.
-                bsuccess = _axesComp.MoveWithInRange(AxisChange.AxisChange_X(armInfo.ArmDriveAxis), AxisChange.AxisChange_Y(armInfo.ArmDriveAxis), AxisChange.AxisChange_Z(armInfo.ArmDriveAxis),
+                moveOk = _axesComp.MoveWithInRange(AxisChange.AxisChange_X(armInfo.ArmDriveAxis), AxisChange.AxisChange_Y(armInfo.ArmDriveAxis), AxisChange.AxisChange_Z(armInfo.ArmDriveAxis),
                     param.SafePosition_X, param.SafePosition_Y, param.PullPosition, 100, true);
-                if (!bsuccess) { result.AlarmInfo = Move_error; return result; }
+                if (!moveOk) { result.AlarmInfo = Move_error; return result; }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 //测试工装去盖子
                 SetCurrentMoveAxisNames(new string[] { AxisChange.AxisChange_X(armInfo.ArmDriveAxis), AxisChange.AxisChange_Y(armInfo.ArmDriveAxis) }, true);
-                bsuccess = _axesComp.MoveWithInRange(AxisChange.AxisChange_X(armInfo.ArmDriveAxis), AxisChange.AxisChange_Y(armInfo.ArmDriveAxis),
+                moveOk = _axesComp.MoveWithInRange(AxisChange.AxisChange_X(armInfo.ArmDriveAxis), AxisChange.AxisChange_Y(armInfo.ArmDriveAxis),
                     param.SafePosition_X + param.RackDeltaPos_X, param.SafePosition_Y + param.RackDeltaPos_Y, 100, true);
-                if (!bsuccess) { result.AlarmInfo = Move_error; return result; }
+                if (!moveOk) { result.AlarmInfo = Move_error; return result; }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 //4.Z轴下压上料
                 SetCurrentMoveAxisNames(new string[] { AxisChange.AxisChange_Z(armInfo.ArmDriveAxis) }, true);
                 // The press runs at speed 20 instead of 100 and goes to PullPosition plus
                 // Press_extrusionHeight, the same value that was range-checked above.
-                bsuccess = _axesComp.MoveWithInRange(AxisChange.AxisChange_Z(armInfo.ArmDriveAxis), param.PullPosition + param.Press_extrusionHeight, 20, true, 60);
-                if (!bsuccess) { result.AlarmInfo = Move_error; return result; }
+                moveOk = _axesComp.MoveWithInRange(AxisChange.AxisChange_Z(armInfo.ArmDriveAxis), param.PullPosition + param.Press_extrusionHeight, 20, true, 60);
+                if (!moveOk) { result.AlarmInfo = Move_error; return result; }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 //5.回退安全高度
                 SetCurrentMoveAxisNames(new string[] { AxisChange.AxisChange_Z(armInfo.ArmDriveAxis) }, true);
-                bsuccess = _axesComp.MoveWithInRange(AxisChange.AxisChange_Z(armInfo.ArmDriveAxis), param.PullPosition_Safe, 100, true, 60);
-                if (!bsuccess) { result.AlarmInfo = Move_error; return result; }
+                moveOk = _axesComp.MoveWithInRange(AxisChange.AxisChange_Z(armInfo.ArmDriveAxis), param.PullPosition_Safe, 100, true, 60);
+                if (!moveOk) { result.AlarmInfo = Move_error; return result; }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 // Success is set only after the backoff move and the last interrupt check have
                 // both passed; every earlier return keeps Fail.
