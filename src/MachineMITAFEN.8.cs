@@ -30,15 +30,15 @@ namespace DriverLib.Engine
                 if (!isHome) { result.AlarmInfo = GetNotGoHomeAlarmInfo(); return result; }
                 if (isEMGStop) { result.AlarmInfo = GetIsEMGStopAlarmInfo(); return result; }
 
-                // FindIndex gives -1 when SerialNo is not listed, so ArmId becomes 0 and an
+                // FindIndex gives -1 when SerialNo is not listed, so armIndex becomes 0 and an
                 // unknown serial reaches the null/range check below instead of picking a real arm.
-                int ArmId = ArmIds.FindIndex(j => j == param.SerialNo) + 1;
-                // Any ArmId other than 1 uses the second tips component, including 0, so the arm
+                int armIndex = ArmIds.FindIndex(j => j == param.SerialNo) + 1;
+                // Any armIndex other than 1 uses the second tips component, including 0, so the arm
                 // check on the next lines must reject bad ids before tipsComp is used.
-                var tipsComp = ArmId == 1 ? _tipsComp : _tipsComp2;
+                var tipsComp = armIndex == 1 ? _tipsComp : _tipsComp2;
 
-                var cAxis = _axesComp.GetAxisSet(ArmId);
-                if (cAxis == null || ArmId > ArmNum) { result.AlarmInfo = GetParamErrorInfo(); return result; }
+                var cAxis = _axesComp.GetAxisSet(armIndex);
+                if (cAxis == null || armIndex > ArmNum) { result.AlarmInfo = GetParamErrorInfo(); return result; }
 
                 // Z grows downward here: the start height must not be below the load height, or
                 // the lift and descent steps would run in the wrong direction.
@@ -119,7 +119,7 @@ namespace DriverLib.Engine
                 }
 
                 //Open tip left axles
-                if (ArmId == 1)
+                if (armIndex == 1)
                 {
                     SetCurrentMoveAxisNames(new string[] { cAxis.Yaw });
                     stepOk = tipsComp.OpenTipLeftAxles(cAxis.Yaw);

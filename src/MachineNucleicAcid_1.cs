@@ -52,11 +52,11 @@ namespace DriverLib.Engine
                 // FindIndex returns -1 when armId is not in ArmIds, so a missing arm becomes index
                 // 0. A found arm becomes a 1-based index, which is what GetAxisSet and
                 // SetCurrentArm take here.
-                int ArmIndex = ArmIds.FindIndex(axisId => { return axisId == param.armId; }) + 1;
-                AxisSet axes = _axesComp.GetAxisSet(ArmIndex);
+                int armIndex = ArmIds.FindIndex(axisId => { return axisId == param.armId; }) + 1;
+                AxisSet axes = _axesComp.GetAxisSet(armIndex);
                 // The null check comes first, so an arm with no axis set fails here before its
                 // index is compared with ArmNum.
-                if (axes == null || ArmIndex > ArmNum)
+                if (axes == null || armIndex > ArmNum)
                 {
                     result.AlarmInfo = GetString("Falha ao recuperar o mapeamento do braço");
                     return result;
@@ -64,7 +64,7 @@ namespace DriverLib.Engine
                 #endregion
                 #region Parâmetros de cálculo de coordenadas
                 // Selecionar o braço e definir o nível de dinâmica
-                _axesComp.SetCurrentArm(ArmIndex);
+                _axesComp.SetCurrentArm(armIndex);
                 _axesComp.SetDynamicLevel(3);
                 // A altura de aspiração deve estar abaixo da altura inicial do eixo Z
                 if (param.ZPos > param.AspirateZPos)
