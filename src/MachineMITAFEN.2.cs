@@ -487,11 +487,11 @@ namespace DriverLib.Engine
                     // BottomZ 80 and a detected Z of 60 give a depth of 20, and with ZAspRatio 5
                     // that is 100. This must be at least aspirateVolume, or the step fails.
                     float depth = param.BottomZ - aspirateZ;
-                    float AspVolum = depth * param.ZAspRatio;
-                    this.AddLog(string.Format("液液界面吸液位置：{0}，液面深度：{1}，可吸液体积：{2}", aspirateZ, depth, AspVolum));
+                    float availableVolume = depth * param.ZAspRatio;
+                    this.AddLog(string.Format("液液界面吸液位置：{0}，液面深度：{1}，可吸液体积：{2}", aspirateZ, depth, availableVolume));
                     if (detected)
                     {
-                        if (AspVolum < aspirateVolume)
+                        if (availableVolume < aspirateVolume)
                         {
                             hxResult.AlarmInfo = "液液检测吸液，体积太少无法吸液";
                             return hxResult;

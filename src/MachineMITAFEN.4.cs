@@ -66,12 +66,12 @@ namespace DriverLib.Engine
                 // cancels it and waits for it.
                 task = PublicTaskScheduler.Factory.StartNew(() => { EMGMonitor(); }, cts.Token);
 
-                bool DOBack1 = false, DOBack2 = false;  // DO_HOME_5  DO_HOME_6
+                bool home5On = false, home6On = false;  // DO_HOME_5  DO_HOME_6
                 bool succ;
-                _axesComp.GetDO(ArmMITAFEN.DO_HOME_5, ref DOBack1, true); _axesComp.GetDO(ArmMITAFEN.DO_HOME_6, ref DOBack2, true);
+                _axesComp.GetDO(ArmMITAFEN.DO_HOME_5, ref home5On, true); _axesComp.GetDO(ArmMITAFEN.DO_HOME_6, ref home6On, true);
                 // Outputs must read DO_HOME_5 on and DO_HOME_6 off before any axis moves. They are
                 // only written when either one differs from that state.
-                if (!DOBack1 || DOBack2)
+                if (!home5On || home6On)
                 {
                     succ = _axesComp.SetDO(ArmMITAFEN.DO_HOME_5, true);
                     succ &= _axesComp.SetDO(ArmMITAFEN.DO_HOME_6, false);

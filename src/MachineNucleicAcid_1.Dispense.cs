@@ -356,10 +356,10 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(result, out result))
                     return result;
                 #endregion
-                // AbsorbHeight holds the last liquid-relative height the tip was moved to.
+                // absorbHeight holds the last liquid-relative height the tip was moved to.
                 // Repeated MoveTipsToLiquidLevel calls for an unchanged height are skipped. It
                 // starts at 0, so a configured height of exactly 0 is treated as already reached.
-                float AbsorbHeight = 0f;
+                float absorbHeight = 0f;
                 #region   Move the pipette to the initial position of the backoff (initial position of the back feed)
                 if (param.Param_BackSeek_IsEnabled && param.Param_BackSeek_SeekStep > 0 && param.Param_BackSeek_SeekNum > 0)
                 {
@@ -415,7 +415,7 @@ namespace DriverLib.Engine
                                 }
 
                                 /// Probe the pipette head height to fire height
-                                if (AbsorbHeight != param.Param_BackSeek_SeekHeights[i])
+                                if (absorbHeight != param.Param_BackSeek_SeekHeights[i])
                                 {
                                     isValid = _tipsComp.MoveTipsToLiquidLevel(GetTipHAxisName(armAxes), param.Param_BackSeek_SeekHeights[i], 0f, 0f);
                                     if (!isValid)
@@ -423,7 +423,7 @@ namespace DriverLib.Engine
                                         result.AlarmInfo = Get("回退过程中探测失败");
                                         return result;
                                     }
-                                    AbsorbHeight = param.Param_BackSeek_SeekHeights[i];
+                                    absorbHeight = param.Param_BackSeek_SeekHeights[i];
                                 }
 
                                 /// Hit the pipette at the height of the pipette head
@@ -476,7 +476,7 @@ namespace DriverLib.Engine
                                     return result;
 
                                 /// Probing the liquid level to the pipette head backfeed height
-                                if (AbsorbHeight != param.Param_BackSeek_HAspirationIntervals[i])
+                                if (absorbHeight != param.Param_BackSeek_HAspirationIntervals[i])
                                 {
                                     isValid = _tipsComp.MoveTipsToLiquidLevel(GetTipHAxisName(armAxes), param.Param_BackSeek_HAspirationIntervals[i], 0f, 0f);
                                     if (!isValid)
@@ -484,7 +484,7 @@ namespace DriverLib.Engine
                                         result.AlarmInfo = Get("回退过程中探测失败");
                                         return result;
                                     }
-                                    AbsorbHeight = param.Param_BackSeek_HAspirationIntervals[i];
+                                    absorbHeight = param.Param_BackSeek_HAspirationIntervals[i];
                                 }
 
                                 /// backfeed pipette and mouth height backfeed
@@ -556,7 +556,7 @@ namespace DriverLib.Engine
                                 }
 
                                 /// Probe the pipette head height to fire height
-                                if (AbsorbHeight != param.Param_BackSeek_SeekHeight)
+                                if (absorbHeight != param.Param_BackSeek_SeekHeight)
                                 {
                                     isValid = _tipsComp.MoveTipsToLiquidLevel(GetTipHAxisName(armAxes), param.Param_BackSeek_SeekHeight, 0f, 0f);
                                     if (!isValid)
@@ -564,7 +564,7 @@ namespace DriverLib.Engine
                                         result.AlarmInfo = Get("回退过程中探测失败");
                                         return result;
                                     }
-                                    AbsorbHeight = param.Param_BackSeek_SeekHeight;
+                                    absorbHeight = param.Param_BackSeek_SeekHeight;
                                 }
                                 /// Hit the pipette at the height of the pipette head
                                 this.SetCurrentMoveAxisNames(new string[1] { GetTipHAxisName(armAxes) }, true);
@@ -600,7 +600,7 @@ namespace DriverLib.Engine
                                 }
 
                                 /// Probing the liquid level to the pipette head backfeed height
-                                if (AbsorbHeight != param.Param_BackSeek_HAspirationInterval)
+                                if (absorbHeight != param.Param_BackSeek_HAspirationInterval)
                                 {
                                     isValid = _tipsComp.MoveTipsToLiquidLevel(GetTipHAxisName(armAxes), param.Param_BackSeek_HAspirationInterval, 0f, 0f);
                                     if (!isValid)
@@ -608,7 +608,7 @@ namespace DriverLib.Engine
                                         result.AlarmInfo = Get("回退过程中探测失败");
                                         return result;
                                     }
-                                    AbsorbHeight = param.Param_BackSeek_HAspirationInterval;
+                                    absorbHeight = param.Param_BackSeek_HAspirationInterval;
                                 }
 
                                 /// backfeed pipette and mouth height backfeed
