@@ -102,12 +102,12 @@ namespace DriverLib.Engine
                     return results;
                 }
 
-                HXAxis ShakerLeft = (HXAxis)_axesComp.GetAxis((int)FfuCollectionName.ShakerLeft);
-                HXAxis ShakerRight = (HXAxis)_axesComp.GetAxis((int)FfuCollectionName.ShakerRight);
+                HXAxis shakerLeftAxis = (HXAxis)_axesComp.GetAxis((int)FfuCollectionName.ShakerLeft);
+                HXAxis shakerRightAxis = (HXAxis)_axesComp.GetAxis((int)FfuCollectionName.ShakerRight);
                 // Picks inside the region X < 130 and Y < 200 are refused unless the shaker is
                 // flagged in its pick position and the left and right shaker targets agree within
                 // 0.1. Outside that region this check does not apply.
-                if (GetPickX(param) < 130 && GetPickY(param) < 200 && (!isShakerInPickPos || Math.Abs(ShakerRight.TargetPos - ShakerLeft.TargetPos) > 0.1f))
+                if (GetPickX(param) < 130 && GetPickY(param) < 200 && (!isShakerInPickPos || Math.Abs(shakerRightAxis.TargetPos - shakerLeftAxis.TargetPos) > 0.1f))
                 {
                     results.AlarmInfo = "Can't pick because position relative to back Gripper !";
                     return results;
@@ -158,8 +158,8 @@ namespace DriverLib.Engine
                     return results;
                 }
 
-                var LeftAxis = _grippersComp.Axes.First(v => v.AxisId == (int)AXISID.LEFT);
-                float leftPos = LeftAxis.TargetPos;
+                var leftAxis = _grippersComp.Axes.First(v => v.AxisId == (int)AXISID.LEFT);
+                float leftPos = leftAxis.TargetPos;
                 showkerHeight = GetShakeHeight(param);
                 // Open target before the pick. It mirrors gripCloseTarget but adds twice the offset instead of
                 // subtracting it, e.g. 50 - 30 + 2*2 = 24. The gripper therefore starts 4*offset
@@ -180,10 +180,10 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(results, out results)) return results;
                 }
 
-                var CAxis = _grippersComp2.Axes.First(v => v.AxisId == (int)AXISID.CENTER);
-                float cautopos = CAxis.TargetPos;
+                var centerAxis = _grippersComp2.Axes.First(v => v.AxisId == (int)AXISID.CENTER);
+                float centerPos = centerAxis.TargetPos;
                 // The center gripper axis is driven back to 0 only when it is more than 0.1 away.
-                if (Math.Abs(cautopos) > 0.1)
+                if (Math.Abs(centerPos) > 0.1)
                 {
                     SetCurrentMoveAxisNamesOfGripper(new string[] { _grippersComp.GetGripperName((int)FfuCollectionName.ShakerCenter) }, true);
                     stepOk = _grippersComp2.MoveTo(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerCenter), 0, 100, 0, 10);
@@ -196,11 +196,11 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(results, out results)) return results;
                 }
 
-                float PostOUp = _axesComp.Axes.First(v => v.AxisId == (int)AXISID.SOLT1).TargetPos;
+                float shakerTopPos = _axesComp.Axes.First(v => v.AxisId == (int)AXISID.SOLT1).TargetPos;
 
                 // Only a positive target beyond 0.01 triggers homing of the shaker top axis; zero
                 // or negative targets are left as they are.
-                if (PostOUp > 0 && Math.Abs(PostOUp) > 0.01)
+                if (shakerTopPos > 0 && Math.Abs(shakerTopPos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { _axesComp.GetAxisName((int)FfuCollectionName.ShakerTop) }, true);
 
@@ -213,8 +213,8 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(results, out results)) return results;
                 }
 
-                float PostCupDown = _axesComp.Axes.First(v => v.AxisId == (int)AXISID.SOLT7).TargetPos;
-                if (PostCupDown > 0 && Math.Abs(PostCupDown) > 0.01)
+                float shakerCenterPos = _axesComp.Axes.First(v => v.AxisId == (int)AXISID.SOLT7).TargetPos;
+                if (shakerCenterPos > 0 && Math.Abs(shakerCenterPos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { _axesComp.GetAxisName((int)FfuCollectionName.ShakerCenter) }, true);
                     stepOk = _axesComp.MoveTo(_axesComp.GetAxisName((int)FfuCollectionName.ShakerCenter), 0, 100, true, 60);
@@ -261,9 +261,9 @@ namespace DriverLib.Engine
                 }
 
 
-               var  YAxis = _grippersComp.Axes.First(v => v.AxisId == (int)AXISID.HEIGTH);
-                float Yupdown = YAxis.TargetPos;
-                if (Math.Abs(Yupdown) > 0.1)
+               var  heightAxis = _grippersComp.Axes.First(v => v.AxisId == (int)AXISID.HEIGTH);
+                float heightPos = heightAxis.TargetPos;
+                if (Math.Abs(heightPos) > 0.1)
                 {
                     SetCurrentMoveAxisNamesOfGripper(new string[] { _grippersComp.GetGripperName((int)FfuCollectionName.ShakerCenter) }, true);
                     stepOk = _grippersComp.MoveTo(_grippersComp.GetGripperName((int)FfuCollectionName.ShakerCenter), GetGripperWidth(param), (int)GetPickZSpeed(param), 0, 5);
