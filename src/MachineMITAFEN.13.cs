@@ -266,8 +266,7 @@ namespace DriverLib.Engine
 				{
 					if (task != null)
 					{
-						Task[] taskArray = new Task[] { task };
-						Task.WaitAll(taskArray);
+						Task.WaitAll(new Task[] { task });
 					}
 				}
 				catch (Exception exception2)
@@ -362,8 +361,7 @@ namespace DriverLib.Engine
 				{
 					if (task != null)
 					{
-						Task[] taskArray = new Task[] { task };
-						Task.WaitAll(taskArray);
+						Task.WaitAll(new Task[] { task });
 					}
 				}
 				catch (Exception exception2)
@@ -487,8 +485,7 @@ namespace DriverLib.Engine
 				{
 					if (task != null)
 					{
-						Task[] taskArray = new Task[] { task };
-						Task.WaitAll(taskArray);
+						Task.WaitAll(new Task[] { task });
 					}
 				}
 				catch (Exception exception1)
