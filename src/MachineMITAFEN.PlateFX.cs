@@ -400,12 +400,12 @@ namespace DriverLib.Engine
                 if (!this.CheckAndResponseInterruptSignal(executeResult, out executeResult))
                     return executeResult;
 
-                var gripper3 = _grippersComp.Axes.First(a => a.AxisName == tubeAxisSet.GripperAxis);
+                var tubeGripperAxis = _grippersComp.Axes.First(a => a.AxisName == tubeAxisSet.GripperAxis);
 
                 // UnitInterval is capped at the gripper axis's MovingCurrent. The value is written
                 // back into param, so the trace and the caller see the capped value.
-                if (param.UnitInterval > gripper3.CurStatus.MovingCurrent)
-                    param.UnitInterval = gripper3.CurStatus.MovingCurrent;
+                if (param.UnitInterval > tubeGripperAxis.CurStatus.MovingCurrent)
+                    param.UnitInterval = tubeGripperAxis.CurStatus.MovingCurrent;
 
                 var targetPos = GetAbsPos(_grippersComp.GetAxis(tubeAxisSet.GripperAxis));
                 var grippRange = param.Z;

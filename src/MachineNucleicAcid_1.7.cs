@@ -32,7 +32,7 @@ namespace DriverLib.Engine
             // caller, skipping both the catch and the finally log.
             HxResult hxresult = new HxResult() { Information = this.GetType().GetMethod(MethodBase.GetCurrentMethod().Name).GetCustomAttributes(false).OfType<ActionExcutionInfoAttribute>().First().UI, Result = ResultType.Fail };
             CancellationTokenSource cancelWhenException = null;
-            Task tsk = null;
+            Task warnTask = null;
             // This is the lift margin used in the simple nudge path. It is subtracted from
             // PlateUpPostion, and the subtraction only happens when the result stays above this
             // same margin.
@@ -133,7 +133,7 @@ namespace DriverLib.Engine
 
                 // The warning thread runs for the rest of the routine. The finally block cancels
                 // its token and waits for it, so every return after this point also stops it.
-                tsk = Task.Factory.StartNew(() => SendWarnThread(cancelWhenException.Token), cancelWhenException.Token);
+                warnTask = Task.Factory.StartNew(() => SendWarnThread(cancelWhenException.Token), cancelWhenException.Token);
 
                 #endregion
 
@@ -445,12 +445,12 @@ namespace DriverLib.Engine
                 cancelWhenException.Cancel();
                 try
                 {
-                    if (tsk != null)
+                    if (warnTask != null)
                     {
                         // Wait can throw, for example when the task was cancelled before it
                         // started or faulted. Any such error is swallowed so the result log below
                         // still runs.
-                        tsk.Wait();
+                        warnTask.Wait();
                     }
                 }
                 catch (Exception)
