@@ -92,11 +92,11 @@ namespace DriverLib.Engine
                 waitCommandTask = Task.Factory.StartNew(new Action(GetControllerOrders), cancelSource.Token);
 
                 //如果有Z轴则先移动Z轴至安全位置
-                double axis0Postion = _axesComp.Axes.First(p => p.AxisName == axisStr.AxisZ.Name).CurrentPos;
+                double currentZ = _axesComp.Axes.First(p => p.AxisName == axisStr.AxisZ.Name).CurrentPos;
                 // Because of the rounding, Z only moves up when it reads at least 0.5. For
                 // example, 0.4 rounds to 0 and no move is made, while 0.6 rounds to 1 and Z goes
                 // to 0.
-                if (axis0Postion > 0 && Math.Round(axis0Postion) > 0.01f)
+                if (currentZ > 0 && Math.Round(currentZ) > 0.01f)
                 {
                     SetCurrentMoveAxisNames(new string[] { axisStr.AxisZ.Name });
                     isSuccess = _axesComp.Move(axisStr.AxisZ.Name, 0, 100, true, 60);
