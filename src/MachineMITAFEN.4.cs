@@ -26,39 +26,39 @@ namespace DriverLib.Engine
             FZlog.Cylog().QW(FZlog.FLKlmfKZv7Cd10MNXTb.A2XUIUGS34CI03SCJSlMXpi(3371) + param.ToJsonString());
 
             CancellationTokenSource cts = new CancellationTokenSource();
-            HxResult v_hxStatu = new HxResult() { Information = RE.GetInterpreter().GetText("xunifanyi.com|16579"), Result = ResultType.Fail };
+            HxResult hxResult = new HxResult() { Information = RE.GetInterpreter().GetText("xunifanyi.com|16579"), Result = ResultType.Fail };
             Task task = null;
             try
             {
-                if (!Connected) { v_hxStatu.AlarmInfo = GetConnectInfo(); return v_hxStatu; }
-                if (!isInitialize) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|21956"); return v_hxStatu; }
-                if (!isHome) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|18053"); return v_hxStatu; }
-                if (isEMGStop) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|26180"); return v_hxStatu; }
+                if (!Connected) { hxResult.AlarmInfo = GetConnectInfo(); return hxResult; }
+                if (!isInitialize) { hxResult.AlarmInfo = this.ToText()._local("xunifanyi.com|21956"); return hxResult; }
+                if (!isHome) { hxResult.AlarmInfo = this.ToText()._local("xunifanyi.com|18053"); return hxResult; }
+                if (isEMGStop) { hxResult.AlarmInfo = this.ToText()._local("xunifanyi.com|26180"); return hxResult; }
 
                 // FindIndex gives -1 for an unknown pump, so the arm number is 1-based and an
                 // unknown pump ends up as arm 0.
-                int v_armID = ArmIds.FindIndex(o => o == param.PumpID) + 1;
-                AxisSet v_sPumpSet = _axesComp.GetPump(v_armID);
+                int armIndex = ArmIds.FindIndex(o => o == param.PumpID) + 1;
+                AxisSet v_sPumpSet = _axesComp.GetPump(armIndex);
                 // The arm number is also checked against ArmNum, because the pump set alone does
                 // not bound it.
-                if (v_sPumpSet == null || v_armID > ArmNum) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|15295"); return v_hxStatu; }
+                if (v_sPumpSet == null || armIndex > ArmNum) { hxResult.AlarmInfo = this.ToText()._local("xunifanyi.com|15295"); return hxResult; }
 
                 //加液点位数量要小于驱动点数
-                if (param.ZmlPtList.Count > GetPumpLimit(param.PumpID)) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|25545"); return v_hxStatu; }
+                if (param.ZmlPtList.Count > GetPumpLimit(param.PumpID)) { hxResult.AlarmInfo = this.ToText()._local("xunifanyi.com|25545"); return hxResult; }
 
-                if (param.Pamout == null || param.Pamout.Length == 0) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|23639") + this.ToText()._local("xunifanyi.com|16169"); return v_hxStatu; }
+                if (param.Pamout == null || param.Pamout.Length == 0) { hxResult.AlarmInfo = this.ToText()._local("xunifanyi.com|23639") + this.ToText()._local("xunifanyi.com|16169"); return hxResult; }
                 // The three arrays must have equal length. Since Pamout is already non-empty, the
                 // Max calls below cannot run on an empty sequence.
-                if (param.Pamout.Length != param.XPoins.Length || param.Pamout.Length != param.YPoins.Length) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|23639") + this.ToText()._local("xunifanyi.com|14309"); return v_hxStatu; }
+                if (param.Pamout.Length != param.XPoins.Length || param.Pamout.Length != param.YPoins.Length) { hxResult.AlarmInfo = this.ToText()._local("xunifanyi.com|23639") + this.ToText()._local("xunifanyi.com|14309"); return hxResult; }
 
-                List<AxisPos> v_axisPosList = new List<AxisPos>();
+                List<AxisPos> axisPosList = new List<AxisPos>();
                 // Only the largest X and Y target are range-checked against the safe dispensing
                 // area.
-                v_axisPosList.Add(new AxisPos(v_sPumpSet.GetX(), param.XPoins.Max()));
-                v_axisPosList.Add(new AxisPos(v_sPumpSet.GetY(), param.YPoins.Max()));
-                if (!this.CheckAxisPosIsInRange(v_axisPosList, v_hxStatu, out v_hxStatu))
+                axisPosList.Add(new AxisPos(v_sPumpSet.GetX(), param.XPoins.Max()));
+                axisPosList.Add(new AxisPos(v_sPumpSet.GetY(), param.YPoins.Max()));
+                if (!this.CheckAxisPosIsInRange(axisPosList, hxResult, out hxResult))
                 {
-                    return v_hxStatu;//不在加液安全区返回
+                    return hxResult;//不在加液安全区返回
                 }
 
 
@@ -75,37 +75,37 @@ namespace DriverLib.Engine
                 {
                     succ = _axesComp.SetDO(ArmMITAFEN.DO_HOME_5, true);
                     succ &= _axesComp.SetDO(ArmMITAFEN.DO_HOME_6, false);
-                    if (!succ) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|8247") + this.ToText()._local("xunifanyi.com|15302"); return v_hxStatu; }
-                    if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
+                    if (!succ) { hxResult.AlarmInfo = this.ToText()._local("xunifanyi.com|8247") + this.ToText()._local("xunifanyi.com|15302"); return hxResult; }
+                    if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) { return hxResult; }
                 }
 
-                float v_axisZero = _axesComp.Axes.First(o => o.AxisType == AxisType.CLZ).ZeroPos;
+                float zeroPos = _axesComp.Axes.First(o => o.AxisType == AxisType.CLZ).ZeroPos;
                 // An axis is parked at 0 only when its zero position is above 0.01. Zero positions
                 // at or below 0.01 leave the axis where it is.
-                if (v_axisZero > 0 && Math.Abs(v_axisZero - 0) > 0.01)
+                if (zeroPos > 0 && Math.Abs(zeroPos - 0) > 0.01)
                 {
                     this.SetCurrentMoveAxisNames(new string[] { AxisType.CLZ.ToString() }, true);
                     succ = _axesComp.Move(AxisType.CLZ.ToString(), 0, 100, true, 60);
-                    if (!succ) { v_hxStatu.AlarmInfo = string.Concat(ToText()._local("xunifanyi.com|1709"), ToText()._local("xunifanyi.com|11872"), AxisType.CLZ); return v_hxStatu; }
-                    if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
+                    if (!succ) { hxResult.AlarmInfo = string.Concat(ToText()._local("xunifanyi.com|1709"), ToText()._local("xunifanyi.com|11872"), AxisType.CLZ); return hxResult; }
+                    if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) { return hxResult; }
                 }
 
-                v_axisZero = _axesComp.Axes.First(o => o.AxisType == AxisType.CLX).ZeroPos;
-                if (v_axisZero > 0 && Math.Abs(v_axisZero - 0) > 0.01)
+                zeroPos = _axesComp.Axes.First(o => o.AxisType == AxisType.CLX).ZeroPos;
+                if (zeroPos > 0 && Math.Abs(zeroPos - 0) > 0.01)
                 {
                     this.SetCurrentMoveAxisNames(new string[] { AxisType.CLX.ToString() }, true);
                     succ = _axesComp.Move(AxisType.CLX.ToString(), 0, 100, true, 60);
-                    if (!succ) { v_hxStatu.AlarmInfo = string.Concat(ToText()._local("xunifanyi.com|1709"), ToText()._local("xunifanyi.com|11872"), AxisType.CLX); return v_hxStatu; }
-                    if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
+                    if (!succ) { hxResult.AlarmInfo = string.Concat(ToText()._local("xunifanyi.com|1709"), ToText()._local("xunifanyi.com|11872"), AxisType.CLX); return hxResult; }
+                    if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) { return hxResult; }
                 }
 
-                v_axisZero = _axesComp.Axes.First(o => o.AxisType.ToString() == v_sPumpSet.GetCLC()).ZeroPos;
-                if (v_axisZero > 0 && Math.Abs(v_axisZero - 0) > 0.01)
+                zeroPos = _axesComp.Axes.First(o => o.AxisType.ToString() == v_sPumpSet.GetCLC()).ZeroPos;
+                if (zeroPos > 0 && Math.Abs(zeroPos - 0) > 0.01)
                 {
                     this.SetCurrentMoveAxisNames(new string[] { v_sPumpSet.GetCLC() }, true);
                     succ = _axesComp.Move(v_sPumpSet.GetCLC(), 0, 100, true, 60);
-                    if (!succ) { v_hxStatu.AlarmInfo = string.Concat(ToText()._local("xunifanyi.com|1709"), ToText()._local("xunifanyi.com|11872"), v_sPumpSet.GetCLC()); return v_hxStatu; }
-                    if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
+                    if (!succ) { hxResult.AlarmInfo = string.Concat(ToText()._local("xunifanyi.com|1709"), ToText()._local("xunifanyi.com|11872"), v_sPumpSet.GetCLC()); return hxResult; }
+                    if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) { return hxResult; }
                 }
 
                 // Nearby points are grouped so the head stops once per spot. A point joins a group
@@ -135,8 +135,8 @@ namespace DriverLib.Engine
                     Point coord = pamCoord_dict.Keys.ElementAt(i);
                     this.SetCurrentMoveAxisNames(new string[] { v_sPumpSet.GetX(), v_sPumpSet.GetY() }, true);
                     succ = _axesComp.MoveXY(v_sPumpSet.GetX(), v_sPumpSet.GetY(), coord.X, coord.Y, 100, true);
-                    if (!succ) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|17043"); return v_hxStatu; }
-                    if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
+                    if (!succ) { hxResult.AlarmInfo = this.ToText()._local("xunifanyi.com|17043"); return hxResult; }
+                    if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) { return hxResult; }
 
 
                     // The outputs flip to DO_HOME_5 off and DO_HOME_6 on only once, after the head
@@ -145,8 +145,8 @@ namespace DriverLib.Engine
                     {
                         succ = _axesComp.SetDO(ArmMITAFEN.DO_HOME_5, false);
                         succ &= _axesComp.SetDO(ArmMITAFEN.DO_HOME_6, true);
-                        if (!succ) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|23727") + this.ToText()._local("xunifanyi.com|15302"); return v_hxStatu; }
-                        if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
+                        if (!succ) { hxResult.AlarmInfo = this.ToText()._local("xunifanyi.com|23727") + this.ToText()._local("xunifanyi.com|15302"); return hxResult; }
+                        if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) { return hxResult; }
                     }
 
                     var pamIds = pamCoord_dict[coord].Select(o => o.ToString());
@@ -155,8 +155,8 @@ namespace DriverLib.Engine
                     var pamOuts = pamCoord_dict[coord].Select(o => param.Velocity);
                     this.SetCurrentMoveAxisNames(pamIds, true);
                     succ = _axesComp.MovePump(pamIds, pamOuts.ToArray(), param.PumpID);
-                    if (!succ) { v_hxStatu.AlarmInfo = string.Concat(this.ToText()._local("xunifanyi.com|16484"), " ", string.Join(",", pamIds)); return v_hxStatu; }
-                    if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
+                    if (!succ) { hxResult.AlarmInfo = string.Concat(this.ToText()._local("xunifanyi.com|16484"), " ", string.Join(",", pamIds)); return hxResult; }
+                    if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) { return hxResult; }
                 }
 
 
@@ -164,20 +164,20 @@ namespace DriverLib.Engine
                 // them as expected.
                 succ = _axesComp.SetDO(ArmMITAFEN.DO_HOME_5, true);
                 succ &= _axesComp.SetDO(ArmMITAFEN.DO_HOME_6, false);
-                if (!succ) { v_hxStatu.AlarmInfo = this.ToText()._local("xunifanyi.com|8247") + this.ToText()._local("xunifanyi.com|15302"); return v_hxStatu; }
-                if (!CheckAndResponseInterruptSignal(v_hxStatu, out v_hxStatu)) { return v_hxStatu; }
+                if (!succ) { hxResult.AlarmInfo = this.ToText()._local("xunifanyi.com|8247") + this.ToText()._local("xunifanyi.com|15302"); return hxResult; }
+                if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) { return hxResult; }
 
                 // Success is set only here. Every earlier return keeps the Fail result from the
                 // start.
-                v_hxStatu.Result = ResultType.Success;
-                return v_hxStatu;
+                hxResult.Result = ResultType.Success;
+                return hxResult;
             }
             catch (Exception ex)
             {
                 // Exceptions come back as a failed result carrying the exception text, not as a
                 // throw.
-                v_hxStatu.AlarmInfo = ex.ToString();
-                return v_hxStatu;
+                hxResult.AlarmInfo = ex.ToString();
+                return hxResult;
             }
             finally
             {
@@ -189,7 +189,7 @@ namespace DriverLib.Engine
                     if (task != null) { task.Wait(); }
                 }
                 catch (Exception) { }
-                FZlog.Cylog().QW(FZlog.FLKlmfKZv7Cd10MNXTb.A2XUIUGS34CI03SCJSlMXpi(2241) + v_hxStatu.ToString());
+                FZlog.Cylog().QW(FZlog.FLKlmfKZv7Cd10MNXTb.A2XUIUGS34CI03SCJSlMXpi(2241) + hxResult.ToString());
             }
         }
     }
