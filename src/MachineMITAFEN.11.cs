@@ -21,7 +21,7 @@ namespace DriverLib.Engine
             // The result stays Fail unless the whole sequence finishes.
             HxResult result = new HxResult { Information = GetConnectInfo(), Result = ResultType.Fail };
 
-            var p = param as GripTransportMParam_MITAFEN;
+            var gripParam = param as GripTransportMParam_MITAFEN;
 
             FdLogger.Info(TypeNameAlias.GetAlias(typeof(GripTransportMParam_MITAFEN)) + $"[{param.ToJson()}] moves.");
 
@@ -120,9 +120,9 @@ namespace DriverLib.Engine
                 // gripper maximum. Both add twice eatVal. Example: position 50, home 30, eatVal 2
                 // gives 50 - 30 + 4 = 24. Position 20, max 40, eatVal 2 gives -16, which the range
                 // check below rejects.
-                float offset_gripper = p.position_Gripper - gmGripper.GetHomeLength() > 0 ?
-                                       p.position_Gripper - gmGripper.GetHomeLength() + p.eatVal * 2 :
-                                       p.position_Gripper - gmGripper.GetMax() + p.eatVal * 2;
+                float offset_gripper = gripParam.position_Gripper - gmGripper.GetHomeLength() > 0 ?
+                                       gripParam.position_Gripper - gmGripper.GetHomeLength() + gripParam.eatVal * 2 :
+                                       gripParam.position_Gripper - gmGripper.GetMax() + gripParam.eatVal * 2;
 
                 // The stroke must lie within 0 and the Grip_1 axis maximum, or the place is
                 // refused before anything moves.
@@ -135,7 +135,7 @@ namespace DriverLib.Engine
                 // xPos_eat is the parking height for the ModuleGrip axis, and xPos is the place
                 // height. Parking must not be above the place height, because the Z sequence below
                 // goes from parking down to place and back.
-                if (p.xPos_eat > p.xPos)
+                if (gripParam.xPos_eat > gripParam.xPos)
                 {
                     result.AlarmInfo = $"Load's Z position is larger than get's,Load position must lower than get,please at first put load to lower then take or put);";
                     return result;
@@ -147,7 +147,7 @@ namespace DriverLib.Engine
                 // shaker has reached its pick position through ShakerMove. The drum axis must also
                 // have commanded and encoder positions within 0.1 of each other. Otherwise the
                 // move is refused before any axis starts.
-                if (p.yPos < 130 && p.zPos < 200 && (!isShakerInPickPos || Math.Abs(drumAssemblyAxis.CmdPosition - drumAssemblyAxis.EncPosition) > 0.1f))
+                if (gripParam.yPos < 130 && gripParam.zPos < 200 && (!isShakerInPickPos || Math.Abs(drumAssemblyAxis.CmdPosition - drumAssemblyAxis.EncPosition) > 0.1f))
                 {
                     result.AlarmInfo = $"The Py or Pz position must greater than 130 or 200 (AN-yg inside),or auto shaker at Get position(auto shaker will happen TORQUE LIMIT)";
                     return result;
@@ -155,7 +155,7 @@ namespace DriverLib.Engine
 
                 List<AxisPos> gripScreenAxis = new List<AxisPos>();
                 if (gmGripper.HomeDirection == GripperDirection.Forward)
-                    gripScreenAxis.Add(new AxisPos(axisTypes.get_gm.ToString(), p.gripPos));
+                    gripScreenAxis.Add(new AxisPos(axisTypes.get_gm.ToString(), gripParam.gripPos));
 
                 // The gripper position is range-checked only when the gripper homes forward.
                 // Otherwise an empty list is checked.
@@ -165,10 +165,10 @@ namespace DriverLib.Engine
                 // ModuleGrip is also checked for xPos and xPos_eat, so both heights must
                 // lie within that axis range.
                 List<AxisPos> axisScreenAxis = new List<AxisPos>();
-                axisScreenAxis.Add(new AxisPos(axisTypes.get_xTbm.ToString(), p.yPos));
-                axisScreenAxis.Add(new AxisPos(axisTypes.get_ModuleGrip.ToString(), p.zPos));
-                axisScreenAxis.Add(new AxisPos(axisTypes.get_ModuleGrip.ToString(), p.xPos));
-                axisScreenAxis.Add(new AxisPos(axisTypes.get_ModuleGrip.ToString(), p.xPos_eat));
+                axisScreenAxis.Add(new AxisPos(axisTypes.get_xTbm.ToString(), gripParam.yPos));
+                axisScreenAxis.Add(new AxisPos(axisTypes.get_ModuleGrip.ToString(), gripParam.zPos));
+                axisScreenAxis.Add(new AxisPos(axisTypes.get_ModuleGrip.ToString(), gripParam.xPos));
+                axisScreenAxis.Add(new AxisPos(axisTypes.get_ModuleGrip.ToString(), gripParam.xPos_eat));
 
                 if (!CheckAxisPosIsInRange(axisScreenAxis, result, out result))
                     return result;
@@ -306,11 +306,11 @@ namespace DriverLib.Engine
 
                 // Z is lowered to the parking height only when it is currently higher than that
                 // height. A lower Z is left where it is.
-                if (currentZ > p.xPos_eat && Math.Abs(currentZ - p.xPos_eat) > 0.01)
+                if (currentZ > gripParam.xPos_eat && Math.Abs(currentZ - gripParam.xPos_eat) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { moduleGripAxisSet.Name }, true);
 
-                    ret = _axesComp.MoveTo(axisTypes.get_ModuleGrip.ToString(), p.xPos_eat, (int)p.axisSpeed_Global, true, 60);
+                    ret = _axesComp.MoveTo(axisTypes.get_ModuleGrip.ToString(), gripParam.xPos_eat, (int)gripParam.axisSpeed_Global, true, 60);
                     if (!ret)
                     {
                         result.AlarmInfo = "Z axis to yPos failed.";
@@ -341,7 +341,7 @@ namespace DriverLib.Engine
                 if (Math.Abs(grip_offset) > 0.1)
                 {
                     SetCurrentMoveAxisNamesOfGripper(new string[] { gmAxisSet.Name }, true);
-                    ret = _grippersComp.MoveTo(gmAxisSet.Name, p.gripPos, (int)p.speed_terrace, 0, 5);
+                    ret = _grippersComp.MoveTo(gmAxisSet.Name, gripParam.gripPos, (int)gripParam.speed_terrace, 0, 5);
                     if (!ret)
                     {
                         result.AlarmInfo = "Get Gripper Backup failed,OR do Operation is stop!";
@@ -357,7 +357,7 @@ namespace DriverLib.Engine
                 // Y and Z travel together as one interpolated move, after the Z parking above.
                 SetCurrentMoveAxisNames(new string[] { xTbmAxisSet.Name, moduleGripAxisSet.Name }, true);
 
-                ret = _axesComp.MoveTo_XY(xTbmAxisSet.Name, moduleGripAxisSet.Name, p.yPos, p.zPos, 100, true);
+                ret = _axesComp.MoveTo_XY(xTbmAxisSet.Name, moduleGripAxisSet.Name, gripParam.yPos, gripParam.zPos, 100, true);
                 if (!ret)
                 {
                     result.AlarmInfo = "move to x ,y failed.";
@@ -380,7 +380,7 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(new string[] { moduleGripAxisSet.Name }, true);
 
                 // The descent to the place height runs at half the global speed.
-                ret = _axesComp.MoveTo(axisTypes.get_ModuleGrip.ToString().ToString(), p.xPos, (int)(p.axisSpeed_Global * 0.5f), true, 60);
+                ret = _axesComp.MoveTo(axisTypes.get_ModuleGrip.ToString().ToString(), gripParam.xPos, (int)(gripParam.axisSpeed_Global * 0.5f), true, 60);
                 if (!ret)
                 {
                     result.AlarmInfo = "Z axis to yPos failed.";
@@ -393,7 +393,7 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNamesOfGripper(new string[] { moduleGripAxisSet.Name }, true);
                 // The gripper opens by the stroke derived above, which releases the part at the
                 // place height.
-                ret = _grippersComp.MoveTo(axisTypes.get_gm.ToString(), offset_gripper, (int)p.axisSpeed_Global, 100, 60);
+                ret = _grippersComp.MoveTo(axisTypes.get_gm.ToString(), offset_gripper, (int)gripParam.axisSpeed_Global, 100, 60);
                 if (!ret)
                 {
                     result.AlarmInfo = "Z axis to yPos failed.";
@@ -406,7 +406,7 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(new string[] { moduleGripAxisSet.Name }, true);
 
                 // Z goes back up to the parking height after the release.
-                ret = _axesComp.MoveTo(axisTypes.get_ModuleGrip.ToString().ToString(), p.xPos_eat, (int)p.axisSpeed_Global, true, 60);
+                ret = _axesComp.MoveTo(axisTypes.get_ModuleGrip.ToString().ToString(), gripParam.xPos_eat, (int)gripParam.axisSpeed_Global, true, 60);
                 if (!ret)
                 {
                     result.AlarmInfo = "Z axis to yPos failed.";
