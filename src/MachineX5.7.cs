@@ -42,14 +42,14 @@ namespace DriverLib.Engine
                     return result;
                 }
                 // Any nonzero status turns the output on, and only 0 turns it off.
-                bool b = true;
+                bool written = true;
                 if (status == 0)
-                    b = this._axesComp.IoWrite("NJYF", false);
+                    written = this._axesComp.IoWrite("NJYF", false);
                 else
                 {
-                    b = this._axesComp.IoWrite("NJYF", true);
+                    written = this._axesComp.IoWrite("NJYF", true);
                 }
-                if (!b)
+                if (!written)
                 {
                     // A false return from the IO write is reported as a socket request failure.
                     // Result keeps its default value, so the call does not report Success.
@@ -99,7 +99,7 @@ namespace DriverLib.Engine
                     result.AlarmInfo = $"{Resource.Axes}{Resource.Connect}{Resource.Fail}:" + this._supportsComp.ToString();
                     return result;
                 }
-                bool b = true;
+                bool written = true;
                 // Speed must lie between 0 and 100 inclusive, for example 50. Values outside that
                 // range are rejected before any PWM write, and the write goes to channel 1.
                 if (speed < 0 || speed > 100)
@@ -108,8 +108,8 @@ namespace DriverLib.Engine
                     return result;
                 }
                 else
-                    b = this._supportsComp.SetPWMWidth(1, speed);
-                if (!b)
+                    written = this._supportsComp.SetPWMWidth(1, speed);
+                if (!written)
                 {
                     result.AlarmInfo = GetRequestInfoFromSocketFail();
                     return result;
@@ -153,16 +153,16 @@ namespace DriverLib.Engine
                     result.AlarmInfo = $"{Resource.Axes}{Resource.Connect}{Resource.Fail}:" + this._axesComp.ToString();
                     return result;
                 }
-                bool b = true;
+                bool written = true;
                 // Any nonzero status switches the flood light on. The id argument only appears in
                 // the log and never selects an output.
                 if (status == 0)
-                    b = this._axesComp.IoWrite("NJYDG", false);
+                    written = this._axesComp.IoWrite("NJYDG", false);
                 else
                 {
-                    b = this._axesComp.IoWrite("NJYDG", true);
+                    written = this._axesComp.IoWrite("NJYDG", true);
                 }
-                if (!b)
+                if (!written)
                 {
                     result.AlarmInfo = GetRequestInfoFromSocketFail();
                     return result;
@@ -187,7 +187,7 @@ namespace DriverLib.Engine
         {
             Task task = null;
             HxResult result = new HxResult();
-            bool b = false;
+            bool stepOk = false;
             // Sampling and distance state is cleared before the initialisation check, so even a
             // Home call refused for not being initialised discards earlier calibration data.
             globalCulturePlateDistance = 0;
@@ -263,9 +263,9 @@ namespace DriverLib.Engine
 
                 // The tip Z axes are homed first, naming the arm's X and Y axes. Later moves
                 // depend on this step, so its failure ends the sequence.
-                b = this._tipsComp.HomeZ(new List<string> { xAxisSet.XAxisName, xAxisSet.YAxisName });
+                stepOk = this._tipsComp.HomeZ(new List<string> { xAxisSet.XAxisName, xAxisSet.YAxisName });
 
-                if (!b)
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"{Resource.Home}:" + string.Join<string>(",", new List<string> { xAxisSet.XAxisName, xAxisSet.YAxisName });
                     return result;
@@ -275,8 +275,8 @@ namespace DriverLib.Engine
                 // once, so no further axis moves.
                 if (!this.CheckAndResponseInterruptSignal(result, out result))
                     return result;
-                b = this._tipsComp.SwitchX();
-                if (!b)
+                stepOk = this._tipsComp.SwitchX();
+                if (!stepOk)
                 {
                     result.AlarmInfo = $"{Resource.Home}:" +
                         string.Join<string>(",", new List<string> { xAxisSet.ZAxisName, xAxisSet.XAxisName, xAxisSet.YAxisName });
@@ -293,7 +293,7 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNamesOfGripper(new List<string>() { xAxisSet.ZAxisName }, true);
                 // isZMoved records whether this first Z move succeeded. Its failure does not stop
                 // the sequence, but it decides below whether the move is repeated.
-                bool isZMoved = b = _grippersComp.SetPos(xAxisSet.ZAxisName, armCamAxis.AxisIndex, 100, 100, 10);
+                bool isZMoved = stepOk = _grippersComp.SetPos(xAxisSet.ZAxisName, armCamAxis.AxisIndex, 100, 100, 10);
                 if (!this.CheckAndResponseInterruptSignal(result, out result))
                     return result;
                 // The order Y, X, Z is kept: each axis is homed on its own, followed by an
@@ -328,7 +328,7 @@ namespace DriverLib.Engine
                 // gripper is bound to this axis IP. Without one, that step is skipped.
                 if (gripper!=null)
                 {
-                    if (!(b = this._grippersComp.SetPos(xAxisSet.XAxisName, xArmCamAxis.SoftwareLimitNegative + 10, 100, 0, 60)))
+                    if (!(stepOk = this._grippersComp.SetPos(xAxisSet.XAxisName, xArmCamAxis.SoftwareLimitNegative + 10, 100, 0, 60)))
                     {
                         result.AlarmInfo = $"{Resource.Move}{Resource.Fail}";
                         return result;
@@ -338,8 +338,8 @@ namespace DriverLib.Engine
                 }
 
                 // This step runs whether or not a gripper was found.
-                b = this._grippersComp.SetPos(xAxisSet.XAxisName, 60);
-                if (!(b ))
+                stepOk = this._grippersComp.SetPos(xAxisSet.XAxisName, 60);
+                if (!(stepOk ))
                 {
                     result.AlarmInfo = $"{Resource.Home}:" + xAxisSet.XAxisName;
                     return result;
@@ -353,13 +353,13 @@ namespace DriverLib.Engine
                 {
                     armCamAxis = this._grippersComp.Axes.First(p => p.Ip == xAxisSet.ZAxisName.Substring(0, xAxisSet.ZAxisName.IndexOf(':') - 1));
                     SetCurrentMoveAxisNamesOfGripper(new List<string>() { xAxisSet.ZAxisName }, true);
-                    b = this._grippersComp.SetPos(xAxisSet.ZAxisName, armCamAxis.AxisIndex, 100, 100, 10);
+                    stepOk = this._grippersComp.SetPos(xAxisSet.ZAxisName, armCamAxis.AxisIndex, 100, 100, 10);
                     if (!this.CheckAndResponseInterruptSignal(result, out result))
                         return result;
                     // The result of the repeated SetPos before the interrupt check is not checked.
                     // Only this final move's failure is reported.
-                    b = this._grippersComp.SetPos(xAxisSet.ZAxisName, 60);
-                    if (!(b ))
+                    stepOk = this._grippersComp.SetPos(xAxisSet.ZAxisName, 60);
+                    if (!(stepOk ))
                     {
                         result.AlarmInfo = $"{Resource.Home}:" + xAxisSet.ZAxisName;
                         return result;
@@ -400,7 +400,7 @@ namespace DriverLib.Engine
         public override HxResult HomeZ(int armId)
         {
             HxResult result = new HxResult();
-            bool b = false;
+            bool stepOk = false;
             SetLanguage();
             if (!isInitialize)
             {
@@ -451,8 +451,8 @@ namespace DriverLib.Engine
                 // and run a full gripper and axis homing sequence.
                 if (armId < 2)
                 {
-                    b = this._tipsComp.HomeZ(new List<string> { xAxisSet.XAxisName, xAxisSet.YAxisName, });
-                    if (!b)
+                    stepOk = this._tipsComp.HomeZ(new List<string> { xAxisSet.XAxisName, xAxisSet.YAxisName, });
+                    if (!stepOk)
                     {
                         result.AlarmInfo = $"{Resource.Home}:" +
                             string.Join<string>(",", new List<string> { xAxisSet.XAxisName, xAxisSet.YAxisName });
@@ -463,8 +463,8 @@ namespace DriverLib.Engine
                 }
                 else
                 {
-                    b = this._tipsComp.HomeZ(new List<string> { xAxisSet.XAxisName, xAxisSet.YAxisName, });
-                    if (!b)
+                    stepOk = this._tipsComp.HomeZ(new List<string> { xAxisSet.XAxisName, xAxisSet.YAxisName, });
+                    if (!stepOk)
                     {
                         result.AlarmInfo = $"{Resource.Home}:" +
                             string.Join<string>(",", new List<string> { xAxisSet.XAxisName, xAxisSet.YAxisName });
@@ -476,13 +476,13 @@ namespace DriverLib.Engine
                     List<string> tipAxisNames = null;
                     // isChecked and tipAxisNames are filled by CheckTipMound. A failed call or an
                     // unconfirmed check leads to a drop of whatever tips it reported.
-                    b = this._tipsComp.CheckTipMound(
+                    stepOk = this._tipsComp.CheckTipMound(
                         new List<string> { xAxisSet.YAxisName }, false, ref isChecked,
                         ref tipAxisNames);
-                    if (!b || !isChecked)
+                    if (!stepOk || !isChecked)
                     {
-                        b = this._tipsComp.DropTip(tipAxisNames);
-                        if (!b)
+                        stepOk = this._tipsComp.DropTip(tipAxisNames);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Resource.UnknownDropTipFailAlarm;
                             return result;
@@ -496,7 +496,7 @@ namespace DriverLib.Engine
                     var pos = xArmCamAxis.SoftwareLimitNegative + 3;
 
                     SetCurrentMoveAxisNamesOfGripper(new List<string> { xAxisSet.ZAxisName }, true);
-                    if (!(b = _grippersComp.SetPos( xAxisSet.ZAxisName, pos, 100, 100, 10)))
+                    if (!(stepOk = _grippersComp.SetPos( xAxisSet.ZAxisName, pos, 100, 100, 10)))
                     {
                         result.AlarmInfo = $"{Resource.Move}:" + xAxisSet.ZAxisName;
                         return result;
@@ -521,8 +521,8 @@ namespace DriverLib.Engine
                         return result;
                     var armCamAxis = this._grippersComp.Axes.First(p => p.Ip == xAxisSet.ZAxisName.Substring(0, xAxisSet.ZAxisName.IndexOf(':') - 1));
 
-                    b = this._grippersComp.SetPos(xAxisSet.ZAxisName, 60);
-                    if (!b)
+                    stepOk = this._grippersComp.SetPos(xAxisSet.ZAxisName, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = $"{Resource.Home}:" + xAxisSet.ZAxisName;
                         return result;
@@ -533,8 +533,8 @@ namespace DriverLib.Engine
                     SetCurrentMoveAxisNamesOfGripper(new List<string> { xAxisSet.XAxisName }, true);
                     // The gripper axis index of the Z axis is passed as the target position of
                     // this X move.
-                    b = _grippersComp.SetPos(xAxisSet.XAxisName, armCamAxis.AxisIndex, 100, 0, 60);
-                    if (!(b ))
+                    stepOk = _grippersComp.SetPos(xAxisSet.XAxisName, armCamAxis.AxisIndex, 100, 0, 60);
+                    if (!(stepOk ))
                     {
                         result.AlarmInfo = $"{Resource.Move}{Resource.Fail}";
                         return result;
