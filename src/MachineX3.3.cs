@@ -43,15 +43,15 @@ namespace DriverLib.Engine
                     result.AlarmInfo = $"{this.LoadLanguageByKey(Program.HARDWARE)},{msg}";
                     return result;
                 }
-                bool ret = true;
+                bool written = true;
                 // Any status other than 0 switches the output on, so 1, 2 or -1 all turn the fan
                 // on.
-                if (status == 0) ret = _axesComp.IO_Do(this.GetLanguageInfo("_machineX3.info2"), false);
-                else { ret = _axesComp.IO_Do(this.GetLanguageInfo("_machineX3.info2"), true); }
+                if (status == 0) written = _axesComp.IO_Do(this.GetLanguageInfo("_machineX3.info2"), false);
+                else { written = _axesComp.IO_Do(this.GetLanguageInfo("_machineX3.info2"), true); }
                 
                 // A false return from the output write is reported as an operation failure, not a
                 // hardware fault.
-                if (!ret)
+                if (!written)
                 {
                     result.AlarmInfo = this.LoadLanguageByKey(Program.OPERATION);
                     return result;
@@ -101,10 +101,10 @@ namespace DriverLib.Engine
                     result.AlarmInfo = $"{this.LoadLanguageByKey(Program.HARDWARE)},{msg}";
                     return result;
                 }
-                bool ret = true;
+                bool written = true;
                 // Only 0 to 100 inclusive is written to analog channel 1; 101 or -1 fails with no
                 // write at all.
-                if (speed >= 0 && speed <= 100) ret = _supportsComp.WriteAnalog()
+                if (speed >= 0 && speed <= 100) written = _supportsComp.WriteAnalog()
                         .Write(1, speed)
                         .Return;
                 else
@@ -114,7 +114,7 @@ namespace DriverLib.Engine
                     result.AlarmInfo = this.GetLanguageInfo("LayTipsMoveSpeed");
                     return result;
                 }
-                if (!ret)
+                if (!written)
                 {
                     result.AlarmInfo = this.LoadLanguageByKey(Program.OPERATION);
                     return result;
@@ -160,13 +160,13 @@ namespace DriverLib.Engine
                     result.AlarmInfo = $"{this.LoadLanguageByKey(Program.HARDWARE)},{msg}";
                     return result;
                 }
-                bool ret = true;
+                bool written = true;
                 // As with the fan, any nonzero status turns the light on; id only appears in the
                 // result text and picks no output.
-                if (status == 0) ret = _axesComp.IO_Do(this.GetLanguageInfo("_machineX3.info46"), false);
-                else { ret = _axesComp.IO_Do(this.GetLanguageInfo("_machineX3.info46"), true); }
+                if (status == 0) written = _axesComp.IO_Do(this.GetLanguageInfo("_machineX3.info46"), false);
+                else { written = _axesComp.IO_Do(this.GetLanguageInfo("_machineX3.info46"), true); }
 
-                if (!ret)
+                if (!written)
                 {
                     result.AlarmInfo = this.LoadLanguageByKey(Program.OPERATION);
                     return result;
