@@ -196,7 +196,7 @@ namespace DriverLib.Engine
             // Starts as Fail with a connection message; only the last step of a full sequence sets
             // Success.
             var ret = new HxResult() { Information = this.LoadLanguageByKey("MibeNix.COMM.X3.REQUIRE_CONNECTED"), Result = ResultType.Fail };
-            var t = false;
+            var stepOk = false;
             var task = default(Task);
             var arg = new
             {
@@ -287,8 +287,8 @@ namespace DriverLib.Engine
                 this._grippersComp.HomeInit();
                 this._tipsComp.SetRackArr();
                 // The Z2 tip axes are homed first to lift them clear before any other axis moves.
-                t = this._tipsComp.HomeZ(axis1.AxisSet(SHLH_AxisType._Z2.ToString()).Select(item => item.Name));
-                if (!t)
+                stepOk = this._tipsComp.HomeZ(axis1.AxisSet(SHLH_AxisType._Z2.ToString()).Select(item => item.Name));
+                if (!stepOk)
                 {
                     ret.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{string.Join(",", axis1.AxisSet(SHLH_AxisType._Z2.ToString()).Select(item => item.Name))}";
                     return ret;
@@ -302,13 +302,13 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNamesOfGripper(new string[] { axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name }, true);
                 // Whether this first release worked is kept in released; it decides the extra
                 // release at the end. A failure here does not stop homing.
-                var released = t = this._grippersComp.MoveHome(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name, gripAxis.Lower, 100, 100f, 10);
+                var released = stepOk = this._grippersComp.MoveHome(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name, gripAxis.Lower, 100, 100f, 10);
                 if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
 
                 // Z1 is raised before X/Y move, so the arm travels at a safe height.
                 homeAxis = new string[] { axis1.AxisSet(SHLH_AxisType._Z1.ToString()).First().Name };
-                t = this._axesComp.HomeMove(homeAxis);
-                if (!t)
+                stepOk = this._axesComp.HomeMove(homeAxis);
+                if (!stepOk)
                 {
                     ret.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{string.Join(",", homeAxis)}";
                     return ret;
@@ -317,8 +317,8 @@ namespace DriverLib.Engine
 
                 //移动X/Y使其回原点
                 homeAxis = new string[] { axis1.AxisSet(SHLH_AxisType._X.ToString()).First().Name, axis1.AxisSet(SHLH_AxisType._Y.ToString()).First().Name };
-                t = this._axesComp.HomeMove(homeAxis);
-                if (!t)
+                stepOk = this._axesComp.HomeMove(homeAxis);
+                if (!stepOk)
                 {
                     ret.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{string.Join(",", homeAxis)}";
                     return ret;
@@ -326,8 +326,8 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
 
                 //获取枪头杆初始原点归零时的电机圈数信号
-                t = this._tipsComp.HomeInit();
-                if (!t)
+                stepOk = this._tipsComp.HomeInit();
+                if (!stepOk)
                 {
                     ret.AlarmInfo = this.LoadLanguageByKey(Program.OPERATION);
                     return ret;
@@ -335,8 +335,8 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
 
                 //枪头杆归零
-                t = this._tipsComp.HomeMove(axis1.AxisSet(SHLH_AxisType._Z2.ToString()).Select(item => item.Name));
-                if (!t)
+                stepOk = this._tipsComp.HomeMove(axis1.AxisSet(SHLH_AxisType._Z2.ToString()).Select(item => item.Name));
+                if (!stepOk)
                 {
                     ret.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{string.Join(",", axis1.AxisSet(SHLH_AxisType._Z2.ToString()).Select(item => item.Name))}";
                     return ret;
@@ -345,8 +345,8 @@ namespace DriverLib.Engine
 
                 // The S axis is homed only after Z and X/Y are already at home.
                 homeAxis = new string[] { axis1.AxisSet(SHLH_AxisType._S.ToString()).Select(item => item.Name).First() };
-                t = _axesComp.HomeMove(homeAxis);
-                if (!t)
+                stepOk = _axesComp.HomeMove(homeAxis);
+                if (!stepOk)
                 {
                     ret.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{string.Join(",", homeAxis)}";
                     return ret;
@@ -360,16 +360,16 @@ namespace DriverLib.Engine
                 if (gripper.IsTightenAllowed)
                 {
                     //放开机械爪
-                    t = this._grippersComp.MoveHome(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name, gripAxis.Lower + 10, 100, 0, 60);
-                    if (!t)
+                    stepOk = this._grippersComp.MoveHome(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name, gripAxis.Lower + 10, 100, 0, 60);
+                    if (!stepOk)
                     {
                         ret.AlarmInfo = GetLanguageInfo("_axesOperateComp.info15aa");
                         return ret;
                     }
                     if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
                 }
-                t = this._grippersComp.MoveHomeSpec(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name,60);
-                if (!t)
+                stepOk = this._grippersComp.MoveHomeSpec(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name,60);
+                if (!stepOk)
                 {
                     ret.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name}";
                     return ret;
@@ -383,12 +383,12 @@ namespace DriverLib.Engine
                     //归零时再松开一次防止异常卡爪
                     gripAxis = this._grippersComp.Axes.First(item => item.Name == axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name);
                     SetCurrentMoveAxisNamesOfGripper(new string[] { axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name }, true);
-                    t = this._grippersComp.MoveHome(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name, gripAxis.Lower, 100, 100f, 10);
+                    stepOk = this._grippersComp.MoveHome(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name, gripAxis.Lower, 100, 100f, 10);
                     // This second release's own result is not checked; only the interrupt check
                     // and the later homing decide the outcome.
                     if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
-                    t = this._grippersComp.MoveHomeSpec(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name, 60);
-                    if (!t)
+                    stepOk = this._grippersComp.MoveHomeSpec(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name, 60);
+                    if (!stepOk)
                     {
                         ret.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name}";
                         return ret;
