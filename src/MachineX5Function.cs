@@ -81,10 +81,10 @@ namespace DriverLib.Engine
                     // evaluated inside DropTip.
                     var TipNames = channelId.Select(p => axesComp.TipsNames.ElementAtOrDefault(p - 1));
 
-                    bool ok1 = true;
-                    if (channelId != null && channelId.Length != 0) ok1 = this._tipsComp.DropTip(TipNames);
-                    else ok1 = false;
-                    if (!ok1)
+                    bool dropOk = true;
+                    if (channelId != null && channelId.Length != 0) dropOk = this._tipsComp.DropTip(TipNames);
+                    else dropOk = false;
+                    if (!dropOk)
                     {
                         hxResult.AlarmInfo = GetMachineOperFalure();
                         return hxResult;
@@ -184,8 +184,8 @@ namespace DriverLib.Engine
                     // Records which axes are about to move before the move command is issued.
                     this.SetCurrentMoveTipNames(axesComp.TipName, true);
                     // The fill array has one fewer entry than TipsAll, each set to 9.
-                    bool ok1 = _tipsComp.MoveRelZ(y0.GetTargetPos() + distance, Enumerable.Repeat(9f, _tipsComp.TipsAll.Count() - 1).ToArray(), 30);
-                    if (!ok1)
+                    bool moveOk = _tipsComp.MoveRelZ(y0.GetTargetPos() + distance, Enumerable.Repeat(9f, _tipsComp.TipsAll.Count() - 1).ToArray(), 30);
+                    if (!moveOk)
                     {
                         hxResult.AlarmInfo = GetMachineOperFalure();
                         return hxResult;
@@ -291,8 +291,8 @@ namespace DriverLib.Engine
                     var TipNames = channelId.Select(p => axesComp.TipNames.ElementAtOrDefault(p - 1));
                     this.SetCurrentMoveTipNames(TipNames, true);
                     // The move is absolute, using the targets computed above in channel order.
-                    bool ok1 = this._tipsComp.MoveAbsZ(TipNames, targets, 30);
-                    if (!ok1)
+                    bool moveOk = this._tipsComp.MoveAbsZ(TipNames, targets, 30);
+                    if (!moveOk)
                     {
                         hxResult.AlarmInfo = GetMachineOperFalure();
                         return hxResult;
@@ -400,14 +400,14 @@ namespace DriverLib.Engine
 
 
                     AlarmCodeType[] alarmCodes = null;
-                    bool ok1 = true;
+                    bool pumpOk = true;
                     // The sign of distance selects the action: positive aspirates and negative
                     // dispenses. For example, -20 dispenses 20 on every listed channel. Zero is
                     // rejected, but only after the monitor may already have started.
                     if (distance > 0)
-                        ok1 = this._tipsComp.Aspirate(ref alarmCodes, TipNames, channelId.Select(p => distance).ToArray(), false, true);
+                        pumpOk = this._tipsComp.Aspirate(ref alarmCodes, TipNames, channelId.Select(p => distance).ToArray(), false, true);
                     else if (distance < 0)
-                        ok1 = this._tipsComp.Dispense(ref alarmCodes, TipNames, channelId.Select(p => -distance).ToArray(), null, false);
+                        pumpOk = this._tipsComp.Dispense(ref alarmCodes, TipNames, channelId.Select(p => -distance).ToArray(), null, false);
                     else
                     {
                         hxResult.AlarmInfo = GetMachineOperNoTackDataInfo();
@@ -415,7 +415,7 @@ namespace DriverLib.Engine
                     }
 
 
-                    if (!ok1)
+                    if (!pumpOk)
                     {
                         // alarmCodes is filled by the call through ref and joined with spaces into
                         // the alarm text.
