@@ -38,16 +38,16 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                var rtn = false;
+                var sterilizeSet = false;
                 // Only 0 switches the lamp off; any other status value, including negatives,
                 // switches it on.
-                if (status == 0) rtn = _axesComp.SetSterilize(false);
+                if (status == 0) sterilizeSet = _axesComp.SetSterilize(false);
                 else
                 {
-                    rtn = _axesComp.SetSterilize(true);
+                    sterilizeSet = _axesComp.SetSterilize(true);
                 }
 
-                if (!rtn)
+                if (!sterilizeSet)
                 {
                     result.AlarmInfo = InstructionErrorSterilizer();
                     return result;

@@ -38,9 +38,9 @@ namespace DriverLib.Engine
 
             // The JSON round trip gives param a new object graph. The writes below to HandingZ,
             // HandingY, HandingSpeed and Z0 then change the copy, not the caller's object.
-            string str = JsonConvert.SerializeObject(param);
-            Debug.WriteLine($"jsonString2={str}");
-            param = JsonConvert.DeserializeObject<CoatingMParamSH>(str);
+            string paramJson = JsonConvert.SerializeObject(param);
+            Debug.WriteLine($"jsonString2={paramJson}");
+            param = JsonConvert.DeserializeObject<CoatingMParamSH>(paramJson);
 
             // Column is the last decimal digit of rowAndColumn, so 23 gives 3 and 40 gives 0. A
             // value of 3 selects the repeated-dip branch. In the other branch, any value above 0
@@ -355,8 +355,8 @@ namespace DriverLib.Engine
                         }
 
                         string ccdOAName = "CCD";
-                        HXDistaneMeasure o = (HXDistaneMeasure)_distaneMeasuresComp.GetAll(ccdOAName);
-                        if (o == null)
+                        HXDistaneMeasure ccdMeasure = (HXDistaneMeasure)_distaneMeasuresComp.GetAll(ccdOAName);
+                        if (ccdMeasure == null)
                         {
                             hs.AlarmInfo = GetLanguageResource("CCDNameParamError");
                             return hs;
@@ -371,7 +371,7 @@ namespace DriverLib.Engine
                         if (points.Length == 2 || points.Length == 3)
                         {
                             origin = new Point3D(points[0], points[1], 0, 0);
-                            target = new Point3D(points[0] + o.AreaLenth, points[1] + o.AreaWidth, 0, 0);
+                            target = new Point3D(points[0] + ccdMeasure.AreaLenth, points[1] + ccdMeasure.AreaWidth, 0, 0);
                         }
                         else
                         {
@@ -435,7 +435,7 @@ namespace DriverLib.Engine
 
                         }
                         // 创建 Point 对象
-                        checkPoint = new Point3D(0, 0, -o.Zoffset, 0);
+                        checkPoint = new Point3D(0, 0, -ccdMeasure.Zoffset, 0);
                         ppp = param.TipsLocation.Select((t, idx) => new Point3D(ObjectInCCD_OriginOffsetABS_X[idx].X, ObjectInCCD_OriginOffsetABS_X[idx].Y,
                         checkPoint.Z, 0)).ToArray();
 
@@ -467,21 +467,21 @@ namespace DriverLib.Engine
                     float[] tpsp = _tipsComp.tips.SeparationDistance;
                     float vvx2 = _tipsComp.GetAxis(axisSet.TipNames[param.TipsLocation[0] - 1]).ActualCoordinate;
 
-                    bool obj = false;
+                    bool spacingChanged = false;
                     for (int ii = 0; ii < zco03.Length; ii++)
                     {
                         // Any tip spacing that differs by more than 0.1 from the handling values
                         // forces the whole tip set to be repositioned.
                         if (Math.Abs(zco03[ii] - tpsp[ii]) > 0.1)
                         {
-                            obj = true;
+                            spacingChanged = true;
                             break;
                         }
                     }
 
                     // The non-short-circuit | is harmless here because both operands are
                     // already-computed values.
-                    if (Math.Abs(vvx2 - ppp[0].Z) > 0.1 | obj)
+                    if (Math.Abs(vvx2 - ppp[0].Z) > 0.1 | spacingChanged)
                     {
                         SetCurrentMoveTipNames(axisSet.TipNames, true);
                         canActive = _tipsComp.MoveAbsZ(ppp[0].D, zco03, 100);
@@ -591,16 +591,16 @@ namespace DriverLib.Engine
                     float[] tpsp = _tipsComp.tips.SeparationDistance;
                     float vvx2 = _tipsComp.GetAxis(axisSet.TipNames[param.TipsLocation[0] - 1]).ActualCoordinate;
 
-                    bool obj = false;
+                    bool spacingChanged = false;
                     for (int ii = 0; ii < zco.Length; ii++)
                     {
                         if (Math.Abs(zco[ii] - tpsp[ii]) > 0.1)
                         {
-                            obj = true;
+                            spacingChanged = true;
                             break;
                         }
                     }
-                    if (Math.Abs(vvx2 - sec.Z) > 0.1 | obj)
+                    if (Math.Abs(vvx2 - sec.Z) > 0.1 | spacingChanged)
                     {
                         SetCurrentMoveTipNames(axisSet.TipNames, true);
 

@@ -90,8 +90,8 @@ namespace DriverLib.Engine
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
-                int val = 0;
-                return val;
+                int ffuSpeed = 0;
+                return ffuSpeed;
             }
         }
 
@@ -103,11 +103,11 @@ namespace DriverLib.Engine
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
-                bool val = false;
+                bool alarmOn = false;
                 // False means either no fault or no axes component; callers cannot tell these
                 // apart.
-                _axesComp?.GetDO("FFU Alarm Status", ref val);
-                return val;
+                _axesComp?.GetDO("FFU Alarm Status", ref alarmOn);
+                return alarmOn;
             }
         }
         #endregion
