@@ -27,11 +27,11 @@ namespace DriverLib.Engine
             bool bo_1 = false;
             Task monitor = null;
             string json = null;
-            bool bo_2;
-            List<int> ls_indexes = null;
-            bool bo_3;
-            float[] fs_absZ = null;
-            List<string> ls_AlarmingTip = null;
+            bool allSafe;
+            List<int> unsafeIndexes = null;
+            bool liftSafe;
+            float[] liftHeights = null;
+            List<string> alarmingTips = null;
 
             robotPickupBTParam.Ct = new CancellationTokenSource();
             // The interrupt state is cleared before the run. Otherwise a stop left over from an
@@ -104,10 +104,10 @@ namespace DriverLib.Engine
 
                 // This check runs with false before motion. The channels named by Index1_6 must
                 // report no tip yet. Otherwise the alarm lists the channels that report one.
-                isOk = _tipsComp.CheckTipMound(locationIndexes, false, out bo_1, out ls_AlarmingTip);
+                isOk = _tipsComp.CheckTipMound(locationIndexes, false, out bo_1, out alarmingTips);
                 if (!isOk || !bo_1)
                 {
-                    result.AlarmInfo = string.Format(AlarmHelper.Instance.CurrentLanguageAlarms.milia036711816668798 /*位置[{0}]上有枪头 [{0}]{1}*/, AlarmHelper.Instance.CurrentLanguageAlarms.milia051672557680475, string.Join(",", ls_AlarmingTip));
+                    result.AlarmInfo = string.Format(AlarmHelper.Instance.CurrentLanguageAlarms.milia036711816668798 /*位置[{0}]上有枪头 [{0}]{1}*/, AlarmHelper.Instance.CurrentLanguageAlarms.milia051672557680475, string.Join(",", alarmingTips));
 
 
                     return result;
@@ -127,8 +127,8 @@ namespace DriverLib.Engine
                     // Every usable channel is first raised to ToCatchH (45) to clear the rack
                     // before any XY or gripper motion. If the safety check refuses a move of only
                     // the usable channels, all tip axes of the arm are raised instead.
-                    _tipsComp.CheckSafeMoveZ(allAvoidanceAxis_Names, Enumerable.Repeat(robotPickupBTParam_.ToCatchH, allAvoidanceAxis_.Count()).ToArray(), out bo_2, out ls_indexes, out bo_3, out fs_absZ);
-                    if (bo_2)
+                    _tipsComp.CheckSafeMoveZ(allAvoidanceAxis_Names, Enumerable.Repeat(robotPickupBTParam_.ToCatchH, allAvoidanceAxis_.Count()).ToArray(), out allSafe, out unsafeIndexes, out liftSafe, out liftHeights);
+                    if (allSafe)
                     {
                         SetCurrentMoveTipNames(allAvoidanceAxis_Names, true);
                         isOk = _tipsComp.MoveAbsZ(allAvoidanceAxis_Names, Enumerable.Repeat(robotPickupBTParam_.ToCatchH, allAvoidanceAxis_.Count()).ToArray(), 100); 
@@ -267,19 +267,19 @@ namespace DriverLib.Engine
                 if (robotPickupBTParam_.Param.Index1_6Type == 1)
                 {
                     robotPickupBTParam_.Z12 = 10;
-                    // CheckSafeMoveZ decides how to move. When bo_2 is set, only the requested
-                    // channels move. When bo_3 is set, every tip axis goes to the heights it
-                    // returns in fs_absZ. If neither is set, the run fails with no Z motion.
-                    _tipsComp.CheckSafeMoveZ(locationIndexes, robotPickupBTParam_.Param.Positions.Select(p => p + robotPickupBTParam_.Z12).ToArray(), out bo_2, out ls_indexes, out bo_3, out fs_absZ);
-                    if (bo_2)
+                    // CheckSafeMoveZ decides how to move. When allSafe is set, only the requested
+                    // channels move. When liftSafe is set, every tip axis goes to the heights it
+                    // returns in liftHeights. If neither is set, the run fails with no Z motion.
+                    _tipsComp.CheckSafeMoveZ(locationIndexes, robotPickupBTParam_.Param.Positions.Select(p => p + robotPickupBTParam_.Z12).ToArray(), out allSafe, out unsafeIndexes, out liftSafe, out liftHeights);
+                    if (allSafe)
                     {
                         SetCurrentMoveTipNames(locationIndexes, true);
                         isOk = _tipsComp.MoveAbsZ(locationIndexes, robotPickupBTParam_.Param.Positions.Select(p => p + robotPickupBTParam_.Z12).ToArray(), 100);
                     }
-                    else if (bo_3)
+                    else if (liftSafe)
                     {
                         SetCurrentMoveTipNames(axisSet.TipNames, true);
-                        isOk = _tipsComp.MoveAbsZ(axisSet.TipNames, fs_absZ, 100);
+                        isOk = _tipsComp.MoveAbsZ(axisSet.TipNames, liftHeights, 100);
                     }
                     else { result.AlarmInfo = string.Format(AlarmHelper.Instance.CurrentLanguageAlarms.milia035624846788799, ",", AlarmHelper.Instance.CurrentLanguageAlarms.milia038233174165772); return result; }/*Z参数非法*/
                     if (!isOk) { result.AlarmInfo = AlarmHelper.Instance.CurrentLanguageAlarms.milia035624846788799; return result; }/*Z轴运动失败*/
@@ -295,13 +295,13 @@ namespace DriverLib.Engine
 
 
                     // The retract to FocusHs uses the same three-way choice as the approach.
-                    _tipsComp.CheckSafeMoveZ(locationIndexes, Enumerable.Repeat(robotPickupBTParam_.Param.FocusHs, locationIndexes.Count()).ToArray(), out bo_2, out ls_indexes, out bo_3, out fs_absZ);
-                    if (bo_2)
+                    _tipsComp.CheckSafeMoveZ(locationIndexes, Enumerable.Repeat(robotPickupBTParam_.Param.FocusHs, locationIndexes.Count()).ToArray(), out allSafe, out unsafeIndexes, out liftSafe, out liftHeights);
+                    if (allSafe)
                     {
                         SetCurrentMoveTipNames(locationIndexes, true);
                         isOk = _tipsComp.MoveAbsZ(locationIndexes, Enumerable.Repeat(robotPickupBTParam_.Param.FocusHs, locationIndexes.Count()).ToArray(), 100);
                     }
-                    else if (bo_3)
+                    else if (liftSafe)
                     {
                         SetCurrentMoveTipNames(axisSet.TipNames, true);
                         isOk = _tipsComp.MoveAbsZ(axisSet.TipNames, Enumerable.Repeat(robotPickupBTParam_.Param.FocusHs, axisSet.TipNames.Length).ToArray(), 100);
@@ -315,22 +315,22 @@ namespace DriverLib.Engine
                     SetCurrentMoveTipNames(null, true);
                     // This check runs with true after the retract. It now expects a tip on every
                     // requested channel, which is the reverse of the check at line 84.
-                    isOk = _tipsComp.CheckTipMound(locationIndexes, true, out bo_1, out ls_AlarmingTip);
-                    if (!isOk || !bo_1) { result.AlarmInfo = string.Format(AlarmHelper.Instance.CurrentLanguageAlarms.milia036711816668798/*位置[{0}]上有枪头 [{0}]{1}*/, AlarmHelper.Instance.CurrentLanguageAlarms.milia051672557680475, string.Join(",", ls_AlarmingTip)); return result; }
+                    isOk = _tipsComp.CheckTipMound(locationIndexes, true, out bo_1, out alarmingTips);
+                    if (!isOk || !bo_1) { result.AlarmInfo = string.Format(AlarmHelper.Instance.CurrentLanguageAlarms.milia036711816668798/*位置[{0}]上有枪头 [{0}]{1}*/, AlarmHelper.Instance.CurrentLanguageAlarms.milia051672557680475, string.Join(",", alarmingTips)); return result; }
                 }
                 else if (robotPickupBTParam_.Param.Index1_6Type == 2)
                 {
                     robotPickupBTParam_.H10 = 0;
-                    _tipsComp.CheckSafeMoveZ(locationIndexes, robotPickupBTParam_.Param.Positions.Select(p => p + robotPickupBTParam_.H10).ToArray(), out bo_2, out ls_indexes, out bo_3, out fs_absZ);
-                    if (bo_2)
+                    _tipsComp.CheckSafeMoveZ(locationIndexes, robotPickupBTParam_.Param.Positions.Select(p => p + robotPickupBTParam_.H10).ToArray(), out allSafe, out unsafeIndexes, out liftSafe, out liftHeights);
+                    if (allSafe)
                     {
                         SetCurrentMoveTipNames(locationIndexes, true);
                         isOk = _tipsComp.MoveAbsZ(locationIndexes, robotPickupBTParam_.Param.Positions.Select(p => p + robotPickupBTParam_.H10).ToArray(), 100);
                     }
-                    else if (bo_3)
+                    else if (liftSafe)
                     {
                         SetCurrentMoveTipNames(axisSet.TipNames, true);
-                        isOk = _tipsComp.MoveAbsZ(axisSet.TipNames, fs_absZ, 100);
+                        isOk = _tipsComp.MoveAbsZ(axisSet.TipNames, liftHeights, 100);
                     }
                     else { result.AlarmInfo = string.Format(AlarmHelper.Instance.CurrentLanguageAlarms.milia035624846788799, ",", AlarmHelper.Instance.CurrentLanguageAlarms.milia038233174165772); return result; }/*Z参数非法*/
                     if (!isOk) { result.AlarmInfo = AlarmHelper.Instance.CurrentLanguageAlarms.milia035624846788799; return result; }/*Z轴运动失败*/
@@ -339,13 +339,13 @@ namespace DriverLib.Engine
                     // The 3000 ms pause happens at the lowest point, before the retract begins.
                     Thread.Sleep(3000);
 
-                    _tipsComp.CheckSafeMoveZ(locationIndexes, Enumerable.Repeat(robotPickupBTParam_.Param.FocusHs, locationIndexes.Count()).ToArray(), out bo_2, out ls_indexes, out bo_3, out fs_absZ);
-                    if (bo_2)
+                    _tipsComp.CheckSafeMoveZ(locationIndexes, Enumerable.Repeat(robotPickupBTParam_.Param.FocusHs, locationIndexes.Count()).ToArray(), out allSafe, out unsafeIndexes, out liftSafe, out liftHeights);
+                    if (allSafe)
                     {
                         SetCurrentMoveTipNames(locationIndexes, true);
                         isOk = _tipsComp.MoveAbsZ(locationIndexes, Enumerable.Repeat(robotPickupBTParam_.Param.FocusHs, locationIndexes.Count()).ToArray(), 100);
                     }
-                    else if (bo_3)
+                    else if (liftSafe)
                     {
                         SetCurrentMoveTipNames(axisSet.TipNames, true);
                         isOk = _tipsComp.MoveAbsZ(axisSet.TipNames, Enumerable.Repeat(robotPickupBTParam_.Param.FocusHs, axisSet.TipNames.Length).ToArray(), 100);
@@ -356,16 +356,16 @@ namespace DriverLib.Engine
                 else if (robotPickupBTParam_.Param.Index1_6Type == 3)
                 {
                     robotPickupBTParam_.H12 = 15;
-                    _tipsComp.CheckSafeMoveZ(locationIndexes, robotPickupBTParam_.Param.Positions.Select(p => p + robotPickupBTParam_.H12).ToArray(), out bo_2, out ls_indexes, out bo_3, out fs_absZ);
-                    if (bo_2)
+                    _tipsComp.CheckSafeMoveZ(locationIndexes, robotPickupBTParam_.Param.Positions.Select(p => p + robotPickupBTParam_.H12).ToArray(), out allSafe, out unsafeIndexes, out liftSafe, out liftHeights);
+                    if (allSafe)
                     {
                         SetCurrentMoveTipNames(locationIndexes, true);
                         isOk = _tipsComp.MoveAbsZ(locationIndexes, robotPickupBTParam_.Param.Positions.Select(p => p + robotPickupBTParam_.H12).ToArray(), 100);
                     }
-                    else if (bo_3)
+                    else if (liftSafe)
                     {
                         SetCurrentMoveTipNames(axisSet.TipNames, true);
-                        isOk = _tipsComp.MoveAbsZ(axisSet.TipNames, fs_absZ, 100);
+                        isOk = _tipsComp.MoveAbsZ(axisSet.TipNames, liftHeights, 100);
                     }
                     else { result.AlarmInfo = string.Format(AlarmHelper.Instance.CurrentLanguageAlarms.milia035624846788799, ",", AlarmHelper.Instance.CurrentLanguageAlarms.milia038233174165772); return result; }/*Z参数非法*/
                     if (!isOk) { result.AlarmInfo = AlarmHelper.Instance.CurrentLanguageAlarms.milia035624846788799; return result; }/*Z轴运动失败*/
@@ -378,13 +378,13 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
 
-                    _tipsComp.CheckSafeMoveZ(locationIndexes, Enumerable.Repeat(robotPickupBTParam_.Param.FocusHs, locationIndexes.Count()).ToArray(), out bo_2, out ls_indexes, out bo_3, out fs_absZ);
-                    if (bo_2)
+                    _tipsComp.CheckSafeMoveZ(locationIndexes, Enumerable.Repeat(robotPickupBTParam_.Param.FocusHs, locationIndexes.Count()).ToArray(), out allSafe, out unsafeIndexes, out liftSafe, out liftHeights);
+                    if (allSafe)
                     {
                         SetCurrentMoveTipNames(locationIndexes, true);
                         isOk = _tipsComp.MoveAbsZ(locationIndexes, Enumerable.Repeat(robotPickupBTParam_.Param.FocusHs, locationIndexes.Count()).ToArray(), 100);
                     }
-                    else if (bo_3)
+                    else if (liftSafe)
                     {
                         SetCurrentMoveTipNames(axisSet.TipNames, true);
                         isOk = _tipsComp.MoveAbsZ(axisSet.TipNames, Enumerable.Repeat(robotPickupBTParam_.Param.FocusHs, axisSet.TipNames.Length).ToArray(), 100);
@@ -395,8 +395,8 @@ namespace DriverLib.Engine
 
 
                     SetCurrentMoveTipNames(null, true);
-                    isOk = _tipsComp.CheckTipMound(locationIndexes, true, out bo_1, out ls_AlarmingTip);
-                    if (!isOk || !bo_1) { result.AlarmInfo = string.Format(AlarmHelper.Instance.CurrentLanguageAlarms.milia036711816668798/*位置[{0}]上有枪头 [{0}]{1}*/, AlarmHelper.Instance.CurrentLanguageAlarms.milia051672557680475, string.Join(",", ls_AlarmingTip)); return result; }
+                    isOk = _tipsComp.CheckTipMound(locationIndexes, true, out bo_1, out alarmingTips);
+                    if (!isOk || !bo_1) { result.AlarmInfo = string.Format(AlarmHelper.Instance.CurrentLanguageAlarms.milia036711816668798/*位置[{0}]上有枪头 [{0}]{1}*/, AlarmHelper.Instance.CurrentLanguageAlarms.milia051672557680475, string.Join(",", alarmingTips)); return result; }
                 }
 
                 // Types other than 0 to 3 reach this line with no tip motion and still report
