@@ -9,7 +9,7 @@ namespace DriverLib.Engine.Machine.X5.CombinedFunction
     {
         public static int[] ChannelTransForm(int[] channelId)
         {
-            var intType = new int[channelId.Length];
+            var mappedChannels = new int[channelId.Length];
             for (var i = 0; i < channelId.Length; i++)
             {
                 var channel = channelId[i];
@@ -19,34 +19,34 @@ namespace DriverLib.Engine.Machine.X5.CombinedFunction
                 else if (channel == 2) channelInt = 3;
                 else if (channel == 3) channelInt = 2;
                 else if (channel == 4) channelInt = 1;
-                intType[i] = channelInt;
+                mappedChannels[i] = channelInt;
             }
             // Each value is mapped first and then the whole array is reversed, so output position
             // i holds the mapped value of input position Length - 1 - i.
-            Array.Reverse(intType);
-            return intType;
+            Array.Reverse(mappedChannels);
+            return mappedChannels;
         }
 
         public static int[] ChannelTransForm(string[] channelId)
         {
-            var intType = new int[channelId.Length];
+            var mappedChannels = new int[channelId.Length];
             for (var i = 0; i < channelId.Length; i++)
             {
                 var channel = channelId[i];
                 // Unknown codes map to 4, the same as "3522".
                 var channelInt = 4;
-                var boo1 = channel == "3522"; 
-                var boo2 = channel == "3548";
-                var boo3 = channel == "26726";
-                var boo4 = channel == "26732";
-                if (boo1) channelInt = 4;
-                else if (boo3) channelInt = 3;
-                else if (boo2) channelInt = 2;
-                else if (boo4) channelInt = 1;
-                intType[i] = channelInt;
+                var isCode3522 = channel == "3522"; 
+                var isCode3548 = channel == "3548";
+                var isCode26726 = channel == "26726";
+                var isCode26732 = channel == "26732";
+                if (isCode3522) channelInt = 4;
+                else if (isCode26726) channelInt = 3;
+                else if (isCode3548) channelInt = 2;
+                else if (isCode26732) channelInt = 1;
+                mappedChannels[i] = channelInt;
             }
-            Array.Reverse(intType);
-            return intType;
+            Array.Reverse(mappedChannels);
+            return mappedChannels;
         }
         public static float[] ArrayReversal(float[] yChannelUnequalGapVal)
         {
@@ -81,12 +81,12 @@ namespace DriverLib.Engine.Machine.X5.CombinedFunction
             {
                 var channel = channelId[i];
                 // Unmatched codes fall through to "26732", the same result as "3522".
-                var channelInt = "26732";
-                if (channel == "3522") channelInt = "26732";
-                else if (channel == "26726") channelInt = "3548";
-                else if (channel == "3548") channelInt = "26726";
-                else if (channel == "26732") channelInt = "3522";
-                nowOrder.Add(channelInt);
+                var mappedCode = "26732";
+                if (channel == "3522") mappedCode = "26732";
+                else if (channel == "26726") mappedCode = "3548";
+                else if (channel == "3548") mappedCode = "26726";
+                else if (channel == "26732") mappedCode = "3522";
+                nowOrder.Add(mappedCode);
             }
             nowOrder.Reverse();
             return nowOrder;
@@ -97,16 +97,16 @@ namespace DriverLib.Engine.Machine.X5.CombinedFunction
             string nowOrder;
             var channelOrder = channelId;
             // Unmatched codes return "3758", which none of the four known codes produce.
-            string channelInt = "3758";
-            var boo1 = channelOrder == "3522";
-            var boo2 = channelOrder == "3548";
-            var boo3 = channelOrder == "26726";
-            var boo4 = channelOrder == "26732";
-            if (boo1) channelInt = "26732";
-            else if (boo3) channelInt = "3548";
-            else if (boo2) channelInt = "26726";
-            else if (boo4) channelInt = "3522";
-            nowOrder = channelInt;
+            string mappedCode = "3758";
+            var isCode3522 = channelOrder == "3522";
+            var isCode3548 = channelOrder == "3548";
+            var isCode26726 = channelOrder == "26726";
+            var isCode26732 = channelOrder == "26732";
+            if (isCode3522) mappedCode = "26732";
+            else if (isCode26726) mappedCode = "3548";
+            else if (isCode3548) mappedCode = "26726";
+            else if (isCode26732) mappedCode = "3522";
+            nowOrder = mappedCode;
             return nowOrder;
 
         }
@@ -118,19 +118,19 @@ namespace DriverLib.Engine.Machine.X5.CombinedFunction
         /// </summary>
         public static float GetSelectedChannelDistance(int[] channelId, float[] yChannelUnequalGapVal)
         {
-            var isContinuous = channelId.Length < 2;
+            var fewerThanTwo = channelId.Length < 2;
             float distance;
-            if (isContinuous)
+            if (fewerThanTwo)
             {
                 distance = 0;
             }
             else
             {
                 distance = 0;
-                var distanceTemp = channelId[channelId.Length - 1] - channelId[0];
+                var channelSpan = channelId[channelId.Length - 1] - channelId[0];
                 // Gap i lies between channel i and channel i + 1, so the loop stops one short of
                 // the last channel.
-                for (var i = channelId[0]; i < channelId[0] + distanceTemp; i++)
+                for (var i = channelId[0]; i < channelId[0] + channelSpan; i++)
                 {
                     distance = distance + yChannelUnequalGapVal[i - 1];
                 }
