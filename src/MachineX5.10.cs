@@ -121,26 +121,26 @@ namespace DriverLib.Engine
 
                 LogToFile("Tips位置是否翻转" + JsonConvert.SerializeObject(param));
 
-                List<AxisPos> lst = new List<AxisPos>();
+                List<AxisPos> axisPositions = new List<AxisPos>();
                 for (int i = 0; i < param.TipCount; i++)
                 {
-                    lst.Add(new AxisPos(axis.XName, param.SampleBottlePosX[i]));
+                    axisPositions.Add(new AxisPos(axis.XName, param.SampleBottlePosX[i]));
                 }
-                if (!CheckAxisPosIsInRange(lst, rtnResult, out rtnResult)) return rtnResult;
+                if (!CheckAxisPosIsInRange(axisPositions, rtnResult, out rtnResult)) return rtnResult;
 
-                lst.Clear();
+                axisPositions.Clear();
                 // Only the first and last tip Y axes are range checked, using the spread for
                 // sample 0.
-                lst.Add(new AxisPos(axis.TipYNames[0], p2[0].FirstTipPos));
-                lst.Add(new AxisPos(axis.TipYNames[_tipsComp.TipsAll.Count - 1], p2[0].LastTipPos));
+                axisPositions.Add(new AxisPos(axis.TipYNames[0], p2[0].FirstTipPos));
+                axisPositions.Add(new AxisPos(axis.TipYNames[_tipsComp.TipsAll.Count - 1], p2[0].LastTipPos));
                 for (int i = 0; i < param.TipCount; i++)
                 {
-                    lst.Add(new AxisPos(axis.TipZNames[i], param.Z_SafePos));
+                    axisPositions.Add(new AxisPos(axis.TipZNames[i], param.Z_SafePos));
                     // When a culture dish is used, the Z target is not known yet. It is range
                     // checked later, once it has been derived from the measured dish distance.
-                    if (!param.UseCultureDish) lst.Add(new AxisPos(axis.TipZNames[i], param.SampleBottlePosZ[i]));
+                    if (!param.UseCultureDish) axisPositions.Add(new AxisPos(axis.TipZNames[i], param.SampleBottlePosZ[i]));
                 }
-                if (!CheckTipPosIsInRange(lst, rtnResult, out rtnResult)) return rtnResult;
+                if (!CheckTipPosIsInRange(axisPositions, rtnResult, out rtnResult)) return rtnResult;
 
                 IEnumerable<String> tips = param.TipNames.Select(t => axis.TipNames[t - 1]);
                 // Tips are numbered from 1, so TipNames values index axis.TipNames with a
@@ -309,12 +309,12 @@ namespace DriverLib.Engine
 
                 LogToFile("Z_SafePosAddTailUpDeltaZ=" + string.Join(",", param.SampleBottlePosZ));
 
-                lst = new List<AxisPos>();
+                axisPositions = new List<AxisPos>();
                 // Only the lowest and highest final Z values are checked, on the first tip axis,
                 // which assumes all tip Z axes share the same limits.
-                lst.Add(new AxisPos(axis.TipZNames[0], param.SampleBottlePosZ.Min()));
-                lst.Add(new AxisPos(axis.TipZNames[0], param.SampleBottlePosZ.Max()));
-                if (!CheckTipPosIsInRange(lst, rtnResult, out rtnResult)) return rtnResult;
+                axisPositions.Add(new AxisPos(axis.TipZNames[0], param.SampleBottlePosZ.Min()));
+                axisPositions.Add(new AxisPos(axis.TipZNames[0], param.SampleBottlePosZ.Max()));
+                if (!CheckTipPosIsInRange(axisPositions, rtnResult, out rtnResult)) return rtnResult;
 
                 var separation = param.SeparationDistance;
                 var SeparationDistance = _tipsComp.tips.SeparationDistance;
