@@ -264,15 +264,15 @@ namespace DriverLib.Engine
                     // The liquid volume plus any enabled air gaps must fit within the tip's
                     // MaxVolume. Example: 180 + 10 + 20 = 210 is refused for a tip with MaxVolume
                     // 200.
-                    var temp = param.Volumes[0];
+                    var requiredVolume = param.Volumes[0];
                     if (param.IsLeadingAir)
-                        temp += param.LeadingAirVolume;
+                        requiredVolume += param.LeadingAirVolume;
                     if (param.IsTrailingAir)
-                        temp += param.TrailingAirVolume;
+                        requiredVolume += param.TrailingAirVolume;
                     var tip = _tipsComp.GetTip(axisSet.TipNames[param.GroupIndex[0] - 1]);
-                    if (temp > tip.MaxVolume)
+                    if (requiredVolume > tip.MaxVolume)
                     {
-                        result.AlarmInfo = $"{GlobalMsgManager.GetResourceValue(OemKey.Argument_AspirationLocation_LessThan_UpperLimitAltitude.ToString())}: {tip.Name}, {temp}" + GlobalMsgManager.GetResourceValue(OemKey.Argument_Volume_Exceed_Tip.ToString());
+                        result.AlarmInfo = $"{GlobalMsgManager.GetResourceValue(OemKey.Argument_AspirationLocation_LessThan_UpperLimitAltitude.ToString())}: {tip.Name}, {requiredVolume}" + GlobalMsgManager.GetResourceValue(OemKey.Argument_Volume_Exceed_Tip.ToString());
                         return result;
                     }
                     // A mix volume above the tip's capacity is refused even though mixing may be
