@@ -32,7 +32,7 @@ namespace DriverLib.Engine
             Logger.Info("【2】Enter  " + param.LogInfor());
             // Re-seat lift distance for Z after the gripper closes; also the lower limit that
             // decides whether the re-seat is done.
-            float w = 20f;
+            float reseatLift = 20f;
             try
             {
                 #region 参数验证
@@ -122,12 +122,12 @@ namespace DriverLib.Engine
 
                 #region 检测夹爪内是否已有物料
 
-                bool detectResult2 = false, value = false;
+                bool stepOk = false, stateMatched = false;
                 // The check is made before moving and its result must be true for the pick to
                 // carry on.
-                detectResult2 = _grippersComp.CheckObjectInHand(Xset.GripperName, false, ref value, true);
+                stepOk = _grippersComp.CheckObjectInHand(Xset.GripperName, false, ref stateMatched, true);
 
-                if (!detectResult2 || !value)
+                if (!stepOk || !stateMatched)
                 {
                     result.AlarmInfo = hx000053;
                     return result;
@@ -146,8 +146,8 @@ namespace DriverLib.Engine
                 if (magnetList2.Count() > 0)
                 {
                     this.SetCurrentMoveTipNames(Xset.TipNames, true);
-                    detectResult2 = _tipsComp.MoveAbsZ(Xset.TipNames, Enumerable.Repeat(0F, Xset.TipNames.Length).ToArray(), 100);
-                    if (!detectResult2)
+                    stepOk = _tipsComp.MoveAbsZ(Xset.TipNames, Enumerable.Repeat(0F, Xset.TipNames.Length).ToArray(), 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = hx000050;
                         return result;
@@ -165,8 +165,8 @@ namespace DriverLib.Engine
                 float curTipZPos = _tipsComp.GetTipValue(Xset.MainTipName).GetPos();
                 if (Math.Abs(curTipZPos - safeZPos) > 0.01)
                 {
-                    detectResult2 = _tipsComp.MoveAbsZ(safeZPos, 100);
-                    if (!detectResult2)
+                    stepOk = _tipsComp.MoveAbsZ(safeZPos, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = hx000050;
                         return result;
@@ -199,8 +199,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { Xset.XAxisName }, true);
 
-                        detectResult2 = _axesComp.MoveAbs(Xset.XAxisName.ToString(), targetXPos, (int)param.Speed, true, 60);
-                        if (!detectResult2)
+                        stepOk = _axesComp.MoveAbs(Xset.XAxisName.ToString(), targetXPos, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000054;
                             return result;
@@ -218,8 +218,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { Xset.GripperAxisName }, true);
 
-                        detectResult2 = _grippersComp.MoveAbs(Xset.GripperName, targetDIFFPos, (int)param.Speed, 100F, 60);
-                        if (!detectResult2)
+                        stepOk = _grippersComp.MoveAbs(Xset.GripperName, targetDIFFPos, (int)param.Speed, 100F, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000055;
                             return result;
@@ -234,8 +234,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { Xset.ZAxisName }, true);
 
-                        detectResult2 = _axesComp.MoveAbs(Xset.ZAxisName, param.HeightPos, (int)param.Speed, true, 60);
-                        if (!detectResult2)
+                        stepOk = _axesComp.MoveAbs(Xset.ZAxisName, param.HeightPos, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000056;
                             return result;
@@ -254,8 +254,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { Xset.WAxisName, Xset.TAxisName }, true);
 
-                        detectResult2 = _axesComp.MoveAbs(Xset.WAxisName, Xset.TAxisName, needWMove ? gripper.ZMovePos : tmpWAxis.GetPos(), needTMove ? gripper.SafeTongsPos : tmpTAxis.GetPos(), 100, true);
-                        if (!detectResult2)
+                        stepOk = _axesComp.MoveAbs(Xset.WAxisName, Xset.TAxisName, needWMove ? gripper.ZMovePos : tmpWAxis.GetPos(), needTMove ? gripper.SafeTongsPos : tmpTAxis.GetPos(), 100, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000058;
                             return result;
@@ -265,8 +265,8 @@ namespace DriverLib.Engine
 
                     this.SetCurrentMoveAxisNamesOfGripper(new string[] { Xset.GripperUpDownAxisName }, true);
 
-                    detectResult2 = _grippersComp.MoveAbs(Xset.GripperName, param.TongsPos, (int)param.Speed, 0F, 60);
-                    if (!detectResult2)
+                    stepOk = _grippersComp.MoveAbs(Xset.GripperName, param.TongsPos, (int)param.Speed, 0F, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = hx000063;
                         return result;
@@ -275,13 +275,13 @@ namespace DriverLib.Engine
 
                     this.SetCurrentMoveAxisNames(new string[] { Xset.WAxisName, Xset.TAxisName }, true);
 
-                    detectResult2 = _axesComp.MoveAbs(Xset.WAxisName,
+                    stepOk = _axesComp.MoveAbs(Xset.WAxisName,
                                                       Xset.TAxisName,
                                                       param.StartPos,
                                                       param.EndPos,
                                                       (int)param.Speed,
                                                       true);
-                    if (!detectResult2)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = hx000058;
                         return result;
@@ -297,8 +297,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { Xset.XAxisName }, true);
 
-                        detectResult2 = _axesComp.MoveAbs(Xset.XAxisName.ToString(), targetXPos, (int)param.Speed, true, 60);
-                        if (!detectResult2)
+                        stepOk = _axesComp.MoveAbs(Xset.XAxisName.ToString(), targetXPos, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000054;
                             return result;
@@ -313,8 +313,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { Xset.GripperAxisName }, true);
 
-                        detectResult2 = _grippersComp.MoveAbs(Xset.GripperName, targetDIFFPos, (int)param.Speed, 100F, 60);
-                        if (!detectResult2)
+                        stepOk = _grippersComp.MoveAbs(Xset.GripperName, targetDIFFPos, (int)param.Speed, 100F, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000055;
                             return result;
@@ -326,8 +326,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { Xset.ZAxisName }, true);
 
-                        detectResult2 = _axesComp.MoveAbs(Xset.ZAxisName, param.HeightPos, (int)param.Speed, true, 60);
-                        if (!detectResult2)
+                        stepOk = _axesComp.MoveAbs(Xset.ZAxisName, param.HeightPos, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000056;
                             return result;
@@ -342,8 +342,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { Xset.WAxisName, Xset.TAxisName }, true);
 
-                        detectResult2 = _axesComp.MoveAbs(Xset.WAxisName, Xset.TAxisName, needWMove ? gripper.ZMovePos : tmpWAxis.GetPos(), needTMove ? gripper.SafeTongsPos : tmpTAxis.GetPos(), 100, true);
-                        if (!detectResult2)
+                        stepOk = _axesComp.MoveAbs(Xset.WAxisName, Xset.TAxisName, needWMove ? gripper.ZMovePos : tmpWAxis.GetPos(), needTMove ? gripper.SafeTongsPos : tmpTAxis.GetPos(), 100, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000058;
                             return result;
@@ -353,8 +353,8 @@ namespace DriverLib.Engine
 
                     this.SetCurrentMoveAxisNamesOfGripper(new string[] { Xset.GripperUpDownAxisName }, true);
 
-                    detectResult2 = _grippersComp.MoveAbs(Xset.GripperName, param.TongsPos, (int)param.Speed, 0F, 60);
-                    if (!detectResult2)
+                    stepOk = _grippersComp.MoveAbs(Xset.GripperName, param.TongsPos, (int)param.Speed, 0F, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = hx000063;
                         return result;
@@ -363,13 +363,13 @@ namespace DriverLib.Engine
 
                     this.SetCurrentMoveAxisNames(new string[] { Xset.WAxisName, Xset.TAxisName }, true);
 
-                    detectResult2 = _axesComp.MoveAbs(Xset.WAxisName,
+                    stepOk = _axesComp.MoveAbs(Xset.WAxisName,
                                                       Xset.TAxisName,
                                                       param.StartPos,
                                                       param.EndPos,
                                                       (int)param.Speed,
                                                       true);
-                    if (!detectResult2)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = hx000058;
                         return result;
@@ -389,8 +389,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { Xset.XAxisName }, true);
 
-                        detectResult2 = _axesComp.MoveAbs(Xset.XAxisName.ToString(), targetXPos, (int)param.Speed, true, 60);
-                        if (!detectResult2)
+                        stepOk = _axesComp.MoveAbs(Xset.XAxisName.ToString(), targetXPos, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000054;
                             return result;
@@ -405,8 +405,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { Xset.GripperAxisName }, true);
 
-                        detectResult2 = _grippersComp.MoveAbs(Xset.GripperName, targetDIFFPos, (int)param.Speed, 100F, 60);
-                        if (!detectResult2)
+                        stepOk = _grippersComp.MoveAbs(Xset.GripperName, targetDIFFPos, (int)param.Speed, 100F, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000055;
                             return result;
@@ -418,8 +418,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { Xset.ZAxisName }, true);
 
-                        detectResult2 = _axesComp.MoveAbs(Xset.ZAxisName, param.HeightPos, (int)param.Speed, true, 60);
-                        if (!detectResult2)
+                        stepOk = _axesComp.MoveAbs(Xset.ZAxisName, param.HeightPos, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000056;
                             return result;
@@ -437,8 +437,8 @@ namespace DriverLib.Engine
                         {
                             this.SetCurrentMoveAxisNames(new string[] { Xset.WAxisName, Xset.TAxisName }, true);
 
-                            detectResult2 = _axesComp.MoveAbs(Xset.WAxisName, Xset.TAxisName, needWMove ? gripper.ZMovePos : tmpWAxis.GetPos(), needTMove ? gripper.SafeTongsPos : tmpTAxis.GetPos(), 100, true);
-                            if (!detectResult2)
+                            stepOk = _axesComp.MoveAbs(Xset.WAxisName, Xset.TAxisName, needWMove ? gripper.ZMovePos : tmpWAxis.GetPos(), needTMove ? gripper.SafeTongsPos : tmpTAxis.GetPos(), 100, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = hx000058;
                                 return result;
@@ -451,8 +451,8 @@ namespace DriverLib.Engine
                         // The up/down axis goes to its home position rather than TongsPos while W
                         // and T cross XClampPos; TongsPos is only applied after X has been
                         // re-aimed for the new side.
-                        detectResult2 = _grippersComp.MoveAbs(Xset.GripperName, WOV.HomePos, (int)param.Speed, 0F, 60);
-                        if (!detectResult2)
+                        stepOk = _grippersComp.MoveAbs(Xset.GripperName, WOV.HomePos, (int)param.Speed, 0F, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000063;
                             return result;
@@ -461,13 +461,13 @@ namespace DriverLib.Engine
 
                         this.SetCurrentMoveAxisNames(new string[] { Xset.WAxisName, Xset.TAxisName }, true);
 
-                        detectResult2 = _axesComp.MoveAbs(Xset.WAxisName,
+                        stepOk = _axesComp.MoveAbs(Xset.WAxisName,
                                                           Xset.TAxisName,
                                                           param.StartPos,
                                                           param.EndPos,
                                                           (int)param.Speed,
                                                           true);
-                        if (!detectResult2)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000058;
                             return result;
@@ -482,8 +482,8 @@ namespace DriverLib.Engine
                         {
                             this.SetCurrentMoveAxisNames(new string[] { Xset.XAxisName }, true);
 
-                            detectResult2 = _axesComp.MoveAbs(Xset.XAxisName.ToString(), targetXPos, (int)param.Speed, true, 60);
-                            if (!detectResult2)
+                            stepOk = _axesComp.MoveAbs(Xset.XAxisName.ToString(), targetXPos, (int)param.Speed, true, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = hx000054;
                                 return result;
@@ -493,8 +493,8 @@ namespace DriverLib.Engine
 
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { Xset.GripperUpDownAxisName }, true);
 
-                        detectResult2 = _grippersComp.MoveAbs(Xset.GripperName, param.TongsPos, (int)param.Speed, 0F, 60);
-                        if (!detectResult2)
+                        stepOk = _grippersComp.MoveAbs(Xset.GripperName, param.TongsPos, (int)param.Speed, 0F, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000063;
                             return result;
@@ -505,21 +505,21 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { Xset.GripperUpDownAxisName }, true);
 
-                        detectResult2 = _grippersComp.MoveAbs(Xset.GripperName, param.TongsPos, (int)param.Speed, 0F, 60);
-                        if (!detectResult2)
+                        stepOk = _grippersComp.MoveAbs(Xset.GripperName, param.TongsPos, (int)param.Speed, 0F, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000063;
                             return result;
                         }
                         if (!this.CheckAndResponseInterruptSignal(result, out result)) return result;
                         this.SetCurrentMoveAxisNames(new string[] { Xset.WAxisName, Xset.TAxisName }, true);
-                        detectResult2 = _axesComp.MoveAbs(Xset.WAxisName,
+                        stepOk = _axesComp.MoveAbs(Xset.WAxisName,
                                                           Xset.TAxisName,
                                                           param.StartPos,
                                                           param.EndPos,
                                                           (int)param.Speed,
                                                           true);
-                        if (!detectResult2)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000058;
                             return result;
@@ -537,8 +537,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { Xset.GripperAxisName }, true);
 
-                        detectResult2 = _grippersComp.MoveAbs(Xset.GripperName, targetDIFFPos, (int)param.Speed, 100F, 60);
-                        if (!detectResult2)
+                        stepOk = _grippersComp.MoveAbs(Xset.GripperName, targetDIFFPos, (int)param.Speed, 100F, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000055;
                             return result;
@@ -551,8 +551,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { Xset.ZAxisName }, true);
 
-                        detectResult2 = _axesComp.MoveAbs(Xset.ZAxisName, param.HeightPos, (int)param.Speed, true, 60);
-                        if (!detectResult2)
+                        stepOk = _axesComp.MoveAbs(Xset.ZAxisName, param.HeightPos, (int)param.Speed, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000056;
                             return result;
@@ -568,8 +568,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { Xset.WAxisName, Xset.TAxisName }, true);
 
-                        detectResult2 = _axesComp.MoveAbs(Xset.WAxisName, Xset.TAxisName, needWMove ? gripper.ZMovePos : tmpWAxis.GetPos(), needTMove ? gripper.SafeTongsPos : tmpTAxis.GetPos(), 100, true);
-                        if (!detectResult2)
+                        stepOk = _axesComp.MoveAbs(Xset.WAxisName, Xset.TAxisName, needWMove ? gripper.ZMovePos : tmpWAxis.GetPos(), needTMove ? gripper.SafeTongsPos : tmpTAxis.GetPos(), 100, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = hx000058;
                             return result;
@@ -579,8 +579,8 @@ namespace DriverLib.Engine
 
                     this.SetCurrentMoveAxisNamesOfGripper(new string[] { Xset.GripperUpDownAxisName }, true);
 
-                    detectResult2 = _grippersComp.MoveAbs(Xset.GripperName, param.TongsPos, (int)param.Speed, 0F, 60);
-                    if (!detectResult2)
+                    stepOk = _grippersComp.MoveAbs(Xset.GripperName, param.TongsPos, (int)param.Speed, 0F, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = hx000063;
                         return result;
@@ -589,13 +589,13 @@ namespace DriverLib.Engine
 
                     this.SetCurrentMoveAxisNames(new string[] { Xset.WAxisName, Xset.TAxisName }, true);
 
-                    detectResult2 = _axesComp.MoveAbs(Xset.WAxisName,
+                    stepOk = _axesComp.MoveAbs(Xset.WAxisName,
                                                       Xset.TAxisName,
                                                       param.StartPos,
                                                       param.EndPos,
                                                       (int)param.Speed,
                                                       true);
-                    if (!detectResult2)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = hx000058;
                         return result;
@@ -607,8 +607,8 @@ namespace DriverLib.Engine
                 // pick positions.
                 this.SetCurrentMoveAxisNames(new string[] { Xset.ZAxisName }, true);
 
-                detectResult2 = _axesComp.MoveAbs(Xset.ZAxisName.ToString(), param.LowestPos, (int)param.Speed, true, 60);
-                if (!detectResult2)
+                stepOk = _axesComp.MoveAbs(Xset.ZAxisName.ToString(), param.LowestPos, (int)param.Speed, true, 60);
+                if (!stepOk)
                 {
                     result.AlarmInfo = hx000054;
                     return result;
@@ -621,12 +621,12 @@ namespace DriverLib.Engine
 
                 // The gripper closes to targetPos using PickMaterialSize as the item size for this
                 // move.
-                detectResult2 = _grippersComp.MoveAbs(Xset.GripperName,
+                stepOk = _grippersComp.MoveAbs(Xset.GripperName,
                                                           targetPos,
                                                           (int)param.Speed,
                                                           param.PickMaterialSize,
                                                           60);
-                if (!detectResult2)
+                if (!stepOk)
                 {
                     result.AlarmInfo = hx000067;
                     return result;
@@ -637,23 +637,23 @@ namespace DriverLib.Engine
 
                 #region Z轴带着物料重复取取一次
 
-                if ((float)(param.LowestPos - w) > w)
+                if ((float)(param.LowestPos - reseatLift) > reseatLift)
                 {
-                    // Only re-seats when the lowest position is more than twice w (over 40 with w
-                    // = 20), so the lift by w still leaves the Z target above w; for example
+                    // Only re-seats when the lowest position is more than twice reseatLift (over 40 with reseatLift
+                    // = 20), so the lift by reseatLift still leaves the Z target above reseatLift; for example
                     // LowestPos 50 lifts to 30, while LowestPos 35 goes straight up to HeightPos.
                     this.SetCurrentMoveAxisNames(new string[] { Xset.ZAxisName }, true);
 
-                    detectResult2 = _axesComp.MoveAbs(Xset.ZAxisName.ToString(), param.LowestPos - w, (int)(param.Speed * 0.5F), true, 60);
-                    if (!detectResult2)
+                    stepOk = _axesComp.MoveAbs(Xset.ZAxisName.ToString(), param.LowestPos - reseatLift, (int)(param.Speed * 0.5F), true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = hx000056;
                         return result;
                     }
                     if (!this.CheckAndResponseInterruptSignal(result, out result)) return result;
 
-                    detectResult2 = _axesComp.MoveAbs(Xset.ZAxisName.ToString(), param.HeightPos, (int)param.Speed, true, 60);
-                    if (!detectResult2)
+                    stepOk = _axesComp.MoveAbs(Xset.ZAxisName.ToString(), param.HeightPos, (int)param.Speed, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = hx000056;
                         return result;
@@ -664,8 +664,8 @@ namespace DriverLib.Engine
                 {
                     // With a shallow pick depth the item is raised straight to HeightPos at half
                     // speed instead of being re-seated.
-                    detectResult2 = _axesComp.MoveAbs(Xset.ZAxisName.ToString(), param.HeightPos, (int)(param.Speed * 0.5F), true, 60);
-                    if (!detectResult2)
+                    stepOk = _axesComp.MoveAbs(Xset.ZAxisName.ToString(), param.HeightPos, (int)(param.Speed * 0.5F), true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = hx000056;
                         return result;
@@ -679,8 +679,8 @@ namespace DriverLib.Engine
 
                 // The second check passes true and must again report the item in hand, otherwise
                 // the pick fails even though all moves succeeded.
-                detectResult2 = _grippersComp.CheckObjectInHand(Xset.GripperName, true, ref value, true);
-                if (!detectResult2 || !value)
+                stepOk = _grippersComp.CheckObjectInHand(Xset.GripperName, true, ref stateMatched, true);
+                if (!stepOk || !stateMatched)
                 {
                     result.AlarmInfo = hx000053;
                     return result;

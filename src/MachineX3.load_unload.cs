@@ -24,7 +24,7 @@ namespace DriverLib.Engine
             // therefore reports a failure with this request's Info() text.
             var result = new HxResult() { Information = AlarmHelper.Instance.CurrentLanguageAlarms.milia040535767189470 + param.Info(), Result = ResultType.Fail };
             bool isOk = true;
-            bool bo_1 = false;
+            bool stateMatched = false;
             Task monitor = null;
             string json = null;
             bool allSafe;
@@ -104,8 +104,8 @@ namespace DriverLib.Engine
 
                 // This check runs with false before motion. The channels named by Index1_6 must
                 // report no tip yet. Otherwise the alarm lists the channels that report one.
-                isOk = _tipsComp.CheckTipMound(locationIndexes, false, out bo_1, out alarmingTips);
-                if (!isOk || !bo_1)
+                isOk = _tipsComp.CheckTipMound(locationIndexes, false, out stateMatched, out alarmingTips);
+                if (!isOk || !stateMatched)
                 {
                     result.AlarmInfo = string.Format(AlarmHelper.Instance.CurrentLanguageAlarms.milia036711816668798 /*位置[{0}]上有枪头 [{0}]{1}*/, AlarmHelper.Instance.CurrentLanguageAlarms.milia051672557680475, string.Join(",", alarmingTips));
 
@@ -172,8 +172,8 @@ namespace DriverLib.Engine
                     {
                         // An object is checked for only when isGriped is false. If an object is
                         // found, the gripper Z is brought back to 0 before the gripper arm moves.
-                        isOk = _grippersComp.CheckObjectInHand(axisSet.GripperName, false, out bo_1, true);
-                        if (isOk & bo_1)
+                        isOk = _grippersComp.CheckObjectInHand(axisSet.GripperName, false, out stateMatched, true);
+                        if (isOk & stateMatched)
                         {
                             var gripperZ = _grippersComp.Axes.First(p => p.Name == axisSet.GripperZName);
                             var gripperZPos = gripperZ.GetPositionWithDirection();
@@ -315,8 +315,8 @@ namespace DriverLib.Engine
                     SetCurrentMoveTipNames(null, true);
                     // This check runs with true after the retract. It now expects a tip on every
                     // requested channel, which is the reverse of the check at line 84.
-                    isOk = _tipsComp.CheckTipMound(locationIndexes, true, out bo_1, out alarmingTips);
-                    if (!isOk || !bo_1) { result.AlarmInfo = string.Format(AlarmHelper.Instance.CurrentLanguageAlarms.milia036711816668798/*位置[{0}]上有枪头 [{0}]{1}*/, AlarmHelper.Instance.CurrentLanguageAlarms.milia051672557680475, string.Join(",", alarmingTips)); return result; }
+                    isOk = _tipsComp.CheckTipMound(locationIndexes, true, out stateMatched, out alarmingTips);
+                    if (!isOk || !stateMatched) { result.AlarmInfo = string.Format(AlarmHelper.Instance.CurrentLanguageAlarms.milia036711816668798/*位置[{0}]上有枪头 [{0}]{1}*/, AlarmHelper.Instance.CurrentLanguageAlarms.milia051672557680475, string.Join(",", alarmingTips)); return result; }
                 }
                 else if (robotPickupBTParam_.Param.Index1_6Type == 2)
                 {
@@ -395,8 +395,8 @@ namespace DriverLib.Engine
 
 
                     SetCurrentMoveTipNames(null, true);
-                    isOk = _tipsComp.CheckTipMound(locationIndexes, true, out bo_1, out alarmingTips);
-                    if (!isOk || !bo_1) { result.AlarmInfo = string.Format(AlarmHelper.Instance.CurrentLanguageAlarms.milia036711816668798/*位置[{0}]上有枪头 [{0}]{1}*/, AlarmHelper.Instance.CurrentLanguageAlarms.milia051672557680475, string.Join(",", alarmingTips)); return result; }
+                    isOk = _tipsComp.CheckTipMound(locationIndexes, true, out stateMatched, out alarmingTips);
+                    if (!isOk || !stateMatched) { result.AlarmInfo = string.Format(AlarmHelper.Instance.CurrentLanguageAlarms.milia036711816668798/*位置[{0}]上有枪头 [{0}]{1}*/, AlarmHelper.Instance.CurrentLanguageAlarms.milia051672557680475, string.Join(",", alarmingTips)); return result; }
                 }
 
                 // Types other than 0 to 3 reach this line with no tip motion and still report
