@@ -17,12 +17,12 @@ namespace DriverLib.Engine
             SetLanguage();
             // The result starts as Fail with the raw request in Information. Every early return
             // below carries Fail unless a later step changes Result.
-            var rt = new HxResult() { Information = $"Error:Invalid json pString:{param.ToString()}", Result = ResultType.Fail };
+            var result = new HxResult() { Information = $"Error:Invalid json pString:{param.ToString()}", Result = ResultType.Fail };
             var IsMound = false;
             var tipMount = false;
             AlarmCodeType[] tipErrs = null;
             float lastVelocity = 0f;
-            Task NewThreadObj2 = null;
+            Task freezeWaitTask = null;
             var threadCancel = new CancellationTokenSource();
             bool safeTipMove = false;
             List<int> unsafeTips = null;
@@ -44,19 +44,19 @@ namespace DriverLib.Engine
             try
             {
                 if (!Connected)
-                { rt.AlarmInfo = GetConnectInfo(); return rt; }
+                { result.AlarmInfo = GetConnectInfo(); return result; }
 
                 if (!isInitialize)
-                { rt.AlarmInfo = LogNet.GetLocStr("no initialize"); return rt; }
+                { result.AlarmInfo = LogNet.GetLocStr("no initialize"); return result; }
 
                 if (!isHome)
-                { rt.AlarmInfo = LogNet.GetLocStr("no reset"); return rt; }
+                { result.AlarmInfo = LogNet.GetLocStr("no reset"); return result; }
 
                 if (isEMGStop)
-                { rt.AlarmInfo = LogNet.GetLocStr("EMG"); return rt; }
+                { result.AlarmInfo = LogNet.GetLocStr("EMG"); return result; }
 
                 if (param.IsArmIDsEmpty)
-                { rt.AlarmInfo = LogNet.GetLocStr("Param Error") + "ARM"; return rt; }
+                { result.AlarmInfo = LogNet.GetLocStr("Param Error") + "ARM"; return result; }
 
                 // FindIndex gives -1 when ArmID is not in ArmIds, so the index becomes 0. The axis
                 // set index is 1-based, and the null check and ArmNum bound below must catch the 0
@@ -67,50 +67,50 @@ namespace DriverLib.Engine
                 // A missing axis set and an index past ArmNum are both rejected before any motion,
                 // because every later axis lookup goes through currentAxes.
                 if (currentAxes == null || currArmIndex > ArmNum)
-                { rt.AlarmInfo = LogNet.GetLocStr("Find AxesSet fail"); return rt; }
+                { result.AlarmInfo = LogNet.GetLocStr("Find AxesSet fail"); return result; }
 
                 // TravelZ must not be deeper than the first tube Z. Every lift in this method goes
                 // back to TravelZ, so a travel height below the tube top would keep tips inside
                 // the tube.
                 if (param.TravelZ > param.TubeZs[0])
-                { rt.AlarmInfo = LogNet.GetLocStr("check CorrectionOffsetX"); return rt; }
+                { result.AlarmInfo = LogNet.GetLocStr("check CorrectionOffsetX"); return result; }
 
                 // BaseVol must be positive here. The later BaseVol > 0 tests therefore always
                 // hold, and the mix cycles run whenever RepeatCycle > 0.
                 if (param.BaseVol <= 0)
-                { rt.AlarmInfo = LogNet.GetLocStr("check VolumeDisMove"); return rt; }
+                { result.AlarmInfo = LogNet.GetLocStr("check VolumeDisMove"); return result; }
 
                 // RowCols holds 1-based channel numbers. It is used everywhere as an index source
                 // (row - 1), so an empty list would leave nothing to move and fail
-                // BigList.Average.
+                // correctedTubePoints.Average.
                 if (param.RowCols == null || param.RowCols.Length == 0)
-                { rt.AlarmInfo = LogNet.GetLocStr("Param") + "RowCols"; return rt; }
+                { result.AlarmInfo = LogNet.GetLocStr("Param") + "RowCols"; return result; }
 
                 // Channel pitch below 9 is rejected. MovePitch later drives the pitch axis to this
                 // value.
                 if (param.RowPitch < 9)
-                { rt.AlarmInfo = LogNet.GetLocStr("Param") + "RowPitch"; return rt; }
+                { result.AlarmInfo = LogNet.GetLocStr("Param") + "RowPitch"; return result; }
 
                 // With tip pickup, TipCornerOffsetX is the detection start Z and TipCornerOffsetY
                 // the detection limit. Y must be deeper than X by more than 0 and at most 22. For
                 // example, X=100 and Y=120 passes, while Y=123 fails.
                 if (param.IsPickupTip && ((param.TipCornerOffsetX >= param.TipCornerOffsetY) || (param.TipCornerOffsetY - param.TipCornerOffsetX > 22)))
-                { rt.AlarmInfo = LogNet.GetLocStr("Param") + "OffsetY"; return rt; }
+                { result.AlarmInfo = LogNet.GetLocStr("Param") + "OffsetY"; return result; }
 
                 // Looping pickup handles positions itself, so it only accepts TipIterationByX and
                 // TipIterationByY both 0 (relative to the detected surface).
                 if (param.IsPickupTip && param.IsLoopPickuptip && (param.TipIterationByX != 0 || param.TipIterationByY != 0))
-                { rt.AlarmInfo = LogNet.GetLocStr("Param") + "LoopTip"; return rt; }
+                { result.AlarmInfo = LogNet.GetLocStr("Param") + "LoopTip"; return result; }
 
                 // Looping pickup depends on the detection pass, which only runs when IsPickupTip
                 // is set.
                 if (!param.IsPickupTip && param.IsLoopPickuptip)
-                { rt.AlarmInfo = LogNet.GetLocStr("Param") + "IST LoopTip"; return rt; }
+                { result.AlarmInfo = LogNet.GetLocStr("Param") + "IST LoopTip"; return result; }
 
                 // When LiquidVolume is given (non-zero), the mix volume may not exceed it. A
                 // LiquidVolume of 0 skips this check.
                 if (param.BaseVol > 0 && param.RepeatCycle > 0 && param.LiquidVolume != 0 && param.BaseVol > param.LiquidVolume)
-                { rt.AlarmInfo = LogNet.GetLocStr("Param Vol") + $"TipCount({param.BaseVol})>BaseVolume({param.LiquidVolume})"; return rt; }
+                { result.AlarmInfo = LogNet.GetLocStr("Param Vol") + $"TipCount({param.BaseVol})>BaseVolume({param.LiquidVolume})"; return result; }
 
                 // Maps a base point to the point for one channel by adding that channel's plane
                 // offset. row is 1-based, so TubePlaneOffsets must have at least max(RowCols)
@@ -123,18 +123,18 @@ namespace DriverLib.Engine
                 // All per-channel heights below come from the same X/Y base with a different Z
                 // (tube top, liquid, bottom). Only the Z differs between the sets.
                 var CorrectionOffset = new DriverLibrary.Point3D(param.CorrectionOffsetX, param.CorrectionOffsetY, param.TubeZs[0], 0);
-                var BigList = param.RowCols.Select(row => tubePoint(CorrectionOffset, row)).ToArray();
+                var correctedTubePoints = param.RowCols.Select(row => tubePoint(CorrectionOffset, row)).ToArray();
 
                 // Mean corrected tube-top Z over the used channels. For example, with
                 // TubeZs[0]=100 and channel Z offsets 0, 2 and 4, the result is 102.
-                param.CorrectionOffsetZ = BigList.Average(x => x.Z);
+                param.CorrectionOffsetZ = correctedTubePoints.Average(x => x.Z);
 
                 // The first channel's corrected tube-top Z is kept separately from the average.
-                param.POffsetFromAxesXorY = BigList[0].Z;
+                param.POffsetFromAxesXorY = correctedTubePoints[0].Z;
 
                 // This is the initial per-channel tube Z. It is replaced by the detected surface
                 // heights once detection runs.
-                param.TubesZ = BigList.Select(x => x.Z).ToArray();
+                param.TubesZ = correctedTubePoints.Select(x => x.Z).ToArray();
 
                 LogInfo("CorrectionOffset:" + JsonConvert.SerializeObject(param));
 
@@ -160,13 +160,13 @@ namespace DriverLib.Engine
 
                 // The tip volume limit is read from the first selected channel only. Mixed tip
                 // types across RowCols are not checked separately.
-                var TI_NUM = _tipsComp.GetTip(currentAxes.TipNames[param.RowCols[0] - 1]);
+                var firstTip = _tipsComp.GetTip(currentAxes.TipNames[param.RowCols[0] - 1]);
 
                 // Total tip load is the mix volume plus the air/post volume aspirated first. For
                 // example, BaseVol 200 and PostVol 50 need a tip of at least 250.
                 var curr_Vol = param.BaseVol + param.PostVol;
-                if (curr_Vol > TI_NUM.TipVol)
-                { rt.AlarmInfo = $"{TI_NUM.Name}:Vol:{curr_Vol}>TipVol" + LogNet.GetLocStr("should"); return rt; }
+                if (curr_Vol > firstTip.TipVol)
+                { result.AlarmInfo = $"{firstTip.Name}:Vol:{curr_Vol}>TipVol" + LogNet.GetLocStr("should"); return result; }
 
                 List<AxisPos> AP = new List<AxisPos>();
 
@@ -174,8 +174,8 @@ namespace DriverLib.Engine
                 AP.Add(new AxisPos(currentAxes.AxisY, param.CorrectionOffsetY));
 
                 // X/Y of the correction point are range-checked before any axis moves.
-                if (!CheckAxisPosIsInRange(AP, rt, out rt))
-                    return rt;
+                if (!CheckAxisPosIsInRange(AP, result, out result))
+                    return result;
 
                 AP.Clear();
 
@@ -214,20 +214,20 @@ namespace DriverLib.Engine
                     AP.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[0] - 1], param.TipCornerOffsetY));
                 }
 
-                if (!CheckTipPosIsInRange(AP, rt, out rt))
-                    return rt;
+                if (!CheckTipPosIsInRange(AP, result, out result))
+                    return result;
 
                 var tipNames = param.RowCols.Select(row => currentAxes.TipNames[row - 1]);
                 // Every selected channel must report a mounted tip. unmountedTips lists the
                 // channels that are missing one.
                 IsMound = _tipsComp.CheckTipMound(tipNames, true, ref tipMount, ref unmountedTips);
                 if (!IsMound || !tipMount)
-                { rt.AlarmInfo = LogNet.GetLocStr("Tips") + "few" + string.Join(",", unmountedTips); return rt; }
+                { result.AlarmInfo = LogNet.GetLocStr("Tips") + "few" + string.Join(",", unmountedTips); return result; }
 
                 // The background task keeps waiting on freezeEvent in 10 ms slices until
                 // threadCancel is cancelled in finally. The finally block then waits for it to
                 // end, so it never outlives this call.
-                NewThreadObj2 = Task.Factory.StartNew(() =>
+                freezeWaitTask = Task.Factory.StartNew(() =>
                 {
                     while (!threadCancel.IsCancellationRequested)
                         freezeEvent.WaitOne(10);
@@ -239,22 +239,22 @@ namespace DriverLib.Engine
 
                 // Any tip axis on the arm, selected or not, that is currently beyond TravelZ is
                 // lifted before X/Y travel.
-                var FindTipAxes = currentTipAxes.FindAll(axis => AxisVal(axis) > param.TravelZ);
+                var raisedTipAxes = currentTipAxes.FindAll(axis => AxisVal(axis) > param.TravelZ);
 
                 // Axis names are mapped back to tip names by position in AllAxis. TipNames and
                 // AllAxis must therefore share the same order.
-                var FindTipAxesNames = FindTipAxes.Select(axis => currentAxes.TipNames[Array.IndexOf(currentAxes.AllAxis, axis.Name)]);
+                var raisedTipNames = raisedTipAxes.Select(axis => currentAxes.TipNames[Array.IndexOf(currentAxes.AllAxis, axis.Name)]);
 
-                if (FindTipAxes.Count > 0)
+                if (raisedTipAxes.Count > 0)
                 {
-                    _tipsComp.CheckSafeMoveZ(FindTipAxesNames, Enumerable.Repeat(param.TravelZ, FindTipAxes.Count()).ToArray(), ref safeTipMove, ref unsafeTips, ref safeAxisTipMove, ref safeZs);
+                    _tipsComp.CheckSafeMoveZ(raisedTipNames, Enumerable.Repeat(param.TravelZ, raisedTipAxes.Count()).ToArray(), ref safeTipMove, ref unsafeTips, ref safeAxisTipMove, ref safeZs);
 
                     // If only the deep tips can rise safely, just those move. Otherwise every tip
                     // on the arm goes to TravelZ so that neighbouring tips do not collide.
                     if (safeTipMove)
                     {
-                        SetCurrentMoveTipNames(FindTipAxesNames, true);
-                        IsMound = _tipsComp.MoveAbsZ(FindTipAxesNames, Enumerable.Repeat(param.TravelZ, FindTipAxes.Count()).ToArray(), 100);
+                        SetCurrentMoveTipNames(raisedTipNames, true);
+                        IsMound = _tipsComp.MoveAbsZ(raisedTipNames, Enumerable.Repeat(param.TravelZ, raisedTipAxes.Count()).ToArray(), 100);
                     }
                     else
                     {
@@ -262,9 +262,9 @@ namespace DriverLib.Engine
                         IsMound = _tipsComp.MoveAbsZ(currentAxes.TipNames, Enumerable.Repeat(param.TravelZ, currentAxes.TipNames.Count()).ToArray(), 100);
                     }
                     if (!IsMound)
-                    { rt.AlarmInfo = LogNet.GetLocStr("Tips Arm ZOFF fail"); return rt; }
-                    if (!CheckAndResponseInterruptSignal(rt, out rt))
-                        return rt;
+                    { result.AlarmInfo = LogNet.GetLocStr("Tips Arm ZOFF fail"); return result; }
+                    if (!CheckAndResponseInterruptSignal(result, out result))
+                        return result;
                 }
 
                 var curGripper = _grippersComp.Axes.First(axis => axis.Name == currentAxes.GripperTransferAxis);
@@ -278,9 +278,9 @@ namespace DriverLib.Engine
                     SetCurrentMoveAxisNames(new[] { currentAxes.AxisZ }, true);
                     IsMound = _axesComp.MoveAbsAxis(currentAxes.AxisZ, 0f, 100, true, 60);
                     if (!IsMound)
-                    { rt.AlarmInfo = LogNet.GetLocStr("Arm ZOFF fail"); return rt; }
-                    if (!CheckAndResponseInterruptSignal(rt, out rt))
-                        return rt;
+                    { result.AlarmInfo = LogNet.GetLocStr("Arm ZOFF fail"); return result; }
+                    if (!CheckAndResponseInterruptSignal(result, out result))
+                        return result;
                 }
 
                 float currentG_P = AxisVal(_axesComp.Axes.First(axis => axis.Name == currentAxes.AxisGripperZ));
@@ -303,9 +303,9 @@ namespace DriverLib.Engine
                                 SetCurrentMoveAxisNamesOfGripper(new[] { currentAxes.GripperCorrectAxis }, true);
                                 IsMound = _grippersComp.MoveCorrectAbs(currentAxes.Gripper, 0f, 100, 30f, 10);
                                 if (!IsMound)
-                                { rt.AlarmInfo = LogNet.GetLocStr("Gripper offset fail"); return rt; }
-                                if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                    return rt;
+                                { result.AlarmInfo = LogNet.GetLocStr("Gripper offset fail"); return result; }
+                                if (!CheckAndResponseInterruptSignal(result, out result))
+                                    return result;
                             }
                         }
                     }
@@ -318,18 +318,18 @@ namespace DriverLib.Engine
                         SetCurrentMoveAxisNames(new[] { currentAxes.AxisGripperZ }, true);
                         IsMound = _axesComp.MoveAbsAxis(currentAxes.AxisGripperZ, currentGripper.ObjectCorrectTransferPos, 100, true, 60);
                         if (!IsMound)
-                        { rt.AlarmInfo = LogNet.GetLocStr("CorrectPos fail"); return rt; }
-                        if (!CheckAndResponseInterruptSignal(rt, out rt))
-                            return rt;
+                        { result.AlarmInfo = LogNet.GetLocStr("CorrectPos fail"); return result; }
+                        if (!CheckAndResponseInterruptSignal(result, out result))
+                            return result;
                     }
                     if (Math.Abs(currentG_X - currentGripper.TransferPos) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new[] { currentAxes.GripperTransferAxis }, true);
                         IsMound = _grippersComp.MoveTransferAbs(currentAxes.Gripper, currentGripper.TransferPos, 100, 0f, 60);
                         if (!IsMound)
-                        { rt.AlarmInfo = LogNet.GetLocStr("Gripper trans"); return rt; }
-                        if (!CheckAndResponseInterruptSignal(rt, out rt))
-                            return rt;
+                        { result.AlarmInfo = LogNet.GetLocStr("Gripper trans"); return result; }
+                        if (!CheckAndResponseInterruptSignal(result, out result))
+                            return result;
                     }
                 }
 
@@ -342,9 +342,9 @@ namespace DriverLib.Engine
                 {
                     IsMound = _tipsComp.MovePitch(pitch, 100);
                     if (!IsMound)
-                    { rt.AlarmInfo = LogNet.GetLocStr("Tip Abs Move fail"); return rt; }
-                    if (!CheckAndResponseInterruptSignal(rt, out rt))
-                        return rt;
+                    { result.AlarmInfo = LogNet.GetLocStr("Tip Abs Move fail"); return result; }
+                    if (!CheckAndResponseInterruptSignal(result, out result))
+                        return result;
                 }
 
                 SetCurrentMoveAxisNames(new[] { currentAxes.AxisX, currentAxes.AxisY }, true);
@@ -352,12 +352,12 @@ namespace DriverLib.Engine
 
                 if (!IsMound)
                 {
-                    rt.AlarmInfo = LogNet.GetLocStr("Tip Correction offset  fail");
-                    return rt;
+                    result.AlarmInfo = LogNet.GetLocStr("Tip Correction offset  fail");
+                    return result;
                 }
 
-                if (!CheckAndResponseInterruptSignal(rt, out rt))
-                    return rt;
+                if (!CheckAndResponseInterruptSignal(result, out result))
+                    return result;
 
                 // The PostVol air gap is drawn at the current height before detection and mixing.
                 // It is dispensed again after the mix cycles.
@@ -371,8 +371,8 @@ namespace DriverLib.Engine
                         IsMound = _tipsComp.SetVelocity(tipNames, param.AspirateSpeed, 0f, 0f);
                         if (!IsMound)
                         {
-                            rt.AlarmInfo = LogNet.GetLocStr("Tip set V");
-                            return rt;
+                            result.AlarmInfo = LogNet.GetLocStr("Tip set V");
+                            return result;
                         }
                         lastVelocity = param.AspirateSpeed;
                     }
@@ -381,19 +381,19 @@ namespace DriverLib.Engine
                     IsMound = _tipsComp.Aspirate(ref tipErrs, tipNames, Enumerable.Repeat(param.PostVol, tipAxisNames.Count()).ToArray(), true, true);
                     if (!IsMound)
                     {
-                        rt.AlarmInfo = LogNet.GetLocStr("Start Suck");
-                        rt.Details = new List<string>();
+                        result.AlarmInfo = LogNet.GetLocStr("Start Suck");
+                        result.Details = new List<string>();
                         // tipErrs is indexed in the same order as tipNames, so entry j names the
                         // channel at position j.
                         for (int j = 0; j < tipErrs.Length; j++)
                         {
                             if (tipErrs[j] != 0)
-                                rt.Details.Add(ErrorCodeParse(_tipsComp.GetTip(tipNames.ElementAt(j)).ErrorCode).ToString());
+                                result.Details.Add(ErrorCodeParse(_tipsComp.GetTip(tipNames.ElementAt(j)).ErrorCode).ToString());
                         }
-                        return rt;
+                        return result;
                     }
-                    if (!CheckAndResponseInterruptSignal(rt, out rt))
-                        return rt;
+                    if (!CheckAndResponseInterruptSignal(result, out result))
+                        return result;
                 }
 
                 var liquidDetected = false;
@@ -426,18 +426,18 @@ namespace DriverLib.Engine
                     }
                     else
                     {
-                        rt.AlarmInfo = LogNet.GetLocStr("Tip Zero") + "," + LogNet.GetLocStr("Param");
-                        return rt;
+                        result.AlarmInfo = LogNet.GetLocStr("Tip Zero") + "," + LogNet.GetLocStr("Param");
+                        return result;
                     }
 
                     if (!IsMound)
                     {
-                        rt.AlarmInfo = LogNet.GetLocStr("Tip Zero");
-                        return rt;
+                        result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
+                        return result;
                     }
 
-                    if (!CheckAndResponseInterruptSignal(rt, out rt))
-                        return rt;
+                    if (!CheckAndResponseInterruptSignal(result, out result))
+                        return result;
 
                     // Liquid detection searches between TipCornerOffsetX and TipCornerOffsetY for
                     // each selected channel. The curr_Vol < 500 flag depends on the total tip
@@ -456,9 +456,9 @@ namespace DriverLib.Engine
                                 squeezeNames.Add(tipNames.ElementAt(j));
                             }
                         }
-                        if (!CheckAndResponseInterruptSignal(rt, out rt))
-                            return rt;
-                        rt.Details = new List<string>(squeezeSPs.Select(sp => sp.ToString()));
+                        if (!CheckAndResponseInterruptSignal(result, out result))
+                            return result;
+                        result.Details = new List<string>(squeezeSPs.Select(sp => sp.ToString()));
                         LogInfo("Retry " + string.Join(",", squeezeSPs) + " Pickup Tips");
 
                         // Each retry only re-detects the channels that are still failing. Zero
@@ -470,12 +470,12 @@ namespace DriverLib.Engine
 
                             if (!IsMound)
                             {
-                                rt.AlarmInfo = LogNet.GetLocStr("Tip Zero");
-                                return rt;
+                                result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
+                                return result;
                             }
 
-                            if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                return rt;
+                            if (!CheckAndResponseInterruptSignal(result, out result))
+                                return result;
 
                             liquidDetected = IsMound = _tipsComp.SOPALiqDet(ref tipErrs, squeezeNames, param.AspirateSpeed, param.DetectSpeed, Enumerable.Repeat(param.TipCornerOffsetX, squeezeNames.Count()).ToArray(), Enumerable.Repeat(param.TipCornerOffsetY, squeezeNames.Count()).ToArray(), curr_Vol < 500, 200, param.Radius, false, null);
 
@@ -484,9 +484,9 @@ namespace DriverLib.Engine
                                 // On a retry success, the alarm state left by earlier attempts is
                                 // cleared and AlarmCode is set back to 1.
                                 squeezeSPs.Clear(); squeezeNames.Clear();
-                                rt.AlarmInfo = String.Empty;
-                                rt.AlarmCode = (AlarmCodeType)1;
-                                rt.Details.Clear(); rt.AlarmCollection.Clear();
+                                result.AlarmInfo = String.Empty;
+                                result.AlarmCode = (AlarmCodeType)1;
+                                result.Details.Clear(); result.AlarmCollection.Clear();
                                 break;
                             }
 
@@ -505,18 +505,18 @@ namespace DriverLib.Engine
                             }
                             squeezeSPs = newSqueezeSPs;
                             squeezeNames = newSqueezeTipNames;
-                            rt.AlarmInfo = LogNet.GetLocStr("Tip Lqiuid errors");
+                            result.AlarmInfo = LogNet.GetLocStr("Tip Lqiuid errors");
                             // Only the first channel's error code becomes the overall alarm code.
-                            rt.AlarmCode = tipErrs[0];
-                            rt.Details = new List<string>(squeezeSPs.Select(sp => sp.ToString()));
+                            result.AlarmCode = tipErrs[0];
+                            result.Details = new List<string>(squeezeSPs.Select(sp => sp.ToString()));
 
-                            rt.AlarmCollection = new List<AlarmSummarize>()
+                            result.AlarmCollection = new List<AlarmSummarize>()
                             {
                                 new AlarmSummarize()
                                 {
-                                    AlarmCode = rt.AlarmCode,
-                                    AlarmInfo = rt.AlarmInfo,
-                                    Details = new List<string>(rt.Details),
+                                    AlarmCode = result.AlarmCode,
+                                    AlarmInfo = result.AlarmInfo,
+                                    Details = new List<string>(result.Details),
                                 }
                             };
                             // index + 1 gives the 1-based attempt number for the log.
@@ -525,8 +525,8 @@ namespace DriverLib.Engine
                             // The interrupt check is skipped after the last attempt because the
                             // check after the retry loop covers it.
                             if (index < param.RetryCount - 1)
-                                if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                    return rt;
+                                if (!CheckAndResponseInterruptSignal(result, out result))
+                                    return result;
                         }
                         // The "Pre" lists hold the channels that detected liquid, either first
                         // time or on retry. They are the channels that are not in the failed
@@ -534,8 +534,8 @@ namespace DriverLib.Engine
                         squeezeSPsPre = param.RowCols.Except(squeezeSPs).ToList();
                         squeezeNamesPre = tipNames.Except(squeezeNames).ToList();
                     }
-                    if (!CheckAndResponseInterruptSignal(rt, out rt))
-                        return rt;
+                    if (!CheckAndResponseInterruptSignal(result, out result))
+                        return result;
                     // The surface Z found by each channel, in RowCols order. For failed channels,
                     // the value is replaced below according to Mode.
                     Orginal_TubeZs = tipNames.Select(name => _tipsComp.GetTip(name).DetectedZ).ToArray();
@@ -564,8 +564,8 @@ namespace DriverLib.Engine
 
                             if (restineTipDown.Count > 0)
                             {
-                                rt.AlarmInfo = LogNet.GetLocStr("Tips have been immersed by reagents") + ":" + string.Join(",", restineTipDown);
-                                return rt;
+                                result.AlarmInfo = LogNet.GetLocStr("Tips have been immersed by reagents") + ":" + string.Join(",", restineTipDown);
+                                return result;
                             }
                         }
 
@@ -586,8 +586,8 @@ namespace DriverLib.Engine
                             for (int index = 0; index < param.RowCols.Length; index++)
                                 AP.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[index] - 1], Orginal_TubeZs[index] + initPostOffsetZ));
 
-                            if (!CheckTipPosIsInRange(AP, rt, out rt))
-                                return rt;
+                            if (!CheckTipPosIsInRange(AP, result, out result))
+                                return result;
                         }
 
                         // From here, the detected surfaces replace the tube Zs used for mode-0
@@ -603,22 +603,22 @@ namespace DriverLib.Engine
                             case MIXM.AbortStop:
                                 SetCurrentMoveTipNames(tipNames, true);
                                 IsMound = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TravelZ, tipNames.Count()).ToArray(), 100);
-                                rt.AlarmInfo = LogNet.GetLocStr("Tip Lqiuid errors");
-                                return rt;
+                                result.AlarmInfo = LogNet.GetLocStr("Tip Lqiuid errors");
+                                return result;
                             case MIXM.ContinueWithOtherLiquid:
                                 // Continue modes clear the detection alarms. They set AlarmCode to
                                 // 1, and the final check treats a collected code of 1 as failure.
-                                rt.AlarmCode = (AlarmCodeType)1;
-                                rt.Details.Clear();
-                                rt.AlarmCollection.Clear();
+                                result.AlarmCode = (AlarmCodeType)1;
+                                result.Details.Clear();
+                                result.AlarmCollection.Clear();
                                 for (int index = 0; index < param.RowCols.Length; index++)
                                     if (squeezeSPs.Contains(param.RowCols[index]))
                                         Orginal_TubeZs[index] = bottomZs[index] - 1;
                                 break;
                             case MIXM.ContinueNormal:
-                                rt.AlarmCode = (AlarmCodeType)1;
-                                rt.Details.Clear();
-                                rt.AlarmCollection.Clear();
+                                result.AlarmCode = (AlarmCodeType)1;
+                                result.Details.Clear();
+                                result.AlarmCollection.Clear();
                                 for (int index = 0; index < param.RowCols.Length; index++)
                                     if (squeezeSPs.Contains(param.RowCols[index]))
                                         Orginal_TubeZs[index] = liquidZs[index];
@@ -626,8 +626,8 @@ namespace DriverLib.Engine
                             case MIXM.Pause:
                                 SetCurrentMoveTipNames(tipNames, true);
                                 IsMound = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TravelZ, tipNames.Count()).ToArray(), 100);
-                                rt.AlarmInfo = LogNet.GetLocStr("Param Error");
-                                return rt;
+                                result.AlarmInfo = LogNet.GetLocStr("Param Error");
+                                return result;
                             case MIXM.RertyTip:
                                 // With RertyTip, if no channel detected liquid at all, the tips
                                 // rise and the call fails.
@@ -635,8 +635,8 @@ namespace DriverLib.Engine
                                 {
                                     SetCurrentMoveTipNames(tipNames, true);
                                     IsMound = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TravelZ, tipNames.Count()).ToArray(), 100);
-                                    rt.AlarmInfo = LogNet.GetLocStr("Tip Lqiuid errors");
-                                    return rt;
+                                    result.AlarmInfo = LogNet.GetLocStr("Tip Lqiuid errors");
+                                    return result;
                                 }
                                 for (int index = 0; index < param.RowCols.Length; index++)
                                     if (squeezeSPs.Contains(param.RowCols[index]))
@@ -648,8 +648,8 @@ namespace DriverLib.Engine
                                         Orginal_TubeZs[index] = param.TipCornerOffsetY;
                                 break;
                             default:
-                                rt.AlarmInfo = LogNet.GetLocStr("Param Error");
-                                return rt;
+                                result.AlarmInfo = LogNet.GetLocStr("Param Error");
+                                return result;
                         }
 
                         var passedZList = new List<float>();
@@ -686,8 +686,8 @@ namespace DriverLib.Engine
 
                             if (restineTipDown.Count > 0)
                             {
-                                rt.AlarmInfo = LogNet.GetLocStr("Tips have been immersed by reagents") + ":" + string.Join(",", restineTipDown);
-                                return rt;
+                                result.AlarmInfo = LogNet.GetLocStr("Tips have been immersed by reagents") + ":" + string.Join(",", restineTipDown);
+                                return result;
                             }
                         }
 
@@ -705,8 +705,8 @@ namespace DriverLib.Engine
                             for (int index = 0; index < param.RowCols.Length; index++)
                                 AP.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[index] - 1], Orginal_TubeZs[index] + MaxRumbleOffset));
 
-                            if (!CheckTipPosIsInRange(AP, rt, out rt))
-                                return rt;
+                            if (!CheckTipPosIsInRange(AP, result, out result))
+                                return result;
                         }
 
                         param.TubesZ = Orginal_TubeZs;
@@ -743,18 +743,18 @@ namespace DriverLib.Engine
                                         IsMound = _tipsComp.MoveAbsZ(otherTips, safeZs, 100);
                                         if (!IsMound)
                                         {
-                                            rt.AlarmInfo = LogNet.GetLocStr("Tip Zero");
-                                            return rt;
+                                            result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
+                                            return result;
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    rt.AlarmInfo = LogNet.GetLocStr("Tip safe") + "," + LogNet.GetLocStr("Param") + "check";
-                                    return rt;
+                                    result.AlarmInfo = LogNet.GetLocStr("Tip safe") + "," + LogNet.GetLocStr("Param") + "check";
+                                    return result;
                                 }
-                                if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                    return rt;
+                                if (!CheckAndResponseInterruptSignal(result, out result))
+                                    return result;
 
                                 if (lastVelocity != param.AspirateSpeed)
                                 {
@@ -762,8 +762,8 @@ namespace DriverLib.Engine
                                     IsMound = _tipsComp.SetVelocity(tipNames, param.AspirateSpeed, 0f, 0f);
                                     if (!IsMound)
                                     {
-                                        rt.AlarmInfo = LogNet.GetLocStr("Tip set V");
-                                        return rt;
+                                        result.AlarmInfo = LogNet.GetLocStr("Tip set V");
+                                        return result;
                                     }
                                     lastVelocity = param.AspirateSpeed;
                                 }
@@ -774,11 +774,11 @@ namespace DriverLib.Engine
                                 IsMound = _tipsComp.Aspirate(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), true, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, false, false);
                                 if (!IsMound)
                                 {
-                                    rt.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
-                                    return rt;
+                                    result.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
+                                    return result;
                                 }
-                                if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                    return rt;
+                                if (!CheckAndResponseInterruptSignal(result, out result))
+                                    return result;
 
                                 if (lastVelocity != param.DispenseSpeed)
                                 {
@@ -786,8 +786,8 @@ namespace DriverLib.Engine
                                     IsMound = _tipsComp.SetVelocity(tipNames, param.DispenseSpeed, 0f, 0f);
                                     if (!IsMound)
                                     {
-                                        rt.AlarmInfo = LogNet.GetLocStr("Tip set V");
-                                        return rt;
+                                        result.AlarmInfo = LogNet.GetLocStr("Tip set V");
+                                        return result;
                                     }
                                     lastVelocity = param.DispenseSpeed;
                                 }
@@ -796,17 +796,17 @@ namespace DriverLib.Engine
                                 IsMound = _tipsComp.Dispense(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), param.IsLoopPickuptip, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, null, false);
                                 if (!IsMound)
                                 {
-                                    rt.AlarmInfo = LogNet.GetLocStr("Start Dispense");
-                                    rt.Details = new List<string>();
+                                    result.AlarmInfo = LogNet.GetLocStr("Start Dispense");
+                                    result.Details = new List<string>();
                                     for (int j = 0; j < tipErrs.Length; j++)
                                     {
                                         if (tipErrs[j] != 0)
-                                            rt.Details.Add(ErrorCodeParse(_tipsComp.GetTip(tipNames.ElementAt(j)).ErrorCode).ToString());
+                                            result.Details.Add(ErrorCodeParse(_tipsComp.GetTip(tipNames.ElementAt(j)).ErrorCode).ToString());
                                     }
-                                    return rt;
+                                    return result;
                                 }
-                                if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                    return rt;
+                                if (!CheckAndResponseInterruptSignal(result, out result))
+                                    return result;
                             }
                             else
                             {
@@ -829,18 +829,18 @@ namespace DriverLib.Engine
                                         IsMound = _tipsComp.MoveAbsZ(otherTips, Enumerable.Repeat(safeZs.Max(), otherTips.Count()).ToArray(), 100);
                                         if (!IsMound)
                                         {
-                                            rt.AlarmInfo = LogNet.GetLocStr("Tip Zero");
-                                            return rt;
+                                            result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
+                                            return result;
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    rt.AlarmInfo = LogNet.GetLocStr("Tip safe") + "," + LogNet.GetLocStr("Param") + "check";
-                                    return rt;
+                                    result.AlarmInfo = LogNet.GetLocStr("Tip safe") + "," + LogNet.GetLocStr("Param") + "check";
+                                    return result;
                                 }
-                                if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                    return rt;
+                                if (!CheckAndResponseInterruptSignal(result, out result))
+                                    return result;
 
                                 if (lastVelocity != param.AspirateSpeed)
                                 {
@@ -848,8 +848,8 @@ namespace DriverLib.Engine
                                     IsMound = _tipsComp.SetVelocity(tipNames, param.AspirateSpeed, 0f, 0f);
                                     if (!IsMound)
                                     {
-                                        rt.AlarmInfo = LogNet.GetLocStr("Tip set V");
-                                        return rt;
+                                        result.AlarmInfo = LogNet.GetLocStr("Tip set V");
+                                        return result;
                                     }
                                     lastVelocity = param.AspirateSpeed;
                                 }
@@ -865,11 +865,11 @@ namespace DriverLib.Engine
                                         IsMound = _tipsComp.Aspirate(ref tipErrs, squeezeNamesPre, passedVols, true, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, false, false);
                                         if (!IsMound)
                                         {
-                                            rt.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
-                                            return rt;
+                                            result.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
+                                            return result;
                                         }
-                                        if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                            return rt;
+                                        if (!CheckAndResponseInterruptSignal(result, out result))
+                                            return result;
 
                                         _tipsComp.CheckSafeMoveZ(squeezeNames, failedZs, ref safeTipMove, ref unsafeTips, ref safeAxisTipMove, ref safeZs);
                                         if (!safeTipMove)
@@ -886,8 +886,8 @@ namespace DriverLib.Engine
                                                 IsMound = _tipsComp.MoveAbsZ(otherTips, Enumerable.Repeat(minPassedZ, otherTips.Count()).ToArray(), 100);
                                                 if (!IsMound)
                                                 {
-                                                    rt.AlarmInfo = LogNet.GetLocStr("Tip Zero");
-                                                    return rt;
+                                                    result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
+                                                    return result;
                                                 }
                                             }
                                             _tipsComp.CheckSafeMoveZ(squeezeNames, failedZs, ref safeTipMove, ref unsafeTips, ref safeAxisTipMove, ref safeZs);
@@ -911,8 +911,8 @@ namespace DriverLib.Engine
                                                 IsMound = _tipsComp.MoveAbsZ(otherTips, Enumerable.Repeat(param.TipCornerOffsetY, otherTips.Count()).ToArray(), 100);
                                                 if (!IsMound)
                                                 {
-                                                    rt.AlarmInfo = LogNet.GetLocStr("Tip Zero");
-                                                    return rt;
+                                                    result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
+                                                    return result;
                                                 }
                                             }
                                         }
@@ -921,20 +921,20 @@ namespace DriverLib.Engine
                                     IsMound = _tipsComp.MoveAbsZ(squeezeNames, failedZs, 100);
                                     if (!IsMound)
                                     {
-                                        rt.AlarmInfo = LogNet.GetLocStr("Tip Zero");
-                                        return rt;
+                                        result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
+                                        return result;
                                     }
-                                    if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                        return rt;
+                                    if (!CheckAndResponseInterruptSignal(result, out result))
+                                        return result;
                                     SetCurrentMoveAxisNames(squeezeNames, true);
                                     IsMound = _tipsComp.Aspirate(ref tipErrs, squeezeNames, Enumerable.Repeat(param.BaseVol, squeezeNames.Count()).ToArray(), false, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, false, false);
                                     if (!IsMound)
                                     {
-                                        rt.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
-                                        return rt;
+                                        result.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
+                                        return result;
                                     }
-                                    if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                        return rt;
+                                    if (!CheckAndResponseInterruptSignal(result, out result))
+                                        return result;
                                 }
                                 else if (param.Mode == MIXM.ContinueNormal)
                                 {
@@ -947,8 +947,8 @@ namespace DriverLib.Engine
                                         // that height.
                                         if (passedFollowZs.Length == 0)
                                         {
-                                            rt.AlarmInfo = LogNet.GetLocStr("Tip safe") + "," + LogNet.GetLocStr("Param") + "check";
-                                            return rt;
+                                            result.AlarmInfo = LogNet.GetLocStr("Tip safe") + "," + LogNet.GetLocStr("Param") + "check";
+                                            return result;
                                         }
                                         float liftedZ = passedFollowZs.Max() - 22f;
                                         failedZs = Enumerable.Repeat(liftedZ, squeezeNames.Count).ToArray();
@@ -960,18 +960,18 @@ namespace DriverLib.Engine
                                     IsMound = _tipsComp.MoveAbsZ(squeezeNames, failedZs, 100);
                                     if (!IsMound)
                                     {
-                                        rt.AlarmInfo = LogNet.GetLocStr("Tip Zero");
-                                        return rt;
+                                        result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
+                                        return result;
                                     }
                                     SetCurrentMoveAxisNames(tipNames, true);
                                     IsMound = _tipsComp.Aspirate(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), true, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, false, false);
                                     if (!IsMound)
                                     {
-                                        rt.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
-                                        return rt;
+                                        result.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
+                                        return result;
                                     }
-                                    if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                        return rt;
+                                    if (!CheckAndResponseInterruptSignal(result, out result))
+                                        return result;
                                 }
                                 else
                                 {
@@ -979,11 +979,11 @@ namespace DriverLib.Engine
                                     IsMound = _tipsComp.Aspirate(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), true, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, false, false);
                                     if (!IsMound)
                                     {
-                                        rt.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
-                                        return rt;
+                                        result.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
+                                        return result;
                                     }
-                                    if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                        return rt;
+                                    if (!CheckAndResponseInterruptSignal(result, out result))
+                                        return result;
                                 }
 
                                 if (lastVelocity != param.DispenseSpeed)
@@ -992,8 +992,8 @@ namespace DriverLib.Engine
                                     IsMound = _tipsComp.SetVelocity(tipNames, param.DispenseSpeed, 0f, 0f);
                                     if (!IsMound)
                                     {
-                                        rt.AlarmInfo = LogNet.GetLocStr("Tip set V");
-                                        return rt;
+                                        result.AlarmInfo = LogNet.GetLocStr("Tip set V");
+                                        return result;
                                     }
                                     lastVelocity = param.DispenseSpeed;
                                 }
@@ -1006,17 +1006,17 @@ namespace DriverLib.Engine
                                         IsMound = _tipsComp.Dispense(ref tipErrs, squeezeNamesPre, Enumerable.Repeat(param.BaseVol, squeezeNamesPre.Count()).ToArray(), param.IsLoopPickuptip, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, null, false);
                                         if (!IsMound)
                                         {
-                                            rt.AlarmInfo = LogNet.GetLocStr("Start Dispense");
-                                            rt.Details = new List<string>();
+                                            result.AlarmInfo = LogNet.GetLocStr("Start Dispense");
+                                            result.Details = new List<string>();
                                             for (int j = 0; j < tipErrs.Length; j++)
                                             {
                                                 if (tipErrs[j] != 0)
-                                                    rt.Details.Add(ErrorCodeParse(_tipsComp.GetTip(squeezeNamesPre.ElementAt(j)).ErrorCode).ToString());
+                                                    result.Details.Add(ErrorCodeParse(_tipsComp.GetTip(squeezeNamesPre.ElementAt(j)).ErrorCode).ToString());
                                             }
-                                            return rt;
+                                            return result;
                                         }
-                                        if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                            return rt;
+                                        if (!CheckAndResponseInterruptSignal(result, out result))
+                                            return result;
                                     }
                                     SetCurrentMoveTipNames(squeezeNames, true);
                                     // The failed channels dispense at their aspirate height plus
@@ -1024,26 +1024,26 @@ namespace DriverLib.Engine
                                     IsMound = _tipsComp.MoveAbsZ(squeezeNames, failedZs.Select(z => z + mixHeight).ToArray(), 100);
                                     if (!IsMound)
                                     {
-                                        rt.AlarmInfo = LogNet.GetLocStr("Tip Zero");
-                                        return rt;
+                                        result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
+                                        return result;
                                     }
-                                    if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                        return rt;
+                                    if (!CheckAndResponseInterruptSignal(result, out result))
+                                        return result;
                                     SetCurrentMoveAxisNames(squeezeNames, true);
                                     IsMound = _tipsComp.Dispense(ref tipErrs, squeezeNames, Enumerable.Repeat(param.BaseVol, squeezeNames.Count()).ToArray(), false, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, null, false);
                                     if (!IsMound)
                                     {
-                                        rt.AlarmInfo = LogNet.GetLocStr("Start Dispense");
-                                        rt.Details = new List<string>();
+                                        result.AlarmInfo = LogNet.GetLocStr("Start Dispense");
+                                        result.Details = new List<string>();
                                         for (int j = 0; j < tipErrs.Length; j++)
                                         {
                                             if (tipErrs[j] != 0)
-                                                rt.Details.Add(ErrorCodeParse(_tipsComp.GetTip(squeezeNames.ElementAt(j)).ErrorCode).ToString());
+                                                result.Details.Add(ErrorCodeParse(_tipsComp.GetTip(squeezeNames.ElementAt(j)).ErrorCode).ToString());
                                         }
-                                        return rt;
+                                        return result;
                                     }
-                                    if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                        return rt;
+                                    if (!CheckAndResponseInterruptSignal(result, out result))
+                                        return result;
                                 }
                                 else
                                 {
@@ -1051,17 +1051,17 @@ namespace DriverLib.Engine
                                     IsMound = _tipsComp.Dispense(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), param.IsLoopPickuptip, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, null, false);
                                     if (!IsMound)
                                     {
-                                        rt.AlarmInfo = LogNet.GetLocStr("Start Dispense");
-                                        rt.Details = new List<string>();
+                                        result.AlarmInfo = LogNet.GetLocStr("Start Dispense");
+                                        result.Details = new List<string>();
                                         for (int j = 0; j < tipErrs.Length; j++)
                                         {
                                             if (tipErrs[j] != 0)
-                                                rt.Details.Add(ErrorCodeParse(_tipsComp.GetTip(tipNames.ElementAt(j)).ErrorCode).ToString());
+                                                result.Details.Add(ErrorCodeParse(_tipsComp.GetTip(tipNames.ElementAt(j)).ErrorCode).ToString());
                                         }
-                                        return rt;
+                                        return result;
                                     }
-                                    if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                        return rt;
+                                    if (!CheckAndResponseInterruptSignal(result, out result))
+                                        return result;
                                 }
                             }
                         }
@@ -1094,18 +1094,18 @@ namespace DriverLib.Engine
                                 }
                                 else
                                 {
-                                    rt.AlarmInfo = LogNet.GetLocStr("Tip Zero") + "," + LogNet.GetLocStr("Param");
-                                    return rt;
+                                    result.AlarmInfo = LogNet.GetLocStr("Tip Zero") + "," + LogNet.GetLocStr("Param");
+                                    return result;
                                 }
 
                                 if (!IsMound)
                                 {
-                                    rt.AlarmInfo = LogNet.GetLocStr("Tip Zero");
-                                    return rt;
+                                    result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
+                                    return result;
                                 }
 
-                                if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                    return rt;
+                                if (!CheckAndResponseInterruptSignal(result, out result))
+                                    return result;
                             }
 
                             if (lastVelocity != param.AspirateSpeed)
@@ -1114,8 +1114,8 @@ namespace DriverLib.Engine
                                 IsMound = _tipsComp.SetVelocity(tipNames, param.AspirateSpeed, 0f, 0f);
                                 if (!IsMound)
                                 {
-                                    rt.AlarmInfo = LogNet.GetLocStr("Tip set V");
-                                    return rt;
+                                    result.AlarmInfo = LogNet.GetLocStr("Tip set V");
+                                    return result;
                                 }
                                 lastVelocity = param.AspirateSpeed;
                             }
@@ -1123,17 +1123,17 @@ namespace DriverLib.Engine
                             IsMound = _tipsComp.Aspirate(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), false, true);
                             if (!IsMound)
                             {
-                                rt.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
-                                rt.Details = new List<string>();
+                                result.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
+                                result.Details = new List<string>();
                                 for (int j = 0; j < tipErrs.Length; j++)
                                 {
                                     if (tipErrs[j] != 0)
-                                        rt.Details.Add(ErrorCodeParse(_tipsComp.GetTip(tipNames.ElementAt(j)).ErrorCode).ToString());
+                                        result.Details.Add(ErrorCodeParse(_tipsComp.GetTip(tipNames.ElementAt(j)).ErrorCode).ToString());
                                 }
-                                return rt;
+                                return result;
                             }
-                            if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                return rt;
+                            if (!CheckAndResponseInterruptSignal(result, out result))
+                                return result;
 
                             // The tips move to a separate dispense height only when the dispense
                             // setting differs from the aspirate setting.
@@ -1161,18 +1161,18 @@ namespace DriverLib.Engine
                                 }
                                 else
                                 {
-                                    rt.AlarmInfo = LogNet.GetLocStr("Tip Zero") + "," + LogNet.GetLocStr("Param");
-                                    return rt;
+                                    result.AlarmInfo = LogNet.GetLocStr("Tip Zero") + "," + LogNet.GetLocStr("Param");
+                                    return result;
                                 }
 
                                 if (!IsMound)
                                 {
-                                    rt.AlarmInfo = LogNet.GetLocStr("g2 tip Abs Move  fail");
-                                    return rt;
+                                    result.AlarmInfo = LogNet.GetLocStr("g2 tip Abs Move  fail");
+                                    return result;
                                 }
 
-                                if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                    return rt;
+                                if (!CheckAndResponseInterruptSignal(result, out result))
+                                    return result;
                             }
 
                             if (lastVelocity != param.DispenseSpeed)
@@ -1181,8 +1181,8 @@ namespace DriverLib.Engine
                                 IsMound = _tipsComp.SetVelocity(tipNames, param.DispenseSpeed, 0f, 0f);
                                 if (!IsMound)
                                 {
-                                    rt.AlarmInfo = LogNet.GetLocStr("Tip set V");
-                                    return rt;
+                                    result.AlarmInfo = LogNet.GetLocStr("Tip set V");
+                                    return result;
                                 }
                                 lastVelocity = param.DispenseSpeed;
                             }
@@ -1191,18 +1191,18 @@ namespace DriverLib.Engine
 
                             if (!IsMound)
                             {
-                                rt.AlarmInfo = LogNet.GetLocStr("Start Dispense");
-                                rt.Details = new List<string>();
+                                result.AlarmInfo = LogNet.GetLocStr("Start Dispense");
+                                result.Details = new List<string>();
                                 for (int j = 0; j < tipErrs.Length; j++)
                                 {
                                     if (tipErrs[j] != 0)
-                                        rt.Details.Add(ErrorCodeParse(_tipsComp.GetTip(tipNames.ElementAt(j)).ErrorCode).ToString());
+                                        result.Details.Add(ErrorCodeParse(_tipsComp.GetTip(tipNames.ElementAt(j)).ErrorCode).ToString());
                                 }
-                                return rt;
+                                return result;
                             }
 
-                            if (!CheckAndResponseInterruptSignal(rt, out rt))
-                                return rt;
+                            if (!CheckAndResponseInterruptSignal(result, out result))
+                                return result;
                         }
                     }
                 }
@@ -1214,11 +1214,11 @@ namespace DriverLib.Engine
                     IsMound = _tipsComp.Dispense(ref tipErrs, tipNames, Enumerable.Repeat(param.PostVol, tipAxisNames.Count()).ToArray(), null, false);
                     if (!IsMound)
                     {
-                        rt.AlarmInfo = LogNet.GetLocStr("Start Dispense");
-                        return rt;
+                        result.AlarmInfo = LogNet.GetLocStr("Start Dispense");
+                        return result;
                     }
-                    if (!CheckAndResponseInterruptSignal(rt, out rt))
-                        return rt;
+                    if (!CheckAndResponseInterruptSignal(result, out result))
+                        return result;
                 }
 
                 // The final lift to TravelZ uses the same safe-move logic as the approach. If no
@@ -1237,39 +1237,39 @@ namespace DriverLib.Engine
                 }
                 else
                 {
-                    rt.AlarmInfo = LogNet.GetLocStr("Tips Arm ZOFF fail");
-                    return rt;
+                    result.AlarmInfo = LogNet.GetLocStr("Tips Arm ZOFF fail");
+                    return result;
                 }
 
                 if (!IsMound)
                 {
-                    rt.AlarmInfo = LogNet.GetLocStr("Tips Arm ZOFF fail");
-                    return rt;
+                    result.AlarmInfo = LogNet.GetLocStr("Tips Arm ZOFF fail");
+                    return result;
                 }
 
-                if (rt.AlarmCollection != null && rt.AlarmCollection.Count() > 0)
+                if (result.AlarmCollection != null && result.AlarmCollection.Count() > 0)
                 {
                     // Alarms still left in the collection fail the call. This covers retry alarms
                     // in RertyTip mode and any collected code of 1.
-                    var hasRetry = param.IsPickupTip && param.Mode == MIXM.RertyTip && rt.AlarmCollection.Exists(alarm => (int)alarm.AlarmCode == (int)MIXM.RertyTip);
-                    if (hasRetry || rt.AlarmCollection.Exists(alarm => (int)alarm.AlarmCode == 1))
+                    var hasRetry = param.IsPickupTip && param.Mode == MIXM.RertyTip && result.AlarmCollection.Exists(alarm => (int)alarm.AlarmCode == (int)MIXM.RertyTip);
+                    if (hasRetry || result.AlarmCollection.Exists(alarm => (int)alarm.AlarmCode == 1))
                     {
-                        rt.Result = ResultType.Fail;
-                        return rt;
+                        result.Result = ResultType.Fail;
+                        return result;
                     }
                 }
 
-                rt.Result = IsMound ? ResultType.Success : ResultType.Fail;
+                result.Result = IsMound ? ResultType.Success : ResultType.Fail;
                 // On success, AlarmCode is reset to 0 even if a continue mode set it to 1 earlier.
-                if (IsMound) rt.AlarmCode = 0;
-                return rt;
+                if (IsMound) result.AlarmCode = 0;
+                return result;
             }
             catch (Exception ex)
             {
                 // Any exception is returned as a Fail result with the exception text, not thrown
                 // to the caller.
-                rt.AlarmInfo = ex.ToString();
-                return rt;
+                result.AlarmInfo = ex.ToString();
+                return result;
             }
             finally
             {
@@ -1278,14 +1278,14 @@ namespace DriverLib.Engine
                 threadCancel.Cancel();
                 try
                 {
-                    if (NewThreadObj2 != null)
+                    if (freezeWaitTask != null)
                     {
-                        NewThreadObj2.Wait();
+                        freezeWaitTask.Wait();
                     }
                 }
                 catch (Exception)
                 { }
-                LogInfo("Outt:" + JsonConvert.SerializeObject(rt));
+                LogInfo("Outt:" + JsonConvert.SerializeObject(result));
             }
         }
     }
