@@ -379,7 +379,7 @@ namespace DriverLib.Engine
                     {
                         // Volume axes are handled as HXTip. The name comes from TipsNames, and an
                         // out-of-range channel id yields a null name.
-                        HXTip tip = (HXTip)this._tipsComp.GetComponent((string)axesComp.TipsNames.ElementAtOrDefault(channelId[i] - 1));
+                        HXTip tip = (HXTip)this._tipsComp.GetComponent(axesComp.TipsNames.ElementAtOrDefault(channelId[i] - 1));
                         targets[i] = tip.GetTargetPos() + distance;
                         plist.Add(new AxisPos(axesComp.TipsNames.ElementAtOrDefault(channelId[i] - 1), targets[i]));
                         // Each channel's new target is compared with that tip's own limit. The
