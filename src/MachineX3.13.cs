@@ -117,20 +117,17 @@ namespace DriverLib.Engine
 
             Func<float, float> ZAxisReset = (bottonzpos) =>
             {
-                float tempz = bottonzpos  - Z_Rest_Pos;
-                return tempz;
+                return bottonzpos  - Z_Rest_Pos;
             };
 
             Func<float, float> ZOffset = (offset) =>
             {
-                float tempz = offset + dspmParam.mixAspirateDistance;
-                return tempz;
+                return offset + dspmParam.mixAspirateDistance;
             };
 
             Func<float, float> ZOffsetDispense = (offset) =>
             {
-                float tempz = offset + dspmParam.mixDispenseDistance;
-                return tempz;
+                return offset + dspmParam.mixDispenseDistance;
             };
 
             // This writes back into the axis: each call lowers CurPos by Z_Rest_Pos again. Two
@@ -139,8 +136,7 @@ namespace DriverLib.Engine
             Func<int, float> ZAxisResetD = (tipId) =>
             {
                 _tipsComp.Axes[(tipId - 1)].CurPos = _tipsComp.Axes[(tipId - 1)].CurPos - Z_Rest_Pos;
-                float tempz =  _tipsComp.Axes[(tipId - 1)].CurPos;
-                return tempz;
+                return _tipsComp.Axes[(tipId - 1)].CurPos;
             };
 
             Func<HXTip, bool> checkFirst1000 = (tip) =>
@@ -589,27 +585,23 @@ namespace DriverLib.Engine
 
             Func<float, float> ZAxisReset = (bottonzpos) =>
             {
-                float tempz = bottonzpos  - Z_Rest_Pos;
-                return tempz;
+                return bottonzpos  - Z_Rest_Pos;
             };
 
             Func<float, float> ZOffset = (offset) =>
             {
-                float tempz = offset + dspmParam.mixAspirateDistance;
-                return tempz;
+                return offset + dspmParam.mixAspirateDistance;
             };
 
             Func<float, float> ZOffsetDispense = (offset) =>
             {
-                float tempz = offset + dspmParam.mixDispenseDistance;
-                return tempz;
+                return offset + dspmParam.mixDispenseDistance;
             };
 
             Func<int, float> ZAxisResetD = (tipId) =>
             {
                 _tipsComp.Axes[(tipId - 1)].CurPos = _tipsComp.Axes[(tipId - 1)].CurPos - Z_Rest_Pos;
-                float tempz =  _tipsComp.Axes[(tipId - 1)].CurPos;
-                return tempz;
+                return _tipsComp.Axes[(tipId - 1)].CurPos;
             };
 
             Func<HXTip, bool> checkFirst1000 = (tip) =>

@@ -52,9 +52,7 @@ namespace DriverLib.Engine
             // channel is missing from the error list. Example: 8 channels and 8 errors means no
             // tip; 7 errors means a tip.
             isExist = checkChannel || !(errChannelIds.Count == channelId.Length);
-            int ret = result ? 0 : -1;
-
-            return ret;
+            return result ? 0 : -1;
         }
         #endregion
 
