@@ -32,16 +32,16 @@ namespace DriverLib.Engine
 					hxResult.AlarmInfo = (string)FormatAlarm(GetAxesNotConnectedText(), GetString(802), GetAxesName(_axesComp));
 					return hxResult;
 				}
-				bool value = default(bool);
+				bool written = default(bool);
 				if (status == 0)
 				{
-					value = SetOutput(_axesComp, GetString(2946), false);
+					written = SetOutput(_axesComp, GetString(2946), false);
 				}
 				else
 				{
-					value = SetOutput(_axesComp, GetString(2946), true);
+					written = SetOutput(_axesComp, GetString(2946), true);
 				}
-				if (!value)
+				if (!written)
 				{
 					hxResult.AlarmInfo = GetSetOutputFailedText();
 					return hxResult;

@@ -14,22 +14,22 @@ namespace DriverLib.Engine
             // output bit reads true. In every other case it reads off.
             get
             {
-                bool isBook = false;
+                bool outputOn = false;
                 bool isOk = false;
                 if (isGrating)
                 {
                     // Without a controller connection the getter returns off rather than throwing.
                     if (_axesComp == null)
                         return false;
-                    // GetDO writes the bit state into isBook through ref. If it leaves isBook
+                    // GetDO writes the bit state into outputOn through ref. If it leaves outputOn
                     // untouched, the false it was set to above is returned.
-                    _axesComp.GetDO($"{Output.X0}.{OutIndex.Bit23}", ref isBook, false);
+                    _axesComp.GetDO($"{Output.X0}.{OutIndex.Bit23}", ref outputOn, false);
                 }
                 else
                 {
-                    isBook = false;
+                    outputOn = false;
                 }
-                isOk = isBook;
+                isOk = outputOn;
                 return isOk;
             }
         }
@@ -41,7 +41,7 @@ namespace DriverLib.Engine
         {
             get
             {
-                bool isBook = false;
+                bool outputOn = false;
                 bool isOk = false;
                 if (isGrating)
                 {
@@ -50,13 +50,13 @@ namespace DriverLib.Engine
                     DriverManager.AxesComp axesComp = _axesComp;
                     if (axesComp == null)
                         return false;
-                    axesComp.GetDO($"{Output.X0}.{OutIndex.Bit00}", ref isBook, false);
+                    axesComp.GetDO($"{Output.X0}.{OutIndex.Bit00}", ref outputOn, false);
                 }
                 else
                 {
-                    isBook = false;
+                    outputOn = false;
                 }
-                isOk = isBook;
+                isOk = outputOn;
                 return isOk;
             }
         }
@@ -68,19 +68,19 @@ namespace DriverLib.Engine
         {
             get
             {
-                bool isBook = false;
+                bool outputOn = false;
                 bool isOk = false;
                 if (isGrating)
                 {
                     if (_axesComp == null)
                         return false;
-                    _axesComp.GetDO($"{Output.X0}.{OutIndex.Bit00}", ref isBook, false);
+                    _axesComp.GetDO($"{Output.X0}.{OutIndex.Bit00}", ref outputOn, false);
                 }
                 else
                 {
-                    isBook = false;
+                    outputOn = false;
                 }
-                isOk = isBook;
+                isOk = outputOn;
                 return isOk;
             }
         }
@@ -92,7 +92,7 @@ namespace DriverLib.Engine
         {
             get
             {
-                bool isBook = false;
+                bool outputOn = false;
                 bool isOk = false;
                 if (isGrating)
                 {
@@ -100,13 +100,13 @@ namespace DriverLib.Engine
                     if (axesComp == null)
                         return false;
                     // The fan filter unit's on/off state comes from output bit 26 of the X0 group.
-                    axesComp.GetDO($"{Output.X0}.{OutIndex.Bit26}", ref isBook, false);
+                    axesComp.GetDO($"{Output.X0}.{OutIndex.Bit26}", ref outputOn, false);
                 }
                 else
                 {
-                    isBook = false;
+                    outputOn = false;
                 }
-                isOk = isBook;
+                isOk = outputOn;
                 return isOk;
             }
         }
@@ -118,7 +118,7 @@ namespace DriverLib.Engine
         {
             get
             {
-                bool isBook = false;
+                bool outputOn = false;
                 bool isOk = false;
                 if (isGrating)
                 {
@@ -126,13 +126,13 @@ namespace DriverLib.Engine
                         return false;
                     // The alarm state is read by the same GetDO call, with the same isGrating and
                     // null guards as the other states.
-                    _axesComp.GetDO($"{Output.X0}.{InputIndex.Bit10}", ref isBook, false);
+                    _axesComp.GetDO($"{Output.X0}.{InputIndex.Bit10}", ref outputOn, false);
                 }
                 else
                 {
-                    isBook = false;
+                    outputOn = false;
                 }
-                isOk = isBook;
+                isOk = outputOn;
                 return isOk;
             }
         }
