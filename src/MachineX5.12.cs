@@ -228,7 +228,7 @@ namespace DriverLib.Engine
                 DriverLibrary.HXAxis gripperZAxis = _grippersComp.Axes.First(a => a.Config.AxisName == transportAxis.GripperAxisName);
                 // Direction 3 reverses the comparison. In that case, "on the tube bulk side" means
                 // below XTubeBulksideDistance instead of above it.
-                bool XAxisIsInTubeBulkSide = gripper.Direction == 3 ?
+                bool xAxisIsInTubeBulkSide = gripper.Direction == 3 ?
                     gripperZAxis.GetCurrentDeviceValue() < gripper.XTubeBulksideDistance :
                     gripperZAxis.GetCurrentDeviceValue() > gripper.XTubeBulksideDistance;
 
@@ -242,7 +242,7 @@ namespace DriverLib.Engine
                 // Branch where the gripper is off the bulk side now and the target is on it. The
                 // transport axes are first lowered to their limits, then the claw is moved out of
                 // the way.
-                if (!XAxisIsInTubeBulkSide && axis2NeedMoveOut)
+                if (!xAxisIsInTubeBulkSide && axis2NeedMoveOut)
                 {
                     var zAxis = this._tipsComp.Axes.First(a => a.Config.AxisName == transportAxis.TipXClawNames[0]);
                     var yAxis = this._axesComp.Axes.First(a => a.Config.AxisName == transportAxis.YAxisName);
@@ -271,20 +271,20 @@ namespace DriverLib.Engine
                             return result;
                     }
 
-                    var xaxis = (DriverLibrary.HXAxis)this._axesComp.GetItem(transportAxis.XAxisName);
-                    var xaxis2 = (DriverLibrary.HXAxis)this._axesComp.GetItem(transportAxis.YAxisName);
+                    var transportXAxis = (DriverLibrary.HXAxis)this._axesComp.GetItem(transportAxis.XAxisName);
+                    var transportYAxis = (DriverLibrary.HXAxis)this._axesComp.GetItem(transportAxis.YAxisName);
                     // An axis is counted as needing to move only when it is above its gripper
                     // lower limit by more than 0.01. An axis that is not moved keeps its current
                     // reading in the combined move.
-                    bool needMoveX = (xaxis.GetCurrentDeviceValue() - gripper.XAxisLowerLimit) > 0.01F;
-                    bool needMoveY = (xaxis2.GetCurrentDeviceValue() - gripper.YAxisLowerLimit) > 0.01F;
+                    bool needMoveX = (transportXAxis.GetCurrentDeviceValue() - gripper.XAxisLowerLimit) > 0.01F;
+                    bool needMoveY = (transportYAxis.GetCurrentDeviceValue() - gripper.YAxisLowerLimit) > 0.01F;
                     if (needMoveX || needMoveY)
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
                         isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                                transportAxis.YAxisName,
-                                                               needMoveX ? gripper.XAxisLowerLimit : xaxis.GetCurrentDeviceValue(),
-                                                               needMoveY ? gripper.YAxisLowerLimit : xaxis2.GetCurrentDeviceValue(),
+                                                               needMoveX ? gripper.XAxisLowerLimit : transportXAxis.GetCurrentDeviceValue(),
+                                                               needMoveY ? gripper.YAxisLowerLimit : transportYAxis.GetCurrentDeviceValue(),
                                                                100, true);
                         if (!isObjInHand)
                         {
@@ -428,7 +428,7 @@ namespace DriverLib.Engine
                 }
                 #endregion
                 #region ax2.1 check xclaw pos and tips
-                else if (XAxisIsInTubeBulkSide && !axis2NeedMoveOut)
+                else if (xAxisIsInTubeBulkSide && !axis2NeedMoveOut)
                 {
                     // Branch where both the gripper and the target are on the bulk side. Here the
                     // claw target comes from the current Y position, not from the target Y.
@@ -453,17 +453,17 @@ namespace DriverLib.Engine
                             return result;
                     }
 
-                    var xaxis = (DriverLibrary.HXAxis)this._axesComp.GetItem(transportAxis.XAxisName);
-                    var xaxis2 = (DriverLibrary.HXAxis)this._axesComp.GetItem(transportAxis.YAxisName);
-                    bool needMoveX = (xaxis.GetCurrentDeviceValue() - gripper.XAxisLowerLimit) > 0.01F;
-                    bool needMoveY = (xaxis2.GetCurrentDeviceValue() - gripper.YAxisLowerLimit) > 0.01F;
+                    var transportXAxis = (DriverLibrary.HXAxis)this._axesComp.GetItem(transportAxis.XAxisName);
+                    var transportYAxis = (DriverLibrary.HXAxis)this._axesComp.GetItem(transportAxis.YAxisName);
+                    bool needMoveX = (transportXAxis.GetCurrentDeviceValue() - gripper.XAxisLowerLimit) > 0.01F;
+                    bool needMoveY = (transportYAxis.GetCurrentDeviceValue() - gripper.YAxisLowerLimit) > 0.01F;
                     if (needMoveX || needMoveY)
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
                         isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                                transportAxis.YAxisName,
-                                                               needMoveX ? gripper.XAxisLowerLimit : xaxis.GetCurrentDeviceValue(),
-                                                               needMoveY ? gripper.YAxisLowerLimit : xaxis2.GetCurrentDeviceValue(),
+                                                               needMoveX ? gripper.XAxisLowerLimit : transportXAxis.GetCurrentDeviceValue(),
+                                                               needMoveY ? gripper.YAxisLowerLimit : transportYAxis.GetCurrentDeviceValue(),
                                                                100, true);
                         if (!isObjInHand)
                         {
@@ -583,7 +583,7 @@ namespace DriverLib.Engine
                 }
                 #endregion
                 #region ax1.2、1.3 check xclaw pos and tips
-                else if (XAxisIsInTubeBulkSide && axis2NeedMoveOut)
+                else if (xAxisIsInTubeBulkSide && axis2NeedMoveOut)
                 {
                     // Branch where the gripper is on the bulk side and the target is off it. The
                     // claw is cleared for the current Y first, then moved again for the target Y
@@ -642,17 +642,17 @@ namespace DriverLib.Engine
 
                     if (isSameDirection)
                     {
-                        var xaxis = (DriverLibrary.HXAxis)this._axesComp.GetItem(transportAxis.XAxisName);
-                        var xaxis2 = (DriverLibrary.HXAxis)this._axesComp.GetItem(transportAxis.YAxisName);
-                        bool needMoveX = (xaxis.GetCurrentDeviceValue() - gripper.XAxisLowerLimit) > 0.01F;
-                        bool needMoveY = (xaxis2.GetCurrentDeviceValue() - gripper.YAxisLowerLimit) > 0.01F;
+                        var transportXAxis = (DriverLibrary.HXAxis)this._axesComp.GetItem(transportAxis.XAxisName);
+                        var transportYAxis = (DriverLibrary.HXAxis)this._axesComp.GetItem(transportAxis.YAxisName);
+                        bool needMoveX = (transportXAxis.GetCurrentDeviceValue() - gripper.XAxisLowerLimit) > 0.01F;
+                        bool needMoveY = (transportYAxis.GetCurrentDeviceValue() - gripper.YAxisLowerLimit) > 0.01F;
                         if (needMoveX || needMoveY)
                         {
                             SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
                             isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                                    transportAxis.YAxisName,
-                                                                   needMoveX ? gripper.XAxisLowerLimit : xaxis.GetCurrentDeviceValue(),
-                                                                   needMoveY ? gripper.YAxisLowerLimit : xaxis2.GetCurrentDeviceValue(),
+                                                                   needMoveX ? gripper.XAxisLowerLimit : transportXAxis.GetCurrentDeviceValue(),
+                                                                   needMoveY ? gripper.YAxisLowerLimit : transportYAxis.GetCurrentDeviceValue(),
                                                                    100, true);
                             if (!isObjInHand)
                             {
@@ -871,17 +871,17 @@ namespace DriverLib.Engine
                             return result;
                     }
 
-                    var xaxis = (DriverLibrary.HXAxis)this._axesComp.GetItem(transportAxis.XAxisName);
-                    var xaxis2 = (DriverLibrary.HXAxis)this._axesComp.GetItem(transportAxis.YAxisName);
-                    bool needMoveX = (xaxis.GetCurrentDeviceValue() - gripper.XAxisLowerLimit) > 0.01F;
-                    bool needMoveY = (xaxis2.GetCurrentDeviceValue() - gripper.YAxisLowerLimit) > 0.01F;
+                    var transportXAxis = (DriverLibrary.HXAxis)this._axesComp.GetItem(transportAxis.XAxisName);
+                    var transportYAxis = (DriverLibrary.HXAxis)this._axesComp.GetItem(transportAxis.YAxisName);
+                    bool needMoveX = (transportXAxis.GetCurrentDeviceValue() - gripper.XAxisLowerLimit) > 0.01F;
+                    bool needMoveY = (transportYAxis.GetCurrentDeviceValue() - gripper.YAxisLowerLimit) > 0.01F;
                     if (needMoveX || needMoveY)
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
                         isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                                transportAxis.YAxisName,
-                                                               needMoveX ? gripper.XAxisLowerLimit : xaxis.GetCurrentDeviceValue(),
-                                                               needMoveY ? gripper.YAxisLowerLimit : xaxis2.GetCurrentDeviceValue(),
+                                                               needMoveX ? gripper.XAxisLowerLimit : transportXAxis.GetCurrentDeviceValue(),
+                                                               needMoveY ? gripper.YAxisLowerLimit : transportYAxis.GetCurrentDeviceValue(),
                                                                100, true);
                         if (!isObjInHand)
                         {
