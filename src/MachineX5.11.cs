@@ -27,7 +27,7 @@ namespace DriverLib.Engine
             currentInterruptCammand = InterruptCammand.None;
 
             LogHelper.Info("Pick: " + JsonConvert.SerializeObject(param));
-            float b2well = 20f;
+            float liftDistance = 20f;
 
             try
             {
@@ -80,12 +80,12 @@ namespace DriverLib.Engine
                 // items it starts from GripOpenMini, otherwise from GripOpenMax. The safe distance
                 // and twice ItemZDistance are subtracted from that. Example: GripOpenMini 100,
                 // GripSafeDistance 10, ItemZDistance 5 gives 100 - 10 - 10 = 80.
-                var z = param.ItemZNum < 3 ? (grip.GripOpenMini - grip.GripSafeDistance - param.ItemZDistance * 2) :
+                var gripOpening = param.ItemZNum < 3 ? (grip.GripOpenMini - grip.GripSafeDistance - param.ItemZDistance * 2) :
                     (grip.GripOpenMax - grip.GripSafeDistance - param.ItemZDistance * 2);
 
                 // The target opening is range-checked before any motion starts. For an external
                 // grip, the gripper-Y target ItemZ is checked as well.
-                axesZ.Add(new AxisPos(axisX.GripXName, z));
+                axesZ.Add(new AxisPos(axisX.GripXName, gripOpening));
                 if (grip.IsExternal)  //外抓
                     axesZ.Add(new AxisPos(axisX.GripYName, param.ItemZ));
 
@@ -203,7 +203,7 @@ namespace DriverLib.Engine
                     var movey = (IsReverseY ? param.ItemY < grip.WorkSafeDistance : param.ItemY > grip.WorkSafeDistance) ? 0f : clampy.HomeDir - 20f;
                     var gripx = _grippersComp.Axes.First((p) => p.AxisType == AxisType.Grip);
                     var realX = gripx.GetPos();
-                    // This is the pre-grip opening, wider than z by the item size rather than
+                    // This is the pre-grip opening, wider than gripOpening by the item size rather than
                     // narrower by ItemZDistance. Example: GripOpenMini 100, GripSafeDistance 10,
                     // ItemSZ 3 gives 100 - 10 + 6 = 96. The move is skipped when the gripper is
                     // already within 0.1.
@@ -986,9 +986,9 @@ namespace DriverLib.Engine
                     return result;
 
                 SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripXName });
-                // Gripper X closes to the opening z computed at the start. TransportSafeDistance
+                // Gripper X closes to the opening gripOpening computed at the start. TransportSafeDistance
                 // is passed here, which is why a zero value was rejected earlier.
-                hasObjectInGrippers = _grippersComp.MoveGripperAbsMsX(axisX.GripName, z, (int)param.Speed, param.TransportSafeDistance, 60); //针箱夹手
+                hasObjectInGrippers = _grippersComp.MoveGripperAbsMsX(axisX.GripName, gripOpening, (int)param.Speed, param.TransportSafeDistance, 60); //针箱夹手
                 if (!hasObjectInGrippers)
                 {
                     result.AlarmInfo = Lang.Resources.Localization.GripOpenFail;
@@ -1048,16 +1048,16 @@ namespace DriverLib.Engine
                         return result;
                 }
 
-                // Without an offset, Z lifts by b2well (20) at half speed before the full retreat.
+                // Without an offset, Z lifts by liftDistance (20) at half speed before the full retreat.
                 // This happens only when ItemY2 - 20 > 20, that is ItemY2 > 40. Example: ItemY2
                 // 100 lifts to 80, while ItemY2 40 skips this step.
                 if (param.ItemY2Offset == 0f)
                 {
-                    if (param.ItemY2 - b2well > b2well)
+                    if (param.ItemY2 - liftDistance > liftDistance)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisX.ZName });
                         hasObjectInGrippers = this._axesComp.TryMoveAbsZ(axisX.ZName,
-                            param.ItemY2 - b2well, (int)(param.Speed * 0.5f), true, 60);
+                            param.ItemY2 - liftDistance, (int)(param.Speed * 0.5f), true, 60);
                         if (!hasObjectInGrippers)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.B2WELLErr;
