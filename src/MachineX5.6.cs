@@ -56,9 +56,9 @@ namespace DriverLib.Engine
                 }
                 // The scan always runs on arm 1. The ArmNum check below rejects a machine with no
                 // arm 1 configured.
-                var wj = 1;
-                var workAxesAllName = _axesComp.GetAxisSet(wj) as AxisSet;
-                if (workAxesAllName is null || wj > ArmNum)
+                var armIndex = 1;
+                var workAxesAllName = _axesComp.GetAxisSet(armIndex) as AxisSet;
+                if (workAxesAllName is null || armIndex > ArmNum)
                 {
                     result.AlarmInfo = Lang.MachineX5_DistanceMeasureParamNull;
                     return result;

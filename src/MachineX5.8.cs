@@ -127,10 +127,10 @@ namespace DriverLib.Engine
                 needMoveToPosAB.Add(new AxisPos(axesComp.TIP_Z[clientParam.Channels[0] - 1], clientParam.SafeZ));
                 if (!CheckTipPosIsInRange(needMoveToPosAB, result, out result)) return result;
                                
-                var tipZAxes1 = clientParam.Channels.Select(c => axesComp.TIP_Z[c - 1]);
+                var channelTipZNames = clientParam.Channels.Select(c => axesComp.TIP_Z[c - 1]);
                 // Tips are checked before any motion so that a channel already holding a tip, or
                 // holding the wrong type, stops the load without moving anything.
-                tipsExists = _tipsComp.CheckTipMound(tipZAxes1, false, out tipsTypeMatched, out tipNames);
+                tipsExists = _tipsComp.CheckTipMound(channelTipZNames, false, out tipsTypeMatched, out tipNames);
                 if (!tipsExists || !tipsTypeMatched)
                 {
                     result.AlarmInfo = S_Str.Tip_Waste_On_Deck + string.Join("\n", tipNames);
@@ -169,7 +169,7 @@ namespace DriverLib.Engine
 
                 #region Check griper status
                 var grip = _grippersComp.Axes.First(x => x.Name == axesComp.GRIPPER_Z);
-                var b_grip = gripe_Value(grip);
+                var gripZPos = gripe_Value(grip);
 
                 var pos_currect = gripe_Value(_axesComp.Axes.First(x => x.Name == axesComp.BIG_A));
                 // BIG_A is driven to zero only when it sits above zero by more than 0.01; readings
@@ -228,7 +228,7 @@ namespace DriverLib.Engine
                     // XY is pulled back to the safe limits only when the arm is already beyond
                     // them, the target also crosses safe X, and gripper Z is away from its safe
                     // height. Only the axes that exceed their limit are moved.
-                    if ((xOverSafe | yOverSafe) & targetOverSafeX && Math.Abs(b_grip - gripper.SafeZ) > 0.1)
+                    if ((xOverSafe | yOverSafe) & targetOverSafeX && Math.Abs(gripZPos - gripper.SafeZ) > 0.1)
                     {
                         SetCurrentMoveAxisNames(new[] { axesComp.TIP_X, axesComp.BIG_B }, true);
                         tipsExists = _axesComp.MoveAbsXY(axesComp.TIP_X, axesComp.BIG_B,
@@ -246,7 +246,7 @@ namespace DriverLib.Engine
                     // skipped when it is already within 0.1.
                     if (clampNotSafe | targetOverSafeX)
                     {
-                        if (Math.Abs(b_grip - gripper.SafeZ) > 0.1)
+                        if (Math.Abs(gripZPos - gripper.SafeZ) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new[] { axesComp.GRIPPER_Z }, true);
                             tipsExists = _grippersComp.MoveAbsZ(axesComp.GRIPPER, gripper.SafeZ, 100, 0f, 60);
@@ -379,8 +379,8 @@ namespace DriverLib.Engine
                 }
                 else if (clientParam.PrewetMode == (int)PrewetTipMode.UpAndDown)
                 {
-                    SetCurrentMoveTipNames(tipZAxes1, true);
-                    tipsExists = _tipsComp.MoveAbsZ(tipZAxes1, clientParam.TargetZs, 100);
+                    SetCurrentMoveTipNames(channelTipZNames, true);
+                    tipsExists = _tipsComp.MoveAbsZ(channelTipZNames, clientParam.TargetZs, 100);
                     if (!tipsExists)
                     {
                         result.AlarmInfo = SD_Str.Clips_Move_Z_Error;
@@ -391,8 +391,8 @@ namespace DriverLib.Engine
                     // The tips are held at the target depth for three seconds before they are
                     // raised to SafeZ.
                     Thread.Sleep(3000);
-                    SetCurrentMoveTipNames(tipZAxes1, true);
-                    tipsExists = _tipsComp.MoveAbsZ(tipZAxes1, Enumerable.Repeat(clientParam.SafeZ, tipZAxes1.Count()).ToArray(), 100);
+                    SetCurrentMoveTipNames(channelTipZNames, true);
+                    tipsExists = _tipsComp.MoveAbsZ(channelTipZNames, Enumerable.Repeat(clientParam.SafeZ, channelTipZNames.Count()).ToArray(), 100);
                     if (!tipsExists)
                     {
                         result.AlarmInfo = S_Str.Move_Out_Fail;
@@ -402,10 +402,10 @@ namespace DriverLib.Engine
                 else if (clientParam.PrewetMode == (int)PrewetTipMode.Shake)
                 {
                     float clipsMoveTempHeight = 15f;
-                    SetCurrentMoveTipNames(tipZAxes1, true);
+                    SetCurrentMoveTipNames(channelTipZNames, true);
                     // Shake first stops 15 above each target, for example at 85 for a target of
                     // 100. It then seats the tips with the top held 40 above the first target.
-                    tipsExists = _tipsComp.MoveAbsZ(tipZAxes1, clientParam.TargetZs.Select(z => z - clipsMoveTempHeight).ToArray(), 100);
+                    tipsExists = _tipsComp.MoveAbsZ(channelTipZNames, clientParam.TargetZs.Select(z => z - clipsMoveTempHeight).ToArray(), 100);
                     if (!tipsExists)
                     {
                         result.AlarmInfo = SD_Str.Clips_Move_Z_Error;
@@ -414,8 +414,8 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                     clipsMoveTempHeight = 40f;
-                    SetCurrentMoveTipNames(tipZAxes1, true);
-                    tipsExists = _tipsComp.LoadTip(tipZAxes1, clientParam.TargetZs, 0, 0, clientParam.TargetZs[0] - clipsMoveTempHeight);
+                    SetCurrentMoveTipNames(channelTipZNames, true);
+                    tipsExists = _tipsComp.LoadTip(channelTipZNames, clientParam.TargetZs, 0, 0, clientParam.TargetZs[0] - clipsMoveTempHeight);
                     if (!tipsExists)
                     {
                         result.AlarmInfo = SD_Str.Clips_Move_Z_Error;
@@ -423,8 +423,8 @@ namespace DriverLib.Engine
                     }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
-                    SetCurrentMoveTipNames(tipZAxes1, true);
-                    tipsExists = _tipsComp.MoveAbsZ(tipZAxes1, Enumerable.Repeat(clientParam.SafeZ, tipZAxes1.Count()).ToArray(), 100);
+                    SetCurrentMoveTipNames(channelTipZNames, true);
+                    tipsExists = _tipsComp.MoveAbsZ(channelTipZNames, Enumerable.Repeat(clientParam.SafeZ, channelTipZNames.Count()).ToArray(), 100);
                     if (!tipsExists)
                     {
                         result.AlarmInfo = S_Str.Move_Out_Fail;
@@ -436,7 +436,7 @@ namespace DriverLib.Engine
                     // After shaking, the tips are checked again, and the check now expects tips to
                     // be present. A missing or mismatched tip is reported with its channel names
                     // and the WrongTips code.
-                    tipsExists = _tipsComp.CheckTipMound(tipZAxes1, true, out tipsTypeMatched, out tipNames);
+                    tipsExists = _tipsComp.CheckTipMound(channelTipZNames, true, out tipsTypeMatched, out tipNames);
                     if (!tipsExists || !tipsTypeMatched)
                     {
                         List<string> tipName = tipNames.Select(x => x).ToList();

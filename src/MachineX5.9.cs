@@ -72,12 +72,12 @@ namespace DriverLib.Engine
                     result.AlarmInfo = KitMsgRes.M0000.EMGStop;
                     return result;
                 }
-                // FindIndex returns -1 for an unknown ArmId, so pos becomes 0; the null/ArmNum
+                // FindIndex returns -1 for an unknown ArmId, so armIndex becomes 0; the null/ArmNum
                 // check below relies on slot 0 of _axesComp giving null or an out-of-range arm.
-                var pos = ArmIds.FindIndex(i => i == param.ArmId) + 1;
-                var axes = (AxisSet)_axesComp.GetValue(pos);
+                var armIndex = ArmIds.FindIndex(i => i == param.ArmId) + 1;
+                var axes = (AxisSet)_axesComp.GetValue(armIndex);
 
-                if (axes == null || pos > ArmNum)
+                if (axes == null || armIndex > ArmNum)
                 {
                     result.AlarmInfo = KitMsgRes.M5000.NoArmId;
                     return result;
@@ -290,8 +290,8 @@ namespace DriverLib.Engine
                         ok = _grippersComp.CheckObjectInHand(axes.Gripper, false, ref curmountok, true);
                         if (ok && curmountok)
                         {
-                            var ga = _grippersComp.Axes.First(axis => axis.Name == axes.GripperJawAxis);
-                            if (Math.Abs(GetCurrentPos(ga)) > 0.1)
+                            var gripJawAxis = _grippersComp.Axes.First(axis => axis.Name == axes.GripperJawAxis);
+                            if (Math.Abs(GetCurrentPos(gripJawAxis)) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { axes.GripperJawAxis }, true);
                                 ok = _grippersComp.MoveAbsZ(axes.Gripper, 0f, 100, 30f, 10);
