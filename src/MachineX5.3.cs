@@ -247,16 +247,16 @@ namespace DriverLib.Engine
                 }
 
 
-                HXAxis no37 = _grippersComp.Axes.First(t => t.Name == axisSet.GripperAxisYName);
+                HXAxis gripperYAxis = _grippersComp.Axes.First(t => t.Name == axisSet.GripperAxisYName);
 
-                float no37pp = no37.ActualCoordinate;
+                float gripperYPos = gripperYAxis.ActualCoordinate;
 
-                float ppno25 =
+                float transposePos =
                 _axesComp.Axes.First(t => t.Name == axisSet.TransposeAxisName).ActualCoordinate;
 
                 // Only a positive transpose position above 0.01 is driven back to 0; negative
                 // positions are left as they are.
-                if (ppno25 > 0 && Math.Abs(ppno25) > 0.01)
+                if (transposePos > 0 && Math.Abs(transposePos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { axisSet.TransposeAxisName }, true);
                     canActive = _axesComp.MoveAbsZ(axisSet.TransposeAxisName,
@@ -272,23 +272,23 @@ namespace DriverLib.Engine
                     }
                 }
 
-                float puy = _axesComp.Axes.First(t => t.Name == axisSet.PushAxis).ActualCoordinate;
+                float pushPos = _axesComp.Axes.First(t => t.Name == axisSet.PushAxis).ActualCoordinate;
 
-                HXGripper gh = (HXGripper)_grippersComp.GetGripperByID(axisSet.GripperName);
+                HXGripper gripper = (HXGripper)_grippersComp.GetGripperByID(axisSet.GripperName);
 
                 // The gripper preparation (timer reset, push axis, gripper Y height) runs only
                 // when X0 lies beyond the gripper's working distance.
-                if (param.X0 > gh.WorkingDistance)
+                if (param.X0 > gripper.WorkingDistance)
                 {
                     if (!isGriped)
                     {
                         canActive = _grippersComp.CheckObjectInHand(axisSet.GripperName, false, ref isInRange, true);
                         if (canActive & isInRange)
                         {
-                            var shizhen = _grippersComp.Axes.First(t => t.Name == axisSet.TimerAxisName);
+                            var timerAxis = _grippersComp.Axes.First(t => t.Name == axisSet.TimerAxisName);
                             // The timer axis is zeroed only when it is off by more than 0.1, which
                             // avoids needless moves.
-                            if (Math.Abs(shizhen.ActualCoordinate) > 0.1)
+                            if (Math.Abs(timerAxis.ActualCoordinate) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.TimerAxisName }, true);
                                 canActive = _grippersComp.MoveAbsZ(axisSet.GripperName,
@@ -306,11 +306,11 @@ namespace DriverLib.Engine
                         }
                     }
 
-                    if (Math.Abs(puy - gh.PushDistance) > 0.01)
+                    if (Math.Abs(pushPos - gripper.PushDistance) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisSet.PushAxis }, true);
                         canActive = _axesComp.MoveAbsZ(axisSet.PushAxis,
-                        gh.PushDistance, 100, true, 60);
+                        gripper.PushDistance, 100, true, 60);
                         if (!canActive)
                         {
                             hs.AlarmInfo = GetLanguageResource("NoZeroError_Q");
@@ -322,11 +322,11 @@ namespace DriverLib.Engine
                         }
                     }
 
-                    if (Math.Abs(no37pp - gh.HeightY) > 0.1)
+                    if (Math.Abs(gripperYPos - gripper.HeightY) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperAxisYName }, true);
                         canActive = _grippersComp.MoveAbsZ(axisSet.GripperName,
-                        gh.HeightY, 100, 0f, 60);
+                        gripper.HeightY, 100, 0f, 60);
                         if (!canActive)
                         {
                             hs.AlarmInfo = GetLanguageResource("NoZeroError_Y");
