@@ -409,12 +409,12 @@ namespace DriverLib.Engine
                             Point[] candidatePoints = globalCultureDistanceMap[param.FileName].Keys.ToArray();
                             Point nearestPoint = candidatePoints[0];
                             Point nextnearestPoint = null;
-                            int ntxh = 1;
+                            int nearestIndex = 1;
                             for (int k = 0; k < candidatePoints.Length; k++)
                             {
                                 nextnearestPoint = candidatePoints[k];
                                 // Distances are rounded to 3 decimals, and the strict < keeps the
-                                // first of equal candidates. ntxh is the one-based index used only
+                                // first of equal candidates. nearestIndex is the one-based index used only
                                 // in the log.
                                 pointDistance = float.Parse(Math.Round(Math.Sqrt(
                                   Math.Pow(ObjectInCCD_OriginOffsetABS_X[ii].X - nextnearestPoint.X, 2) +
@@ -425,13 +425,13 @@ namespace DriverLib.Engine
                                 {
                                     minDistance = pointDistance;
                                     nearestPoint = nextnearestPoint;
-                                    ntxh = k + 1;
+                                    nearestIndex = k + 1;
                                 }
                             }
 
                             ObjectInCCD_Diameter[ii] = globalCultureDistanceMap[param.FileName][nearestPoint];
 
-                            Debug.WriteLine($"distanceMap 离散点{param.TipsLocation[ii]} 使用第{ntxh}个点数据 {JsonConvert.SerializeObject(nearestPoint)} =>直径的值是{ObjectInCCD_Diameter[ii]}");
+                            Debug.WriteLine($"distanceMap 离散点{param.TipsLocation[ii]} 使用第{nearestIndex}个点数据 {JsonConvert.SerializeObject(nearestPoint)} =>直径的值是{ObjectInCCD_Diameter[ii]}");
 
                         }
                         // 创建 Point 对象
@@ -463,16 +463,16 @@ namespace DriverLib.Engine
 
                 if (Column == 3)
                 {
-                    float[] zco03 = param.HandingSpeed;
-                    float[] tpsp = _tipsComp.tips.SeparationDistance;
-                    float vvx2 = _tipsComp.GetAxis(axisSet.TipNames[param.TipsLocation[0] - 1]).ActualCoordinate;
+                    float[] handlingSpacings = param.HandingSpeed;
+                    float[] currentSpacings = _tipsComp.tips.SeparationDistance;
+                    float firstTipZ = _tipsComp.GetAxis(axisSet.TipNames[param.TipsLocation[0] - 1]).ActualCoordinate;
 
                     bool spacingChanged = false;
-                    for (int ii = 0; ii < zco03.Length; ii++)
+                    for (int ii = 0; ii < handlingSpacings.Length; ii++)
                     {
                         // Any tip spacing that differs by more than 0.1 from the handling values
                         // forces the whole tip set to be repositioned.
-                        if (Math.Abs(zco03[ii] - tpsp[ii]) > 0.1)
+                        if (Math.Abs(handlingSpacings[ii] - currentSpacings[ii]) > 0.1)
                         {
                             spacingChanged = true;
                             break;
@@ -481,10 +481,10 @@ namespace DriverLib.Engine
 
                     // The non-short-circuit | is harmless here because both operands are
                     // already-computed values.
-                    if (Math.Abs(vvx2 - ppp[0].Z) > 0.1 | spacingChanged)
+                    if (Math.Abs(firstTipZ - ppp[0].Z) > 0.1 | spacingChanged)
                     {
                         SetCurrentMoveTipNames(axisSet.TipNames, true);
-                        canActive = _tipsComp.MoveAbsZ(ppp[0].D, zco03, 100);
+                        canActive = _tipsComp.MoveAbsZ(ppp[0].D, handlingSpacings, 100);
                         if (!canActive)
                         {
                             hs.AlarmInfo = GetLanguageResource("DSafeMoveFailed");
@@ -587,24 +587,24 @@ namespace DriverLib.Engine
                     Point3D sec = (Point3D)_tipsComp.GetActualObjectHeight(param.TipsLocation[0],
                     fst, param.HandingSpeed, false);
 
-                    float[] zco = param.HandingSpeed;
-                    float[] tpsp = _tipsComp.tips.SeparationDistance;
-                    float vvx2 = _tipsComp.GetAxis(axisSet.TipNames[param.TipsLocation[0] - 1]).ActualCoordinate;
+                    float[] handlingSpacings = param.HandingSpeed;
+                    float[] currentSpacings = _tipsComp.tips.SeparationDistance;
+                    float firstTipZ = _tipsComp.GetAxis(axisSet.TipNames[param.TipsLocation[0] - 1]).ActualCoordinate;
 
                     bool spacingChanged = false;
-                    for (int ii = 0; ii < zco.Length; ii++)
+                    for (int ii = 0; ii < handlingSpacings.Length; ii++)
                     {
-                        if (Math.Abs(zco[ii] - tpsp[ii]) > 0.1)
+                        if (Math.Abs(handlingSpacings[ii] - currentSpacings[ii]) > 0.1)
                         {
                             spacingChanged = true;
                             break;
                         }
                     }
-                    if (Math.Abs(vvx2 - sec.Z) > 0.1 | spacingChanged)
+                    if (Math.Abs(firstTipZ - sec.Z) > 0.1 | spacingChanged)
                     {
                         SetCurrentMoveTipNames(axisSet.TipNames, true);
 
-                        canActive = _tipsComp.MoveAbsZ(sec.D, zco, 100);
+                        canActive = _tipsComp.MoveAbsZ(sec.D, handlingSpacings, 100);
 
                         if (!canActive)
                         {
@@ -699,7 +699,7 @@ namespace DriverLib.Engine
 
                             SetCurrentMoveTipNames(axisSet.TipNames, true);
 
-                            canActive = _tipsComp.MoveAbsZ(sec.D, zco, 100);
+                            canActive = _tipsComp.MoveAbsZ(sec.D, handlingSpacings, 100);
 
                             if (!canActive)
                             {
