@@ -179,16 +179,16 @@ namespace DriverLib.Engine
 
 
 
-                HXAxis Z2HXAxis = this._grippersComp.Axes.First(p => p.AxisName == machine.Z1AxisName);
+                HXAxis z1GripperAxis = this._grippersComp.Axes.First(p => p.AxisName == machine.Z1AxisName);
                 // Pick one of four approach paths from two facts: whether the Z1 gripper axis now
                 // sits above ZHomePos, and whether the requested GripperHeight is above ZHomePos.
                 // Each path orders the X, Y, Z2 and Z1 moves differently.
-                bool jugadaZ2HomeRun = Z2HXAxis.CurPos > gripper.ZHomePos;
+                bool jugadaZ2HomeRun = z1GripperAxis.CurPos > gripper.ZHomePos;
                 bool mustJudgeHomeRun = param.GripperHeight > gripper.ZHomePos;
                 if (jugadaZ2HomeRun == false && mustJudgeHomeRun == true)
                 {
                     HXAxis _x = this._axesComp.Axes.First(p => p.Name == machine._X);
-                    HXAxis x = this._axesComp.Axes.First(p => p.Name == machine.YAxisName);
+                    HXAxis currentYAxis = this._axesComp.Axes.First(p => p.Name == machine.YAxisName);
 
                     // _X is parked at 0 when the target Y is past YMidPos, otherwise 20 short of
                     // its maximum travel. This path uses the target Y, while the other paths use
@@ -255,9 +255,9 @@ namespace DriverLib.Engine
                 else if (jugadaZ2HomeRun == true && mustJudgeHomeRun == false)
                 {
                     HXAxis _x = this._axesComp.Axes.First(p => p.Name == machine._X);
-                    HXAxis x = this._axesComp.Axes.First(p => p.Name == machine.YAxisName);
+                    HXAxis currentYAxis = this._axesComp.Axes.First(p => p.Name == machine.YAxisName);
 
-                    float xpos = (x.CurPos > gripper.YMidPos ? 0 : (_x.MaxPos - 20));
+                    float xpos = (currentYAxis.CurPos > gripper.YMidPos ? 0 : (_x.MaxPos - 20));
 
                     if (Math.Abs(_x.CurPos - xpos) > 0.01)
                     {
@@ -393,7 +393,7 @@ namespace DriverLib.Engine
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { machine.Z1AxisName }, true);
                         // Z1 goes back to its home position before X and Y cross the middle, and
                         // only afterwards moves out to GripperHeight.
-                        hasObj = this._grippersComp.MoveAbs(machine.Name, Z2HXAxis.HomePos, (int)param.Speed, 0, 60);
+                        hasObj = this._grippersComp.MoveAbs(machine.Name, z1GripperAxis.HomePos, (int)param.Speed, 0, 60);
                         if (hasObj == false)
                         {
                             result.AlarmInfo = Engine.Properties.Resources.ReplacedArmUp;
