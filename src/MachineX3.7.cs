@@ -23,8 +23,8 @@ namespace DriverLib.Engine
             // The result starts as Fail, so every early return reports failure. Only the end of
             // the sequence sets Success.
             HxResult result = new HxResult() { Result = ResultType.Fail };
-            bool hasObj;
-            bool objInHand = false;
+            bool stepOk;
+            bool stateMatched = false;
             System.Threading.Tasks.Task t1 = null;
             float safeZ = 20;
 
@@ -133,8 +133,8 @@ namespace DriverLib.Engine
 
                 // The object must be reported in hand before placing; otherwise the place fails
                 // with GripperHasObj.
-                hasObj = _grippersComp.CheckObjectInHand(machine.Name, true, ref objInHand, true);
-                if (!hasObj || !objInHand)
+                stepOk = _grippersComp.CheckObjectInHand(machine.Name, true, ref stateMatched, true);
+                if (!stepOk || !stateMatched)
                 {
                     result.AlarmInfo = Engine.Properties.Resources.GripperHasObj;
                     return result;
@@ -149,8 +149,8 @@ namespace DriverLib.Engine
                 if (allTransparentTip.Count() > 0)
                 {
                     SetCurrentMoveTipNames(gripper.TipNames, true);
-                    hasObj = _tipsComp.MoveAbsZ(gripper.TipNames, Enumerable.Repeat(0f, gripper.TipNames.Length).ToArray(), 100);
-                    if (hasObj == false)
+                    stepOk = _tipsComp.MoveAbsZ(gripper.TipNames, Enumerable.Repeat(0f, gripper.TipNames.Length).ToArray(), 100);
+                    if (stepOk == false)
                     {
                         result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                         return result;
@@ -165,8 +165,8 @@ namespace DriverLib.Engine
                 // differs from it by more than 0.01.
                 if (Math.Abs(realSafeZ - axisSafeH) > 0.01)
                 {
-                    hasObj = _tipsComp.HomeRun(axisSafeH, 100);
-                    if (hasObj == false)
+                    stepOk = _tipsComp.HomeRun(axisSafeH, 100);
+                    if (stepOk == false)
                     {
                         result.AlarmInfo = Engine.Properties.Resources.GripperAxisHomeRunFailed;
                         return result;
@@ -199,8 +199,8 @@ namespace DriverLib.Engine
                     {
 
                         this.SetCurrentMoveAxisNames(new string[] { machine._X }, true);
-                        hasObj = this._axesComp.MoveAbs(machine._X.ToString(), xpos, (int)param.Speed, true, 60);
-                        if (hasObj == false)
+                        stepOk = this._axesComp.MoveAbs(machine._X.ToString(), xpos, (int)param.Speed, true, 60);
+                        if (stepOk == false)
                         {
                             result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                             return result;
@@ -218,8 +218,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(Z2SafePos - param.HHeight) > 0.01)
                         {
                             this.SetCurrentMoveAxisNames(new string[] { machine.Z2AxisName }, true);
-                            hasObj = this._axesComp.MoveAbs(machine.Z2AxisName, param.HHeight, (int)param.Speed, true, 60);
-                            if (hasObj == false)
+                            stepOk = this._axesComp.MoveAbs(machine.Z2AxisName, param.HHeight, (int)param.Speed, true, 60);
+                            if (stepOk == false)
                             {
                                 result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                                 return result;
@@ -228,8 +228,8 @@ namespace DriverLib.Engine
                         }
                     }
                     this.SetCurrentMoveAxisNames(new string[] { machine.XAxisName, machine.YAxisName }, true);
-                    hasObj = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, param.Xpos, param.Ypos, (int)param.Speed, true);
-                    if (hasObj == false)
+                    stepOk = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, param.Xpos, param.Ypos, (int)param.Speed, true);
+                    if (stepOk == false)
                     {
                         result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                         return result;
@@ -241,8 +241,8 @@ namespace DriverLib.Engine
                     {
 
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { machine.Z1AxisName }, true);
-                        hasObj = this._grippersComp.MoveAbs(machine.Name, param.GripperHeight, (int)param.Speed, 0, 60);
-                        if (hasObj == false)
+                        stepOk = this._grippersComp.MoveAbs(machine.Name, param.GripperHeight, (int)param.Speed, 0, 60);
+                        if (stepOk == false)
                         {
                             result.AlarmInfo = Engine.Properties.Resources.ReplacedArmUp;
                             return result;
@@ -262,8 +262,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(_x.CurPos - xpos) > 0.01)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { machine._X }, true);
-                        hasObj = this._axesComp.MoveAbs(machine._X.ToString(), xpos, (int)param.Speed, true, 60);
-                        if (hasObj == false)
+                        stepOk = this._axesComp.MoveAbs(machine._X.ToString(), xpos, (int)param.Speed, true, 60);
+                        if (stepOk == false)
                         {
                             result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                             return result;
@@ -275,8 +275,8 @@ namespace DriverLib.Engine
                     if (Z2SafePos > param.HHeight && Math.Abs(Z2SafePos - param.HHeight) > 0.01)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { machine.Z2AxisName }, true);
-                        hasObj = this._axesComp.MoveAbs(machine.Z2AxisName, param.HHeight, (int)param.Speed, true, 60);
-                        if (hasObj == false)
+                        stepOk = this._axesComp.MoveAbs(machine.Z2AxisName, param.HHeight, (int)param.Speed, true, 60);
+                        if (stepOk == false)
                         {
                             result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                             return result;
@@ -296,8 +296,8 @@ namespace DriverLib.Engine
                     {
                         this.SetCurrentMoveAxisNames(new string[] { machine.XAxisName, machine.YAxisName }, true);
                         // This retreat runs at a fixed speed of 100 and does not use param.Speed.
-                        hasObj = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, xIsExcute ? gripper.XZeroExtremePos : xAxis.CurPos, yIsExcute ? gripper.ZZeroExtremePos : yAxis.CurPos, 100, true);
-                        if (hasObj == false)
+                        stepOk = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, xIsExcute ? gripper.XZeroExtremePos : xAxis.CurPos, yIsExcute ? gripper.ZZeroExtremePos : yAxis.CurPos, 100, true);
+                        if (stepOk == false)
                         {
                             result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                             return result;
@@ -309,8 +309,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(x1.CurPos - param.GripperHeight) > 0.1)
                     {
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { machine.Z1AxisName }, true);
-                        hasObj = this._grippersComp.MoveAbs(machine.Name, param.GripperHeight, (int)param.Speed, 0, 60);
-                        if (hasObj == false)
+                        stepOk = this._grippersComp.MoveAbs(machine.Name, param.GripperHeight, (int)param.Speed, 0, 60);
+                        if (stepOk == false)
                         {
                             result.AlarmInfo = Engine.Properties.Resources.ReplacedArmUp;
                             return result;
@@ -319,8 +319,8 @@ namespace DriverLib.Engine
                     }
 
                     this.SetCurrentMoveAxisNames(new string[] { machine.XAxisName, machine.YAxisName }, true);
-                    hasObj = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, param.Xpos, param.Ypos, (int)param.Speed, true);
-                    if (hasObj == false)
+                    stepOk = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, param.Xpos, param.Ypos, (int)param.Speed, true);
+                    if (stepOk == false)
                     {
                         result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                         return result;
@@ -344,8 +344,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(_x.CurPos - xpos) > 0.01)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { machine._X }, true);
-                        hasObj = this._axesComp.MoveAbs(machine._X.ToString(), xpos, (int)param.Speed, true, 60);
-                        if (hasObj == false)
+                        stepOk = this._axesComp.MoveAbs(machine._X.ToString(), xpos, (int)param.Speed, true, 60);
+                        if (stepOk == false)
                         {
                             result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                             return result;
@@ -360,8 +360,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(Z2SafePos - param.HHeight) > 0.01)
                         {
                             this.SetCurrentMoveAxisNames(new string[] { machine.Z2AxisName }, true);
-                            hasObj = this._axesComp.MoveAbs(machine.Z2AxisName, param.HHeight, (int)param.Speed, true, 60);
-                            if (hasObj == false)
+                            stepOk = this._axesComp.MoveAbs(machine.Z2AxisName, param.HHeight, (int)param.Speed, true, 60);
+                            if (stepOk == false)
                             {
                                 result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                                 return result;
@@ -380,8 +380,8 @@ namespace DriverLib.Engine
                         if (xAxisIsExcute || yIsExcute)
                         {
                             this.SetCurrentMoveAxisNames(new string[] { machine.XAxisName, machine.YAxisName }, true);
-                            hasObj = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, xAxisIsExcute ? gripper.XZeroExtremePos : X.CurPos, yIsExcute ? gripper.ZZeroExtremePos : Y.CurPos, 100, true);
-                            if (hasObj == false)
+                            stepOk = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, xAxisIsExcute ? gripper.XZeroExtremePos : X.CurPos, yIsExcute ? gripper.ZZeroExtremePos : Y.CurPos, 100, true);
+                            if (stepOk == false)
                             {
                                 result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                                 return result;
@@ -393,8 +393,8 @@ namespace DriverLib.Engine
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { machine.Z1AxisName }, true);
                         // Z1 goes back to its home position before X and Y cross the middle, and
                         // only afterwards moves out to GripperHeight.
-                        hasObj = this._grippersComp.MoveAbs(machine.Name, z1GripperAxis.HomePos, (int)param.Speed, 0, 60);
-                        if (hasObj == false)
+                        stepOk = this._grippersComp.MoveAbs(machine.Name, z1GripperAxis.HomePos, (int)param.Speed, 0, 60);
+                        if (stepOk == false)
                         {
                             result.AlarmInfo = Engine.Properties.Resources.ReplacedArmUp;
                             return result;
@@ -403,8 +403,8 @@ namespace DriverLib.Engine
 
                         //将machine的X,Y轴移至搬运位置
                         this.SetCurrentMoveAxisNames(new string[] { machine.XAxisName, machine.YAxisName }, true);
-                        hasObj = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, param.Xpos, param.Ypos, (int)param.Speed, true);
-                        if (hasObj == false)
+                        stepOk = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, param.Xpos, param.Ypos, (int)param.Speed, true);
+                        if (stepOk == false)
                         {
                             result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                             return result;
@@ -416,8 +416,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(_x.CurPos - xpos) > 0.01)
                         {
                             this.SetCurrentMoveAxisNames(new string[] { machine._X }, true);
-                            hasObj = this._axesComp.MoveAbs(machine._X.ToString(), xpos, (int)param.Speed, true, 60);
-                            if (hasObj == false)
+                            stepOk = this._axesComp.MoveAbs(machine._X.ToString(), xpos, (int)param.Speed, true, 60);
+                            if (stepOk == false)
                             {
                                 result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                                 return result;
@@ -429,8 +429,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripAxis1.CurPos - param.GripperHeight) > 0.1)
                         {
                             this.SetCurrentMoveAxisNamesOfGripper(new string[] { machine.Z1AxisName }, true);
-                            hasObj = this._grippersComp.MoveAbs(machine.Name, param.GripperHeight, (int)param.Speed, 0, 60);
-                            if (hasObj == false)
+                            stepOk = this._grippersComp.MoveAbs(machine.Name, param.GripperHeight, (int)param.Speed, 0, 60);
+                            if (stepOk == false)
                             {
                                 result.AlarmInfo = Engine.Properties.Resources.ReplaceLineFailed;
                                 return result;
@@ -446,8 +446,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripAxis1.CurPos - param.GripperHeight) > 0.1)
                         {
                             this.SetCurrentMoveAxisNamesOfGripper(new string[] { machine.Z1AxisName }, true);
-                            hasObj = this._grippersComp.MoveAbs(machine.Name, param.GripperHeight, (int)param.Speed, 0, 60);
-                            if (hasObj == false)
+                            stepOk = this._grippersComp.MoveAbs(machine.Name, param.GripperHeight, (int)param.Speed, 0, 60);
+                            if (stepOk == false)
                             {
                                 result.AlarmInfo = Engine.Properties.Resources.ReplaceLineFailed;
                                 return result;
@@ -456,8 +456,8 @@ namespace DriverLib.Engine
                         }
 
                         this.SetCurrentMoveAxisNames(new string[] { machine.XAxisName, machine.YAxisName }, true);
-                        hasObj = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, param.Xpos, param.Ypos, (int)param.Speed, true);
-                        if (hasObj == false)
+                        stepOk = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, param.Xpos, param.Ypos, (int)param.Speed, true);
+                        if (stepOk == false)
                         {
                             result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                             return result;
@@ -475,8 +475,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(Z2SafePos - param.HHeight) > 0.01)
                         {
                             this.SetCurrentMoveAxisNames(new string[] { machine.Z2AxisName }, true);
-                            hasObj = this._axesComp.MoveAbs(machine.Z2AxisName, param.HHeight, (int)param.Speed, true, 60);
-                            if (hasObj == false)
+                            stepOk = this._axesComp.MoveAbs(machine.Z2AxisName, param.HHeight, (int)param.Speed, true, 60);
+                            if (stepOk == false)
                             {
                                 result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                                 return result;
@@ -493,8 +493,8 @@ namespace DriverLib.Engine
                     if (xIsExcute || z2IsExcute)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { machine.XAxisName, machine.YAxisName }, true);
-                        hasObj = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, xIsExcute ? gripper.XZeroExtremePos : xAxis.CurPos, z2IsExcute ? gripper.ZZeroExtremePos : z2Axis.CurPos, 100, true);
-                        if (hasObj == false)
+                        stepOk = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, xIsExcute ? gripper.XZeroExtremePos : xAxis.CurPos, z2IsExcute ? gripper.ZZeroExtremePos : z2Axis.CurPos, 100, true);
+                        if (stepOk == false)
                         {
                             result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                             return result;
@@ -506,8 +506,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(gripAxis1.CurPos - param.GripperHeight) > 0.1)
                     {
                         this.SetCurrentMoveAxisNamesOfGripper(new string[] { machine.Z1AxisName }, true);
-                        hasObj = this._grippersComp.MoveAbs(machine.Name, param.GripperHeight, (int)param.Speed, 0, 60);
-                        if (hasObj == false)
+                        stepOk = this._grippersComp.MoveAbs(machine.Name, param.GripperHeight, (int)param.Speed, 0, 60);
+                        if (stepOk == false)
                         {
                             result.AlarmInfo = Engine.Properties.Resources.ReplaceLineFailed;
                             return result;
@@ -516,8 +516,8 @@ namespace DriverLib.Engine
                     }
 
                     this.SetCurrentMoveAxisNames(new string[] { machine.XAxisName, machine.YAxisName }, true);
-                    hasObj = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, param.Xpos, param.Ypos, (int)param.Speed, true);
-                    if (hasObj == false)
+                    stepOk = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, param.Xpos, param.Ypos, (int)param.Speed, true);
+                    if (stepOk == false)
                     {
                         result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
                         return result;
@@ -534,9 +534,9 @@ namespace DriverLib.Engine
                 {
                     this.SetCurrentMoveAxisNames(new string[] { machine.Z2AxisName }, true);
 
-                    hasObj = this._axesComp.MoveAbs(machine.Z2AxisName.ToString(), param.VHeight - safeZ, (int)param.Speed, true, 60);
+                    stepOk = this._axesComp.MoveAbs(machine.Z2AxisName.ToString(), param.VHeight - safeZ, (int)param.Speed, true, 60);
 
-                    if (hasObj == false)
+                    if (stepOk == false)
                     {
                         result.AlarmInfo = Engine.Properties.Resources.ReplaceLineFailed;
                         return result;
@@ -544,8 +544,8 @@ namespace DriverLib.Engine
 
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
-                    hasObj = this._axesComp.MoveAbs(machine.Z2AxisName.ToString(), param.VHeight, (int)(param.Speed * 0.5), true, 60);
-                    if (hasObj == false)
+                    stepOk = this._axesComp.MoveAbs(machine.Z2AxisName.ToString(), param.VHeight, (int)(param.Speed * 0.5), true, 60);
+                    if (stepOk == false)
                     {
                         result.AlarmInfo = Engine.Properties.Resources.ReplaceLineFailed;
                         return result;
@@ -554,8 +554,8 @@ namespace DriverLib.Engine
                 }
                 else
                 {
-                    hasObj = this._axesComp.MoveAbs(machine.Z2AxisName.ToString(), param.VHeight, (int)(param.Speed * 0.5), true, 60);
-                    if (hasObj == false)
+                    stepOk = this._axesComp.MoveAbs(machine.Z2AxisName.ToString(), param.VHeight, (int)(param.Speed * 0.5), true, 60);
+                    if (stepOk == false)
                     {
                         result.AlarmInfo = Engine.Properties.Resources.ReplaceLineFailed;
                         return result;
@@ -566,8 +566,8 @@ namespace DriverLib.Engine
 
                 this.SetCurrentMoveAxisNamesOfGripper(new string[] { machine.Z1AxisName }, true);
                 // Opening the gripper to the computed width releases the object.
-                hasObj = this._grippersComp.MoveAbs(machine.Name, targetPos, (int)param.Speed, 100, 60);
-                if (hasObj == false)
+                stepOk = this._grippersComp.MoveAbs(machine.Name, targetPos, (int)param.Speed, 100, 60);
+                if (stepOk == false)
                 {
                     result.AlarmInfo = Engine.Properties.Resources.ReplaceLineFailed;
                     return result;
@@ -576,8 +576,8 @@ namespace DriverLib.Engine
 
                 // After opening, CheckObjectInHand is called with false and must confirm the
                 // release; otherwise the place fails before Z2 retracts.
-                hasObj = this._grippersComp.CheckObjectInHand(machine.Name, false, ref objInHand, true);
-                if (!hasObj || !objInHand)
+                stepOk = this._grippersComp.CheckObjectInHand(machine.Name, false, ref stateMatched, true);
+                if (!stepOk || !stateMatched)
                 {
                     result.AlarmInfo = Engine.Properties.Resources.GripperHasObj;
                     return result;
@@ -588,8 +588,8 @@ namespace DriverLib.Engine
                 #region 退回安全位置
                 this.SetCurrentMoveAxisNames(new string[] { machine.Z2AxisName }, true);
                 // Raise Z2 back to the travel height at full speed.
-                hasObj = this._axesComp.MoveAbs(machine.Z2AxisName.ToString(), param.HHeight, (int)param.Speed, true, 60);
-                if (hasObj == false)
+                stepOk = this._axesComp.MoveAbs(machine.Z2AxisName.ToString(), param.HHeight, (int)param.Speed, true, 60);
+                if (stepOk == false)
                 {
                     result.AlarmInfo = Engine.Properties.Resources.ReplaceLineFailed;
                     return result;
