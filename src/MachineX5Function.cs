@@ -55,8 +55,8 @@ namespace DriverLib.Engine
                     // FindIndex returns a zero-based position and the +1 skips element 0 of
                     // RootArray. For example, ArmIds [3,5] with armId 5 gives 1+1=2. An armId not
                     // in ArmIds gives -1+1=0, so element 0 is used.
-                    int axesCompArraypos = this.ArmIds.FindIndex(p => p == armId) + 1;
-                    var axesComp = this._axesComp.RootArray.ElementAtOrDefault(axesCompArraypos);
+                    int armIndex = this.ArmIds.FindIndex(p => p == armId) + 1;
+                    var axesComp = this._axesComp.RootArray.ElementAtOrDefault(armIndex);
                     if (axesComp == null)
                     {
                         hxResult.AlarmInfo = GetAxesNullInfo();
@@ -79,10 +79,10 @@ namespace DriverLib.Engine
                     // Channel ids are one-based: channel 1 maps to TipsNames[0]. An id outside the
                     // list yields a null name rather than an exception. The query is lazy and is
                     // evaluated inside DropTip.
-                    var TipNames = channelId.Select(p => axesComp.TipsNames.ElementAtOrDefault(p - 1));
+                    var tipNames = channelId.Select(p => axesComp.TipsNames.ElementAtOrDefault(p - 1));
 
                     bool dropOk = true;
-                    if (channelId != null && channelId.Length != 0) dropOk = this._tipsComp.DropTip(TipNames);
+                    if (channelId != null && channelId.Length != 0) dropOk = this._tipsComp.DropTip(tipNames);
                     else dropOk = false;
                     if (!dropOk)
                     {
@@ -161,8 +161,8 @@ namespace DriverLib.Engine
 
                     // The lookup uses the same +1 offset as the other commands, and an unknown
                     // armId falls back to element 0.
-                    int axesCompArraypos = this.ArmIds.FindIndex(p => p == armId) + 1;
-                    var axesComp = this._axesComp.RootArray.ElementAtOrDefault(axesCompArraypos);
+                    int armIndex = this.ArmIds.FindIndex(p => p == armId) + 1;
+                    var axesComp = this._axesComp.RootArray.ElementAtOrDefault(armIndex);
                     if (axesComp == null)
                     {
                         hxResult.AlarmInfo = GetAxesNullInfo(); ;
@@ -171,9 +171,9 @@ namespace DriverLib.Engine
                     // The first name in TipName is read as the Y axis of this arm. The target is
                     // its current target position plus the relative distance, for example 100 + 5
                     // = 105.
-                    var y0 = (HXAxis)this._tipsComp.GetComponent(axesComp.TipName[0]);
+                    var firstTipAxis = (HXAxis)this._tipsComp.GetComponent(axesComp.TipName[0]);
                     List<AxisPos> plist = new List<AxisPos>(){
-                        new AxisPos(axesComp.TipName[0], y0.GetTargetPos()+distance)
+                        new AxisPos(axesComp.TipName[0], firstTipAxis.GetTargetPos()+distance)
                     };
                     // Travel limits are checked before the monitor starts or anything moves, so an
                     // out-of-range request returns with no motion.
@@ -184,7 +184,7 @@ namespace DriverLib.Engine
                     // Records which axes are about to move before the move command is issued.
                     this.SetCurrentMoveTipNames(axesComp.TipName, true);
                     // The fill array has one fewer entry than TipsAll, each set to 9.
-                    bool moveOk = _tipsComp.MoveRelZ(y0.GetTargetPos() + distance, Enumerable.Repeat(9f, _tipsComp.TipsAll.Count() - 1).ToArray(), 30);
+                    bool moveOk = _tipsComp.MoveRelZ(firstTipAxis.GetTargetPos() + distance, Enumerable.Repeat(9f, _tipsComp.TipsAll.Count() - 1).ToArray(), 30);
                     if (!moveOk)
                     {
                         hxResult.AlarmInfo = GetMachineOperFalure();
@@ -253,8 +253,8 @@ namespace DriverLib.Engine
                         return hxResult;
                     }
 
-                    int axesCompArraypos = this.ArmIds.FindIndex(p => p == armId) + 1;
-                    var axesComp = this._axesComp.RootArray.ElementAtOrDefault(axesCompArraypos);
+                    int armIndex = this.ArmIds.FindIndex(p => p == armId) + 1;
+                    var axesComp = this._axesComp.RootArray.ElementAtOrDefault(armIndex);
                     if (axesComp == null)
                     {
                         hxResult.AlarmInfo = GetAxesNullInfo();
@@ -288,10 +288,10 @@ namespace DriverLib.Engine
                     if (this.IsControlEnableInPause)
                         taskMonitorOperState = Task.Factory.StartNew(() => MonitorMachineOperState(TokenSource), TokenSource.Token);
 
-                    var TipNames = channelId.Select(p => axesComp.TipNames.ElementAtOrDefault(p - 1));
-                    this.SetCurrentMoveTipNames(TipNames, true);
+                    var tipNames = channelId.Select(p => axesComp.TipNames.ElementAtOrDefault(p - 1));
+                    this.SetCurrentMoveTipNames(tipNames, true);
                     // The move is absolute, using the targets computed above in channel order.
-                    bool moveOk = this._tipsComp.MoveAbsZ(TipNames, targets, 30);
+                    bool moveOk = this._tipsComp.MoveAbsZ(tipNames, targets, 30);
                     if (!moveOk)
                     {
                         hxResult.AlarmInfo = GetMachineOperFalure();
@@ -359,8 +359,8 @@ namespace DriverLib.Engine
                         return hxResult;
                     }
 
-                    int axesCompArraypos = this.ArmIds.FindIndex(p => p == armId) + 1;
-                    var axesComp = this._axesComp.RootArray.ElementAtOrDefault(axesCompArraypos);
+                    int armIndex = this.ArmIds.FindIndex(p => p == armId) + 1;
+                    var axesComp = this._axesComp.RootArray.ElementAtOrDefault(armIndex);
                     if (axesComp == null)
                     {
                         hxResult.AlarmInfo = GetAxesNullInfo();
@@ -395,8 +395,8 @@ namespace DriverLib.Engine
                     if (this.IsControlEnableInPause)
                         taskMonitorOperState = Task.Factory.StartNew(() => MonitorMachineOperState(TokenSource), TokenSource.Token);
 
-                    var TipNames = channelId.Select(p => axesComp.TipsNames.ElementAtOrDefault(p - 1));
-                    this.SetCurrentMoveAxisNames(TipNames, true);
+                    var tipNames = channelId.Select(p => axesComp.TipsNames.ElementAtOrDefault(p - 1));
+                    this.SetCurrentMoveAxisNames(tipNames, true);
 
 
                     AlarmCodeType[] alarmCodes = null;
@@ -405,9 +405,9 @@ namespace DriverLib.Engine
                     // dispenses. For example, -20 dispenses 20 on every listed channel. Zero is
                     // rejected, but only after the monitor may already have started.
                     if (distance > 0)
-                        pumpOk = this._tipsComp.Aspirate(ref alarmCodes, TipNames, channelId.Select(p => distance).ToArray(), false, true);
+                        pumpOk = this._tipsComp.Aspirate(ref alarmCodes, tipNames, channelId.Select(p => distance).ToArray(), false, true);
                     else if (distance < 0)
-                        pumpOk = this._tipsComp.Dispense(ref alarmCodes, TipNames, channelId.Select(p => -distance).ToArray(), null, false);
+                        pumpOk = this._tipsComp.Dispense(ref alarmCodes, tipNames, channelId.Select(p => -distance).ToArray(), null, false);
                     else
                     {
                         hxResult.AlarmInfo = GetMachineOperNoTackDataInfo();
