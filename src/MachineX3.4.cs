@@ -152,10 +152,10 @@ namespace DriverLib.Engine
                     var pscGripperZAxis = _grippersComp.Axes.First(e => e.Enabled && e.Type == AxisType.Gripper && e.Name != pscAxis.Name || e.Name.Contains("Gripper"));
                     // A gripper that is not an HXGripper makes this cast throw. The catch below
                     // then returns Fail with the exception text.
-                    var Psc_gripper = (HXGripper)_grippersComp.GetGripper(_tipsComp.GetAxisNames(axis));
+                    var pscGripper = (HXGripper)_grippersComp.GetGripper(_tipsComp.GetAxisNames(axis));
                     // The reset command is sent before Init, so Init starts from a reset gripper
                     // state.
-                    Psc_gripper.Cx1(isReset: true);
+                    pscGripper.Cx1(isReset: true);
 
                     if (!_grippersComp.Init(_tipsComp.GetAxisNames(axis), speed: 60))
                     {

@@ -36,11 +36,11 @@ namespace DriverLib.Engine
             // Clears any interrupt left over from an earlier command, or the first
             // CheckAndResponseInterruptSignal could stop this run at once.
             MachineBase.currentInterruptCammand = InterruptCammand.None;
-            string strParam = JsonConvert.SerializeObject(param);
-            this.WriteLineToLog("UnloadTip param: " + strParam);
+            string paramJson = JsonConvert.SerializeObject(param);
+            this.WriteLineToLog("UnloadTip param: " + paramJson);
             // Round-trips through JSON so the TipPosX/TipPosY/TipPosZ written below land on a
             // copy, not on the caller's object.
-            param = JsonConvert.DeserializeObject<UnloadTipsMParamSH>(strParam);
+            param = JsonConvert.DeserializeObject<UnloadTipsMParamSH>(paramJson);
 
             bool canMove = false;
             List<int> blockedIndexes = null;
@@ -66,11 +66,11 @@ namespace DriverLib.Engine
                     ret.AlarmInfo = "设备处于急停状态！";
                     return ret;
                 }
-                // FindIndex gives -1 when ArmId is unknown, so arm_index is 1-based and 0 means
+                // FindIndex gives -1 when ArmId is unknown, so armIndex is 1-based and 0 means
                 // not found; GetAxisSet(0) is then expected to return null.
-                int arm_index = this.ArmIds.FindIndex((int i) => i == param.ArmId) + 1;
-                AxisSet axisSet = (AxisSet)this._axesComp.GetAxisSet(arm_index);
-                if (axisSet == null || arm_index > this.ArmNum)
+                int armIndex = this.ArmIds.FindIndex((int i) => i == param.ArmId) + 1;
+                AxisSet axisSet = (AxisSet)this._axesComp.GetAxisSet(armIndex);
+                if (axisSet == null || armIndex > this.ArmNum)
                 {
                     ret.AlarmInfo = "未找到对应的枪头轴";
                     return ret;
