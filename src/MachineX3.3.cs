@@ -195,7 +195,7 @@ namespace DriverLib.Engine
             this.Debug($"{this.GetLanguageInfo("_machineX3.info14")}{param.ToJsonString()}");
             // Starts as Fail with a connection message; only the last step of a full sequence sets
             // Success.
-            var ret = new HxResult() { Information = this.LoadLanguageByKey("MibeNix.COMM.X3.REQUIRE_CONNECTED"), Result = ResultType.Fail };
+            var result = new HxResult() { Information = this.LoadLanguageByKey("MibeNix.COMM.X3.REQUIRE_CONNECTED"), Result = ResultType.Fail };
             var stepOk = false;
             var task = default(Task);
             var arg = new
@@ -226,18 +226,18 @@ namespace DriverLib.Engine
                 // initialisation, then emergency stop.
                 if (!this.Connected)
                 {
-                    ret.AlarmInfo = this.GetConnectInfo();
-                    return ret;
+                    result.AlarmInfo = this.GetConnectInfo();
+                    return result;
                 }
                 if (!this.isInitialize)
                 {
-                    ret.AlarmInfo = this.LoadLanguageByKey(Program.UNINTIALIZE);
-                    return ret;
+                    result.AlarmInfo = this.LoadLanguageByKey(Program.UNINTIALIZE);
+                    return result;
                 }
                 if (this.isEMGStop)
                 {
-                    ret.AlarmInfo = this.GetLanguageInfo("EMGstop");
-                    return ret;
+                    result.AlarmInfo = this.GetLanguageInfo("EMGstop");
+                    return result;
                 }
 
                 // Both robots must resolve before any motion, although only robot 1's axes are
@@ -245,14 +245,14 @@ namespace DriverLib.Engine
                 var axis1 = this._axesComp.Robot(1);
                 if (axis1 == null)
                 {
-                    ret.AlarmInfo = this.LoadLanguageByKey(Program.OTHER);
-                    return ret;
+                    result.AlarmInfo = this.LoadLanguageByKey(Program.OTHER);
+                    return result;
                 }
                 var axis2 = this._axesComp.Robot(2);
                 if (axis2 == null)
                 {
-                    ret.AlarmInfo = this.LoadLanguageByKey(Program.OTHER);
-                    return ret;
+                    result.AlarmInfo = this.LoadLanguageByKey(Program.OTHER);
+                    return result;
                 }
 
                 //启动监控急停信号
@@ -290,12 +290,12 @@ namespace DriverLib.Engine
                 stepOk = this._tipsComp.HomeZ(axis1.AxisSet(SHLH_AxisType._Z2.ToString()).Select(item => item.Name));
                 if (!stepOk)
                 {
-                    ret.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{string.Join(",", axis1.AxisSet(SHLH_AxisType._Z2.ToString()).Select(item => item.Name))}";
-                    return ret;
+                    result.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{string.Join(",", axis1.AxisSet(SHLH_AxisType._Z2.ToString()).Select(item => item.Name))}";
+                    return result;
                 }
                 // An interrupt check follows each stage, so an emergency stop or interrupt ends
                 // homing between moves.
-                if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
+                if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 //移动机械爪使其移出Z轴丝杆，桶体的位置，如果机械爪张开，会导致整体复位的时候夹爪碰到Z丝杆，导致报错
                 var gripAxis = this._grippersComp.Axes.First(item => item.Name == axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name);
@@ -303,55 +303,55 @@ namespace DriverLib.Engine
                 // Whether this first release worked is kept in released; it decides the extra
                 // release at the end. A failure here does not stop homing.
                 var released = stepOk = this._grippersComp.MoveHome(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name, gripAxis.Lower, 100, 100f, 10);
-                if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
+                if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 // Z1 is raised before X/Y move, so the arm travels at a safe height.
                 homeAxis = new string[] { axis1.AxisSet(SHLH_AxisType._Z1.ToString()).First().Name };
                 stepOk = this._axesComp.HomeMove(homeAxis);
                 if (!stepOk)
                 {
-                    ret.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{string.Join(",", homeAxis)}";
-                    return ret;
+                    result.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{string.Join(",", homeAxis)}";
+                    return result;
                 }
-                if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
+                if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 //移动X/Y使其回原点
                 homeAxis = new string[] { axis1.AxisSet(SHLH_AxisType._X.ToString()).First().Name, axis1.AxisSet(SHLH_AxisType._Y.ToString()).First().Name };
                 stepOk = this._axesComp.HomeMove(homeAxis);
                 if (!stepOk)
                 {
-                    ret.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{string.Join(",", homeAxis)}";
-                    return ret;
+                    result.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{string.Join(",", homeAxis)}";
+                    return result;
                 }
-                if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
+                if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 //获取枪头杆初始原点归零时的电机圈数信号
                 stepOk = this._tipsComp.HomeInit();
                 if (!stepOk)
                 {
-                    ret.AlarmInfo = this.LoadLanguageByKey(Program.OPERATION);
-                    return ret;
+                    result.AlarmInfo = this.LoadLanguageByKey(Program.OPERATION);
+                    return result;
                 }
-                if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
+                if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 //枪头杆归零
                 stepOk = this._tipsComp.HomeMove(axis1.AxisSet(SHLH_AxisType._Z2.ToString()).Select(item => item.Name));
                 if (!stepOk)
                 {
-                    ret.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{string.Join(",", axis1.AxisSet(SHLH_AxisType._Z2.ToString()).Select(item => item.Name))}";
-                    return ret;
+                    result.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{string.Join(",", axis1.AxisSet(SHLH_AxisType._Z2.ToString()).Select(item => item.Name))}";
+                    return result;
                 }
-                if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
+                if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 // The S axis is homed only after Z and X/Y are already at home.
                 homeAxis = new string[] { axis1.AxisSet(SHLH_AxisType._S.ToString()).Select(item => item.Name).First() };
                 stepOk = _axesComp.HomeMove(homeAxis);
                 if (!stepOk)
                 {
-                    ret.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{string.Join(",", homeAxis)}";
-                    return ret;
+                    result.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{string.Join(",", homeAxis)}";
+                    return result;
                 }
-                if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
+                if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 gripAxis = this._grippersComp.Axes.First(item => item.Name == axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name);
                 var gripper = _grippersComp.GetGripper(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name);
@@ -363,18 +363,18 @@ namespace DriverLib.Engine
                     stepOk = this._grippersComp.MoveHome(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name, gripAxis.Lower + 10, 100, 0, 60);
                     if (!stepOk)
                     {
-                        ret.AlarmInfo = GetLanguageInfo("_axesOperateComp.info15aa");
-                        return ret;
+                        result.AlarmInfo = GetLanguageInfo("_axesOperateComp.info15aa");
+                        return result;
                     }
-                    if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
+                    if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
                 stepOk = this._grippersComp.MoveHomeSpec(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name,60);
                 if (!stepOk)
                 {
-                    ret.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name}";
-                    return ret;
+                    result.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name}";
+                    return result;
                 }
-                if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
+                if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                 // A failed first release, a first run, or the first run after an emergency stop
                 // triggers one more release and gripper homing.
@@ -386,21 +386,21 @@ namespace DriverLib.Engine
                     stepOk = this._grippersComp.MoveHome(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name, gripAxis.Lower, 100, 100f, 10);
                     // This second release's own result is not checked; only the interrupt check
                     // and the later homing decide the outcome.
-                    if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
+                    if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     stepOk = this._grippersComp.MoveHomeSpec(axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name, 60);
                     if (!stepOk)
                     {
-                        ret.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name}";
-                        return ret;
+                        result.AlarmInfo = $"{this.LoadLanguageByKey(Program.OPERATION)}{this.GetLanguageInfo("_machineX2.info35")}{axis1.AxisSet(SHLH_AxisType._GRIPPER.ToString()).First().Name}";
+                        return result;
                     }
                 }
-                ret.Result = ResultType.Success;
-                return ret;
+                result.Result = ResultType.Success;
+                return result;
             }
             catch (Exception ex)
             {
-                ret.AlarmInfo = ex.ToString();
-                return ret;
+                result.AlarmInfo = ex.ToString();
+                return result;
             }
             finally
             {
@@ -420,8 +420,8 @@ namespace DriverLib.Engine
                 isFirstRun = false;
                 // isHome turns true only on full success, which unlocks the homing-dependent
                 // operations again.
-                isHome = ret.Result == ResultType.Success;
-                this.Debug($"{this.GetLanguageInfo("_machineX2.info39")}{ret.ToJsonString()}");
+                isHome = result.Result == ResultType.Success;
+                this.Debug($"{this.GetLanguageInfo("_machineX2.info39")}{result.ToJsonString()}");
             }
         }
     }
