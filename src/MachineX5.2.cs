@@ -37,9 +37,9 @@ namespace DriverLib.Engine
             // The JSON round trip gives this method its own copy of the parameters, so later
             // writes to TipPitch, FirstTipY and PositionZs stay off the caller's object. The
             // serialized text is also logged as the input record.
-            var input = JsonConvert.SerializeObject(param);
-            Console.WriteLine("Choice input: " + input);
-            param = JsonConvert.DeserializeObject<ChoiceMParamSH>(input);
+            var paramJson = JsonConvert.SerializeObject(param);
+            Console.WriteLine("Choice input: " + paramJson);
+            param = JsonConvert.DeserializeObject<ChoiceMParamSH>(paramJson);
             try
             {
                 #region 检查前置条件
@@ -173,8 +173,8 @@ namespace DriverLib.Engine
                         // When the gripper is not marked as gripping but senses an object, its
                         // power axis is driven back before the power Z axis moves.
                         bool objectInHand = false;
-                        var grippersComp_CheckObjectInHandSuccess = this._grippersComp.CheckObjectInHand(axisSet.Gripper, false, ref objectInHand, true);
-                        if (grippersComp_CheckObjectInHandSuccess && objectInHand)
+                        var checkOk = this._grippersComp.CheckObjectInHand(axisSet.Gripper, false, ref objectInHand, true);
+                        if (checkOk && objectInHand)
                         {
                             var powerAxis = _grippersComp.Axes.First(axis => axis.Name == axisSet.GripperPowerAxis);
                             if (Math.Abs(powerAxis.Position) > 0.1)

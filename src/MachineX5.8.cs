@@ -171,10 +171,10 @@ namespace DriverLib.Engine
                 var grip = _grippersComp.Axes.First(x => x.Name == axesComp.GRIPPER_Z);
                 var gripZPos = gripe_Value(grip);
 
-                var pos_currect = gripe_Value(_axesComp.Axes.First(x => x.Name == axesComp.BIG_A));
+                var bigAPos = gripe_Value(_axesComp.Axes.First(x => x.Name == axesComp.BIG_A));
                 // BIG_A is driven to zero only when it sits above zero by more than 0.01; readings
                 // at or below zero are left alone.
-                if (pos_currect > 0 && Math.Abs(pos_currect) > 0.01)
+                if (bigAPos > 0 && Math.Abs(bigAPos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new[] { axesComp.BIG_A }, true);
                     tipsExists = _axesComp.MoveAbs(axesComp.BIG_A, 0f, 100, true, 60);
@@ -278,8 +278,8 @@ namespace DriverLib.Engine
 
                     float[] seps = clientParam.Separations;
                     float[] tipSeps = _tipsComp.tips.SeparationDistance;
-                    float pos_B_end = gripe_Value(_tipsComp.GetAxis(axesComp.TIP_Y[clientParam.Channels[0] - 1]));
-                    bool check_SingsSep = false;
+                    float firstTipY = gripe_Value(_tipsComp.GetAxis(axesComp.TIP_Y[clientParam.Channels[0] - 1]));
+                    bool spacingChanged = false;
 
                     // Spacing is reset if any requested separation differs from the current one by
                     // more than 0.1, or if the first channel's Y axis is more than 0.1 from its
@@ -288,11 +288,11 @@ namespace DriverLib.Engine
                     {
                         if (Math.Abs(seps[i] - tipSeps[i]) > 0.1)
                         {
-                            check_SingsSep = true;
+                            spacingChanged = true;
                             break;
                         }
                     }
-                    if (Math.Abs(pos_B_end - alltipNeedLoad[0].X) > 0.1 || check_SingsSep)
+                    if (Math.Abs(firstTipY - alltipNeedLoad[0].X) > 0.1 || spacingChanged)
                     {
                         #region move tip - B
                         SetCurrentMoveTipNames(axesComp.TIP_Y, true);
@@ -322,20 +322,20 @@ namespace DriverLib.Engine
                 {
                     float[] seps = clientParam.Separations;
                     float[] tipSeps = _tipsComp.tips.SeparationDistance;
-                    float pos_B_end = gripe_Value(_tipsComp.GetAxis(axesComp.TIP_Y[clientParam.Channels[0] - 1]));
+                    float firstTipY = gripe_Value(_tipsComp.GetAxis(axesComp.TIP_Y[clientParam.Channels[0] - 1]));
 
-                    bool check_SingsSep = false;
+                    bool spacingChanged = false;
 
                     for (int i = 0; i < seps.Length; i++)
                     {
                         if (Math.Abs(seps[i] - tipSeps[i]) > 0.1)
                         {
-                            check_SingsSep = true;
+                            spacingChanged = true;
                             break;
                         }
                     }
 
-                    if (Math.Abs(pos_B_end - alltipNeedLoad[0].X) > 0.1 || check_SingsSep)
+                    if (Math.Abs(firstTipY - alltipNeedLoad[0].X) > 0.1 || spacingChanged)
                     {
                         #region move tip - B
                         SetCurrentMoveTipNames(axesComp.TIP_Y, true);
