@@ -415,15 +415,15 @@ namespace DriverLib.Engine
                 // The meaning of "retracted" depends on the jaw direction. For direction 3 the jaw
                 // is out when it is below the retracted position, and otherwise when it is above
                 // it.
-                var t_jaw = gripper.JawOpenDirection == 3 ? jawAxis.CurrentPosition < gripper.JawPositionRetracted : jawAxis.CurrentPosition > gripper.JawPositionRetracted;
+                var jawOut = gripper.JawOpenDirection == 3 ? jawAxis.CurrentPosition < gripper.JawPositionRetracted : jawAxis.CurrentPosition > gripper.JawPositionRetracted;
                 HXAxis xAxis = _axesComp.GetHXAxis(axisSet.XAxisName);
                 HXAxis yAxis = _axesComp.GetHXAxis(axisSet.YAxisName);
-                var flag_X = param.Current_X - gripper.JawDeviationLimit > 0.01f;
-                var t_jaw_X = xAxis.CurrentPosition - gripper.JawDeviationLimit > 0.01f;
-                var t_jaw_Y = yAxis.CurrentPosition - gripper.JawDeviationZLimit > 0.01f;
+                var targetXOverLimit = param.Current_X - gripper.JawDeviationLimit > 0.01f;
+                var xOverLimit = xAxis.CurrentPosition - gripper.JawDeviationLimit > 0.01f;
+                var yOverLimit = yAxis.CurrentPosition - gripper.JawDeviationZLimit > 0.01f;
                 // The non-short-circuit | evaluates all four conditions. The gripper is parked
                 // whenever the jaw is out or the arm or target lies beyond the jaw limits.
-                if (t_jaw | flag_X | t_jaw_X | t_jaw_Y)
+                if (jawOut | targetXOverLimit | xOverLimit | yOverLimit)
                 {
                     // A held object is lifted to gripper Z 0 only when nothing is marked as
                     // gripped but the sensor still reports an object in the hand.
@@ -451,10 +451,10 @@ namespace DriverLib.Engine
                     // The arm is pulled back to the jaw limits only on the axes that exceed them,
                     // and only when the target X is also beyond the limit and the gripper Y is not
                     // parked.
-                    if ((t_jaw_X | t_jaw_Y) & flag_X && Math.Abs(gripperYPos - gripper.JawParkPosition) > 0.1)
+                    if ((xOverLimit | yOverLimit) & targetXOverLimit && Math.Abs(gripperYPos - gripper.JawParkPosition) > 0.1)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName, axisSet.YAxisName }, true);
-                        isCheckTip = _axesComp.Move2D(axisSet.XAxisName, axisSet.YAxisName, t_jaw_X ? gripper.JawDeviationLimit : xAxis.CurrentPosition, t_jaw_Y ? gripper.JawDeviationZLimit : yAxis.CurrentPosition, 100, true);
+                        isCheckTip = _axesComp.Move2D(axisSet.XAxisName, axisSet.YAxisName, xOverLimit ? gripper.JawDeviationLimit : xAxis.CurrentPosition, yOverLimit ? gripper.JawDeviationZLimit : yAxis.CurrentPosition, 100, true);
                         if (!isCheckTip)
                         {
                             result.AlarmInfo = MachineMsgManager.GetResourceValue("001023");
@@ -466,7 +466,7 @@ namespace DriverLib.Engine
 
                     // The gripper Y is parked unless it already lies within 0.1 of the park
                     // position.
-                    if (t_jaw | flag_X)
+                    if (jawOut | targetXOverLimit)
                     {
                         if (Math.Abs(gripperYPos - gripper.JawParkPosition) > 0.1)
                         {
