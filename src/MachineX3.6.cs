@@ -178,11 +178,11 @@ namespace DriverLib.Engine
 
                 #region 按顺序移动
 
-                var WOV = _grippersComp.Axes.First(x => x.Name == Xset.GripperUpDownAxisName);
+                var gripperUpDownAxis = _grippersComp.Axes.First(x => x.Name == Xset.GripperUpDownAxisName);
                 // The gripper up/down axis counts as inside the clamp area when its current
                 // position is below GripperClampPos; the target TongsPos is tested against the
                 // same limit, and the pair of flags picks one of four move orders below.
-                bool xPosInClampArea = WOV.GetPos() < gripper.GripperClampPos;
+                bool xPosInClampArea = gripperUpDownAxis.GetPos() < gripper.GripperClampPos;
                 bool zPosInClampArea = param.TongsPos < gripper.GripperClampPos;
 
                 // Current position outside and target inside: X is cleared first using the target
@@ -190,12 +190,12 @@ namespace DriverLib.Engine
                 // set and W and T moved to the pick point.
                 if (!xPosInClampArea && zPosInClampArea)
                 {
-                    var X = _axesComp.Axes.First(x => x.Name == Xset.XAxisName);
-                    var Z = _axesComp.Axes.First(x => x.Name == Xset.ZAxisName);
+                    var xAxis = _axesComp.Axes.First(x => x.Name == Xset.XAxisName);
+                    var zAxis = _axesComp.Axes.First(x => x.Name == Xset.ZAxisName);
                     // With EndPos above XClampPos, X goes to 0; otherwise it stops 20 below its
                     // own SafePos, for example SafePos 100 gives 80.
-                    var targetXPos = param.EndPos > gripper.XClampPos ? 0F : X.SafePos - 20f;
-                    if (Math.Abs(X.GetPos() - targetXPos) > 0.01)
+                    var targetXPos = param.EndPos > gripper.XClampPos ? 0F : xAxis.SafePos - 20f;
+                    if (Math.Abs(xAxis.GetPos() - targetXPos) > 0.01)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { Xset.XAxisName }, true);
 
@@ -208,8 +208,8 @@ namespace DriverLib.Engine
                         if (!this.CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
 
-                    var DIFF = _grippersComp.Axes.First(x => x.Name == Xset.GripperAxisName);
-                    var curDIFFPos = DIFF.GetPos();
+                    var gripperAxis = _grippersComp.Axes.First(x => x.Name == Xset.GripperAxisName);
+                    var curDIFFPos = gripperAxis.GetPos();
                     // Open target for the approach: the same base as targetPos but widened by
                     // twice TongsBackLash instead of narrowed by SafeHeight, for example 100 - 10
                     // + 2 * 3 = 96, so the jaws clear the item on the way down.
@@ -290,10 +290,10 @@ namespace DriverLib.Engine
                 }
                 else if (xPosInClampArea && (!zPosInClampArea))
                 {
-                    var X = _axesComp.Axes.First(x => x.Name == Xset.XAxisName);
-                    var T = _axesComp.Axes.First(x => x.Name == Xset.TAxisName);
-                    var targetXPos = T.GetPos() > gripper.XClampPos ? 0F : X.SafePos - 20f;
-                    if (Math.Abs(X.GetPos() - targetXPos) > 0.01)
+                    var xAxis = _axesComp.Axes.First(x => x.Name == Xset.XAxisName);
+                    var tAxis = _axesComp.Axes.First(x => x.Name == Xset.TAxisName);
+                    var targetXPos = tAxis.GetPos() > gripper.XClampPos ? 0F : xAxis.SafePos - 20f;
+                    if (Math.Abs(xAxis.GetPos() - targetXPos) > 0.01)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { Xset.XAxisName }, true);
 
@@ -306,8 +306,8 @@ namespace DriverLib.Engine
                         if (!this.CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
 
-                    var DIFF = _grippersComp.Axes.First(x => x.Name == Xset.GripperAxisName);
-                    var curDIFFPos = DIFF.GetPos();
+                    var gripperAxis = _grippersComp.Axes.First(x => x.Name == Xset.GripperAxisName);
+                    var curDIFFPos = gripperAxis.GetPos();
                     var targetDIFFPos = param.LinearTransportMode < 3 ? (gripper.SafeZMovePos - gripper.SafeZMoveRange + param.TongsBackLash * 2f) : (gripper.HighestPos - gripper.SafeZMoveRange + param.TongsBackLash * 2f);
                     if (Math.Abs(curDIFFPos - targetDIFFPos) > 0.1)
                     {
@@ -378,14 +378,14 @@ namespace DriverLib.Engine
                 }
                 else if (xPosInClampArea && zPosInClampArea)
                 {
-                    var X = _axesComp.Axes.First(x => x.Name == Xset.XAxisName);
-                    var T = _axesComp.Axes.First(x => x.Name == Xset.TAxisName);
-                    var targetXPos = T.GetPos() > gripper.XClampPos ? 0F : X.SafePos - 20f;
+                    var xAxis = _axesComp.Axes.First(x => x.Name == Xset.XAxisName);
+                    var tAxis = _axesComp.Axes.First(x => x.Name == Xset.TAxisName);
+                    var targetXPos = tAxis.GetPos() > gripper.XClampPos ? 0F : xAxis.SafePos - 20f;
                     // True when the T axis is now on the other side of XClampPos from the target
                     // EndPos, for example current T above XClampPos and EndPos below it; only then
                     // is the gripper parked at home and X re-aligned on the way.
-                    var isOtherUnPos = (T.GetPos() > gripper.XClampPos) ^ (param.EndPos > gripper.XClampPos);
-                    if (Math.Abs(X.GetPos() - targetXPos) > 0.01)
+                    var isOtherUnPos = (tAxis.GetPos() > gripper.XClampPos) ^ (param.EndPos > gripper.XClampPos);
+                    if (Math.Abs(xAxis.GetPos() - targetXPos) > 0.01)
                     {
                         this.SetCurrentMoveAxisNames(new string[] { Xset.XAxisName }, true);
 
@@ -398,8 +398,8 @@ namespace DriverLib.Engine
                         if (!this.CheckAndResponseInterruptSignal(result, out result)) return result;
                     }
 
-                    var DIFF = _grippersComp.Axes.First(x => x.Name == Xset.GripperAxisName);
-                    var curDIFFPos = DIFF.GetPos();
+                    var gripperAxis = _grippersComp.Axes.First(x => x.Name == Xset.GripperAxisName);
+                    var curDIFFPos = gripperAxis.GetPos();
                     var targetDIFFPos = param.LinearTransportMode < 3 ? (gripper.SafeZMovePos - gripper.SafeZMoveRange + param.TongsBackLash * 2f) : (gripper.HighestPos - gripper.SafeZMoveRange + param.TongsBackLash * 2f);
                     if (Math.Abs(curDIFFPos - targetDIFFPos) > 0.1)
                     {
@@ -451,7 +451,7 @@ namespace DriverLib.Engine
                         // The up/down axis goes to its home position rather than TongsPos while W
                         // and T cross XClampPos; TongsPos is only applied after X has been
                         // re-aimed for the new side.
-                        stepOk = _grippersComp.MoveAbs(Xset.GripperName, WOV.HomePos, (int)param.Speed, 0F, 60);
+                        stepOk = _grippersComp.MoveAbs(Xset.GripperName, gripperUpDownAxis.HomePos, (int)param.Speed, 0F, 60);
                         if (!stepOk)
                         {
                             result.AlarmInfo = hx000063;
@@ -477,8 +477,8 @@ namespace DriverLib.Engine
                         // X is re-aimed from the target EndPos rather than the current T reading,
                         // because W and T have just reached StartPos and EndPos; the same rule as
                         // before applies, 0 above XClampPos and otherwise 20 below X.SafePos.
-                        targetXPos = param.EndPos > gripper.XClampPos ? 0F : X.SafePos - 20f;
-                        if (Math.Abs(X.GetPos() - targetXPos) > 0.01)
+                        targetXPos = param.EndPos > gripper.XClampPos ? 0F : xAxis.SafePos - 20f;
+                        if (Math.Abs(xAxis.GetPos() - targetXPos) > 0.01)
                         {
                             this.SetCurrentMoveAxisNames(new string[] { Xset.XAxisName }, true);
 
@@ -530,8 +530,8 @@ namespace DriverLib.Engine
                 else
                 {
                     // 先运动夹爪到取料位置在运动XZ轴会碰撞
-                    var DIFF = _grippersComp.Axes.First(x => x.Name == Xset.GripperAxisName);
-                    var curDIFFPos = DIFF.GetPos();
+                    var gripperAxis = _grippersComp.Axes.First(x => x.Name == Xset.GripperAxisName);
+                    var curDIFFPos = gripperAxis.GetPos();
                     var targetDIFFPos = param.LinearTransportMode < 3 ? (gripper.SafeZMovePos - gripper.SafeZMoveRange + param.TongsBackLash * 2f) : (gripper.HighestPos - gripper.SafeZMoveRange + param.TongsBackLash * 2f);
                     if (Math.Abs(curDIFFPos - targetDIFFPos) > 0.1)
                     {
