@@ -332,12 +332,12 @@ namespace DriverLib.Engine
                 {
 
                     HXAxis _x = this._axesComp.Axes.First(p => p.Name == machine._X);
-                    HXAxis y = this._axesComp.Axes.First(p => p.Name == machine.YAxisName);
+                    HXAxis currentYAxis = this._axesComp.Axes.First(p => p.Name == machine.YAxisName);
 
-                    float xpos = (y.CurPos > gripper.YMidPos ? 0 : (_x.MaxPos - 20));
+                    float xpos = (currentYAxis.CurPos > gripper.YMidPos ? 0 : (_x.MaxPos - 20));
                     // True when the current Y and the target Ypos fall on opposite sides of
                     // YMidPos, so the move crosses the middle and takes the longer path below.
-                    bool xIsExcute = y.CurPos > gripper.YMidPos ^ param.Ypos > gripper.YMidPos;
+                    bool xIsExcute = currentYAxis.CurPos > gripper.YMidPos ^ param.Ypos > gripper.YMidPos;
 
 
                     #region 先将Zlong移动至安全高度
@@ -373,14 +373,14 @@ namespace DriverLib.Engine
                     {
 
                         //将X和Y移至极限位置
-                        HXAxis X = this._axesComp.GetAxisByName(machine.XAxisName);
-                        HXAxis Y = this._axesComp.GetAxisByName(machine.YAxisName);
-                        bool xAxisIsExcute = X.CurPos - gripper.XZeroExtremePos > 0.01f ? true : false;
-                        bool yIsExcute = Y.CurPos - gripper.ZZeroExtremePos > 0.01f ? true : false;
+                        HXAxis xAxis = this._axesComp.GetAxisByName(machine.XAxisName);
+                        HXAxis yAxis = this._axesComp.GetAxisByName(machine.YAxisName);
+                        bool xAxisIsExcute = xAxis.CurPos - gripper.XZeroExtremePos > 0.01f ? true : false;
+                        bool yIsExcute = yAxis.CurPos - gripper.ZZeroExtremePos > 0.01f ? true : false;
                         if (xAxisIsExcute || yIsExcute)
                         {
                             this.SetCurrentMoveAxisNames(new string[] { machine.XAxisName, machine.YAxisName }, true);
-                            stepOk = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, xAxisIsExcute ? gripper.XZeroExtremePos : X.CurPos, yIsExcute ? gripper.ZZeroExtremePos : Y.CurPos, 100, true);
+                            stepOk = this._axesComp.MoveAbs(machine.XAxisName, machine.YAxisName, xAxisIsExcute ? gripper.XZeroExtremePos : xAxis.CurPos, yIsExcute ? gripper.ZZeroExtremePos : yAxis.CurPos, 100, true);
                             if (stepOk == false)
                             {
                                 result.AlarmInfo = Engine.Properties.Resources.ReplaceFailed;
