@@ -317,14 +317,14 @@ namespace DriverLib.Engine
                 if (!CheckTipPosIsInRange(axisPositions, rtnResult, out rtnResult)) return rtnResult;
 
                 var separation = param.SeparationDistance;
-                var SeparationDistance = _tipsComp.tips.SeparationDistance;
+                var currentSpacings = _tipsComp.tips.SeparationDistance;
                 var firstTipPos = _tipsComp.GetAxis(axis.TipYNames[param.TipNames[0] - 1]).CurPos;
                 bool isChangeSeparationDistance = false;
                 for (int j = 0; j < separation.Length; j++)
                 {
                     // This indexes the stored spacing with the length of the requested array, so
                     // the stored array must be at least as long.
-                    if (Math.Abs(separation[j] - SeparationDistance[j]) > 0.1) { isChangeSeparationDistance = true; break; }
+                    if (Math.Abs(separation[j] - currentSpacings[j]) > 0.1) { isChangeSeparationDistance = true; break; }
                 }
 
                 // The Y spread is moved only if the first tip is off by more than 0.1 or a spacing
