@@ -18,7 +18,7 @@ namespace DriverLib.Engine
             // The result starts as Fail with the raw request in Information. Every early return
             // below carries Fail unless a later step changes Result.
             var result = new HxResult() { Information = $"Error:Invalid json pString:{param.ToString()}", Result = ResultType.Fail };
-            var IsMound = false;
+            var stepOk = false;
             var tipMount = false;
             AlarmCodeType[] tipErrs = null;
             float lastVelocity = 0f;
@@ -220,8 +220,8 @@ namespace DriverLib.Engine
                 var tipNames = param.RowCols.Select(row => currentAxes.TipNames[row - 1]);
                 // Every selected channel must report a mounted tip. unmountedTips lists the
                 // channels that are missing one.
-                IsMound = _tipsComp.CheckTipMound(tipNames, true, ref tipMount, ref unmountedTips);
-                if (!IsMound || !tipMount)
+                stepOk = _tipsComp.CheckTipMound(tipNames, true, ref tipMount, ref unmountedTips);
+                if (!stepOk || !tipMount)
                 { result.AlarmInfo = LogNet.GetLocStr("Tips") + "few" + string.Join(",", unmountedTips); return result; }
 
                 // The background task keeps waiting on freezeEvent in 10 ms slices until
@@ -254,14 +254,14 @@ namespace DriverLib.Engine
                     if (safeTipMove)
                     {
                         SetCurrentMoveTipNames(raisedTipNames, true);
-                        IsMound = _tipsComp.MoveAbsZ(raisedTipNames, Enumerable.Repeat(param.TravelZ, raisedTipAxes.Count()).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(raisedTipNames, Enumerable.Repeat(param.TravelZ, raisedTipAxes.Count()).ToArray(), 100);
                     }
                     else
                     {
                         SetCurrentMoveTipNames(currentAxes.TipNames, true);
-                        IsMound = _tipsComp.MoveAbsZ(currentAxes.TipNames, Enumerable.Repeat(param.TravelZ, currentAxes.TipNames.Count()).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(currentAxes.TipNames, Enumerable.Repeat(param.TravelZ, currentAxes.TipNames.Count()).ToArray(), 100);
                     }
-                    if (!IsMound)
+                    if (!stepOk)
                     { result.AlarmInfo = LogNet.GetLocStr("Tips Arm ZOFF fail"); return result; }
                     if (!CheckAndResponseInterruptSignal(result, out result))
                         return result;
@@ -276,8 +276,8 @@ namespace DriverLib.Engine
                 if (currentG_Z > 0 && Math.Abs(currentG_Z) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new[] { currentAxes.AxisZ }, true);
-                    IsMound = _axesComp.MoveAbsAxis(currentAxes.AxisZ, 0f, 100, true, 60);
-                    if (!IsMound)
+                    stepOk = _axesComp.MoveAbsAxis(currentAxes.AxisZ, 0f, 100, true, 60);
+                    if (!stepOk)
                     { result.AlarmInfo = LogNet.GetLocStr("Arm ZOFF fail"); return result; }
                     if (!CheckAndResponseInterruptSignal(result, out result))
                         return result;
@@ -293,16 +293,16 @@ namespace DriverLib.Engine
                     // axis is zeroed first, before the gripper Z and transfer moves below.
                     if (!isGriped)
                     {
-                        IsMound = _grippersComp.CheckObjectInHand(currentAxes.Gripper, false, ref tipMount, true);
-                        if (IsMound & tipMount)
+                        stepOk = _grippersComp.CheckObjectInHand(currentAxes.Gripper, false, ref tipMount, true);
+                        if (stepOk & tipMount)
                         {
                             var corAxis = _grippersComp.Axes.First(axis => axis.Name == currentAxes.GripperCorrectAxis);
 
                             if (Math.Abs(AxisVal(corAxis)) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new[] { currentAxes.GripperCorrectAxis }, true);
-                                IsMound = _grippersComp.MoveCorrectAbs(currentAxes.Gripper, 0f, 100, 30f, 10);
-                                if (!IsMound)
+                                stepOk = _grippersComp.MoveCorrectAbs(currentAxes.Gripper, 0f, 100, 30f, 10);
+                                if (!stepOk)
                                 { result.AlarmInfo = LogNet.GetLocStr("Gripper offset fail"); return result; }
                                 if (!CheckAndResponseInterruptSignal(result, out result))
                                     return result;
@@ -316,8 +316,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(currentG_P - currentGripper.ObjectCorrectTransferPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new[] { currentAxes.AxisGripperZ }, true);
-                        IsMound = _axesComp.MoveAbsAxis(currentAxes.AxisGripperZ, currentGripper.ObjectCorrectTransferPos, 100, true, 60);
-                        if (!IsMound)
+                        stepOk = _axesComp.MoveAbsAxis(currentAxes.AxisGripperZ, currentGripper.ObjectCorrectTransferPos, 100, true, 60);
+                        if (!stepOk)
                         { result.AlarmInfo = LogNet.GetLocStr("CorrectPos fail"); return result; }
                         if (!CheckAndResponseInterruptSignal(result, out result))
                             return result;
@@ -325,8 +325,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(currentG_X - currentGripper.TransferPos) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new[] { currentAxes.GripperTransferAxis }, true);
-                        IsMound = _grippersComp.MoveTransferAbs(currentAxes.Gripper, currentGripper.TransferPos, 100, 0f, 60);
-                        if (!IsMound)
+                        stepOk = _grippersComp.MoveTransferAbs(currentAxes.Gripper, currentGripper.TransferPos, 100, 0f, 60);
+                        if (!stepOk)
                         { result.AlarmInfo = LogNet.GetLocStr("Gripper trans"); return result; }
                         if (!CheckAndResponseInterruptSignal(result, out result))
                             return result;
@@ -340,17 +340,17 @@ namespace DriverLib.Engine
                 // keeps channel spacing set before X/Y travel.
                 if (Math.Abs(currentPitch - pitch) > 0.01)
                 {
-                    IsMound = _tipsComp.MovePitch(pitch, 100);
-                    if (!IsMound)
+                    stepOk = _tipsComp.MovePitch(pitch, 100);
+                    if (!stepOk)
                     { result.AlarmInfo = LogNet.GetLocStr("Tip Abs Move fail"); return result; }
                     if (!CheckAndResponseInterruptSignal(result, out result))
                         return result;
                 }
 
                 SetCurrentMoveAxisNames(new[] { currentAxes.AxisX, currentAxes.AxisY }, true);
-                IsMound = _axesComp.MoveAbsAxis(currentAxes.AxisX, currentAxes.AxisY, param.CorrectionOffsetX, param.CorrectionOffsetY, 100, true);
+                stepOk = _axesComp.MoveAbsAxis(currentAxes.AxisX, currentAxes.AxisY, param.CorrectionOffsetX, param.CorrectionOffsetY, 100, true);
 
-                if (!IsMound)
+                if (!stepOk)
                 {
                     result.AlarmInfo = LogNet.GetLocStr("Tip Correction offset  fail");
                     return result;
@@ -368,8 +368,8 @@ namespace DriverLib.Engine
                     if (lastVelocity != param.AspirateSpeed)
                     {
                         SetCurrentMoveAxisNames(null, true);
-                        IsMound = _tipsComp.SetVelocity(tipNames, param.AspirateSpeed, 0f, 0f);
-                        if (!IsMound)
+                        stepOk = _tipsComp.SetVelocity(tipNames, param.AspirateSpeed, 0f, 0f);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LogNet.GetLocStr("Tip set V");
                             return result;
@@ -378,8 +378,8 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNames(tipNames, true);
-                    IsMound = _tipsComp.Aspirate(ref tipErrs, tipNames, Enumerable.Repeat(param.PostVol, tipAxisNames.Count()).ToArray(), true, true);
-                    if (!IsMound)
+                    stepOk = _tipsComp.Aspirate(ref tipErrs, tipNames, Enumerable.Repeat(param.PostVol, tipAxisNames.Count()).ToArray(), true, true);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LogNet.GetLocStr("Start Suck");
                         result.Details = new List<string>();
@@ -417,12 +417,12 @@ namespace DriverLib.Engine
                     if (safeTipMove)
                     {
                         SetCurrentMoveTipNames(tipNames, true);
-                        IsMound = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TipCornerOffsetX, tipNames.Count()).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TipCornerOffsetX, tipNames.Count()).ToArray(), 100);
                     }
                     else if (safeAxisTipMove)
                     {
                         SetCurrentMoveTipNames(currentAxes.TipNames, true);
-                        IsMound = _tipsComp.MoveAbsZ(currentAxes.TipNames, safeZs, 100);
+                        stepOk = _tipsComp.MoveAbsZ(currentAxes.TipNames, safeZs, 100);
                     }
                     else
                     {
@@ -430,7 +430,7 @@ namespace DriverLib.Engine
                         return result;
                     }
 
-                    if (!IsMound)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
                         return result;
@@ -442,9 +442,9 @@ namespace DriverLib.Engine
                     // Liquid detection searches between TipCornerOffsetX and TipCornerOffsetY for
                     // each selected channel. The curr_Vol < 500 flag depends on the total tip
                     // load.
-                    liquidDetected = IsMound = _tipsComp.SOPALiqDet(ref tipErrs, tipNames, param.AspirateSpeed, param.DetectSpeed, Enumerable.Repeat(param.TipCornerOffsetX, tipNames.Count()).ToArray(), Enumerable.Repeat(param.TipCornerOffsetY, tipNames.Count()).ToArray(), curr_Vol < 500, 200, param.Radius, false, null);
+                    liquidDetected = stepOk = _tipsComp.SOPALiqDet(ref tipErrs, tipNames, param.AspirateSpeed, param.DetectSpeed, Enumerable.Repeat(param.TipCornerOffsetX, tipNames.Count()).ToArray(), Enumerable.Repeat(param.TipCornerOffsetY, tipNames.Count()).ToArray(), curr_Vol < 500, 200, param.Radius, false, null);
 
-                    if (!IsMound)
+                    if (!stepOk)
                     {
                         // The failed channel numbers (squeezeSPs) and names (squeezeNames) are
                         // collected together, so they stay aligned by position.
@@ -466,9 +466,9 @@ namespace DriverLib.Engine
                         for (int index = 0; index < param.RetryCount; index++)
                         {
                             SetCurrentMoveTipNames(squeezeNames, true);
-                            IsMound = _tipsComp.MoveAbsZ(squeezeNames, Enumerable.Repeat(param.TipCornerOffsetX, squeezeNames.Count()).ToArray(), 100);
+                            stepOk = _tipsComp.MoveAbsZ(squeezeNames, Enumerable.Repeat(param.TipCornerOffsetX, squeezeNames.Count()).ToArray(), 100);
 
-                            if (!IsMound)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
                                 return result;
@@ -477,9 +477,9 @@ namespace DriverLib.Engine
                             if (!CheckAndResponseInterruptSignal(result, out result))
                                 return result;
 
-                            liquidDetected = IsMound = _tipsComp.SOPALiqDet(ref tipErrs, squeezeNames, param.AspirateSpeed, param.DetectSpeed, Enumerable.Repeat(param.TipCornerOffsetX, squeezeNames.Count()).ToArray(), Enumerable.Repeat(param.TipCornerOffsetY, squeezeNames.Count()).ToArray(), curr_Vol < 500, 200, param.Radius, false, null);
+                            liquidDetected = stepOk = _tipsComp.SOPALiqDet(ref tipErrs, squeezeNames, param.AspirateSpeed, param.DetectSpeed, Enumerable.Repeat(param.TipCornerOffsetX, squeezeNames.Count()).ToArray(), Enumerable.Repeat(param.TipCornerOffsetY, squeezeNames.Count()).ToArray(), curr_Vol < 500, 200, param.Radius, false, null);
 
-                            if (IsMound)
+                            if (stepOk)
                             {
                                 // On a retry success, the alarm state left by earlier attempts is
                                 // cleared and AlarmCode is set back to 1.
@@ -602,7 +602,7 @@ namespace DriverLib.Engine
                         {
                             case MIXM.AbortStop:
                                 SetCurrentMoveTipNames(tipNames, true);
-                                IsMound = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TravelZ, tipNames.Count()).ToArray(), 100);
+                                stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TravelZ, tipNames.Count()).ToArray(), 100);
                                 result.AlarmInfo = LogNet.GetLocStr("Tip Lqiuid errors");
                                 return result;
                             case MIXM.ContinueWithOtherLiquid:
@@ -625,7 +625,7 @@ namespace DriverLib.Engine
                                 break;
                             case MIXM.Pause:
                                 SetCurrentMoveTipNames(tipNames, true);
-                                IsMound = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TravelZ, tipNames.Count()).ToArray(), 100);
+                                stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TravelZ, tipNames.Count()).ToArray(), 100);
                                 result.AlarmInfo = LogNet.GetLocStr("Param Error");
                                 return result;
                             case MIXM.RertyTip:
@@ -634,7 +634,7 @@ namespace DriverLib.Engine
                                 if (squeezeSPsPre.Count == 0)
                                 {
                                     SetCurrentMoveTipNames(tipNames, true);
-                                    IsMound = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TravelZ, tipNames.Count()).ToArray(), 100);
+                                    stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TravelZ, tipNames.Count()).ToArray(), 100);
                                     result.AlarmInfo = LogNet.GetLocStr("Tip Lqiuid errors");
                                     return result;
                                 }
@@ -740,8 +740,8 @@ namespace DriverLib.Engine
                                     if (otherTips != null && otherTips.Count() > 0)
                                     {
                                         SetCurrentMoveTipNames(otherTips, true);
-                                        IsMound = _tipsComp.MoveAbsZ(otherTips, safeZs, 100);
-                                        if (!IsMound)
+                                        stepOk = _tipsComp.MoveAbsZ(otherTips, safeZs, 100);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
                                             return result;
@@ -759,8 +759,8 @@ namespace DriverLib.Engine
                                 if (lastVelocity != param.AspirateSpeed)
                                 {
                                     SetCurrentMoveAxisNames(null, true);
-                                    IsMound = _tipsComp.SetVelocity(tipNames, param.AspirateSpeed, 0f, 0f);
-                                    if (!IsMound)
+                                    stepOk = _tipsComp.SetVelocity(tipNames, param.AspirateSpeed, 0f, 0f);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = LogNet.GetLocStr("Tip set V");
                                         return result;
@@ -771,8 +771,8 @@ namespace DriverLib.Engine
                                 SetCurrentMoveTipNames(tipNames, true);
                                 // Liquid following keeps the tips tracking the surface during
                                 // aspirate, using FollowSpeed and TubeZDeltaRatio.
-                                IsMound = _tipsComp.Aspirate(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), true, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, false, false);
-                                if (!IsMound)
+                                stepOk = _tipsComp.Aspirate(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), true, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, false, false);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
                                     return result;
@@ -783,8 +783,8 @@ namespace DriverLib.Engine
                                 if (lastVelocity != param.DispenseSpeed)
                                 {
                                     SetCurrentMoveAxisNames(null, true);
-                                    IsMound = _tipsComp.SetVelocity(tipNames, param.DispenseSpeed, 0f, 0f);
-                                    if (!IsMound)
+                                    stepOk = _tipsComp.SetVelocity(tipNames, param.DispenseSpeed, 0f, 0f);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = LogNet.GetLocStr("Tip set V");
                                         return result;
@@ -793,8 +793,8 @@ namespace DriverLib.Engine
                                 }
 
                                 SetCurrentMoveAxisNames(null, true);
-                                IsMound = _tipsComp.Dispense(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), param.IsLoopPickuptip, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, null, false);
-                                if (!IsMound)
+                                stepOk = _tipsComp.Dispense(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), param.IsLoopPickuptip, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, null, false);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = LogNet.GetLocStr("Start Dispense");
                                     result.Details = new List<string>();
@@ -826,8 +826,8 @@ namespace DriverLib.Engine
                                         SetCurrentMoveTipNames(otherTips, true);
                                         // The unselected tips all go to the highest returned safe
                                         // Z.
-                                        IsMound = _tipsComp.MoveAbsZ(otherTips, Enumerable.Repeat(safeZs.Max(), otherTips.Count()).ToArray(), 100);
-                                        if (!IsMound)
+                                        stepOk = _tipsComp.MoveAbsZ(otherTips, Enumerable.Repeat(safeZs.Max(), otherTips.Count()).ToArray(), 100);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
                                             return result;
@@ -845,8 +845,8 @@ namespace DriverLib.Engine
                                 if (lastVelocity != param.AspirateSpeed)
                                 {
                                     SetCurrentMoveAxisNames(null, true);
-                                    IsMound = _tipsComp.SetVelocity(tipNames, param.AspirateSpeed, 0f, 0f);
-                                    if (!IsMound)
+                                    stepOk = _tipsComp.SetVelocity(tipNames, param.AspirateSpeed, 0f, 0f);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = LogNet.GetLocStr("Tip set V");
                                         return result;
@@ -862,8 +862,8 @@ namespace DriverLib.Engine
                                     if (squeezeNamesPre != null && squeezeNamesPre.Count > 0)
                                     {
                                         SetCurrentMoveAxisNames(squeezeNamesPre, true);
-                                        IsMound = _tipsComp.Aspirate(ref tipErrs, squeezeNamesPre, passedVols, true, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, false, false);
-                                        if (!IsMound)
+                                        stepOk = _tipsComp.Aspirate(ref tipErrs, squeezeNamesPre, passedVols, true, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, false, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
                                             return result;
@@ -883,8 +883,8 @@ namespace DriverLib.Engine
                                             if (otherTips != null && otherTips.Count() > 0)
                                             {
                                                 SetCurrentMoveTipNames(otherTips, true);
-                                                IsMound = _tipsComp.MoveAbsZ(otherTips, Enumerable.Repeat(minPassedZ, otherTips.Count()).ToArray(), 100);
-                                                if (!IsMound)
+                                                stepOk = _tipsComp.MoveAbsZ(otherTips, Enumerable.Repeat(minPassedZ, otherTips.Count()).ToArray(), 100);
+                                                if (!stepOk)
                                                 {
                                                     result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
                                                     return result;
@@ -908,8 +908,8 @@ namespace DriverLib.Engine
                                             if (otherTips != null && otherTips.Count() > 0)
                                             {
                                                 SetCurrentMoveTipNames(otherTips, true);
-                                                IsMound = _tipsComp.MoveAbsZ(otherTips, Enumerable.Repeat(param.TipCornerOffsetY, otherTips.Count()).ToArray(), 100);
-                                                if (!IsMound)
+                                                stepOk = _tipsComp.MoveAbsZ(otherTips, Enumerable.Repeat(param.TipCornerOffsetY, otherTips.Count()).ToArray(), 100);
+                                                if (!stepOk)
                                                 {
                                                     result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
                                                     return result;
@@ -918,8 +918,8 @@ namespace DriverLib.Engine
                                         }
                                     }
                                     SetCurrentMoveTipNames(squeezeNames, true);
-                                    IsMound = _tipsComp.MoveAbsZ(squeezeNames, failedZs, 100);
-                                    if (!IsMound)
+                                    stepOk = _tipsComp.MoveAbsZ(squeezeNames, failedZs, 100);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
                                         return result;
@@ -927,8 +927,8 @@ namespace DriverLib.Engine
                                     if (!CheckAndResponseInterruptSignal(result, out result))
                                         return result;
                                     SetCurrentMoveAxisNames(squeezeNames, true);
-                                    IsMound = _tipsComp.Aspirate(ref tipErrs, squeezeNames, Enumerable.Repeat(param.BaseVol, squeezeNames.Count()).ToArray(), false, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, false, false);
-                                    if (!IsMound)
+                                    stepOk = _tipsComp.Aspirate(ref tipErrs, squeezeNames, Enumerable.Repeat(param.BaseVol, squeezeNames.Count()).ToArray(), false, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, false, false);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
                                         return result;
@@ -957,15 +957,15 @@ namespace DriverLib.Engine
                                                 Orginal_TubeZs[index] = liftedZ;
                                     }
                                     SetCurrentMoveTipNames(squeezeNames, true);
-                                    IsMound = _tipsComp.MoveAbsZ(squeezeNames, failedZs, 100);
-                                    if (!IsMound)
+                                    stepOk = _tipsComp.MoveAbsZ(squeezeNames, failedZs, 100);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
                                         return result;
                                     }
                                     SetCurrentMoveAxisNames(tipNames, true);
-                                    IsMound = _tipsComp.Aspirate(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), true, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, false, false);
-                                    if (!IsMound)
+                                    stepOk = _tipsComp.Aspirate(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), true, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, false, false);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
                                         return result;
@@ -976,8 +976,8 @@ namespace DriverLib.Engine
                                 else
                                 {
                                     SetCurrentMoveAxisNames(tipNames, true);
-                                    IsMound = _tipsComp.Aspirate(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), true, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, false, false);
-                                    if (!IsMound)
+                                    stepOk = _tipsComp.Aspirate(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), true, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, false, false);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
                                         return result;
@@ -989,8 +989,8 @@ namespace DriverLib.Engine
                                 if (lastVelocity != param.DispenseSpeed)
                                 {
                                     SetCurrentMoveAxisNames(null, true);
-                                    IsMound = _tipsComp.SetVelocity(tipNames, param.DispenseSpeed, 0f, 0f);
-                                    if (!IsMound)
+                                    stepOk = _tipsComp.SetVelocity(tipNames, param.DispenseSpeed, 0f, 0f);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = LogNet.GetLocStr("Tip set V");
                                         return result;
@@ -1003,8 +1003,8 @@ namespace DriverLib.Engine
                                     if (squeezeNamesPre != null && squeezeNamesPre.Count > 0)
                                     {
                                         SetCurrentMoveAxisNames(null, true);
-                                        IsMound = _tipsComp.Dispense(ref tipErrs, squeezeNamesPre, Enumerable.Repeat(param.BaseVol, squeezeNamesPre.Count()).ToArray(), param.IsLoopPickuptip, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, null, false);
-                                        if (!IsMound)
+                                        stepOk = _tipsComp.Dispense(ref tipErrs, squeezeNamesPre, Enumerable.Repeat(param.BaseVol, squeezeNamesPre.Count()).ToArray(), param.IsLoopPickuptip, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, null, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = LogNet.GetLocStr("Start Dispense");
                                             result.Details = new List<string>();
@@ -1021,8 +1021,8 @@ namespace DriverLib.Engine
                                     SetCurrentMoveTipNames(squeezeNames, true);
                                     // The failed channels dispense at their aspirate height plus
                                     // mixHeight, matching the rise in liquid.
-                                    IsMound = _tipsComp.MoveAbsZ(squeezeNames, failedZs.Select(z => z + mixHeight).ToArray(), 100);
-                                    if (!IsMound)
+                                    stepOk = _tipsComp.MoveAbsZ(squeezeNames, failedZs.Select(z => z + mixHeight).ToArray(), 100);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
                                         return result;
@@ -1030,8 +1030,8 @@ namespace DriverLib.Engine
                                     if (!CheckAndResponseInterruptSignal(result, out result))
                                         return result;
                                     SetCurrentMoveAxisNames(squeezeNames, true);
-                                    IsMound = _tipsComp.Dispense(ref tipErrs, squeezeNames, Enumerable.Repeat(param.BaseVol, squeezeNames.Count()).ToArray(), false, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, null, false);
-                                    if (!IsMound)
+                                    stepOk = _tipsComp.Dispense(ref tipErrs, squeezeNames, Enumerable.Repeat(param.BaseVol, squeezeNames.Count()).ToArray(), false, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, null, false);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = LogNet.GetLocStr("Start Dispense");
                                         result.Details = new List<string>();
@@ -1048,8 +1048,8 @@ namespace DriverLib.Engine
                                 else
                                 {
                                     SetCurrentMoveAxisNames(null, true);
-                                    IsMound = _tipsComp.Dispense(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), param.IsLoopPickuptip, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, null, false);
-                                    if (!IsMound)
+                                    stepOk = _tipsComp.Dispense(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), param.IsLoopPickuptip, param.FollowLiquid, param.FollowSpeed, param.TubeZDeltaRatio, null, false);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = LogNet.GetLocStr("Start Dispense");
                                         result.Details = new List<string>();
@@ -1085,12 +1085,12 @@ namespace DriverLib.Engine
                                 if (safeTipMove)
                                 {
                                     SetCurrentMoveTipNames(tipNames, true);
-                                    IsMound = _tipsComp.MoveAbsZ(tipNames, aspirateZs, 100);
+                                    stepOk = _tipsComp.MoveAbsZ(tipNames, aspirateZs, 100);
                                 }
                                 else if (safeAxisTipMove)
                                 {
                                     SetCurrentMoveTipNames(currentAxes.TipNames, true);
-                                    IsMound = _tipsComp.MoveAbsZ(currentAxes.TipNames, safeZs, 100);
+                                    stepOk = _tipsComp.MoveAbsZ(currentAxes.TipNames, safeZs, 100);
                                 }
                                 else
                                 {
@@ -1098,7 +1098,7 @@ namespace DriverLib.Engine
                                     return result;
                                 }
 
-                                if (!IsMound)
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = LogNet.GetLocStr("Tip Zero");
                                     return result;
@@ -1111,8 +1111,8 @@ namespace DriverLib.Engine
                             if (lastVelocity != param.AspirateSpeed)
                             {
                                 SetCurrentMoveAxisNames(null, true);
-                                IsMound = _tipsComp.SetVelocity(tipNames, param.AspirateSpeed, 0f, 0f);
-                                if (!IsMound)
+                                stepOk = _tipsComp.SetVelocity(tipNames, param.AspirateSpeed, 0f, 0f);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = LogNet.GetLocStr("Tip set V");
                                     return result;
@@ -1120,8 +1120,8 @@ namespace DriverLib.Engine
                                 lastVelocity = param.AspirateSpeed;
                             }
                             SetCurrentMoveAxisNames(tipNames, true);
-                            IsMound = _tipsComp.Aspirate(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), false, true);
-                            if (!IsMound)
+                            stepOk = _tipsComp.Aspirate(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), false, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LogNet.GetLocStr("Aspirate fail");
                                 result.Details = new List<string>();
@@ -1152,12 +1152,12 @@ namespace DriverLib.Engine
                                 if (safeTipMove)
                                 {
                                     SetCurrentMoveTipNames(tipNames, true);
-                                    IsMound = _tipsComp.MoveAbsZ(tipNames, dispenseZs, 100);
+                                    stepOk = _tipsComp.MoveAbsZ(tipNames, dispenseZs, 100);
                                 }
                                 else if (safeAxisTipMove)
                                 {
                                     SetCurrentMoveTipNames(currentAxes.TipNames, true);
-                                    IsMound = _tipsComp.MoveAbsZ(currentAxes.TipNames, safeZs, 100);
+                                    stepOk = _tipsComp.MoveAbsZ(currentAxes.TipNames, safeZs, 100);
                                 }
                                 else
                                 {
@@ -1165,7 +1165,7 @@ namespace DriverLib.Engine
                                     return result;
                                 }
 
-                                if (!IsMound)
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = LogNet.GetLocStr("g2 tip Abs Move  fail");
                                     return result;
@@ -1178,8 +1178,8 @@ namespace DriverLib.Engine
                             if (lastVelocity != param.DispenseSpeed)
                             {
                                 SetCurrentMoveAxisNames(null, true);
-                                IsMound = _tipsComp.SetVelocity(tipNames, param.DispenseSpeed, 0f, 0f);
-                                if (!IsMound)
+                                stepOk = _tipsComp.SetVelocity(tipNames, param.DispenseSpeed, 0f, 0f);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = LogNet.GetLocStr("Tip set V");
                                     return result;
@@ -1187,9 +1187,9 @@ namespace DriverLib.Engine
                                 lastVelocity = param.DispenseSpeed;
                             }
                             SetCurrentMoveAxisNames(null, true);
-                            IsMound = _tipsComp.Dispense(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), null, false);
+                            stepOk = _tipsComp.Dispense(ref tipErrs, tipNames, Enumerable.Repeat(param.BaseVol, tipAxisNames.Count()).ToArray(), null, false);
 
-                            if (!IsMound)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LogNet.GetLocStr("Start Dispense");
                                 result.Details = new List<string>();
@@ -1211,8 +1211,8 @@ namespace DriverLib.Engine
                 if (param.PostVol > 0)
                 {
                     SetCurrentMoveAxisNames(null, true);
-                    IsMound = _tipsComp.Dispense(ref tipErrs, tipNames, Enumerable.Repeat(param.PostVol, tipAxisNames.Count()).ToArray(), null, false);
-                    if (!IsMound)
+                    stepOk = _tipsComp.Dispense(ref tipErrs, tipNames, Enumerable.Repeat(param.PostVol, tipAxisNames.Count()).ToArray(), null, false);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LogNet.GetLocStr("Start Dispense");
                         return result;
@@ -1228,12 +1228,12 @@ namespace DriverLib.Engine
                 if (safeTipMove)
                 {
                     SetCurrentMoveTipNames(tipNames, true);
-                    IsMound = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TravelZ, tipNames.Count()).ToArray(), 100);
+                    stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.TravelZ, tipNames.Count()).ToArray(), 100);
                 }
                 else if (safeAxisTipMove)
                 {
                     SetCurrentMoveTipNames(currentAxes.TipNames, true);
-                    IsMound = _tipsComp.MoveAbsZ(currentAxes.TipNames, Enumerable.Repeat(param.TravelZ, currentAxes.TipNames.Length).ToArray(), 100);
+                    stepOk = _tipsComp.MoveAbsZ(currentAxes.TipNames, Enumerable.Repeat(param.TravelZ, currentAxes.TipNames.Length).ToArray(), 100);
                 }
                 else
                 {
@@ -1241,7 +1241,7 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                if (!IsMound)
+                if (!stepOk)
                 {
                     result.AlarmInfo = LogNet.GetLocStr("Tips Arm ZOFF fail");
                     return result;
@@ -1259,9 +1259,9 @@ namespace DriverLib.Engine
                     }
                 }
 
-                result.Result = IsMound ? ResultType.Success : ResultType.Fail;
+                result.Result = stepOk ? ResultType.Success : ResultType.Fail;
                 // On success, AlarmCode is reset to 0 even if a continue mode set it to 1 earlier.
-                if (IsMound) result.AlarmCode = 0;
+                if (stepOk) result.AlarmCode = 0;
                 return result;
             }
             catch (Exception ex)
