@@ -156,7 +156,7 @@ namespace DriverLib.Engine
                 // surface) and the ContinueWithOtherLiquid fallback.
                 var bottomZs = bottomPoints.Select(x => x.Z).ToArray();
 
-                float[] Orginal_TubeZs = null;
+                float[] originalTubeZs = null;
 
                 // The tip volume limit is read from the first selected channel only. Mixed tip
                 // types across RowCols are not checked separately.
@@ -538,20 +538,20 @@ namespace DriverLib.Engine
                         return result;
                     // The surface Z found by each channel, in RowCols order. For failed channels,
                     // the value is replaced below according to Mode.
-                    Orginal_TubeZs = tipNames.Select(name => _tipsComp.GetTip(name).DetectedZ).ToArray();
+                    originalTubeZs = tipNames.Select(name => _tipsComp.GetTip(name).DetectedZ).ToArray();
 
-                    var Offset = new float[param.RowCols.Length];
-                    var Offset_T = new float[param.RowCols.Length];
+                    var zDeltas = new float[param.RowCols.Length];
+                    var deltaVolumes = new float[param.RowCols.Length];
                     for (int index = 0; index < param.RowCols.Length; index++)
                     {
                         // The depth from the surface to the bottom is converted by TubeZDeltaRatio
                         // into a volume. For example, bottom 130, surface 110 and ratio 5 give 20
                         // and 100. A BaseVol above 100 then counts as immersing the tip.
-                        Offset[index] = bottomZs[index] - Orginal_TubeZs[index];
-                        Offset_T[index] = Offset[index] * param.TubeZDeltaRatio;
+                        zDeltas[index] = bottomZs[index] - originalTubeZs[index];
+                        deltaVolumes[index] = zDeltas[index] * param.TubeZDeltaRatio;
                     }
 
-                    LogInfo($"SOP Z:{string.Join(",", Orginal_TubeZs)}\nZDelta:{string.Join(",", Offset)}\nZHyper:{string.Join(",", Offset_T)}");
+                    LogInfo($"SOP Z:{string.Join(",", originalTubeZs)}\nZDelta:{string.Join(",", zDeltas)}\nZHyper:{string.Join(",", deltaVolumes)}");
 
                     if (liquidDetected)
                     {
@@ -559,7 +559,7 @@ namespace DriverLib.Engine
                         if (param.BaseVol > 0 && param.RepeatCycle > 0)
                         {
                             for (int index = 0; index < param.RowCols.Length; index++)
-                                if (Offset_T[index] < param.BaseVol)
+                                if (deltaVolumes[index] < param.BaseVol)
                                     restineTipDown.Add(param.RowCols[index]);
 
                             if (restineTipDown.Count > 0)
@@ -584,7 +584,7 @@ namespace DriverLib.Engine
 
                             AP.Clear();
                             for (int index = 0; index < param.RowCols.Length; index++)
-                                AP.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[index] - 1], Orginal_TubeZs[index] + initPostOffsetZ));
+                                AP.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[index] - 1], originalTubeZs[index] + initPostOffsetZ));
 
                             if (!CheckTipPosIsInRange(AP, result, out result))
                                 return result;
@@ -592,7 +592,7 @@ namespace DriverLib.Engine
 
                         // From here, the detected surfaces replace the tube Zs used for mode-0
                         // heights.
-                        param.TubesZ = Orginal_TubeZs;
+                        param.TubesZ = originalTubeZs;
                     }
                     else
                     {
@@ -613,7 +613,7 @@ namespace DriverLib.Engine
                                 result.AlarmCollection.Clear();
                                 for (int index = 0; index < param.RowCols.Length; index++)
                                     if (squeezeSPs.Contains(param.RowCols[index]))
-                                        Orginal_TubeZs[index] = bottomZs[index] - 1;
+                                        originalTubeZs[index] = bottomZs[index] - 1;
                                 break;
                             case MIXM.ContinueNormal:
                                 result.AlarmCode = (AlarmCodeType)1;
@@ -621,7 +621,7 @@ namespace DriverLib.Engine
                                 result.AlarmCollection.Clear();
                                 for (int index = 0; index < param.RowCols.Length; index++)
                                     if (squeezeSPs.Contains(param.RowCols[index]))
-                                        Orginal_TubeZs[index] = liquidZs[index];
+                                        originalTubeZs[index] = liquidZs[index];
                                 break;
                             case MIXM.Pause:
                                 SetCurrentMoveTipNames(tipNames, true);
@@ -640,12 +640,12 @@ namespace DriverLib.Engine
                                 }
                                 for (int index = 0; index < param.RowCols.Length; index++)
                                     if (squeezeSPs.Contains(param.RowCols[index]))
-                                        Orginal_TubeZs[index] = param.TipCornerOffsetY;
+                                        originalTubeZs[index] = param.TipCornerOffsetY;
                                 break;
                             case MIXM.ContinueAtBottom:
                                 for (int index = 0; index < param.RowCols.Length; index++)
                                     if (squeezeSPs.Contains(param.RowCols[index]))
-                                        Orginal_TubeZs[index] = param.TipCornerOffsetY;
+                                        originalTubeZs[index] = param.TipCornerOffsetY;
                                 break;
                             default:
                                 result.AlarmInfo = LogNet.GetLocStr("Param Error");
@@ -662,11 +662,11 @@ namespace DriverLib.Engine
                         {
                             if (squeezeSPs.Contains(param.RowCols[index]))
                             {
-                                failedZList.Add(Orginal_TubeZs[index]);
+                                failedZList.Add(originalTubeZs[index]);
                             }
                             else
                             {
-                                passedZList.Add(Orginal_TubeZs[index]);
+                                passedZList.Add(originalTubeZs[index]);
                                 passedVolList.Add(param.BaseVol);
                             }
                         }
@@ -681,7 +681,7 @@ namespace DriverLib.Engine
                             // Failed channels are excluded from the immersion check because their
                             // Z was replaced rather than measured.
                             for (int index = 0; index < param.RowCols.Length; index++)
-                                if (Offset_T[index] < param.BaseVol && !squeezeSPs.Contains(param.RowCols[index]))
+                                if (deltaVolumes[index] < param.BaseVol && !squeezeSPs.Contains(param.RowCols[index]))
                                     restineTipDown.Add(param.RowCols[index]);
 
                             if (restineTipDown.Count > 0)
@@ -693,23 +693,23 @@ namespace DriverLib.Engine
 
                         if (param.BaseVol > 0 && param.RepeatCycle > 0 && !param.IsLoopPickuptip && (param.TipIterationByX == 0 || param.TipIterationByY == 0))
                         {
-                            var MaxRumbleOffset = 0f;
+                            var maxRumbleOffset = 0f;
                             if (param.TipIterationByX == 0 && param.TipIterationByY == 0)
-                                MaxRumbleOffset = Math.Max(param.PostOffsetVol, param.PostOffsetKvs);
+                                maxRumbleOffset = Math.Max(param.PostOffsetVol, param.PostOffsetKvs);
                             else if (param.TipIterationByX == 0)
-                                MaxRumbleOffset = param.PostOffsetVol;
+                                maxRumbleOffset = param.PostOffsetVol;
                             else
-                                MaxRumbleOffset = param.PostOffsetKvs;
+                                maxRumbleOffset = param.PostOffsetKvs;
 
                             AP.Clear();
                             for (int index = 0; index < param.RowCols.Length; index++)
-                                AP.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[index] - 1], Orginal_TubeZs[index] + MaxRumbleOffset));
+                                AP.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[index] - 1], originalTubeZs[index] + maxRumbleOffset));
 
                             if (!CheckTipPosIsInRange(AP, result, out result))
                                 return result;
                         }
 
-                        param.TubesZ = Orginal_TubeZs;
+                        param.TubesZ = originalTubeZs;
                     }
                 }
 
@@ -726,7 +726,7 @@ namespace DriverLib.Engine
                                 // mixHeight is how far the surface rises or falls for BaseVol. For
                                 // example, BaseVol 100 and ratio 5 give 20.
                                 var mixHeight = param.BaseVol / param.TubeZDeltaRatio;
-                                var followZs = Orginal_TubeZs.Select(z => z + mixHeight).ToArray();
+                                var followZs = originalTubeZs.Select(z => z + mixHeight).ToArray();
                                 _tipsComp.CheckSafeMoveZ(tipNames, followZs, ref safeTipMove, ref unsafeTips, ref safeAxisTipMove, ref safeZs);
                                 if (safeTipMove)
                                 {
@@ -938,12 +938,12 @@ namespace DriverLib.Engine
                                 }
                                 else if (param.Mode == MIXM.ContinueNormal)
                                 {
-                                    _tipsComp.CheckSafeMoveZ(tipNames, Orginal_TubeZs, ref safeTipMove, ref unsafeTips, ref safeAxisTipMove, ref safeZs);
+                                    _tipsComp.CheckSafeMoveZ(tipNames, originalTubeZs, ref safeTipMove, ref unsafeTips, ref safeAxisTipMove, ref safeZs);
                                     if (!safeTipMove)
                                     {
                                         // In ContinueNormal, if the recorded heights are unsafe,
                                         // the failed channels are set 22 above the highest passing
-                                        // follow Z. Orginal_TubeZs is updated so later cycles use
+                                        // follow Z. originalTubeZs is updated so later cycles use
                                         // that height.
                                         if (passedFollowZs.Length == 0)
                                         {
@@ -954,7 +954,7 @@ namespace DriverLib.Engine
                                         failedZs = Enumerable.Repeat(liftedZ, squeezeNames.Count).ToArray();
                                         for (int index = 0; index < param.RowCols.Length; index++)
                                             if (squeezeSPs.Contains(param.RowCols[index]))
-                                                Orginal_TubeZs[index] = liftedZ;
+                                                originalTubeZs[index] = liftedZ;
                                     }
                                     SetCurrentMoveTipNames(squeezeNames, true);
                                     stepOk = _tipsComp.MoveAbsZ(squeezeNames, failedZs, 100);
@@ -1078,7 +1078,7 @@ namespace DriverLib.Engine
                                 else if (param.TipIterationByX == 2)
                                     aspirateZs = topZs.Select(z => z - param.PostOffsetVol).ToArray();
                                 else
-                                    aspirateZs = !liquidDetected ? (Orginal_TubeZs ?? param.TubesZ) : Orginal_TubeZs.Select(z => z + param.PostOffsetVol).ToArray();
+                                    aspirateZs = !liquidDetected ? (originalTubeZs ?? param.TubesZ) : originalTubeZs.Select(z => z + param.PostOffsetVol).ToArray();
 
                                 _tipsComp.CheckSafeMoveZ(tipNames, aspirateZs, ref safeTipMove, ref unsafeTips, ref safeAxisTipMove, ref safeZs);
 
@@ -1145,7 +1145,7 @@ namespace DriverLib.Engine
                                 else if (param.TipIterationByY == 2)
                                     dispenseZs = topZs.Select(z => z - param.PostOffsetKvs).ToArray();
                                 else
-                                    dispenseZs = !liquidDetected ? (Orginal_TubeZs ?? param.TubesZ) : Orginal_TubeZs.Select(z => z + param.PostOffsetKvs).ToArray();
+                                    dispenseZs = !liquidDetected ? (originalTubeZs ?? param.TubesZ) : originalTubeZs.Select(z => z + param.PostOffsetKvs).ToArray();
 
                                 _tipsComp.CheckSafeMoveZ(tipNames, dispenseZs, ref safeTipMove, ref unsafeTips, ref safeAxisTipMove, ref safeZs);
 
