@@ -164,29 +164,29 @@ namespace DriverLib.Engine
 
                 // Total tip load is the mix volume plus the air/post volume aspirated first. For
                 // example, BaseVol 200 and PostVol 50 need a tip of at least 250.
-                var curr_Vol = param.BaseVol + param.PostVol;
-                if (curr_Vol > firstTip.TipVol)
-                { result.AlarmInfo = $"{firstTip.Name}:Vol:{curr_Vol}>TipVol" + LogNet.GetLocStr("should"); return result; }
+                var totalVolume = param.BaseVol + param.PostVol;
+                if (totalVolume > firstTip.TipVol)
+                { result.AlarmInfo = $"{firstTip.Name}:Vol:{totalVolume}>TipVol" + LogNet.GetLocStr("should"); return result; }
 
-                List<AxisPos> AP = new List<AxisPos>();
+                List<AxisPos> axisPositions = new List<AxisPos>();
 
-                AP.Add(new AxisPos(currentAxes.AxisX, param.CorrectionOffsetX));
-                AP.Add(new AxisPos(currentAxes.AxisY, param.CorrectionOffsetY));
+                axisPositions.Add(new AxisPos(currentAxes.AxisX, param.CorrectionOffsetX));
+                axisPositions.Add(new AxisPos(currentAxes.AxisY, param.CorrectionOffsetY));
 
                 // X/Y of the correction point are range-checked before any axis moves.
-                if (!CheckAxisPosIsInRange(AP, result, out result))
+                if (!CheckAxisPosIsInRange(axisPositions, result, out result))
                     return result;
 
-                AP.Clear();
+                axisPositions.Clear();
 
                 // The position list for the range check covers travel Z, each tube Z, the optional
                 // aspirate/dispense heights per channel, and the detection limit. All must be
                 // reachable before anything moves.
-                AP.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[0] - 1], param.TravelZ));
+                axisPositions.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[0] - 1], param.TravelZ));
 
                 for (int i = 0; i < param.RowCols.Length; i++)
                 {
-                    AP.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[i] - 1], param.TubeZs[i]));
+                    axisPositions.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[i] - 1], param.TubeZs[i]));
 
                     if (param.BaseVol > 0 && param.RepeatCycle > 0)
                     {
@@ -194,16 +194,16 @@ namespace DriverLib.Engine
                         // PostOffsetVol, and 2 is below the tube top by PostOffsetVol. 0 is
                         // relative to the detected surface and is checked only after detection.
                         if (param.TipIterationByX == 1)
-                            AP.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[i] - 1], liquidZs[i] + param.PostOffsetVol));
+                            axisPositions.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[i] - 1], liquidZs[i] + param.PostOffsetVol));
                         else if (param.TipIterationByX == 2)
-                            AP.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[i] - 1], param.TubeZs[i] - param.PostOffsetVol));
+                            axisPositions.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[i] - 1], param.TubeZs[i] - param.PostOffsetVol));
 
                         // TipIterationByY picks the dispense height the same way using
                         // PostOffsetKvs.
                         if (param.TipIterationByY == 1)
-                            AP.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[i] - 1], liquidZs[i] + param.PostOffsetKvs));
+                            axisPositions.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[i] - 1], liquidZs[i] + param.PostOffsetKvs));
                         else if (param.TipIterationByY == 2)
-                            AP.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[i] - 1], param.TubeZs[i] - param.PostOffsetKvs));
+                            axisPositions.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[i] - 1], param.TubeZs[i] - param.PostOffsetKvs));
                     }
                 }
 
@@ -211,10 +211,10 @@ namespace DriverLib.Engine
                 {
                     // The detection limit Z is only reached when tips are picked up and detection
                     // runs.
-                    AP.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[0] - 1], param.TipCornerOffsetY));
+                    axisPositions.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[0] - 1], param.TipCornerOffsetY));
                 }
 
-                if (!CheckTipPosIsInRange(AP, result, out result))
+                if (!CheckTipPosIsInRange(axisPositions, result, out result))
                     return result;
 
                 var tipNames = param.RowCols.Select(row => currentAxes.TipNames[row - 1]);
@@ -440,9 +440,9 @@ namespace DriverLib.Engine
                         return result;
 
                     // Liquid detection searches between TipCornerOffsetX and TipCornerOffsetY for
-                    // each selected channel. The curr_Vol < 500 flag depends on the total tip
+                    // each selected channel. The totalVolume < 500 flag depends on the total tip
                     // load.
-                    liquidDetected = stepOk = _tipsComp.SOPALiqDet(ref tipErrs, tipNames, param.AspirateSpeed, param.DetectSpeed, Enumerable.Repeat(param.TipCornerOffsetX, tipNames.Count()).ToArray(), Enumerable.Repeat(param.TipCornerOffsetY, tipNames.Count()).ToArray(), curr_Vol < 500, 200, param.Radius, false, null);
+                    liquidDetected = stepOk = _tipsComp.SOPALiqDet(ref tipErrs, tipNames, param.AspirateSpeed, param.DetectSpeed, Enumerable.Repeat(param.TipCornerOffsetX, tipNames.Count()).ToArray(), Enumerable.Repeat(param.TipCornerOffsetY, tipNames.Count()).ToArray(), totalVolume < 500, 200, param.Radius, false, null);
 
                     if (!stepOk)
                     {
@@ -477,7 +477,7 @@ namespace DriverLib.Engine
                             if (!CheckAndResponseInterruptSignal(result, out result))
                                 return result;
 
-                            liquidDetected = stepOk = _tipsComp.SOPALiqDet(ref tipErrs, squeezeNames, param.AspirateSpeed, param.DetectSpeed, Enumerable.Repeat(param.TipCornerOffsetX, squeezeNames.Count()).ToArray(), Enumerable.Repeat(param.TipCornerOffsetY, squeezeNames.Count()).ToArray(), curr_Vol < 500, 200, param.Radius, false, null);
+                            liquidDetected = stepOk = _tipsComp.SOPALiqDet(ref tipErrs, squeezeNames, param.AspirateSpeed, param.DetectSpeed, Enumerable.Repeat(param.TipCornerOffsetX, squeezeNames.Count()).ToArray(), Enumerable.Repeat(param.TipCornerOffsetY, squeezeNames.Count()).ToArray(), totalVolume < 500, 200, param.Radius, false, null);
 
                             if (stepOk)
                             {
@@ -582,11 +582,11 @@ namespace DriverLib.Engine
                             else
                                 initPostOffsetZ = param.PostOffsetKvs;
 
-                            AP.Clear();
+                            axisPositions.Clear();
                             for (int index = 0; index < param.RowCols.Length; index++)
-                                AP.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[index] - 1], originalTubeZs[index] + initPostOffsetZ));
+                                axisPositions.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[index] - 1], originalTubeZs[index] + initPostOffsetZ));
 
-                            if (!CheckTipPosIsInRange(AP, result, out result))
+                            if (!CheckTipPosIsInRange(axisPositions, result, out result))
                                 return result;
                         }
 
@@ -701,11 +701,11 @@ namespace DriverLib.Engine
                             else
                                 maxRumbleOffset = param.PostOffsetKvs;
 
-                            AP.Clear();
+                            axisPositions.Clear();
                             for (int index = 0; index < param.RowCols.Length; index++)
-                                AP.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[index] - 1], originalTubeZs[index] + maxRumbleOffset));
+                                axisPositions.Add(new AxisPos(currentAxes.AllAxis[param.RowCols[index] - 1], originalTubeZs[index] + maxRumbleOffset));
 
-                            if (!CheckTipPosIsInRange(AP, result, out result))
+                            if (!CheckTipPosIsInRange(axisPositions, result, out result))
                                 return result;
                         }
 
