@@ -26,7 +26,7 @@ namespace DriverLib.Engine
             // return before it reports failure with whatever AlarmInfo was set.
             HxResult result = new HxResult() { Information = $"Mix:{param.SequenceId}", Result = ResultType.Fail };
             bool ok = false;
-            bool curmountok = false;
+            bool stateMatched = false;
             bool moveTimeout = false;
             AlarmCodeType[] err = null;
             Task task = null;
@@ -224,8 +224,8 @@ namespace DriverLib.Engine
                 var tipNames = param.TipsNO.Select(i => axes.TipsAll[i - 1]);
                 // Every selected channel must report a mounted tip before anything moves. The
                 // names of channels without a tip go into the alarm.
-                ok = _tipsComp.CheckTipMound(tipNames, true, ref curmountok, ref mounterr);
-                if (!ok || !curmountok)
+                ok = _tipsComp.CheckTipMound(tipNames, true, ref stateMatched, ref mounterr);
+                if (!ok || !stateMatched)
                 {
                     result.AlarmInfo = string.Concat(KitMsgRes.M0000.Mount, ":", string.Join(",", ChannelTranslation.ChannelTransStringForm(mounterr)));
                     return result;
@@ -287,8 +287,8 @@ namespace DriverLib.Engine
                     // reports success; if a plate is held, the jaw is left alone.
                     if (!isGriped)
                     {
-                        ok = _grippersComp.CheckObjectInHand(axes.Gripper, false, ref curmountok, true);
-                        if (ok && curmountok)
+                        ok = _grippersComp.CheckObjectInHand(axes.Gripper, false, ref stateMatched, true);
+                        if (ok && stateMatched)
                         {
                             var gripJawAxis = _grippersComp.Axes.First(axis => axis.Name == axes.GripperJawAxis);
                             if (Math.Abs(GetCurrentPos(gripJawAxis)) > 0.1)
