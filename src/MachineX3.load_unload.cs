@@ -26,7 +26,7 @@ namespace DriverLib.Engine
             bool isOk = true;
             bool stateMatched = false;
             Task monitor = null;
-            string json = null;
+            string paramJson = null;
             bool allSafe;
             List<int> unsafeIndexes = null;
             bool liftSafe;
@@ -40,9 +40,9 @@ namespace DriverLib.Engine
             // Serializing and then deserializing gives this run its own copy of the request.
             // PositionsFC, Hs and Focuses are written below without changing the caller's object.
             // The same JSON is logged first, so the log shows the request exactly as received.
-            json = JsonConvert.SerializeObject(robotPickupBTParam.Param);
-            Log.Monitoring("." + " " + json);
-            robotPickupBTParam.Param = JsonConvert.DeserializeObject<LoadTipsMParamSH>(json);
+            paramJson = JsonConvert.SerializeObject(robotPickupBTParam.Param);
+            Log.Monitoring("." + " " + paramJson);
+            robotPickupBTParam.Param = JsonConvert.DeserializeObject<LoadTipsMParamSH>(paramJson);
             // ToCatchH is the safe Z height used to raise all usable channels before travel.
             robotPickupBTParam.ToCatchH = 45;
             try
@@ -119,19 +119,19 @@ namespace DriverLib.Engine
                 monitor = Task.Factory.StartNew(robotPickupBTParam_.X10, robotPickupBTParam_.Ct.Token);
 
                 var allAvoidanceAxis = axisSet.AxisZNames.Select(p => _tipsComp[p]).ToList();
-                var allAvoidanceAxis_ = allAvoidanceAxis.FindAll(p => p.Usable);
-                var allAvoidanceAxis_Names= allAvoidanceAxis_.Select(p => p.Name);
+                var usableAvoidanceAxes = allAvoidanceAxis.FindAll(p => p.Usable);
+                var usableAvoidanceNames= usableAvoidanceAxes.Select(p => p.Name);
 
-                if (allAvoidanceAxis_.Count()>0)
+                if (usableAvoidanceAxes.Count()>0)
                 {
                     // Every usable channel is first raised to ToCatchH (45) to clear the rack
                     // before any XY or gripper motion. If the safety check refuses a move of only
                     // the usable channels, all tip axes of the arm are raised instead.
-                    _tipsComp.CheckSafeMoveZ(allAvoidanceAxis_Names, Enumerable.Repeat(robotPickupBTParam_.ToCatchH, allAvoidanceAxis_.Count()).ToArray(), out allSafe, out unsafeIndexes, out liftSafe, out liftHeights);
+                    _tipsComp.CheckSafeMoveZ(usableAvoidanceNames, Enumerable.Repeat(robotPickupBTParam_.ToCatchH, usableAvoidanceAxes.Count()).ToArray(), out allSafe, out unsafeIndexes, out liftSafe, out liftHeights);
                     if (allSafe)
                     {
-                        SetCurrentMoveTipNames(allAvoidanceAxis_Names, true);
-                        isOk = _tipsComp.MoveAbsZ(allAvoidanceAxis_Names, Enumerable.Repeat(robotPickupBTParam_.ToCatchH, allAvoidanceAxis_.Count()).ToArray(), 100); 
+                        SetCurrentMoveTipNames(usableAvoidanceNames, true);
+                        isOk = _tipsComp.MoveAbsZ(usableAvoidanceNames, Enumerable.Repeat(robotPickupBTParam_.ToCatchH, usableAvoidanceAxes.Count()).ToArray(), 100); 
                     }
                     else
                     {
@@ -226,8 +226,8 @@ namespace DriverLib.Engine
                 Task<bool> task = null;
                 // The usable list is built again because the moves above may have changed which
                 // channels are usable.
-                allAvoidanceAxis_ = allAvoidanceAxis.FindAll(p => p.Usable);
-                if (allAvoidanceAxis_.Count() > 0)
+                usableAvoidanceAxes = allAvoidanceAxis.FindAll(p => p.Usable);
+                if (usableAvoidanceAxes.Count() > 0)
                 {
                     var xAbsPos0 = _axesComp[axisSet.AxisXName].GetPositionWithDirection();
                     var yAbsPos0 = _axesComp[axisSet.AxisYName].GetPositionWithDirection();
