@@ -263,13 +263,13 @@ namespace DriverLib.Engine
                         bool tipMask = (dspmParam.tipState & (1 << i)) != 0;
                         if (tipMask)
                         {
-                            bool b1000 = checkFirst1000(_tipsComp.GetTipByType(tipId));
+                            bool isFirst1000Tip = checkFirst1000(_tipsComp.GetTipByType(tipId));
                             ActSendLog actLog2 = new ActSendLog("XMAxis ID - " + GetAxisByChannelId(tipId).AxisId + ": " + GetAxisByChannelId(tipId).CurPos);
                             actionList.Add(actLog2);
 
                             Point3D pos0 = GetAxisByChannelId(1).GrabPoint;
 
-                            if (b1000)
+                            if (isFirst1000Tip)
                             {
                                 // ZAxisResetD is evaluated here, while the list is built. The
                                 // CurPos change happens immediately, not when the move runs.
@@ -313,9 +313,9 @@ namespace DriverLib.Engine
                     ActProcess actTrigCamera = new ActProcess(() =>
                     {
                         ProductBarcodeDAL.Instance.lightEnable(0, 1);
-                        int dt = dspmParam.detectTime;
-                        ProductBarcodeDAL.Instance.SetupCameraFrame(dt);
-                        Thread.Sleep(dt);
+                        int frameDelay = dspmParam.detectTime;
+                        ProductBarcodeDAL.Instance.SetupCameraFrame(frameDelay);
+                        Thread.Sleep(frameDelay);
                         if (bCheckCheckSumCal)
                         {
                             Thread.Sleep(100);
@@ -701,7 +701,7 @@ namespace DriverLib.Engine
                         bool tipMask = (dspmParam.tipState & (1 << i)) != 0;
                         if (tipMask)
                         {
-                            bool b1000 = checkFirst1000(_tipsComp.GetTipByType(tipId));
+                            bool isFirst1000Tip = checkFirst1000(_tipsComp.GetTipByType(tipId));
                             ActSendLog actLog2 = new ActSendLog("XMAxis ID - " + GetAxisByChannelId(tipId).AxisId + ": " + GetAxisByChannelId(tipId).CurPos);
                             actionList.Add(actLog2);                           
                           
@@ -725,8 +725,7 @@ namespace DriverLib.Engine
                     // non-zero code affects the sequence like any other failing step.
                     ActProcess xthetavelocity = new ActProcess(() =>
                     {
-                        int ec = XMotionManager.SetXMotionOutput(400);
-                        return ec;
+                        return XMotionManager.SetXMotionOutput(400);
                     });
 
                     actionList.Add(xthetavelocity);
@@ -737,9 +736,9 @@ namespace DriverLib.Engine
                         ActProcess actTrigCamera = new ActProcess(() =>
                         {
                             ProductBarcodeDAL.Instance.lightEnable(0, 1);
-                            int dt = dspmParam.detectTime;
-                            ProductBarcodeDAL.Instance.SetupCameraFrame(dt);
-                            Thread.Sleep(dt);
+                            int frameDelay = dspmParam.detectTime;
+                            ProductBarcodeDAL.Instance.SetupCameraFrame(frameDelay);
+                            Thread.Sleep(frameDelay);
                             if (bCheckCheckSumCal)
                             {
                                 Thread.Sleep(100);
@@ -908,9 +907,9 @@ namespace DriverLib.Engine
         {
             // The reader reports no code as null or "-1". Both become an empty string
             // before formatting.
-            string codel = ProductBarcodeDAL.Instance.INNERBARCODE;
-            codel = (codel == null) ?"" : ((codel == "-1") ? "" : codel);
-            string code = CodeItem.FormulateProductSN(codel, CodeItem.onestead);
+            string innerBarcode = ProductBarcodeDAL.Instance.INNERBARCODE;
+            innerBarcode = (innerBarcode == null) ?"" : ((innerBarcode == "-1") ? "" : innerBarcode);
+            string code = CodeItem.FormulateProductSN(innerBarcode, CodeItem.onestead);
             // Substring(0, 6) throws when the formatted code is shorter than six
             // characters, so an empty read fails here rather than at validation.
             string tipType = code.Substring(0, 6);
