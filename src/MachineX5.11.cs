@@ -195,21 +195,21 @@ namespace DriverLib.Engine
                 // collisions.
                 if (!gripperOverSafe && itemOverSafe)
                 {
-                    var clampy = _tipsComp.Axes.First((p) => p.AxisType == AxisType.TipClapY);
-                    var axisy = _axesComp.Axes.First((p) => p.AxisType == AxisType.Y);
+                    var tipClampYAxis = _tipsComp.Axes.First((p) => p.AxisType == AxisType.TipClapY);
+                    var yAxis = _axesComp.Axes.First((p) => p.AxisType == AxisType.Y);
                     // The tip clamp goes to 0 when the target Y lies past WorkSafeDistance, or to
                     // HomeDir - 20 otherwise. IsReverseY flips the comparison. In this branch the
                     // target ItemY decides, not the current Y.
-                    var movey = (IsReverseY ? param.ItemY < grip.WorkSafeDistance : param.ItemY > grip.WorkSafeDistance) ? 0f : clampy.HomeDir - 20f;
-                    var gripx = _grippersComp.Axes.First((p) => p.AxisType == AxisType.Grip);
-                    var realX = gripx.GetPos();
+                    var movey = (IsReverseY ? param.ItemY < grip.WorkSafeDistance : param.ItemY > grip.WorkSafeDistance) ? 0f : tipClampYAxis.HomeDir - 20f;
+                    var gripAxis = _grippersComp.Axes.First((p) => p.AxisType == AxisType.Grip);
+                    var gripPos = gripAxis.GetPos();
                     // This is the pre-grip opening, wider than gripOpening by the item size rather than
                     // narrower by ItemZDistance. Example: GripOpenMini 100, GripSafeDistance 10,
                     // ItemSZ 3 gives 100 - 10 + 6 = 96. The move is skipped when the gripper is
                     // already within 0.1.
                     var beginX = param.ItemZNum < 3 ? grip.GripOpenMini - grip.GripSafeDistance + param.ItemSZ * 2 :
                                                       grip.GripOpenMax - grip.GripSafeDistance + param.ItemSZ * 2;
-                    if (Math.Abs(realX - beginX) > 0.1)
+                    if (Math.Abs(gripPos - beginX) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripXName });
                         hasObjectInGrippers = this._grippersComp.MoveGripperAbsMsX(axisX.GripName, beginX, (int)param.Speed, 100, 60);
@@ -223,8 +223,8 @@ namespace DriverLib.Engine
                             return result;
                     }
                     // 针箱Z轴
-                    var axisz = _axesComp.Axes.First((p) => p.AxisType == AxisType.Z);
-                    var realAxisZ = axisz.GetPos();
+                    var zAxis = _axesComp.Axes.First((p) => p.AxisType == AxisType.Z);
+                    var realAxisZ = zAxis.GetPos();
                     // Z is raised to ItemY1 only when it currently reads more than 0.01 past
                     // ItemY1. A Z already at or above that level is left where it is.
                     if (realAxisZ > param.ItemY1 && Math.Abs(realAxisZ - param.ItemY1) > 0.01)
@@ -398,11 +398,11 @@ namespace DriverLib.Engine
                     // because this branch moves the tips before Y leaves its side.
                     var movetipY = (IsReverseY ? realY.GetPos() < grip.WorkSafeDistance : realY.GetPos() > grip.WorkSafeDistance) ? 0f : tipclampy.HomeDir - 20f;
 
-                    var gripx = _grippersComp.Axes.First((p) => p.AxisType == AxisType.Grip);
-                    var realX = gripx.GetPos();
+                    var gripAxis = _grippersComp.Axes.First((p) => p.AxisType == AxisType.Grip);
+                    var gripPos = gripAxis.GetPos();
                     var beginX = param.ItemZNum < 3 ? grip.GripOpenMini - grip.GripSafeDistance + param.ItemSZ * 2 :
                                                       grip.GripOpenMax - grip.GripSafeDistance + param.ItemSZ * 2;
-                    if (Math.Abs(realX - beginX) > 0.1)
+                    if (Math.Abs(gripPos - beginX) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripXName });
                         hasObjectInGrippers = this._grippersComp.MoveGripperAbsMsX(axisX.GripName, beginX, (int)param.Speed, 100, 60);
@@ -573,11 +573,11 @@ namespace DriverLib.Engine
                     var needMoveAxisYAndTipGripCy = IsReverseY ? realY.GetPos() < grip.WorkSafeDistance ^ param.ItemY < grip.WorkSafeDistance :
                         realY.GetPos() > grip.WorkSafeDistance ^ param.ItemY > grip.WorkSafeDistance;
 
-                    var gripx = _grippersComp.Axes.First((p) => p.AxisType == AxisType.Grip);
-                    var realX = gripx.GetPos();
+                    var gripAxis = _grippersComp.Axes.First((p) => p.AxisType == AxisType.Grip);
+                    var gripPos = gripAxis.GetPos();
                     var beginX = param.ItemZNum < 3 ? grip.GripOpenMini - grip.GripSafeDistance + param.ItemSZ * 2 :
                                                       grip.GripOpenMax - grip.GripSafeDistance + param.ItemSZ * 2;
-                    if (Math.Abs(realX - beginX) > 0.1)
+                    if (Math.Abs(gripPos - beginX) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripXName });
                         hasObjectInGrippers = this._grippersComp.MoveGripperAbsMsX(axisX.GripName, beginX, (int)param.Speed, 100, 60);
@@ -845,11 +845,11 @@ namespace DriverLib.Engine
                 {
                     // Neither the gripper nor the target is beyond SafePos, so no tip-clamp move
                     // is needed. The sequence is open, raise Z, park, then approach.
-                    var gripx = _grippersComp.Axes.First((p) => p.AxisType == AxisType.Grip);
-                    var realX = gripx.GetPos();
+                    var gripAxis = _grippersComp.Axes.First((p) => p.AxisType == AxisType.Grip);
+                    var gripPos = gripAxis.GetPos();
                     var beginX = param.ItemZNum < 3 ? grip.GripOpenMini - grip.GripSafeDistance + param.ItemSZ * 2 :
                                                       grip.GripOpenMax - grip.GripSafeDistance + param.ItemSZ * 2;
-                    if (Math.Abs(realX - beginX) > 0.1)
+                    if (Math.Abs(gripPos - beginX) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripXName });
                         hasObjectInGrippers = this._grippersComp.MoveGripperAbsMsX(axisX.GripName, beginX, (int)param.Speed, 100, 60);
