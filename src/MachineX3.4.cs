@@ -81,12 +81,12 @@ namespace DriverLib.Engine
                         return result;
                     }
                     //自动丢弃存在的枪头，否则容易产生Psc单独上下运动时碰撞问题
-                    bool IsLow = false;
+                    bool stateMatched = false;
                     List<string> names = null;
-                    // Tips are dropped whenever the mount check fails or IsLow stays false. The
+                    // Tips are dropped whenever the mount check fails or stateMatched stays false. The
                     // names list comes back through the ref parameter and is passed straight to
                     // DropTip.
-                    if (!_tipsComp.CheckTipMound(_tipsComp.GetAxisNames(axis), false, ref IsLow, ref names) || !IsLow)
+                    if (!_tipsComp.CheckTipMound(_tipsComp.GetAxisNames(axis), false, ref stateMatched, ref names) || !stateMatched)
                     {
                         if (!_tipsComp.DropTip(names))
                         {
@@ -103,12 +103,12 @@ namespace DriverLib.Engine
                     //先自动抬Psc的吸嘴Z轴和夹爪的C轴.
                     var pscAxis = _grippersComp.Axes.First(e => e.Enabled && _tipsComp.GetAxisNames(axis).Contains(e.Name));
                     //防止夹爪超行程，夹Psc的时候降低的Z轴
-                    var dropPSC_Z = pscAxis.CurrentPos + 3;
+                    var pscDropZ = pscAxis.CurrentPos + 3;
                     //设置当前运动的夹爪轴Z轴
                     SetCurrentMoveAxisNamesOfGripper(new[] { _grippersComp.GetGripper(_tipsComp.GetAxisNames(axis)).Axes.First(e => e.Name == _grippersComp.Axes[0].Name).Name }, true);
                     // The target is the enabled PSC axis position plus 3, taken before any gripper
                     // motion. Example: CurrentPos 40 moves to 43.
-                    if (!_grippersComp.PinMove(_tipsComp.GetAxisNames(axis), dropPSC_Z, speed: 100, Acc: 100, 10))
+                    if (!_grippersComp.PinMove(_tipsComp.GetAxisNames(axis), pscDropZ, speed: 100, Acc: 100, 10))
                     {
                         result.AlarmInfo = LibraryLocalization.GetText(551, LibraryLocalization.GetText(499), _tipsComp.GetAxisNames(axis));
                         return result;

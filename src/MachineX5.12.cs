@@ -249,7 +249,7 @@ namespace DriverLib.Engine
                     // The claw goes to 0 or to 20 short of its upper limit, depending on which
                     // side of YTubeBulksideDistance the target Y is. IsReverseY flips that test.
                     // Example: UpperLimit 120 gives a target of 100.
-                    var ays1TargetDistance = IsReverseY ?
+                    var clawTargetPos = IsReverseY ?
                          param.TransferGripPositionY < gripper.YTubeBulksideDistance ? 0F : zAxis.UpperLimit - 20F :
                          param.TransferGripPositionY > gripper.YTubeBulksideDistance ? 0F : zAxis.UpperLimit - 20F;
 
@@ -312,10 +312,10 @@ namespace DriverLib.Engine
 
                     // A claw move within 1 of its target is skipped, which avoids tiny corrective
                     // motions.
-                    if (Math.Abs(tipJawPostionInRealworld - ays1TargetDistance) > 1F)
+                    if (Math.Abs(tipJawPostionInRealworld - clawTargetPos) > 1F)
                     {
                         SetCurrentMoveTipNames(transportAxis.TipXClawNames, true);
-                        isObjInHand = this._tipsComp.MoveToTargetXOrClaw(ays1TargetDistance, defaultSeparations, 100);
+                        isObjInHand = this._tipsComp.MoveToTargetXOrClaw(clawTargetPos, defaultSeparations, 100);
                         if (!isObjInHand)
                         {
                             result.AlarmInfo = "Move tips XClaw to current opened gripper tips XClaw is failed.";
@@ -434,7 +434,7 @@ namespace DriverLib.Engine
                     // claw target comes from the current Y position, not from the target Y.
                     var zAxis = this._tipsComp.Axes.First(a => a.Config.AxisName == transportAxis.TipXClawNames[0]);
                     var yAxis = this._axesComp.Axes.First(a => a.Config.AxisName == transportAxis.YAxisName);
-                    var ays1TargetDistance = IsReverseY ?
+                    var clawTargetPos = IsReverseY ?
                               yAxis.GetCurrentDeviceValue() < gripper.YTubeBulksideDistance ? 0F : zAxis.UpperLimit - 20F :
                               yAxis.GetCurrentDeviceValue() > gripper.YTubeBulksideDistance ? 0F : zAxis.UpperLimit - 20F;
 
@@ -474,14 +474,14 @@ namespace DriverLib.Engine
                             return result;
                     }
 
-                    if (Math.Abs(tipJawPostionInRealworld - ays1TargetDistance) > 1F)
+                    if (Math.Abs(tipJawPostionInRealworld - clawTargetPos) > 1F)
                     {
                         // Claw travel that crosses OriginOffset + TipAvoidDistance in either
                         // direction first sends the gripper axis to its lower limit. Travel that
                         // stays on one side, or ends exactly on that point, skips this.
                         var avoidPosition = yAxis.OriginOffset + gripper.TipAvoidDistance;
-                        if ((tipJawPostionInRealworld < avoidPosition && ays1TargetDistance > avoidPosition)
-                            || (tipJawPostionInRealworld > avoidPosition && ays1TargetDistance < avoidPosition))
+                        if ((tipJawPostionInRealworld < avoidPosition && clawTargetPos > avoidPosition)
+                            || (tipJawPostionInRealworld > avoidPosition && clawTargetPos < avoidPosition))
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
                             isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName, gripperZAxis.LowerLimit, (int)param.Pressure, 0, 60);
@@ -494,7 +494,7 @@ namespace DriverLib.Engine
                                 return result;
                         }
                         SetCurrentMoveTipNames(transportAxis.TipXClawNames, true);
-                        isObjInHand = this._tipsComp.MoveToTargetXOrClaw(ays1TargetDistance, defaultSeparations, 100);
+                        isObjInHand = this._tipsComp.MoveToTargetXOrClaw(clawTargetPos, defaultSeparations, 100);
                         if (!isObjInHand)
                         {
                             result.AlarmInfo = "Move tips XClaw to current opened gripper tips XClaw is failed.";
@@ -590,7 +590,7 @@ namespace DriverLib.Engine
                     // if needed.
                     var zAxis = this._tipsComp.Axes.First(a => a.Config.AxisName == transportAxis.TipXClawNames[0]);
                     var yAxis = this._axesComp.Axes.First(a => a.Config.AxisName == transportAxis.YAxisName);
-                    var ays1TargetDistance = IsReverseY ?
+                    var clawTargetPos = IsReverseY ?
                                             yAxis.GetCurrentDeviceValue() < gripper.YTubeBulksideDistance ? 0F : zAxis.UpperLimit - 20F :
                                             yAxis.GetCurrentDeviceValue() > gripper.YTubeBulksideDistance ? 0F : zAxis.UpperLimit - 20F;
                     // The XOR is true when current Y and target Y lie on different sides of
@@ -613,11 +613,11 @@ namespace DriverLib.Engine
                             return result;
                     }
 
-                    if (Math.Abs(tipJawPostionInRealworld - ays1TargetDistance) > 1F)
+                    if (Math.Abs(tipJawPostionInRealworld - clawTargetPos) > 1F)
                     {
                         var avoidPosition = yAxis.OriginOffset + gripper.TipAvoidDistance;
-                        if ((tipJawPostionInRealworld < avoidPosition && ays1TargetDistance > avoidPosition)
-                            || (tipJawPostionInRealworld > avoidPosition && ays1TargetDistance < avoidPosition))
+                        if ((tipJawPostionInRealworld < avoidPosition && clawTargetPos > avoidPosition)
+                            || (tipJawPostionInRealworld > avoidPosition && clawTargetPos < avoidPosition))
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
                             isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName, gripperZAxis.LowerLimit, (int)param.Pressure, 0, 60);
@@ -630,7 +630,7 @@ namespace DriverLib.Engine
                                 return result;
                         }
                         SetCurrentMoveTipNames(transportAxis.TipXClawNames, true);
-                        isObjInHand = this._tipsComp.MoveToTargetXOrClaw(ays1TargetDistance, defaultSeparations, 100);
+                        isObjInHand = this._tipsComp.MoveToTargetXOrClaw(clawTargetPos, defaultSeparations, 100);
                         if (!isObjInHand)
                         {
                             result.AlarmInfo = "Move tips XClaw to current opened gripper tips XClaw is failed.";
@@ -676,13 +676,13 @@ namespace DriverLib.Engine
                         // The claw target is recomputed for the target Y after the gripper is
                         // lowered. Unlike the earlier checks, this one compares a fresh claw
                         // reading with a tolerance of 0.01.
-                        ays1TargetDistance = IsReverseY ?
+                        clawTargetPos = IsReverseY ?
                                             param.TransferGripPositionY < gripper.YTubeBulksideDistance ? 0F : zAxis.UpperLimit - 20F :
                                             param.TransferGripPositionY > gripper.YTubeBulksideDistance ? 0F : zAxis.UpperLimit - 20F;
-                        if (Math.Abs(zAxis.GetCurrentDeviceValue() - ays1TargetDistance) > 0.01)
+                        if (Math.Abs(zAxis.GetCurrentDeviceValue() - clawTargetPos) > 0.01)
                         {
                             SetCurrentMoveTipNames(transportAxis.TipXClawNames, true);
-                            isObjInHand = this._tipsComp.MoveToTargetXOrClaw(ays1TargetDistance, defaultSeparations, 100);
+                            isObjInHand = this._tipsComp.MoveToTargetXOrClaw(clawTargetPos, defaultSeparations, 100);
                             if (!isObjInHand)
                             {
                                 result.AlarmInfo = "Move tips XClaw to current opened gripper tips XClaw is failed.";
