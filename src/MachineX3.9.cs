@@ -30,7 +30,7 @@ namespace DriverLib.Engine
                 Result = ResultType.Fail,
                 Information = "UnloadTip" + param.ArmId.ToString()
             };
-            bool inHand = false;
+            bool stateMatched = false;
             Task task = null;
             CancellationTokenSource cts = new CancellationTokenSource();
             // Clears any interrupt left over from an earlier command, or the first
@@ -189,8 +189,8 @@ namespace DriverLib.Engine
                     // brought back to 0 before X and R are parked.
                     if (!this.isGriped)
                     {
-                        ok = this._grippersComp.CheckObjectInHand(axisSet.GripperName, false, ref inHand, true);
-                        if (ok & inHand)
+                        ok = this._grippersComp.CheckObjectInHand(axisSet.GripperName, false, ref stateMatched, true);
+                        if (ok & stateMatched)
                         {
                             HXAxis gripperYAxis = Enumerable.First<HXAxis>(this._grippersComp.Axes, (HXAxis i) => i.AxisName == axisSet.GripperYAxis);
                             if (Math.Abs((float)gripperYAxis.PosActual) > 0.1)
@@ -399,10 +399,10 @@ namespace DriverLib.Engine
                     return ret;
                 }
                 this.SetCurrentMoveTipNames(null, true);
-                // With false passed in, inHand being true is what counts as success here.
+                // With false passed in, stateMatched being true is what counts as success here.
                 // fault_info lists the tips that failed the check and goes into the alarm.
-                ok = this._tipsComp.CheckTipMound(Enumerable.Select<int, string>(param.TipIndex, (int i) => axisSet.GetTipName(i)), false, ref inHand, ref fault_info);
-                if (!ok || !inHand)
+                ok = this._tipsComp.CheckTipMound(Enumerable.Select<int, string>(param.TipIndex, (int i) => axisSet.GetTipName(i)), false, ref stateMatched, ref fault_info);
+                if (!ok || !stateMatched)
                 {
                     ret.AlarmInfo = string.Format("Select 索引:{0}，Value:{1}，为系统错误!", "796", string.Join("、", fault_info));
                     return ret;
