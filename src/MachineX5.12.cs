@@ -27,9 +27,9 @@ namespace DriverLib.Engine
                 Information = "Place",
                 Result = ResultType.Fail
             };
-            // isObjInHand starts as the in-hand check result, then stores the bool from each
+            // stepOk starts as the in-hand check result, then stores the bool from each
             // motion call. It means "the last step succeeded", not only that something is held.
-            bool isObjInHand = false;
+            bool stepOk = false;
             bool hasTube = false;
             // Stays null until the door-wait task starts. The finally block waits only when it is
             // non-null, so an early return from the checks never blocks there.
@@ -160,8 +160,8 @@ namespace DriverLib.Engine
 
                 // The tube must be held before placing. Both the call result and hasTube must be
                 // true, and a missing tube stops the run before any tip or axis moves.
-                isObjInHand = _grippersComp.CheckObjectInHand(transportAxis.GripperName, true, ref hasTube, true);
-                if (!isObjInHand || !hasTube)
+                stepOk = _grippersComp.CheckObjectInHand(transportAxis.GripperName, true, ref hasTube, true);
+                if (!stepOk || !hasTube)
                 {
                     result.AlarmInfo = "There is no tube in transport lower grippers!";
                     return result;
@@ -177,9 +177,9 @@ namespace DriverLib.Engine
                     // Lifts every tip Z to 0 first, so the tips are clear before the claw or
                     // transport axes travel under them.
                     SetCurrentMoveTipNames(transportAxis.TipZNames, true);
-                    isObjInHand = this._tipsComp.MoveAbsZ(transportAxis.TipZNames,
+                    stepOk = this._tipsComp.MoveAbsZ(transportAxis.TipZNames,
                                                     Enumerable.Repeat(0F, transportAxis.TipZNames.Length).ToArray(), 100);
-                    if (!isObjInHand)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Move tips Z to zero is failed.";
                         return result;
@@ -215,8 +215,8 @@ namespace DriverLib.Engine
                     SetCurrentMoveTipNames(transportAxis.TipXClawNames, true);
                     // Keeps the current claw position and only changes the spacing, so the claw
                     // does not travel here.
-                    isObjInHand = this._tipsComp.MoveToTargetXOrClaw(tipJawPostionInRealworld, defaultSeparations, 100);
-                    if (!isObjInHand)
+                    stepOk = this._tipsComp.MoveToTargetXOrClaw(tipJawPostionInRealworld, defaultSeparations, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Move tips XClaw to current opened gripper tips XClaw is failed.";
                         return result;
@@ -261,8 +261,8 @@ namespace DriverLib.Engine
                     if (servoCurrentPosY > param.GetFeedbackForceMin && Math.Abs(servoCurrentPosY - param.GetFeedbackForceMin) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.ZAxisName }, true);
-                        isObjInHand = this._axesComp.MoveAbsolute(transportAxis.ZAxisName, param.GetFeedbackForceMin, (int)param.Pressure, true, 60);
-                        if (!isObjInHand)
+                        stepOk = this._axesComp.MoveAbsolute(transportAxis.ZAxisName, param.GetFeedbackForceMin, (int)param.Pressure, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport lower axis Y is failed.";
                             return result;
@@ -281,12 +281,12 @@ namespace DriverLib.Engine
                     if (needMoveX || needMoveY)
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
-                        isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
+                        stepOk = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                                transportAxis.YAxisName,
                                                                needMoveX ? gripper.XAxisLowerLimit : transportXAxis.GetCurrentDeviceValue(),
                                                                needMoveY ? gripper.YAxisLowerLimit : transportYAxis.GetCurrentDeviceValue(),
                                                                100, true);
-                        if (!isObjInHand)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport lower axis XY is failed.";
                             return result;
@@ -299,8 +299,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripperZAxis.GetCurrentDeviceValue() - gripperZAxis.LowerLimit) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
-                            isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName, gripperZAxis.LowerLimit, (int)param.Pressure, 0, 60);
-                            if (!isObjInHand)
+                            stepOk = this._grippersComp.MoveAbsolute(transportAxis.GripperName, gripperZAxis.LowerLimit, (int)param.Pressure, 0, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = "Move transport upper axis Y to lower limit is failed.";
                                 return result;
@@ -315,8 +315,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(tipJawPostionInRealworld - clawTargetPos) > 1F)
                     {
                         SetCurrentMoveTipNames(transportAxis.TipXClawNames, true);
-                        isObjInHand = this._tipsComp.MoveToTargetXOrClaw(clawTargetPos, defaultSeparations, 100);
-                        if (!isObjInHand)
+                        stepOk = this._tipsComp.MoveToTargetXOrClaw(clawTargetPos, defaultSeparations, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move tips XClaw to current opened gripper tips XClaw is failed.";
                             return result;
@@ -332,12 +332,12 @@ namespace DriverLib.Engine
                         || param.OffsetY != 0)
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
-                        isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
+                        stepOk = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                                 transportAxis.YAxisName,
                                                                param.TransferPlacePositionZ + param.OffsetX,
                                                                 param.TransferGripPositionY + param.OffsetY,
                                                                (int)param.Pressure, true);
-                        if (!isObjInHand)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport lower axis XY is failed.";
                             return result;
@@ -348,11 +348,11 @@ namespace DriverLib.Engine
                     else
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.YAxisName }, true);
-                        isObjInHand = this._axesComp.MoveAbsolute(transportAxis.YAxisName.ToString()
+                        stepOk = this._axesComp.MoveAbsolute(transportAxis.YAxisName.ToString()
                                                                , param.TransferGripPositionY
                                                                , (int)param.Pressure
                                                                , true, 60);
-                        if (!isObjInHand)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport upper axis Y is failed.";
                             return result;
@@ -364,10 +364,10 @@ namespace DriverLib.Engine
                     if (param.OffsetGripper != 0)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
-                        isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName,
+                        stepOk = this._grippersComp.MoveAbsolute(transportAxis.GripperName,
                                                                       param.HighBulkPlacePos + param.OffsetGripper,
                                                                       (int)param.Pressure, 0, 60);
-                        if (!isObjInHand)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport upper axis Z is failed.";
                             return result;
@@ -382,10 +382,10 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.ZAxisName },
                                                  true);
-                        isObjInHand = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString(),
+                        stepOk = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString(),
                                                               param.GetFeedbackForceMax + param.OffsetZ,
                                                               (int)param.Pressure, true, 60);
-                        if (!isObjInHand)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport upper axis Y is failed.";
                             return result;
@@ -400,8 +400,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(gripperYAxis.GetCurrentDeviceValue() - param.HighBulkPlacePos) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
-                        isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName, param.HighBulkPlacePos, (int)param.Pressure, 0, 60);
-                        if (!isObjInHand)
+                        stepOk = this._grippersComp.MoveAbsolute(transportAxis.GripperName, param.HighBulkPlacePos, (int)param.Pressure, 0, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport upper axis Z is failed.";
                             return result;
@@ -413,12 +413,12 @@ namespace DriverLib.Engine
                     // All branches end with X and Y on the exact place target, without offset,
                     // before the common lowering step.
                     SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
-                    isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
+                    stepOk = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                            transportAxis.YAxisName,
                                                            param.TransferPlacePositionZ,
                                                            param.TransferGripPositionY,
                                                            (int)param.Pressure, true);
-                    if (!isObjInHand)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Move transport lower axis XY is failed.";
                         return result;
@@ -443,8 +443,8 @@ namespace DriverLib.Engine
                     if (servoCurrentPosY > param.GetFeedbackForceMin && Math.Abs(servoCurrentPosY - param.GetFeedbackForceMin) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.ZAxisName }, true);
-                        isObjInHand = this._axesComp.MoveAbsolute(transportAxis.ZAxisName, param.GetFeedbackForceMin, (int)param.Pressure, true, 60);
-                        if (!isObjInHand)
+                        stepOk = this._axesComp.MoveAbsolute(transportAxis.ZAxisName, param.GetFeedbackForceMin, (int)param.Pressure, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport lower axis Y is failed.";
                             return result;
@@ -460,12 +460,12 @@ namespace DriverLib.Engine
                     if (needMoveX || needMoveY)
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
-                        isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
+                        stepOk = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                                transportAxis.YAxisName,
                                                                needMoveX ? gripper.XAxisLowerLimit : transportXAxis.GetCurrentDeviceValue(),
                                                                needMoveY ? gripper.YAxisLowerLimit : transportYAxis.GetCurrentDeviceValue(),
                                                                100, true);
-                        if (!isObjInHand)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport lower axis XY is failed.";
                             return result;
@@ -484,8 +484,8 @@ namespace DriverLib.Engine
                             || (tipJawPostionInRealworld > avoidPosition && clawTargetPos < avoidPosition))
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
-                            isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName, gripperZAxis.LowerLimit, (int)param.Pressure, 0, 60);
-                            if (!isObjInHand)
+                            stepOk = this._grippersComp.MoveAbsolute(transportAxis.GripperName, gripperZAxis.LowerLimit, (int)param.Pressure, 0, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = "Move transport upper axis Z to lower limit is failed.";
                                 return result;
@@ -494,8 +494,8 @@ namespace DriverLib.Engine
                                 return result;
                         }
                         SetCurrentMoveTipNames(transportAxis.TipXClawNames, true);
-                        isObjInHand = this._tipsComp.MoveToTargetXOrClaw(clawTargetPos, defaultSeparations, 100);
-                        if (!isObjInHand)
+                        stepOk = this._tipsComp.MoveToTargetXOrClaw(clawTargetPos, defaultSeparations, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move tips XClaw to current opened gripper tips XClaw is failed.";
                             return result;
@@ -507,10 +507,10 @@ namespace DriverLib.Engine
                     if (param.OffsetGripper != 0)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
-                        isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName,
+                        stepOk = this._grippersComp.MoveAbsolute(transportAxis.GripperName,
                                                                       param.HighBulkPlacePos + param.OffsetGripper,
                                                                       (int)param.Pressure, 0, 60);
-                        if (!isObjInHand)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport upper axis Z is failed.";
                             return result;
@@ -523,12 +523,12 @@ namespace DriverLib.Engine
                         || param.OffsetY != 0)
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
-                        isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
+                        stepOk = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                                 transportAxis.YAxisName,
                                                                param.TransferPlacePositionZ + param.OffsetX,
                                                                 param.TransferGripPositionY + param.OffsetY,
                                                                (int)param.Pressure, true);
-                        if (!isObjInHand)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport lower axis XY is failed.";
                             return result;
@@ -541,10 +541,10 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.ZAxisName },
                                                  true);
-                        isObjInHand = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString()
+                        stepOk = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString()
                                                               , param.GetFeedbackForceMax + param.OffsetZ
                                                               , (int)param.Pressure, true, 60);
-                        if (!isObjInHand)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport upper axis Y is failed.";
                             return result;
@@ -557,8 +557,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(gripperYAxis.GetCurrentDeviceValue() - param.HighBulkPlacePos) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
-                        isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName, param.HighBulkPlacePos, (int)param.Pressure, 0, 60);
-                        if (!isObjInHand)
+                        stepOk = this._grippersComp.MoveAbsolute(transportAxis.GripperName, param.HighBulkPlacePos, (int)param.Pressure, 0, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport upper axis Z is failed.";
                             return result;
@@ -568,12 +568,12 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
-                    isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
+                    stepOk = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                            transportAxis.YAxisName,
                                                            param.TransferPlacePositionZ,
                                                            param.TransferGripPositionY,
                                                            (int)param.Pressure, true);
-                    if (!isObjInHand)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Move transport lower axis XY is failed.";
                         return result;
@@ -603,8 +603,8 @@ namespace DriverLib.Engine
                     if (servoCurrentPosY > param.GetFeedbackForceMin && Math.Abs(servoCurrentPosY - param.GetFeedbackForceMin) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.ZAxisName }, true);
-                        isObjInHand = this._axesComp.MoveAbsolute(transportAxis.ZAxisName, param.GetFeedbackForceMin, (int)param.Pressure, true, 60);
-                        if (!isObjInHand)
+                        stepOk = this._axesComp.MoveAbsolute(transportAxis.ZAxisName, param.GetFeedbackForceMin, (int)param.Pressure, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport lower axis Y is failed.";
                             return result;
@@ -620,8 +620,8 @@ namespace DriverLib.Engine
                             || (tipJawPostionInRealworld > avoidPosition && clawTargetPos < avoidPosition))
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
-                            isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName, gripperZAxis.LowerLimit, (int)param.Pressure, 0, 60);
-                            if (!isObjInHand)
+                            stepOk = this._grippersComp.MoveAbsolute(transportAxis.GripperName, gripperZAxis.LowerLimit, (int)param.Pressure, 0, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = "Move transport upper axis Z to lower limit is failed.";
                                 return result;
@@ -630,8 +630,8 @@ namespace DriverLib.Engine
                                 return result;
                         }
                         SetCurrentMoveTipNames(transportAxis.TipXClawNames, true);
-                        isObjInHand = this._tipsComp.MoveToTargetXOrClaw(clawTargetPos, defaultSeparations, 100);
-                        if (!isObjInHand)
+                        stepOk = this._tipsComp.MoveToTargetXOrClaw(clawTargetPos, defaultSeparations, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move tips XClaw to current opened gripper tips XClaw is failed.";
                             return result;
@@ -649,12 +649,12 @@ namespace DriverLib.Engine
                         if (needMoveX || needMoveY)
                         {
                             SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
-                            isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
+                            stepOk = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                                    transportAxis.YAxisName,
                                                                    needMoveX ? gripper.XAxisLowerLimit : transportXAxis.GetCurrentDeviceValue(),
                                                                    needMoveY ? gripper.YAxisLowerLimit : transportYAxis.GetCurrentDeviceValue(),
                                                                    100, true);
-                            if (!isObjInHand)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = "Move transport lower axis XY is failed.";
                                 return result;
@@ -664,8 +664,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
-                        isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName, gripperZAxis.LowerLimit, (int)param.Pressure, 0, 60);
-                        if (!isObjInHand)
+                        stepOk = this._grippersComp.MoveAbsolute(transportAxis.GripperName, gripperZAxis.LowerLimit, (int)param.Pressure, 0, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport upper axis Z is failed.";
                             return result;
@@ -682,8 +682,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(zAxis.GetCurrentDeviceValue() - clawTargetPos) > 0.01)
                         {
                             SetCurrentMoveTipNames(transportAxis.TipXClawNames, true);
-                            isObjInHand = this._tipsComp.MoveToTargetXOrClaw(clawTargetPos, defaultSeparations, 100);
-                            if (!isObjInHand)
+                            stepOk = this._tipsComp.MoveToTargetXOrClaw(clawTargetPos, defaultSeparations, 100);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = "Move tips XClaw to current opened gripper tips XClaw is failed.";
                                 return result;
@@ -696,12 +696,12 @@ namespace DriverLib.Engine
                             || param.OffsetY != 0)
                         {
                             SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
-                            isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
+                            stepOk = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                                     transportAxis.YAxisName,
                                                                    param.TransferPlacePositionZ + param.OffsetX,
                                                                     param.TransferGripPositionY + param.OffsetY,
                                                                    (int)param.Pressure, true);
-                            if (!isObjInHand)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = "Move transport lower axis XY is failed.";
                                 return result;
@@ -713,10 +713,10 @@ namespace DriverLib.Engine
                         if (param.OffsetGripper != 0)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
-                            isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName,
+                            stepOk = this._grippersComp.MoveAbsolute(transportAxis.GripperName,
                                                                           param.HighBulkPlacePos + param.OffsetGripper,
                                                                           (int)param.Pressure, 0, 60);
-                            if (!isObjInHand)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = "Move transport upper axis Z is failed.";
                                 return result;
@@ -729,10 +729,10 @@ namespace DriverLib.Engine
                         {
                             SetCurrentMoveAxisNames(new string[] { transportAxis.ZAxisName },
                                                      true);
-                            isObjInHand = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString()
+                            stepOk = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString()
                                                                   , param.GetFeedbackForceMax + param.OffsetZ
                                                                   , (int)param.Pressure, true, 60);
-                            if (!isObjInHand)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = "Move transport upper axis Y is failed.";
                                 return result;
@@ -742,12 +742,12 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
-                        isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
+                        stepOk = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                                transportAxis.YAxisName,
                                                                param.TransferPlacePositionZ,
                                                                param.TransferGripPositionY,
                                                                (int)param.Pressure, true);
-                        if (!isObjInHand)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport lower axis XY is failed.";
                             return result;
@@ -759,8 +759,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripperYAxis.GetCurrentDeviceValue() - param.HighBulkPlacePos) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
-                            isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName, param.HighBulkPlacePos, (int)param.Pressure, 0, 60);
-                            if (!isObjInHand)
+                            stepOk = this._grippersComp.MoveAbsolute(transportAxis.GripperName, param.HighBulkPlacePos, (int)param.Pressure, 0, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = "Move transport upper axis Z is failed.";
                                 return result;
@@ -776,10 +776,10 @@ namespace DriverLib.Engine
                         if (param.OffsetGripper != 0)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
-                            isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName,
+                            stepOk = this._grippersComp.MoveAbsolute(transportAxis.GripperName,
                                                                           param.HighBulkPlacePos + param.OffsetGripper,
                                                                           (int)param.Pressure, 0, 60);
-                            if (!isObjInHand)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = "Move transport upper axis Z is failed.";
                                 return result;
@@ -792,12 +792,12 @@ namespace DriverLib.Engine
                             || param.OffsetY != 0)
                         {
                             SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
-                            isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
+                            stepOk = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                                     transportAxis.YAxisName,
                                                                    param.TransferPlacePositionZ + param.OffsetX,
                                                                     param.TransferGripPositionY + param.OffsetY,
                                                                    (int)param.Pressure, true);
-                            if (!isObjInHand)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = "Move transport lower axis XY is failed.";
                                 return result;
@@ -810,10 +810,10 @@ namespace DriverLib.Engine
                         {
                             SetCurrentMoveAxisNames(new string[] { transportAxis.ZAxisName },
                                                      true);
-                            isObjInHand = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString()
+                            stepOk = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString()
                                                                   , param.GetFeedbackForceMax + param.OffsetZ
                                                                   , (int)param.Pressure, true, 60);
-                            if (!isObjInHand)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = "Move transport upper axis Y is failed.";
                                 return result;
@@ -826,8 +826,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripperYAxis.GetCurrentDeviceValue() - param.HighBulkPlacePos) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
-                            isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName, param.HighBulkPlacePos, (int)param.Pressure, 0, 60);
-                            if (!isObjInHand)
+                            stepOk = this._grippersComp.MoveAbsolute(transportAxis.GripperName, param.HighBulkPlacePos, (int)param.Pressure, 0, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = "Move transport upper axis Z is failed.";
                                 return result;
@@ -837,12 +837,12 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
-                        isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
+                        stepOk = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                                transportAxis.YAxisName,
                                                                param.TransferPlacePositionZ,
                                                                param.TransferGripPositionY,
                                                                (int)param.Pressure, true);
-                        if (!isObjInHand)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport lower axis XY is failed.";
                             return result;
@@ -861,8 +861,8 @@ namespace DriverLib.Engine
                     if (servoCurrentValue > param.GetFeedbackForceMin && Math.Abs(servoCurrentValue - param.GetFeedbackForceMin) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.ZAxisName }, true);
-                        isObjInHand = this._axesComp.MoveAbsolute(transportAxis.ZAxisName, param.GetFeedbackForceMin, (int)param.Pressure, true, 60);
-                        if (!isObjInHand)
+                        stepOk = this._axesComp.MoveAbsolute(transportAxis.ZAxisName, param.GetFeedbackForceMin, (int)param.Pressure, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport lower axis Y is failed.";
                             return result;
@@ -878,12 +878,12 @@ namespace DriverLib.Engine
                     if (needMoveX || needMoveY)
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
-                        isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
+                        stepOk = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                                transportAxis.YAxisName,
                                                                needMoveX ? gripper.XAxisLowerLimit : transportXAxis.GetCurrentDeviceValue(),
                                                                needMoveY ? gripper.YAxisLowerLimit : transportYAxis.GetCurrentDeviceValue(),
                                                                100, true);
-                        if (!isObjInHand)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport lower axis XY is failed.";
                             return result;
@@ -895,10 +895,10 @@ namespace DriverLib.Engine
                     if (param.OffsetGripper != 0)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
-                        isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName,
+                        stepOk = this._grippersComp.MoveAbsolute(transportAxis.GripperName,
                                                                       param.HighBulkPlacePos + param.OffsetGripper,
                                                                       (int)param.Pressure, 0, 60);
-                        if (!isObjInHand)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport upper axis Z is failed.";
                             return result;
@@ -911,12 +911,12 @@ namespace DriverLib.Engine
                         || param.OffsetY != 0)
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
-                        isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
+                        stepOk = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                                 transportAxis.YAxisName,
                                                                param.TransferPlacePositionZ + param.OffsetX,
                                                                 param.TransferGripPositionY + param.OffsetY,
                                                                (int)param.Pressure, true);
-                        if (!isObjInHand)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport lower axis XY is failed.";
                             return result;
@@ -929,10 +929,10 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.ZAxisName },
                                                  true);
-                        isObjInHand = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString()
+                        stepOk = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString()
                                                               , param.GetFeedbackForceMax + param.OffsetZ
                                                               , (int)param.Pressure, true, 60);
-                        if (!isObjInHand)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport upper axis Y is failed.";
                             return result;
@@ -945,8 +945,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(gripperYAxis.GetCurrentDeviceValue() - param.HighBulkPlacePos) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
-                        isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName, param.HighBulkPlacePos, (int)param.Pressure, 0, 60);
-                        if (!isObjInHand)
+                        stepOk = this._grippersComp.MoveAbsolute(transportAxis.GripperName, param.HighBulkPlacePos, (int)param.Pressure, 0, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport upper axis Z is failed.";
                             return result;
@@ -956,12 +956,12 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
-                    isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
+                    stepOk = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                            transportAxis.YAxisName,
                                                            param.TransferPlacePositionZ,
                                                            param.TransferGripPositionY,
                                                            (int)param.Pressure, true);
-                    if (!isObjInHand)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Move transport lower axis XY is failed.";
                         return result;
@@ -979,9 +979,9 @@ namespace DriverLib.Engine
                     if (param.GetFeedbackForceMax - safeDistance > safeDistance)
                     {
                         SetCurrentMoveAxisNames(new string[] { transportAxis.ZAxisName }, true);
-                        isObjInHand = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString(), param.GetFeedbackForceMax - safeDistance
+                        stepOk = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString(), param.GetFeedbackForceMax - safeDistance
                                                               , (int)param.Pressure, true, 60);
-                        if (!isObjInHand)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "Move transport upper axis Y is failed.";
                             return result;
@@ -993,9 +993,9 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(new string[] { transportAxis.ZAxisName }, true);
                 // The last stretch to Max uses half pressure, and the int cast truncates. A
                 // Pressure of 50 gives 25, and 7 gives 3.
-                isObjInHand = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString(), param.GetFeedbackForceMax,
+                stepOk = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString(), param.GetFeedbackForceMax,
                                                           (int)(param.Pressure * 0.5F), true, 60);
-                if (!isObjInHand)
+                if (!stepOk)
                 {
                     result.AlarmInfo = "Move transport upper axis Y is failed.";
                     return result;
@@ -1006,11 +1006,11 @@ namespace DriverLib.Engine
                 // The jaw opens under force control to moveLength. This releases the tube into the
                 // rack.
                 SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperJawAxisName }, true);
-                isObjInHand = this._grippersComp.MoveForceAbsolute(transportAxis.GripperName,
+                stepOk = this._grippersComp.MoveForceAbsolute(transportAxis.GripperName,
                                                                    moveLength, (int)param.Pressure,
                                                                    100,
                                                                    60);
-                if (!isObjInHand)
+                if (!stepOk)
                 {
                     result.AlarmInfo = "Move transport upper axis Y is failed.";
                     return result;
@@ -1021,8 +1021,8 @@ namespace DriverLib.Engine
                 // After release, the gripper is checked again, this time with false as the second
                 // argument. A false call result or a false hasTube ends the run as Fail with the
                 // tube still in the rack position.
-                isObjInHand = this._grippersComp.CheckObjectInHand(transportAxis.GripperName, false, ref hasTube, true);
-                if (!isObjInHand || !hasTube)
+                stepOk = this._grippersComp.CheckObjectInHand(transportAxis.GripperName, false, ref hasTube, true);
+                if (!stepOk || !hasTube)
                 {
                     result.AlarmInfo = "There is no tube in transport lower grippers!";
                     return result;
@@ -1033,11 +1033,11 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveAxisNames(new string[] { transportAxis.ZAxisName },
                                              true);
-                    isObjInHand = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString()
+                    stepOk = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString()
                                                           , param.GetFeedbackForceMax + param.OffsetZ
                                                           , (int)(param.Pressure * 0.5F), true, 60);
 
-                    if (!isObjInHand)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Move transport upper axis Y is failed.";
                         return result;
@@ -1051,12 +1051,12 @@ namespace DriverLib.Engine
                 if (param.OffsetX != 0 || param.OffsetY != 0)
                 {
                     SetCurrentMoveAxisNames(new string[] { transportAxis.XAxisName, transportAxis.YAxisName }, true);
-                    isObjInHand = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
+                    stepOk = this._axesComp.xyMoveAbs(transportAxis.XAxisName,
                                                            transportAxis.YAxisName,
                                                            param.TransferPlacePositionZ + param.OffsetX,
                                                            param.TransferGripPositionY + param.OffsetY,
                                                            (int)param.Pressure, true);
-                    if (!isObjInHand)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Move transport lower axis XY is failed.";
                         return result;
@@ -1068,10 +1068,10 @@ namespace DriverLib.Engine
                 if (param.OffsetGripper != 0F)
                 {
                     SetCurrentMoveAxisNamesOfGripper(new string[] { transportAxis.GripperAxisName }, true);
-                    isObjInHand = this._grippersComp.MoveAbsolute(transportAxis.GripperName,
+                    stepOk = this._grippersComp.MoveAbsolute(transportAxis.GripperName,
                                                                   param.HighBulkPlacePos + param.OffsetGripper,
                                                                   (int)param.Pressure, 0, 60);
-                    if (!isObjInHand)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Move transport upper axis Z is failed.";
                         return result;
@@ -1085,9 +1085,9 @@ namespace DriverLib.Engine
                     // safe height, whatever offsets were used.
                     SetCurrentMoveAxisNames(new string[] { transportAxis.ZAxisName },
                                                    true);
-                    isObjInHand = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString()
+                    stepOk = this._axesComp.MoveAbsolute(transportAxis.ZAxisName.ToString()
                                                                , param.GetFeedbackForceMin, (int)param.Pressure, true, 60);
-                    if (!isObjInHand)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "Move transport upper axis Y is failed.";
                         return result;
