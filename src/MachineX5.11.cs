@@ -18,8 +18,8 @@ namespace DriverLib.Engine
             // The result starts as Fail. Only the line just before the final return sets Success,
             // so every early return reports Fail with its own AlarmInfo.
             HxResult result = new HxResult { Information = Lang.Resources.Localization.ResultNone, Result = ResultType.Fail };
-            bool hasObjectInGrippers = false;
-            bool hasObjectInGripper = false;
+            bool stepOk = false;
+            bool stateMatched = false;
             Task taskAirPressure = null;
             CancellationTokenSource cancelSource = new CancellationTokenSource();
 
@@ -119,8 +119,8 @@ namespace DriverLib.Engine
 
                 // This is the pre-pick state check, called with false. Both the group flag and the
                 // single-gripper flag must come back true before any motion begins.
-                hasObjectInGrippers = this._grippersComp.CheckObjectInHand(axisX.GripName, false, ref hasObjectInGripper, true);
-                if (!hasObjectInGrippers || !hasObjectInGripper)
+                stepOk = this._grippersComp.CheckObjectInHand(axisX.GripName, false, ref stateMatched, true);
+                if (!stepOk || !stateMatched)
                 {
                     result.AlarmInfo = Lang.Resources.Localization.AppearTipGripStateError;
                     return result;
@@ -131,8 +131,8 @@ namespace DriverLib.Engine
                 if (tips.Count > 0)
                 {
                     SetCurrentMoveTipNames(axisX.TipZNames);
-                    hasObjectInGrippers = this._tipsComp.MoveAbsZ(axisX.TipZNames, Enumerable.Repeat(0f, axisX.TipZNames.Length).ToArray(), 100);
-                    if (!hasObjectInGrippers)
+                    stepOk = this._tipsComp.MoveAbsZ(axisX.TipZNames, Enumerable.Repeat(0f, axisX.TipZNames.Length).ToArray(), 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Lang.Resources.Localization.TipsCloseFail;
                         return result;
@@ -166,8 +166,8 @@ namespace DriverLib.Engine
                 if (openTips)
                 {
                     SetCurrentMoveTipNames(axisX.TipNames);
-                    hasObjectInGrippers = this._tipsComp.MoveTipsSafeDirZ(grippersZ, tipPosZ, 100);
-                    if (!hasObjectInGrippers)
+                    stepOk = this._tipsComp.MoveTipsSafeDirZ(grippersZ, tipPosZ, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Lang.Resources.Localization.TipsCloseFail;
                         return result;
@@ -212,8 +212,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(gripPos - beginX) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripXName });
-                        hasObjectInGrippers = this._grippersComp.MoveGripperAbsMsX(axisX.GripName, beginX, (int)param.Speed, 100, 60);
-                        if (!hasObjectInGrippers)
+                        stepOk = this._grippersComp.MoveGripperAbsMsX(axisX.GripName, beginX, (int)param.Speed, 100, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GripOpenFail;
                             return result;
@@ -230,9 +230,9 @@ namespace DriverLib.Engine
                     if (realAxisZ > param.ItemY1 && Math.Abs(realAxisZ - param.ItemY1) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisX.ZName });
-                        hasObjectInGrippers = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY1,
+                        stepOk = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY1,
                             (int)param.Speed, true, 60);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.MoveGrip2TargetFail;
                             return result;
@@ -253,11 +253,11 @@ namespace DriverLib.Engine
                     if (needMoveTip || needMoveGrip)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisX.XName, axisX.YName });
-                        hasObjectInGrippers = _axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
+                        stepOk = _axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
                             needMoveTip ? grip.XSafePos : clampX.GetPos(),
                             needMoveGrip ? grip.YSafePos : clampY.GetPos(),
                             100, true);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GoHomeFail;
                             return result;
@@ -271,8 +271,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(axisGripper.GetPos() - axisGripper.Height) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripYName });
-                            hasObjectInGrippers = _grippersComp.MoveGripperAbsMsY(axisX.GripName, axisGripper.Height, (int)param.Speed, 0f, 60); //针箱夹手
-                            if (!hasObjectInGrippers)
+                            stepOk = _grippersComp.MoveGripperAbsMsY(axisX.GripName, axisGripper.Height, (int)param.Speed, 0f, 60); //针箱夹手
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Lang.Resources.Localization.GripCloseFail;
                                 return result;
@@ -288,8 +288,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(grippersZ - movey) > 1)
                     {
                         SetCurrentMoveTipNames(axisX.TipNames);
-                        hasObjectInGrippers = this._tipsComp.MoveTipsSafeDirZ(movey, tipPosZ, 100);
-                        if (!hasObjectInGrippers)
+                        stepOk = this._tipsComp.MoveTipsSafeDirZ(movey, tipPosZ, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.TipsCloseFail;
                             return result;
@@ -305,10 +305,10 @@ namespace DriverLib.Engine
                     if (param.ItemZTop != 0f || param.ItemYTop != 0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisX.XName, axisX.YName });
-                        hasObjectInGrippers = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
+                        stepOk = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
                             param.ItemX + param.ItemZTop, param.ItemY + param.ItemYTop,
                             (int)param.Speed, true);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GoHomeFail;
                             return result;
@@ -319,9 +319,9 @@ namespace DriverLib.Engine
                     else
                     {
                         SetCurrentMoveAxisNames(new string[] { axisX.YName });
-                        hasObjectInGrippers = this._axesComp.TryMoveAbsZ(axisX.YName, param.ItemY,
+                        stepOk = this._axesComp.TryMoveAbsZ(axisX.YName, param.ItemY,
                             (int)param.Speed, true, 60);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.HomeFail;
                             return result;
@@ -335,8 +335,8 @@ namespace DriverLib.Engine
                     if (param.AngleZ != 0f)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripYName });
-                        hasObjectInGrippers = this._grippersComp.MoveGripperAbsMsY(axisX.GripName, param.ItemZ + param.AngleZ, (int)param.Speed, 0f, 60);
-                        if (!hasObjectInGrippers)
+                        stepOk = this._grippersComp.MoveGripperAbsMsY(axisX.GripName, param.ItemZ + param.AngleZ, (int)param.Speed, 0f, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GripCloseFail;
                             return result;
@@ -351,9 +351,9 @@ namespace DriverLib.Engine
                     if (param.ItemY2Offset != 0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisX.ZName });
-                        hasObjectInGrippers = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY2 + param.ItemY2Offset,
+                        stepOk = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY2 + param.ItemY2Offset,
                             (int)param.Speed, true, 60);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.HomeFail;
                             return result;
@@ -366,8 +366,8 @@ namespace DriverLib.Engine
                     // Gripper Y settles on ItemZ before X/Y reach the pick point, so the gripper
                     // arrives already aligned.
                     SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripYName });
-                    hasObjectInGrippers = this._grippersComp.MoveGripperAbsMsY(axisX.GripName, param.ItemZ, (int)param.Speed, 0f, 60);
-                    if (!hasObjectInGrippers)
+                    stepOk = this._grippersComp.MoveGripperAbsMsY(axisX.GripName, param.ItemZ, (int)param.Speed, 0f, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Lang.Resources.Localization.GripCloseFail;
                         return result;
@@ -377,10 +377,10 @@ namespace DriverLib.Engine
                         return result;
 
                     SetCurrentMoveAxisNames(new string[] { axisX.XName, axisX.YName });
-                    hasObjectInGrippers = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
+                    stepOk = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
                         param.ItemX, param.ItemY,
                         (int)param.Speed, true);
-                    if (!hasObjectInGrippers)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Lang.Resources.Localization.GoHomeFail;
                         return result;
@@ -405,8 +405,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(gripPos - beginX) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripXName });
-                        hasObjectInGrippers = this._grippersComp.MoveGripperAbsMsX(axisX.GripName, beginX, (int)param.Speed, 100, 60);
-                        if (!hasObjectInGrippers)
+                        stepOk = this._grippersComp.MoveGripperAbsMsX(axisX.GripName, beginX, (int)param.Speed, 100, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GripOpenFail;
                             return result;
@@ -420,9 +420,9 @@ namespace DriverLib.Engine
                     if (realAxisZ > param.ItemY1 && Math.Abs(realAxisZ - param.ItemY1) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisX.ZName });
-                        hasObjectInGrippers = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY1,
+                        stepOk = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY1,
                             (int)param.Speed, true, 60);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.MoveGrip2TargetFail;
                             return result;
@@ -440,11 +440,11 @@ namespace DriverLib.Engine
                     if (needMoveTip || needMoveGrip)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisX.XName, axisX.YName });
-                        hasObjectInGrippers = _axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
+                        stepOk = _axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
                             needMoveTip ? grip.XSafePos : clampX.GetPos(),
                             needMoveGrip ? grip.YSafePos : clampY.GetPos(),
                             100, true);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GoHomeFail;
                             return result;
@@ -466,8 +466,8 @@ namespace DriverLib.Engine
                             movetipY < realY.TipSafePos + grip.Length)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripYName });
-                            hasObjectInGrippers = _grippersComp.MoveGripperAbsMsY(axisX.GripName, axisGripper.Height, (int)param.Speed, 0f, 60); //针箱夹手
-                            if (!hasObjectInGrippers)
+                            stepOk = _grippersComp.MoveGripperAbsMsY(axisX.GripName, axisGripper.Height, (int)param.Speed, 0f, 60); //针箱夹手
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Lang.Resources.Localization.GripCloseFail;
                                 return result;
@@ -478,8 +478,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveTipNames(axisX.TipNames);
-                        hasObjectInGrippers = this._tipsComp.MoveTipsSafeDirZ(movetipY, tipPosZ, 100);
-                        if (!hasObjectInGrippers)
+                        stepOk = this._tipsComp.MoveTipsSafeDirZ(movetipY, tipPosZ, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.TipsCloseFail;
                             return result;
@@ -492,9 +492,9 @@ namespace DriverLib.Engine
                     if (param.AngleZ != 0f)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripYName });
-                        hasObjectInGrippers = _grippersComp.MoveGripperAbsMsY(axisX.GripName,
+                        stepOk = _grippersComp.MoveGripperAbsMsY(axisX.GripName,
                             param.ItemZ + param.AngleZ, (int)param.Speed, 0f, 60);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GripCloseFail;
                             return result;
@@ -507,10 +507,10 @@ namespace DriverLib.Engine
                     if (param.ItemZTop != 0f || param.ItemYTop != 0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisX.XName, axisX.YName });
-                        hasObjectInGrippers = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
+                        stepOk = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
                             param.ItemX + param.ItemZTop, param.ItemY + param.ItemYTop,
                             (int)param.Speed, true);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GoHomeFail;
                             return result;
@@ -523,9 +523,9 @@ namespace DriverLib.Engine
                     if (param.ItemY2Offset != 0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisX.ZName });
-                        hasObjectInGrippers = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY2 + param.ItemY2Offset,
+                        stepOk = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY2 + param.ItemY2Offset,
                             (int)param.Speed, true, 60);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.HomeFail;
                             return result;
@@ -536,8 +536,8 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripYName });
-                    hasObjectInGrippers = _grippersComp.MoveGripperAbsMsY(axisX.GripName, param.ItemZ, (int)param.Speed, 0f, 60); //针箱夹手
-                    if (!hasObjectInGrippers)
+                    stepOk = _grippersComp.MoveGripperAbsMsY(axisX.GripName, param.ItemZ, (int)param.Speed, 0f, 60); //针箱夹手
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Lang.Resources.Localization.GripCloseFail;
                         return result;
@@ -547,10 +547,10 @@ namespace DriverLib.Engine
                         return result;
 
                     SetCurrentMoveAxisNames(new string[] { axisX.XName, axisX.YName });
-                    hasObjectInGrippers = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
+                    stepOk = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
                         param.ItemX, param.ItemY,
                         (int)param.Speed, true);
-                    if (!hasObjectInGrippers)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Lang.Resources.Localization.GoHomeFail;
                         return result;
@@ -580,8 +580,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(gripPos - beginX) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripXName });
-                        hasObjectInGrippers = this._grippersComp.MoveGripperAbsMsX(axisX.GripName, beginX, (int)param.Speed, 100, 60);
-                        if (!hasObjectInGrippers)
+                        stepOk = this._grippersComp.MoveGripperAbsMsX(axisX.GripName, beginX, (int)param.Speed, 100, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GripOpenFail;
                             return result;
@@ -595,9 +595,9 @@ namespace DriverLib.Engine
                     if (realAxisZ > param.ItemY1 && Math.Abs(realAxisZ - param.ItemY1) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisX.ZName });
-                        hasObjectInGrippers = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY1,
+                        stepOk = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY1,
                             (int)param.Speed, true, 60);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.MoveGrip2TargetFail;
                             return result;
@@ -617,8 +617,8 @@ namespace DriverLib.Engine
                             movetipY < realY.TipSafePos + grip.Length)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripYName });
-                            hasObjectInGrippers = _grippersComp.MoveGripperAbsMsY(axisX.GripName, axisGripper.Height, (int)param.Speed, 0f, 60); //针箱夹手
-                            if (!hasObjectInGrippers)
+                            stepOk = _grippersComp.MoveGripperAbsMsY(axisX.GripName, axisGripper.Height, (int)param.Speed, 0f, 60); //针箱夹手
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Lang.Resources.Localization.GripCloseFail;
                                 return result;
@@ -629,8 +629,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveTipNames(axisX.TipNames);
-                        hasObjectInGrippers = this._tipsComp.MoveTipsSafeDirZ(movetipY, tipPosZ, 100);
-                        if (!hasObjectInGrippers)
+                        stepOk = this._tipsComp.MoveTipsSafeDirZ(movetipY, tipPosZ, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.TipsCloseFail;
                             return result;
@@ -650,11 +650,11 @@ namespace DriverLib.Engine
                         if (needMoveTip || needMoveGrip)
                         {
                             SetCurrentMoveAxisNames(new string[] { axisX.XName, axisX.YName });
-                            hasObjectInGrippers = _axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
+                            stepOk = _axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
                                 needMoveTip ? grip.XSafePos : clampX.GetPos(),
                                 needMoveGrip ? grip.YSafePos : clampY.GetPos(),
                                 100, true);
-                            if (!hasObjectInGrippers)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Lang.Resources.Localization.GoHomeFail;
                                 return result;
@@ -665,8 +665,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripYName });
-                        hasObjectInGrippers = _grippersComp.MoveGripperAbsMsY(axisX.GripName, axisGripper.Height, (int)param.Speed, 0f, 60); //针箱夹手
-                        if (!hasObjectInGrippers)
+                        stepOk = _grippersComp.MoveGripperAbsMsY(axisX.GripName, axisGripper.Height, (int)param.Speed, 0f, 60); //针箱夹手
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GripCloseFail;
                             return result;
@@ -685,8 +685,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(tipclampy.GetPos() - movetipY) > 1)
                         {
                             SetCurrentMoveTipNames(axisX.TipNames);
-                            hasObjectInGrippers = this._tipsComp.MoveTipsSafeDirZ(movetipY, tipPosZ, 100);
-                            if (!hasObjectInGrippers)
+                            stepOk = this._tipsComp.MoveTipsSafeDirZ(movetipY, tipPosZ, 100);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Lang.Resources.Localization.TipsCloseFail;
                                 return result;
@@ -699,10 +699,10 @@ namespace DriverLib.Engine
                         if (param.ItemZTop != 0f || param.ItemYTop != 0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { axisX.XName, axisX.YName });
-                            hasObjectInGrippers = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
+                            stepOk = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
                                 param.ItemX + param.ItemZTop, param.ItemY + param.ItemYTop,
                                 (int)param.Speed, true);
-                            if (!hasObjectInGrippers)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Lang.Resources.Localization.GoHomeFail;
                                 return result;
@@ -715,9 +715,9 @@ namespace DriverLib.Engine
                         if (param.AngleZ != 0f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripYName });
-                            hasObjectInGrippers = _grippersComp.MoveGripperAbsMsY(axisX.GripName,
+                            stepOk = _grippersComp.MoveGripperAbsMsY(axisX.GripName,
                                 param.ItemZ + param.AngleZ, (int)param.Speed, 0f, 60);
-                            if (!hasObjectInGrippers)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Lang.Resources.Localization.GripCloseFail;
                                 return result;
@@ -730,9 +730,9 @@ namespace DriverLib.Engine
                         if (param.ItemY2Offset != 0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { axisX.ZName });
-                            hasObjectInGrippers = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY2 + param.ItemY2Offset,
+                            stepOk = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY2 + param.ItemY2Offset,
                                 (int)param.Speed, true, 60);
-                            if (!hasObjectInGrippers)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Lang.Resources.Localization.HomeFail;
                                 return result;
@@ -743,10 +743,10 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNames(new string[] { axisX.XName, axisX.YName });
-                        hasObjectInGrippers = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
+                        stepOk = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
                             param.ItemX, param.ItemY,
                             (int)param.Speed, true);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GoHomeFail;
                             return result;
@@ -758,8 +758,8 @@ namespace DriverLib.Engine
                         // In this sub-path gripper Y settles on ItemZ after X/Y reach the pick
                         // point, not before it as in the other paths.
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripYName });
-                        hasObjectInGrippers = _grippersComp.MoveGripperAbsMsY(axisX.GripName, param.ItemZ, (int)param.Speed, 0f, 60); //针箱夹手
-                        if (!hasObjectInGrippers)
+                        stepOk = _grippersComp.MoveGripperAbsMsY(axisX.GripName, param.ItemZ, (int)param.Speed, 0f, 60); //针箱夹手
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GripCloseFail;
                             return result;
@@ -773,9 +773,9 @@ namespace DriverLib.Engine
                         if (param.AngleZ != 0f)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripYName });
-                            hasObjectInGrippers = _grippersComp.MoveGripperAbsMsY(axisX.GripName,
+                            stepOk = _grippersComp.MoveGripperAbsMsY(axisX.GripName,
                                 param.ItemZ + param.AngleZ, (int)param.Speed, 0f, 60);
-                            if (!hasObjectInGrippers)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Lang.Resources.Localization.GripCloseFail;
                                 return result;
@@ -788,10 +788,10 @@ namespace DriverLib.Engine
                         if (param.ItemZTop != 0f || param.ItemYTop != 0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { axisX.XName, axisX.YName });
-                            hasObjectInGrippers = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
+                            stepOk = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
                                 param.ItemX + param.ItemZTop, param.ItemY + param.ItemYTop,
                                 (int)param.Speed, true);
-                            if (!hasObjectInGrippers)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Lang.Resources.Localization.GoHomeFail;
                                 return result;
@@ -804,9 +804,9 @@ namespace DriverLib.Engine
                         if (param.ItemY2Offset != 0f)
                         {
                             SetCurrentMoveAxisNames(new string[] { axisX.ZName });
-                            hasObjectInGrippers = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY2 + param.ItemY2Offset,
+                            stepOk = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY2 + param.ItemY2Offset,
                                 (int)param.Speed, true, 60);
-                            if (!hasObjectInGrippers)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Lang.Resources.Localization.HomeFail;
                                 return result;
@@ -817,8 +817,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripYName });
-                        hasObjectInGrippers = _grippersComp.MoveGripperAbsMsY(axisX.GripName, param.ItemZ, (int)param.Speed, 0f, 60); //针箱夹手
-                        if (!hasObjectInGrippers)
+                        stepOk = _grippersComp.MoveGripperAbsMsY(axisX.GripName, param.ItemZ, (int)param.Speed, 0f, 60); //针箱夹手
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GripCloseFail;
                             return result;
@@ -828,10 +828,10 @@ namespace DriverLib.Engine
                             return result;
 
                         SetCurrentMoveAxisNames(new string[] { axisX.XName, axisX.YName });
-                        hasObjectInGrippers = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
+                        stepOk = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
                             param.ItemX, param.ItemY,
                             (int)param.Speed, true);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GoHomeFail;
                             return result;
@@ -852,8 +852,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(gripPos - beginX) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripXName });
-                        hasObjectInGrippers = this._grippersComp.MoveGripperAbsMsX(axisX.GripName, beginX, (int)param.Speed, 100, 60);
-                        if (!hasObjectInGrippers)
+                        stepOk = this._grippersComp.MoveGripperAbsMsX(axisX.GripName, beginX, (int)param.Speed, 100, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GripOpenFail;
                             return result;
@@ -867,9 +867,9 @@ namespace DriverLib.Engine
                     if (realAxisZ > param.ItemY1 && Math.Abs(realAxisZ - param.ItemY1) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisX.ZName });
-                        hasObjectInGrippers = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY1,
+                        stepOk = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY1,
                             (int)param.Speed, true, 60);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.MoveGrip2TargetFail;
                             return result;
@@ -887,11 +887,11 @@ namespace DriverLib.Engine
                     if (needMoveTip || needMoveGrip)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisX.XName, axisX.YName });
-                        hasObjectInGrippers = _axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
+                        stepOk = _axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
                             needMoveTip ? grip.XSafePos : clampX.GetPos(),
                             needMoveGrip ? grip.YSafePos : clampY.GetPos(),
                             100, true);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GoHomeFail;
                             return result;
@@ -904,9 +904,9 @@ namespace DriverLib.Engine
                     if (param.AngleZ != 0f)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripYName });
-                        hasObjectInGrippers = _grippersComp.MoveGripperAbsMsY(axisX.GripName,
+                        stepOk = _grippersComp.MoveGripperAbsMsY(axisX.GripName,
                             param.ItemZ + param.AngleZ, (int)param.Speed, 0f, 60);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GripCloseFail;
                             return result;
@@ -919,10 +919,10 @@ namespace DriverLib.Engine
                     if (param.ItemZTop != 0f || param.ItemYTop != 0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisX.XName, axisX.YName });
-                        hasObjectInGrippers = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
+                        stepOk = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
                             param.ItemX + param.ItemZTop, param.ItemY + param.ItemYTop,
                             (int)param.Speed, true);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.GoHomeFail;
                             return result;
@@ -935,9 +935,9 @@ namespace DriverLib.Engine
                     if (param.ItemY2Offset != 0f)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisX.ZName });
-                        hasObjectInGrippers = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY2 + param.ItemY2Offset,
+                        stepOk = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY2 + param.ItemY2Offset,
                             (int)param.Speed, true, 60);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.HomeFail;
                             return result;
@@ -948,8 +948,8 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripYName });
-                    hasObjectInGrippers = _grippersComp.MoveGripperAbsMsY(axisX.GripName, param.ItemZ, (int)param.Speed, 0f, 60); //针箱夹手
-                    if (!hasObjectInGrippers)
+                    stepOk = _grippersComp.MoveGripperAbsMsY(axisX.GripName, param.ItemZ, (int)param.Speed, 0f, 60); //针箱夹手
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Lang.Resources.Localization.GripCloseFail;
                         return result;
@@ -959,10 +959,10 @@ namespace DriverLib.Engine
                         return result;
 
                     SetCurrentMoveAxisNames(new string[] { axisX.XName, axisX.YName });
-                    hasObjectInGrippers = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
+                    stepOk = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
                         param.ItemX, param.ItemY,
                         (int)param.Speed, true);
-                    if (!hasObjectInGrippers)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Lang.Resources.Localization.GoHomeFail;
                         return result;
@@ -974,9 +974,9 @@ namespace DriverLib.Engine
 
                 // All branches finish at the pick X/Y. Z now descends to the pick level ItemY2.
                 SetCurrentMoveAxisNames(new string[] { axisX.ZName });
-                hasObjectInGrippers = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY2, (int)param.Speed,
+                stepOk = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY2, (int)param.Speed,
                     true, 60);
-                if (!hasObjectInGrippers)
+                if (!stepOk)
                 {
                     result.AlarmInfo = Lang.Resources.Localization.HomeFail;
                     return result;
@@ -988,8 +988,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripXName });
                 // Gripper X closes to the opening gripOpening computed at the start. TransportSafeDistance
                 // is passed here, which is why a zero value was rejected earlier.
-                hasObjectInGrippers = _grippersComp.MoveGripperAbsMsX(axisX.GripName, gripOpening, (int)param.Speed, param.TransportSafeDistance, 60); //针箱夹手
-                if (!hasObjectInGrippers)
+                stepOk = _grippersComp.MoveGripperAbsMsX(axisX.GripName, gripOpening, (int)param.Speed, param.TransportSafeDistance, 60); //针箱夹手
+                if (!stepOk)
                 {
                     result.AlarmInfo = Lang.Resources.Localization.GripOpenFail;
                     return result;
@@ -1003,9 +1003,9 @@ namespace DriverLib.Engine
                 if (param.ItemY2Offset != 0f)
                 {
                     SetCurrentMoveAxisNames(new string[] { axisX.ZName });
-                    hasObjectInGrippers = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY2 + param.ItemY2Offset,
+                    stepOk = this._axesComp.TryMoveAbsZ(axisX.ZName, param.ItemY2 + param.ItemY2Offset,
                         (int)(param.Speed * 0.5f), true, 60);
-                    if (!hasObjectInGrippers)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Lang.Resources.Localization.HomeFail;
                         return result;
@@ -1020,10 +1020,10 @@ namespace DriverLib.Engine
                 if (param.ItemZTop != 0f || param.ItemYTop != 0f)
                 {
                     SetCurrentMoveAxisNames(new string[] { axisX.XName, axisX.YName });
-                    hasObjectInGrippers = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
+                    stepOk = this._axesComp.TryMoveAbsXYZ(axisX.XName, axisX.YName,
                         param.ItemX + param.ItemZTop, param.ItemY + param.ItemYTop,
                         (int)param.Speed, true);
-                    if (!hasObjectInGrippers)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Lang.Resources.Localization.GoHomeFail;
                         return result;
@@ -1036,9 +1036,9 @@ namespace DriverLib.Engine
                 if (param.AngleZ != 0f)   //有偏转角
                 {
                     SetCurrentMoveAxisNamesOfGripper(new string[] { axisX.GripYName });
-                    hasObjectInGrippers = _grippersComp.MoveGripperAbsMsY(axisX.GripName,
+                    stepOk = _grippersComp.MoveGripperAbsMsY(axisX.GripName,
                         param.ItemZ + param.AngleZ, (int)param.Speed, 0f, 60);
-                    if (!hasObjectInGrippers)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Lang.Resources.Localization.GripCloseFail;
                         return result;
@@ -1056,9 +1056,9 @@ namespace DriverLib.Engine
                     if (param.ItemY2 - liftDistance > liftDistance)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisX.ZName });
-                        hasObjectInGrippers = this._axesComp.TryMoveAbsZ(axisX.ZName,
+                        stepOk = this._axesComp.TryMoveAbsZ(axisX.ZName,
                             param.ItemY2 - liftDistance, (int)(param.Speed * 0.5f), true, 60);
-                        if (!hasObjectInGrippers)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Lang.Resources.Localization.B2WELLErr;
                             return result;
@@ -1071,9 +1071,9 @@ namespace DriverLib.Engine
 
                 // The retreat always ends at ItemY1.
                 SetCurrentMoveAxisNames(new string[] { axisX.ZName });
-                hasObjectInGrippers = this._axesComp.TryMoveAbsZ(axisX.ZName,
+                stepOk = this._axesComp.TryMoveAbsZ(axisX.ZName,
                     param.ItemY1, (int)param.Speed, true, 60);
-                if (!hasObjectInGrippers)
+                if (!stepOk)
                 {
                     result.AlarmInfo = Lang.Resources.Localization.HomeFail;
                     return result;
@@ -1084,8 +1084,8 @@ namespace DriverLib.Engine
 
                 // This is the post-pick check, called with true this time. Both flags must be
                 // true, or the pick is reported as failed even though all moves succeeded.
-                hasObjectInGrippers = this._grippersComp.CheckObjectInHand(axisX.GripName, true, ref hasObjectInGripper, true);
-                if (!hasObjectInGrippers || !hasObjectInGripper)
+                stepOk = this._grippersComp.CheckObjectInHand(axisX.GripName, true, ref stateMatched, true);
+                if (!stepOk || !stateMatched)
                 {
                     result.AlarmInfo = Lang.Resources.Localization.AppearTipGripStateError;
                     return result;
