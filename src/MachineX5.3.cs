@@ -26,8 +26,8 @@ namespace DriverLib.Engine
             // Success. Every early return therefore reports failure with an AlarmInfo.
             hs.Result = ResultType.Fail;
 
-            bool canActive = false;
-            bool isInRange = false;
+            bool stepOk = false;
+            bool stateMatched = false;
             Task monitorTask = null;
             List<string> retTipNames = null;
             CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
@@ -208,8 +208,8 @@ namespace DriverLib.Engine
 
                 // The tips are verified before any motion. retTipNames lists the failing tips,
                 // joined with ':'.
-                canActive = _tipsComp.CheckTipMound(param.TipsLocation.Select(t => t.ToString()), true, ref isInRange, ref retTipNames);
-                if (!(canActive && isInRange))
+                stepOk = _tipsComp.CheckTipMound(param.TipsLocation.Select(t => t.ToString()), true, ref stateMatched, ref retTipNames);
+                if (!(stepOk && stateMatched))
                 {
                     hs.AlarmInfo = GetLanguageResource("TCheckError") + string.Join(":", retTipNames);
                     return hs;
@@ -232,10 +232,10 @@ namespace DriverLib.Engine
                 if (matchedAxis.Count > 0)
                 {
                     SetCurrentMoveTipNames(moveaxs, true);
-                    canActive = _tipsComp.MoveAbsZ(moveaxs, Enumerable.Repeat(param.HandingZ, matchedAxis.Count()).ToArray(),
+                    stepOk = _tipsComp.MoveAbsZ(moveaxs, Enumerable.Repeat(param.HandingZ, matchedAxis.Count()).ToArray(),
                     100);
 
-                    if (!canActive)
+                    if (!stepOk)
                     {
                         hs.AlarmInfo = GetLanguageResource("TipAxisMoveFailed");
                         return hs;
@@ -259,9 +259,9 @@ namespace DriverLib.Engine
                 if (transposePos > 0 && Math.Abs(transposePos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { axisSet.TransposeAxisName }, true);
-                    canActive = _axesComp.MoveAbsZ(axisSet.TransposeAxisName,
+                    stepOk = _axesComp.MoveAbsZ(axisSet.TransposeAxisName,
                     0f, 100, true, 60);
-                    if (!canActive)
+                    if (!stepOk)
                     {
                         hs.AlarmInfo = GetLanguageResource("NoZeroError_X");
                         return hs;
@@ -282,8 +282,8 @@ namespace DriverLib.Engine
                 {
                     if (!isGriped)
                     {
-                        canActive = _grippersComp.CheckObjectInHand(axisSet.GripperName, false, ref isInRange, true);
-                        if (canActive & isInRange)
+                        stepOk = _grippersComp.CheckObjectInHand(axisSet.GripperName, false, ref stateMatched, true);
+                        if (stepOk & stateMatched)
                         {
                             var timerAxis = _grippersComp.Axes.First(t => t.Name == axisSet.TimerAxisName);
                             // The timer axis is zeroed only when it is off by more than 0.1, which
@@ -291,9 +291,9 @@ namespace DriverLib.Engine
                             if (Math.Abs(timerAxis.ActualCoordinate) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.TimerAxisName }, true);
-                                canActive = _grippersComp.MoveAbsZ(axisSet.GripperName,
+                                stepOk = _grippersComp.MoveAbsZ(axisSet.GripperName,
                                 0f, 100, 30f, 10);
-                                if (!canActive)
+                                if (!stepOk)
                                 {
                                     hs.AlarmInfo = GetLanguageResource("ShizhenResetFailed");
                                     return hs;
@@ -309,9 +309,9 @@ namespace DriverLib.Engine
                     if (Math.Abs(pushPos - gripper.PushDistance) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisSet.PushAxis }, true);
-                        canActive = _axesComp.MoveAbsZ(axisSet.PushAxis,
+                        stepOk = _axesComp.MoveAbsZ(axisSet.PushAxis,
                         gripper.PushDistance, 100, true, 60);
-                        if (!canActive)
+                        if (!stepOk)
                         {
                             hs.AlarmInfo = GetLanguageResource("NoZeroError_Q");
                             return hs;
@@ -325,9 +325,9 @@ namespace DriverLib.Engine
                     if (Math.Abs(gripperYPos - gripper.HeightY) > 0.1)
                     {
                         SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperAxisYName }, true);
-                        canActive = _grippersComp.MoveAbsZ(axisSet.GripperName,
+                        stepOk = _grippersComp.MoveAbsZ(axisSet.GripperName,
                         gripper.HeightY, 100, 0f, 60);
-                        if (!canActive)
+                        if (!stepOk)
                         {
                             hs.AlarmInfo = GetLanguageResource("NoZeroError_Y");
                             return hs;
@@ -484,8 +484,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(firstTipZ - ppp[0].Z) > 0.1 | spacingChanged)
                     {
                         SetCurrentMoveTipNames(axisSet.TipNames, true);
-                        canActive = _tipsComp.MoveAbsZ(ppp[0].D, handlingSpacings, 100);
-                        if (!canActive)
+                        stepOk = _tipsComp.MoveAbsZ(ppp[0].D, handlingSpacings, 100);
+                        if (!stepOk)
                         {
                             hs.AlarmInfo = GetLanguageResource("DSafeMoveFailed");
                             return hs;
@@ -496,10 +496,10 @@ namespace DriverLib.Engine
                         }
                     }
                     SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                    canActive = _axesComp.MoveAbsZ(axisSet.XAxisName,
+                    stepOk = _axesComp.MoveAbsZ(axisSet.XAxisName,
                     param.X0, 100, true, 60);
 
-                    if (!canActive)
+                    if (!stepOk)
                     {
                         hs.AlarmInfo = GetLanguageResource("P1MoveFailed");
                         return hs;
@@ -513,9 +513,9 @@ namespace DriverLib.Engine
                     SetCurrentMoveTipNames(tips, true);
 
                     // The first descent is fast, at 100; the following moves to Z0 run at 30.
-                    canActive = _tipsComp.MoveAbsZ(tips, param.Z0.Select(t => t).ToArray(), 100);
+                    stepOk = _tipsComp.MoveAbsZ(tips, param.Z0.Select(t => t).ToArray(), 100);
 
-                    if (!canActive)
+                    if (!stepOk)
                     {
                         hs.AlarmInfo = GetLanguageResource("D1MoveFailed");
                         return hs;
@@ -529,9 +529,9 @@ namespace DriverLib.Engine
                     //先下落再上升
                     SetCurrentMoveTipNames(tips, true);
 
-                    canActive = _tipsComp.MoveAbsZ(tips, param.Z0, 30);
+                    stepOk = _tipsComp.MoveAbsZ(tips, param.Z0, 30);
 
-                    if (!canActive)
+                    if (!stepOk)
                     {
                         hs.AlarmInfo = GetLanguageResource("D1MoveFailed");
                         return hs;
@@ -548,9 +548,9 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveTipNames(tips, true);
 
-                        canActive = _tipsComp.MoveAbsZ(tips, param.Z0.Select(t => t + ShieldDistanceOfOnce).ToArray(), 30);
+                        stepOk = _tipsComp.MoveAbsZ(tips, param.Z0.Select(t => t + ShieldDistanceOfOnce).ToArray(), 30);
 
-                        if (!canActive)
+                        if (!stepOk)
                         {
                             hs.AlarmInfo = GetLanguageResource("D1MoveFailed");
                             return hs;
@@ -563,9 +563,9 @@ namespace DriverLib.Engine
 
                         SetCurrentMoveTipNames(tips, true);
 
-                        canActive = _tipsComp.MoveAbsZ(tips, param.Z0, 30);
+                        stepOk = _tipsComp.MoveAbsZ(tips, param.Z0, 30);
 
-                        if (!canActive)
+                        if (!stepOk)
                         {
                             hs.AlarmInfo = GetLanguageResource("D1MoveFailed");
                             return hs;
@@ -604,9 +604,9 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveTipNames(axisSet.TipNames, true);
 
-                        canActive = _tipsComp.MoveAbsZ(sec.D, handlingSpacings, 100);
+                        stepOk = _tipsComp.MoveAbsZ(sec.D, handlingSpacings, 100);
 
-                        if (!canActive)
+                        if (!stepOk)
                         {
                             hs.AlarmInfo = GetLanguageResource("DSafeMoveFailed");
                             return hs;
@@ -619,10 +619,10 @@ namespace DriverLib.Engine
 
                     }
                     SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                    canActive = _axesComp.MoveAbsZ(axisSet.XAxisName,
+                    stepOk = _axesComp.MoveAbsZ(axisSet.XAxisName,
                     param.X0, 100, true, 60);
 
-                    if (!canActive)
+                    if (!stepOk)
                     {
                         hs.AlarmInfo = GetLanguageResource("P2MoveFailed");
                         return hs;
@@ -637,9 +637,9 @@ namespace DriverLib.Engine
 
                     // This branch approaches from ShieldDistanceOfOnce above Z0 quickly, then
                     // finishes the descent slowly.
-                    canActive = _tipsComp.MoveAbsZ(tips, param.Z0.Select(t => t + ShieldDistanceOfOnce).ToArray(), 100);
+                    stepOk = _tipsComp.MoveAbsZ(tips, param.Z0.Select(t => t + ShieldDistanceOfOnce).ToArray(), 100);
 
-                    if (!canActive)
+                    if (!stepOk)
                     {
                         hs.AlarmInfo = GetLanguageResource("D1MoveFailed");
                         return hs;
@@ -652,9 +652,9 @@ namespace DriverLib.Engine
 
                     SetCurrentMoveTipNames(tips, true);
 
-                    canActive = _tipsComp.MoveAbsZ(tips, param.Z0, 30);
+                    stepOk = _tipsComp.MoveAbsZ(tips, param.Z0, 30);
 
-                    if (!canActive)
+                    if (!stepOk)
                     {
                         hs.AlarmInfo = GetLanguageResource("D1MoveFailed");
                         return hs;
@@ -683,10 +683,10 @@ namespace DriverLib.Engine
 
                             SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
 
-                            canActive = _axesComp.MoveAbsZ(axisSet.XAxisName,
+                            stepOk = _axesComp.MoveAbsZ(axisSet.XAxisName,
                             p1.X, coatingms, true, 60);
 
-                            if (!canActive)
+                            if (!stepOk)
                             {
                                 hs.AlarmInfo = GetLanguageResource("P2MoveFailed");
                                 return hs;
@@ -699,9 +699,9 @@ namespace DriverLib.Engine
 
                             SetCurrentMoveTipNames(axisSet.TipNames, true);
 
-                            canActive = _tipsComp.MoveAbsZ(sec.D, handlingSpacings, 100);
+                            stepOk = _tipsComp.MoveAbsZ(sec.D, handlingSpacings, 100);
 
-                            if (!canActive)
+                            if (!stepOk)
                             {
                                 hs.AlarmInfo = GetLanguageResource("DSafeMoveFailed");
                                 return hs;
@@ -721,9 +721,9 @@ namespace DriverLib.Engine
                 // check.
                 SetCurrentMoveTipNames(tips, true);
 
-                canActive = _tipsComp.MoveAbsZ(tips, Enumerable.Repeat(param.HandingZ, tips.Count()).ToArray(), 100);
+                stepOk = _tipsComp.MoveAbsZ(tips, Enumerable.Repeat(param.HandingZ, tips.Count()).ToArray(), 100);
 
-                if (!canActive)
+                if (!stepOk)
                 {
                     hs.AlarmInfo = GetLanguageResource("TipAxisMoveFailed");
                     return hs;
@@ -739,8 +739,8 @@ namespace DriverLib.Engine
 
                 // The tips are checked again after the job. A failure here still returns Fail even
                 // though the coating moves finished.
-                canActive = _tipsComp.CheckTipMound(param.TipsLocation.Select(t => t.ToString()), true, ref isInRange, ref retTipNames);
-                if (!(canActive && isInRange))
+                stepOk = _tipsComp.CheckTipMound(param.TipsLocation.Select(t => t.ToString()), true, ref stateMatched, ref retTipNames);
+                if (!(stepOk && stateMatched))
                 {
                     hs.AlarmInfo = GetLanguageResource("TCheckError") + string.Join(":", retTipNames);
                     return hs;

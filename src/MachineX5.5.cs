@@ -21,8 +21,8 @@ namespace DriverLib.Engine
         public override HxResult Dispense(DispenseMParamSH param)
         {
             HxResult result;
-            bool isCheckTip;
-            bool isExist;
+            bool stepOk;
+            bool stateMatched;
             bool isStop;
             AlarmCodeType[] alarmCodeTypes = null;
             Task task;
@@ -33,8 +33,8 @@ namespace DriverLib.Engine
             result = new HxResult();
             result.Information = GlobalMsgManager.GetResourceValue(OemKey.DispenseStep.ToString()) + param.StepIndex.ToString();
             result.Result = ResultType.Fail;
-            isCheckTip = false;
-            isExist = false;
+            stepOk = false;
+            stateMatched = false;
             isStop = false;
             task = null;
             var cancellation = new CancellationTokenSource();
@@ -367,8 +367,8 @@ namespace DriverLib.Engine
                 IEnumerable<string> tipNames = param.GroupIndex.Select(t => axisSet.TipNames[t - 1]);
                 // Every selected channel must carry a tip. The unmounted tips are listed in the
                 // alarm.
-                isCheckTip = _tipsComp.CheckTipMound(tipNames, true, ref isExist, ref unmountedTips);
-                if (!isCheckTip || !isExist)
+                stepOk = _tipsComp.CheckTipMound(tipNames, true, ref stateMatched, ref unmountedTips);
+                if (!stepOk || !stateMatched)
                 {
                     result.AlarmInfo = $"{GlobalMsgManager.GetResourceValue("X4076")}: {string.Join(",", ChannelTranslation.ChannelTransStringForm(unmountedTips))}";
                     return result;
@@ -385,8 +385,8 @@ namespace DriverLib.Engine
                 if (notSafeAxes.Count > 0)
                 {
                     SetCurrentMoveTipNames(notSafeAxisNames, true);
-                    isCheckTip = _tipsComp.MoveAbsZ(notSafeAxisNames, Enumerable.Repeat(param.SafeZ, notSafeAxes.Count()).ToArray(), 100);
-                    if (!isCheckTip)
+                    stepOk = _tipsComp.MoveAbsZ(notSafeAxisNames, Enumerable.Repeat(param.SafeZ, notSafeAxes.Count()).ToArray(), 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.DropTip_Tip_MoveFront_Failed.ToString());
                         return result;
@@ -401,8 +401,8 @@ namespace DriverLib.Engine
                 if (armZPos > 0f && Math.Abs(armZPos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { axisSet.ZAxisName }, true);
-                    isCheckTip = _axesComp.MoveAbs(axisSet.ZAxisName, 0f, 100, true, 60);
-                    if (!isCheckTip)
+                    stepOk = _axesComp.MoveAbs(axisSet.ZAxisName, 0f, 100, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.Arm_Z_MoveToSafe_Failed.ToString());
                         return result;
@@ -429,15 +429,15 @@ namespace DriverLib.Engine
                     // gripped but the sensor still reports an object in the hand.
                     if (!isGriped)
                     {
-                        isCheckTip = _grippersComp.CheckObjectInHand(axisSet.GripperName, false, ref isExist, true);
-                        if (isCheckTip & isExist)
+                        stepOk = _grippersComp.CheckObjectInHand(axisSet.GripperName, false, ref stateMatched, true);
+                        if (stepOk & stateMatched)
                         {
                             var gripperZAxis = _grippersComp.Axes.First(a => a.Name == axisSet.GripperZAxisName);
                             if (Math.Abs(gripperZAxis.CurrentPosition) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperZAxisName }, true);
-                                isCheckTip = _grippersComp.MoveGripperZ(axisSet.GripperName, 0f, 100, 30f, 10);
-                                if (!isCheckTip)
+                                stepOk = _grippersComp.MoveGripperZ(axisSet.GripperName, 0f, 100, 30f, 10);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = MachineMsgManager.GetResourceValue("001603");
                                     return result;
@@ -454,8 +454,8 @@ namespace DriverLib.Engine
                     if ((xOverLimit | yOverLimit) & targetXOverLimit && Math.Abs(gripperYPos - gripper.JawParkPosition) > 0.1)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName, axisSet.YAxisName }, true);
-                        isCheckTip = _axesComp.Move2D(axisSet.XAxisName, axisSet.YAxisName, xOverLimit ? gripper.JawDeviationLimit : xAxis.CurrentPosition, yOverLimit ? gripper.JawDeviationZLimit : yAxis.CurrentPosition, 100, true);
-                        if (!isCheckTip)
+                        stepOk = _axesComp.Move2D(axisSet.XAxisName, axisSet.YAxisName, xOverLimit ? gripper.JawDeviationLimit : xAxis.CurrentPosition, yOverLimit ? gripper.JawDeviationZLimit : yAxis.CurrentPosition, 100, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineMsgManager.GetResourceValue("001023");
                             return result;
@@ -471,8 +471,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripperYPos - gripper.JawParkPosition) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperYAxisName }, true);
-                            isCheckTip = _grippersComp.MoveGripper(axisSet.GripperName, gripper.JawParkPosition, 100, 0f, 60);
-                            if (!isCheckTip)
+                            stepOk = _grippersComp.MoveGripper(axisSet.GripperName, gripper.JawParkPosition, 100, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineMsgManager.GetResourceValue("001629");
                                 return result;
@@ -491,8 +491,8 @@ namespace DriverLib.Engine
                 if (isXYMoveAsync)
                 {
                     SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                    isCheckTip = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X, 100);
-                    if (!isCheckTip)
+                    stepOk = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.DispenseLiquid_InitialPos_Failed.ToString());
                         return result;
@@ -515,8 +515,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(yApp - dispensePositions[0].X) > 0.1 | wasRunning)
                     {
                         SetCurrentMoveTipNames(axisSet.TipYAxes, true);
-                        isCheckTip = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y, spans, 100);
-                        if (!isCheckTip)
+                        stepOk = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y, spans, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineMsgManager.GetResourceValue("003527");
                             return result;
@@ -553,8 +553,8 @@ namespace DriverLib.Engine
                     if (Math.Abs(yApp - dispensePositions[0].X) > 0.1 | wasRunning)
                     {
                         SetCurrentMoveTipNames(axisSet.TipYAxes, true);
-                        isCheckTip = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y, spans, 100);
-                        if (!isCheckTip)
+                        stepOk = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y, spans, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineMsgManager.GetResourceValue("003527");
                             return result;
@@ -563,8 +563,8 @@ namespace DriverLib.Engine
                             return result;
                     }
                     SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                    isCheckTip = _axesComp.MoveAbs(axisSet.XAxisName, param.Current_X, 100, true, 60);
-                    if (!isCheckTip)
+                    stepOk = _axesComp.MoveAbs(axisSet.XAxisName, param.Current_X, 100, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.DispenseLiquid_InitialPos_Failed.ToString());
                         return result;
@@ -583,8 +583,8 @@ namespace DriverLib.Engine
                 if (param.AirDetReTry)
                 {
                     SetCurrentMoveTipNames(tipNames, true);
-                    isCheckTip = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.DetectStartZ, tipNames.Count()).ToArray(), (int)param.DescendSpeed);
-                    if (!isCheckTip)
+                    stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.DetectStartZ, tipNames.Count()).ToArray(), (int)param.DescendSpeed);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.MoveToBackOffZPos_Failed.ToString());
                         return result;
@@ -595,12 +595,12 @@ namespace DriverLib.Engine
                     // below 500 sets the small-volume flag, and the second value is 500 with
                     // volume and 200 without.
                     bool hasVolume = param.Volumes.Any(t => t != 0);
-                    IsLiquidDet = isCheckTip = _tipsComp.SOPALiqDet(ref alarmCodeTypes, tipNames, param.DescendSpeed,
+                    IsLiquidDet = stepOk = _tipsComp.SOPALiqDet(ref alarmCodeTypes, tipNames, param.DescendSpeed,
                         param.DetectMode, Enumerable.Repeat(param.DetectStartZ, tipNames.Count()).ToArray(),
                         Enumerable.Repeat(param.DetectEndZ, tipNames.Count()).ToArray(),
                         (totalVolumes.Max() < 500f), hasVolume ? 500 : 200,
                         param.DetectSensitivity, hasVolume, null);
-                    if (!isCheckTip)
+                    if (!stepOk)
                     {
                         // alarmCodeTypes is indexed like tipNames. Any code other than NONE marks
                         // that channel as failed, and the failure is recorded by its 1-based
@@ -627,8 +627,8 @@ namespace DriverLib.Engine
                         if (param.DetectRetryTimes < 1)
                         {
                             SetCurrentMoveTipNames(failTips, true);
-                            isCheckTip = _tipsComp.MoveAbsZ(failTips, Enumerable.Repeat(param.DetectEndZ, failTips.Count()).ToArray(), (int)param.DescendSpeed);
-                            if (!isCheckTip)
+                            stepOk = _tipsComp.MoveAbsZ(failTips, Enumerable.Repeat(param.DetectEndZ, failTips.Count()).ToArray(), (int)param.DescendSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.MoveToBackOffZPos_Failed.ToString());
                                 return result;
@@ -641,22 +641,22 @@ namespace DriverLib.Engine
                         for (int retry = 0; retry < param.DetectRetryTimes; retry++)
                         {
                             SetCurrentMoveTipNames(failTips, true);
-                            isCheckTip = _tipsComp.MoveAbsZ(failTips, Enumerable.Repeat(param.DetectStartZ, failTips.Count()).ToArray(), (int)param.DescendSpeed);
-                            if (!isCheckTip)
+                            stepOk = _tipsComp.MoveAbsZ(failTips, Enumerable.Repeat(param.DetectStartZ, failTips.Count()).ToArray(), (int)param.DescendSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.MoveToBackOffZPos_Failed.ToString());
                                 return result;
                             }
                             if (CheckAndResponseInterruptSignal(result, out result) == false)
                                 return result;
-                            IsLiquidDet = isCheckTip = _tipsComp.SOPALiqDet(ref alarmCodeTypes, tipNames, param.DescendSpeed,
+                            IsLiquidDet = stepOk = _tipsComp.SOPALiqDet(ref alarmCodeTypes, tipNames, param.DescendSpeed,
                                 param.DetectMode, Enumerable.Repeat(param.DetectStartZ, tipNames.Count()).ToArray(),
                                 Enumerable.Repeat(param.DetectEndZ, tipNames.Count()).ToArray(),
                                 (totalVolumes.Max() < 500f), hasVolume ? 500 : 200,
                                 param.DetectSensitivity, hasVolume, null);
                             // A successful retry clears the failure lists and the No_Water
                             // summary, and marks the alarm as Handled.
-                            if (isCheckTip)
+                            if (stepOk)
                             {
                                 failIndexes.Clear();
                                 failTips.Clear();
@@ -700,8 +700,8 @@ namespace DriverLib.Engine
                             else
                             {
                                 SetCurrentMoveTipNames(failTips, true);
-                                isCheckTip = _tipsComp.MoveAbsZ(failTips, Enumerable.Repeat(param.DetectEndZ, failTips.Count()).ToArray(), (int)param.DescendSpeed);
-                                if (!isCheckTip)
+                                stepOk = _tipsComp.MoveAbsZ(failTips, Enumerable.Repeat(param.DetectEndZ, failTips.Count()).ToArray(), (int)param.DescendSpeed);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.MoveToBackOffZPos_Failed.ToString());
                                     return result;
@@ -784,7 +784,7 @@ namespace DriverLib.Engine
                         {
                             case 0:
                                 SetCurrentMoveTipNames(tipNames, true);
-                                isCheckTip = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.SafeZ, tipNames.Count()).ToArray(), 100);
+                                stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.SafeZ, tipNames.Count()).ToArray(), 100);
                                 result.AlarmInfo = MachineMsgManager.GetResourceValue("004201");
                                 return result;
                             case 1:
@@ -813,7 +813,7 @@ namespace DriverLib.Engine
                                 }
                             case 3:
                                 SetCurrentMoveTipNames(tipNames, true);
-                                isCheckTip = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.SafeZ, tipNames.Count()).ToArray(), (int)param.BackoffSpeed);
+                                stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.SafeZ, tipNames.Count()).ToArray(), (int)param.BackoffSpeed);
                                 result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.DispenseLiquid_Detect_Failed.ToString());
                                 return result;
                             case 4:
@@ -822,7 +822,7 @@ namespace DriverLib.Engine
                                 if (goodIndexes.Count == 0)
                                 {
                                     SetCurrentMoveTipNames(tipNames, true);
-                                    isCheckTip = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.SafeZ, tipNames.Count()).ToArray(), (int)param.BackoffSpeed);
+                                    stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.SafeZ, tipNames.Count()).ToArray(), (int)param.BackoffSpeed);
                                     result.AlarmInfo = MachineMsgManager.GetResourceValue("004201");
                                     return result;
                                 }
@@ -858,8 +858,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveTipNames(tipNames, true);
                 // Each tip descends to its own DispenseZ entry. The array was reversed earlier, so
                 // it follows the channel order of tipNames.
-                isCheckTip = _tipsComp.MoveAbsZ(tipNames, param.DispenseZ, (int)param.DescendSpeed);
-                if (!isCheckTip)
+                stepOk = _tipsComp.MoveAbsZ(tipNames, param.DispenseZ, (int)param.DescendSpeed);
+                if (!stepOk)
                 {
                     result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.Dispense_MoveSafeToLiquidSurface_Failed.ToString());
                     return result;
@@ -891,8 +891,8 @@ namespace DriverLib.Engine
                 }
                 if (param.DispenseCheckEnable)
                 {
-                    isCheckTip = _tipsComp.SetDispenseCheckParam(tipNames, param.DispenseCheckEnable, param.LiquidCheckEnable, param.DispenseDetVolumeArrary, param.AirDetQuantityInDispense);
-                    if (!isCheckTip)
+                    stepOk = _tipsComp.SetDispenseCheckParam(tipNames, param.DispenseCheckEnable, param.LiquidCheckEnable, param.DispenseDetVolumeArrary, param.AirDetQuantityInDispense);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.SetDispenseCheckParam_Failed.ToString());
                         return result;
@@ -901,8 +901,8 @@ namespace DriverLib.Engine
                 // A null name list clears the current-move record before the plunger speeds are
                 // set.
                 SetCurrentMoveAxisNames(null, true);
-                isCheckTip = _tipsComp.SetVelocity(tipNames, 0f, 0f, 0f, param.AspirSpeedRatio, param.OutSpeedRatio, param.InsertSpeedRatio);
-                if (!isCheckTip)
+                stepOk = _tipsComp.SetVelocity(tipNames, 0f, 0f, 0f, param.AspirSpeedRatio, param.OutSpeedRatio, param.InsertSpeedRatio);
+                if (!stepOk)
                 {
                     result.AlarmInfo = "吸液吸液轴有运动超时或者故障，请检查!";
                     return result;
@@ -918,8 +918,8 @@ namespace DriverLib.Engine
                         SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
                         // The X and Y targets scale the well radius by percentage ratios. Example:
                         // diameter 6, ratio -40 gives 6/2 × -40 × 0.01 = -1.2 from the centre.
-                        isCheckTip = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X + param.WellDiameter / 2f * param.DispenseXRatios[jn] * 0.01f, 30);
-                        if (!isCheckTip)
+                        stepOk = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X + param.WellDiameter / 2f * param.DispenseXRatios[jn] * 0.01f, 30);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.Jog_MoveSync_Failed.ToString());
                             result.Result = ResultType.Fail;
@@ -928,8 +928,8 @@ namespace DriverLib.Engine
                         if (CheckAndResponseInterruptSignal(result, out result) == false)
                             return result;
                         SetCurrentMoveTipNames(axisSet.TipYAxes, true);
-                        isCheckTip = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + param.WellDiameter / 2f * param.DispenseYRatios[jn] * 0.01f, spans, 30);
-                        if (!isCheckTip)
+                        stepOk = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + param.WellDiameter / 2f * param.DispenseYRatios[jn] * 0.01f, spans, 30);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachineMsgManager.GetResourceValue("003527");
                             return result;
@@ -947,10 +947,10 @@ namespace DriverLib.Engine
                     // DDrPUM dispenses whatever each tip currently holds. The last argument is
                     // true only for a single-point dispense.
                     if (param.IsDDrPUM)
-                        isCheckTip = _tipsComp.Dispense(ref alarmCodeTypes, tipNames, tipNames.Select(name => _tipsComp.GetTip(name).CurrentVolume).ToArray(), param.AirDetReTry, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (!param.IsMix && param.UseDispenseThreshold) ? Enumerable.Repeat(param.LiquidDetThreshold, groupAxisNames.Count()).ToArray() : null, !param.IsMultiPointDispense);
+                        stepOk = _tipsComp.Dispense(ref alarmCodeTypes, tipNames, tipNames.Select(name => _tipsComp.GetTip(name).CurrentVolume).ToArray(), param.AirDetReTry, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (!param.IsMix && param.UseDispenseThreshold) ? Enumerable.Repeat(param.LiquidDetThreshold, groupAxisNames.Count()).ToArray() : null, !param.IsMultiPointDispense);
                     else
-                        isCheckTip = _tipsComp.Dispense(ref alarmCodeTypes, tipNames, param.Volumes.Select((t, i) => (t + airVolumes[i]) / dispenseCount).ToArray(), param.AirDetReTry, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (!param.IsMix && param.UseDispenseThreshold) ? Enumerable.Repeat(param.LiquidDetThreshold, groupAxisNames.Count()).ToArray() : null, false);
-                    if (!isCheckTip)
+                        stepOk = _tipsComp.Dispense(ref alarmCodeTypes, tipNames, param.Volumes.Select((t, i) => (t + airVolumes[i]) / dispenseCount).ToArray(), param.AirDetReTry, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (!param.IsMix && param.UseDispenseThreshold) ? Enumerable.Repeat(param.LiquidDetThreshold, groupAxisNames.Count()).ToArray() : null, false);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.DispenseLiquid_Cmd_Excute_Failed.ToString());
                         result.Details = new List<string>();
@@ -972,7 +972,7 @@ namespace DriverLib.Engine
                 // return value is not checked.
                 if (param.AirDetReTry && param.IsDDrPUM)
                 {
-                    isCheckTip = _tipsComp.HomeMove(tipNames);
+                    stepOk = _tipsComp.HomeMove(tipNames);
                 }
                 // The pressure is polled every 100 ms for up to 30 s until every channel reads
                 // within PressureStableRange of zero.
@@ -983,7 +983,7 @@ namespace DriverLib.Engine
                     do
                     {
                         Thread.Sleep(100);
-                        isCheckTip = _tipsComp.GetAirPressureValue(tipNames, ref pressures);
+                        stepOk = _tipsComp.GetAirPressureValue(tipNames, ref pressures);
                         isStable = pressures.ToList().TrueForAll(t => Math.Abs(t) <= param.PressureStableRange);
                     } while (!isStable && watch.ElapsedMilliseconds < 30000L);
                     // If the pressure is still unstable when the time limit runs out, the step
@@ -1017,8 +1017,8 @@ namespace DriverLib.Engine
                                     if (param.MixAspirateXRatios[mixIndex] != param.MixDispenseXRatios[mixIndex] || mixIndex == 0)
                                     {
                                         SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                                        isCheckTip = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X + param.WellDiameter / 2f * param.MixAspirateXRatios[mixIndex] * 0.01f, 30);
-                                        if (!isCheckTip)
+                                        stepOk = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X + param.WellDiameter / 2f * param.MixAspirateXRatios[mixIndex] * 0.01f, 30);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.Jog_MoveSync_Failed.ToString());
                                             result.Result = ResultType.Fail;
@@ -1030,8 +1030,8 @@ namespace DriverLib.Engine
                                     if (param.MixAspirateYRatios[mixIndex] != param.MixDispenseYRatios[mixIndex] || mixIndex == 0)
                                     {
                                         SetCurrentMoveTipNames(axisSet.TipYAxes, true);
-                                        isCheckTip = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + param.WellDiameter / 2f * param.MixAspirateYRatios[mixIndex] * 0.01f, spans, 30);
-                                        if (!isCheckTip)
+                                        stepOk = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + param.WellDiameter / 2f * param.MixAspirateYRatios[mixIndex] * 0.01f, spans, 30);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = MachineMsgManager.GetResourceValue("003527");
                                             return result;
@@ -1049,15 +1049,15 @@ namespace DriverLib.Engine
                                         }
                                     }
                                     SetCurrentMoveAxisNames(null, true);
-                                    isCheckTip = _tipsComp.SetVelocity(tipNames, param.MixAspirateSpeeds[mixIndex], 0f, 0f, param.MixDispenseSpeeds[mixIndex], 0f, 0f);
-                                    if (!isCheckTip)
+                                    stepOk = _tipsComp.SetVelocity(tipNames, param.MixAspirateSpeeds[mixIndex], 0f, 0f, param.MixDispenseSpeeds[mixIndex], 0f, 0f);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.SetVelocity_Failed_AspirateSetVelocityError.ToString());
                                         return result;
                                     }
                                     SetCurrentMoveTipNames(tipNames, true);
-                                    isCheckTip = _tipsComp.Aspirate(ref alarmCodeTypes, tipNames, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), true, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, false, false);
-                                    if (!isCheckTip)
+                                    stepOk = _tipsComp.Aspirate(ref alarmCodeTypes, tipNames, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), true, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, false, false);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.JogTip_Pos_MoveFront_Timeout_Or_Error.ToString());
                                         return result;
@@ -1067,8 +1067,8 @@ namespace DriverLib.Engine
                                     if (!(param.MixAspirateXRatios[mixIndex] == param.MixDispenseXRatios[mixIndex]))
                                     {
                                         SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                                        isCheckTip = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X + param.WellDiameter / 2f * param.MixDispenseXRatios[mixIndex] * 0.01f, 30);
-                                        if (!isCheckTip)
+                                        stepOk = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X + param.WellDiameter / 2f * param.MixDispenseXRatios[mixIndex] * 0.01f, 30);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.Jog_MoveSync_Failed.ToString());
                                             result.Result = ResultType.Fail;
@@ -1080,8 +1080,8 @@ namespace DriverLib.Engine
                                     if (!(param.MixAspirateYRatios[mixIndex] == param.MixDispenseYRatios[mixIndex]))
                                     {
                                         SetCurrentMoveTipNames(axisSet.TipYAxes, true);
-                                        isCheckTip = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + param.WellDiameter / 2f * param.MixDispenseYRatios[mixIndex] * 0.01f, spans, 30);
-                                        if (!isCheckTip)
+                                        stepOk = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + param.WellDiameter / 2f * param.MixDispenseYRatios[mixIndex] * 0.01f, spans, 30);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = MachineMsgManager.GetResourceValue("003527");
                                             return result;
@@ -1099,8 +1099,8 @@ namespace DriverLib.Engine
                                         }
                                     }
                                     SetCurrentMoveTipNames(tipNames, true);
-                                    isCheckTip = _tipsComp.Dispense(ref alarmCodeTypes, tipNames, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), true, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (float[])null, false);
-                                    if (!isCheckTip)
+                                    stepOk = _tipsComp.Dispense(ref alarmCodeTypes, tipNames, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), true, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (float[])null, false);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.BlowTips_Cmd_Excute_Failed.ToString());
                                         return result;
@@ -1113,8 +1113,8 @@ namespace DriverLib.Engine
                                     if (param.MixAspirateXRatios[mixIndex] != param.MixDispenseXRatios[mixIndex] || mixIndex == 0)
                                     {
                                         SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                                        isCheckTip = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X + param.WellDiameter / 2f * param.MixAspirateXRatios[mixIndex] * 0.01f, 30);
-                                        if (!isCheckTip)
+                                        stepOk = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X + param.WellDiameter / 2f * param.MixAspirateXRatios[mixIndex] * 0.01f, 30);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.Jog_MoveSync_Failed.ToString());
                                             result.Result = ResultType.Fail;
@@ -1126,8 +1126,8 @@ namespace DriverLib.Engine
                                     if (param.MixAspirateYRatios[mixIndex] != param.MixDispenseYRatios[mixIndex] || mixIndex == 0)
                                     {
                                         SetCurrentMoveTipNames(axisSet.TipYAxes, true);
-                                        isCheckTip = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + param.WellDiameter / 2f * param.MixAspirateYRatios[mixIndex] * 0.01f, spans, 30);
-                                        if (!isCheckTip)
+                                        stepOk = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + param.WellDiameter / 2f * param.MixAspirateYRatios[mixIndex] * 0.01f, spans, 30);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = MachineMsgManager.GetResourceValue("003527");
                                             return result;
@@ -1149,8 +1149,8 @@ namespace DriverLib.Engine
                                     // good and failed tips are then handled separately, with
                                     // follow turned off for the failed tips.
                                     SetCurrentMoveTipNames(failTips, true);
-                                    isCheckTip = _tipsComp.MoveAbsZ(failTips, failLevels, (int)param.DescendSpeed);
-                                    if (!isCheckTip)
+                                    stepOk = _tipsComp.MoveAbsZ(failTips, failLevels, (int)param.DescendSpeed);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.MoveToBackOffZPos_Failed.ToString());
                                         return result;
@@ -1158,8 +1158,8 @@ namespace DriverLib.Engine
                                     if (CheckAndResponseInterruptSignal(result, out result) == false)
                                         return result;
                                     SetCurrentMoveAxisNames(null, true);
-                                    isCheckTip = _tipsComp.SetVelocity(tipNames, param.MixAspirateSpeeds[mixIndex], 0f, 0f, param.MixDispenseSpeeds[mixIndex], 0f, 0f);
-                                    if (!isCheckTip)
+                                    stepOk = _tipsComp.SetVelocity(tipNames, param.MixAspirateSpeeds[mixIndex], 0f, 0f, param.MixDispenseSpeeds[mixIndex], 0f, 0f);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.SetVelocity_Failed_AspirateSetVelocityError.ToString());
                                         return result;
@@ -1167,8 +1167,8 @@ namespace DriverLib.Engine
                                     if (param.DetectFailAction == 1)
                                     {
                                         SetCurrentMoveTipNames(goodTips, true);
-                                        isCheckTip = _tipsComp.Aspirate(ref alarmCodeTypes, goodTips, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), true, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, false, false);
-                                        if (!isCheckTip)
+                                        stepOk = _tipsComp.Aspirate(ref alarmCodeTypes, goodTips, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), true, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, false, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.JogTip_Pos_MoveFront_Timeout_Or_Error.ToString());
                                             return result;
@@ -1176,8 +1176,8 @@ namespace DriverLib.Engine
                                         if (CheckAndResponseInterruptSignal(result, out result) == false)
                                             return result;
                                         SetCurrentMoveTipNames(failTips, true);
-                                        isCheckTip = _tipsComp.Aspirate(ref alarmCodeTypes, failTips, Enumerable.Repeat(param.MixVolume, failTips.Count()).ToArray(), false, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, false, false);
-                                        if (!isCheckTip)
+                                        stepOk = _tipsComp.Aspirate(ref alarmCodeTypes, failTips, Enumerable.Repeat(param.MixVolume, failTips.Count()).ToArray(), false, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, false, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.JogTip_Pos_MoveFront_Timeout_Or_Error.ToString());
                                             return result;
@@ -1188,8 +1188,8 @@ namespace DriverLib.Engine
                                     else if (param.DetectFailAction == 2)
                                     {
                                         SetCurrentMoveTipNames(tipNames, true);
-                                        isCheckTip = _tipsComp.Aspirate(ref alarmCodeTypes, tipNames, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), true, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, false, false);
-                                        if (!isCheckTip)
+                                        stepOk = _tipsComp.Aspirate(ref alarmCodeTypes, tipNames, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), true, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, false, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.JogTip_Pos_MoveFront_Timeout_Or_Error.ToString());
                                             return result;
@@ -1200,8 +1200,8 @@ namespace DriverLib.Engine
                                     else if (param.DetectFailAction == 4)
                                     {
                                         SetCurrentMoveTipNames(goodTips, true);
-                                        isCheckTip = _tipsComp.Aspirate(ref alarmCodeTypes, goodTips, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), true, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, false, false);
-                                        if (!isCheckTip)
+                                        stepOk = _tipsComp.Aspirate(ref alarmCodeTypes, goodTips, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), true, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, false, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.JogTip_Pos_MoveFront_Timeout_Or_Error.ToString());
                                             return result;
@@ -1212,8 +1212,8 @@ namespace DriverLib.Engine
                                     else if (param.DetectFailAction == 5)
                                     {
                                         SetCurrentMoveTipNames(goodTips, true);
-                                        isCheckTip = _tipsComp.Aspirate(ref alarmCodeTypes, goodTips, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), true, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, false, false);
-                                        if (!isCheckTip)
+                                        stepOk = _tipsComp.Aspirate(ref alarmCodeTypes, goodTips, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), true, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, false, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.JogTip_Pos_MoveFront_Timeout_Or_Error.ToString());
                                             return result;
@@ -1221,8 +1221,8 @@ namespace DriverLib.Engine
                                         if (CheckAndResponseInterruptSignal(result, out result) == false)
                                             return result;
                                         SetCurrentMoveTipNames(failTips, true);
-                                        isCheckTip = _tipsComp.Aspirate(ref alarmCodeTypes, failTips, Enumerable.Repeat(param.MixVolume, failTips.Count()).ToArray(), false, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, false, false);
-                                        if (!isCheckTip)
+                                        stepOk = _tipsComp.Aspirate(ref alarmCodeTypes, failTips, Enumerable.Repeat(param.MixVolume, failTips.Count()).ToArray(), false, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, false, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.JogTip_Pos_MoveFront_Timeout_Or_Error.ToString());
                                             return result;
@@ -1233,8 +1233,8 @@ namespace DriverLib.Engine
                                     if (!(param.MixAspirateXRatios[mixIndex] == param.MixDispenseXRatios[mixIndex]))
                                     {
                                         SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                                        isCheckTip = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X + param.WellDiameter / 2f * param.MixDispenseXRatios[mixIndex] * 0.01f, 30);
-                                        if (!isCheckTip)
+                                        stepOk = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X + param.WellDiameter / 2f * param.MixDispenseXRatios[mixIndex] * 0.01f, 30);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.Jog_MoveSync_Failed.ToString());
                                             result.Result = ResultType.Fail;
@@ -1246,8 +1246,8 @@ namespace DriverLib.Engine
                                     if (!(param.MixAspirateYRatios[mixIndex] == param.MixDispenseYRatios[mixIndex]))
                                     {
                                         SetCurrentMoveTipNames(axisSet.TipYAxes, true);
-                                        isCheckTip = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + param.WellDiameter / 2f * param.MixDispenseYRatios[mixIndex] * 0.01f, spans, 30);
-                                        if (!isCheckTip)
+                                        stepOk = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + param.WellDiameter / 2f * param.MixDispenseYRatios[mixIndex] * 0.01f, spans, 30);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = MachineMsgManager.GetResourceValue("003527");
                                             return result;
@@ -1267,8 +1267,8 @@ namespace DriverLib.Engine
                                     if (param.DetectFailAction == 1)
                                     {
                                         SetCurrentMoveTipNames(goodTips, true);
-                                        isCheckTip = _tipsComp.Dispense(ref alarmCodeTypes, goodTips, Enumerable.Repeat(param.MixVolume, goodTips.Count()).ToArray(), param.IsMixFollow, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (float[])null, false);
-                                        if (!isCheckTip)
+                                        stepOk = _tipsComp.Dispense(ref alarmCodeTypes, goodTips, Enumerable.Repeat(param.MixVolume, goodTips.Count()).ToArray(), param.IsMixFollow, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (float[])null, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.BlowTips_Cmd_Excute_Failed.ToString());
                                             return result;
@@ -1276,8 +1276,8 @@ namespace DriverLib.Engine
                                         if (CheckAndResponseInterruptSignal(result, out result) == false)
                                             return result;
                                         SetCurrentMoveTipNames(failTips, true);
-                                        isCheckTip = _tipsComp.Dispense(ref alarmCodeTypes, failTips, Enumerable.Repeat(param.MixVolume, failTips.Count()).ToArray(), false, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (float[])null, false);
-                                        if (!isCheckTip)
+                                        stepOk = _tipsComp.Dispense(ref alarmCodeTypes, failTips, Enumerable.Repeat(param.MixVolume, failTips.Count()).ToArray(), false, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (float[])null, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.BlowTips_Cmd_Excute_Failed.ToString());
                                             return result;
@@ -1288,8 +1288,8 @@ namespace DriverLib.Engine
                                     else if (param.DetectFailAction == 2)
                                     {
                                         SetCurrentMoveTipNames(tipNames, true);
-                                        isCheckTip = _tipsComp.Dispense(ref alarmCodeTypes, tipNames, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), param.IsMixFollow, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (float[])null, false);
-                                        if (!isCheckTip)
+                                        stepOk = _tipsComp.Dispense(ref alarmCodeTypes, tipNames, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), param.IsMixFollow, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (float[])null, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.BlowTips_Cmd_Excute_Failed.ToString());
                                             return result;
@@ -1300,8 +1300,8 @@ namespace DriverLib.Engine
                                     else if (param.DetectFailAction == 4)
                                     {
                                         SetCurrentMoveTipNames(goodTips, true);
-                                        isCheckTip = _tipsComp.Dispense(ref alarmCodeTypes, goodTips, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), param.IsMixFollow, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (float[])null, false);
-                                        if (!isCheckTip)
+                                        stepOk = _tipsComp.Dispense(ref alarmCodeTypes, goodTips, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), param.IsMixFollow, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (float[])null, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.BlowTips_Cmd_Excute_Failed.ToString());
                                             return result;
@@ -1312,8 +1312,8 @@ namespace DriverLib.Engine
                                     else if (param.DetectFailAction == 5)
                                     {
                                         SetCurrentMoveTipNames(goodTips, true);
-                                        isCheckTip = _tipsComp.Dispense(ref alarmCodeTypes, goodTips, Enumerable.Repeat(param.MixVolume, goodTips.Count()).ToArray(), param.IsMixFollow, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (float[])null, false);
-                                        if (!isCheckTip)
+                                        stepOk = _tipsComp.Dispense(ref alarmCodeTypes, goodTips, Enumerable.Repeat(param.MixVolume, goodTips.Count()).ToArray(), param.IsMixFollow, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (float[])null, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.BlowTips_Cmd_Excute_Failed.ToString());
                                             return result;
@@ -1321,8 +1321,8 @@ namespace DriverLib.Engine
                                         if (CheckAndResponseInterruptSignal(result, out result) == false)
                                             return result;
                                         SetCurrentMoveTipNames(failTips, true);
-                                        isCheckTip = _tipsComp.Dispense(ref alarmCodeTypes, failTips, Enumerable.Repeat(param.MixVolume, failTips.Count()).ToArray(), false, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (float[])null, false);
-                                        if (!isCheckTip)
+                                        stepOk = _tipsComp.Dispense(ref alarmCodeTypes, failTips, Enumerable.Repeat(param.MixVolume, failTips.Count()).ToArray(), false, param.DispenseSpeed, param.BreakOffSpeed, param.FollowRatio, (float[])null, false);
+                                        if (!stepOk)
                                         {
                                             result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.BlowTips_Cmd_Excute_Failed.ToString());
                                             return result;
@@ -1340,8 +1340,8 @@ namespace DriverLib.Engine
                                 if (param.MixAspirateXRatios[mixIndex] != param.MixDispenseXRatios[mixIndex] || mixTime == 0)
                                 {
                                     SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                                    isCheckTip = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X + param.WellDiameter / 2f * param.MixAspirateXRatios[mixIndex] * 0.01f, 30);
-                                    if (!isCheckTip)
+                                    stepOk = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X + param.WellDiameter / 2f * param.MixAspirateXRatios[mixIndex] * 0.01f, 30);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.Jog_MoveSync_Failed.ToString());
                                         result.Result = ResultType.Fail;
@@ -1353,8 +1353,8 @@ namespace DriverLib.Engine
                                 if (param.MixAspirateYRatios[mixIndex] != param.MixDispenseYRatios[mixIndex] || mixTime == 0)
                                 {
                                     SetCurrentMoveTipNames(axisSet.TipYAxes, true);
-                                    isCheckTip = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + param.WellDiameter / 2f * param.MixAspirateYRatios[mixIndex] * 0.01f, spans, 30);
-                                    if (!isCheckTip)
+                                    stepOk = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + param.WellDiameter / 2f * param.MixAspirateYRatios[mixIndex] * 0.01f, spans, 30);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = MachineMsgManager.GetResourceValue("003527");
                                         return result;
@@ -1383,8 +1383,8 @@ namespace DriverLib.Engine
                                     else
                                         aspirateZ = liquidLevels.Select(t => t + param.MixAspirateOffsets[mixIndex]).ToArray();
                                     SetCurrentMoveTipNames(tipNames, true);
-                                    isCheckTip = _tipsComp.MoveAbsZ(tipNames, aspirateZ, (int)param.DescendSpeed);
-                                    if (!isCheckTip)
+                                    stepOk = _tipsComp.MoveAbsZ(tipNames, aspirateZ, (int)param.DescendSpeed);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.MoveToBackOffZPos_Failed.ToString());
                                         return result;
@@ -1393,15 +1393,15 @@ namespace DriverLib.Engine
                                         return result;
                                 }
                                 SetCurrentMoveAxisNames(null, true);
-                                isCheckTip = _tipsComp.SetVelocity(tipNames, param.MixAspirateSpeeds[mixIndex], 0f, 0f, param.MixDispenseSpeeds[mixIndex], 0f, 0f);
-                                if (!isCheckTip)
+                                stepOk = _tipsComp.SetVelocity(tipNames, param.MixAspirateSpeeds[mixIndex], 0f, 0f, param.MixDispenseSpeeds[mixIndex], 0f, 0f);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.SetVelocity_Failed_AspirateSetVelocityError.ToString());
                                     return result;
                                 }
                                 SetCurrentMoveTipNames(tipNames, true);
-                                isCheckTip = _tipsComp.Aspirate(ref alarmCodeTypes, tipNames, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), false, false);
-                                if (!isCheckTip)
+                                stepOk = _tipsComp.Aspirate(ref alarmCodeTypes, tipNames, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), false, false);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.JogTip_Pos_MoveFront_Timeout_Or_Error.ToString());
                                     return result;
@@ -1418,8 +1418,8 @@ namespace DriverLib.Engine
                                     else
                                         dispenseZ = !IsLiquidDet ? liquidLevels : liquidLevels.Select(t => t + param.MixDispenseOffsets[mixIndex]).ToArray();
                                     SetCurrentMoveTipNames(tipNames, true);
-                                    isCheckTip = _tipsComp.MoveAbsZ(tipNames, dispenseZ, (int)param.BackoffSpeed);
-                                    if (!isCheckTip)
+                                    stepOk = _tipsComp.MoveAbsZ(tipNames, dispenseZ, (int)param.BackoffSpeed);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.Dispense_MoveSafeToLiquidSurface_Failed.ToString());
                                         return result;
@@ -1430,8 +1430,8 @@ namespace DriverLib.Engine
                                 if (!(param.MixAspirateXRatios[mixIndex] == param.MixDispenseXRatios[mixIndex]))
                                 {
                                     SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                                    isCheckTip = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X + param.WellDiameter / 2f * param.MixDispenseXRatios[mixIndex] * 0.01f, 30);
-                                    if (!isCheckTip)
+                                    stepOk = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X + param.WellDiameter / 2f * param.MixDispenseXRatios[mixIndex] * 0.01f, 30);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.Jog_MoveSync_Failed.ToString());
                                         result.Result = ResultType.Fail;
@@ -1443,8 +1443,8 @@ namespace DriverLib.Engine
                                 if (!(param.MixAspirateYRatios[mixIndex] == param.MixDispenseYRatios[mixIndex]))
                                 {
                                     SetCurrentMoveTipNames(axisSet.TipYAxes, true);
-                                    isCheckTip = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + param.WellDiameter / 2f * param.MixDispenseYRatios[mixIndex] * 0.01f, spans, 30);
-                                    if (!isCheckTip)
+                                    stepOk = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + param.WellDiameter / 2f * param.MixDispenseYRatios[mixIndex] * 0.01f, spans, 30);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = MachineMsgManager.GetResourceValue("003527");
                                         return result;
@@ -1462,8 +1462,8 @@ namespace DriverLib.Engine
                                     }
                                 }
                                 SetCurrentMoveTipNames(null, true);
-                                isCheckTip = _tipsComp.Dispense(ref alarmCodeTypes, tipNames, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), (float[])null, false);
-                                if (!isCheckTip)
+                                stepOk = _tipsComp.Dispense(ref alarmCodeTypes, tipNames, Enumerable.Repeat(param.MixVolume, groupAxisNames.Count()).ToArray(), (float[])null, false);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.BlowTips_Cmd_Excute_Failed.ToString());
                                     return result;
@@ -1476,8 +1476,8 @@ namespace DriverLib.Engine
                     // After mixing, the arm and tips return to the dispense centre and the normal
                     // plunger speeds are restored.
                     SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                    isCheckTip = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X, 30);
-                    if (!isCheckTip)
+                    stepOk = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X, 30);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.Jog_MoveSync_Failed.ToString());
                         result.Result = ResultType.Fail;
@@ -1486,8 +1486,8 @@ namespace DriverLib.Engine
                     if (CheckAndResponseInterruptSignal(result, out result) == false)
                         return result;
                     SetCurrentMoveTipNames(axisSet.TipYAxes, true);
-                    isCheckTip = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y, spans, 30);
-                    if (!isCheckTip)
+                    stepOk = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y, spans, 30);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = MachineMsgManager.GetResourceValue("003527");
                         return result;
@@ -1501,8 +1501,8 @@ namespace DriverLib.Engine
                         return result;
                     }
                     SetCurrentMoveAxisNames(null, true);
-                    isCheckTip = _tipsComp.SetVelocity(tipNames, 0f, 0f, 0f, param.AspirSpeedRatio, param.OutSpeedRatio, param.InsertSpeedRatio);
-                    if (!isCheckTip)
+                    stepOk = _tipsComp.SetVelocity(tipNames, 0f, 0f, 0f, param.AspirSpeedRatio, param.OutSpeedRatio, param.InsertSpeedRatio);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = "吸液吸液轴有运动超时或者故障，请检查!";
                         return result;
@@ -1513,8 +1513,8 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveTipNames(tipNames, true);
                     // For tip touch, the tips first descend to BottomZ at TipTouchSpeed.
-                    isCheckTip = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.BottomZ, tipNames.Count()).ToArray(), (int)param.TipTouchSpeed);
-                    if (!isCheckTip)
+                    stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.BottomZ, tipNames.Count()).ToArray(), (int)param.TipTouchSpeed);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.Dispense_DecelerateFromSafeToLiquidSurface_Failed.ToString());
                         return result;
@@ -1525,8 +1525,8 @@ namespace DriverLib.Engine
                     {
                         case 0:
                             SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                            isCheckTip = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X + param.WellDiameter / 2f * param.TipTouchXRatio * 0.01f, 30);
-                            if (!isCheckTip)
+                            stepOk = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X + param.WellDiameter / 2f * param.TipTouchXRatio * 0.01f, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.Jog_MoveSync_Failed.ToString());
                                 result.Result = ResultType.Fail;
@@ -1535,8 +1535,8 @@ namespace DriverLib.Engine
                             if (CheckAndResponseInterruptSignal(result, out result) == false)
                                 return result;
                             SetCurrentMoveTipNames(axisSet.TipYAxes, true);
-                            isCheckTip = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + param.WellDiameter / 2f * param.TipTouchYRatio * 0.01f, spans, 30);
-                            if (!isCheckTip)
+                            stepOk = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + param.WellDiameter / 2f * param.TipTouchYRatio * 0.01f, spans, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineMsgManager.GetResourceValue("003527");
                                 return result;
@@ -1551,8 +1551,8 @@ namespace DriverLib.Engine
                             if (CheckAndResponseInterruptSignal(result, out result) == false)
                                 return result;
                             SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                            isCheckTip = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X, 30);
-                            if (!isCheckTip)
+                            stepOk = _axesComp.MoveAbsAsync(axisSet.XAxisName, param.Current_X, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.Jog_MoveSync_Failed.ToString());
                                 result.Result = ResultType.Fail;
@@ -1561,8 +1561,8 @@ namespace DriverLib.Engine
                             if (CheckAndResponseInterruptSignal(result, out result) == false)
                                 return result;
                             SetCurrentMoveTipNames(axisSet.TipYAxes, true);
-                            isCheckTip = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y, spans, 30);
-                            if (!isCheckTip)
+                            stepOk = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y, spans, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineMsgManager.GetResourceValue("003527");
                                 return result;
@@ -1578,8 +1578,8 @@ namespace DriverLib.Engine
                             break;
                         case 1:
                             SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                            isCheckTip = _axesComp.MoveRelative(axisSet.XAxisName, param.TipTouchOffset, (int)param.TipTouchSpeed, true);
-                            if (!isCheckTip)
+                            stepOk = _axesComp.MoveRelative(axisSet.XAxisName, param.TipTouchOffset, (int)param.TipTouchSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.DDR_MidToLeft_Failed.ToString());
                                 return result;
@@ -1588,8 +1588,8 @@ namespace DriverLib.Engine
                             if (CheckAndResponseInterruptSignal(result, out result) == false)
                                 return result;
                             SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                            isCheckTip = _axesComp.MoveRelative(axisSet.XAxisName, -param.TipTouchOffset, (int)param.TipTouchSpeed, true);
-                            if (!isCheckTip)
+                            stepOk = _axesComp.MoveRelative(axisSet.XAxisName, -param.TipTouchOffset, (int)param.TipTouchSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.DDR_LeftToMid_Failed.ToString());
                                 return result;
@@ -1599,8 +1599,8 @@ namespace DriverLib.Engine
                             break;
                         case 2:
                             SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                            isCheckTip = _axesComp.MoveRelative(axisSet.XAxisName, -param.TipTouchOffset, (int)param.TipTouchSpeed, true);
-                            if (!isCheckTip)
+                            stepOk = _axesComp.MoveRelative(axisSet.XAxisName, -param.TipTouchOffset, (int)param.TipTouchSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.DDR_MidToLeft_Failed.ToString());
                                 return result;
@@ -1609,8 +1609,8 @@ namespace DriverLib.Engine
                             if (CheckAndResponseInterruptSignal(result, out result) == false)
                                 return result;
                             SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName }, true);
-                            isCheckTip = _axesComp.MoveRelative(axisSet.XAxisName, param.TipTouchOffset, (int)param.TipTouchSpeed, true);
-                            if (!isCheckTip)
+                            stepOk = _axesComp.MoveRelative(axisSet.XAxisName, param.TipTouchOffset, (int)param.TipTouchSpeed, true);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.DDR_LeftToMid_Failed.ToString());
                                 return result;
@@ -1622,8 +1622,8 @@ namespace DriverLib.Engine
                             SetCurrentMoveTipNames(axisSet.TipYAxes, true);
                             // The touch direction along Y flips with IsReverseY, so modes 3 and 4
                             // keep their meaning on a reversed Y axis.
-                            isCheckTip = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + (IsReverseY ? -1f : 1f) * param.TipTouchOffset, spans, 30);
-                            if (!isCheckTip)
+                            stepOk = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + (IsReverseY ? -1f : 1f) * param.TipTouchOffset, spans, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineMsgManager.GetResourceValue("003527");
                                 return result;
@@ -1632,8 +1632,8 @@ namespace DriverLib.Engine
                             if (CheckAndResponseInterruptSignal(result, out result) == false)
                                 return result;
                             SetCurrentMoveTipNames(axisSet.TipYAxes, true);
-                            isCheckTip = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y, spans, 30);
-                            if (!isCheckTip)
+                            stepOk = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y, spans, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineMsgManager.GetResourceValue("003527");
                                 return result;
@@ -1643,8 +1643,8 @@ namespace DriverLib.Engine
                             break;
                         case 4:
                             SetCurrentMoveTipNames(axisSet.TipYAxes, true);
-                            isCheckTip = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + (IsReverseY ? 1f : -1f) * param.TipTouchOffset, spans, 30);
-                            if (!isCheckTip)
+                            stepOk = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y + (IsReverseY ? 1f : -1f) * param.TipTouchOffset, spans, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineMsgManager.GetResourceValue("003527");
                                 return result;
@@ -1653,8 +1653,8 @@ namespace DriverLib.Engine
                             if (CheckAndResponseInterruptSignal(result, out result) == false)
                                 return result;
                             SetCurrentMoveTipNames(axisSet.TipYAxes, true);
-                            isCheckTip = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y, spans, 30);
-                            if (!isCheckTip)
+                            stepOk = _tipsComp.MoveTipsPosInSpanPos(dispensePositions[0].Y, spans, 30);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachineMsgManager.GetResourceValue("003527");
                                 return result;
@@ -1667,8 +1667,8 @@ namespace DriverLib.Engine
                 //排液回退
                 SetCurrentMoveTipNames(tipNames, true);
                 // All tips retract to SafeZ at BackoffSpeed before the result is decided.
-                isCheckTip = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.SafeZ, tipNames.Count()).ToArray(), (int)param.BackoffSpeed);
-                if (!isCheckTip)
+                stepOk = _tipsComp.MoveAbsZ(tipNames, Enumerable.Repeat(param.SafeZ, tipNames.Count()).ToArray(), (int)param.BackoffSpeed);
+                if (!stepOk)
                 {
                     result.AlarmInfo = GlobalMsgManager.GetResourceValue(OemKey.DropTip_Tip_MoveFront_Failed.ToString());
                     return result;
@@ -1692,8 +1692,8 @@ namespace DriverLib.Engine
                     }
                 }
                 // Success depends on the last motion succeeding. AlarmCode is reset only then.
-                result.Result = isCheckTip ? ResultType.Success : ResultType.Fail;
-                if (isCheckTip) result.AlarmCode = AlarmCodeType.NONE;
+                result.Result = stepOk ? ResultType.Success : ResultType.Fail;
+                if (stepOk) result.AlarmCode = AlarmCodeType.NONE;
                 return result;
             }
             catch (Exception ex)
