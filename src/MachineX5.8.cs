@@ -19,7 +19,7 @@ namespace DriverLib.Engine
             var clientParam = param;
             SetLanguage();
             HxResult result = new HxResult() { Result = ResultType.Fail, Information = S_Str.Start_LoadTips_EX + clientParam.ArmId.ToString() };
-            bool tipsExists = true, tipsTypeMatched = false;
+            bool stepOk = true, stateMatched = false;
             List<string> tipNames = new List<string>();
             Task task_autoUpload = null;
             CancellationTokenSource _runCmdThreadTokenSource = new CancellationTokenSource();
@@ -130,8 +130,8 @@ namespace DriverLib.Engine
                 var channelTipZNames = clientParam.Channels.Select(c => axesComp.TIP_Z[c - 1]);
                 // Tips are checked before any motion so that a channel already holding a tip, or
                 // holding the wrong type, stops the load without moving anything.
-                tipsExists = _tipsComp.CheckTipMound(channelTipZNames, false, out tipsTypeMatched, out tipNames);
-                if (!tipsExists || !tipsTypeMatched)
+                stepOk = _tipsComp.CheckTipMound(channelTipZNames, false, out stateMatched, out tipNames);
+                if (!stepOk || !stateMatched)
                 {
                     result.AlarmInfo = S_Str.Tip_Waste_On_Deck + string.Join("\n", tipNames);
                     return result;
@@ -157,8 +157,8 @@ namespace DriverLib.Engine
                 if (tipZAxesInHand.Count() > 0)
                 {
                     SetCurrentMoveTipNames(tipZAxesInHandName, true);
-                    tipsExists = _tipsComp.MoveAbsZ(tipZAxesInHandName, Enumerable.Repeat(tipSafeZ, tipZAxesInHand.Count()).ToArray(), 100);
-                    if (!tipsExists)
+                    stepOk = _tipsComp.MoveAbsZ(tipZAxesInHandName, Enumerable.Repeat(tipSafeZ, tipZAxesInHand.Count()).ToArray(), 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = S_Str.Move_Out_Fail;
                         return result;
@@ -177,8 +177,8 @@ namespace DriverLib.Engine
                 if (bigAPos > 0 && Math.Abs(bigAPos) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new[] { axesComp.BIG_A }, true);
-                    tipsExists = _axesComp.MoveAbs(axesComp.BIG_A, 0f, 100, true, 60);
-                    if (!tipsExists)
+                    stepOk = _axesComp.MoveAbs(axesComp.BIG_A, 0f, 100, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = S_Str.Grippers_Move_Z_Error;
                         return result;
@@ -207,15 +207,15 @@ namespace DriverLib.Engine
                         // The gripper is opened only when it is not reported as gripping and its
                         // check shows an object of the matching type, so a held plate is never
                         // released here.
-                        tipsExists = _grippersComp.CheckObjectInHand(axesComp.GRIPPER, false, out tipsTypeMatched, true);
-                        if (tipsExists & tipsTypeMatched)
+                        stepOk = _grippersComp.CheckObjectInHand(axesComp.GRIPPER, false, out stateMatched, true);
+                        if (stepOk & stateMatched)
                         {
                             var clamp = _grippersComp.Axes.First(x => x.Name == axesComp.GRIPPER_CLAMP);
                             if (Math.Abs(gripe_Value(clamp)) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new[] { axesComp.GRIPPER_CLAMP }, true);
-                                tipsExists = _grippersComp.MoveGripAbs(axesComp.GRIPPER, 0f, 100, 30f, 10);
-                                if (!tipsExists)
+                                stepOk = _grippersComp.MoveGripAbs(axesComp.GRIPPER, 0f, 100, 30f, 10);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = SD_Str.Grip_Open;
                                     return result;
@@ -231,10 +231,10 @@ namespace DriverLib.Engine
                     if ((xOverSafe | yOverSafe) & targetOverSafeX && Math.Abs(gripZPos - gripper.SafeZ) > 0.1)
                     {
                         SetCurrentMoveAxisNames(new[] { axesComp.TIP_X, axesComp.BIG_B }, true);
-                        tipsExists = _axesComp.MoveAbsXY(axesComp.TIP_X, axesComp.BIG_B,
+                        stepOk = _axesComp.MoveAbsXY(axesComp.TIP_X, axesComp.BIG_B,
                             xOverSafe ? gripper.SafeX : gripe_Value(xAxis),
                             yOverSafe ? gripper.SafeY : gripe_Value(yAxis), 100, true);
-                        if (!tipsExists)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = SD_Str.Move_XY_Error;
                             return result;
@@ -249,8 +249,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripZPos - gripper.SafeZ) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new[] { axesComp.GRIPPER_Z }, true);
-                            tipsExists = _grippersComp.MoveAbsZ(axesComp.GRIPPER, gripper.SafeZ, 100, 0f, 60);
-                            if (!tipsExists)
+                            stepOk = _grippersComp.MoveAbsZ(axesComp.GRIPPER, gripper.SafeZ, 100, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = SD_Str.Gripper_Move_Z_Error;
                                 return result;
@@ -269,8 +269,8 @@ namespace DriverLib.Engine
                 #region Async
                 {
                     SetCurrentMoveAxisNames(new[] { axesComp.TIP_X }, false);
-                    tipsExists = _axesComp.MoveAbsAsync(axesComp.TIP_X, clientParam.TargetX, 100);
-                    if (!tipsExists)
+                    stepOk = _axesComp.MoveAbsAsync(axesComp.TIP_X, clientParam.TargetX, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = SD_Str.Move_Tip_X_Error;
                         return result;
@@ -296,9 +296,9 @@ namespace DriverLib.Engine
                     {
                         #region move tip - B
                         SetCurrentMoveTipNames(axesComp.TIP_Y, true);
-                        tipsExists = _tipsComp.MoveAbsZ(alltipNeedLoad[0].Z, seps, 100);
+                        stepOk = _tipsComp.MoveAbsZ(alltipNeedLoad[0].Z, seps, 100);
 
-                        if (!tipsExists)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = SD_Str.Move_Tip_Z_Error;
                             return result;
@@ -339,9 +339,9 @@ namespace DriverLib.Engine
                     {
                         #region move tip - B
                         SetCurrentMoveTipNames(axesComp.TIP_Y, true);
-                        tipsExists = _tipsComp.MoveAbsZ(alltipNeedLoad[0].Z, seps, 100);
+                        stepOk = _tipsComp.MoveAbsZ(alltipNeedLoad[0].Z, seps, 100);
 
-                        if (!tipsExists)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = SD_Str.Move_Tip_Z_Error;
                             return result;
@@ -352,8 +352,8 @@ namespace DriverLib.Engine
                     SetCurrentMoveAxisNames(new string[0], true);
 
                     SetCurrentMoveAxisNames(new[] { axesComp.TIP_X }, false);
-                    tipsExists = _axesComp.MoveAbs(axesComp.TIP_X, clientParam.TargetX, 100, true, 60);
-                    if (!tipsExists)
+                    stepOk = _axesComp.MoveAbs(axesComp.TIP_X, clientParam.TargetX, 100, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = SD_Str.Move_Tip_X_Error;
                         return result;
@@ -380,8 +380,8 @@ namespace DriverLib.Engine
                 else if (clientParam.PrewetMode == (int)PrewetTipMode.UpAndDown)
                 {
                     SetCurrentMoveTipNames(channelTipZNames, true);
-                    tipsExists = _tipsComp.MoveAbsZ(channelTipZNames, clientParam.TargetZs, 100);
-                    if (!tipsExists)
+                    stepOk = _tipsComp.MoveAbsZ(channelTipZNames, clientParam.TargetZs, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = SD_Str.Clips_Move_Z_Error;
                         return result;
@@ -392,8 +392,8 @@ namespace DriverLib.Engine
                     // raised to SafeZ.
                     Thread.Sleep(3000);
                     SetCurrentMoveTipNames(channelTipZNames, true);
-                    tipsExists = _tipsComp.MoveAbsZ(channelTipZNames, Enumerable.Repeat(clientParam.SafeZ, channelTipZNames.Count()).ToArray(), 100);
-                    if (!tipsExists)
+                    stepOk = _tipsComp.MoveAbsZ(channelTipZNames, Enumerable.Repeat(clientParam.SafeZ, channelTipZNames.Count()).ToArray(), 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = S_Str.Move_Out_Fail;
                         return result;
@@ -405,8 +405,8 @@ namespace DriverLib.Engine
                     SetCurrentMoveTipNames(channelTipZNames, true);
                     // Shake first stops 15 above each target, for example at 85 for a target of
                     // 100. It then seats the tips with the top held 40 above the first target.
-                    tipsExists = _tipsComp.MoveAbsZ(channelTipZNames, clientParam.TargetZs.Select(z => z - clipsMoveTempHeight).ToArray(), 100);
-                    if (!tipsExists)
+                    stepOk = _tipsComp.MoveAbsZ(channelTipZNames, clientParam.TargetZs.Select(z => z - clipsMoveTempHeight).ToArray(), 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = SD_Str.Clips_Move_Z_Error;
                         return result;
@@ -415,8 +415,8 @@ namespace DriverLib.Engine
 
                     clipsMoveTempHeight = 40f;
                     SetCurrentMoveTipNames(channelTipZNames, true);
-                    tipsExists = _tipsComp.LoadTip(channelTipZNames, clientParam.TargetZs, 0, 0, clientParam.TargetZs[0] - clipsMoveTempHeight);
-                    if (!tipsExists)
+                    stepOk = _tipsComp.LoadTip(channelTipZNames, clientParam.TargetZs, 0, 0, clientParam.TargetZs[0] - clipsMoveTempHeight);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = SD_Str.Clips_Move_Z_Error;
                         return result;
@@ -424,8 +424,8 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
                     SetCurrentMoveTipNames(channelTipZNames, true);
-                    tipsExists = _tipsComp.MoveAbsZ(channelTipZNames, Enumerable.Repeat(clientParam.SafeZ, channelTipZNames.Count()).ToArray(), 100);
-                    if (!tipsExists)
+                    stepOk = _tipsComp.MoveAbsZ(channelTipZNames, Enumerable.Repeat(clientParam.SafeZ, channelTipZNames.Count()).ToArray(), 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = S_Str.Move_Out_Fail;
                         return result;
@@ -436,8 +436,8 @@ namespace DriverLib.Engine
                     // After shaking, the tips are checked again, and the check now expects tips to
                     // be present. A missing or mismatched tip is reported with its channel names
                     // and the WrongTips code.
-                    tipsExists = _tipsComp.CheckTipMound(channelTipZNames, true, out tipsTypeMatched, out tipNames);
-                    if (!tipsExists || !tipsTypeMatched)
+                    stepOk = _tipsComp.CheckTipMound(channelTipZNames, true, out stateMatched, out tipNames);
+                    if (!stepOk || !stateMatched)
                     {
                         List<string> tipName = tipNames.Select(x => x).ToList();
                         result.AlarmInfo = S_Str.Tip_Waste_On_Deck + string.Join("\n", ChannelTranslation.ChannelTransStringForm(tipName));
