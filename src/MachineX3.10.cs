@@ -130,10 +130,10 @@ namespace DriverLib.Engine
 				Result = ResultType.Fail
 			};
 			// These flags and arrays are filled by CheckSafeMoveZ through ref parameters.
-			bool haveMoveToSafePos = false;
-			List<int> tipIndexes = null;
-			bool haveMoveToSafePosNoMatch = false;
-			float[] safeAxisPosArr = null;
+			bool allSafe = false;
+			List<int> unsafeIndexes = null;
+			bool liftSafe = false;
+			float[] liftHeights = null;
 			Task task = null;
 			CancellationTokenSource cancellation = new CancellationTokenSource();
 			MachineBase.currentInterruptCammand = InterruptCammand.None;
@@ -200,21 +200,21 @@ namespace DriverLib.Engine
 				IEnumerable<string> axisNames = channelId.Select(value => tipNames[value - 1]);
 				// CheckSafeMoveZ decides, through its ref flags, which of the two moves below
 				// runs; if it sets neither flag the request fails as a parameter error.
-				_tipsComp.CheckSafeMoveZ(axisNames, verifyAxisPoss, ref haveMoveToSafePos, ref tipIndexes,
-					ref haveMoveToSafePosNoMatch, ref safeAxisPosArr);
+				_tipsComp.CheckSafeMoveZ(axisNames, verifyAxisPoss, ref allSafe, ref unsafeIndexes,
+					ref liftSafe, ref liftHeights);
 				bool moved;
-				if (haveMoveToSafePos)
+				if (allSafe)
 				{
 					SetCurrentMoveTipNames(axisNames, true);
 					// Only the requested channels move, to their verified targets.
 					moved = _tipsComp.MoveAbsZ(axisNames, verifyAxisPoss, 30);
 				}
-				else if (haveMoveToSafePosNoMatch)
+				else if (liftSafe)
 				{
 					// This branch moves every tip of the arm, not only the requested channels, to
-					// the positions returned in safeAxisPosArr.
+					// the positions returned in liftHeights.
 					SetCurrentMoveTipNames((IEnumerable<string>)GetTipNames(axisSet), true);
-					moved = _tipsComp.MoveAbsZ((IEnumerable<string>)GetTipNames(axisSet), safeAxisPosArr, 100);
+					moved = _tipsComp.MoveAbsZ((IEnumerable<string>)GetTipNames(axisSet), liftHeights, 100);
 				}
 				else
 				{
