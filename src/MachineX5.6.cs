@@ -91,7 +91,7 @@ namespace DriverLib.Engine
                 // this call.
                 cTask = Task.Factory.StartNew(() => ThreadResetGripper(tokenSource), tokenSource.Token);
 
-                var outIsGrip = false;
+                var stateMatched = false;
                 float safeZ = 0f;
                 var zTips = workAxesAllName.ZTipNames.Select(name => _tipsComp.GetTip(name)).ToList();
                 // A tip counts as lowered only above 0. All tips then go to 0 at once, so tips
@@ -138,8 +138,8 @@ namespace DriverLib.Engine
                     // if an object is found and Z is more than 0.1 from 0.
                     if (!isGriped)
                     {
-                        success = _grippersComp.CheckObjectInHand(workAxesAllName.Gripper, false, ref outIsGrip, true);
-                        if (success & outIsGrip)
+                        success = _grippersComp.CheckObjectInHand(workAxesAllName.Gripper, false, ref stateMatched, true);
+                        if (success & stateMatched)
                         {
                             var gripperZ = _grippersComp.Axes.Cast<HXAxis>().First(c => c.Name == workAxesAllName.GripperZ);
                             if (Math.Abs(gripperZ.Position) > 0.1)
