@@ -23,7 +23,7 @@ namespace DriverLib.Engine
             // Success.
             HxResult result = new HxResult { Information = Convert.ToString(DriverLibrary.AlarmCodeType.ERROR_DEFAULT) + param.FunctionCode.ToString(), Result = ResultType.Fail };
             bool taked = false;
-            bool result2 = false;
+            bool stepOk = false;
             Task task = null;
             CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
             // The interrupt state is cleared before any motion, so a stop request left from an
@@ -166,24 +166,24 @@ namespace DriverLib.Engine
                 // further down, skips the touch.
                 if (param.PreAsp3)
                 {
-                    float X = 0f;
+                    float touchPos = 0f;
                     switch (param.GripPosType)
                     {
                         case 1:
-                            X = param.Xt + param.GripPos;
-                            posArm.Add(new AxisPos(arm.AxisX, X));
+                            touchPos = param.Xt + param.GripPos;
+                            posArm.Add(new AxisPos(arm.AxisX, touchPos));
                             break;
                         case 2:
-                            X = param.Xt - param.GripPos;
-                            posArm.Add(new AxisPos(arm.AxisX, X));
+                            touchPos = param.Xt - param.GripPos;
+                            posArm.Add(new AxisPos(arm.AxisX, touchPos));
                             break;
                         case 3:
-                            X = param.Yt + param.GripPos;
-                            posArm.Add(new AxisPos(arm.AxisY, X));
+                            touchPos = param.Yt + param.GripPos;
+                            posArm.Add(new AxisPos(arm.AxisY, touchPos));
                             break;
                         case 4:
-                            X = param.Yt - param.GripPos;
-                            posArm.Add(new AxisPos(arm.AxisY, X));
+                            touchPos = param.Yt - param.GripPos;
+                            posArm.Add(new AxisPos(arm.AxisY, touchPos));
                             break;
                     }
                 }
@@ -209,8 +209,8 @@ namespace DriverLib.Engine
                 if (axisMove.Count > 0)
                 {
                     SetCurrentMoveAxisNames(axisMove.Select(i => i.Name), true);
-                    result2 = _axesComp.MoveAbsSingleSync(axisMove.Select(i => i.Name), Enumerable.Repeat(param.Zp, axisMove.Count).ToArray(), 100, true, 60);
-                    if (!result2)
+                    stepOk = _axesComp.MoveAbsSingleSync(axisMove.Select(i => i.Name), Enumerable.Repeat(param.Zp, axisMove.Count).ToArray(), 100, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Translate(ErrorCodeTableConst.TipMoveToMTHomeFail);
                         return result;
@@ -229,8 +229,8 @@ namespace DriverLib.Engine
                     if (gripYAlarmPos > 0 && Math.Abs(gripYAlarmPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { arm.AxisGripY }, true);
-                        result2 = _axesComp.MoveAbsSingleSync(arm.AxisGripY, 0f, 100, true, 60);
-                        if (!result2)
+                        stepOk = _axesComp.MoveAbsSingleSync(arm.AxisGripY, 0f, 100, true, 60);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Translate(ErrorCodeTableConst.YAxisAlarm);
                             return result;
@@ -249,16 +249,16 @@ namespace DriverLib.Engine
                         // first, before the arm's grip axes move.
                         if (!isGriped)
                         {
-                            result2 = _grippersComp.CheckObjectInHand(arm.Gripper, false, out taked, true);
-                            if (result2 && taked)
+                            stepOk = _grippersComp.CheckObjectInHand(arm.Gripper, false, out taked, true);
+                            if (stepOk && taked)
                             {
                                 HXAxis gripXHomeSensor = _grippersComp.Axes.First(p => p.Name == arm.GripperAxisX);
                                 float gripXHomeSensorPos = gripXHomeSensor.Position;
                                 if (Math.Abs(gripXHomeSensorPos) > 0.1)
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(new string[] { arm.GripperAxisX }, true);
-                                    result2 = _grippersComp.MoveAbsSingle(arm.Gripper, 0, 100, 30f, 10);
-                                    if (!result2)
+                                    stepOk = _grippersComp.MoveAbsSingle(arm.Gripper, 0, 100, 30f, 10);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = Translate(ErrorCodeTableConst.GripXAlarm);
                                         return result;
@@ -273,8 +273,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripXHomePos - gripper.HomePos) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { arm.AxisGripX }, true);
-                            result2 = _axesComp.MoveAbsSingleSync(arm.AxisGripX, gripper.HomePos, 100, true, 60);
-                            if (!result2)
+                            stepOk = _axesComp.MoveAbsSingleSync(arm.AxisGripX, gripper.HomePos, 100, true, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Translate(ErrorCodeTableConst.XAxisAlarm);
                                 return result;
@@ -284,8 +284,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripYHomePos - gripper.GripperHomePos) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { arm.GripperAxisY }, true);
-                            result2 = _grippersComp.MoveAbsSingle(arm.Gripper, gripper.GripperHomePos, 100, 0f, 60);
-                            if (!result2)
+                            stepOk = _grippersComp.MoveAbsSingle(arm.Gripper, gripper.GripperHomePos, 100, 0f, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Translate(ErrorCodeTableConst.GripYAlarm);
                                 return result;
@@ -298,8 +298,8 @@ namespace DriverLib.Engine
                 #endregion
                 // X and Y move together only after every Z and gripper axis is clear.
                 SetCurrentMoveAxisNames(new string[] { arm.AxisX, arm.AxisY }, true);
-                result2 = _axesComp.MoveAbsParallel(arm.AxisX, arm.AxisY, param.Xt, param.Yt, 100, true);
-                if (!result2)
+                stepOk = _axesComp.MoveAbsParallel(arm.AxisX, arm.AxisY, param.Xt, param.Yt, 100, true);
+                if (!stepOk)
                 {
                     result.AlarmInfo = Translate(ErrorCodeTableConst.MoveToTipFail);
                     return result;
@@ -308,8 +308,8 @@ namespace DriverLib.Engine
                 var tipNames = param.PosTip.Select(p => arm.Tips[p - 1]);
                 // The SL speed is set before the first plunger action so that pre-aspiration runs
                 // at it.
-                result2 = _tipsComp.SetVelocity(tipNames, param.SLSpeed, param.SLAcc, param.SLDec);
-                if (!result2)
+                stepOk = _tipsComp.SetVelocity(tipNames, param.SLSpeed, param.SLAcc, param.SLDec);
+                if (!stepOk)
                 {
                     result.AlarmInfo = Translate(ErrorCodeTableConst.MTToolSetFail);
                     return result;
@@ -320,8 +320,8 @@ namespace DriverLib.Engine
                 if (param.SLLd && param.PreAspZ1 > 0)
                 {
                     SetCurrentMoveAxisNames(null, true);
-                    result2 = _tipsComp.Aspirate(out _, tipNames, Enumerable.Repeat<float>(param.PreAspZ1, axisNames.Count()).ToArray(), false, true);
-                    if (!result2)
+                    stepOk = _tipsComp.Aspirate(out _, tipNames, Enumerable.Repeat<float>(param.PreAspZ1, axisNames.Count()).ToArray(), false, true);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Translate(ErrorCodeTableConst.GripFail);
                         return result;
@@ -344,27 +344,27 @@ namespace DriverLib.Engine
                 if (param.DetectionType == 1)
                 {
 
-                    result2 = _axesComp.MoveAbsSingleSync(axisNames, param.PreAsp && param.DetectionZ > 0 && param.DetectionTime > 0
+                    stepOk = _axesComp.MoveAbsSingleSync(axisNames, param.PreAsp && param.DetectionZ > 0 && param.DetectionTime > 0
                         ? preAspZ1.Select(p => p + param.Detection).ToArray()
                         : param.AxisZTipMax, (int)param.SLTime, true, 60);
                 }
                 else if (param.DetectionType == 2)
                 {
-                    result2 = _axesComp.MoveAbsSingleSync(axisNames, param.PreAsp && param.DetectionZ > 0 && param.DetectionTime > 0
+                    stepOk = _axesComp.MoveAbsSingleSync(axisNames, param.PreAsp && param.DetectionZ > 0 && param.DetectionTime > 0
                         ? preMixZ.Select(p => p - param.Detection).ToArray()
                         : param.AxisZTipMax, (int)param.SLTime, true, 60);
                 }
                 else
                 {
                     // An unknown DetectionType is only an error when detection would run.
-                    // Otherwise no descent happens here and result2 keeps its last value.
+                    // Otherwise no descent happens here and stepOk keeps its last value.
                     if (param.PreAsp && param.DetectionZ > 0 && param.DetectionTime > 0)
                     {
                         result.AlarmInfo = Translate(ErrorCodeTableConst.DoNotSupportThisCode);
                         return result;
                     }
                 }
-                if (!result2)
+                if (!stepOk)
                 {
                     result.AlarmInfo = Translate(ErrorCodeTableConst.MTToolMoveFail);
                     return result;
@@ -387,13 +387,13 @@ namespace DriverLib.Engine
                             SetCurrentMoveAxisNames(axisNames, true);
                             if (param.DetectionType == 1)
                             {
-                                result2 = _axesComp.MoveAbsSingleSync(axisNames, preAspZ1.Select(p => p + param.Detection).ToArray(), (int)param.SLTime, true, 60);
+                                stepOk = _axesComp.MoveAbsSingleSync(axisNames, preAspZ1.Select(p => p + param.Detection).ToArray(), (int)param.SLTime, true, 60);
                             }
                             else if (param.DetectionType == 2)
                             {
-                                result2 = _axesComp.MoveAbsSingleSync(axisNames, preMixZ.Select(p => p - param.Detection).ToArray(), (int)param.SLTime, true, 60);
+                                stepOk = _axesComp.MoveAbsSingleSync(axisNames, preMixZ.Select(p => p - param.Detection).ToArray(), (int)param.SLTime, true, 60);
                             }
-                            if (!result2)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Translate(ErrorCodeTableConst.MTToolMoveFail);
                                 return result;
@@ -403,8 +403,8 @@ namespace DriverLib.Engine
                         if (detectionSpeed != param.DetectionSpeed)
                         {
                             SetCurrentMoveAxisNames(null, true);
-                            result2 = _tipsComp.SetVelocity(tipNames, param.DetectionSpeed, param.SLAcc, param.SLDec);
-                            if (!result2)
+                            stepOk = _tipsComp.SetVelocity(tipNames, param.DetectionSpeed, param.SLAcc, param.SLDec);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Translate(ErrorCodeTableConst.MTToolSetVelocityFail);
                                 return result;
@@ -412,8 +412,8 @@ namespace DriverLib.Engine
                             detectionSpeed = param.DetectionSpeed;
                         }
                         SetCurrentMoveAxisNames(null, true);
-                        result2 = _tipsComp.Aspirate(out _, tipNames, Enumerable.Repeat<float>(param.DetectionZ, axisNames.Count()).ToArray(), false, true);
-                        if (!result2)
+                        stepOk = _tipsComp.Aspirate(out _, tipNames, Enumerable.Repeat<float>(param.DetectionZ, axisNames.Count()).ToArray(), false, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Translate(ErrorCodeTableConst.MTToolDetectAspirateFail);
                             return result;
@@ -424,13 +424,13 @@ namespace DriverLib.Engine
                             SetCurrentMoveAxisNames(axisNames, true);
                             if (param.PreAspDetectionType == 1)
                             {
-                                result2 = _axesComp.MoveAbsSingleSync(axisNames, preAspZ1.Select(p => p + param.PreAspDetection).ToArray(), (int)param.SLTime, true, 60);
+                                stepOk = _axesComp.MoveAbsSingleSync(axisNames, preAspZ1.Select(p => p + param.PreAspDetection).ToArray(), (int)param.SLTime, true, 60);
                             }
                             else if (param.PreAspDetectionType == 2)
                             {
-                                result2 = _axesComp.MoveAbsSingleSync(axisNames, preMixZ.Select(p => p - param.PreAspDetection).ToArray(), (int)param.SLTime, true, 60);
+                                stepOk = _axesComp.MoveAbsSingleSync(axisNames, preMixZ.Select(p => p - param.PreAspDetection).ToArray(), (int)param.SLTime, true, 60);
                             }
-                            if (!result2)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Translate(ErrorCodeTableConst.MTToolMoveFail);
                                 return result;
@@ -440,8 +440,8 @@ namespace DriverLib.Engine
                         if (detectionSpeed != param.PreAspDetectionSpeed)
                         {
                             SetCurrentMoveAxisNames(null, true);
-                            result2 = _tipsComp.SetVelocity(tipNames, param.PreAspDetectionSpeed, param.SLAcc, param.SLDec);
-                            if (!result2)
+                            stepOk = _tipsComp.SetVelocity(tipNames, param.PreAspDetectionSpeed, param.SLAcc, param.SLDec);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = Translate(ErrorCodeTableConst.MTToolSetVelocityFail);
                                 return result;
@@ -449,8 +449,8 @@ namespace DriverLib.Engine
                             detectionSpeed = param.PreAspDetectionSpeed;
                         }
                         SetCurrentMoveAxisNames(null, true);
-                        result2 = _tipsComp.Dispense(out _, tipNames, Enumerable.Repeat<float>(param.DetectionZ, axisNames.Count()).ToArray(), (float[])null, false);
-                        if (!result2)
+                        stepOk = _tipsComp.Dispense(out _, tipNames, Enumerable.Repeat<float>(param.DetectionZ, axisNames.Count()).ToArray(), (float[])null, false);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = Translate(ErrorCodeTableConst.MTToolGiveUpFail);
                             return result;
@@ -460,8 +460,8 @@ namespace DriverLib.Engine
                     SetCurrentMoveAxisNames(null, true);
                     // The SL speed is restored so the main aspiration does not run at a detection
                     // speed.
-                    result2 = _tipsComp.SetVelocity(tipNames, param.SLSpeed, param.SLAcc, param.SLDec);
-                    if (!result2)
+                    stepOk = _tipsComp.SetVelocity(tipNames, param.SLSpeed, param.SLAcc, param.SLDec);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Translate(ErrorCodeTableConst.MTToolSetFail);
                         return result;
@@ -488,16 +488,16 @@ namespace DriverLib.Engine
                     SetCurrentMoveAxisNames(axisNames, true);
                     // The tips return to AxisZTipMax before the main draw, which undoes any
                     // detection offset.
-                    result2 = _axesComp.MoveAbsSingleSync(axisNames, param.AxisZTipMax, (int)param.SLTime, true, 60);
-                    if (!result2)
+                    stepOk = _axesComp.MoveAbsSingleSync(axisNames, param.AxisZTipMax, (int)param.SLTime, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Translate(ErrorCodeTableConst.MTToolMoveFail);
                         return result;
                     }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     SetCurrentMoveAxisNames(null, true);
-                    result2 = _tipsComp.Aspirate(out _, axisPreName, preasMix.ToArray(), false, true);
-                    if (!result2)
+                    stepOk = _tipsComp.Aspirate(out _, axisPreName, preasMix.ToArray(), false, true);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Translate(ErrorCodeTableConst.MTToolAspirateFail);
                         return result;
@@ -510,16 +510,16 @@ namespace DriverLib.Engine
                 if (param.PSLLds && param.PreAspZ4 > 0)
                 {
                     SetCurrentMoveAxisNames(axisNames, true);
-                    result2 = _axesComp.MoveAbsSingleSync(axisNames, param.AxisZTipMax.Select(p => p + param.PreAspZ2).ToArray(), (int)param.PreAspTime3, true, 60);
-                    if (!result2)
+                    stepOk = _axesComp.MoveAbsSingleSync(axisNames, param.AxisZTipMax.Select(p => p + param.PreAspZ2).ToArray(), (int)param.PreAspTime3, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Translate(ErrorCodeTableConst.TipMoveFail);
                         return result;
                     }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                     SetCurrentMoveAxisNames(null, true);
-                    result2 = _tipsComp.Dispense(out _, tipNames, Enumerable.Repeat<float>(param.PreAspZ4, axisNames.Count()).ToArray(), (float[])null, false);
-                    if (!result2)
+                    stepOk = _tipsComp.Dispense(out _, tipNames, Enumerable.Repeat<float>(param.PreAspZ4, axisNames.Count()).ToArray(), (float[])null, false);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Translate(ErrorCodeTableConst.MTToolGiveUpFail);
                         return result;
@@ -531,8 +531,8 @@ namespace DriverLib.Engine
                 if (param.PreAsp3)
                 {
                     SetCurrentMoveAxisNames(axisNames, true);
-                    result2 = _axesComp.MoveAbsSingleSync(axisNames, param.AxisZTipMax.Select(p => p + param.PreAspZ3).ToArray(), (int)param.PreAspTime3, true, 60);
-                    if (!result2)
+                    stepOk = _axesComp.MoveAbsSingleSync(axisNames, param.AxisZTipMax.Select(p => p + param.PreAspZ3).ToArray(), (int)param.PreAspTime3, true, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Translate(ErrorCodeTableConst.TipMoveFail);
                         return result;
@@ -572,8 +572,8 @@ namespace DriverLib.Engine
                     if (touchAxis != null)
                     {
                         SetCurrentMoveAxisNames(new string[] { touchAxis }, true);
-                        result2 = _axesComp.MoveRelSingleSync(touchAxis, touchDistance, (int)param.PreAspTime3, true);
-                        if (!result2)
+                        stepOk = _axesComp.MoveRelSingleSync(touchAxis, touchDistance, (int)param.PreAspTime3, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = touchFail;
                             return result;
@@ -581,8 +581,8 @@ namespace DriverLib.Engine
                         Thread.Sleep(param.PreAsp3Delay);
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         SetCurrentMoveAxisNames(new string[] { touchAxis }, true);
-                        result2 = _axesComp.MoveRelSingleSync(touchAxis, -touchDistance, (int)param.PreAspTime3, true);
-                        if (!result2)
+                        stepOk = _axesComp.MoveRelSingleSync(touchAxis, -touchDistance, (int)param.PreAspTime3, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = backFail;
                             return result;
@@ -594,8 +594,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(axisNames, true);
 
                 // The lift to Zp uses SLDetect as its timing value.
-                result2 = _axesComp.MoveAbsSingleSync(axisNames, Enumerable.Repeat<float>(param.Zp, axisNames.Count()).ToArray(), (int)param.SLDetect, true, 60);
-                if (!result2)
+                stepOk = _axesComp.MoveAbsSingleSync(axisNames, Enumerable.Repeat<float>(param.Zp, axisNames.Count()).ToArray(), (int)param.SLDetect, true, 60);
+                if (!stepOk)
                 {
                     result.AlarmInfo = Translate(ErrorCodeTableConst.TipMoveToMTHomeFail);
                     return result;
@@ -606,8 +606,8 @@ namespace DriverLib.Engine
                 if (param.SLLld && param.PreAspZ2 > 0)
                 {
                     SetCurrentMoveAxisNames(null, true);
-                    result2 = _tipsComp.Aspirate(out _, tipNames, Enumerable.Repeat<float>(param.PreAspZ2, axisNames.Count()).ToArray(), false, true);
-                    if (!result2)
+                    stepOk = _tipsComp.Aspirate(out _, tipNames, Enumerable.Repeat<float>(param.PreAspZ2, axisNames.Count()).ToArray(), false, true);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = Translate(ErrorCodeTableConst.MTToolAspirateLiquidFail);
                         return result;
@@ -617,8 +617,8 @@ namespace DriverLib.Engine
                 }
 
                 // The command only reaches Success at the end, after every step has passed.
-                result.Result = (result2) ? ResultType.Success : ResultType.Fail;
-                if (result2) result.AlarmCode = DriverLibrary.AlarmCodeType.NONE;
+                result.Result = (stepOk) ? ResultType.Success : ResultType.Fail;
+                if (stepOk) result.AlarmCode = DriverLibrary.AlarmCodeType.NONE;
                 return result;
             }
             catch (Exception e)
