@@ -39,10 +39,10 @@ namespace DriverLib.Engine
             AddLogWriteLine($"Coating parameters:{json}");
             param = JsonConvert.DeserializeObject<CoatingMParam>(json);
             // The last digit of Counts decides whether the pattern points are run, and Counts
-            // below 10 picks the single merged move. For example, Counts 5 gives x 5 and one
-            // merged move, Counts 23 gives x 3 and point-by-point moves, and Counts 20 gives x 0,
+            // below 10 picks the single merged move. For example, Counts 5 gives moveShape 5 and one
+            // merged move, Counts 23 gives moveShape 3 and point-by-point moves, and Counts 20 gives moveShape 0,
             // so no pattern points are run.
-            int x = param.Counts % 10;
+            int moveShape = param.Counts % 10;
             bool isOneMove = param.Counts < 10;
             try
             {
@@ -118,18 +118,18 @@ namespace DriverLib.Engine
                     // DropOffset is a comma-separated text, and float.Parse throws on a bad entry,
                     // which ends in the catch block. Only the first two values are used, and the
                     // sensor's X/Y offsets are added to them.
-                    var tmp = param.DropOffset.Split(new char[] { ',' }).Select(i => float.Parse(i)).ToArray();
-                    if (tmp.Length == 3)
+                    var dropOffsetValues = param.DropOffset.Split(new char[] { ',' }).Select(i => float.Parse(i)).ToArray();
+                    if (dropOffsetValues.Length == 3)
                         drop_offset = new Point3D(
-                            tmp[0] + distanceSensor.OffsetX,
-                            tmp[1] + distanceSensor.OffsetY);
+                            dropOffsetValues[0] + distanceSensor.OffsetX,
+                            dropOffsetValues[1] + distanceSensor.OffsetY);
                 }
 
                 Point base_point = new Point();
                 base_point.X = param.FetchOffsetX;
                 base_point.Y = param.FetchOffsetY;
                 // Height is passed for both of the last two arguments.
-                var points = GetMovePoint(x, base_point, param.Width, param.Pitch, param.Height, param.Height);
+                var points = GetMovePoint(moveShape, base_point, param.Width, param.Pitch, param.Height, param.Height);
                 // The start point, both Z heights and the bounding box of the pattern are
                 // range-checked together before any axis moves.
                 var checkAxisPoints = new List<AxisPos>();  //存放所有的点位坐标，方便后续检测X1,Y1
@@ -147,8 +147,8 @@ namespace DriverLib.Engine
 
                 // The coating rod must be present before starting; the same check runs again at
                 // the end.
-                var flag = _tipsComp.CheckTipMound(_arm.AxisNameMap[Constants.AxisEnum.Axis4], true, ref check);
-                if ((!flag) || (!check))
+                var stepOk = _tipsComp.CheckTipMound(_arm.AxisNameMap[Constants.AxisEnum.Axis4], true, ref check);
+                if ((!stepOk) || (!check))
                 {
                     result.AlarmInfo = "薄膜涂布机械手放置棒子任务不存在,不能执行喷涂作业!";
                     return result;
@@ -172,9 +172,9 @@ namespace DriverLib.Engine
                     if (apply_pos > 0 && Math.Abs(apply_pos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { _arm.AxisNameMap[Constants.AxisEnum.Axis3] });
-                        flag = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis3], 0, 100);       //Aix3
+                        stepOk = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis3], 0, 100);       //Aix3
 
-                        if (!flag)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = $"{_arm.AxisNameMap[Constants.AxisEnum.Axis3]}:轴至感应位失败！";
                             return result;
@@ -193,15 +193,15 @@ namespace DriverLib.Engine
                         //旋转角度要大于最小取棒角度，防止棒子刮花
                         if (!isGriped)
                         {
-                            flag = _grippersComp.CheckObjectInHand(_arm.AxisNameMap[Constants.AxisEnum.Axis4], false, ref check, true);
-                            if (flag && check)
+                            stepOk = _grippersComp.CheckObjectInHand(_arm.AxisNameMap[Constants.AxisEnum.Axis4], false, ref check, true);
+                            if (stepOk && check)
                             {
                                 var supplier_ax3 = _grippersComp.Axes.First(ax => ax.Index == _arm.Index);
                                 if (Math.Abs(supplier_ax3.CurrentPos) > 0.1) //当角度不为0时，先让3轴运动至磁性开关附近
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(new string[] { _arm.AxisNameMap[Constants.AxisEnum.Axis4] });
-                                    flag = _grippersComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis4], 0, 100, 30, 10);
-                                    if (!flag)
+                                    stepOk = _grippersComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis4], 0, 100, 30, 10);
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = $"{_arm.AxisNameMap[Constants.AxisEnum.Axis4]}:轴至0度失败";
                                         return result;
@@ -216,8 +216,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(pressureAngle - gripper_model.CatchBarPos) > 0.01)   //判断定位角度误差范围
                         {
                             SetCurrentMoveAxisNames(new string[] { _arm.AxisNameMap[Constants.AxisEnum.Axis4] });
-                            flag = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis4], gripper_model.CatchBarPos, 100);
-                            if (!flag)
+                            stepOk = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis4], gripper_model.CatchBarPos, 100);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = $"{_arm.AxisNameMap[Constants.AxisEnum.Axis4]}:涂布前轴角度定位异常!";
                                 return result;
@@ -229,11 +229,11 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripper_aix4_pos - gripper_model.ApplyPresureAngle) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { _arm.AxisNameMap[Constants.AxisEnum.Axis3] });
-                            flag = _grippersComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis4],
+                            stepOk = _grippersComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis4],
                                 gripper_model.ApplyPresureAngle,
                                 100,
                                 0, 60);
-                            if (!flag)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = $"{_arm.AxisNameMap[Constants.AxisEnum.Axis3]}:至预设喷涂角度异常!";
                                 return result;
@@ -249,8 +249,8 @@ namespace DriverLib.Engine
                     if (suppler_ax3.CurrentPos > 0 && Math.Abs(suppler_ax3.CurrentPos) > 0.01)     //当角度不为0时，先让3轴运动至磁性开关附近
                     {
                         SetCurrentMoveAxisNames(new string[] { _arm.AxisNameMap[Constants.AxisEnum.Axis3] });
-                        flag = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis3], 0, 100);
-                        if (!flag)
+                        stepOk = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis3], 0, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = $"{_arm.AxisNameMap[Constants.AxisEnum.Axis3]}:轴至0度失败";
                             return result;
@@ -265,8 +265,8 @@ namespace DriverLib.Engine
                 if (positionZ > param.CenterHeightOffsetZ && Math.Abs(positionZ - param.CenterHeightOffsetZ) > 0.01)   //判断定位高度误差范围
                 {
                     SetCurrentMoveAxisNames(new string[] { _arm.AxisNameMap[Constants.AxisEnum.Axis3] });
-                    flag = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis3], param.CenterHeightOffsetZ, 100);
-                    if (!flag)
+                    stepOk = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis3], param.CenterHeightOffsetZ, 100);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = $"{_arm.AxisNameMap[Constants.AxisEnum.Axis3]}:z轴高度定位异常!";
                         return result;
@@ -305,11 +305,11 @@ namespace DriverLib.Engine
                     {
                         //先移动至检测位置
                         SetCurrentMoveAxisNames(new string[] { _arm.AxisNameMap[Constants.AxisEnum.Axis1], _arm.AxisNameMap[Constants.AxisEnum.Axis2] });
-                        flag = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis1],
+                        stepOk = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis1],
                             _arm.AxisNameMap[Constants.AxisEnum.Axis2],
                             startX + i * calibrationX,
                             startY + i * calibrationY);
-                        if (!flag)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "移动到标定位置失败!";
                             return result;
@@ -318,8 +318,8 @@ namespace DriverLib.Engine
                             return result;
                         //readpos Z轴
                         float height = 0.0f;
-                        flag = _distaneMeasuresComp.GetDistance(DISTANCESENSOR_NAME, ref height);
-                        if (!flag)
+                        stepOk = _distaneMeasuresComp.GetDistance(DISTANCESENSOR_NAME, ref height);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = "距离传感器读取异常!";
                             return result;
@@ -356,14 +356,14 @@ namespace DriverLib.Engine
                     _arm.AxisNameMap[Constants.AxisEnum.Axis3] });
                 // XY goes to the first point while Z stops 10 short of the coating height. The
                 // final lowering is done separately at the slower speed of 30.
-                flag = _axesComp.MoveToPoint(_arm.AxisNameMap[Constants.AxisEnum.Axis1],
+                stepOk = _axesComp.MoveToPoint(_arm.AxisNameMap[Constants.AxisEnum.Axis1],
                                                    _arm.AxisNameMap[Constants.AxisEnum.Axis2],
                                                    _arm.AxisNameMap[Constants.AxisEnum.Axis3],
                                                    points[0].X,
                                                    points[0].Y,
                                                    param.ApplyPresureOffsetZ - 10,
                                                    100, true);
-                if (!flag)
+                if (!stepOk)
                 {
                     result.AlarmInfo = "涂布机械手至涂布区域失败！";
                     return result;
@@ -372,8 +372,8 @@ namespace DriverLib.Engine
                     return result;
                 // 移动Z轴至l滴喷点
                 SetCurrentMoveAxisNames(new string[] { _arm.AxisNameMap[Constants.AxisEnum.Axis3] });
-                flag = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis3], param.ApplyPresureOffsetZ, 30);
-                if (!flag)
+                stepOk = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis3], param.ApplyPresureOffsetZ, 30);
+                if (!stepOk)
                 {
                     result.AlarmInfo = "旋涂头下降至涂布区域失败！";
                     return result;
@@ -381,10 +381,10 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(result, out result))
                     return result;
 
-                // When x is 0, no pattern points are run and the tool is lifted straight away.
-                if (x > 0)
+                // When moveShape is 0, no pattern points are run and the tool is lifted straight away.
+                if (moveShape > 0)
                 {
-                    //x>0 from 1
+                    //moveShape>0 from 1
                     points.Remove(points[0]);
                     SetCurrentMoveAxisNames(new string[] { _arm.AxisNameMap[Constants.AxisEnum.Axis1], _arm.AxisNameMap[Constants.AxisEnum.Axis2] });
                     // A TagetSpace of 0 falls back to a speed of 30.
@@ -395,22 +395,22 @@ namespace DriverLib.Engine
                         var axis = new[] { _arm.AxisNameMap[Constants.AxisEnum.Axis1], _arm.AxisNameMap[Constants.AxisEnum.Axis2] };
                         // X and Y are merged into one interpolated move, so the points are queued
                         // without waiting between them.
-                        flag = _axesComp.SetMerge(axis, true);
-                        flag &= _axesComp.SetAxisIntpr(_arm.AxisNameMap[Constants.AxisEnum.Axis1], 2, speed, 15, 45, 0.5f, 0.5f);
+                        stepOk = _axesComp.SetMerge(axis, true);
+                        stepOk &= _axesComp.SetAxisIntpr(_arm.AxisNameMap[Constants.AxisEnum.Axis1], 2, speed, 15, 45, 0.5f, 0.5f);
                         foreach (var axi in axis)
-                            flag &= _axesComp.MoveStart(axi, speed);
-                        if (!flag)
+                            stepOk &= _axesComp.MoveStart(axi, speed);
+                        if (!stepOk)
                         {
                             _axesComp.SetMerge(axis, false);
                             result.AlarmInfo = "机械手运动至目标点失败！";
                             return result;
                         }
-                        bool _flag = false;
+                        bool stillMoving = false;
                         #region 非阻塞移动法
                         foreach (var point in points)
                         {
-                            flag = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis1], _arm.AxisNameMap[Constants.AxisEnum.Axis2], point.X, point.Y);
-                            if (!flag)
+                            stepOk = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis1], _arm.AxisNameMap[Constants.AxisEnum.Axis2], point.X, point.Y);
+                            if (!stepOk)
                             {
                                 // The merge is switched off before returning, so the axes are not
                                 // left merged after a failure.
@@ -424,13 +424,13 @@ namespace DriverLib.Engine
                         // The short wait lets the queued motion start before polling for the stop.
                         Thread.Sleep(300);
                         var _axes = axis.Select(i => _axesComp.GetAxis(i)).ToArray();
-                        // _flag is set by IsMoveStop and counts as a failure even when the call
+                        // stillMoving is set by IsMoveStop and counts as a failure even when the call
                         // itself succeeds.
-                        flag &= _axesComp.IsMoveStop(_axes, ref _flag, 100, 500, true);
-                        flag &= _axesComp.SetMerge(new string[] { _arm.AxisNameMap[Constants.AxisEnum.Axis1], _arm.AxisNameMap[Constants.AxisEnum.Axis2] }, false);
+                        stepOk &= _axesComp.IsMoveStop(_axes, ref stillMoving, 100, 500, true);
+                        stepOk &= _axesComp.SetMerge(new string[] { _arm.AxisNameMap[Constants.AxisEnum.Axis1], _arm.AxisNameMap[Constants.AxisEnum.Axis2] }, false);
                         // The merge is switched off above before this check, so it is released
                         // whether or not the move succeeded.
-                        if (!flag || _flag)
+                        if (!stepOk || stillMoving)
                         {
                             result.AlarmInfo = "机械手运动至目标点失败！";
                             return result;
@@ -445,8 +445,8 @@ namespace DriverLib.Engine
                         // between points.
                         foreach (var point in points)
                         {
-                            flag = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis1], _arm.AxisNameMap[Constants.AxisEnum.Axis2], point.X, point.Y, speed);
-                            if (!flag)
+                            stepOk = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis1], _arm.AxisNameMap[Constants.AxisEnum.Axis2], point.X, point.Y, speed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = "机械手运动至目标点失败！";
                                 return result;
@@ -459,8 +459,8 @@ namespace DriverLib.Engine
                 }
                 // The tool is lifted back to the centre height before the rod check.
                 SetCurrentMoveAxisNames(new string[] { _arm.AxisNameMap[Constants.AxisEnum.Axis3] });
-                flag = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis3], param.CenterHeightOffsetZ, 100);
-                if (!flag)
+                stepOk = _axesComp.MoveTo(_arm.AxisNameMap[Constants.AxisEnum.Axis3], param.CenterHeightOffsetZ, 100);
+                if (!stepOk)
                 {
                     result.AlarmInfo = "喷涂头上升失败！";
                     return result;
@@ -471,8 +471,8 @@ namespace DriverLib.Engine
 
                 // The rod is checked again after coating; a missing rod fails the run even though
                 // the motion finished.
-                flag = _tipsComp.CheckTipMound(_arm.AxisNameMap[Constants.AxisEnum.Axis4], true, ref check);
-                if ((!flag) || (!check))
+                stepOk = _tipsComp.CheckTipMound(_arm.AxisNameMap[Constants.AxisEnum.Axis4], true, ref check);
+                if ((!stepOk) || (!check))
                 {
                     result.AlarmInfo = "任务中的棒子确已放回！";
                     return result;
