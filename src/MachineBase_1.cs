@@ -22,7 +22,7 @@ namespace DriverLib.Engine
             // The result starts as Fail, so every early return below reports failure unless the
             // move completes and line 97 is reached.
             HxResult result = new HxResult() { Information = $"{Resources.GripperYMoveRelative}  distance= {distance}", Result = ResultType.Fail };
-            bool flag = true;
+            bool moveOk = true;
             Task waitControlEnableTask = null;
             CancellationTokenSource token = new CancellationTokenSource();
             // The interrupt state is cleared before a new motion starts, so an earlier interrupt
@@ -82,9 +82,9 @@ namespace DriverLib.Engine
                                 break;
 
                             waiting = false;
-                            foreach (var item in _grippersComp2.GetList())
+                            foreach (var gripperAxis in _grippersComp2.GetList())
                             {
-                                if (!item.IsControlEnable)
+                                if (!gripperAxis.IsControlEnable)
                                 {
                                     waiting = true;
                                     break;
@@ -95,12 +95,12 @@ namespace DriverLib.Engine
                 }
                 // The moving axis is registered before the motion command is issued.
                 SetCurrentMoveAxisNames(new string[1] { axisSet.GetAxisName(a => ((HXAxis)axisSet.GetAxis(a)).IsGripperYAxis) }, true);
-                flag = _axesComp.MoveRelative(axisSet.GetAxisName(a => ((HXAxis)axisSet.GetAxis(a)).IsGripperYAxis), distance, 30, true);
+                moveOk = _axesComp.MoveRelative(axisSet.GetAxisName(a => ((HXAxis)axisSet.GetAxis(a)).IsGripperYAxis), distance, 30, true);
 
 
                 // A false return from MoveRelative is reported as an API error, not as an
                 // exception.
-                if (!flag)
+                if (!moveOk)
                 {
                     result.AlarmInfo = Resources.GripperMoveApiError;
                     return result;
@@ -139,7 +139,7 @@ namespace DriverLib.Engine
         {
             SetLanguage();
             HxResult result = new HxResult() { Information = $"{Resources.GripperGrabHome} armId={ armId}", Result = ResultType.Fail };
-            bool flag = true;
+            bool homeOk = true;
             WriteLog($"GripperHome armId={armId}");
             try
             {
@@ -178,8 +178,8 @@ namespace DriverLib.Engine
 
 
                 // The grab axis is picked by AxisType and homed through RunHome with the value 60.
-                flag = _grippersComp.RunHome(axisSet.GetAxisName(a => axisSet.GetAxis(a).AxisType == AxisType.GripperGrab), 60);
-                if (!flag)
+                homeOk = _grippersComp.RunHome(axisSet.GetAxisName(a => axisSet.GetAxis(a).AxisType == AxisType.GripperGrab), 60);
+                if (!homeOk)
                 {
                     result.AlarmInfo = Resources.GripperRunHomeError;
                     return result;
@@ -203,7 +203,7 @@ namespace DriverLib.Engine
         {
             SetLanguage();
             HxResult result = new HxResult() { Information = $"{Resources.GripperGrabHome} armId={ armId}", Result = ResultType.Fail };
-            bool flag = true;
+            bool homeOk = true;
             WriteLog($"GripperGrabHome armId={armId}");
             try
             {
@@ -242,8 +242,8 @@ namespace DriverLib.Engine
 
                 // The grab axis is picked by the IsGripperGrabAxis flag and homed through GoHome,
                 // not RunHome.
-                flag = _grippersComp.GoHome(axisSet.GetAxisName(a => ((HXAxis)axisSet.GetAxis(a)).IsGripperGrabAxis), 60);
-                if (!flag)
+                homeOk = _grippersComp.GoHome(axisSet.GetAxisName(a => ((HXAxis)axisSet.GetAxis(a)).IsGripperGrabAxis), 60);
+                if (!homeOk)
                 {
                     result.AlarmInfo = Resources.GripperRunHomeError;
                     return result;
@@ -267,7 +267,7 @@ namespace DriverLib.Engine
         {
             SetLanguage();
             HxResult result = new HxResult() { Information = $"{Resources.GripperGrabHome} armId={ armId}", Result = ResultType.Fail };
-            bool flag = true;
+            bool homeOk = true;
             WriteLog($"GripperRotateHome armId={armId}");
             try
             {
@@ -304,8 +304,8 @@ namespace DriverLib.Engine
 
 
                 // Only the rotate axis of the selected set is homed.
-                flag = _grippersComp.GoHome(axisSet.GetAxisName(a => ((HXAxis)axisSet.GetAxis(a)).IsGripperRotateAxis), 60);
-                if (!flag)
+                homeOk = _grippersComp.GoHome(axisSet.GetAxisName(a => ((HXAxis)axisSet.GetAxis(a)).IsGripperRotateAxis), 60);
+                if (!homeOk)
                 {
                     result.AlarmInfo = Resources.GripperRunHomeError;
                     return result;
