@@ -149,13 +149,13 @@ namespace DriverLib.Engine
             // Stops at the first out-of-range axis, so AlarmInfo names only that axis. An empty
             // list returns true and leaves hxResult untouched. The same object is both passed in
             // and returned through the out parameter.
-            foreach (var item in axisPos)
+            foreach (var axisTarget in axisPos)
             {
-                if (!_axesComp.CheckPosIsInRange(item.AxisName, item.Pos))
+                if (!_axesComp.CheckPosIsInRange(axisTarget.AxisName, axisTarget.Pos))
                 {
                     hxResultNewTemp = false;
                     hxResult.Result = ResultType.Fail;
-                    hxResult.AlarmInfo = string.Format("“{0}”为{1}，超出或者位于安全位置，禁止操作", item.AxisName, item.Pos) + Resources.q5yd89qCj5();
+                    hxResult.AlarmInfo = string.Format("“{0}”为{1}，超出或者位于安全位置，禁止操作", axisTarget.AxisName, axisTarget.Pos) + Resources.q5yd89qCj5();
                     break;
                 }
             }
@@ -170,13 +170,13 @@ namespace DriverLib.Engine
         protected bool CheckGripperPosIsInRange(List<AxisPos> axisPos, HxResult hxResult, out HxResult hxResultNew)
         {
             var hxResultNewTemp = true;
-            foreach (var item in axisPos)
+            foreach (var axisTarget in axisPos)
             {
-                if (!_grippersComp.CheckPosIsInRange(item.AxisName, item.Pos))
+                if (!_grippersComp.CheckPosIsInRange(axisTarget.AxisName, axisTarget.Pos))
                 {
                     hxResultNewTemp = false;
                     hxResult.Result = ResultType.Fail;
-                    hxResult.AlarmInfo = string.Format("“{0}”为{1}，超出或者位于安全位置，禁止操作", item.AxisName, item.Pos) + Resources.q5yd89qCj5();
+                    hxResult.AlarmInfo = string.Format("“{0}”为{1}，超出或者位于安全位置，禁止操作", axisTarget.AxisName, axisTarget.Pos) + Resources.q5yd89qCj5();
                     break;
                 }
             }
@@ -191,13 +191,13 @@ namespace DriverLib.Engine
         protected bool CheckGripperPosIsInRange(List<AxisPos> axisPos, HxResult hxResult, out HxResult hxResultNew, GrippersComp grippersComp)
         {
             var hxResultNewTemp = true;
-            foreach (var item in axisPos)
+            foreach (var axisTarget in axisPos)
             {
-                if (!grippersComp.CheckPosIsInRange(item.AxisName, item.Pos))
+                if (!grippersComp.CheckPosIsInRange(axisTarget.AxisName, axisTarget.Pos))
                 {
                     hxResultNewTemp = false;
                     hxResult.Result = ResultType.Fail;
-                    hxResult.AlarmInfo = string.Format("“{0}”为{1}，超出或者位于安全位置，禁止操作", item.AxisName, item.Pos) + Resources.q5yd89qCj5();
+                    hxResult.AlarmInfo = string.Format("“{0}”为{1}，超出或者位于安全位置，禁止操作", axisTarget.AxisName, axisTarget.Pos) + Resources.q5yd89qCj5();
                     break;
                 }
             }
@@ -223,13 +223,13 @@ namespace DriverLib.Engine
         protected bool CheckTipPosIsInRange(List<AxisPos> axisPos, HxResult hxResult, out HxResult hxResultNew, TipsComp tipsComp)
         {
             var hxResultNewTemp = true;
-            foreach (var item in axisPos)
+            foreach (var axisTarget in axisPos)
             {
-                if (!tipsComp.CheckPosIsInRange(item.AxisName, item.Pos))
+                if (!tipsComp.CheckPosIsInRange(axisTarget.AxisName, axisTarget.Pos))
                 {
                     hxResultNewTemp = false;
                     hxResult.Result = ResultType.Fail;
-                    hxResult.AlarmInfo = string.Format("“{0}”为{1}，超出或者位于安全位置，禁止操作", item.AxisName, item.Pos) + Resources.q5yd89qCj5();
+                    hxResult.AlarmInfo = string.Format("“{0}”为{1}，超出或者位于安全位置，禁止操作", axisTarget.AxisName, axisTarget.Pos) + Resources.q5yd89qCj5();
                     break;
                 }
             }

@@ -41,7 +41,7 @@ namespace DriverLib.Engine
             // sets Success.
             HxResult res = new HxResult();            
 
-            bool flag = true;
+            bool readOk = true;
             bool exist = false;
 
             SetLanguage();
@@ -73,18 +73,18 @@ namespace DriverLib.Engine
                         var plateInfo = PlateCalibrationInfo[id];
                         if (plateInfo != null && plateInfo.AxisNames != null && plateInfo.AxisNames.Length > 0)
                         {
-                            flag = true;
+                            readOk = true;
                             for (int i = 0; i < plateInfo.AxisNames.Length; i++)
                             {
-                                // Each sensor read is ANDed into flag, so one failed read fails
+                                // Each sensor read is ANDed into readOk, so one failed read fails
                                 // the whole call, but the loop still reads every sensor and adds
                                 // one presence entry per axis name to Details in the same order.
-                                flag &= _axesComp.GetDI(plateInfo.AxisNames[i], out exist);                                    
+                                readOk &= _axesComp.GetDI(plateInfo.AxisNames[i], out exist);                                    
                                 res.Details.Add(exist.ToString());
                             }
                             // Details may already hold entries for the sensors read before this
                             // failure return.
-                            if (!flag)
+                            if (!readOk)
                             {
                                 res.AlarmInfo = "GetDiFailed";
                                 return res;
@@ -110,8 +110,8 @@ namespace DriverLib.Engine
 
                 // Success requires every sensor read to succeed; it does not depend on whether a
                 // plate was found.
-                res.Result = flag ? ResultType.Success : ResultType.Fail;
-                if (flag)
+                res.Result = readOk ? ResultType.Success : ResultType.Fail;
+                if (readOk)
                     res.AlarmCode = AlarmCodeType.None;              
                 return res;               
             }
@@ -136,7 +136,7 @@ namespace DriverLib.Engine
         public virtual HxResult GripperRotate(float angle,int speed = 50)
         {
             HxResult res = new HxResult();
-            bool flag = true;
+            bool rotateOk = true;
             Task taskPauseDetecter = null;
             CancellationTokenSource pauseDetecter = null;
             SetLanguage();
@@ -192,8 +192,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.Gripper }, true);
 
                 // Uses the caller's speed, a fixed 0 and a fixed 60 for the remaining arguments.
-                flag = _grippersComp.MoveRotate(axisSet.GripperIndex, angle, speed, 0f, 60);
-                if (!flag)
+                rotateOk = _grippersComp.MoveRotate(axisSet.GripperIndex, angle, speed, 0f, 60);
+                if (!rotateOk)
                 {
                     res.AlarmInfo = "RotateFailed";
                     return res;
