@@ -137,12 +137,12 @@ namespace DriverLib.Engine
                 #region X1给Tip预留
                 if (Model == ModelType.X1 || Model == ModelType.Choice)
                 {
-                    var xxcAxis = _grippersComp.Axes.First(item => item.Role == AxisFunctionRole.XC);//夹爪轴
-                    var pipX = xxcAxis.CurPoint;
-                    var YYcX = _axesComp.Axes.First(item => item.Role == AxisFunctionRole.YC).CurPoint;
+                    var gripperXcAxis = _grippersComp.Axes.First(item => item.Role == AxisFunctionRole.XC);//夹爪轴
+                    var pipX = gripperXcAxis.CurPoint;
+                    var ycStartPos = _axesComp.Axes.First(item => item.Role == AxisFunctionRole.YC).CurPoint;
                     // The arm is homed to 0 only when YC is above 0 by more than 0.01. A zero or
                     // negative reading skips the move.
-                    if (YYcX > 0 && Math.Abs(YYcX) > 0.01)//移动至0
+                    if (ycStartPos > 0 && Math.Abs(ycStartPos) > 0.01)//移动至0
                     {
                         this.SetCurrentMoveAxisNames(new string[] { armAxes.Name }, true);
                         move = _axesComp.M(armAxes.Name, 0, 100, true);
@@ -157,22 +157,22 @@ namespace DriverLib.Engine
                         }
                     }
 
-                    var ZZcX = _axesComp.Axes.First(item => item.Role == AxisFunctionRole.ZC).CurPoint;
-                    var _grp = (HXGripper)_grippersComp.GetGripersByArmName(armAxes.Name);
+                    var zcPos = _axesComp.Axes.First(item => item.Role == AxisFunctionRole.ZC).CurPoint;
+                    var armGripper = (HXGripper)_grippersComp.GetGripersByArmName(armAxes.Name);
                     // This branch runs only when the start X lies beyond the gripper's
                     // NoZFeetingTipZ. Order matters: a held tip is released first, then Z reaches
                     // the safe height, then the gripper opens to XEntreTipPoint.
-                    if (param.BasePoint.X > _grp.NoZFeetingTipZ)
+                    if (param.BasePoint.X > armGripper.NoZFeetingTipZ)
                     {
                         if (!isGriped)
                         {
-                            move = _grippersComp.CheckObjectInHand(armAxes.Name, false, out var _has, true);//检查是否带有Tip
-                            if (move && _has)
+                            move = _grippersComp.CheckObjectInHand(armAxes.Name, false, out var hasObject, true);//检查是否带有Tip
+                            if (move && hasObject)
                             {
-                                var _gXCAxis = _grippersComp.Axes.First(item => item.Role == AxisFunctionRole.XC);//取出夹爪轴
+                                var tipXcAxis = _grippersComp.Axes.First(item => item.Role == AxisFunctionRole.XC);//取出夹爪轴
                                 // A gripper axis within 0.1 of 0 needs no release, so the
                                 // close-to-0 step is skipped.
-                                if (Math.Abs(_gXCAxis.CurPoint) > 0.1)//需要剔除Tip
+                                if (Math.Abs(tipXcAxis.CurPoint) > 0.1)//需要剔除Tip
                                 {
                                     this.SetCurrentMoveAxisNamesOfGripper(new string[] { armAxes.Name }, true);
                                     move = _grippersComp.CloseGripper(armAxes.Name, 0, 100, 30, 10);//松开Tip
@@ -188,10 +188,10 @@ namespace DriverLib.Engine
                                 }
                             }
                         }
-                        if (Math.Abs(ZZcX - _grp.NoZFeetingTipZ) > 0.01f)//z轴需要提前移动到安全高度
+                        if (Math.Abs(zcPos - armGripper.NoZFeetingTipZ) > 0.01f)//z轴需要提前移动到安全高度
                         {
                             this.SetCurrentMoveAxisNames(new string[] { armAxes.ZCAxis.Name }, true);
-                            move = _axesComp.M(armAxes.ZCAxis.Name, _grp.NoZFeetingTipZ, 100, true); //移动Z轴安全高度
+                            move = _axesComp.M(armAxes.ZCAxis.Name, armGripper.NoZFeetingTipZ, 100, true); //移动Z轴安全高度
                             if (!move)
                             {
                                 result.AlarmInfo = ErrorMessage_MachineMoveFailed();
@@ -202,10 +202,10 @@ namespace DriverLib.Engine
                                 return result;
                             }
                         }
-                        if (Math.Abs(xxcAxis.CurPoint - _grp.XEntreTipPoint) > 0.1)//同时去张开夹爪
+                        if (Math.Abs(gripperXcAxis.CurPoint - armGripper.XEntreTipPoint) > 0.1)//同时去张开夹爪
                         {
                             this.SetCurrentMoveAxisNamesOfGripper(new string[] { armAxes.Name }, true);
-                            move = _grippersComp.M(armAxes.Name, _grp.XEntreTipPoint, 100);//打开夹爪
+                            move = _grippersComp.M(armAxes.Name, armGripper.XEntreTipPoint, 100);//打开夹爪
                             if (!move)
                             {
                                 result.AlarmInfo = ErrorMessage_CkGripperIsOpen();
@@ -220,8 +220,8 @@ namespace DriverLib.Engine
                 }
                 else if (this.Model == ModelType.Lite_Choice || this.Model == ModelType.T200)
                 {
-                    var YYc = _axesComp.Axes.First(item => item.Role == AxisFunctionRole.YC).CurPoint;
-                    if (YYc > 0 && Math.Abs(YYc) > 0.01)//移动至0,Y轴
+                    var ycPos = _axesComp.Axes.First(item => item.Role == AxisFunctionRole.YC).CurPoint;
+                    if (ycPos > 0 && Math.Abs(ycPos) > 0.01)//移动至0,Y轴
                     {
                         this.SetCurrentMoveAxisNames(new string[] { armAxes.Name }, true);
                         move = _axesComp.M(armAxes.Name, 0, 100, true);
@@ -237,8 +237,8 @@ namespace DriverLib.Engine
                     }
                 }
                 #endregion
-                var ZCX = _axesComp.Axes.First(item => item.Role == AxisFunctionRole.YC).CurPoint;
-                if (ZCX > param.OverPortHeight && Math.Abs(ZCX - param.OverPortHeight) > 0.01)//移动至OverPort位置
+                var ycHeight = _axesComp.Axes.First(item => item.Role == AxisFunctionRole.YC).CurPoint;
+                if (ycHeight > param.OverPortHeight && Math.Abs(ycHeight - param.OverPortHeight) > 0.01)//移动至OverPort位置
                 {
                     this.SetCurrentMoveAxisNames(new string[] { armAxes.YCAxis.Name }, true);
                     move = _axesComp.M(armAxes.YCAxis.Name, param.OverPortHeight, 100, true);
