@@ -457,19 +457,19 @@ namespace DriverLib.Engine
                             // The S-curve profile and velocity are applied before queuing, so
                             // every merged segment uses speed1.
                             isok &= _axesComp.SetPtpSCurveAcc_Dec_Times(axisset.Axis_X_Name, 2, speed1,15, 45, 0.5f, 0.5f);
-                            foreach (var item in axnames)
-                                isok &= _axesComp.SetPtpMotionVelocity(item, speed1);
+                            foreach (var axisName in axnames)
+                                isok &= _axesComp.SetPtpMotionVelocity(axisName, speed1);
                             if (!isok)
                             {
                                 _axesComp.SetMerge(axnames, false);
                                 ret.AlarmInfo = "移动时出现错误！";
                                 return ret;
                             }
-                            foreach (var item in etchPositions)
+                            foreach (var etchPos in etchPositions)
                             {
                                 // Segments are queued without waiting for each to stop. Merge must
                                 // be switched off again on every exit from this block.
-                                isok = _axesComp.AbsMoveStop(axisset.Axis_X_Name, axisset.Axis_Y_Name, item.X, item.Y, onlyWaitPosStop: false);
+                                isok = _axesComp.AbsMoveStop(axisset.Axis_X_Name, axisset.Axis_Y_Name, etchPos.X, etchPos.Y, onlyWaitPosStop: false);
                                 if (!isok)
                                 {
                                     _axesComp.SetMerge(axnames, false);
@@ -495,9 +495,9 @@ namespace DriverLib.Engine
                         }
                         else
                         {
-                            foreach (var item in etchPositions)
+                            foreach (var etchPos in etchPositions)
                             {
-                                isok = _axesComp.LinearAbsMoveStop(axisset.Axis_X_Name, axisset.Axis_Y_Name, item.X, item.Y, speed1, onlyWaitPosStop: true);
+                                isok = _axesComp.LinearAbsMoveStop(axisset.Axis_X_Name, axisset.Axis_Y_Name, etchPos.X, etchPos.Y, speed1, onlyWaitPosStop: true);
                                 if (!isok)
                                 {
                                     ret.AlarmInfo = "移动时出现错误！";

@@ -381,19 +381,19 @@ namespace DriverLib.Engine
                         // on a tie the earlier key wins. keyIndex is one-based and is used only in
                         // the log line.
                         var min = float.MaxValue;
-                        float p;
-                        var list = globalCultureDistanceMap[param.WasterbasketType].Keys.ToArray();
-                        Point key = list[0];
+                        float pointDistance;
+                        var mapPoints = globalCultureDistanceMap[param.WasterbasketType].Keys.ToArray();
+                        Point key = mapPoints[0];
                         int keyIndex = 1;
-                        for (int j = 0; j < list.Length; j++)
+                        for (int j = 0; j < mapPoints.Length; j++)
                         {
-                            var v = list[j];
-                            p = (float)Math.Round(Math.Sqrt(Math.Pow(measures[i].X - v.X, 2) + Math.Pow(measures[i].Y - v.Y, 2)), 3);
+                            var mapPoint = mapPoints[j];
+                            pointDistance = (float)Math.Round(Math.Sqrt(Math.Pow(measures[i].X - mapPoint.X, 2) + Math.Pow(measures[i].Y - mapPoint.Y, 2)), 3);
 
-                            if (p < min)
+                            if (pointDistance < min)
                             {
-                                min = p;
-                                key = v;
+                                min = pointDistance;
+                                key = mapPoint;
                                 keyIndex = j + 1;
                             }
                         }
