@@ -39,7 +39,7 @@ namespace DriverLib.Engine
             // Clears any interrupt left over from an earlier command before this cycle starts
             // polling for interrupts.
             currentInterruptCammand = InterruptCammand.None;
-            bool exists = false, temp;
+            bool exists = false, stepOk;
             Task task = null;
             try
             {
@@ -120,8 +120,8 @@ namespace DriverLib.Engine
 
                 // The tip has to be detected before any motion starts. If the light curtain fails
                 // or sees nothing, the cycle stops without moving.
-                temp = _tipsComp.CheckTipMound(aimAxis.TipAxisNames[param.PARA_CHOICE_TIP_SERIES - 1], true, ref exists);
-                if (!temp || !exists)
+                stepOk = _tipsComp.CheckTipMound(aimAxis.TipAxisNames[param.PARA_CHOICE_TIP_SERIES - 1], true, ref exists);
+                if (!stepOk || !exists)
                 {
                     result.AlarmInfo = "光幕异常，请检查光幕后重新执行！";
                     result.Result = ResultType.Fail;
@@ -139,11 +139,11 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveAxisNames(
                         hxAxes1.Select(_ => _.Name), true);
-                    temp = _axesComp.MoveAbsSingleSync(
+                    stepOk = _axesComp.MoveAbsSingleSync(
                         hxAxes1.Select(_ => _.Name),
                         Enumerable.Repeat(param.MAX_SY_POSITION, hxAxes1.Count()).ToArray());
 
-                    if (temp == false)
+                    if (stepOk == false)
                     {
                         result.AlarmInfo = $"机械臂轴运动到安全位置异常，请检查";
                         return result;
@@ -167,9 +167,9 @@ namespace DriverLib.Engine
                     {
                         SetCurrentMoveAxisNames(
                             new[] { aimAxis.ArmYAxisName }, true);
-                        temp = _axesComp.MoveAbsSingleSync(aimAxis.ArmYAxisName, 0);
+                        stepOk = _axesComp.MoveAbsSingleSync(aimAxis.ArmYAxisName, 0);
 
-                        if (temp == false)
+                        if (stepOk == false)
                         {
                             result.AlarmInfo = $"机械臂轴运动到安全位置异常，请检查";
                             return result;
@@ -195,8 +195,8 @@ namespace DriverLib.Engine
                             // When the gripper is not marked as gripping but a plate is sensed in
                             // hand, the gripper Z is retracted to 0 first so the arm can move
                             // without dragging the plate.
-                            temp = _grippersComp.CheckObjectInHand(aimAxis.GripperName, false, ref exists, true);
-                            if (temp && exists)
+                            stepOk = _grippersComp.CheckObjectInHand(aimAxis.GripperName, false, ref exists, true);
+                            if (stepOk && exists)
                             {
 
                                 HXAxis z_axis_temp = _grippersComp.Axes.First(_ => _.Name == aimAxis.GripperZAxisName);
@@ -204,10 +204,10 @@ namespace DriverLib.Engine
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(
                                         new string[] { aimAxis.GripperZAxisName }, true);
-                                    temp = _grippersComp.MoveOpenCloseSync(
+                                    stepOk = _grippersComp.MoveOpenCloseSync(
                                         aimAxis.GripperName, 0, 100, 30f, 10);
 
-                                    if (!temp)
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = $"夹爪收回异常";
                                         return result;
@@ -223,12 +223,12 @@ namespace DriverLib.Engine
                         {
                             SetCurrentMoveAxisNames(
                                 new[] { aimAxis.ArmMachingSelAsixName }, true);
-                            temp = _axesComp.MoveAbsSingleSync(
+                            stepOk = _axesComp.MoveAbsSingleSync(
                                 aimAxis.ArmMachingSelAsixName
                                 , gripper.PARA_LDZ_POS_DISHREADY()
                                 , 100, true, 60);
 
-                            if (temp == false)
+                            if (stepOk == false)
                             {
                                 result.AlarmInfo = $"机械臂轴X轴运动前到夹持位置异常";
                                 return result;
@@ -242,12 +242,12 @@ namespace DriverLib.Engine
                         {
                             SetCurrentMoveAxisNamesOfGripper(
                             new string[] { aimAxis.ArmXAxisNames }, true);
-                            temp = _grippersComp.MoveOpenCloseSync(
+                            stepOk = _grippersComp.MoveOpenCloseSync(
                                 aimAxis.GripperName
                                 , gripper.PARA_LDZ_POS_DISHGRYPPER()
                                 , 100, 0f, 60);
 
-                            if (!temp)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = $"夹爪移动异常";
                                 return result;
@@ -316,12 +316,12 @@ namespace DriverLib.Engine
                         true);
                 // XY is moved only after every Z axis is at the safe height, so the tips travel
                 // raised.
-                temp = _axesComp.MoveAbsSyncBlock(
+                stepOk = _axesComp.MoveAbsSyncBlock(
                      aimAxis.XAxisName, aimAxis.YAxisName,
                      param.PARA_CHOICE_POSE_X, param.PARA_CHOICE_POSE_Y,
                     100, true);
 
-                if (temp == false)
+                if (stepOk == false)
                 {
                     result.AlarmInfo = $"机械臂轴XY轴运动异常";
                     result.Result = ResultType.Fail;
@@ -334,12 +334,12 @@ namespace DriverLib.Engine
                 {
                     // 单轴移动
                     SetCurrentMoveAxisNames(new[] { aimAxis.ZAxisNames[param.PARA_CHOICE_TIP_SERIES - 1] }, true);
-                    temp = _axesComp.MoveAbsSingleSync(
+                    stepOk = _axesComp.MoveAbsSingleSync(
                             aimAxis.ZAxisNames[param.PARA_CHOICE_TIP_SERIES - 1],
                             param.PARA_CHOICE_POSE_Z);
 
                     // 判断结果
-                    if (temp == false)
+                    if (stepOk == false)
                     {
                         result.AlarmInfo = $"机械臂轴运动下降阶段异常";
                         result.Result = ResultType.Fail;
@@ -352,10 +352,10 @@ namespace DriverLib.Engine
                 {
                     // 单轴移动
                     SetCurrentMoveAxisNames(new[] { aimAxis.ZAxisName }, true);
-                    temp = _axesComp.MoveAbsSingleSync(aimAxis.ZAxisName, param.PARA_CHOICE_POSE_Z);
+                    stepOk = _axesComp.MoveAbsSingleSync(aimAxis.ZAxisName, param.PARA_CHOICE_POSE_Z);
 
                     // 判断结果
-                    if (temp == false)
+                    if (stepOk == false)
                     {
                         result.AlarmInfo = $"机械臂轴运动下降阶段异常";
                         result.Result = ResultType.Fail;
@@ -377,13 +377,13 @@ namespace DriverLib.Engine
                     SetCurrentMoveAxisNames(
                         new[] { aimAxis.XAxisName, aimAxis.YAxisName },
                         true);
-                    temp = _axesComp.MoveAbsSyncBlock(
+                    stepOk = _axesComp.MoveAbsSyncBlock(
                         aimAxis.XAxisName, aimAxis.YAxisName,
                         param.PARA_CHOICE_POSE_X + param.PARA_PICK_GXSTART, param.PARA_CHOICE_POSE_Y + param.PARA_PICK_GYSTART,
                         30, true);
                     
 
-                    if (temp == false)
+                    if (stepOk == false)
                     {
                         result.AlarmInfo = $"机械臂轴运动到XY轴下降异常";
                         result.Result = ResultType.Fail;
@@ -403,12 +403,12 @@ namespace DriverLib.Engine
                 if (Model == ModelType.Choice)
                 {
                     SetCurrentMoveAxisNames(new[] { aimAxis.ZAxisNames[param.PARA_CHOICE_TIP_SERIES - 1] }, true);
-                    temp = _axesComp.MoveAbsSingleSync(
+                    stepOk = _axesComp.MoveAbsSingleSync(
                         aimAxis.ZAxisNames[param.PARA_CHOICE_TIP_SERIES - 1],
                         param.MAX_SY_POSITION,
                         100, true, 60);
 
-                    if (temp == false)
+                    if (stepOk == false)
                     {
                         result.AlarmInfo = $"机械臂轴运动到安全位置异常，请检查";
                         result.Result = ResultType.Fail;
@@ -421,10 +421,10 @@ namespace DriverLib.Engine
                 {
                     // 单轴移动
                     SetCurrentMoveAxisNames(new[] { aimAxis.ZAxisName }, true);
-                    temp = _axesComp.MoveAbsSingleSync(aimAxis.ZAxisName, param.MAX_SY_POSITION, 100, true, 60);
+                    stepOk = _axesComp.MoveAbsSingleSync(aimAxis.ZAxisName, param.MAX_SY_POSITION, 100, true, 60);
 
                     // 判断结果
-                    if (temp == false)
+                    if (stepOk == false)
                     {
                         result.AlarmInfo = $"机械臂轴运动到安全位置异常，请检查";
                         result.Result = ResultType.Fail;
@@ -435,8 +435,8 @@ namespace DriverLib.Engine
                 }
 
                 // 检测是否成功
-                temp = _tipsComp.CheckTipMound(aimAxis.TipAxisNames[param.PARA_CHOICE_TIP_SERIES - 1], true, ref exists);
-                if (!temp || !exists)
+                stepOk = _tipsComp.CheckTipMound(aimAxis.TipAxisNames[param.PARA_CHOICE_TIP_SERIES - 1], true, ref exists);
+                if (!stepOk || !exists)
                 {
                     result.AlarmInfo = "光幕异常，请检查光幕后重新执行！";
                     result.Result = ResultType.Fail;
