@@ -17,8 +17,8 @@ namespace DriverLib.Engine
             SetLanguage();
             // Result starts as Fail and is set to Success only after the final Z move. Every early
             // return therefore reports failure.
-            HxResult r = new HxResult { Information = "Mix" + param.ToString(), Result = ResultType.Fail };
-            bool t = false;
+            HxResult result = new HxResult { Information = "Mix" + param.ToString(), Result = ResultType.Fail };
+            bool stepOk = false;
             bool isInRange = false;
             AlarmCodeType errinfo = AlarmCodeType.OK;
             float w_now = 0f;
@@ -37,58 +37,58 @@ namespace DriverLib.Engine
             {
                 if (Model != ModelType.virl && Model != ModelType.Choice && Model != ModelType.X1 && Model != ModelType.Lite_Choice && Model != ModelType.T200)
                 {
-                    r.AlarmInfo = MixMachineModelIlleagl;
-                    return r;
+                    result.AlarmInfo = MixMachineModelIlleagl;
+                    return result;
                 }
                 if (!Connected)
                 {
-                    r.AlarmInfo = GetConnectInfo();
-                    return r;
+                    result.AlarmInfo = GetConnectInfo();
+                    return result;
                 }
                 if (!isInitialize)
                 {
-                    r.AlarmInfo = NotInitialzed;
-                    return r;
+                    result.AlarmInfo = NotInitialzed;
+                    return result;
                 }
                 if (!isHome)
                 {
-                    r.AlarmInfo = MixNotPerfomedHome;
-                    return r;
+                    result.AlarmInfo = MixNotPerfomedHome;
+                    return result;
                 }
                 if (isEMGStop)
                 {
-                    r.AlarmInfo = MixGlobalEMControlActive;
-                    return r;
+                    result.AlarmInfo = MixGlobalEMControlActive;
+                    return result;
                 }
                 int armID = ArmIds.FindIndex(f => f == param.ArmID) + 1;
                 AxisSet axisSet = _axesComp[armID];
                 if (axisSet == null || armID > ArmNum)
                 {
-                    r.AlarmInfo = MixNotDefineTheArmAxisSetFromXmlFile;
-                    return r;
+                    result.AlarmInfo = MixNotDefineTheArmAxisSetFromXmlFile;
+                    return result;
                 }
                 // A larger Z is deeper, so the start height must not lie below the vial bottom
                 // offset.
                 if (param.Z > param.VialBottomOffset)
                 {
-                    r.AlarmInfo = MixCurveMixStartDepthIlleagal;
-                    return r;
+                    result.AlarmInfo = MixCurveMixStartDepthIlleagal;
+                    return result;
                 }
 
                 // Zero or negative cycles or volume are rejected here, so the later guards on the
                 // same values always pass.
                 if (param.MixCycles <= 0 || param.MixVolume <= 0f)
                 {
-                    r.AlarmInfo = MixMixCyclesVolumeIlleagal;
-                    return r;
+                    result.AlarmInfo = MixMixCyclesVolumeIlleagal;
+                    return result;
                 }
                 float w_current = _axesComp.Axes.First(f => f.Name == axisSet.W).Position;
                 // A W reading below -10 is treated as an invalid plunger state and aborts before
                 // anything moves.
                 if (w_current < -10)
                 {
-                    r.AlarmInfo = MixWAxisPositionIlleagal;
-                    return r;
+                    result.AlarmInfo = MixWAxisPositionIlleagal;
+                    return result;
                 }
 
                 // Every target position is collected and range-checked before any motion starts.
@@ -115,17 +115,17 @@ namespace DriverLib.Engine
                         axisPoss.Add(new AxisPos(axisSet.Z, param.VialBottomOffset - param.CurveMixStartDepthOffsetDuration));
                 }
 
-                // CheckAxisPosIsInRange fills in r with the alarm when a position is out of range.
-                if (!CheckAxisPosIsInRange(axisPoss, r, out r))
-                    return r;
+                // CheckAxisPosIsInRange fills in result with the alarm when a position is out of range.
+                if (!CheckAxisPosIsInRange(axisPoss, result, out result))
+                    return result;
 
                 // The tip on W must be mounted and within range before the head goes near the
                 // vial.
-                t = _tipsComp.CheckTipMound(axisSet.W, true, ref isInRange);
-                if (!t || !isInRange)
+                stepOk = _tipsComp.CheckTipMound(axisSet.W, true, ref isInRange);
+                if (!stepOk || !isInRange)
                 {
-                    r.AlarmInfo = MixCheckWAxisTipFailed;
-                    return r;
+                    result.AlarmInfo = MixCheckWAxisTipFailed;
+                    return result;
                 }
                 timeCostTask = Task.Factory.StartNew(() =>
                 {
@@ -143,11 +143,11 @@ namespace DriverLib.Engine
                     // takes effect between motions.
                     if (!_axesComp.AxisPosMove(axisSet.Z, param.Z, 100, true, 60))
                     {
-                        r.AlarmInfo = $"{MixZAxetGotoZeroFailed}";
-                        return r;
+                        result.AlarmInfo = $"{MixZAxetGotoZeroFailed}";
+                        return result;
                     }
-                    else if (!CheckAndResponseInterruptSignal(r, out r))
-                        return r;
+                    else if (!CheckAndResponseInterruptSignal(result, out result))
+                        return result;
                 }
 
                 if (Model == ModelType.X1 || Model == ModelType.Choice)
@@ -163,11 +163,11 @@ namespace DriverLib.Engine
                         SetCurrentMoveAxisNames(new string[] { axisSet.W }, true);
                         if (!_axesComp.AxisPosMove(axisSet.W, 0, 100, true, 60))
                         {
-                            r.AlarmInfo = $"{MixMoveWAxetToTipThrowInNull}";
-                            return r;
+                            result.AlarmInfo = $"{MixMoveWAxetToTipThrowInNull}";
+                            return result;
                         }
-                        else if (!CheckAndResponseInterruptSignal(r, out r))
-                            return r;
+                        else if (!CheckAndResponseInterruptSignal(result, out result))
+                            return result;
                     }
                     float w_hand_current = _axesComp.Axes.First(f => f.Name == _grippersComp[axisSet.MainHand].WName).Position;
                     HXGripper hxGripperLoad = _grippersComp[axisSet.MainHand];
@@ -191,11 +191,11 @@ namespace DriverLib.Engine
                                         SetCurrentMoveAxisNamesOfGripper(new string[] { _grippersComp[axisSet.MainHand].XName }, true);
                                         if (!_grippersComp.GrpSyncMove(axisSet.MainHand, 0, moveSpeed: 100, timeOut: 30, releaseForce: 10))
                                         {
-                                            r.AlarmInfo = $"{MixMoveMainHandXAxetToZeroFailed}";
-                                            return r;
+                                            result.AlarmInfo = $"{MixMoveMainHandXAxetToZeroFailed}";
+                                            return result;
                                         }
-                                        else if (!CheckAndResponseInterruptSignal(r, out r))
-                                            return r;
+                                        else if (!CheckAndResponseInterruptSignal(result, out result))
+                                            return result;
                                     }
                                 }
                             }
@@ -206,11 +206,11 @@ namespace DriverLib.Engine
                             SetCurrentMoveAxisNames(new string[] { _grippersComp[axisSet.MainHand].WName }, true);
                             if (!_axesComp.AxisPosMove(hxGripperLoad.WName, _grippersComp.GetCurrentWActionHeight(hxGripperLoad), 100, true, 60))
                             {
-                                r.AlarmInfo = $"{MixMoveWAxetToPlateTemperatureHeightHasProblem}";
-                                return r;
+                                result.AlarmInfo = $"{MixMoveWAxetToPlateTemperatureHeightHasProblem}";
+                                return result;
                             }
-                            else if (!CheckAndResponseInterruptSignal(r, out r))
-                                return r;
+                            else if (!CheckAndResponseInterruptSignal(result, out result))
+                                return result;
                         }
 
                         // The gripper G axis uses a 0.1 tolerance, while the W axes use 0.01.
@@ -223,11 +223,11 @@ namespace DriverLib.Engine
                                                                 0f,
                                                                 60))
                             {
-                                r.AlarmInfo = $"{MixMoveMainHandGAxetToPlateScateHeightFailed}";
-                                return r;
+                                result.AlarmInfo = $"{MixMoveMainHandGAxetToPlateScateHeightFailed}";
+                                return result;
                             }
-                            else if (!CheckAndResponseInterruptSignal(r, out r))
-                                return r;
+                            else if (!CheckAndResponseInterruptSignal(result, out result))
+                                return result;
                         }
                     }
                 }
@@ -241,11 +241,11 @@ namespace DriverLib.Engine
                         SetCurrentMoveAxisNames(new string[] { axisSet.W }, true);
                         if (!_axesComp.AxisPosMove(axisSet.W, 0, 100, true, 60))
                         {
-                            r.AlarmInfo = $"{MixMoveWAxetToTipThrowInNull}";
-                            return r;
+                            result.AlarmInfo = $"{MixMoveWAxetToTipThrowInNull}";
+                            return result;
                         }
-                        else if (!CheckAndResponseInterruptSignal(r, out r))
-                            return r;
+                        else if (!CheckAndResponseInterruptSignal(result, out result))
+                            return result;
                     }
                 }
 
@@ -253,11 +253,11 @@ namespace DriverLib.Engine
                 //2, Move xy axis
                 if (!_axesComp.AxisXYMove(axisSet.X, axisSet.Y, param.X, param.Y, 100, true))
                 {
-                    r.AlarmInfo = $"{MixMoveXYMotorFailed}";
-                    return r;
+                    result.AlarmInfo = $"{MixMoveXYMotorFailed}";
+                    return result;
                 }
-                else if (!CheckAndResponseInterruptSignal(r, out r))
-                    return r;
+                else if (!CheckAndResponseInterruptSignal(result, out result))
+                    return result;
 
                 //3, pre-aspirate the depth offset volume
                 if (param.MixDepthOffset > 0f)
@@ -268,8 +268,8 @@ namespace DriverLib.Engine
                     {
                         if (!_tipsComp.SetTipSpace(axisSet.W, param.TipSpace, 0f, 0f))
                         {
-                            r.AlarmInfo = $"{MixSetTipSpaceError}";
-                            return r;
+                            result.AlarmInfo = $"{MixSetTipSpaceError}";
+                            return result;
                         }
                         w_now = param.TipSpace;
                     }
@@ -278,39 +278,39 @@ namespace DriverLib.Engine
                     // clears.
                     if (!_tipsComp.Aspirate(ref errinfo, axisSet.W, param.MixDepthOffset, false, true))
                     {
-                        r.AlarmInfo = $"{MixAspiratePreSuckingMixFailed}";
-                        return r;
+                        result.AlarmInfo = $"{MixAspiratePreSuckingMixFailed}";
+                        return result;
                     }
-                    else if (!CheckAndResponseInterruptSignal(r, out r))
-                        return r;
+                    else if (!CheckAndResponseInterruptSignal(result, out result))
+                        return result;
                 }
 
                 // IsCzero aborts the run after the XY move and pre-aspiration, with the model
                 // alarm.
                 if (param.IsCzero)
                 {
-                    r.AlarmInfo = MixMachineModelIlleagl;
-                    return r;
+                    result.AlarmInfo = MixMachineModelIlleagl;
+                    return result;
                 }
 
                 SetCurrentMoveAxisNames(new string[] { axisSet.Z }, true);
                 //3.5 move z to the pre-sucking position
                 if (param.VialTopMixDepthOffsetMark == 1)
-                    t = _axesComp.AxisPosMove(axisSet.Z, param.VialTopOffset + param.VialTopMixDepthOffsetDuration, 100, true, 60);
+                    stepOk = _axesComp.AxisPosMove(axisSet.Z, param.VialTopOffset + param.VialTopMixDepthOffsetDuration, 100, true, 60);
                 else if (param.VialTopMixDepthOffsetMark == 2)
-                    t = _axesComp.AxisPosMove(axisSet.Z, param.VialBottomOffset - param.VialTopMixDepthOffsetDuration, 100, true, 60);
+                    stepOk = _axesComp.AxisPosMove(axisSet.Z, param.VialBottomOffset - param.VialTopMixDepthOffsetDuration, 100, true, 60);
                 else
                 {
-                    r.AlarmInfo = MixMachineModelIlleagl;
-                    return r;
+                    result.AlarmInfo = MixMachineModelIlleagl;
+                    return result;
                 }
-                if (!t)
+                if (!stepOk)
                 {
-                    r.AlarmInfo = $"{MixMoveZMotorToPreSuckingPositionFailed}";
-                    return r;
+                    result.AlarmInfo = $"{MixMoveZMotorToPreSuckingPositionFailed}";
+                    return result;
                 }
-                else if (!CheckAndResponseInterruptSignal(r, out r))
-                    return r;
+                else if (!CheckAndResponseInterruptSignal(result, out result))
+                    return result;
 
                 //4, dip mix process
                 if (param.MixVolume > 0 && param.MixCycles > 0)
@@ -328,16 +328,16 @@ namespace DriverLib.Engine
                         {
                             SetCurrentMoveAxisNames(new string[] { axisSet.Z }, true);
                             if (param.VialTopMixDepthOffsetMark == 1)
-                                t = _axesComp.AxisPosMove(axisSet.Z, param.VialTopOffset + param.VialTopMixDepthOffsetDuration, 100, true, 60);
+                                stepOk = _axesComp.AxisPosMove(axisSet.Z, param.VialTopOffset + param.VialTopMixDepthOffsetDuration, 100, true, 60);
                             else if (param.VialTopMixDepthOffsetMark == 2)
-                                t = _axesComp.AxisPosMove(axisSet.Z, param.VialBottomOffset - param.VialTopMixDepthOffsetDuration, 100, true, 60);
-                            if (!t)
+                                stepOk = _axesComp.AxisPosMove(axisSet.Z, param.VialBottomOffset - param.VialTopMixDepthOffsetDuration, 100, true, 60);
+                            if (!stepOk)
                             {
-                                r.AlarmInfo = $"{MixMoveZMotorToPreSuckingPositionFailed}";
-                                return r;
+                                result.AlarmInfo = $"{MixMoveZMotorToPreSuckingPositionFailed}";
+                                return result;
                             }
-                            else if (!CheckAndResponseInterruptSignal(r, out r))
-                                return r;
+                            else if (!CheckAndResponseInterruptSignal(result, out result))
+                                return result;
                         }
 
                         // Tip space is set back to TipSpace before each aspirate, because the
@@ -346,19 +346,19 @@ namespace DriverLib.Engine
                         {
                             if (!_tipsComp.SetTipSpace(axisSet.W, param.TipSpace, 0f, 0f))
                             {
-                                r.AlarmInfo = $"{MixSetTipSpaceError}";
-                                return r;
+                                result.AlarmInfo = $"{MixSetTipSpaceError}";
+                                return result;
                             }
                             w_now = param.TipSpace;
                         }
                         SetCurrentMoveAxisNames(new string[] { axisSet.W }, true);
                         if (!_tipsComp.Aspirate(ref errinfo, axisSet.W, param.MixVolume, false, true))
                         {
-                            r.AlarmInfo = $"{MixAspirateMoreSuckingMixFailed}";
-                            return r;
+                            result.AlarmInfo = $"{MixAspirateMoreSuckingMixFailed}";
+                            return result;
                         }
-                        else if (!CheckAndResponseInterruptSignal(r, out r))
-                            return r;
+                        else if (!CheckAndResponseInterruptSignal(result, out result))
+                            return result;
 
                         // Z moves to the dispense depth only when its mark or duration differs
                         // from the aspirate depth. Otherwise aspirate and dispense happen at the
@@ -369,16 +369,16 @@ namespace DriverLib.Engine
                         {
                             SetCurrentMoveAxisNames(new string[] { axisSet.Z }, true);
                             if (param.CurveMixStartDepthOffsetMark == 1)
-                                t = _axesComp.AxisPosMove(axisSet.Z, param.VialTopOffset + param.CurveMixStartDepthOffsetDuration, 100, true, 60);
+                                stepOk = _axesComp.AxisPosMove(axisSet.Z, param.VialTopOffset + param.CurveMixStartDepthOffsetDuration, 100, true, 60);
                             else if (param.CurveMixStartDepthOffsetMark == 2)
-                                t = _axesComp.AxisPosMove(axisSet.Z, param.VialBottomOffset - param.CurveMixStartDepthOffsetDuration, 100, true, 60);
-                            if (!t)
+                                stepOk = _axesComp.AxisPosMove(axisSet.Z, param.VialBottomOffset - param.CurveMixStartDepthOffsetDuration, 100, true, 60);
+                            if (!stepOk)
                             {
-                                r.AlarmInfo = $"{MixMoveZMotorToPressBottomPositionFailed}";
-                                return r;
+                                result.AlarmInfo = $"{MixMoveZMotorToPressBottomPositionFailed}";
+                                return result;
                             }
-                            else if (!CheckAndResponseInterruptSignal(r, out r))
-                                return r;
+                            else if (!CheckAndResponseInterruptSignal(result, out result))
+                                return result;
                         }
 
                         // Tip space alternates each cycle between TipSpace for aspirating and
@@ -388,8 +388,8 @@ namespace DriverLib.Engine
                         {
                             if (!_tipsComp.SetTipSpace(axisSet.W, param.BlowoutAspiratePositionZ, 0f, 0f))
                             {
-                                r.AlarmInfo = $"{MixSetTipSpaceError}";
-                                return r;
+                                result.AlarmInfo = $"{MixSetTipSpaceError}";
+                                return result;
                             }
                             w_now = param.BlowoutAspiratePositionZ;
                         }
@@ -400,35 +400,35 @@ namespace DriverLib.Engine
                         // volume 50, offset 5 and 3 cycles, the dispenses are 50, 50, 55.
                         if (!_tipsComp.Dispense(ref errinfo, axisSet.W, i < (param.MixCycles - 1) ? param.MixVolume : param.MixVolume + param.MixDepthOffset, 0, false))
                         {
-                            r.AlarmInfo = $"{MixWithdrawMoveToEjectTipPositionFailed}";
-                            return r;
+                            result.AlarmInfo = $"{MixWithdrawMoveToEjectTipPositionFailed}";
+                            return result;
                         }
-                        else if (!CheckAndResponseInterruptSignal(r, out r))
-                            return r;
+                        else if (!CheckAndResponseInterruptSignal(result, out result))
+                            return result;
                     }
                 }
 
                 SetCurrentMoveAxisNames(new string[] { axisSet.Z }, true);
                 // After mixing, the head goes back to the start height Z.
-                t = _axesComp.AxisPosMove(axisSet.Z, param.Z, 100, true, 60);
-                if (!t)
+                stepOk = _axesComp.AxisPosMove(axisSet.Z, param.Z, 100, true, 60);
+                if (!stepOk)
                 {
-                    r.AlarmInfo = $"{MixZAxetGotoZeroFailed}";
-                    return r;
+                    result.AlarmInfo = $"{MixZAxetGotoZeroFailed}";
+                    return result;
                 }
-                else if (!CheckAndResponseInterruptSignal(r, out r))
-                    return r;
+                else if (!CheckAndResponseInterruptSignal(result, out result))
+                    return result;
 
-                r.Result = t ? ResultType.Success : ResultType.Fail;
-                if (t)
-                    r.AlarmCode = AlarmCodeType.OK;
-                return r;
+                result.Result = stepOk ? ResultType.Success : ResultType.Fail;
+                if (stepOk)
+                    result.AlarmCode = AlarmCodeType.OK;
+                return result;
             }
             catch (Exception ex)
             {
                 // Any exception text is returned as the alarm, and Result stays Fail.
-                r.AlarmInfo = ex.ToString();
-                return r;
+                result.AlarmInfo = ex.ToString();
+                return result;
             }
             finally
             {
@@ -448,7 +448,7 @@ namespace DriverLib.Engine
                 }
                 // The final result is logged on every path, including early returns and
                 // exceptions.
-                _log.Info($"{NLogKey.CommonUtil}, {Information(r)}");
+                _log.Info($"{NLogKey.CommonUtil}, {Information(result)}");
             }
         }
         #endregion
