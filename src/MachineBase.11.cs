@@ -27,7 +27,7 @@ namespace DriverLib.Engine
                 Result = ResultType.Fail,
             };
 
-            Task t = null;
+            Task tipCheckTask = null;
             var cancelTip = new CancellationTokenSource();
             string myparamJs = "";
             currentInterruptCammand = InterruptCammand.None;
@@ -143,18 +143,18 @@ namespace DriverLib.Engine
                 }
                 // The background task runs for the whole pass. The finally block cancels its token
                 // and waits for it, so it never outlives this call.
-                t = Task.Factory.StartNew(tipNotPickUpRunCancel, cancelTip.Token);
+                tipCheckTask = Task.Factory.StartNew(tipNotPickUpRunCancel, cancelTip.Token);
 
                 if (Model == ModelType.X1 || Model == ModelType.Choice)
                 {
                     //涂布机械手选择
                     var griperAxis = _grippersComp.Axes.First(r => r.Axis == Coating_Assist2Arm);
-                    var xpos = GetAxisPos(griperAxis);
+                    var gripperXPos = GetAxisPos(griperAxis);
 
-                    var acaistypos = GetAxisPos(_axesComp.Axes.First(r => r.Axis == axisset.Axis_Zt_Name));
+                    var ztPos = GetAxisPos(_axesComp.Axes.First(r => r.Axis == axisset.Axis_Zt_Name));
                     // The axis is brought to 0 only when it sits more than 0.01 above zero, so
                     // negative positions are left where they are.
-                    if (acaistypos > 0 && Math.Abs(acaistypos) > 0.01)
+                    if (ztPos > 0 && Math.Abs(ztPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisset.Axis_Zt_Name }, true);
                         isok = _axesComp.AbsMoveStop(axisset.Axis_Zt_Name, 0f, onlyWaitPosStop: true);
@@ -167,7 +167,7 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(ret, out ret)) { return ret; }
                     }
 
-                    var accity = GetAxisPos(_axesComp.Axes.First(r => r.Axis == axisset.Axis_Yg_Name));
+                    var ygPos = GetAxisPos(_axesComp.Axes.First(r => r.Axis == axisset.Axis_Yg_Name));
                     HXGripper hXGripper = (HXGripper)_grippersComp[Coating_Assist2Arm];
                     // Tool preparation runs only when the release X lies beyond the gripper ready
                     // position. Otherwise the gripper axes stay where they are.
@@ -178,10 +178,10 @@ namespace DriverLib.Engine
                             isok = _grippersComp.CheckObjectInHand(Coating_Assist2Arm, false, ref inHand, true);
                             if (isok && inHand)
                             {
-                                var bpos = _grippersComp.Axes.First(r => r.Axis == Coating_Assist2ArmRot);
+                                var rotAxis = _grippersComp.Axes.First(r => r.Axis == Coating_Assist2ArmRot);
                                 // The rotation axis is zeroed only when a held object was detected
                                 // and the axis is more than 0.1 off 0.
-                                if (Math.Abs(GetAxisPos(bpos)) > 0.1)
+                                if (Math.Abs(GetAxisPos(rotAxis)) > 0.1)
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(new string[] { Coating_Assist2ArmRot }, true);
                                     isok = _grippersComp.AbsMoveStop(Coating_Assist2ArmRot, 0f, 100, 30f, 10);
@@ -195,7 +195,7 @@ namespace DriverLib.Engine
                                 }
                             }
                         }
-                        if (Math.Abs(accity - hXGripper.CaisAfterDispensePosition) > 0.01)
+                        if (Math.Abs(ygPos - hXGripper.CaisAfterDispensePosition) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { axisset.Axis_Yg_Name }, true);
                             isok = _axesComp.AbsMoveStop(axisset.Axis_Yg_Name, hXGripper.CaisAfterDispensePosition);
@@ -207,7 +207,7 @@ namespace DriverLib.Engine
 
                             if (!CheckAndResponseInterruptSignal(ret, out ret)) { return ret; }
                         }
-                        if (Math.Abs(xpos - hXGripper.GriperReadyPosition) > 0.1)
+                        if (Math.Abs(gripperXPos - hXGripper.GriperReadyPosition) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { Coating_Assist2Arm }, true);
                             isok = _grippersComp.AbsMoveStop(Coating_Assist2Arm, hXGripper.GriperReadyPosition);
@@ -229,10 +229,10 @@ namespace DriverLib.Engine
                 }
                 else if (Model == ModelType.Lite_Choice || Model == ModelType.T200)
                 {
-                    var accity = GetAxisPos(_axesComp.Axes.First(r => r.Axis == axisset.Axis_Yg_Name));
+                    var ygPos = GetAxisPos(_axesComp.Axes.First(r => r.Axis == axisset.Axis_Yg_Name));
                     // On these models only the Yg axis is parked, and only when it is more than
                     // 0.01 above zero.
-                    if (accity > 0 && Math.Abs(accity) > 0.01)
+                    if (ygPos > 0 && Math.Abs(ygPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisset.Axis_Yg_Name }, true);
                         isok = _axesComp.AbsMoveStop(axisset.Axis_Yg_Name, 0f, onlyWaitPosStop: true);
@@ -246,10 +246,10 @@ namespace DriverLib.Engine
                     }
                 }
 
-                var azpos = GetAxisPos(_axesComp.Axes.First(r => r.Axis == axisset.Axis_Z_Name));
+                var zAxisPos = GetAxisPos(_axesComp.Axes.First(r => r.Axis == axisset.Axis_Z_Name));
                 // Z is moved only when it is deeper than the etch ready height, never when it is
                 // already above it.
-                if (azpos > param.EtchOffsetZ && Math.Abs(azpos - param.EtchOffsetZ) > 0.01)
+                if (zAxisPos > param.EtchOffsetZ && Math.Abs(zAxisPos - param.EtchOffsetZ) > 0.01)
                 {
                     SetCurrentMoveAxisNames(new string[] { axisset.Axis_Z_Name }, true);
                     isok = _axesComp.AbsMoveStop(axisset.Axis_Z_Name, param.EtchOffsetZ);
@@ -289,56 +289,56 @@ namespace DriverLib.Engine
                     Point3D etchpoint1 = null;
                     // Expects "x,y" or "x,y,z", and any third value is ignored. A non-numeric part
                     // makes float.Parse throw, which ends in the catch block with a Fail result.
-                    var _axsins = param.VacOriginPointOffset.Split(',').Select(q => float.Parse(q)).ToArray();
-                    if (_axsins.Length == 2 ||
-                        _axsins.Length == 3)
+                    var offsetValues = param.VacOriginPointOffset.Split(',').Select(q => float.Parse(q)).ToArray();
+                    if (offsetValues.Length == 2 ||
+                        offsetValues.Length == 3)
                     {
-                        etchpoint = new Point3D(_axsins[0], _axsins[1], 0f, 0f);
+                        etchpoint = new Point3D(offsetValues[0], offsetValues[1], 0f, 0f);
                         // The second point is shifted by the sensor's X/Y mounting offset, but
                         // only its sibling etchpoint feeds the calculation below.
-                        etchpoint1 = new Point3D(_axsins[0] + HXdistaneMeasure.Model.X, _axsins[1] + HXdistaneMeasure.Model.Y, 0f, 0f);
+                        etchpoint1 = new Point3D(offsetValues[0] + HXdistaneMeasure.Model.X, offsetValues[1] + HXdistaneMeasure.Model.Y, 0f, 0f);
                     }
                     else
                     {
                         ret.AlarmInfo = $"{Bing.Datas.LanguageHelper.GetText("真空吸坐标偏移量参数错误：", Properties.Resources.ResourceManager)}:{param.VacOriginPointOffset}";
                         return ret;
                     }
-                    var f = new Point();
+                    var shiftedPoint = new Point();
                     // Shifts the release position by the vacuum origin measured from the centre of
                     // a 128 x 85 box. For example, X 200 with origin X 10 gives 200 - (10 - 64) =
                     // 254.
-                    f.SetX(offsetPositionX - (etchpoint.X - etchBox.w / 2f));
-                    f.SetY(offsetPositionY - (etchpoint.Y - etchBox.h / 2f));
-                    var beforePoint = f;
+                    shiftedPoint.SetX(offsetPositionX - (etchpoint.X - etchBox.w / 2f));
+                    shiftedPoint.SetY(offsetPositionY - (etchpoint.Y - etchBox.h / 2f));
+                    var beforePoint = shiftedPoint;
                     float rowDistance = 0;
-                    float rowDistance0 = float.MaxValue;
-                    float rowDistance1 = 0;
+                    float minDistance = float.MaxValue;
+                    float pointDistance = 0;
                     // Taking element 0 as the starting candidate assumes the map entry holds at
                     // least one point.
-                    var mydics = globalCultureDistanceMap[param.EtchBoxCoorCode].Keys.ToArray();
-                    var beforePoint0 = mydics[0];
-                    Point etmpoint = null;
-                    var mydiscts = new Dictionary<Point, float>();
-                    var tagvacout = 1;
-                    for (int i = 0; i < mydics.Length; i++)
+                    var mapPoints = globalCultureDistanceMap[param.EtchBoxCoorCode].Keys.ToArray();
+                    var nearestPoint = mapPoints[0];
+                    Point mapPoint = null;
+                    var mapDistances = new Dictionary<Point, float>();
+                    var nearestIndex = 1;
+                    for (int i = 0; i < mapPoints.Length; i++)
                     {
-                        etmpoint = mydics[i];
+                        mapPoint = mapPoints[i];
                         // Euclidean distance from the shifted release point, rounded to three
                         // decimals. Because the comparison is a strict less-than, the first of
                         // several equally near points is the one kept.
-                        rowDistance1 = (float.Parse(Math.Pow(Math.Pow(((beforePoint.X) - (etmpoint.X)), 2) + Math.Pow(((beforePoint.Y) - (etmpoint.Y)), 2), 0.5000).ToString("#0.000")));
-                        mydiscts.Add(etmpoint, rowDistance1);
-                        if (rowDistance1 < rowDistance0)
+                        pointDistance = (float.Parse(Math.Pow(Math.Pow(((beforePoint.X) - (mapPoint.X)), 2) + Math.Pow(((beforePoint.Y) - (mapPoint.Y)), 2), 0.5000).ToString("#0.000")));
+                        mapDistances.Add(mapPoint, pointDistance);
+                        if (pointDistance < minDistance)
                         {
-                            rowDistance0 = rowDistance1;
-                            beforePoint0 = etmpoint;
-                            tagvacout = i + 1;
+                            minDistance = pointDistance;
+                            nearestPoint = mapPoint;
+                            nearestIndex = i + 1;
                         }
                     }
                     // The distance used is the value stored for the nearest point, not the
                     // computed distance to it.
-                    rowDistance = globalCultureDistanceMap[param.EtchBoxCoorCode][beforePoint0];
-                    WriteLog($"机台Code:{param.coatingNum},-->真空坐标第-{tagvacout}-->真空坐标:{JsonConvert.SerializeObject(beforePoint0)},标准距离为：{rowDistance}");
+                    rowDistance = globalCultureDistanceMap[param.EtchBoxCoorCode][nearestPoint];
+                    WriteLog($"机台Code:{param.coatingNum},-->真空坐标第-{nearestIndex}-->真空坐标:{JsonConvert.SerializeObject(nearestPoint)},标准距离为：{rowDistance}");
                     // The depth offset is the reference distance minus the sensor's Z and the
                     // nozzle suction value. For example, 12.5 - 3.0 - 2.0 gives 7.5. The coating
                     // dips later use EtchOffsetZ + TipOffsetZOffset.
@@ -548,11 +548,11 @@ namespace DriverLib.Engine
                 cancelTip.Cancel();
                 try
                 {
-                    if (t != null)
+                    if (tipCheckTask != null)
                     {
                         try
                         {
-                            t.Wait();
+                            tipCheckTask.Wait();
                         }
                         catch (Exception) { }
                     }
