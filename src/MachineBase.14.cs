@@ -343,14 +343,14 @@ namespace DriverLib.Engine
                         result.AlarmInfo = $"{LanguageResource.Result.NotExistObject}";
                         return result;
                     }
-                    Point3D czt1 = null;
+                    Point3D basketOrigin = null;
                     // BasketPosition is an "x,y" or "x,y,z" string, and only X and Y are used.
                     // float.Parse follows the current culture and throws on bad text. The catch
                     // below turns that throw into a failed result.
                     var positions = param.BasketPosition.Split(',').Select(a => float.Parse(a)).ToArray();
                     if (positions.Length == 2 || positions.Length == 3)
                     {
-                        czt1 = new Point3D(positions[0], positions[1], 0, 0);
+                        basketOrigin = new Point3D(positions[0], positions[1], 0, 0);
                     }
                     else
                     {
@@ -362,10 +362,10 @@ namespace DriverLib.Engine
                     // flips with the X direction. Example with inRev false: wipe X 200 and bin
                     // centre X 150 give 200 - (150 - 64) = 114. Wipe Y 100 and bin Y 80 give 100 -
                     // (80 - 42.5) = 62.5.
-                    var czt = new Point()
+                    var wipeStart = new Point()
                     {
-                        X = (inRev ? -1f : 1f) * (oldWipePosX - (czt1.X - (inRev ? -1f : 1f) * butterflyWirdLength / 2f)),
-                        Y = oldWipePosY - (czt1.Y - butterflyHeight / 2f),
+                        X = (inRev ? -1f : 1f) * (oldWipePosX - (basketOrigin.X - (inRev ? -1f : 1f) * butterflyWirdLength / 2f)),
+                        Y = oldWipePosY - (basketOrigin.Y - butterflyHeight / 2f),
                     };
                     Point[] measures = new Point[param.tipIds.Length];
                     float[] dis = new float[param.tipIds.Length];
@@ -373,8 +373,8 @@ namespace DriverLib.Engine
                     {
                         measures[i] = new Point()
                         {
-                            X = czt.X,
-                            Y = (param.tipIds[i] - param.tipIds[0]) * param.tipDistance + czt.Y,
+                            X = wipeStart.X,
+                            Y = (param.tipIds[i] - param.tipIds[0]) * param.tipDistance + wipeStart.Y,
                         };
                         // Nearest-neighbour search over the map keys. Distances are rounded to 3
                         // decimals and only a strictly smaller value replaces the current best, so
@@ -427,11 +427,11 @@ namespace DriverLib.Engine
 
                 // The span axis is set to the tip spacing so that physical tip pitch matches the
                 // pitch assumed in the depth calculation.
-                var xext = param.tipDistance;
-                var xpos = _tipsComp[axis.SpanAxisName].CurPosition;
-                if (Math.Abs(xpos - xext) > 0.01)
+                var spanTarget = param.tipDistance;
+                var spanPos = _tipsComp[axis.SpanAxisName].CurPosition;
+                if (Math.Abs(spanPos - spanTarget) > 0.01)
                 {
-                    isSafeZ = _tipsComp.MoveAbsX(xext, 100);
+                    isSafeZ = _tipsComp.MoveAbsX(spanTarget, 100);
                     if (!isSafeZ)
                     {
                         result.AlarmInfo = LanguageResource.Result.TipMoveXFailed;
@@ -654,11 +654,11 @@ namespace DriverLib.Engine
                                 }
                             }
                             Thread.Sleep(300);
-                            var b = false;
+                            var moveFault = false;
                             var entitys = mergeAxises.Select(a => _axesComp[a]).ToArray();
-                            isSafeZ &= _axesComp.IsMoveStop(entitys, out b, 100, 500, true);
+                            isSafeZ &= _axesComp.IsMoveStop(entitys, out moveFault, 100, 500, true);
                             isSafeZ &= _axesComp.SetMerge(new string[] { axis.XAxisName, axis.YAxisName }, false);
-                            if (!isSafeZ || b)
+                            if (!isSafeZ || moveFault)
                             {
                                 result.AlarmInfo = LanguageResource.Result.ArmMoveFailed;
                                 return result;

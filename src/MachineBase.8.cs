@@ -405,7 +405,7 @@ namespace DriverLib.Engine
                             result.AlarmInfo = "机械手运动至目标点失败！";
                             return result;
                         }
-                        bool stillMoving = false;
+                        bool moveFault = false;
                         #region 非阻塞移动法
                         foreach (var point in points)
                         {
@@ -424,13 +424,13 @@ namespace DriverLib.Engine
                         // The short wait lets the queued motion start before polling for the stop.
                         Thread.Sleep(300);
                         var _axes = axis.Select(i => _axesComp.GetAxis(i)).ToArray();
-                        // stillMoving is set by IsMoveStop and counts as a failure even when the call
+                        // moveFault is set by IsMoveStop and counts as a failure even when the call
                         // itself succeeds.
-                        stepOk &= _axesComp.IsMoveStop(_axes, ref stillMoving, 100, 500, true);
+                        stepOk &= _axesComp.IsMoveStop(_axes, ref moveFault, 100, 500, true);
                         stepOk &= _axesComp.SetMerge(new string[] { _arm.AxisNameMap[Constants.AxisEnum.Axis1], _arm.AxisNameMap[Constants.AxisEnum.Axis2] }, false);
                         // The merge is switched off above before this check, so it is released
                         // whether or not the move succeeded.
-                        if (!stepOk || stillMoving)
+                        if (!stepOk || moveFault)
                         {
                             result.AlarmInfo = "机械手运动至目标点失败！";
                             return result;
