@@ -71,20 +71,20 @@ namespace DriverLib.Engine
                             // The table is cleared first so that a repeated Initialize call does
                             // not fail on keys that are already present.
                             PlateCalibrationInfo.Clear();
-                            foreach (XmlNode x in plateCalibrationNode)
+                            foreach (XmlNode plateNode in plateCalibrationNode)
                             {
                                 int key;
-                                if (int.TryParse(GetNodeAttr(x, "index", string.Empty), out key))
+                                if (int.TryParse(GetNodeAttr(plateNode, "index", string.Empty), out key))
                                 {
                                     // A duplicate index attribute makes Add throw, and the outer
                                     // catch then ends the whole initialization.
                                     PlateCalibrationInfo.Add(key, new PlateInfo());
-                                    string[] heights = GetNodeAttr(x, "Heights", string.Empty).Split(',');
+                                    string[] heights = GetNodeAttr(plateNode, "Heights", string.Empty).Split(',');
                                     // Heights is split without dropping empty entries, so a
                                     // missing or trailing-comma attribute makes float.Parse throw
                                     // for the whole initialization.
                                     PlateCalibrationInfo[key].Heights = heights.Select(h => float.Parse(h)).ToArray();
-                                    string[] pos = GetNodeAttr(x, "HoleNumberPos", string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+                                    string[] pos = GetNodeAttr(plateNode, "HoleNumberPos", string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
 
                                     if (pos.Length == 0)
                                     {
@@ -96,29 +96,29 @@ namespace DriverLib.Engine
                                     {
                                         PlateCalibrationInfo[key].Pos = new Point[pos.Length];
                                         string[] pointPos;
-                                        int poslen = 0;
+                                        int posIndex = 0;
 
-                                        while (poslen < pos.Length)
+                                        while (posIndex < pos.Length)
                                         {
-                                            pointPos = pos[poslen].Split(',');
+                                            pointPos = pos[posIndex].Split(',');
 
-                                            float a, b;
+                                            float posX, posY;
 
                                             // A pair that fails to parse leaves that slot null
                                             // while the slot count stays equal to the number of
                                             // ';' groups. For example "1,2;x;3,4" gives three
                                             // slots, with the middle one null.
-                                            if (pointPos.Length > 1 && float.TryParse(pointPos[0], out a) && float.TryParse(pointPos[1], out b))
+                                            if (pointPos.Length > 1 && float.TryParse(pointPos[0], out posX) && float.TryParse(pointPos[1], out posY))
                                             {
 
-                                                PlateCalibrationInfo[key].Pos[poslen] = new Point { X = a, Y = b };
+                                                PlateCalibrationInfo[key].Pos[posIndex] = new Point { X = posX, Y = posY };
 
                                             }
-                                            poslen++;
+                                            posIndex++;
                                         }
                                     }
 
-                                    string[] holes = GetNodeAttr(x, "HoleNumberPosCol", string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                                    string[] holes = GetNodeAttr(plateNode, "HoleNumberPosCol", string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                                     if (holes.Length > 0)
                                     {
@@ -132,38 +132,38 @@ namespace DriverLib.Engine
                                     }
 
                                     int isEnable;
-                                    if (int.TryParse(GetNodeAttr(x, "IsEnable", string.Empty), out isEnable))
+                                    if (int.TryParse(GetNodeAttr(plateNode, "IsEnable", string.Empty), out isEnable))
                                     {
                                         PlateCalibrationInfo[key].IsEnable = isEnable;
                                     }
 
-                                    string holderNames = GetNodeAttr(x, "HolderNames", string.Empty);
+                                    string holderNames = GetNodeAttr(plateNode, "HolderNames", string.Empty);
                                     if (!string.IsNullOrEmpty(holderNames))
                                     {
                                         PlateCalibrationInfo[key].HolderNames = holderNames.Split(',');
                                     }
 
-                                    PlateCalibrationInfo[key].SlotIds = GetNodeAttr(x, "HolderSlotIds", string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                                    PlateCalibrationInfo[key].SlotIds = GetNodeAttr(plateNode, "HolderSlotIds", string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                 }
                             }
                         }
-                        XmlNode x3 = xmlDoc.SelectSingleNode("/root/SettingParameter");
-                        if (x3 != null)
+                        XmlNode settingNode = xmlDoc.SelectSingleNode("/root/SettingParameter");
+                        if (settingNode != null)
                         {
-                            string str;
-                            str = GetNodeAttr(x3, "AxisYStructure", string.Empty);
+                            string attrValue;
+                            attrValue = GetNodeAttr(settingNode, "AxisYStructure", string.Empty);
                             // Names are checked with IsDefined before parsing, so an unknown name
                             // leaves the current structure unchanged instead of throwing.
-                            if (!string.IsNullOrEmpty(str) && Enum.IsDefined(typeof(AxisYStructureType), str))
-                                AxisYStructure = (AxisYStructureType)Enum.Parse(typeof(AxisYStructureType), str);
-                            str = GetNodeAttr(x3, "ADPStructure", string.Empty);
-                            if (!string.IsNullOrEmpty(str) && Enum.IsDefined(typeof(ADPStructureType), str))
-                                ADPStructure = (ADPStructureType)Enum.Parse(typeof(ADPStructureType), str);
-                            string emg = GetNodeAttr(x3, "EmgStop", "1");
+                            if (!string.IsNullOrEmpty(attrValue) && Enum.IsDefined(typeof(AxisYStructureType), attrValue))
+                                AxisYStructure = (AxisYStructureType)Enum.Parse(typeof(AxisYStructureType), attrValue);
+                            attrValue = GetNodeAttr(settingNode, "ADPStructure", string.Empty);
+                            if (!string.IsNullOrEmpty(attrValue) && Enum.IsDefined(typeof(ADPStructureType), attrValue))
+                                ADPStructure = (ADPStructureType)Enum.Parse(typeof(ADPStructureType), attrValue);
+                            string emg = GetNodeAttr(settingNode, "EmgStop", "1");
                             // This is a static setting on DeviceBase, so it affects every device.
                             // A non-numeric value throws.
                             DriverLibrary.DeviceBase.EMGStopType = (DeviceBase.EmgStopType)int.Parse(emg);
-                            string platesCountStr = GetNodeAttr(x3, "PlatesCount", "9");
+                            string platesCountStr = GetNodeAttr(settingNode, "PlatesCount", "9");
                             if (!string.IsNullOrEmpty(platesCountStr))
                             {
                                 PlateNum = int.Parse(platesCountStr);
@@ -172,7 +172,7 @@ namespace DriverLib.Engine
                                 // has 10 slots.
                                 HeightSpacing = new float[PlateNum + 1];
                             }
-                            string mapPlateNum = GetNodeAttr(x3, "MyPlateCount", string.Empty);
+                            string mapPlateNum = GetNodeAttr(settingNode, "MyPlateCount", string.Empty);
                             if (!string.IsNullOrEmpty(mapPlateNum))
                             {
                                 MapPlateNum = int.Parse(mapPlateNum);
@@ -181,19 +181,19 @@ namespace DriverLib.Engine
                                 // because the loop below still runs up to PlateNum.
                                 HeightSpacing = new float[Math.Max(MapPlateNum, PlateNum + 1)];
                             }
-                            string plateRowsStr = GetNodeAttr(x3, "PlateRows", "8");
+                            string plateRowsStr = GetNodeAttr(settingNode, "PlateRows", "8");
                             if (!string.IsNullOrEmpty(plateRowsStr))
                                 PlateRows = int.Parse(plateRowsStr);
-                            string plateColumnsStr = GetNodeAttr(x3, "PlateColumns", "12");
+                            string plateColumnsStr = GetNodeAttr(settingNode, "PlateColumns", "12");
                             if (!string.IsNullOrEmpty(plateColumnsStr))
                                 PlateColumns = int.Parse(plateColumnsStr);
-                            string rowSpacingStr = GetNodeAttr(x3, "RowSpacing", "9");
+                            string rowSpacingStr = GetNodeAttr(settingNode, "RowSpacing", "9");
                             if (!string.IsNullOrEmpty(rowSpacingStr))
                                 RowSpacing = float.Parse(rowSpacingStr);
-                            string columnSpacingStr = GetNodeAttr(x3, "ColumnSpacing", "9");
+                            string columnSpacingStr = GetNodeAttr(settingNode, "ColumnSpacing", "9");
                             if (!string.IsNullOrEmpty(columnSpacingStr))
                                 ColumnSpacing = float.Parse(columnSpacingStr);
-                            string highPlatesStr = GetNodeAttr(x3, "HighPlates", string.Empty);
+                            string highPlatesStr = GetNodeAttr(settingNode, "HighPlates", string.Empty);
                             if (!string.IsNullOrEmpty(highPlatesStr))
                             {
                                 // The list is cleared only when the attribute is present, so
@@ -225,7 +225,7 @@ namespace DriverLib.Engine
                                     }
                                 }
                             }
-                            string highPlateSpacingStr = GetNodeAttr(x3, "HighPlateSpacing", "9");
+                            string highPlateSpacingStr = GetNodeAttr(settingNode, "HighPlateSpacing", "9");
                             if (!string.IsNullOrEmpty(highPlateSpacingStr))
                             {
                                 var defaultHight = float.Parse(highPlateSpacingStr);
@@ -262,26 +262,26 @@ namespace DriverLib.Engine
                             }
                             // Any value other than "1", including the "9" default, turns reversal
                             // off.
-                            string reverseXStr = GetNodeAttr(x3, "IsReverseX", "9");
+                            string reverseXStr = GetNodeAttr(settingNode, "IsReverseX", "9");
                             if (!string.IsNullOrEmpty(reverseXStr))
                                 IsReverseX = reverseXStr == "1";
-                            string reverseYStr = GetNodeAttr(x3, "IsReverseY", "9");
+                            string reverseYStr = GetNodeAttr(settingNode, "IsReverseY", "9");
                             if (!string.IsNullOrEmpty(reverseYStr))
                                 IsReverseY = reverseYStr == "1";
-                            string reverseY2Str = GetNodeAttr(x3, "IsReverseY2", "9");
+                            string reverseY2Str = GetNodeAttr(settingNode, "IsReverseY2", "9");
                             if (!string.IsNullOrEmpty(reverseY2Str))
                                 IsReverseY2 = reverseY2Str == "1";
-                            string armNum = GetNodeAttr(x3, "ArmNum", "1");
+                            string armNum = GetNodeAttr(settingNode, "ArmNum", "1");
                             if (!string.IsNullOrEmpty(armNum))
                                 ArmNum = int.Parse(armNum);
-                            string armids = GetNodeAttr(x3, "ArmIds", "1");
+                            string armids = GetNodeAttr(settingNode, "ArmIds", "1");
                             if (!string.IsNullOrEmpty(armids))
                                 ArmIds = armids.Split(',').Select(a => int.Parse(a)).ToList();
                             // The list is cleared before parsing so safety points do not build up
                             // across repeated Initialize calls. Pairs are separated by ';' and
                             // only groups with exactly two numbers are kept.
                             ArmMoveSafetyPositions.Clear();
-                            string armMoveSafetyPosList = GetNodeAttr(x3, "ArmMoveSafetyPos", "");
+                            string armMoveSafetyPosList = GetNodeAttr(settingNode, "ArmMoveSafetyPos", "");
                             if (!string.IsNullOrEmpty(armMoveSafetyPosList))
                             {
                                 string[] parts = armMoveSafetyPosList.Split(';');
@@ -294,23 +294,23 @@ namespace DriverLib.Engine
                                     }
                                 }
                             }
-                            string globalSpeedStr = GetNodeAttr(x3, "GlobalSpeed", "10");
+                            string globalSpeedStr = GetNodeAttr(settingNode, "GlobalSpeed", "10");
                             if (!string.IsNullOrEmpty(globalSpeedStr))
                                 globalSpeedDefault = float.Parse(globalSpeedStr);
                             // This is applied even when the attribute is empty, so GlobalSpeed is
                             // reset to the configured default on every Initialize.
                             GlobalSpeed = globalSpeedDefault;
-                            TeachLabwareName = GetNodeAttr(x3, "TeachLabwareName", "");
-                            string visionPlateStr = GetNodeAttr(x3, "VisionPlate", "1");
+                            TeachLabwareName = GetNodeAttr(settingNode, "TeachLabwareName", "");
+                            string visionPlateStr = GetNodeAttr(settingNode, "VisionPlate", "1");
                             if (!string.IsNullOrEmpty(visionPlateStr))
                                 VisionPlate = int.Parse(visionPlateStr);
-                            string multiChoiceMoveXYDealyStr = GetNodeAttr(x3, "MultiChoiceMoveXYDealy", "500");
+                            string multiChoiceMoveXYDealyStr = GetNodeAttr(settingNode, "MultiChoiceMoveXYDealy", "500");
                             if (!string.IsNullOrEmpty(multiChoiceMoveXYDealyStr))
                                 MultiChoiceMoveXYDealy = int.Parse(multiChoiceMoveXYDealyStr);
-                            string tipsTouchPlatePosStr = GetNodeAttr(x3, "TipsTouchPlatePos", "55,55");
+                            string tipsTouchPlatePosStr = GetNodeAttr(settingNode, "TipsTouchPlatePos", "55,55");
                             if (!string.IsNullOrEmpty(tipsTouchPlatePosStr))
                                 TipsTouchPlatePos = tipsTouchPlatePosStr.Split(',').Select(a => float.Parse(a)).ToList();
-                            string replacePlateNoStr = GetNodeAttr(x3, "ReplacePlateNo", "");
+                            string replacePlateNoStr = GetNodeAttr(settingNode, "ReplacePlateNo", "");
                             if (!string.IsNullOrEmpty(replacePlateNoStr))
                             {
                                 ReplacePlateNo = new Dictionary<int, int>();
