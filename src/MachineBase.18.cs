@@ -323,14 +323,14 @@ namespace DriverLib.Engine
         protected string GetNodeAttr(XmlNode node, string attr, string defVal)
         {
             var isNull = node == null;
-            string str = defVal;
+            string attrValue = defVal;
             // A null node or a missing attribute returns defVal. The value is returned as is, even
             // when it is empty.
             var isHavingNode = !isNull && node.Attributes[attr] != null ? true : false;
             if (isHavingNode)
-                return str = node.Attributes[attr].Value;
+                return attrValue = node.Attributes[attr].Value;
             else
-                return str = defVal;
+                return attrValue = defVal;
         }
 
         /// <summary>

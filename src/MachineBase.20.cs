@@ -49,7 +49,7 @@ namespace DriverLib.Engine
                 result = new HxResult() { Information = "", Result = ResultType.Fail };
                 return result;
             }
-            bool ret = false;
+            bool stepOk = false;
             try
             {
                 // Converts the caller's arm id into a 1-based position in ArmIds. For example,
@@ -85,8 +85,8 @@ namespace DriverLib.Engine
                     _axesComp.LockArms();
                     if (armId < 2)
                     {
-                        ret = _axesComp.HomeMove(new string[] { xAxis });
-                        if (!ret)
+                        stepOk = _axesComp.HomeMove(new string[] { xAxis });
+                        if (!stepOk)
                         {
                             result = new HxResult() { Information = $"{DLL.Common.Instance().GetString("Db.Skat.15015")}:{xAxis}" };
                             return result;
@@ -98,8 +98,8 @@ namespace DriverLib.Engine
                     }
                     else
                     {
-                        ret = _axesComp.HomeMove(new string[] { xAxis });
-                        if (!ret)
+                        stepOk = _axesComp.HomeMove(new string[] { xAxis });
+                        if (!stepOk)
                         {
                             result = new HxResult() { Information = $"{DLL.Common.Instance().GetString("Db.Skat.15015")}:{xAxis}" };
                             return result;
@@ -108,11 +108,11 @@ namespace DriverLib.Engine
                         bool hasTip = false;
                         // A tip is dropped when the check call fails or reports no tip. Only a
                         // successful check that finds a tip skips the drop.
-                        ret = _tipsComp.CheckTipMound(new string[] { xAxis }, false, ref hasTip);
-                        if (!ret || !hasTip)
+                        stepOk = _tipsComp.CheckTipMound(new string[] { xAxis }, false, ref hasTip);
+                        if (!stepOk || !hasTip)
                         {
-                            ret = _tipsComp.DropTip();
-                            if (!ret)
+                            stepOk = _tipsComp.DropTip();
+                            if (!stepOk)
                             {
                                 result = new HxResult() { Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2003") };
                                 return result;
@@ -127,8 +127,8 @@ namespace DriverLib.Engine
                         // The gripper axis name is registered before each gripper motion, here
                         // before MoveGripper and again before WaitStop.
                         SetCurrentMoveAxisNamesOfGripper(new string[] { GetGripperAxis(armId).AxisName }, true);
-                        ret = _grippersComp.MoveGripper(GetGripperName(armId), checkPos, 100, 100, 10);
-                        if (!ret)
+                        stepOk = _grippersComp.MoveGripper(GetGripperName(armId), checkPos, 100, 100, 10);
+                        if (!stepOk)
                         {
                             result = new HxResult() { Information = $"{Resource.PromptMessage.Instance().GetString("Db.Skat.2011")}:{GetGripperAxis(armId).AxisName}" };
                             return result;
@@ -137,16 +137,16 @@ namespace DriverLib.Engine
                         // Z is homed before P. Each runs as its own HomeMove call, so a failure
                         // message names just the one axis.
                         homeAxes = new string[] { GetZAxis(armId) };
-                        ret = _axesComp.HomeMove(homeAxes);
-                        if (!ret)
+                        stepOk = _axesComp.HomeMove(homeAxes);
+                        if (!stepOk)
                         {
                             result = new HxResult() { Information = $"{Resource.PromptMessage.Instance().GetString("Db.Skat.2005")} {String.Join(",",homeAxes)}"};
                             return result;
                         }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         homeAxes = new string[] { GetPAxis(armId) };
-                        ret =_axesComp.HomeMove(homeAxes);
-                        if (!ret)
+                        stepOk =_axesComp.HomeMove(homeAxes);
+                        if (!stepOk)
                         {
                             result = new HxResult() { Information =$"{Resource.PromptMessage.Instance().GetString("Db.Skat.2005")} {String.Join(",", homeAxes)}" };
                             return result;
@@ -156,8 +156,8 @@ namespace DriverLib.Engine
                         // against its OriginalPosition.
                         var checkHomeAxis = lockGripperAxis;
                         // Choice passes 60 here and to WaitStop. Choice_SH passes 30 to both.
-                        ret = _grippersComp.HomeGripper(GetGripperName(armId), 60);
-                        if (!ret)
+                        stepOk = _grippersComp.HomeGripper(GetGripperName(armId), 60);
+                        if (!stepOk)
                         {
                             result = new HxResult() { Information = $"{Resource.PromptMessage.Instance().GetString("Db.Skat.2005")}:{GetGripperName(armId)}" };
                             return result;
@@ -166,8 +166,8 @@ namespace DriverLib.Engine
                         SetCurrentMoveAxisNamesOfGripper(new string[] { GetGripperAxis(armId).AxisName }, true);
                         // Waits for the gripper to stop at its original position after homing. A
                         // failure here returns its own message.
-                        ret = _grippersComp.WaitStop(GetGripperName(armId),checkHomeAxis.OriginalPosition, 100, 0, 60);
-                        if (!ret)
+                        stepOk = _grippersComp.WaitStop(GetGripperName(armId),checkHomeAxis.OriginalPosition, 100, 0, 60);
+                        if (!stepOk)
                         {
                             result = new HxResult() { Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2010") };
                             return result;
@@ -184,8 +184,8 @@ namespace DriverLib.Engine
                     {
                         // Choice_SH homes the X axis through _tipsComp.HomeZ, not
                         // _axesComp.HomeMove.
-                        ret = _tipsComp.HomeZ(new string[] { xAxis });
-                        if (!ret) {
+                        stepOk = _tipsComp.HomeZ(new string[] { xAxis });
+                        if (!stepOk) {
                             result = new HxResult() { Information = $"{DLL.Common.Instance().GetString("Db.Skat.15015")}:{xAxis}" };
                             return result;
                         }
@@ -193,8 +193,8 @@ namespace DriverLib.Engine
                     }
                     else
                     {
-                        ret = _tipsComp.HomeZ(new string[] { xAxis });
-                        if (!ret)
+                        stepOk = _tipsComp.HomeZ(new string[] { xAxis });
+                        if (!stepOk)
                         {
                             result = new HxResult() { Information = $"{DLL.Common.Instance().GetString("Db.Skat.15015")}:{xAxis}" };
                             return result;
@@ -203,11 +203,11 @@ namespace DriverLib.Engine
                         bool hasTip = false;
                         List<string> paxes = new List<string>();
                         // This overload also fills paxes, and those axes are passed to DropTip.
-                        ret = _tipsComp.CheckTipMound(new string[] { xAxis }, false, ref hasTip, ref paxes);
-                        if (!ret || !hasTip)
+                        stepOk = _tipsComp.CheckTipMound(new string[] { xAxis }, false, ref hasTip, ref paxes);
+                        if (!stepOk || !hasTip)
                         {
-                            ret = _tipsComp.DropTip(paxes);
-                            if (!ret)
+                            stepOk = _tipsComp.DropTip(paxes);
+                            if (!stepOk)
                             {
                                 result = new HxResult() { Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2003") };
                                 return result;
@@ -217,40 +217,40 @@ namespace DriverLib.Engine
                         var lockGripperAxis = GetGripperAxis(armId);
                         float checkPos = lockGripperAxis.ToolingPosition + 3;
                         SetCurrentMoveAxisNamesOfGripper(new string[] { GetGripperAxis(armId).AxisName }, true);
-                        ret = _grippersComp.MoveGripper(GetGripperName(armId), checkPos, 100, 100, 10);
-                        if (!ret)
+                        stepOk = _grippersComp.MoveGripper(GetGripperName(armId), checkPos, 100, 100, 10);
+                        if (!stepOk)
                         {
                             result = new HxResult() { Information = $"{Resource.PromptMessage.Instance().GetString("Db.Skat.2011")}:{GetGripperAxis(armId).AxisName}" };
                             return result;
                         }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         homeAxes = new string[] { GetZAxis(armId) };
-                        ret = _axesComp.HomeMove(homeAxes);
-                        if (!ret)
+                        stepOk = _axesComp.HomeMove(homeAxes);
+                        if (!stepOk)
                         {
                             result = new HxResult() { Information = $"{Resource.PromptMessage.Instance().GetString("Db.Skat.2005")} {String.Join(",", homeAxes)}" };
                             return result;
                         }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         homeAxes = new string[] { GetPAxis(armId) };
-                        ret = _axesComp.HomeMove(homeAxes);
-                        if (!ret)
+                        stepOk = _axesComp.HomeMove(homeAxes);
+                        if (!stepOk)
                         {
                             result = new HxResult() { Information = $"{Resource.PromptMessage.Instance().GetString("Db.Skat.2005")} {String.Join(",", homeAxes)}" };
                             return result;
                         }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         var checkHomeAxis = lockGripperAxis;
-                        ret = _grippersComp.HomeGripper(GetGripperName(armId), 30);
-                        if (!ret)
+                        stepOk = _grippersComp.HomeGripper(GetGripperName(armId), 30);
+                        if (!stepOk)
                         {
                             result = new HxResult() { Information = $"{Resource.PromptMessage.Instance().GetString("Db.Skat.2005")}:{GetGripperName(armId)}" };
                             return result;
                         }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         SetCurrentMoveAxisNamesOfGripper(new string[] { GetGripperAxis(armId).AxisName }, true);
-                        ret = _grippersComp.WaitStop(GetGripperName(armId),checkHomeAxis.OriginalPosition, 100, 0, 30f);
-                        if (!ret)
+                        stepOk = _grippersComp.WaitStop(GetGripperName(armId),checkHomeAxis.OriginalPosition, 100, 0, 30f);
+                        if (!stepOk)
                         {
                             result = new HxResult() { Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2010") };
                             return result;
@@ -264,8 +264,8 @@ namespace DriverLib.Engine
                     if (armId == 1)
                     {
                         _axesComp.LockArms();
-                        ret = _axesComp.HomeMove(new string[] { GetZAxis(armId) });
-                        if (!ret) {
+                        stepOk = _axesComp.HomeMove(new string[] { GetZAxis(armId) });
+                        if (!stepOk) {
                             result = new HxResult();
                             result.Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2005");
                             result.Result = ResultType.Fail;
@@ -284,8 +284,8 @@ namespace DriverLib.Engine
                         var lockGripperAxis = GetGripperAxis(armId);
                         float checkPos = lockGripperAxis.ToolingPosition + 3;
                         SetCurrentMoveAxisNamesOfGripper(new string[] { GetGripperAxis(armId).AxisName }, true);
-                        ret = _grippersComp.MoveGripper(GetGripperName(armId), checkPos, 100, 100, 10);
-                        if (!ret)
+                        stepOk = _grippersComp.MoveGripper(GetGripperName(armId), checkPos, 100, 100, 10);
+                        if (!stepOk)
                         {
                             result = new HxResult();
                             result.Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2002");
@@ -293,8 +293,8 @@ namespace DriverLib.Engine
                             return result;
                         }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
-                        ret = _axesComp.HomeMove(new string[] { GetPAxis(armId) });
-                        if (!ret)
+                        stepOk = _axesComp.HomeMove(new string[] { GetPAxis(armId) });
+                        if (!stepOk)
                         {
                             result = new HxResult();
                             result.Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2005");
@@ -308,8 +308,8 @@ namespace DriverLib.Engine
                     if (armId == 1)
                     {
                         _axesComp.LockArms();
-                        ret = _axesComp.HomeMove(new string[] { GetZAxis(armId) });
-                        if (!ret)
+                        stepOk = _axesComp.HomeMove(new string[] { GetZAxis(armId) });
+                        if (!stepOk)
                         {
                             result = new HxResult();
                             result.Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2006");
@@ -328,8 +328,8 @@ namespace DriverLib.Engine
                         var lockGripperAxis = GetGripperAxis(armId);
                         float checkPos = lockGripperAxis.ToolingPosition + 3;
                         SetCurrentMoveAxisNamesOfGripper(new string[] { GetGripperAxis(armId).AxisName }, true);
-                        ret = _grippersComp.MoveGripper(GetGripperName(armId), checkPos, 100, 100, 10);
-                        if (!ret)
+                        stepOk = _grippersComp.MoveGripper(GetGripperName(armId), checkPos, 100, 100, 10);
+                        if (!stepOk)
                         {
                             result = new HxResult();
                             result.Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2002");
@@ -337,8 +337,8 @@ namespace DriverLib.Engine
                             return result;
                         }
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
-                        ret = _axesComp.HomeMove(new string[] { GetPAxis(armId) });
-                        if (!ret)
+                        stepOk = _axesComp.HomeMove(new string[] { GetPAxis(armId) });
+                        if (!stepOk)
                         {
                             result = new HxResult();
                             result.Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2007");
@@ -354,8 +354,8 @@ namespace DriverLib.Engine
                     if (armId<3)
                     {
                         _axesComp.LockArms();
-                        ret = _axesComp.HomeMove(new string[] { GetZAxis(armId) });
-                        if (!ret)
+                        stepOk = _axesComp.HomeMove(new string[] { GetZAxis(armId) });
+                        if (!stepOk)
                         {
                             result = new HxResult();
                             result.Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2007");
@@ -374,8 +374,8 @@ namespace DriverLib.Engine
                         var lockGripperAxis = GetGripperAxis(armId);
                         float checkPos = lockGripperAxis.ToolingPosition + 3;
                         SetCurrentMoveAxisNamesOfGripper(new string[] { GetGripperAxis(armId).AxisName }, true);
-                        ret = _grippersComp.MoveGripper(GetGripperName(armId), checkPos, 100, 100, 10);
-                        if (!ret)
+                        stepOk = _grippersComp.MoveGripper(GetGripperName(armId), checkPos, 100, 100, 10);
+                        if (!stepOk)
                         {
                             result = new HxResult();
                             result.Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2002");
@@ -385,16 +385,16 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                         // No interrupt check runs between Z homing, gripper homing and WaitStop in
                         // this branch.
-                        ret = _axesComp.HomeMove(new string[] { GetZAxis(armId) });
-                        if (!ret)
+                        stepOk = _axesComp.HomeMove(new string[] { GetZAxis(armId) });
+                        if (!stepOk)
                         {
                             result = new HxResult();
                             result.Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2008");
                             result.Result = ResultType.Fail;
                             return result;
                         }
-                        ret = _grippersComp.HomeGripper(GetGripperName(armId), 60);
-                        if (!ret)
+                        stepOk = _grippersComp.HomeGripper(GetGripperName(armId), 60);
+                        if (!stepOk)
                         {
                             result = new HxResult();
                             result.Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2002");
@@ -403,8 +403,8 @@ namespace DriverLib.Engine
                         }
                         var checkHomeAxis = lockGripperAxis;
                         SetCurrentMoveAxisNamesOfGripper(new string[] { GetGripperAxis(armId).AxisName }, true);
-                        ret = _grippersComp.WaitStop(GetGripperName(armId), checkHomeAxis.OriginalPosition, 100, 0, 60);
-                        if (!ret)
+                        stepOk = _grippersComp.WaitStop(GetGripperName(armId), checkHomeAxis.OriginalPosition, 100, 0, 60);
+                        if (!stepOk)
                         {
                             result = new HxResult();
                             result.Information = Resource.PromptMessage.Instance().GetString("Db.Skat.2002");

@@ -72,18 +72,18 @@ namespace DriverLib.Engine
                     {
                         case ModelType.Lite:
                             this._axesComp.ResetAxes();
-                            bool hr;
+                            bool stepOk;
                             // Lite homes all four axes in one call and has no interrupt check, so
                             // it can only stop on a HomeFail.
-                            hr = this.HomeAxes(XSName(), YName(), ZName(), PName());
-                            if (!hr) { result.AlarmInfo = HomeFail(); return result; }
+                            stepOk = this.HomeAxes(XSName(), YName(), ZName(), PName());
+                            if (!stepOk) { result.AlarmInfo = HomeFail(); return result; }
                             break;
                         case ModelType.X1:
                             this._axesComp.ResetAxes();
                             this._gripperPlateComp.GripperResetAll();
                             axesNames = new string[] { XSName(), ZName() };
-                            hr = this._axesComp.HomeMove(axesNames);
-                            if (!hr) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }
+                            stepOk = this._axesComp.HomeMove(axesNames);
+                            if (!stepOk) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             // The gripper X axis is lifted by its SafeHeight from where it stands
                             // before any other axis moves, so a held plate clears obstacles during
@@ -91,19 +91,19 @@ namespace DriverLib.Engine
                             HXAxis gAxisX = this._gripperPlateComp.Axes.First(x => x.Name.Equals(XSName()));
                             float topP = gAxisX.GetRealPos() + this._gripperPlateComp.Gripper.SafeHeight;
                             SetCurrentMoveAxisNamesOfGripper(XSName());
-                            hr = this._gripperPlateComp.AbsoluteHubMove(GripperName(), topP, 100, 100, 10);
-                            if (!hr) { result.AlarmInfo = HomeFail_GripMove(); return result; }//返回高度失败
+                            stepOk = this._gripperPlateComp.AbsoluteHubMove(GripperName(), topP, 100, 100, 10);
+                            if (!stepOk) { result.AlarmInfo = HomeFail_GripMove(); return result; }//返回高度失败
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             // The rotation axis is homed alone, after the gripper is raised and
                             // before the X/Y/Z group.
                             axesNames = new string[] { PName() };//归位旋转轴
-                            hr = this._axesComp.HomeMove(axesNames);
-                            if (!hr) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }//归位轴失败
+                            stepOk = this._axesComp.HomeMove(axesNames);
+                            if (!stepOk) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }//归位轴失败
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             axesNames = new string[] { XName(), YName(), ZName(), OtherZName(), ShakingName(), SSName() };
 
-                            hr = this._axesComp.HomeMove(axesNames);
-                            if (!hr) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }//归位轴失败
+                            stepOk = this._axesComp.HomeMove(axesNames);
+                            if (!stepOk) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }//归位轴失败
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             HXAxis gAxisZ = this._gripperPlateComp.Axes.First(x => x.Name.Equals(ZName()));
                             HXGripper gGripper = (HXGripper)this._gripperPlateComp.GetGripper(GripperName());
@@ -111,18 +111,18 @@ namespace DriverLib.Engine
                             // current +10 so the plate is set down before HomeGrip opens the jaws.
                             if (ExistsTakePlate(gGripper))
                             {
-                                hr = this._gripperPlateComp.AbsoluteHubMove(GripperName(), gAxisZ.GetRealPos() + 10, 100, 0, 60);//归位后，如果夹爪上有板子，往下走。
-                                if (!hr) { result.AlarmInfo = HomeFail_DownTakePlateFail(); return result; }//归位后，往下移动失败。
+                                stepOk = this._gripperPlateComp.AbsoluteHubMove(GripperName(), gAxisZ.GetRealPos() + 10, 100, 0, 60);//归位后，如果夹爪上有板子，往下走。
+                                if (!stepOk) { result.AlarmInfo = HomeFail_DownTakePlateFail(); return result; }//归位后，往下移动失败。
                                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             }
-                            hr = this._gripperPlateComp.HomeGrip(GripperName(), 60);
-                            if (!hr) { result.AlarmInfo = HomeFail_GripperHomeFail(GripperName()); return result; }//夹爪归位失败
+                            stepOk = this._gripperPlateComp.HomeGrip(GripperName(), 60);
+                            if (!stepOk) { result.AlarmInfo = HomeFail_GripperHomeFail(GripperName()); return result; }//夹爪归位失败
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             SetCurrentMoveAxisNamesOfGripper(ZName());
                             // Moves Z to HomeDist + 10; for example, with HomeDist 0 the gripper
                             // ends 10 mm above home.
-                            hr = this._gripperPlateComp.AbsoluteHubMove(GripperName(), (float)gAxisZ.HomeDist + 10, 100, 0, 60);//归位完成后，向上抬10MM归0
-                            if (!hr) { result.AlarmInfo = HomeFail_ResetGripZPos(); return result; }//归位后，抬起来失败。
+                            stepOk = this._gripperPlateComp.AbsoluteHubMove(GripperName(), (float)gAxisZ.HomeDist + 10, 100, 0, 60);//归位完成后，向上抬10MM归0
+                            if (!stepOk) { result.AlarmInfo = HomeFail_ResetGripZPos(); return result; }//归位后，抬起来失败。
                             break;
                         case ModelType.Choice:
                             this._axesComp.ResetAxes();
@@ -130,17 +130,17 @@ namespace DriverLib.Engine
                             this._tipsComp.TipResetAll();
                             // Choice homes the PW axis first, before the tip check and the gripper
                             // lift.
-                            hr = this._axesComp.HomeMove(PWName());
-                            if (!hr) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", PWName())); return result; }
+                            stepOk = this._axesComp.HomeMove(PWName());
+                            if (!stepOk) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", PWName())); return result; }
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
-                            bool lir = false;
-                            hr = this._tipsComp.CheckTipMound(this._tipsComp.AxesName, false, out lir, out List<string> iis);
+                            bool hasTip = false;
+                            stepOk = this._tipsComp.CheckTipMound(this._tipsComp.AxesName, false, out hasTip, out List<string> tipAxes);
                             // Tips are dropped when the mound check fails or reports tips still
-                            // loaded; iis holds the channels to drop.
-                            if (!hr || !lir)
+                            // loaded; tipAxes holds the channels to drop.
+                            if (!stepOk || !hasTip)
                             {
-                                hr = this._tipsComp.DropTip(iis);
-                                if (!hr) { result.AlarmInfo = HBDropTipsFail() ; return result; }
+                                stepOk = this._tipsComp.DropTip(tipAxes);
+                                if (!stepOk) { result.AlarmInfo = HBDropTipsFail() ; return result; }
                                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             }
                             HXAxis tAxis = this._gripperPlateComp.Axes.First(x => x.Name.Equals(XSName()));
@@ -151,29 +151,29 @@ namespace DriverLib.Engine
                             if (safeP > tAxis.MaxDist) safeP = tAxis.MaxDist;
                             this.SetCurrentMoveAxisNamesOfGripper(XSName());
                             // A failed lift stops homing before X, Y and P are homed.
-                            hr = this._gripperPlateComp.AbsoluteHubMove(GripperName(), safeP, 100, 100, 10);
-                            if (!hr) { result.AlarmInfo = HomeFail_GripMove(); return result; }//返回高度失败
+                            stepOk = this._gripperPlateComp.AbsoluteHubMove(GripperName(), safeP, 100, 100, 10);
+                            if (!stepOk) { result.AlarmInfo = HomeFail_GripMove(); return result; }//返回高度失败
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             axesNames = new string[] { XName(), YName(), PName() };
-                            hr = this._axesComp.HomeMove(axesNames);
-                            if (!hr) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }
+                            stepOk = this._axesComp.HomeMove(axesNames);
+                            if (!stepOk) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             // The tip head's own axes are homed through the tips component after
                             // the main X, Y and P axes.
                             axesNames = this._tipsComp.AxesName.ToArray();
-                            hr = this._tipsComp.HomeMove(axesNames);
-                            if (!hr) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", this._tipsComp.AxesName)); return result; }
+                            stepOk = this._tipsComp.HomeMove(axesNames);
+                            if (!stepOk) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", this._tipsComp.AxesName)); return result; }
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             HXAxis zAxis = this._gripperPlateComp.Axes.First(x => x.Name.Equals(ZName()));
                             HXGripper gripper = (HXGripper)this._gripperPlateComp.GetGripper(GripperName());
                             if (ExistsTakePlate(gripper))
                             {
-                                hr = this._gripperPlateComp.AbsoluteHubMove(GripperName(), zAxis.GetRealPos() + 10, 100, 0, 60);//归位后，如果夹爪上有板子，往下走。
-                                if (!hr) { result.AlarmInfo = HomeFail_DownTakePlateFail(); return result; }//归位后，往下移动失败。
+                                stepOk = this._gripperPlateComp.AbsoluteHubMove(GripperName(), zAxis.GetRealPos() + 10, 100, 0, 60);//归位后，如果夹爪上有板子，往下走。
+                                if (!stepOk) { result.AlarmInfo = HomeFail_DownTakePlateFail(); return result; }//归位后，往下移动失败。
                                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             }
-                            hr = this._gripperPlateComp.HomeGrip(GripperName(), 60);
-                            if (!hr) { result.AlarmInfo = HomeFail_GripperHomeFail(GripperName()); return result; }//夹爪归位失败
+                            stepOk = this._gripperPlateComp.HomeGrip(GripperName(), 60);
+                            if (!stepOk) { result.AlarmInfo = HomeFail_GripperHomeFail(GripperName()); return result; }//夹爪归位失败
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             break;
                         case ModelType.Lite_Choice:
@@ -183,30 +183,30 @@ namespace DriverLib.Engine
                             // Only the first tip axis is homed here, before the gripper, in both
                             // Lite_Choice and T200.
                             axesNames = new string[] { this._tipsComp.AxesName[0] };
-                            hr = this._axesComp.HomeMove(axesNames);
-                            if (!hr) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }
+                            stepOk = this._axesComp.HomeMove(axesNames);
+                            if (!stepOk) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             HXGripper gripper1 = (HXGripper)this._gripperPlateComp.GetGripper(GripperName());
                             // Lite_Choice homes the gripper both before and after the X/Y/P move;
                             // the first attempt has no interrupt check after it.
-                            hr = this._gripperPlateComp.HomeGrip(GripperName(), 60);
-                            if (!hr) { result.AlarmInfo = HomeFail_GripperHomeFail(this._gripperPlateComp.AxesName[0]); return result; }//夹爪归位失败
+                            stepOk = this._gripperPlateComp.HomeGrip(GripperName(), 60);
+                            if (!stepOk) { result.AlarmInfo = HomeFail_GripperHomeFail(this._gripperPlateComp.AxesName[0]); return result; }//夹爪归位失败
                             HXAxis gAxisZ2 = this._gripperPlateComp.Axes.First(x => x.Name.Equals(ZName()));
                             // The 8 mm lift is capped at the Z MaxDist, so a Z near its top stays
                             // inside the travel range.
                             float topP2 = gAxisZ2.GetRealPos() + 8;
                             if (topP2 > gAxisZ2.MaxDist) topP2 = gAxisZ2.MaxDist;
                             SetCurrentMoveAxisNamesOfGripper(XSName());
-                            hr = this._gripperPlateComp.AbsoluteHubMove(GripperName(), topP2, 100, 100, 10);
-                            if (!hr) { result.AlarmInfo = HomeFail_GripMove(); return result; }//返回高度失败
+                            stepOk = this._gripperPlateComp.AbsoluteHubMove(GripperName(), topP2, 100, 100, 10);
+                            if (!stepOk) { result.AlarmInfo = HomeFail_GripMove(); return result; }//返回高度失败
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             axesNames = new string[] { XName(), YName(), PName() };
-                            hr = this._axesComp.HomeMove(axesNames);
-                            if (!hr) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }//归位轴失败
+                            stepOk = this._axesComp.HomeMove(axesNames);
+                            if (!stepOk) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }//归位轴失败
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             gripper1 = (HXGripper)this._gripperPlateComp.GetGripper(GripperName());
-                            hr = this._gripperPlateComp.HomeGrip(this._gripperPlateComp.AxesName[0], 60);
-                            if (!hr) { result.AlarmInfo = HomeFail_GripperHomeFail(this._gripperPlateComp.AxesName[0]); return result; }//夹爪归位失败
+                            stepOk = this._gripperPlateComp.HomeGrip(this._gripperPlateComp.AxesName[0], 60);
+                            if (!stepOk) { result.AlarmInfo = HomeFail_GripperHomeFail(this._gripperPlateComp.AxesName[0]); return result; }//夹爪归位失败
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             break;
                         case ModelType.T200:
@@ -214,24 +214,24 @@ namespace DriverLib.Engine
                             this._gripperPlateComp.GripperResetAll();
                             this._tipsComp.TipResetAll();
                             axesNames = new string[] { this._tipsComp.AxesName[0] };
-                            hr = this._axesComp.HomeMove(axesNames);
-                            if (!hr) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }
+                            stepOk = this._axesComp.HomeMove(axesNames);
+                            if (!stepOk) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             HXGripper gripper2 = (HXGripper)this._gripperPlateComp.GetGripper(GripperName());
                             // T200 has no interrupt check after the gripper home or after the
                             // final X/Y/Z move, so only a failed step stops it there.
-                            hr = this._gripperPlateComp.HomeGrip(this._gripperPlateComp.AxesName[0], 60);
-                            if (!hr) { result.AlarmInfo = HomeFail_GripperHomeFail(this._gripperPlateComp.AxesName[0]); return result; }//夹爪归位失败
+                            stepOk = this._gripperPlateComp.HomeGrip(this._gripperPlateComp.AxesName[0], 60);
+                            if (!stepOk) { result.AlarmInfo = HomeFail_GripperHomeFail(this._gripperPlateComp.AxesName[0]); return result; }//夹爪归位失败
                             HXAxis gAxisZ3 = this._gripperPlateComp.Axes.First(x => x.Name.Equals(ZName()));
                             float topP3 = gAxisZ3.GetRealPos() + 8;
                             if (topP3 > gAxisZ3.MaxDist) topP3 = gAxisZ3.MaxDist;
                             SetCurrentMoveAxisNamesOfGripper(XSName());
-                            hr = this._gripperPlateComp.AbsoluteHubMove(GripperName(), topP3, 100, 100, 10);
-                            if (!hr) { result.AlarmInfo = HomeFail_GripMove(); return result; }//返回高度失败
+                            stepOk = this._gripperPlateComp.AbsoluteHubMove(GripperName(), topP3, 100, 100, 10);
+                            if (!stepOk) { result.AlarmInfo = HomeFail_GripMove(); return result; }//返回高度失败
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             axesNames = new string[] { XName(), YName(), ZName() };
-                            hr = this._axesComp.HomeMove(axesNames);
-                            if (!hr) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }
+                            stepOk = this._axesComp.HomeMove(axesNames);
+                            if (!stepOk) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }
                             break;
                         case ModelType.Choice_SH:
                             this._axesComp.ResetAxes();
@@ -240,8 +240,8 @@ namespace DriverLib.Engine
                             // Choice_SH raises the tip Z axes first, then lifts the gripper Z
                             // taken from the gripper's own ZAxisName, and only then moves XS/Z and
                             // X/Y.
-                            hr = this._tipsComp.HomeZ(this._tipsComp.AxesName);
-                            if (!hr) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", this._tipsComp.AxesName)); return result; }
+                            stepOk = this._tipsComp.HomeZ(this._tipsComp.AxesName);
+                            if (!stepOk) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", this._tipsComp.AxesName)); return result; }
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             // First throws if no axis matches; the exception is caught and its
                             // text becomes the alarm.
@@ -249,46 +249,46 @@ namespace DriverLib.Engine
                             float topP4 = findZ.GetRealPos() + 8;
                             if (topP4 > findZ.MaxDist) topP4 = findZ.MaxDist;
                             SetCurrentMoveAxisNamesOfGripper(XSName());
-                            hr = this._gripperPlateComp.AbsoluteHubMove(GripperName(), topP4, 100, 100, 10);
-                            if (!hr) { result.AlarmInfo = HomeFail_GripMove(); return result; }//返回高度失败
+                            stepOk = this._gripperPlateComp.AbsoluteHubMove(GripperName(), topP4, 100, 100, 10);
+                            if (!stepOk) { result.AlarmInfo = HomeFail_GripMove(); return result; }//返回高度失败
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             axesNames = new string[] { XSName() ,ZName()};
-                            hr = this._axesComp.HomeMove(axesNames);
-                            if (!hr) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }
+                            stepOk = this._axesComp.HomeMove(axesNames);
+                            if (!stepOk) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             axesNames = new string[] { XName(), YName()};
-                            hr = this._axesComp.HomeMove(axesNames);
-                            if (!hr) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }
+                            stepOk = this._axesComp.HomeMove(axesNames);
+                            if (!stepOk) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             // Always true inside this case; the machine mode is set to Default
                             // before the tip axes are fully homed.
                             if (this.Model == ModelType.Choice_SH)
                             {
-                                hr = this._tipsComp.SetMachineMode(MachineMode.Default);
-                                if (!hr) { result.AlarmInfo = SetMachineModeFail(); return result; }
+                                stepOk = this._tipsComp.SetMachineMode(MachineMode.Default);
+                                if (!stepOk) { result.AlarmInfo = SetMachineModeFail(); return result; }
                                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             }
 
-                            hr = this._tipsComp.HomeMove(this._tipsComp.AxesName);
-                            if (!hr) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", this._tipsComp.AxesName)); return result; }
+                            stepOk = this._tipsComp.HomeMove(this._tipsComp.AxesName);
+                            if (!stepOk) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", this._tipsComp.AxesName)); return result; }
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             // The shaking and SS axes are homed last among the axes, just before
                             // the plate check and the gripper home.
                             axesNames = new string[] { ShakingName(),SSName() };
-                            hr = this._axesComp.HomeMove(axesNames);
-                            if (!hr) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }
+                            stepOk = this._axesComp.HomeMove(axesNames);
+                            if (!stepOk) { result.AlarmInfo = HomeFail() + OpsFail(NameOps.HomeMove, string.Join(",", axesNames)); return result; }
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             HXAxis zAxis2 = this._gripperPlateComp.Axes.First(x => x.Name.Equals(ZName()));
                             HXGripper gripper3 = (HXGripper)this._gripperPlateComp.GetGripper(this._gripperPlateComp.AxesName[0]);
                             if (ExistsTakePlate(gripper3))
                             {
-                                hr = this._gripperPlateComp.AbsoluteHubMove(GripperName(), zAxis2.GetRealPos() + 10, 100, 0, 60);//归位后，如果夹爪上有板子，往下走。
-                                if (!hr) { result.AlarmInfo = HomeFail_DownTakePlateFail(); return result; }//归位后，往下移动失败。
+                                stepOk = this._gripperPlateComp.AbsoluteHubMove(GripperName(), zAxis2.GetRealPos() + 10, 100, 0, 60);//归位后，如果夹爪上有板子，往下走。
+                                if (!stepOk) { result.AlarmInfo = HomeFail_DownTakePlateFail(); return result; }//归位后，往下移动失败。
                                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             }
 
-                            hr = this._gripperPlateComp.HomeGrip(this._gripperPlateComp.AxesName[0], 60);
-                            if (!hr) { result.AlarmInfo = HomeFail_GripperHomeFail(this._gripperPlateComp.AxesName[0]); return result; }//夹爪归位失败
+                            stepOk = this._gripperPlateComp.HomeGrip(this._gripperPlateComp.AxesName[0], 60);
+                            if (!stepOk) { result.AlarmInfo = HomeFail_GripperHomeFail(this._gripperPlateComp.AxesName[0]); return result; }//夹爪归位失败
                             if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                             break;
                     }
