@@ -26,8 +26,8 @@ namespace DriverLib.Engine
             result.Information = MachinePubResource.GetString("ArmIndex") + param.armId.ToString();
             result.Result = ResultType.Fail;
 
-            bool exp = false;
-            bool ret = false;
+            bool stepOk = false;
+            bool detected = false;
             AlarmCodeType alarmCode = default(AlarmCodeType);
             Task taskDis = null;
             CancellationTokenSource tokenSourceDis = new CancellationTokenSource();
@@ -227,9 +227,9 @@ namespace DriverLib.Engine
 
                 // A tip must be confirmed mounted. Both the call succeeding and the detection
                 // result are required.
-                exp = _tipsComp.CheckTipMound(axisSet.AxisTip, true, ref ret);
+                stepOk = _tipsComp.CheckTipMound(axisSet.AxisTip, true, ref detected);
 
-                if (!exp || !ret)
+                if (!stepOk || !detected)
                 {
                     result.AlarmInfo = MachinePubResource.GetString("ErrTip");
                     return result;
@@ -249,9 +249,9 @@ namespace DriverLib.Engine
                 if (curZPos > r_travel(param) && Math.Abs(curZPos - r_travel(param)) > 0.01d)
                 {
                     SetCurrentMoveAxisNames(new string[] { axisSet.AxisZ }, true);
-                    exp = MoveOneAxisToTarget(_axesComp, axisSet.AxisZ, r_travel(param), 100, true, 60);
+                    stepOk = MoveOneAxisToTarget(_axesComp, axisSet.AxisZ, r_travel(param), 100, true, 60);
 
-                    if (!exp)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = MachinePubResource.GetString("ErrMoveToUpFailed");
                         return result;
@@ -274,9 +274,9 @@ namespace DriverLib.Engine
                     if (axisWcurPos > 0 && Math.Abs(axisWcurPos) > 0.01d)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisSet.AxisGripperZ }, true);
-                        exp = MoveOneAxisToTarget(_axesComp, axisSet.AxisGripperZ, 0f, 100, true, 60);
+                        stepOk = MoveOneAxisToTarget(_axesComp, axisSet.AxisGripperZ, 0f, 100, true, 60);
 
-                        if (!exp)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachinePubResource.GetString("ErrMovingToCoordinateWA");
                             return result;
@@ -297,9 +297,9 @@ namespace DriverLib.Engine
                         {
                             // When nothing is held and the jaws are not near 0, they are opened to
                             // 0 before the gripper X moves.
-                            exp = _grippersComp.CheckObjectInHand(axisSet.Gripper, false, ref ret, true);
+                            stepOk = _grippersComp.CheckObjectInHand(axisSet.Gripper, false, ref detected, true);
 
-                            if (exp & ret)
+                            if (stepOk & detected)
                             {
                                 HXAxis gripXAxis = _grippersComp.Axes.First(m => m.Name.Equals(axisSet.GripperAxisB));
                                 float gripXBcurPos = base.GetPosition(gripXAxis, EnumPositionType.CmdPosition);
@@ -308,9 +308,9 @@ namespace DriverLib.Engine
                                 {
                                     //松开夹爪到0位
                                     SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperAxisB }, true);
-                                    exp = MoveOneGripperToTarget(_grippersComp, axisSet.Gripper, 0f, 100, 30f, 10);
+                                    stepOk = MoveOneGripperToTarget(_grippersComp, axisSet.Gripper, 0f, 100, 30f, 10);
 
-                                    if (!exp)
+                                    if (!stepOk)
                                     {
                                         result.AlarmInfo = MachinePubResource.GetString("ErrOpenGripperFailed");
                                         return result;
@@ -326,9 +326,9 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripXCurPos - GetRestoreDisA(hXgripper)) > 0.01d)
                         {
                             SetCurrentMoveAxisNames(new string[] { axisSet.AxisGripperX }, true);
-                            exp = MoveOneAxisToTarget(_axesComp, axisSet.AxisGripperX, GetRestoreDisA(hXgripper), 100, true, 60);
+                            stepOk = MoveOneAxisToTarget(_axesComp, axisSet.AxisGripperX, GetRestoreDisA(hXgripper), 100, true, 60);
 
-                            if (!exp)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachinePubResource.GetString("ErrMovingToRestoreDisAToCurrent");
                                 return result;
@@ -342,9 +342,9 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripAcurPos - GripperRestorePos(hXgripper)) > 0.1d)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axisSet.GripperAxisA }, true);
-                            exp = MoveOneGripperToTarget(_grippersComp, axisSet.Gripper, GripperRestorePos(hXgripper), 100, 0f, 60);
+                            stepOk = MoveOneGripperToTarget(_grippersComp, axisSet.Gripper, GripperRestorePos(hXgripper), 100, 0f, 60);
 
-                            if (!exp)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachinePubResource.GetString("ErrClosedGripper");
                                 return result;
@@ -362,9 +362,9 @@ namespace DriverLib.Engine
                     if (gripAcurPos > 0 && Math.Abs(gripAcurPos) > 0.01d)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisSet.AxisGripperZ }, true);
-                        exp = MoveOneAxisToTarget(_axesComp, axisSet.AxisGripperZ, 0f, 100, true, 60);
+                        stepOk = MoveOneAxisToTarget(_axesComp, axisSet.AxisGripperZ, 0f, 100, true, 60);
 
-                        if (!exp)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachinePubResource.GetString("ErrMovingToCoordinateWA");
                             return result;
@@ -378,9 +378,9 @@ namespace DriverLib.Engine
                 // X and Y move together while Z is still at the retract height. The tip is lowered
                 // only afterwards.
                 SetCurrentMoveAxisNames(new string[] { axisSet.AxisX, axisSet.AxisY }, true);
-                exp = MoveTwoAxisToTarget(_axesComp, axisSet.AxisX, axisSet.AxisY, DispenseX(param), DispenseY(param), 100, true);
+                stepOk = MoveTwoAxisToTarget(_axesComp, axisSet.AxisX, axisSet.AxisY, DispenseX(param), DispenseY(param), 100, true);
 
-                if (!exp)
+                if (!stepOk)
                 {
                     result.AlarmInfo = MachinePubResource.GetString("MoveXCharacterFailed");
                     return result;
@@ -393,9 +393,9 @@ namespace DriverLib.Engine
 
                 // The speed is a float truncated to int, so 2.9 becomes 2. A speed below 1 passes
                 // validation but is sent as 0.
-                exp = MoveOneAxisToTarget(_axesComp, axisSet.AxisZ, single_tip_travel(param), (int)DisSpeed(param), true, 60);
+                stepOk = MoveOneAxisToTarget(_axesComp, axisSet.AxisZ, single_tip_travel(param), (int)DisSpeed(param), true, 60);
 
-                if (!exp)
+                if (!stepOk)
                 {
                     result.AlarmInfo = MachinePubResource.GetString("MoveUniversalFailed");
                     return result;
@@ -405,9 +405,9 @@ namespace DriverLib.Engine
                     return result;
 
                 // Loads the dispense parameters into the tip before the main dispense.
-                exp = _tipsComp.MoveTip(axisSet.AxisTip, DisA(param), DisB(param), DisC(param));
+                stepOk = _tipsComp.MoveTip(axisSet.AxisTip, DisA(param), DisB(param), DisC(param));
 
-                if (!exp)
+                if (!stepOk)
                 {
                     result.AlarmInfo = MachinePubResource.GetString("MoveToolFailed");
                     return result;
@@ -416,9 +416,9 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(new string[] { axisSet.AxisTip }, true);
                 // Dispenses to the target computed earlier. In Y-only mode this is the tip's
                 // current position.
-                exp = _tipsComp.Dispense(ref alarmCode, axisSet.AxisTip, yAxisDistance, 0f, false);
+                stepOk = _tipsComp.Dispense(ref alarmCode, axisSet.AxisTip, yAxisDistance, 0f, false);
 
-                if (!exp)
+                if (!stepOk)
                 {
                     result.AlarmInfo = MachinePubResource.GetString("ErrDistribution");
                     return result;
@@ -449,9 +449,9 @@ namespace DriverLib.Engine
                         {
                             SetCurrentMoveAxisNames(new string[] { axisSet.AxisZ }, true);
                             if (type_sc(param) == 1)
-                                exp = MoveOneAxisToTarget(_axesComp, axisSet.AxisZ, single_tip_up_pos(param) + sytd1_distance(param), (int)DisSpeed(param), true, 60);
+                                stepOk = MoveOneAxisToTarget(_axesComp, axisSet.AxisZ, single_tip_up_pos(param) + sytd1_distance(param), (int)DisSpeed(param), true, 60);
                             else if (type_sc(param) == 2)
-                                exp = MoveOneAxisToTarget(_axesComp, axisSet.AxisZ, single_tip_down_pos(param) - sytd1_distance(param), (int)DisSpeed(param), true, 60);
+                                stepOk = MoveOneAxisToTarget(_axesComp, axisSet.AxisZ, single_tip_down_pos(param) - sytd1_distance(param), (int)DisSpeed(param), true, 60);
                             else
                             {
                                 // A type other than 1 or 2 aborts mid-step with the tip still
@@ -460,7 +460,7 @@ namespace DriverLib.Engine
                                 return result;
                             }
 
-                            if (!exp)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachinePubResource.GetString("ErrMoveNutatingFailed");
                                 return result;
@@ -474,9 +474,9 @@ namespace DriverLib.Engine
                         // one last loaded.
                         if (acurTipDisB != nutationDisB(param))
                         {
-                            exp = _tipsComp.MoveTip(axisSet.AxisTip, nutationDisB(param), DisB(param), DisC(param));
+                            stepOk = _tipsComp.MoveTip(axisSet.AxisTip, nutationDisB(param), DisB(param), DisC(param));
 
-                            if (!exp)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachinePubResource.GetString("ErrMoveTubeSupport");
                                 return result;
@@ -486,9 +486,9 @@ namespace DriverLib.Engine
 
                         }
                         SetCurrentMoveAxisNames(new string[] { axisSet.AxisTip }, true);
-                        exp = _tipsComp.Aspirate(ref alarmCode, axisSet.AxisTip, SuckVolume(param), false, true);
+                        stepOk = _tipsComp.Aspirate(ref alarmCode, axisSet.AxisTip, SuckVolume(param), false, true);
 
-                        if (!exp)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachinePubResource.GetString("ErrSuck");
                             return result;
@@ -503,16 +503,16 @@ namespace DriverLib.Engine
                         {
                             SetCurrentMoveAxisNames(new string[] { axisSet.AxisZ }, true);
                             if (type_sytd2(param) == 1)
-                                exp = MoveOneAxisToTarget(_axesComp, axisSet.AxisZ, single_tip_up_pos(param) + sytd2_distance(param), (int)DisSpeed(param), true, 60);
+                                stepOk = MoveOneAxisToTarget(_axesComp, axisSet.AxisZ, single_tip_up_pos(param) + sytd2_distance(param), (int)DisSpeed(param), true, 60);
                             else if (type_sytd2(param) == 2)
-                                exp = MoveOneAxisToTarget(_axesComp, axisSet.AxisZ, single_tip_down_pos(param) - sytd2_distance(param), (int)DisSpeed(param), true, 60);
+                                stepOk = MoveOneAxisToTarget(_axesComp, axisSet.AxisZ, single_tip_down_pos(param) - sytd2_distance(param), (int)DisSpeed(param), true, 60);
                             else
                             {
                                 result.AlarmInfo = MachinePubResource.GetString("UnSupportCmd");
                                 return result;
                             }
 
-                            if (!exp)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachinePubResource.GetString("MoveUniversalFailed");
                                 return result;
@@ -526,9 +526,9 @@ namespace DriverLib.Engine
                         // back, again only when it changed.
                         if (acurTipDisB != DisBaseVolume(param))
                         {
-                            exp = _tipsComp.MoveTip(axisSet.AxisTip, DisBaseVolume(param), DisB(param), DisC(param));
+                            stepOk = _tipsComp.MoveTip(axisSet.AxisTip, DisBaseVolume(param), DisB(param), DisC(param));
 
-                            if (!exp)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachinePubResource.GetString("ErrMoveTubeSupport");
                                 return result;
@@ -539,9 +539,9 @@ namespace DriverLib.Engine
                         SetCurrentMoveAxisNames(new string[] { axisSet.AxisTip }, true);
                         // Returns exactly the aspirated volume, so each cycle leaves the net
                         // volume unchanged.
-                        exp = _tipsComp.Dispense(ref alarmCode, axisSet.AxisTip, SuckVolume(param), 0f, false);
+                        stepOk = _tipsComp.Dispense(ref alarmCode, axisSet.AxisTip, SuckVolume(param), 0f, false);
 
-                        if (!exp)
+                        if (!stepOk)
                         {
                             result.AlarmInfo = MachinePubResource.GetString("ErrDistribution");
                             return result;
@@ -552,9 +552,9 @@ namespace DriverLib.Engine
                     }
 
                     // Restores the main dispense parameters after mixing.
-                    exp = _tipsComp.MoveTip(axisSet.AxisTip, DisA(param), DisB(param), DisC(param));
+                    stepOk = _tipsComp.MoveTip(axisSet.AxisTip, DisA(param), DisB(param), DisC(param));
 
-                    if (!exp)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = MachinePubResource.GetString("MoveToolFailed");
                         return result;
@@ -566,9 +566,9 @@ namespace DriverLib.Engine
                     SetCurrentMoveAxisNames(new string[] { axisSet.AxisZ }, true);
                     // Lifts the tip by the retract distance from the dispense height before
                     // touching off.
-                    exp = MoveOneAxisToTarget(_axesComp, axisSet.AxisZ, single_tip_travel(param) - R_Tip_Dis(param), (int)R_Tip_Speed(param), true, 60);
+                    stepOk = MoveOneAxisToTarget(_axesComp, axisSet.AxisZ, single_tip_travel(param) - R_Tip_Dis(param), (int)R_Tip_Speed(param), true, 60);
 
-                    if (!exp)
+                    if (!stepOk)
                     {
                         result.AlarmInfo = MachinePubResource.GetString("MoveAntiRejectionFailed");
                         return result;
@@ -584,9 +584,9 @@ namespace DriverLib.Engine
                     {
                         case 1:
                             SetCurrentMoveAxisNames(new string[] { axisSet.AxisX }, true);
-                            exp = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisX, R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
+                            stepOk = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisX, R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
 
-                            if (!exp)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachinePubResource.GetString("ErrMoveUniversal");
                                 return result;
@@ -599,9 +599,9 @@ namespace DriverLib.Engine
                                 return result;
 
                             SetCurrentMoveAxisNames(new string[] { axisSet.AxisX }, true);
-                            exp = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisX, -R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
+                            stepOk = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisX, -R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
 
-                            if (!exp)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachinePubResource.GetString("ErrMobileOpening");
                                 return result;
@@ -612,9 +612,9 @@ namespace DriverLib.Engine
                             break;
                         case 2:
                             SetCurrentMoveAxisNames(new string[] { axisSet.AxisX }, true);
-                            exp = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisX, -R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
+                            stepOk = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisX, -R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
 
-                            if (!exp)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachinePubResource.GetString("ErrMoveUniversal");
                                 return result;
@@ -626,9 +626,9 @@ namespace DriverLib.Engine
                                 return result;
 
                             SetCurrentMoveAxisNames(new string[] { axisSet.AxisX }, true);
-                            exp = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisX, R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
+                            stepOk = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisX, R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
 
-                            if (!exp)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachinePubResource.GetString("ErrMobileOpening");
                                 return result;
@@ -639,9 +639,9 @@ namespace DriverLib.Engine
                             break;
                         case 3:
                             SetCurrentMoveAxisNames(new string[] { axisSet.AxisY }, true);
-                            exp = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisY, R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
+                            stepOk = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisY, R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
 
-                            if (!exp)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachinePubResource.GetString("ErrMovingSyncYFailed");
                                 return result;
@@ -653,9 +653,9 @@ namespace DriverLib.Engine
                                 return result;
 
                             SetCurrentMoveAxisNames(new string[] { axisSet.AxisY }, true);
-                            exp = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisY, -R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
+                            stepOk = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisY, -R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
 
-                            if (!exp)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachinePubResource.GetString("MoveActionFailed");
                                 return result;
@@ -666,9 +666,9 @@ namespace DriverLib.Engine
                             break;
                         case 4:
                             SetCurrentMoveAxisNames(new string[] { axisSet.AxisY }, true);
-                            exp = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisY, -R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
+                            stepOk = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisY, -R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
 
-                            if (!exp)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachinePubResource.GetString("ErrMovingSyncYFailed");
                                 return result;
@@ -680,9 +680,9 @@ namespace DriverLib.Engine
                                 return result;
 
                             SetCurrentMoveAxisNames(new string[] { axisSet.AxisY }, true);
-                            exp = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisY, R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
+                            stepOk = MoveOneAxisSyncDistance(_axesComp, axisSet.AxisY, R_Tip_Z_Dist(param), (int)R_Tip_Speed(param), true);
 
-                            if (!exp)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = MachinePubResource.GetString("MoveActionFailed");
                                 return result;
@@ -698,9 +698,9 @@ namespace DriverLib.Engine
 
                 // The final rise uses the raise speed, so the arm ends at the retract height.
                 SetCurrentMoveAxisNames(new string[] { axisSet.AxisZ }, true);
-                exp = MoveOneAxisToTarget(_axesComp, axisSet.AxisZ, r_travel(param), (int)UpSpeed(param), true, 60);
+                stepOk = MoveOneAxisToTarget(_axesComp, axisSet.AxisZ, r_travel(param), (int)UpSpeed(param), true, 60);
 
-                if (!exp)
+                if (!stepOk)
                 {
                     result.AlarmInfo = MachinePubResource.GetString("ErrMoveToUpFailed");
                     return result;
@@ -709,9 +709,9 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(result, out result))
                     return result;
 
-                // exp is always true on this path, so the result is Success with no alarm code.
-                result.Result = exp ? ResultType.Success : ResultType.Fail;
-                if (exp) result.AlarmCode = AlarmCodeType.None;
+                // stepOk is always true on this path, so the result is Success with no alarm code.
+                result.Result = stepOk ? ResultType.Success : ResultType.Fail;
+                if (stepOk) result.AlarmCode = AlarmCodeType.None;
                 return result;
             }
             catch (Exception ex)

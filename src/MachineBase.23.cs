@@ -27,8 +27,8 @@ namespace DriverLib.Engine
             // Defaults to Fail, so every early return reports failure without setting it again.
             hxresult.Result = ResultType.Fail;
 
-            bool b = false;
-            bool state = false;
+            bool stepOk = false;
+            bool detected = false;
             AlarmCodeType[] alarmCodes = null;
             List<string> unmountedTips = null;
             Task tsk = null;
@@ -249,8 +249,8 @@ namespace DriverLib.Engine
 
                 // 枪头安装检查
                 IEnumerable<string> tipNames = inParam.Tips.Select(p => axesSet.TipNames[p - 1]);
-                b = _tipsComp.CheckTipMound(inParam.Tips.Select(p => axesSet.TipNames[p - 1]), true, ref state, ref unmountedTips);
-                if (!b || !state)
+                stepOk = _tipsComp.CheckTipMound(inParam.Tips.Select(p => axesSet.TipNames[p - 1]), true, ref detected, ref unmountedTips);
+                if (!stepOk || !detected)
                 {
                     hxresult.AlarmInfo = GetTipMountCheckInfo() + ":" + string.Join(",", unmountedTips);
                     return hxresult;
@@ -272,8 +272,8 @@ namespace DriverLib.Engine
                 if (filterAxes.Count > 0)
                 {
                     SetCurrentMoveAxisNames(filterAxes.Select(s => s.AxisName), true);
-                    b = _axesComp.MoveAbsSingleSync(filterAxes.Select(s => s.AxisName), Enumerable.Repeat(inParam.ZSafe, filterAxes.Count).ToArray(), 100, true, 60);
-                    if (!b)
+                    stepOk = _axesComp.MoveAbsSingleSync(filterAxes.Select(s => s.AxisName), Enumerable.Repeat(inParam.ZSafe, filterAxes.Count).ToArray(), 100, true, 60);
+                    if (!stepOk)
                     {
                         hxresult.AlarmInfo = GetZRiseFailInfo();
                         return hxresult;
@@ -295,8 +295,8 @@ namespace DriverLib.Engine
                     if (gripperZPos > 0 && Math.Abs(gripperZPos) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { axesSet.GripperZAxisName }, true);
-                        b = _axesComp.MoveAbsSingleSync(axesSet.GripperZAxisName, 0f, 100, true, 60);
-                        if (!b)
+                        stepOk = _axesComp.MoveAbsSingleSync(axesSet.GripperZAxisName, 0f, 100, true, 60);
+                        if (!stepOk)
                         {
                             hxresult.AlarmInfo = GetGripperZHomeFailInfo();
                             return hxresult;
@@ -312,10 +312,10 @@ namespace DriverLib.Engine
                     {
                         if (!isGriped)
                         {
-                            b = _grippersComp.CheckObjectInHand(axesSet.GripperName, false, ref state, true);
+                            stepOk = _grippersComp.CheckObjectInHand(axesSet.GripperName, false, ref detected, true);
                             // The non-short-circuit & evaluates both operands, but for bools it
                             // gives the same result as &&.
-                            if (b & state)
+                            if (stepOk & detected)
                             {
                                 HXAxis clampAxis = _grippersComp.Axes.First(p => p.AxisName == axesSet.GripperClampAxisName);
                                 // The clamp closes to 0 only if it is open by more than 0.1 and
@@ -323,8 +323,8 @@ namespace DriverLib.Engine
                                 if (Math.Abs(clampAxis.Position) > 0.1)
                                 {
                                     SetCurrentMoveAxisNamesOfGripper(new string[] { axesSet.GripperClampAxisName }, true);
-                                    b = _grippersComp.MoveClampSync(axesSet.GripperName, 0f, 100, 30f, 10);
-                                    if (!b)
+                                    stepOk = _grippersComp.MoveClampSync(axesSet.GripperName, 0f, 100, 30f, 10);
+                                    if (!stepOk)
                                     {
                                         hxresult.AlarmInfo = GetGripperClampFailInfo();
                                         return hxresult;
@@ -339,8 +339,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(gripperYPos - gripper.ParkY) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { axesSet.GripperYAxisName }, true);
-                            b = _axesComp.MoveAbsSingleSync(axesSet.GripperYAxisName, gripper.ParkY, 100, true, 60);
-                            if (!b)
+                            stepOk = _axesComp.MoveAbsSingleSync(axesSet.GripperYAxisName, gripper.ParkY, 100, true, 60);
+                            if (!stepOk)
                             {
                                 hxresult.AlarmInfo = GetGripperYMoveFailInfo();
                                 return hxresult;
@@ -353,8 +353,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(rotatePos - gripper.ParkRotate) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { axesSet.GripperRotateAxisName }, true);
-                            b = _grippersComp.MoveRotateSync(axesSet.GripperName, gripper.ParkRotate, 100, 0f, 60);
-                            if (!b)
+                            stepOk = _grippersComp.MoveRotateSync(axesSet.GripperName, gripper.ParkRotate, 100, 0f, 60);
+                            if (!stepOk)
                             {
                                 hxresult.AlarmInfo = GetGripperRotateFailInfo();
                                 return hxresult;
@@ -369,8 +369,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(new string[] { axesSet.XAxisName, axesSet.YAxisName }, true);
                 // XY moves only after every Z is at or above safe height and the gripper is
                 // parked.
-                b = _axesComp.MoveAbsTwoAxesSync(axesSet.XAxisName, axesSet.YAxisName, inParam.X, inParam.Y, 100, true);
-                if (!b)
+                stepOk = _axesComp.MoveAbsTwoAxesSync(axesSet.XAxisName, axesSet.YAxisName, inParam.X, inParam.Y, 100, true);
+                if (!stepOk)
                 {
                     hxresult.AlarmInfo = GetXYMoveFailInfo();
                     return hxresult;
@@ -380,8 +380,8 @@ namespace DriverLib.Engine
 
                 SetCurrentMoveAxisNames(zAxisNames, true);
                 // Each tip descends to its own converted height at ZDownSpeed.
-                b = _axesComp.MoveAbsSingleSync(zAxisNames, inParam.Z, (int)inParam.ZDownSpeed, true, 60);
-                if (!b)
+                stepOk = _axesComp.MoveAbsSingleSync(zAxisNames, inParam.Z, (int)inParam.ZDownSpeed, true, 60);
+                if (!stepOk)
                 {
                     hxresult.AlarmInfo = GetZMoveFailInfo();
                     return hxresult;
@@ -391,8 +391,8 @@ namespace DriverLib.Engine
 
                 // No axis moves while the plunger speed is set.
                 SetCurrentMoveAxisNames(null, true);
-                b = _tipsComp.SetVelocity(tipNames, inParam.DispenseSpeed, inParam.DispenseStartSpeed, inParam.DispenseStopSpeed);
-                if (!b)
+                stepOk = _tipsComp.SetVelocity(tipNames, inParam.DispenseSpeed, inParam.DispenseStartSpeed, inParam.DispenseStopSpeed);
+                if (!stepOk)
                 {
                     hxresult.AlarmInfo = GetSetSpeedFailInfo();
                     return hxresult;
@@ -401,14 +401,14 @@ namespace DriverLib.Engine
                 //分液
                 SetCurrentMoveAxisNames(null, true);
                 if (inParam.EmptyTip)
-                    b = _tipsComp.Dispense(ref alarmCodes, tipNames,
+                    stepOk = _tipsComp.Dispense(ref alarmCodes, tipNames,
                         tipNames.Select(n => _tipsComp.GetTip(n).TipState.CurrentVolume).ToArray(),
                         (!inParam.Mix && inParam.BlowOut) ? Enumerable.Repeat(inParam.BlowOutVolume, zAxisNames.Count()).ToArray() : null, false);
                 else
-                    b = _tipsComp.Dispense(ref alarmCodes, tipNames,
+                    stepOk = _tipsComp.Dispense(ref alarmCodes, tipNames,
                         inParam.Volume.Select(v => v + extraVolume).ToArray(),
                         (!inParam.Mix && inParam.BlowOut) ? Enumerable.Repeat(inParam.BlowOutVolume, zAxisNames.Count()).ToArray() : null, false);
-                if (!b)
+                if (!stepOk)
                 {
                     hxresult.AlarmInfo = GetDispenseFailInfo();
                     return hxresult;
@@ -436,13 +436,13 @@ namespace DriverLib.Engine
                             SetCurrentMoveAxisNames(zAxisNames, true);
                             if (inParam.MixAspiratePosition == 1)
                             {
-                                b = _axesComp.MoveAbsSingleSync(zAxisNames,
+                                stepOk = _axesComp.MoveAbsSingleSync(zAxisNames,
                                     bottomZs.Select(p => p + inParam.MixAspirateOffset).ToArray(),
                                     (int)inParam.ZDownSpeed, true, 60);
                             }
                             else if (inParam.MixAspiratePosition == 2)
                             {
-                                b = _axesComp.MoveAbsSingleSync(zAxisNames,
+                                stepOk = _axesComp.MoveAbsSingleSync(zAxisNames,
                                     surfaceZs.Select(p => p - inParam.MixAspirateOffset).ToArray(),
                                     (int)inParam.ZDownSpeed, true, 60);
                             }
@@ -452,7 +452,7 @@ namespace DriverLib.Engine
                                 return hxresult;
                             }
 
-                            if (!b)
+                            if (!stepOk)
                             {
                                 hxresult.AlarmInfo = GetZMoveFailInfo();
                                 return hxresult;
@@ -466,8 +466,8 @@ namespace DriverLib.Engine
                         if (oldVelocity != inParam.MixAspirateSpeed)
                         {
                             SetCurrentMoveAxisNames(null, true);
-                            b = _tipsComp.SetVelocity(tipNames, inParam.MixAspirateSpeed, inParam.DispenseStartSpeed, inParam.DispenseStopSpeed);
-                            if (!b)
+                            stepOk = _tipsComp.SetVelocity(tipNames, inParam.MixAspirateSpeed, inParam.DispenseStartSpeed, inParam.DispenseStopSpeed);
+                            if (!stepOk)
                             {
                                 hxresult.AlarmInfo = GetSetMixSpeedFailInfo();
                                 return hxresult;
@@ -476,8 +476,8 @@ namespace DriverLib.Engine
                         }
                         SetCurrentMoveAxisNames(null, true);
                         // Each mix cycle draws back the mix volume in every selected tip.
-                        b = _tipsComp.Aspirate(ref alarmCodes, tipNames, Enumerable.Repeat(inParam.MixVolume, zAxisNames.Count()).ToArray(), false, true);//混匀吸液
-                        if (!b)
+                        stepOk = _tipsComp.Aspirate(ref alarmCodes, tipNames, Enumerable.Repeat(inParam.MixVolume, zAxisNames.Count()).ToArray(), false, true);//混匀吸液
+                        if (!stepOk)
                         {
                             hxresult.AlarmInfo = GetMixAspirateFailInfo();
                             return hxresult;
@@ -492,13 +492,13 @@ namespace DriverLib.Engine
                             SetCurrentMoveAxisNames(zAxisNames, true);
                             if (inParam.MixDispensePosition == 1)
                             {
-                                b = _axesComp.MoveAbsSingleSync(zAxisNames,
+                                stepOk = _axesComp.MoveAbsSingleSync(zAxisNames,
                                     bottomZs.Select(p => p + inParam.MixDispenseOffset).ToArray(),
                                     (int)inParam.ZDownSpeed, true, 60);
                             }
                             else if (inParam.MixDispensePosition == 2)
                             {
-                                b = _axesComp.MoveAbsSingleSync(zAxisNames,
+                                stepOk = _axesComp.MoveAbsSingleSync(zAxisNames,
                                     surfaceZs.Select(p => p - inParam.MixDispenseOffset).ToArray(),
                                     (int)inParam.ZDownSpeed, true, 60);
                             }
@@ -507,7 +507,7 @@ namespace DriverLib.Engine
                                 hxresult.AlarmInfo = GetUnSupportModelInfo();
                                 return hxresult;
                             }
-                            if (!b)
+                            if (!stepOk)
                             {
                                 hxresult.AlarmInfo = GetMixMoveFailInfo();
                                 return hxresult;
@@ -519,8 +519,8 @@ namespace DriverLib.Engine
                         if (oldVelocity != inParam.MixDispenseSpeed)
                         {
                             SetCurrentMoveAxisNames(null, true);
-                            b = _tipsComp.SetVelocity(tipNames, inParam.MixDispenseSpeed, inParam.DispenseStartSpeed, inParam.DispenseStopSpeed);
-                            if (!b)
+                            stepOk = _tipsComp.SetVelocity(tipNames, inParam.MixDispenseSpeed, inParam.DispenseStartSpeed, inParam.DispenseStopSpeed);
+                            if (!stepOk)
                             {
                                 hxresult.AlarmInfo = GetSetMixSpeedFailInfo();
                                 return hxresult;
@@ -529,8 +529,8 @@ namespace DriverLib.Engine
                         }
                         SetCurrentMoveAxisNames(null, true);
                         // Returns the same mix volume, with no blow-out during mixing.
-                        b = _tipsComp.Dispense(ref alarmCodes, tipNames, Enumerable.Repeat(inParam.MixVolume, zAxisNames.Count()).ToArray(), null, false);//混匀排液
-                        if (!b)
+                        stepOk = _tipsComp.Dispense(ref alarmCodes, tipNames, Enumerable.Repeat(inParam.MixVolume, zAxisNames.Count()).ToArray(), null, false);//混匀排液
+                        if (!stepOk)
                         {
                             hxresult.AlarmInfo = GetMixDispenseFailInfo();
                             return hxresult;
@@ -541,8 +541,8 @@ namespace DriverLib.Engine
                     SetCurrentMoveAxisNames(null, true);
                     // Restores the normal dispense speed after mixing, so the next operation does
                     // not inherit the mix speed.
-                    b = _tipsComp.SetVelocity(tipNames, inParam.DispenseSpeed, inParam.DispenseStartSpeed, inParam.DispenseStopSpeed);
-                    if (!b)
+                    stepOk = _tipsComp.SetVelocity(tipNames, inParam.DispenseSpeed, inParam.DispenseStartSpeed, inParam.DispenseStopSpeed);
+                    if (!stepOk)
                     {
                         hxresult.AlarmInfo = GetSetSpeedFailInfo();
                         return hxresult;
@@ -555,8 +555,8 @@ namespace DriverLib.Engine
                     SetCurrentMoveAxisNames(zAxisNames, true);
                     // Each tip moves to its own dispense height plus the touch-off Z offset before
                     // the sideways move.
-                    b = _axesComp.MoveAbsSingleSync(zAxisNames, inParam.Z.Select(p => p + inParam.TouchOffZOffset).ToArray(), (int)inParam.TouchOffSpeed, true, 60);
-                    if (!b)
+                    stepOk = _axesComp.MoveAbsSingleSync(zAxisNames, inParam.Z.Select(p => p + inParam.TouchOffZOffset).ToArray(), (int)inParam.TouchOffSpeed, true, 60);
+                    if (!stepOk)
                     {
                         hxresult.AlarmInfo = GetTouchOffZMoveFailInfo();
                         return hxresult;
@@ -570,8 +570,8 @@ namespace DriverLib.Engine
                             SetCurrentMoveAxisNames(new string[] { axesSet.XAxisName }, true);
                             // The step is relative, so the return move below uses the same
                             // distance in the opposite direction. The axis ends where it started.
-                            b = _axesComp.MoveRelSingleSync(axesSet.XAxisName, inParam.TouchOffDistance, (int)inParam.TouchOffSpeed, true);
-                            if (!b)
+                            stepOk = _axesComp.MoveRelSingleSync(axesSet.XAxisName, inParam.TouchOffDistance, (int)inParam.TouchOffSpeed, true);
+                            if (!stepOk)
                             {
                                 hxresult.AlarmInfo = GetTouchOffXMoveFailInfo();
                                 return hxresult;
@@ -581,8 +581,8 @@ namespace DriverLib.Engine
                                 return hxresult;
 
                             SetCurrentMoveAxisNames(new string[] { axesSet.XAxisName }, true);
-                            b = _axesComp.MoveRelSingleSync(axesSet.XAxisName, -inParam.TouchOffDistance, (int)inParam.TouchOffSpeed, true);
-                            if (!b)
+                            stepOk = _axesComp.MoveRelSingleSync(axesSet.XAxisName, -inParam.TouchOffDistance, (int)inParam.TouchOffSpeed, true);
+                            if (!stepOk)
                             {
                                 hxresult.AlarmInfo = GetTouchOffXReturnFailInfo();
                                 return hxresult;
@@ -592,8 +592,8 @@ namespace DriverLib.Engine
                             break;
                         case 2:
                             SetCurrentMoveAxisNames(new string[] { axesSet.XAxisName }, true);
-                            b = _axesComp.MoveRelSingleSync(axesSet.XAxisName, -inParam.TouchOffDistance, (int)inParam.TouchOffSpeed, true);
-                            if (!b)
+                            stepOk = _axesComp.MoveRelSingleSync(axesSet.XAxisName, -inParam.TouchOffDistance, (int)inParam.TouchOffSpeed, true);
+                            if (!stepOk)
                             {
                                 hxresult.AlarmInfo = GetTouchOffXMoveFailInfo();
                                 return hxresult;
@@ -603,8 +603,8 @@ namespace DriverLib.Engine
                                 return hxresult;
 
                             SetCurrentMoveAxisNames(new string[] { axesSet.XAxisName }, true);
-                            b = _axesComp.MoveRelSingleSync(axesSet.XAxisName, inParam.TouchOffDistance, (int)inParam.TouchOffSpeed, true);
-                            if (!b)
+                            stepOk = _axesComp.MoveRelSingleSync(axesSet.XAxisName, inParam.TouchOffDistance, (int)inParam.TouchOffSpeed, true);
+                            if (!stepOk)
                             {
                                 hxresult.AlarmInfo = GetTouchOffXReturnFailInfo();
                                 return hxresult;
@@ -614,8 +614,8 @@ namespace DriverLib.Engine
                             break;
                         case 3:
                             SetCurrentMoveAxisNames(new string[] { axesSet.YAxisName }, true);
-                            b = _axesComp.MoveRelSingleSync(axesSet.YAxisName, inParam.TouchOffDistance, (int)inParam.TouchOffSpeed, true);
-                            if (!b)
+                            stepOk = _axesComp.MoveRelSingleSync(axesSet.YAxisName, inParam.TouchOffDistance, (int)inParam.TouchOffSpeed, true);
+                            if (!stepOk)
                             {
                                 hxresult.AlarmInfo = GetTouchOffYMoveFailInfo();
                                 return hxresult;
@@ -625,8 +625,8 @@ namespace DriverLib.Engine
                                 return hxresult;
 
                             SetCurrentMoveAxisNames(new string[] { axesSet.YAxisName }, true);
-                            b = _axesComp.MoveRelSingleSync(axesSet.YAxisName, -inParam.TouchOffDistance, (int)inParam.TouchOffSpeed, true);
-                            if (!b)
+                            stepOk = _axesComp.MoveRelSingleSync(axesSet.YAxisName, -inParam.TouchOffDistance, (int)inParam.TouchOffSpeed, true);
+                            if (!stepOk)
                             {
                                 hxresult.AlarmInfo = GetTouchOffYReturnFailInfo();
                                 return hxresult;
@@ -636,8 +636,8 @@ namespace DriverLib.Engine
                             break;
                         case 4:
                             SetCurrentMoveAxisNames(new string[] { axesSet.YAxisName }, true);
-                            b = _axesComp.MoveRelSingleSync(axesSet.YAxisName, -inParam.TouchOffDistance, (int)inParam.TouchOffSpeed, true);
-                            if (!b)
+                            stepOk = _axesComp.MoveRelSingleSync(axesSet.YAxisName, -inParam.TouchOffDistance, (int)inParam.TouchOffSpeed, true);
+                            if (!stepOk)
                             {
                                 hxresult.AlarmInfo = GetTouchOffYMoveFailInfo();
                                 return hxresult;
@@ -647,8 +647,8 @@ namespace DriverLib.Engine
                                 return hxresult;
 
                             SetCurrentMoveAxisNames(new string[] { axesSet.YAxisName }, true);
-                            b = _axesComp.MoveRelSingleSync(axesSet.YAxisName, inParam.TouchOffDistance, (int)inParam.TouchOffSpeed, true);
-                            if (!b)
+                            stepOk = _axesComp.MoveRelSingleSync(axesSet.YAxisName, inParam.TouchOffDistance, (int)inParam.TouchOffSpeed, true);
+                            if (!stepOk)
                             {
                                 hxresult.AlarmInfo = GetTouchOffYReturnFailInfo();
                                 return hxresult;
@@ -663,8 +663,8 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNames(zAxisNames, true);
                 // All selected tips rise to the same safe height at ZUpSpeed, whatever height
                 // mixing or touch-off left them at.
-                b = _axesComp.MoveAbsSingleSync(zAxisNames, Enumerable.Repeat(inParam.ZSafe, zAxisNames.Count()).ToArray(), (int)inParam.ZUpSpeed, true, 60);
-                if (!b)
+                stepOk = _axesComp.MoveAbsSingleSync(zAxisNames, Enumerable.Repeat(inParam.ZSafe, zAxisNames.Count()).ToArray(), (int)inParam.ZUpSpeed, true, 60);
+                if (!stepOk)
                 {
                     hxresult.AlarmInfo = GetZRiseFailInfo();
                     return hxresult;
@@ -672,9 +672,9 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(hxresult, out hxresult))
                     return hxresult;
 
-                // Every failure above has already returned, so b is true here.
-                hxresult.Result = b ? ResultType.Success : ResultType.Fail;
-                if (b) hxresult.AlarmCode = AlarmCodeType.None;
+                // Every failure above has already returned, so stepOk is true here.
+                hxresult.Result = stepOk ? ResultType.Success : ResultType.Fail;
+                if (stepOk) hxresult.AlarmCode = AlarmCodeType.None;
 
                 return hxresult;
             }
