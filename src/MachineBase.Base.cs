@@ -33,7 +33,7 @@ namespace DriverLib.Engine
             // Offset for the two-stage rise to the open height. For HigherOpenHeight 50, the lift
             // moves fast to 30 and then at half speed to 50. At 40 or below, 40 - 20 > 20 is
             // false, so a single half-speed move is made.
-            float w = 20f;
+            float slowRiseSpan = 20f;
             try
             {
                 if (Model == ModelType.Lite)
@@ -105,21 +105,21 @@ namespace DriverLib.Engine
                     return result;
                 }
 
-                List<AxisPos> na = new List<AxisPos>();
+                List<AxisPos> naPositions = new List<AxisPos>();
                 if (gripperClamp.IsNA)
-                    na.Add(new AxisPos(gripperClamp.AxisNAName, param.NAWidth));
+                    naPositions.Add(new AxisPos(gripperClamp.AxisNAName, param.NAWidth));
                 // The NA list stays empty when the gripper has no NA axis. The check then works on
                 // an empty list and writes its outcome back into result.
-                if (!CheckGripperPosIsInRange(na, result, out result))
+                if (!CheckGripperPosIsInRange(naPositions, result, out result))
                     return result;
 
-                List<AxisPos> apc = new List<AxisPos>();
-                apc.Add(new AxisPos(gripperClamp.AxisXName, param.ObjectPositionX));
-                apc.Add(new AxisPos(gripperClamp.AxisYName, param.ObjectPositionY));
-                apc.Add(new AxisPos(P.HeightAxisName, param.HigherOpenHeight));
+                List<AxisPos> axisPositions = new List<AxisPos>();
+                axisPositions.Add(new AxisPos(gripperClamp.AxisXName, param.ObjectPositionX));
+                axisPositions.Add(new AxisPos(gripperClamp.AxisYName, param.ObjectPositionY));
+                axisPositions.Add(new AxisPos(P.HeightAxisName, param.HigherOpenHeight));
                 // Both target heights are checked against the range of the same height axis.
-                apc.Add(new AxisPos(P.HeightAxisName, param.DropHeight));
-                if (!CheckAxisPosIsInRange(apc, result, out result))
+                axisPositions.Add(new AxisPos(P.HeightAxisName, param.DropHeight));
+                if (!CheckAxisPosIsInRange(axisPositions, result, out result))
                     return result;
 
                 // Starts the stop watcher only after every check has passed. Early returns above
@@ -127,7 +127,7 @@ namespace DriverLib.Engine
                 // until finally cancels the token.
                 stopTask = Task.Factory.StartNew(() => StopMachine(cancelToken.Token), cancelToken.Token);
 
-                bool b1;
+                bool stepOk;
                 //开始运动
                 if (Model == ModelType.X1)
                 {
@@ -139,8 +139,8 @@ namespace DriverLib.Engine
                     if (tXHeight > 0 && Math.Abs(tXHeight) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { T.HeightAxisName }, true);
-                        var b = _axesComp.MoveAbsSingleSync(T.HeightAxisName, 0, (int)param.BaseMoveSpeed);
-                        if (!b)
+                        var moveOk = _axesComp.MoveAbsSingleSync(T.HeightAxisName, 0, (int)param.BaseMoveSpeed);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlacePlateMoveMotorFail);
                             return result;
@@ -154,8 +154,8 @@ namespace DriverLib.Engine
                     if (pXHeight > 0 && Math.Abs(pXHeight) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                        var b = _axesComp.MoveAbsSingleSync(P.HeightAxisName, 0, (int)param.BaseMoveSpeed);
-                        if (!b)
+                        var moveOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, 0, (int)param.BaseMoveSpeed);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlacePlateMoveMotorFail);
                             return result;
@@ -171,8 +171,8 @@ namespace DriverLib.Engine
                     if (pHeight > param.DropHeight && Math.Abs(pHeight - param.DropHeight) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                        var b = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
-                        if (!b)
+                        var moveOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
+                        if (!moveOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateZMoveMotorFail2);
                             return result;
@@ -182,8 +182,8 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                    b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
-                    if (!b1)
+                    stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                         return result;
@@ -211,13 +211,13 @@ namespace DriverLib.Engine
                             return result;
                     }
 
-                    // Two-stage rise: fast to within w of the open height, then half speed for the
+                    // Two-stage rise: fast to within slowRiseSpan of the open height, then half speed for the
                     // last 20 units.
-                    if (param.HigherOpenHeight - w > w)
+                    if (param.HigherOpenHeight - slowRiseSpan > slowRiseSpan)
                     {
                         SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight - w, (int)param.BaseMoveSpeed);
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight - slowRiseSpan, (int)param.BaseMoveSpeed);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                             return result;
@@ -225,8 +225,8 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result))
                             return result;
 
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                             return result;
@@ -236,8 +236,8 @@ namespace DriverLib.Engine
                     }
                     else
                     {
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                             return result;
@@ -262,8 +262,8 @@ namespace DriverLib.Engine
 
                     SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
                     // Returns the lift to DropHeight after the release.
-                    b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
-                    if (!b1)
+                    stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                         return result;
@@ -285,9 +285,9 @@ namespace DriverLib.Engine
 
                     // Before any motion, the sensor must report that a plate is in the hand. A
                     // failed read and a missing plate give the same alarm.
-                    b1 = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
+                    stepOk = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
 
-                    if (!b1 || !exit)
+                    if (!stepOk || !exit)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_CanNotFindPlateInGripper);
                         return result;
@@ -301,8 +301,8 @@ namespace DriverLib.Engine
                         SetCurrentMoveAxisNames(beginTransit.Select(b => b.Name), true);
                         // Builds one zero target for each axis being moved, in the same order as
                         // the names.
-                        b1 = _axesComp.MoveAbsSingleSync(beginTransit.Select(b => b.Name), new float[beginTransit.Count].Select(c => 0.0f).ToArray(), (int)param.BaseMoveSpeed, true);
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(beginTransit.Select(b => b.Name), new float[beginTransit.Count].Select(c => 0.0f).ToArray(), (int)param.BaseMoveSpeed, true);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlacePlateMoveMotorFail);
                             return result;
@@ -340,8 +340,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(GetCurrentAxisPosition(axisY) - aYcha) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { P.PlateYAxisName }, true);
-                            b1 = _axesComp.MoveAbsSingleSync(P.PlateYAxisName, aYcha, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsSingleSync(P.PlateYAxisName, aYcha, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateY2MoveMotorFail);
                                 return result;
@@ -354,8 +354,8 @@ namespace DriverLib.Engine
                         if (zHeight > param.DropHeight && Math.Abs(zHeight - param.DropHeight) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                            b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateZMoveMotorFail2);
                                 return result;
@@ -365,8 +365,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                        b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                             return result;
@@ -378,8 +378,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(GetCurrentAxisPosition(gripperClampOU) - param.NAWidth) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripperClamp.AxisNAName }, true);
-                            b1 = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
-                            if (!b1)
+                            stepOk = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_GripperClampOpenFail);
                                 return result;
@@ -406,8 +406,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(GetCurrentAxisPosition(axisY) - aYcha) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { P.PlateYAxisName }, true);
-                            b1 = _axesComp.MoveAbsSingleSync(P.PlateYAxisName, aYcha, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsSingleSync(P.PlateYAxisName, aYcha, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateY2MoveMotorFail);
                                 return result;
@@ -420,8 +420,8 @@ namespace DriverLib.Engine
                         if (zHeight > param.DropHeight && Math.Abs(zHeight - param.DropHeight) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                            b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
-                            if(!b1) 
+                            stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
+                            if(!stepOk) 
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateZMoveMotorFail2);
                                 return result;
@@ -441,8 +441,8 @@ namespace DriverLib.Engine
                             SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
                             // The axis that is not past its basket position keeps its current
                             // value, so only the offending axis moves, at a fixed speed of 100.
-                            b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, isChangeX ? gripperClamp.GetBasketPosiX : GetCurrentAxisPosition(axisX), isChangeY ? gripperClamp.GetBasketPosiNA : GetCurrentAxisPosition(axisYMove), 100);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, isChangeX ? gripperClamp.GetBasketPosiX : GetCurrentAxisPosition(axisX), isChangeY ? gripperClamp.GetBasketPosiNA : GetCurrentAxisPosition(axisYMove), 100);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                                 return result;
@@ -455,8 +455,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(GetCurrentAxisPosition(gripperClampOU1) - param.NAWidth) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripperClamp.AxisNAName }, true);
-                            b1 = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
-                            if (!b1)
+                            stepOk = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_GripperClampOpenFail);
                                 return result;
@@ -466,8 +466,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                        b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                             return result;
@@ -489,8 +489,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(GetCurrentAxisPosition(axisY) - aYcha) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { P.PlateYAxisName }, true);
-                            b1 = _axesComp.MoveAbsSingleSync(P.PlateYAxisName, aYcha, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsSingleSync(P.PlateYAxisName, aYcha, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateY2MoveMotorFail);
                                 return result;
@@ -503,8 +503,8 @@ namespace DriverLib.Engine
                         if (zHeight > param.DropHeight && Math.Abs(zHeight - param.DropHeight) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                            b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateZMoveMotorFail2);
                                 return result;
@@ -528,11 +528,11 @@ namespace DriverLib.Engine
                             if (xIsChange || yIsChange)
                             {
                                 SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                                b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName,
+                                stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName,
                                     xIsChange ? gripperClamp.GetBasketPosiX : GetCurrentAxisPosition(xAxis),
                                     yIsChange ? gripperClamp.GetBasketPosiNA : GetCurrentAxisPosition(yAxis),
                                     100);
-                                if (!b1)
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                                     return result;
@@ -544,8 +544,8 @@ namespace DriverLib.Engine
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripperClamp.AxisNAName }, true);
                             // Moves the NA axis to the keep distance before the XY travel.
                             // Afterwards it is set to NAWidth.
-                            b1 = _grippersComp.MoveAbsDoubleSync(P.GripperName, gripperClamp.GetAxisKeepDistance(gripperClampWithAxis), gripperClamp.GetAxisSpeed(), 0, 60);
-                            if (!b1)
+                            stepOk = _grippersComp.MoveAbsDoubleSync(P.GripperName, gripperClamp.GetAxisKeepDistance(gripperClampWithAxis), gripperClamp.GetAxisSpeed(), 0, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveGripperAxisNAFail);
                                 return result;
@@ -554,8 +554,8 @@ namespace DriverLib.Engine
                                 return result;
 
                             SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                            b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                                 return result;
@@ -569,8 +569,8 @@ namespace DriverLib.Engine
                             if (Math.Abs(GetCurrentAxisPosition(axisY) - aYcha) > 0.01)
                             {
                                 SetCurrentMoveAxisNames(new string[] { P.PlateYAxisName }, true);
-                                b1 = _axesComp.MoveAbsSingleSync(P.PlateYAxisName, aYcha, (int)param.BaseMoveSpeed);
-                                if (!b1)
+                                stepOk = _axesComp.MoveAbsSingleSync(P.PlateYAxisName, aYcha, (int)param.BaseMoveSpeed);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateY2MoveMotorFail);
                                     return result;
@@ -583,8 +583,8 @@ namespace DriverLib.Engine
                             if (Math.Abs(GetCurrentAxisPosition(gripperClampOU1) - param.NAWidth) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { gripperClamp.AxisNAName }, true);
-                                b1 = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
-                                if (!b1)
+                                stepOk = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_GripperClampOpenFail);
                                     return result;
@@ -608,8 +608,8 @@ namespace DriverLib.Engine
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { gripperClamp.AxisNAName }, true);
 
-                                b1 = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
-                                if (!b1)
+                                stepOk = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_GripperClampOpenFail);
                                     return result;
@@ -619,8 +619,8 @@ namespace DriverLib.Engine
                             }
 
                             SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                            b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                                 return result;
@@ -641,8 +641,8 @@ namespace DriverLib.Engine
                         if (zHeight > param.DropHeight && Math.Abs(zHeight - param.DropHeight) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                            b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateZMoveMotorFail2);
                                 return result;
@@ -658,11 +658,11 @@ namespace DriverLib.Engine
                         if (xIsChange || yIsChange)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                            b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName,
+                            stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName,
                                 xIsChange ? gripperClamp.GetBasketPosiX : GetCurrentAxisPosition(xAxis),
                                 yIsChange ? gripperClamp.GetBasketPosiNA : GetCurrentAxisPosition(yAxis),
                                 100);
-                            if (!b1)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                                 return result;
@@ -675,8 +675,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(GetCurrentAxisPosition(gripperClampOU1) - param.NAWidth) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripperClamp.AxisNAName }, true);
-                            b1 = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
-                            if (!b1)
+                            stepOk = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_GripperClampOpenFail);
                                 return result;
@@ -686,8 +686,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                        b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                             return result;
@@ -697,19 +697,19 @@ namespace DriverLib.Engine
                     }
                     // This is the same two-stage rise as in X1. It runs after any of the four deck
                     // branches.
-                    if (param.HigherOpenHeight - w > w)
+                    if (param.HigherOpenHeight - slowRiseSpan > slowRiseSpan)
                     {
                         SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight - w, (int)param.BaseMoveSpeed);
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight - slowRiseSpan, (int)param.BaseMoveSpeed);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                             return result;
                         }
                         if (!CheckAndResponseInterruptSignal(result, out result))
                             return result;
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                             return result;
@@ -719,8 +719,8 @@ namespace DriverLib.Engine
                     }
                     else
                     {
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                             return result;
@@ -730,8 +730,8 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNamesOfGripper(new string[] { gripperClamp.ClampOpenAxisName }, true);
-                    b1 = _grippersComp.MoveAbsSingleSync(P.GripperName, gripWidth, (int)param.BaseMoveSpeed, 100f, 60);
-                    if (!b1)
+                    stepOk = _grippersComp.MoveAbsSingleSync(P.GripperName, gripWidth, (int)param.BaseMoveSpeed, 100f, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                         return result;
@@ -741,16 +741,16 @@ namespace DriverLib.Engine
 
                     // After opening, the sensor is queried with false. The step fails unless the
                     // sensor reports back the expected state.
-                    b1 = _grippersComp.CheckObjectInHand(P.GripperName, false, ref exit, true);
-                    if (!b1 || !exit)
+                    stepOk = _grippersComp.CheckObjectInHand(P.GripperName, false, ref exit, true);
+                    if (!stepOk || !exit)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_CanNotFindPlateInGripper);
                         return result;
                     }
 
                     SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                    b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
-                    if (!b1)
+                    stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                         return result;
@@ -762,8 +762,8 @@ namespace DriverLib.Engine
                 else if (Model == ModelType.Choice_SH)
                 {
                     #region 第二机台
-                    b1 = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
-                    if (!b1 || !exit)
+                    stepOk = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
+                    if (!stepOk || !exit)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_CanNotFindPlateInGripper);
                         return result;
@@ -776,7 +776,7 @@ namespace DriverLib.Engine
                         SetCurrentMoveTipNames(P.TipNames, true);
                         // Raises the tips to Z 0 when there are limited height axes, instead of
                         // moving those axes.
-                        b1 = _tipsComp.MoveAbsZ(P.TipNames, new float[P.TipNames.Length].Select(c => 0.0f).ToArray(), 100);
+                        stepOk = _tipsComp.MoveAbsZ(P.TipNames, new float[P.TipNames.Length].Select(c => 0.0f).ToArray(), 100);
                         if (!CheckAndResponseInterruptSignal(result, out result))
                             return result;
                     }
@@ -787,8 +787,8 @@ namespace DriverLib.Engine
                     float tipZ = GetCurrentAxisPosition(_tipsComp.GetHXTip(P.GroupName));
                     if (Math.Abs(tipZ - safeTipZ) > 0.01)
                     {
-                        b1 = _tipsComp.MoveAbsZ(safeTipZ, 100);
-                        if (!b1)
+                        stepOk = _tipsComp.MoveAbsZ(safeTipZ, 100);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigerOpentZToSafePosi);
                             return result;
@@ -815,8 +815,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(GetCurrentAxisPosition(axisY) - aYcha) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { P.PlateYAxisName }, true);
-                            b1 = _axesComp.MoveAbsSingleSync(P.PlateYAxisName, aYcha, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsSingleSync(P.PlateYAxisName, aYcha, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateY2MoveMotorFail);
                                 return result;
@@ -829,8 +829,8 @@ namespace DriverLib.Engine
                         if (zHeight > param.DropHeight && Math.Abs(zHeight - param.DropHeight) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                            b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateZMoveMotorFail2);
                                 return result;
@@ -840,8 +840,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                        b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                             return result;
@@ -853,9 +853,9 @@ namespace DriverLib.Engine
                         if (Math.Abs(GetCurrentAxisPosition(gripperClampOU) - param.NAWidth) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripperClamp.AxisNAName }, true);
-                            b1 = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
+                            stepOk = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
 
-                            if (!b1)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_GripperClampOpenFail);
                                 return result;
@@ -874,8 +874,8 @@ namespace DriverLib.Engine
                         {
 
                             SetCurrentMoveAxisNames(new string[] { P.PlateYAxisName }, true);
-                            b1 = _axesComp.MoveAbsSingleSync(P.PlateYAxisName, aYcha, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsSingleSync(P.PlateYAxisName, aYcha, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateY2MoveMotorFail);
                                 return result;
@@ -888,8 +888,8 @@ namespace DriverLib.Engine
                         if (zHeight > param.DropHeight && Math.Abs(zHeight - param.DropHeight) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                            b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateZMoveMotorFail2);
                                 return result;
@@ -905,11 +905,11 @@ namespace DriverLib.Engine
                         if (objToUpDeck2 || objAcrossToUpDeck2)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                            b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName,
+                            stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName,
                                 objToUpDeck2 ? gripperClamp.GetBasketPosiX : GetCurrentAxisPosition(axisX),
                                 objAcrossToUpDeck2 ? gripperClamp.GetBasketPosiNA : GetCurrentAxisPosition(axisYMove),
                                 100);
-                            if (!b1)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                                 return result;
@@ -922,8 +922,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(GetCurrentAxisPosition(gripperClampOU) - param.NAWidth) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripperClamp.AxisNAName }, true);
-                            b1 = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
-                            if (!b1)
+                            stepOk = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_GripperClampOpenFail);
                                 return result;
@@ -933,8 +933,8 @@ namespace DriverLib.Engine
                         }
 
                         SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                        b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                             return result;
@@ -953,8 +953,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(GetCurrentAxisPosition(axisY) - aYcha) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { P.PlateYAxisName }, true);
-                            b1 = _axesComp.MoveAbsSingleSync(P.PlateYAxisName, aYcha, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsSingleSync(P.PlateYAxisName, aYcha, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateY2MoveMotorFail);
                                 return result;
@@ -967,8 +967,8 @@ namespace DriverLib.Engine
                         if (zHeight > param.DropHeight && Math.Abs(zHeight - param.DropHeight) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                            b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateZMoveMotorFail2);
                                 return result;
@@ -986,11 +986,11 @@ namespace DriverLib.Engine
                             if (xIsChange || yIsChange)
                             {
                                 SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                                b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName,
+                                stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName,
                                     xIsChange ? gripperClamp.GetBasketPosiX : GetCurrentAxisPosition(xAxis),
                                     yIsChange ? gripperClamp.GetBasketPosiNA : GetCurrentAxisPosition(yAxis),
                                     100);
-                                if (!b1)
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                                     return result;
@@ -1000,8 +1000,8 @@ namespace DriverLib.Engine
                             }
 
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripperClamp.AxisNAName }, true);
-                            b1 = _grippersComp.MoveAbsDoubleSync(P.GripperName, gripperClamp.GetAxisKeepDistance(axisC), gripperClamp.GetAxisSpeed(), 0, 60);
-                            if (!b1)
+                            stepOk = _grippersComp.MoveAbsDoubleSync(P.GripperName, gripperClamp.GetAxisKeepDistance(axisC), gripperClamp.GetAxisSpeed(), 0, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveGripperAxisNAFail);
                                 return result;
@@ -1010,8 +1010,8 @@ namespace DriverLib.Engine
                                 return result;
 
                             SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                            b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                                 return result;
@@ -1023,8 +1023,8 @@ namespace DriverLib.Engine
                             if (Math.Abs(GetCurrentAxisPosition(axisY) - aYcha) > 0.01)
                             {
                                 SetCurrentMoveAxisNames(new string[] { P.PlateYAxisName }, true);
-                                b1 = _axesComp.MoveAbsSingleSync(P.PlateYAxisName, aYcha, (int)param.BaseMoveSpeed);
-                                if (!b1)
+                                stepOk = _axesComp.MoveAbsSingleSync(P.PlateYAxisName, aYcha, (int)param.BaseMoveSpeed);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateY2MoveMotorFail);
                                     return result;
@@ -1037,8 +1037,8 @@ namespace DriverLib.Engine
                             if (Math.Abs(GetCurrentAxisPosition(gripperClampOU) - param.NAWidth) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { gripperClamp.AxisNAName }, true);
-                                b1 = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
-                                if (!b1)
+                                stepOk = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_GripperClampOpenFail);
                                     return result;
@@ -1054,8 +1054,8 @@ namespace DriverLib.Engine
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { gripperClamp.AxisNAName }, true);
 
-                                b1 = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
-                                if (!b1)
+                                stepOk = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
+                                if (!stepOk)
                                 {
                                     result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_GripperClampOpenFail);
                                     return result;
@@ -1065,8 +1065,8 @@ namespace DriverLib.Engine
                             }
 
                             SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                            b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                                 return result;
@@ -1081,8 +1081,8 @@ namespace DriverLib.Engine
                         if (zHeight > param.DropHeight && Math.Abs(zHeight - param.DropHeight) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                            b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
-                            if (!b1)
+                            stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateZMoveMotorFail2);
                                 return result;
@@ -1098,11 +1098,11 @@ namespace DriverLib.Engine
                         if (xIsChange || yIsChange)
                         {
                             SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                            b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName,
+                            stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName,
                                 xIsChange ? gripperClamp.GetBasketPosiX : GetCurrentAxisPosition(xAxis),
                                 yIsChange ? gripperClamp.GetBasketPosiNA : GetCurrentAxisPosition(yAxis),
                                 100);
-                            if (!b1)
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                                 return result;
@@ -1115,8 +1115,8 @@ namespace DriverLib.Engine
                         if (Math.Abs(GetCurrentAxisPosition(gripperClampOU1) - param.NAWidth) > 0.1)
                         {
                             SetCurrentMoveAxisNamesOfGripper(new string[] { gripperClamp.AxisNAName }, true);
-                            b1 = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
-                            if (!b1)
+                            stepOk = _grippersComp.MoveAbsDoubleSync(P.GripperName, param.NAWidth, gripperClamp.GetAxisSpeed(), 0, 60);
+                            if (!stepOk)
                             {
                                 result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_GripperClampOpenFail);
                                 return result;
@@ -1127,8 +1127,8 @@ namespace DriverLib.Engine
 
 
                         SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                        b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                             return result;
@@ -1136,11 +1136,11 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result))
                             return result;
                     }
-                    if (param.HigherOpenHeight - w > w)
+                    if (param.HigherOpenHeight - slowRiseSpan > slowRiseSpan)
                     {
                         SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight - w, (int)param.BaseMoveSpeed);
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight - slowRiseSpan, (int)param.BaseMoveSpeed);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                             return result;
@@ -1148,8 +1148,8 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result))
                             return result;
 
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                             return result;
@@ -1159,8 +1159,8 @@ namespace DriverLib.Engine
                     }
                     else
                     {
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                             return result;
@@ -1170,8 +1170,8 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNamesOfGripper(new string[] { gripperClamp.ClampOpenAxisName }, true);
-                    b1 = _grippersComp.MoveAbsSingleSync(P.GripperName, gripWidth, (int)param.BaseMoveSpeed, 100f, 60);
-                    if (!b1)
+                    stepOk = _grippersComp.MoveAbsSingleSync(P.GripperName, gripWidth, (int)param.BaseMoveSpeed, 100f, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                         return result;
@@ -1179,16 +1179,16 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result))
                         return result;
 
-                    b1 = _grippersComp.CheckObjectInHand(P.GripperName, false, ref exit, true);
-                    if (!b1 || !exit)
+                    stepOk = _grippersComp.CheckObjectInHand(P.GripperName, false, ref exit, true);
+                    if (!stepOk || !exit)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_CanNotFindPlateInGripper);
                         return result;
                     }
 
                     SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                    b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
-                    if (!b1)
+                    stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                         return result;
@@ -1203,8 +1203,8 @@ namespace DriverLib.Engine
                     // The Lite_Choice and T200 models re-check the plate sensor after each major
                     // motion. A plate lost in transit stops the sequence at the step where it went
                     // missing.
-                    b1 = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
-                    if (!b1 || !exit)
+                    stepOk = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
+                    if (!stepOk || !exit)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_CanNotFindPlateInGripper);
                         return result;
@@ -1215,8 +1215,8 @@ namespace DriverLib.Engine
                     if (tXHeight > 0 && Math.Abs(tXHeight) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { T.HeightAxisName }, true);
-                        b1 = _axesComp.MoveAbsSingleSync(T.HeightAxisName, 0, (int)param.BaseMoveSpeed);
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(T.HeightAxisName, 0, (int)param.BaseMoveSpeed);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlacePlateMoveMotorFail);
                             return result;
@@ -1230,16 +1230,16 @@ namespace DriverLib.Engine
                     if (pHeight > param.DropHeight && Math.Abs(pHeight - param.DropHeight) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateZMoveMotorFail2);
                             return result;
                         }
                         if (!CheckAndResponseInterruptSignal(result, out result))
                             return result;
-                        b1 = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
-                        if (!b1 || !exit)
+                        stepOk = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
+                        if (!stepOk || !exit)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_CanNotFindPlateInGripper);
                             return result;
@@ -1247,8 +1247,8 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                    b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
-                    if (!b1)
+                    stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                         return result;
@@ -1256,18 +1256,18 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result))
                         return result;
 
-                    b1 = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
-                    if (!b1 || !exit)
+                    stepOk = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
+                    if (!stepOk || !exit)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_CanNotFindPlateInGripper);
                         return result;
                     }
 
-                    if (param.HigherOpenHeight - w > w)
+                    if (param.HigherOpenHeight - slowRiseSpan > slowRiseSpan)
                     {
                         SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight - w, (int)param.BaseMoveSpeed);
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight - slowRiseSpan, (int)param.BaseMoveSpeed);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                             return result;
@@ -1275,8 +1275,8 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result))
                             return result;
 
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                             return result;
@@ -1286,8 +1286,8 @@ namespace DriverLib.Engine
                     }
                     else
                     {
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                             return result;
@@ -1296,16 +1296,16 @@ namespace DriverLib.Engine
                             return result;
                     }
 
-                    b1 = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
-                    if (!b1 || !exit)
+                    stepOk = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
+                    if (!stepOk || !exit)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_CanNotFindPlateInGripper);
                         return result;
                     }
 
                     SetCurrentMoveAxisNamesOfGripper(new string[] { gripperClamp.ClampOpenAxisName }, true);
-                    b1 = _grippersComp.MoveAbsSingleSync(P.GripperName, gripWidth, (int)param.BaseMoveSpeed, 100f, 60);
-                    if (!b1)
+                    stepOk = _grippersComp.MoveAbsSingleSync(P.GripperName, gripWidth, (int)param.BaseMoveSpeed, 100f, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                         return result;
@@ -1314,8 +1314,8 @@ namespace DriverLib.Engine
                         return result;
 
                     SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                    b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
-                    if (!b1)
+                    stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                         return result;
@@ -1325,8 +1325,8 @@ namespace DriverLib.Engine
 
                     // On these models, the final check after opening comes after the lift has
                     // returned to DropHeight.
-                    b1 = _grippersComp.CheckObjectInHand(P.GripperName, false, ref exit, true);
-                    if (!b1 || !exit)
+                    stepOk = _grippersComp.CheckObjectInHand(P.GripperName, false, ref exit, true);
+                    if (!stepOk || !exit)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_CanNotFindPlateInGripper);
                         return result;
@@ -1336,8 +1336,8 @@ namespace DriverLib.Engine
                 else if (Model == ModelType.T200)
                 {
                     #region T200机台
-                    b1 = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
-                    if (!b1 || !exit)
+                    stepOk = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
+                    if (!stepOk || !exit)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_CanNotFindPlateInGripper);
                         return result;
@@ -1348,8 +1348,8 @@ namespace DriverLib.Engine
                     if (tXHeight > 0 && Math.Abs(tXHeight) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { T.HeightAxisName }, true);
-                        b1 = _axesComp.MoveAbsSingleSync(T.HeightAxisName, 0, (int)param.BaseMoveSpeed);
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(T.HeightAxisName, 0, (int)param.BaseMoveSpeed);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlacePlateMoveMotorFail);
                             return result;
@@ -1363,16 +1363,16 @@ namespace DriverLib.Engine
                     if (pHeight > param.DropHeight && Math.Abs(pHeight - param.DropHeight) > 0.01)
                     {
                         SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_PlateZMoveMotorFail2);
                             return result;
                         }
                         if (!CheckAndResponseInterruptSignal(result, out result))
                             return result;
-                        b1 = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
-                        if (!b1 || !exit)
+                        stepOk = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
+                        if (!stepOk || !exit)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_CanNotFindPlateInGripper);
                             return result;
@@ -1380,8 +1380,8 @@ namespace DriverLib.Engine
                     }
 
                     SetCurrentMoveAxisNames(new string[] { gripperClamp.AxisXName, gripperClamp.AxisYName }, true);
-                    b1 = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
-                    if (!b1)
+                    stepOk = _axesComp.MoveAbsDoubleSync(gripperClamp.AxisXName, gripperClamp.AxisYName, param.ObjectPositionX, param.ObjectPositionY, (int)param.BaseMoveSpeed);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_NotMoveToLocation);
                         return result;
@@ -1389,18 +1389,18 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result))
                         return result;
 
-                    b1 = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
-                    if (!b1 || !exit)
+                    stepOk = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
+                    if (!stepOk || !exit)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_CanNotFindPlateInGripper);
                         return result;
                     }
 
-                    if (param.HigherOpenHeight - w > w)
+                    if (param.HigherOpenHeight - slowRiseSpan > slowRiseSpan)
                     {
                         SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight - w, (int)param.BaseMoveSpeed);
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight - slowRiseSpan, (int)param.BaseMoveSpeed);
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                             return result;
@@ -1408,8 +1408,8 @@ namespace DriverLib.Engine
                         if (!CheckAndResponseInterruptSignal(result, out result))
                             return result;
 
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                             return result;
@@ -1419,8 +1419,8 @@ namespace DriverLib.Engine
                     }
                     else
                     {
-                        b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
-                        if (!b1)
+                        stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.HigherOpenHeight, (int)(param.BaseMoveSpeed * 0.5f));
+                        if (!stepOk)
                         {
                             result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                             return result;
@@ -1429,16 +1429,16 @@ namespace DriverLib.Engine
                             return result;
                     }
 
-                    b1 = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
-                    if (!b1 || !exit)
+                    stepOk = _grippersComp.CheckObjectInHand(P.GripperName, true, ref exit, true);
+                    if (!stepOk || !exit)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_CanNotFindPlateInGripper);
                         return result;
                     }
 
                     SetCurrentMoveAxisNamesOfGripper(new string[] { gripperClamp.ClampOpenAxisName }, true);
-                    b1 = _grippersComp.MoveAbsSingleSync(P.GripperName, gripWidth, (int)param.BaseMoveSpeed, 100f, 60);
-                    if (!b1)
+                    stepOk = _grippersComp.MoveAbsSingleSync(P.GripperName, gripWidth, (int)param.BaseMoveSpeed, 100f, 60);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                         return result;
@@ -1447,8 +1447,8 @@ namespace DriverLib.Engine
                         return result;
 
                     SetCurrentMoveAxisNames(new string[] { P.HeightAxisName }, true);
-                    b1 = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
-                    if (!b1)
+                    stepOk = _axesComp.MoveAbsSingleSync(P.HeightAxisName, param.DropHeight, (int)param.BaseMoveSpeed);
+                    if (!stepOk)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_MoveHigherOpenHeightTooHigh1);
                         return result;
@@ -1456,8 +1456,8 @@ namespace DriverLib.Engine
                     if (!CheckAndResponseInterruptSignal(result, out result))
                         return result;
 
-                    b1 = _grippersComp.CheckObjectInHand(P.GripperName, false, ref exit, true);
-                    if (!b1 || !exit)
+                    stepOk = _grippersComp.CheckObjectInHand(P.GripperName, false, ref exit, true);
+                    if (!stepOk || !exit)
                     {
                         result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_CanNotFindPlateInGripper);
                         return result;
