@@ -67,9 +67,9 @@ namespace DriverLib.Engine
                                 // A zero-blocking check with a 1 ms timeout; if a stop request is
                                 // still signalled it is cleared so the released machine does not
                                 // act on a stale stop.
-                                var result = stop_signal.WaitOne(1);
+                                var stopSignaled = stop_signal.WaitOne(1);
 
-                                if (result)
+                                if (stopSignaled)
                                 {
                                     stop_signal.Reset();
                                 }
@@ -145,7 +145,7 @@ namespace DriverLib.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected bool CheckAxisPosIsInRange(List<AxisPos> axisPos, HxResult hxResult, out HxResult hxResultNew)
         {
-            var hxResultNewTemp = true;
+            var allInRange = true;
             // Stops at the first out-of-range axis, so AlarmInfo names only that axis. An empty
             // list returns true and leaves hxResult untouched. The same object is both passed in
             // and returned through the out parameter.
@@ -153,14 +153,14 @@ namespace DriverLib.Engine
             {
                 if (!_axesComp.CheckPosIsInRange(axisTarget.AxisName, axisTarget.Pos))
                 {
-                    hxResultNewTemp = false;
+                    allInRange = false;
                     hxResult.Result = ResultType.Fail;
                     hxResult.AlarmInfo = string.Format("“{0}”为{1}，超出或者位于安全位置，禁止操作", axisTarget.AxisName, axisTarget.Pos) + Resources.q5yd89qCj5();
                     break;
                 }
             }
             hxResultNew = hxResult;
-            return hxResultNewTemp;
+            return allInRange;
         }
 
         /// <summary>
@@ -169,19 +169,19 @@ namespace DriverLib.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected bool CheckGripperPosIsInRange(List<AxisPos> axisPos, HxResult hxResult, out HxResult hxResultNew)
         {
-            var hxResultNewTemp = true;
+            var allInRange = true;
             foreach (var axisTarget in axisPos)
             {
                 if (!_grippersComp.CheckPosIsInRange(axisTarget.AxisName, axisTarget.Pos))
                 {
-                    hxResultNewTemp = false;
+                    allInRange = false;
                     hxResult.Result = ResultType.Fail;
                     hxResult.AlarmInfo = string.Format("“{0}”为{1}，超出或者位于安全位置，禁止操作", axisTarget.AxisName, axisTarget.Pos) + Resources.q5yd89qCj5();
                     break;
                 }
             }
             hxResultNew = hxResult;
-            return hxResultNewTemp;
+            return allInRange;
         }
 
         /// <summary>
@@ -190,19 +190,19 @@ namespace DriverLib.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected bool CheckGripperPosIsInRange(List<AxisPos> axisPos, HxResult hxResult, out HxResult hxResultNew, GrippersComp grippersComp)
         {
-            var hxResultNewTemp = true;
+            var allInRange = true;
             foreach (var axisTarget in axisPos)
             {
                 if (!grippersComp.CheckPosIsInRange(axisTarget.AxisName, axisTarget.Pos))
                 {
-                    hxResultNewTemp = false;
+                    allInRange = false;
                     hxResult.Result = ResultType.Fail;
                     hxResult.AlarmInfo = string.Format("“{0}”为{1}，超出或者位于安全位置，禁止操作", axisTarget.AxisName, axisTarget.Pos) + Resources.q5yd89qCj5();
                     break;
                 }
             }
             hxResultNew = hxResult;
-            return hxResultNewTemp;
+            return allInRange;
         }
 
         /// <summary>
@@ -222,19 +222,19 @@ namespace DriverLib.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected bool CheckTipPosIsInRange(List<AxisPos> axisPos, HxResult hxResult, out HxResult hxResultNew, TipsComp tipsComp)
         {
-            var hxResultNewTemp = true;
+            var allInRange = true;
             foreach (var axisTarget in axisPos)
             {
                 if (!tipsComp.CheckPosIsInRange(axisTarget.AxisName, axisTarget.Pos))
                 {
-                    hxResultNewTemp = false;
+                    allInRange = false;
                     hxResult.Result = ResultType.Fail;
                     hxResult.AlarmInfo = string.Format("“{0}”为{1}，超出或者位于安全位置，禁止操作", axisTarget.AxisName, axisTarget.Pos) + Resources.q5yd89qCj5();
                     break;
                 }
             }
             hxResultNew = hxResult;
-            return hxResultNewTemp;
+            return allInRange;
         }
 
         /// <summary>
@@ -247,7 +247,7 @@ namespace DriverLib.Engine
         {
             HxResult hxResult = default;
             float speed = default;
-            bool result = default;
+            bool callOk = default;
 
             {
                 SetLanguage();
@@ -274,8 +274,8 @@ namespace DriverLib.Engine
 
                     // The meter number is fixed at 1 here, so the id argument only shows up in the
                     // Information text.
-                    result = _supportsComp.GetAnemograph(1, ref speed);
-                    if (!result)
+                    callOk = _supportsComp.GetAnemograph(1, ref speed);
+                    if (!callOk)
                     {
                         hxResult.AlarmInfo = Resources.bXiV8br1qjkjRAJLuhi();
                         return hxResult;
@@ -320,7 +320,7 @@ namespace DriverLib.Engine
 
                 hxResult = new HxResult { Information = Resources.Sxoun8r8Na2ixdalm5A() + status.ToString(), Result = ResultType.Fail };
 
-                bool result = default;
+                bool callOk = default;
                 try
                 {
                     // On these models the fan is wired as a digital output on the X axis unit;
@@ -342,11 +342,11 @@ namespace DriverLib.Engine
                         // Any status other than 0 switches the fan on, so values such as 2 or -1
                         // count as on.
                         if (status == 0)
-                            result = _axesComp.SetSensorBug(Constant.DO_X轴单元_FFU风机开关, false);
+                            callOk = _axesComp.SetSensorBug(Constant.DO_X轴单元_FFU风机开关, false);
                         else
-                            result = _axesComp.SetSensorBug(Constant.DO_X轴单元_FFU风机开关, true);
+                            callOk = _axesComp.SetSensorBug(Constant.DO_X轴单元_FFU风机开关, true);
 
-                        if (!result)
+                        if (!callOk)
                         {
                             hxResult.AlarmInfo = Resources.bXiV8br1qjkjRAJLuhi();
                             return hxResult;
@@ -368,11 +368,11 @@ namespace DriverLib.Engine
                         }
 
                         if (status == 0)
-                            result = _supportsComp.SetFfuOff(1);
+                            callOk = _supportsComp.SetFfuOff(1);
                         else
-                            result = _supportsComp.SetFfuOn(1);
+                            callOk = _supportsComp.SetFfuOn(1);
 
-                        if (!result)
+                        if (!callOk)
                         {
                             hxResult.AlarmInfo = Resources.bXiV8br1qjkjRAJLuhi();
                             return hxResult;
@@ -472,7 +472,7 @@ namespace DriverLib.Engine
 
             Output($"执行：DEMAND_SPECIAL Src %d,%d 杀菌灯设备状态：{status}");
 
-            bool result = default;
+            bool callOk = default;
             try
             {
                 // Same wiring split as FFU: these models drive the lamp through an X axis output
@@ -493,11 +493,11 @@ namespace DriverLib.Engine
 
                     // Any nonzero status turns the lamp on.
                     if (status == 0)
-                        result = _axesComp.SetSensorBug(Constant.DO_X轴单元_杀菌灯开关, false);
+                        callOk = _axesComp.SetSensorBug(Constant.DO_X轴单元_杀菌灯开关, false);
                     else
-                        result = _axesComp.SetSensorBug(Constant.DO_X轴单元_杀菌灯开关, true);
+                        callOk = _axesComp.SetSensorBug(Constant.DO_X轴单元_杀菌灯开关, true);
 
-                    if (!result)
+                    if (!callOk)
                     {
                         hxResult.AlarmInfo = Resources.bXiV8br1qjkjRAJLuhi();
                         return hxResult;
@@ -519,11 +519,11 @@ namespace DriverLib.Engine
                     }
 
                     if (status == 0)
-                        result = _supportsComp.SetSterilizingLampOff(id);
+                        callOk = _supportsComp.SetSterilizingLampOff(id);
                     else
-                        result = _supportsComp.SetSterilizingLampOn(id);
+                        callOk = _supportsComp.SetSterilizingLampOn(id);
 
-                    if (!result)
+                    if (!callOk)
                     {
                         hxResult.AlarmInfo = Resources.bXiV8br1qjkjRAJLuhi();
                         return hxResult;
