@@ -408,11 +408,11 @@ namespace DriverLib.Engine
                         string[] names = new string[] { axis.GetXName(), axis.GetYName() };
                         // In tip mode X and Y are merged so the points are queued as one
                         // continuous path. Every exit must undo the merge.
-                        bool res = _axesComp.SetMerge(names);
-                        res &= _axesComp.SetAccAndDecRate(axis.GetXName(), 2, speed, 15, 45, 0.5f, 0.5f); //合并前先设置轴的加减速度，防止有的轴设置的加速度很小
+                        bool stepOk = _axesComp.SetMerge(names);
+                        stepOk &= _axesComp.SetAccAndDecRate(axis.GetXName(), 2, speed, 15, 45, 0.5f, 0.5f); //合并前先设置轴的加减速度，防止有的轴设置的加速度很小
                         foreach (var name in names)
-                            res &= _axesComp.SetSpeed(name, speed);
-                        if (!res)
+                            stepOk &= _axesComp.SetSpeed(name, speed);
+                        if (!stepOk)
                         {
                             _axesComp.SetMerge(names, false);
                             hxResult.AlarmInfo = "Move failed";
@@ -420,8 +420,8 @@ namespace DriverLib.Engine
                         }
                         foreach (var p in SampPoint)
                         {
-                            res = _axesComp.ProcessD2Tip(axis.GetXName(), axis.GetYName(), p.X, p.Y);
-                            if (!res)
+                            stepOk = _axesComp.ProcessD2Tip(axis.GetXName(), axis.GetYName(), p.X, p.Y);
+                            if (!stepOk)
                             {
                                 // Unmerge before returning so the axes are not left merged after a
                                 // failed point.
@@ -436,13 +436,13 @@ namespace DriverLib.Engine
                         bool isMove = false;
 
                         HXAxis[] hxAxes = names.Select(s => _axesComp.FindAxis(s)).ToArray();
-                        res &= _axesComp.IsMoveStop(hxAxes, ref isMove, 100, 500, true);
+                        stepOk &= _axesComp.IsMoveStop(hxAxes, ref isMove, 100, 500, true);
                         // Unmerging runs whatever the earlier results were, and its result is
-                        // folded into res.
-                        res &= _axesComp.SetMerge(new string[] { axis.GetXName(), axis.GetYName() }, false);
+                        // folded into stepOk.
+                        stepOk &= _axesComp.SetMerge(new string[] { axis.GetXName(), axis.GetYName() }, false);
                         // A false result or an axis still moving after the poll both count as
                         // failure.
-                        if (!res || isMove)
+                        if (!stepOk || isMove)
                         {
                             hxResult.AlarmInfo = "Move failed";
                             return hxResult;
