@@ -23,7 +23,7 @@ namespace DriverLib.Engine
             // a single place, after the final nozzle check.
             var ret = new HxResult()
             {
-                Information = $"{"涂布参数错误,优先级别:可继续"}:{(int)param.coatingNum / 10}",
+                Information = $"{"涂布参数错误,优先级别:可继续"}:{param.coatingNum / 10}",
                 Result = ResultType.Fail,
             };
 

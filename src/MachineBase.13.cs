@@ -32,8 +32,8 @@ namespace DriverLib.Engine
             // GluingWayType packs two settings: the last decimal digit is the path mode (for
             // example 13 gives mode 3), and values below 10 select merged (continuous) X/Y motion;
             // 13 therefore means mode 3 without merging.
-            int gluingMode = (int)param.GluingWayType % 10;
-            bool isMergeMove = (int)param.GluingWayType < 10;
+            int gluingMode = param.GluingWayType % 10;
+            bool isMergeMove = param.GluingWayType < 10;
             bool isReverseX = IsReverseX;
 
             try
