@@ -36,7 +36,7 @@ using System;
                  Result = ResultType.Fail, 
              }; 
   
-             bool result = false; 
+             bool stepOk = false; 
              bool found = false; 
              AlarmCodeType alarmCode = AlarmCodeType.NONE; 
              Task task = null; 
@@ -144,8 +144,8 @@ using System;
 
                  // A mounted tip must be present on this arm's plunger before any move. A failed
                  // query and a missing tip give the same alarm.
-                 result = _tipsComp.CheckTipMound(Arm.PName, true, ref found); 
-                 if (!result || !found) 
+                 stepOk = _tipsComp.CheckTipMound(Arm.PName, true, ref found); 
+                 if (!stepOk || !found) 
                  { 
                      hxResult.AlarmInfo = GetLanguageInfo(2111); 
                      return hxResult; 
@@ -168,8 +168,8 @@ using System;
                  if (axisZnow > param.EmptyLiquidHeigth && Math.Abs(axisZnow - param.EmptyLiquidHeigth) > 0.01) 
                  { 
                      SetCurrentMoveAxisNames(new string[] { Arm.ZName }, true); 
-                     result = _axesComp.MoveAbs(Arm.ZName, param.EmptyLiquidHeigth, 100, true, 60); 
-                     if (!result) 
+                     stepOk = _axesComp.MoveAbs(Arm.ZName, param.EmptyLiquidHeigth, 100, true, 60); 
+                     if (!stepOk) 
                      { 
                          hxResult.AlarmInfo = GetLanguageInfo(2113); 
                          return hxResult; 
@@ -192,8 +192,8 @@ using System;
                      if (axisYinitial > 0 && Math.Abs(axisYinitial) > 0.01) 
                      { 
                          SetCurrentMoveAxisNames(new string[] { Arm.XName }, true); 
-                         result = _axesComp.MoveAbs(Arm.XName, 0, 100, true, 60); 
-                         if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2114); return hxResult; } 
+                         stepOk = _axesComp.MoveAbs(Arm.XName, 0, 100, true, 60); 
+                         if (!stepOk) { hxResult.AlarmInfo = GetLanguageInfo(2114); return hxResult; } 
                          if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                      } 
 
@@ -207,15 +207,15 @@ using System;
                          // gripper axis is first returned to 0 when it is more than 0.1 away.
                          if (!isGriped) 
                          { 
-                             result = _grippersComp.CheckObjectInHand(Arm.GripperName, false, ref found, true); 
-                             if (result && found) 
+                             stepOk = _grippersComp.CheckObjectInHand(Arm.GripperName, false, ref found, true); 
+                             if (stepOk && found) 
                              { 
                                  var gripperAxisPosInit = GetAxisCurrentStatus(_grippersComp.Axes.First(x => x.Axis == gripperMoveAxis.Axis)).Position; 
                                  if (Math.Abs(gripperAxisPosInit) > 0.1) 
                                  { 
                                      SetCurrentMoveAxisNamesOfGripper(new string[] { Arm.GripperName }, true); 
-                                     result = _grippersComp.MoveAbs(Arm.GripperName, 0, 100, 30, 10); 
-                                     if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2115); return hxResult; } 
+                                     stepOk = _grippersComp.MoveAbs(Arm.GripperName, 0, 100, 30, 10); 
+                                     if (!stepOk) { hxResult.AlarmInfo = GetLanguageInfo(2115); return hxResult; } 
                                      if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                                  } 
                              } 
@@ -227,8 +227,8 @@ using System;
                          if (Math.Abs(gripperAxisPosForFetchTip - gripperOne.holderGripperTipPos) > 0.01) 
                          { 
                              SetCurrentMoveAxisNames(new string[] { gripperMoveAxis.Axis }, true); 
-                             result = _axesComp.MoveAbs(gripperMoveAxis.Axis, gripperOne.holderGripperTipPos, 100, true, 60); 
-                             if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2116); return hxResult; } 
+                             stepOk = _axesComp.MoveAbs(gripperMoveAxis.Axis, gripperOne.holderGripperTipPos, 100, true, 60); 
+                             if (!stepOk) { hxResult.AlarmInfo = GetLanguageInfo(2116); return hxResult; } 
                              if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                          } 
                          // The jaw check compares against the gripper position read now, after
@@ -236,8 +236,8 @@ using System;
                          if (Math.Abs(GetAxisCurrentStatus(gripperMoveAxis).Position - gripperOne.holderGripperOpenMaxPos) > 0.1) 
                          { 
                              SetCurrentMoveAxisNamesOfGripper(new string[] { Arm.GripperName }, true); 
-                             result = _grippersComp.MoveAbs(Arm.GripperName, gripperOne.holderGripperOpenMaxPos, 100, 0, 60); 
-                             if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2117); return hxResult; } 
+                             stepOk = _grippersComp.MoveAbs(Arm.GripperName, gripperOne.holderGripperOpenMaxPos, 100, 0, 60); 
+                             if (!stepOk) { hxResult.AlarmInfo = GetLanguageInfo(2117); return hxResult; } 
                              if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                          } 
                      } 
@@ -248,8 +248,8 @@ using System;
                      if (xAxisInitial > 0 && Math.Abs(xAxisInitial) > 0.01) 
                      { 
                          SetCurrentMoveAxisNames(new string[] { Arm.XName }, true); 
-                         result = _axesComp.MoveAbs(Arm.XName, 0, 100, true, 60); 
-                         if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2114); return hxResult; } 
+                         stepOk = _axesComp.MoveAbs(Arm.XName, 0, 100, true, 60); 
+                         if (!stepOk) { hxResult.AlarmInfo = GetLanguageInfo(2114); return hxResult; } 
                          if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                      } 
                  } 
@@ -258,15 +258,15 @@ using System;
                  SetCurrentMoveAxisNames(new string[] { Arm.XName, Arm.YName }, true); 
                  // X and Y move together to the container only after Z is at the safe height and
                  // the gripper is cleared.
-                 result = _axesComp.MoveAbs(Arm.XName, Arm.YName, param.ContainerX, param.ContainerY, 100, true); 
-                 if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2119); return hxResult; } 
+                 stepOk = _axesComp.MoveAbs(Arm.XName, Arm.YName, param.ContainerX, param.ContainerY, 100, true); 
+                 if (!stepOk) { hxResult.AlarmInfo = GetLanguageInfo(2119); return hxResult; } 
                  if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
 
                  SetCurrentMoveAxisNames(new string[] { Arm.PName }, true); 
                  // This sets the plunger speed profile for the leading air gap and any later draw
                  // that does not use mixing speeds.
-                 result = _tipsComp.SymbolSpeedAndSpecialBigSpeed(Arm.PName, param.TransportSpeed, param.ZMoveSpeed, param.EndSpeed); 
-                 if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2120); return hxResult; } 
+                 stepOk = _tipsComp.SymbolSpeedAndSpecialBigSpeed(Arm.PName, param.TransportSpeed, param.ZMoveSpeed, param.EndSpeed); 
+                 if (!stepOk) { hxResult.AlarmInfo = GetLanguageInfo(2120); return hxResult; } 
                  if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
 
 
@@ -275,8 +275,8 @@ using System;
                  if (param.IsAspirateBeforeAir && param.AspirateBeforeAirHeigth > 0) 
                  { 
                      SetCurrentMoveAxisNames(new string[] { Arm.PName }, true); 
-                     result = _tipsComp.Aspirate(ref alarmCode, Arm.PName, param.AspirateBeforeAirHeigth, false, true); 
-                     if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2121); return hxResult; } 
+                     stepOk = _tipsComp.Aspirate(ref alarmCode, Arm.PName, param.AspirateBeforeAirHeigth, false, true); 
+                     if (!stepOk) { hxResult.AlarmInfo = GetLanguageInfo(2121); return hxResult; } 
                      Thread.Sleep(param.AspirateBeforeAirDelay); 
                      if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                  } 
@@ -295,13 +295,13 @@ using System;
                  // it goes straight to LiquidHeigth. Any other Direction skips this move. That is
                  // allowed only when mixing is off, and then result is still true from the speed
                  // setup.
-                 if (param.Direction == 1) result = _axesComp.MoveAbs(Arm.ZName, param.JiuGujia && param.JiuGujiaVolume > 0 && param.JiuGujiaNum > 0 ? param.JiuGujiaUpHeigth + param.EveryMove : param.LiquidHeigth, (int)param.AspirateSpeed, true, 60); 
-                 else if (param.Direction == 2) result = _axesComp.MoveAbs(Arm.ZName, param.JiuGujia && param.JiuGujiaVolume > 0 && param.JiuGujiaNum > 0 ? param.JiuGujiaDownHeigth - param.EveryMove : param.LiquidHeigth, (int)param.AspirateSpeed, true, 60); 
+                 if (param.Direction == 1) stepOk = _axesComp.MoveAbs(Arm.ZName, param.JiuGujia && param.JiuGujiaVolume > 0 && param.JiuGujiaNum > 0 ? param.JiuGujiaUpHeigth + param.EveryMove : param.LiquidHeigth, (int)param.AspirateSpeed, true, 60); 
+                 else if (param.Direction == 2) stepOk = _axesComp.MoveAbs(Arm.ZName, param.JiuGujia && param.JiuGujiaVolume > 0 && param.JiuGujiaNum > 0 ? param.JiuGujiaDownHeigth - param.EveryMove : param.LiquidHeigth, (int)param.AspirateSpeed, true, 60); 
                  else 
                  { 
                      if (param.JiuGujia && param.JiuGujiaVolume > 0 && param.JiuGujiaNum > 0) { hxResult.AlarmInfo = GetLanguageInfo(2108); return hxResult; } 
                  } 
-                 if (!result) 
+                 if (!stepOk) 
                  { 
                      hxResult.AlarmInfo = GetLanguageInfo(2122); 
                      return hxResult; 
@@ -322,9 +322,9 @@ using System;
                          if (param.EveryMove != 0 && !(param.Direction == param.Direction2 && param.EveryMove == param.EveryMove2) && (i != 0)) 
                          { 
                              SetCurrentMoveAxisNames(new string[] { Arm.ZName }, true); 
-                             if (param.Direction == 1) result = _axesComp.MoveAbs(Arm.ZName, param.JiuGujiaUpHeigth + param.EveryMove, (int)param.AspirateSpeed, true, 60); 
-                             else if (param.Direction == 2) result = _axesComp.MoveAbs(Arm.ZName, param.JiuGujiaDownHeigth - param.EveryMove, (int)param.AspirateSpeed, true, 60); 
-                             if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2122); return hxResult; } 
+                             if (param.Direction == 1) stepOk = _axesComp.MoveAbs(Arm.ZName, param.JiuGujiaUpHeigth + param.EveryMove, (int)param.AspirateSpeed, true, 60); 
+                             else if (param.Direction == 2) stepOk = _axesComp.MoveAbs(Arm.ZName, param.JiuGujiaDownHeigth - param.EveryMove, (int)param.AspirateSpeed, true, 60); 
+                             if (!stepOk) { hxResult.AlarmInfo = GetLanguageInfo(2122); return hxResult; } 
                              if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                          } 
 
@@ -333,47 +333,47 @@ using System;
                          // after the loop is zero.
                          if (airSum != param.JiuGujiaAspirateSpeed) 
                          { 
-                             result = _tipsComp.SymbolSpeedAndSpecialBigSpeed(Arm.PName, param.JiuGujiaAspirateSpeed, param.ZMoveSpeed, param.EndSpeed); 
-                             if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2123); return hxResult; } 
+                             stepOk = _tipsComp.SymbolSpeedAndSpecialBigSpeed(Arm.PName, param.JiuGujiaAspirateSpeed, param.ZMoveSpeed, param.EndSpeed); 
+                             if (!stepOk) { hxResult.AlarmInfo = GetLanguageInfo(2123); return hxResult; } 
                              airSum = param.JiuGujiaAspirateSpeed; 
                          } 
                          SetCurrentMoveAxisNames(new string[] { Arm.PName }, true); 
-                         result = _tipsComp.Aspirate(ref alarmCode, Arm.PName, param.JiuGujiaVolume, false, true); 
-                         if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2124); return hxResult; } 
+                         stepOk = _tipsComp.Aspirate(ref alarmCode, Arm.PName, param.JiuGujiaVolume, false, true); 
+                         if (!stepOk) { hxResult.AlarmInfo = GetLanguageInfo(2124); return hxResult; } 
                          if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
 
                          if (param.EveryMove2 != 0 && !(param.Direction == param.Direction2 && param.EveryMove == param.EveryMove2)) 
                          { 
                              SetCurrentMoveAxisNames(new string[] { Arm.ZName }, true); 
-                             if (param.Direction2 == 1) result = _axesComp.MoveAbs(Arm.ZName, param.JiuGujiaUpHeigth + param.EveryMove2, (int)param.AspirateSpeed, true, 60); 
-                             else if (param.Direction2 == 2) result = _axesComp.MoveAbs(Arm.ZName, param.JiuGujiaDownHeigth - param.EveryMove2, (int)param.AspirateSpeed, true, 60); 
-                             if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2122); return hxResult; } 
+                             if (param.Direction2 == 1) stepOk = _axesComp.MoveAbs(Arm.ZName, param.JiuGujiaUpHeigth + param.EveryMove2, (int)param.AspirateSpeed, true, 60); 
+                             else if (param.Direction2 == 2) stepOk = _axesComp.MoveAbs(Arm.ZName, param.JiuGujiaDownHeigth - param.EveryMove2, (int)param.AspirateSpeed, true, 60); 
+                             if (!stepOk) { hxResult.AlarmInfo = GetLanguageInfo(2122); return hxResult; } 
                              if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                          } 
 
                          if (airSum != param.JiuGujiaDispenseSpeed) 
                          { 
-                             result = _tipsComp.SymbolSpeedAndSpecialBigSpeed(Arm.PName, param.JiuGujiaDispenseSpeed, param.ZMoveSpeed, param.EndSpeed); 
-                             if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2123); return hxResult; } 
+                             stepOk = _tipsComp.SymbolSpeedAndSpecialBigSpeed(Arm.PName, param.JiuGujiaDispenseSpeed, param.ZMoveSpeed, param.EndSpeed); 
+                             if (!stepOk) { hxResult.AlarmInfo = GetLanguageInfo(2123); return hxResult; } 
                              airSum = param.JiuGujiaDispenseSpeed; 
                          } 
                          SetCurrentMoveAxisNames(new string[] { Arm.PName }, true); 
-                         result = _tipsComp.Dispense(ref alarmCode, Arm.PName, param.JiuGujiaVolume, 0, false); 
-                         if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2125); return hxResult; } 
+                         stepOk = _tipsComp.Dispense(ref alarmCode, Arm.PName, param.JiuGujiaVolume, 0, false); 
+                         if (!stepOk) { hxResult.AlarmInfo = GetLanguageInfo(2125); return hxResult; } 
                          if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                      } 
 
                      // The transport speed profile is restored after mixing so that the main draw
                      // does not use the mixing speeds.
-                     result = _tipsComp.SymbolSpeedAndSpecialBigSpeed(Arm.PName, param.TransportSpeed, param.ZMoveSpeed, param.EndSpeed); 
-                     if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2120); return hxResult; } 
+                     stepOk = _tipsComp.SymbolSpeedAndSpecialBigSpeed(Arm.PName, param.TransportSpeed, param.ZMoveSpeed, param.EndSpeed); 
+                     if (!stepOk) { hxResult.AlarmInfo = GetLanguageInfo(2120); return hxResult; } 
                  } 
 
                  SetCurrentMoveAxisNames(new string[] { Arm.ZName }, true); 
                  // Z always ends at LiquidHeigth for the main draw, whether or not mixing moved it
                  // elsewhere.
-                 result = _axesComp.MoveAbs(Arm.ZName, param.LiquidHeigth, (int)param.AspirateSpeed, true, 60); 
-                 if (!result) 
+                 stepOk = _axesComp.MoveAbs(Arm.ZName, param.LiquidHeigth, (int)param.AspirateSpeed, true, 60); 
+                 if (!stepOk) 
                  { 
                      hxResult.AlarmInfo = GetLanguageInfo(2122); 
                      return hxResult; 
@@ -389,8 +389,8 @@ using System;
                  if (zLiquid != 0) 
                  { 
                      SetCurrentMoveAxisNames(new string[] { Arm.PName }, true); 
-                     result = _tipsComp.Aspirate(ref alarmCode, Arm.PName, zLiquid, false, true); 
-                     if (!result) { hxResult.AlarmInfo = GetLanguageInfo(2126); return hxResult; } 
+                     stepOk = _tipsComp.Aspirate(ref alarmCode, Arm.PName, zLiquid, false, true); 
+                     if (!stepOk) { hxResult.AlarmInfo = GetLanguageInfo(2126); return hxResult; } 
                      if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                  } 
 
@@ -402,16 +402,16 @@ using System;
                  if (param.IsAspirateAfterLiquid && param.AspirateAfterLiquidHeigth != 0) 
                  { 
                      SetCurrentMoveAxisNames(new string[] { Arm.ZName }, true); 
-                     result = _axesComp.MoveAbs(Arm.ZName, param.LiquidHeigth - param.TipUpDistanceAfterSuck, (int)param.HorizontalSpeed, true, 60); 
-                     if (!result) 
+                     stepOk = _axesComp.MoveAbs(Arm.ZName, param.LiquidHeigth - param.TipUpDistanceAfterSuck, (int)param.HorizontalSpeed, true, 60); 
+                     if (!stepOk) 
                      { 
                          hxResult.AlarmInfo = GetLanguageInfo(2127); 
                          return hxResult; 
                      } 
                      if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                      SetCurrentMoveAxisNames(new string[] { Arm.PName }, true); 
-                     result = _tipsComp.Dispense(ref alarmCode, Arm.PName, param.AspirateAfterLiquidHeigth, 0, false); 
-                     if (!result) 
+                     stepOk = _tipsComp.Dispense(ref alarmCode, Arm.PName, param.AspirateAfterLiquidHeigth, 0, false); 
+                     if (!stepOk) 
                      { 
                          hxResult.AlarmInfo = GetLanguageInfo(2128); 
                          return hxResult; 
@@ -425,8 +425,8 @@ using System;
                      // The tip touch first lifts Z by TipUpDistanceAfterSuck. Each case then steps
                      // out by HorizontalDistance, waits, and steps back, so X and Y end where they
                      // started.
-                     result = _axesComp.MoveAbs(Arm.ZName, param.LiquidHeigth - param.TipUpDistanceAfterSuck, (int)param.HorizontalSpeed, true, 60); 
-                     if (!result) 
+                     stepOk = _axesComp.MoveAbs(Arm.ZName, param.LiquidHeigth - param.TipUpDistanceAfterSuck, (int)param.HorizontalSpeed, true, 60); 
+                     if (!stepOk) 
                      { 
                          hxResult.AlarmInfo = GetLanguageInfo(2127); 
                          return hxResult; 
@@ -437,8 +437,8 @@ using System;
                      { 
                          case 1: 
                              SetCurrentMoveAxisNames(new string[] { Arm.XName }, true); 
-                             result = _axesComp.OneStepAction(Arm.XName, param.HorizontalDistance, (int)param.HorizontalSpeed, true); 
-                             if (!result) 
+                             stepOk = _axesComp.OneStepAction(Arm.XName, param.HorizontalDistance, (int)param.HorizontalSpeed, true); 
+                             if (!stepOk) 
                              { 
                                  hxResult.AlarmInfo = GetLanguageInfo(2131); 
                                  return hxResult; 
@@ -446,8 +446,8 @@ using System;
                              Thread.Sleep(param.HorizontalDelay); 
                              if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                              SetCurrentMoveAxisNames(new string[] { Arm.XName }, true); 
-                             result = _axesComp.OneStepAction(Arm.XName, -param.HorizontalDistance, (int)param.HorizontalSpeed, true); 
-                             if (!result) 
+                             stepOk = _axesComp.OneStepAction(Arm.XName, -param.HorizontalDistance, (int)param.HorizontalSpeed, true); 
+                             if (!stepOk) 
                              { 
                                  hxResult.AlarmInfo = GetLanguageInfo(2132); 
                                  return hxResult; 
@@ -456,8 +456,8 @@ using System;
                              break; 
                          case 2: 
                              SetCurrentMoveAxisNames(new string[] { Arm.XName }, true); 
-                             result = _axesComp.OneStepAction(Arm.XName, -param.HorizontalDistance, (int)param.HorizontalSpeed, true); 
-                             if (!result) 
+                             stepOk = _axesComp.OneStepAction(Arm.XName, -param.HorizontalDistance, (int)param.HorizontalSpeed, true); 
+                             if (!stepOk) 
                              { 
                                  hxResult.AlarmInfo = GetLanguageInfo(2131); 
                                  return hxResult; 
@@ -465,8 +465,8 @@ using System;
                              Thread.Sleep(param.HorizontalDelay); 
                              if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                              SetCurrentMoveAxisNames(new string[] { Arm.XName }, true); 
-                             result = _axesComp.OneStepAction(Arm.XName, param.HorizontalDistance, (int)param.HorizontalSpeed, true); 
-                             if (!result) 
+                             stepOk = _axesComp.OneStepAction(Arm.XName, param.HorizontalDistance, (int)param.HorizontalSpeed, true); 
+                             if (!stepOk) 
                              { 
                                  hxResult.AlarmInfo = GetLanguageInfo(2132); 
                                  return hxResult; 
@@ -476,8 +476,8 @@ using System;
                              break; 
                          case 3: 
                              SetCurrentMoveAxisNames(new string[] { Arm.YName }, true); 
-                             result = _axesComp.OneStepAction(Arm.YName, param.HorizontalDistance, (int)param.HorizontalSpeed, true); 
-                             if (!result) 
+                             stepOk = _axesComp.OneStepAction(Arm.YName, param.HorizontalDistance, (int)param.HorizontalSpeed, true); 
+                             if (!stepOk) 
                              { 
                                  hxResult.AlarmInfo = GetLanguageInfo(2133); 
                                  return hxResult; 
@@ -485,8 +485,8 @@ using System;
                              Thread.Sleep(param.HorizontalDelay); 
                              if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                              SetCurrentMoveAxisNames(new string[] { Arm.YName }, true); 
-                             result = _axesComp.OneStepAction(Arm.YName, -param.HorizontalDistance, (int)param.HorizontalSpeed, true); 
-                             if (!result) 
+                             stepOk = _axesComp.OneStepAction(Arm.YName, -param.HorizontalDistance, (int)param.HorizontalSpeed, true); 
+                             if (!stepOk) 
                              { 
                                  hxResult.AlarmInfo = GetLanguageInfo(2134); 
                                  return hxResult; 
@@ -495,8 +495,8 @@ using System;
                              break; 
                          case 4: 
                              SetCurrentMoveAxisNames(new string[] { Arm.YName }, true); 
-                             result = _axesComp.OneStepAction(Arm.YName, -param.HorizontalDistance, (int)param.HorizontalSpeed, true); 
-                             if (!result) 
+                             stepOk = _axesComp.OneStepAction(Arm.YName, -param.HorizontalDistance, (int)param.HorizontalSpeed, true); 
+                             if (!stepOk) 
                              { 
                                  hxResult.AlarmInfo = GetLanguageInfo(2133); 
                                  return hxResult; 
@@ -504,8 +504,8 @@ using System;
                              Thread.Sleep(param.HorizontalDelay); 
                              if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                              SetCurrentMoveAxisNames(new string[] { Arm.YName }, true); 
-                             result = _axesComp.OneStepAction(Arm.YName, param.HorizontalDistance, (int)param.HorizontalSpeed, true); 
-                             if (!result) 
+                             stepOk = _axesComp.OneStepAction(Arm.YName, param.HorizontalDistance, (int)param.HorizontalSpeed, true); 
+                             if (!stepOk) 
                              { 
                                  hxResult.AlarmInfo = GetLanguageInfo(2134); 
                                  return hxResult; 
@@ -518,8 +518,8 @@ using System;
                  SetCurrentMoveAxisNames(new string[] { Arm.ZName }, true); 
                  // The retract to the safe height uses the separate speed used after drawing
                  // liquid.
-                 result = _axesComp.MoveAbs(Arm.ZName, param.EmptyLiquidHeigth, (int)param.ZMoveSpeedAfterPumpingLiquid, true, 60); 
-                 if (!result) 
+                 stepOk = _axesComp.MoveAbs(Arm.ZName, param.EmptyLiquidHeigth, (int)param.ZMoveSpeedAfterPumpingLiquid, true, 60); 
+                 if (!stepOk) 
                  { 
                      hxResult.AlarmInfo = GetLanguageInfo(2113); 
                      return hxResult; 
@@ -531,8 +531,8 @@ using System;
                  if (param.IsAspirateBeforeLiquid && param.AspirateBeforeLiquidHeigth > 0) 
                  { 
                      SetCurrentMoveAxisNames(new string[] { Arm.PName }, true); 
-                     result = _tipsComp.Aspirate(ref alarmCode, Arm.PName, param.AspirateBeforeLiquidHeigth, false, true); 
-                     if (!result) 
+                     stepOk = _tipsComp.Aspirate(ref alarmCode, Arm.PName, param.AspirateBeforeLiquidHeigth, false, true); 
+                     if (!stepOk) 
                      { 
                          hxResult.AlarmInfo = GetLanguageInfo(2135); 
                          return hxResult; 
@@ -543,8 +543,8 @@ using System;
 
                  // Every failing path has already returned, so result is true when execution
                  // reaches this point.
-                 hxResult.Result = result ? ResultType.Success : ResultType.Fail; 
-                 if (result) hxResult.AlarmCode = AlarmCodeType.NONE; 
+                 hxResult.Result = stepOk ? ResultType.Success : ResultType.Fail; 
+                 if (stepOk) hxResult.AlarmCode = AlarmCodeType.NONE; 
                  return hxResult; 
              } 
              catch (Exception ex) 
