@@ -293,7 +293,7 @@ using System;
                  // Direction 1 or 2 chooses the first mixing height, measured up from
                  // JiuGujiaUpHeigth or down from JiuGujiaDownHeigth by EveryMove. Without mixing
                  // it goes straight to LiquidHeigth. Any other Direction skips this move. That is
-                 // allowed only when mixing is off, and then result is still true from the speed
+                 // allowed only when mixing is off, and then stepOk is still true from the speed
                  // setup.
                  if (param.Direction == 1) stepOk = _axesComp.MoveAbs(Arm.ZName, param.JiuGujia && param.JiuGujiaVolume > 0 && param.JiuGujiaNum > 0 ? param.JiuGujiaUpHeigth + param.EveryMove : param.LiquidHeigth, (int)param.AspirateSpeed, true, 60); 
                  else if (param.Direction == 2) stepOk = _axesComp.MoveAbs(Arm.ZName, param.JiuGujia && param.JiuGujiaVolume > 0 && param.JiuGujiaNum > 0 ? param.JiuGujiaDownHeigth - param.EveryMove : param.LiquidHeigth, (int)param.AspirateSpeed, true, 60); 
@@ -541,7 +541,7 @@ using System;
                      if (!CheckAndResponseInterruptSignal(hxResult, out hxResult)) return hxResult; 
                  } 
 
-                 // Every failing path has already returned, so result is true when execution
+                 // Every failing path has already returned, so stepOk is true when execution
                  // reaches this point.
                  hxResult.Result = stepOk ? ResultType.Success : ResultType.Fail; 
                  if (stepOk) hxResult.AlarmCode = AlarmCodeType.NONE; 
