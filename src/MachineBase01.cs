@@ -30,7 +30,7 @@ namespace DriverLib.Engine
             bool success = false;
             bool hasObject = false;
             AlarmCodeType[] alarmCodes = null;
-            Task t = null;
+            Task monitorTask = null;
             string strParams = string.Empty;
             bool hasObject1 = false;
             List<int> blockedTips = null;
@@ -203,9 +203,9 @@ namespace DriverLib.Engine
 
                 // This list collects every XY point the arm will visit, so the range check covers
                 // the stir excursion as well as the target.
-                var MoveXY = new List<AxisPos>();
-                MoveXY.Add(new AxisPos(_axisSet.X.Name, _params.DestPosTargetValueOffsetX));
-                MoveXY.Add(new AxisPos(_axisSet.Y.Name, _params.DestPosTargetValueOffsetY));
+                var checkPositions = new List<AxisPos>();
+                checkPositions.Add(new AxisPos(_axisSet.X.Name, _params.DestPosTargetValueOffsetX));
+                checkPositions.Add(new AxisPos(_axisSet.Y.Name, _params.DestPosTargetValueOffsetY));
 
                 // These capacity checks use the first tip only and are skipped when the edited tip
                 // length is used.
@@ -236,46 +236,46 @@ namespace DriverLib.Engine
                     {
                         case 1:
                             stirPos = _params.DestPosTargetValueOffsetX + _params.ScanOffsetValue;
-                            MoveXY.Add(new AxisPos(_axisSet.X.Name, stirPos));
+                            checkPositions.Add(new AxisPos(_axisSet.X.Name, stirPos));
                             break;
                         case 2:
                             stirPos = _params.DestPosTargetValueOffsetX - _params.ScanOffsetValue;
-                            MoveXY.Add(new AxisPos(_axisSet.X.Name, stirPos));
+                            checkPositions.Add(new AxisPos(_axisSet.X.Name, stirPos));
                             break;
                         case 3:
                             stirPos = _params.DestPosTargetValueOffsetY + _params.ScanOffsetValue;
-                            MoveXY.Add(new AxisPos(_axisSet.Y.Name, stirPos));
+                            checkPositions.Add(new AxisPos(_axisSet.Y.Name, stirPos));
                             break;
                         case 4:
                             stirPos = _params.DestPosTargetValueOffsetY - _params.ScanOffsetValue;
-                            MoveXY.Add(new AxisPos(_axisSet.Y.Name, stirPos));
+                            checkPositions.Add(new AxisPos(_axisSet.Y.Name, stirPos));
                             break;
                     }
                 }
 
                 // All XY range checks finish before any axis moves, so a rejected request leaves
                 // the machine where it was.
-                if (!CheckAxisPosIsInRange(MoveXY, ret, out ret)) return ret;
+                if (!CheckAxisPosIsInRange(checkPositions, ret, out ret)) return ret;
 
                 // The list is reused for the tip Z targets. Axis names here come from the first
                 // tip only.
-                MoveXY.Clear();
+                checkPositions.Clear();
                 var tipAxisName = _axisSet.TipAxes[_params.DestPos[0] - 1];
-                MoveXY.Add(new AxisPos(tipAxisName, _params.SafeHeight));
-                MoveXY.Add(new AxisPos(tipAxisName, _params.DestPosTargetValueMaxLimt[0]));
+                checkPositions.Add(new AxisPos(tipAxisName, _params.SafeHeight));
+                checkPositions.Add(new AxisPos(tipAxisName, _params.DestPosTargetValueMaxLimt[0]));
                 // AspPosType and DispensePosType: 1 measures upward from the UV baseline, 2
                 // measures downward from the bottom baseline. Other values add no point to the
                 // range check.
                 if (_params.AspPosType == 1)
-                    MoveXY.Add(new AxisPos(tipAxisName, _params.UVDosingBaseline + _params.TargetDosingX));
+                    checkPositions.Add(new AxisPos(tipAxisName, _params.UVDosingBaseline + _params.TargetDosingX));
                 else if (_params.AspPosType == 2)
-                    MoveXY.Add(new AxisPos(tipAxisName, _params.BottomDosingBaseline - _params.TargetDosingX));
+                    checkPositions.Add(new AxisPos(tipAxisName, _params.BottomDosingBaseline - _params.TargetDosingX));
                 if (_params.DispensePosType == 1)
-                    MoveXY.Add(new AxisPos(tipAxisName, _params.UVDosingBaseline + _params.TargetDosingY));
+                    checkPositions.Add(new AxisPos(tipAxisName, _params.UVDosingBaseline + _params.TargetDosingY));
                 else if (_params.DispensePosType == 2)
-                    MoveXY.Add(new AxisPos(tipAxisName, _params.BottomDosingBaseline - _params.TargetDosingY));
+                    checkPositions.Add(new AxisPos(tipAxisName, _params.BottomDosingBaseline - _params.TargetDosingY));
 
-                if (!CheckTipPosIsInRange(MoveXY, ret, out ret)) return ret;
+                if (!CheckTipPosIsInRange(checkPositions, ret, out ret)) return ret;
 
                 IEnumerable<string> tipNames = _params.DestPos.Select(i => _axisSet.Tips[i - 1]);
                 // Every selected tip must have a tool mounted. On failure the messages returned by
@@ -289,7 +289,7 @@ namespace DriverLib.Engine
 
                 // The monitor starts only after all validation has passed, and runs until the
                 // finally block cancels it.
-                t = Task.Factory.StartNew(() => DispenseMonitor(_params, innerTokenSource.Token), innerTokenSource.Token);
+                monitorTask = Task.Factory.StartNew(() => DispenseMonitor(_params, innerTokenSource.Token), innerTokenSource.Token);
 
                 IEnumerable<string> tipAxisNames = _params.DestPos.Select(i => _tipsComp.GetAxis(_axisSet.TipAxes[i - 1])).Select(a => a.Name);
                 List<HXAxis> tipAxes = _axisSet.TipAxes.Select(name => _tipsComp.GetAxis(name)).ToList();
@@ -816,7 +816,7 @@ namespace DriverLib.Engine
                 innerTokenSource.Cancel();
                 try
                 {
-                    if (t != null) t.Wait();
+                    if (monitorTask != null) monitorTask.Wait();
                 }
                 catch (Exception) { }
                 OnDebugNotify($"自动取样程序返回结果{JsonConvert.SerializeObject(ret)}");
