@@ -66,9 +66,9 @@ namespace DriverLib.Engine
                     }
                     // FindIndex returns -1 for an unknown id, which becomes 0 here. Arm numbers
                     // are 1-based, so anything above ArmNum or without an AxisSet is rejected.
-                    var arm = ArmIds.FindIndex(p => p == param.ArmIds[0]) + 1;
-                    var axes = _axesComp.Get<AxisSet>(arm);
-                    if (axes == null || arm > ArmNum)
+                    var armIndex = ArmIds.FindIndex(p => p == param.ArmIds[0]) + 1;
+                    var axes = _axesComp.Get<AxisSet>(armIndex);
+                    if (axes == null || armIndex > ArmNum)
                     {
                         result.AlarmInfo = "not find arm";
                         return result;
@@ -106,8 +106,8 @@ namespace DriverLib.Engine
                         return result;
                     }
 
-                    var pSs = new Point3D[param.ZPoses.Length];
-                    var pPos = new Point3D[param.ZPoses.Length];
+                    var platePoints = new Point3D[param.ZPoses.Length];
+                    var workPoints = new Point3D[param.ZPoses.Length];
                     var zSafeHeightMin = param.ZSafeHeights.Min();
 
                     // From here on the arrays hold converted work positions, not the requested
@@ -115,11 +115,11 @@ namespace DriverLib.Engine
                     // height.
                     for (int i = 0; i < param.ZPoses.Length; i++)
                     {
-                        pSs[i] = new Point3D(param.YPoses[i], param.ZPoses[i], param.ZSafeHeights[i], 0);
-                        pPos[i] = _tipsComp.GetCulturePlateWorkPos(param.TipPoses[i], pSs[i], zSafeHeightMin);
-                        param.YPoses[i] = pPos[i].X;
-                        param.ZPoses[i] = pPos[i].Y;
-                        param.ZSafeHeights[i] = pPos[i].Z;
+                        platePoints[i] = new Point3D(param.YPoses[i], param.ZPoses[i], param.ZSafeHeights[i], 0);
+                        workPoints[i] = _tipsComp.GetCulturePlateWorkPos(param.TipPoses[i], platePoints[i], zSafeHeightMin);
+                        param.YPoses[i] = workPoints[i].X;
+                        param.ZPoses[i] = workPoints[i].Y;
+                        param.ZSafeHeights[i] = workPoints[i].Z;
                     }
 
                     Logger.Debug(string.Format("ChoiceByArray:{0}", JsonConvert.SerializeObject(param)));
@@ -198,12 +198,12 @@ namespace DriverLib.Engine
                     if (Model == ModelType.X1 || Model == ModelType.Choice || Model == ModelType.Choice_SH)
                     {
                         //移动Z
-                        var armgroupaxis = _grippersComp.Axes.First(p => p.isOnArm);
-                        var armgroupaxisthindex = armgroupaxis.CurrentPos;
-                        var axiszindex = _axesComp.Axes.First(p => p.ArmZMoveForGripper).CurrentPos;
+                        var armGripperAxis = _grippersComp.Axes.First(p => p.isOnArm);
+                        var armGripperPos = armGripperAxis.CurrentPos;
+                        var armZPos = _axesComp.Axes.First(p => p.ArmZMoveForGripper).CurrentPos;
                         // Arm Z is sent to 0 only when it sits above 0 by more than 0.01. A zero
                         // or negative position is left alone.
-                        if (axiszindex > 0 && Math.Abs(axiszindex) > 0.01)
+                        if (armZPos > 0 && Math.Abs(armZPos) > 0.01)
                         {
                             SetCurrentMoveAxisNames(new string[] { axes.ArmZAxis });
                             ok = _axesComp.MoveAbsNoCheck(axes.ArmZAxis, 0, 100, true);
@@ -215,12 +215,12 @@ namespace DriverLib.Engine
                             if (!CheckAndResponseInterruptSignal(result, out result))
                                 return result;
                         }
-                        var tipTypeindex = _axesComp.Axes.First(p => p.Name == axes.XAxis).CurrentPos;
-                        var selectgripper = _grippersComp.Get<HXGripper>(axes.GripperName);
+                        var armXPos = _axesComp.Axes.First(p => p.Name == axes.XAxis).CurrentPos;
+                        var selectedGripper = _grippersComp.Get<HXGripper>(axes.GripperName);
 
                         // The gripper is parked only when the farthest Y target passes the
                         // gripper's MaxDeleteID.
-                        if (param.YPoses.Max() > selectgripper.MaxDeleteID)
+                        if (param.YPoses.Max() > selectedGripper.MaxDeleteID)
                         {
                             // When nothing is gripped but the check still reports an object in
                             // hand, gripper Y is brought back to 0 before the arm X and gripper Z
@@ -230,8 +230,8 @@ namespace DriverLib.Engine
                                 ok = _grippersComp.CheckObjectInHand(axes.GripperName, false, out exist, true);
                                 if (ok && exist)
                                 {
-                                    var axisgripper = _grippersComp.Axes.First(p => p.ArmYForGripper);
-                                    if (Math.Abs(axisgripper.CurrentPos) > 0.1)
+                                    var gripperYAxis = _grippersComp.Axes.First(p => p.ArmYForGripper);
+                                    if (Math.Abs(gripperYAxis.CurrentPos) > 0.1)
                                     {
                                         SetCurrentMoveAxisNamesOfGripper(new string[] { axes.GripperYAxis });
                                         ok = _grippersComp.MoveAbsNoCheck(axes.GripperName, 0f, 100, 30, 10);
@@ -246,10 +246,10 @@ namespace DriverLib.Engine
                                 }
                             }
 
-                            if (Math.Abs(tipTypeindex - selectgripper.ArmXForGripperPos) > 0.01)
+                            if (Math.Abs(armXPos - selectedGripper.ArmXForGripperPos) > 0.01)
                             {
                                 SetCurrentMoveAxisNames(new string[] { axes.XAxis });
-                                ok = _axesComp.MoveAbsNoCheck(axes.XAxis, selectgripper.ArmXForGripperPos, 100, true);
+                                ok = _axesComp.MoveAbsNoCheck(axes.XAxis, selectedGripper.ArmXForGripperPos, 100, true);
                                 if (!ok)
                                 {
                                     result.AlarmInfo = "ChoiceAxeMoveInitXFail";
@@ -258,10 +258,10 @@ namespace DriverLib.Engine
                                 if (!CheckAndResponseInterruptSignal(result, out result))
                                     return result;
                             }
-                            if (Math.Abs(armgroupaxisthindex - selectgripper.ArmZForGripperPos) > 0.1)
+                            if (Math.Abs(armGripperPos - selectedGripper.ArmZForGripperPos) > 0.1)
                             {
                                 SetCurrentMoveAxisNamesOfGripper(new string[] { axes.GripperZAxis.Name });
-                                ok = _grippersComp.MoveAbsNoCheck(axes.GripperName, selectgripper.ArmZForGripperPos, 100, 0f, 60);
+                                ok = _grippersComp.MoveAbsNoCheck(axes.GripperName, selectedGripper.ArmZForGripperPos, 100, 0f, 60);
                                 if (!ok)
                                 {
                                     result.AlarmInfo = "ChoiceGripperMoveInitZFail";
@@ -299,11 +299,11 @@ namespace DriverLib.Engine
                         globalCultureDishDistance = globalCultureDistanceMap[param.TopTipsXMemRangex].Values.Max();
                         localCultureDishDistance = globalCultureDishDistance;
                         Logger.Debug($"globalCultureDishDistance id:{localCultureDishDistance}");
-                        pSs[0] = new Point3D(0, 0, localCultureDishDistance - measure.Distance, 0);
-                        pPos[0] = _tipsComp.GetCulturePlateWorkPos(param.TipPoses[0], pSs[0], param.ZSafeHeights.Min());
+                        platePoints[0] = new Point3D(0, 0, localCultureDishDistance - measure.Distance, 0);
+                        workPoints[0] = _tipsComp.GetCulturePlateWorkPos(param.TipPoses[0], platePoints[0], param.ZSafeHeights.Min());
 
                         //减去空跑位置，弹出
-                        param.ZSafeHeights[0] = pPos[0].Z - param.ZOffsetBeforeMill;
+                        param.ZSafeHeights[0] = workPoints[0].Z - param.ZOffsetBeforeMill;
                         for (int i = 1; i < param.ZPoses.Length; i++)
                             param.ZSafeHeights[i] = param.ZSafeHeights[0];
 
