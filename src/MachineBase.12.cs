@@ -111,11 +111,11 @@ namespace DriverLib.Engine
                     // the catch below turns that into an alarm. The measurement sensor's
                     // DeltaX/DeltaY offsets shift the point so the sensor, not the tip, sits over
                     // the plate.
-                    var newGP = param.tprobX.Split(',').Select(p => float.Parse(p.Trim())).ToArray();
-                    if (newGP.Length == 3)
+                    var probeOffsets = param.tprobX.Split(',').Select(p => float.Parse(p.Trim())).ToArray();
+                    if (probeOffsets.Length == 3)
                         culturePlatePosition = new Point3D(
-                            newGP[0] + hxDistaneMeasure.DeltaX,
-                            newGP[1] + hxDistaneMeasure.DeltaY,
+                            probeOffsets[0] + hxDistaneMeasure.DeltaX,
+                            probeOffsets[1] + hxDistaneMeasure.DeltaY,
                             0, 0);
                 }
                 if (param.isSlidePlateDistance == true || localCulturePlateDistance == 0 ||

@@ -305,15 +305,15 @@ namespace DriverLib.Engine
                     // Grid origin for the sensor: the start point shifted back by half the area
                     // and then by the sensor offset, so each grid point is read under the sensor
                     // and not under the tool.
-                    float x_0 = point.X - (reverseX ? -1f : 1f) * coatingPositionX / 2f + measure.OffsetX;
-                    float y_0 = point.Y - coatingPositionY / 2f + measure.OffsetY;
+                    float measureOriginX = point.X - (reverseX ? -1f : 1f) * coatingPositionX / 2f + measure.OffsetX;
+                    float measureOriginY = point.Y - coatingPositionY / 2f + measure.OffsetY;
 
                     //[2]移动到最好测量点
                     for (int i = 0; i < measurePoints.Count; i++)
                     {
                         SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName, axisSet.YAxisName }, true);
                         operateSuccessed = _axesComp.AbsMove(axisSet.XAxisName, axisSet.YAxisName,
-                            (reverseX ? -1f : 1f) * measurePoints[i].X + x_0, measurePoints[i].Y + y_0, 100, true);
+                            (reverseX ? -1f : 1f) * measurePoints[i].X + measureOriginX, measurePoints[i].Y + measureOriginY, 100, true);
                         if (!operateSuccessed)
                         {
                             result.AlarmInfo = Lang.MeasureMoveFailed;
@@ -347,14 +347,14 @@ namespace DriverLib.Engine
                     float distanceAv = measuredMap.Values.Average();
                     float distanceMin = measuredMap.Values.Min();
                     float distanceMax = measuredMap.Values.Max();
-                    float max_minus_min = distanceMax - distanceMin;
+                    float flatnessRange = distanceMax - distanceMin;
                     Logger.Info(string.Format("最大值最小值=== {0}，Average:{1}，最小值：{2}，最大值：{3}， 最大最小差:{4}",
-                        measuredMap.Values.ToJson(), distanceAv, distanceMin, distanceMax, max_minus_min));
+                        measuredMap.Values.ToJson(), distanceAv, distanceMin, distanceMax, flatnessRange));
 
                     // A spread of readings above MaxFlatnessDeviation is treated as an uneven
                     // surface, so no coating is done. This is checked only when fresh measurements
                     // were taken.
-                    if (max_minus_min > measure.MaxFlatnessDeviation)
+                    if (flatnessRange > measure.MaxFlatnessDeviation)
                     {
                         result.AlarmInfo = Lang.FlatnessOutOfRange;
                         return result;
@@ -370,24 +370,24 @@ namespace DriverLib.Engine
                 coatPosistion.Y = centerY - (point.Y - coatingPositionY / 2f);
 
                 float bestDistance = 0f;
-                float minDictancePositionDistance = float.MaxValue;
+                float minDistance = float.MaxValue;
                 float distanceWithPoint = 0f;
                 // The keys come from this run's measurement or from an earlier call with the same
-                // CultureName. With an empty map, pointsCul[0] throws and the catch returns Fail.
-                Point[] pointsCul = globalCultureDistanceMap[param.CultureName].Keys.ToArray();
-                Point bestCandidatePoint = pointsCul[0];
+                // CultureName. With an empty map, mapPoints[0] throws and the catch returns Fail.
+                Point[] mapPoints = globalCultureDistanceMap[param.CultureName].Keys.ToArray();
+                Point bestCandidatePoint = mapPoints[0];
                 // The index is 1-based and is used only in the log line below.
                 int bestCandidateIndex = 1;
-                for (int i = 0; i < pointsCul.Length; i++)
+                for (int i = 0; i < mapPoints.Length; i++)
                 {
-                    Point candidate = pointsCul[i];
+                    Point candidate = mapPoints[i];
                     // Distances are rounded to 3 decimals before comparing, so points closer than
                     // 0.001 count as equal. The strict less-than keeps the first of any tie.
                     distanceWithPoint = float.Parse(Math.Round(Math.Sqrt(
                         Math.Pow(coatPosistion.X - candidate.X, 2d) + Math.Pow(coatPosistion.Y - candidate.Y, 2d)), 3).ToString());
-                    if (distanceWithPoint < minDictancePositionDistance)
+                    if (distanceWithPoint < minDistance)
                     {
-                        minDictancePositionDistance = distanceWithPoint;
+                        minDistance = distanceWithPoint;
                         bestCandidatePoint = candidate;
                         bestCandidateIndex = i + 1;
                     }
@@ -447,15 +447,15 @@ namespace DriverLib.Engine
                     SetCurrentMoveAxisNames(new string[] { axisSet.XAxisName, axisSet.YAxisName }, true);
 
                     // A Speed of 0 falls back to 30.
-                    int compelteSpeed = (int)param.Speed == 0 ? 30 : (int)param.Speed;
+                    int coatSpeed = (int)param.Speed == 0 ? 30 : (int)param.Speed;
 
                     if (isMergeMove)
                     {
                         string[] axisNames = new string[] { axisSet.XAxisName, axisSet.YAxisName };
                         operateSuccessed = _axesComp.SetMerge(axisNames, true);
-                        operateSuccessed &= _axesComp.SetSpeedTemplate(axisSet.XAxisName, 2, compelteSpeed, 15f, 45, 0.5f, 0.5f);
+                        operateSuccessed &= _axesComp.SetSpeedTemplate(axisSet.XAxisName, 2, coatSpeed, 15f, 45, 0.5f, 0.5f);
                         foreach (string axisName in axisNames)
-                            operateSuccessed &= _axesComp.SetJograte(axisName, compelteSpeed);
+                            operateSuccessed &= _axesComp.SetJograte(axisName, coatSpeed);
                         if (!operateSuccessed)
                         {
                             _axesComp.SetMerge(axisNames, false);
@@ -497,7 +497,7 @@ namespace DriverLib.Engine
                     {
                         foreach (Point movePoint in points)
                         {
-                            operateSuccessed = _axesComp.AbsMove(axisSet.XAxisName, axisSet.YAxisName, movePoint.X, movePoint.Y, compelteSpeed, true);
+                            operateSuccessed = _axesComp.AbsMove(axisSet.XAxisName, axisSet.YAxisName, movePoint.X, movePoint.Y, coatSpeed, true);
                             if (!operateSuccessed)
                             {
                                 result.AlarmInfo = Lang.CoatingMoveFailed;
