@@ -692,14 +692,14 @@ namespace DriverLib.Engine
                 case MixMParam p: return Mix(p);
                 case MixMParamSH p: return Mix(p);
                 case MixMParamWH p:
-                    HxResult r = null, fail = new HxResult { Information = "Mix" + Para, Result = ResultType.Fail };
+                    HxResult channelResult = null, fail = new HxResult { Information = "Mix" + Para, Result = ResultType.Fail };
                     try
                     {
                         int[] channels = (int[])GetMixWHChannelId(p);
-                        for (int i = 0; i < channels.Length && (r == null || r.Result == ResultType.Success); i++)
+                        for (int i = 0; i < channels.Length && (channelResult == null || channelResult.Result == ResultType.Success); i++)
                         {
                             Point3D offset = _tipsComp.ChannelPosOffset["A" + channels[i]];
-                            r = Mix(new MixMParam
+                            channelResult = Mix(new MixMParam
                             {
                                 armId = GetMixWHArmId(p), xAxisVal = GetMixWHX(p) + offset.X, yAxisVal = GetMixWHY(p) + offset.Y,
                                 zAxisVal = GetMixWHBaseZ(p), wellzAxisVal = GetMixWHWellZ(p), wellBottomzAxisVal = ((float[])GetMixWHZ(p))[i],
@@ -715,7 +715,7 @@ namespace DriverLib.Engine
                         fail.AlarmInfo = ex.ToString();
                         return fail;
                     }
-                    return r ?? fail;
+                    return channelResult ?? fail;
                 default: return new HxResult { Information = "Mix" + Para, AlarmInfo = MixMachineModelIlleagl, Result = ResultType.Fail };
             }
         }
