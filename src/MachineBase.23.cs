@@ -31,7 +31,7 @@ namespace DriverLib.Engine
             bool detected = false;
             AlarmCodeType[] alarmCodes = null;
             List<string> unmountedTips = null;
-            Task tsk = null;
+            Task monitorTask = null;
             CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
 
             // Clears any interrupt left over from a previous run, so the checks below react only
@@ -258,7 +258,7 @@ namespace DriverLib.Engine
 
                 // The monitor starts before any motion and shares the token that the finally block
                 // cancels. Every return path therefore stops it and waits for it.
-                tsk = Task.Factory.StartNew(() => DispenseMonitor(inParam, cancellationTokenSource.Token), cancellationTokenSource.Token);
+                monitorTask = Task.Factory.StartNew(() => DispenseMonitor(inParam, cancellationTokenSource.Token), cancellationTokenSource.Token);
 
                 IEnumerable<string> zAxisNames = inParam.Tips
                     .Select(p => _axesComp.Axes.First(a => a.AxisName == axesSet.ZAxisNames[p - 1]))
@@ -691,8 +691,8 @@ namespace DriverLib.Engine
                 cancellationTokenSource.Cancel();
                 try
                 {
-                    if (tsk != null)
-                        tsk.Wait();
+                    if (monitorTask != null)
+                        monitorTask.Wait();
                 }
                 catch (Exception)
                 {

@@ -83,7 +83,7 @@ namespace DriverLib.Engine
                 HXGripper gripperClamp = _grippersComp.GetGripper(P.GripperName);
                 // First throws if no axis has that name. The catch block turns that into an alarm
                 // that holds the exception text.
-                HXAxis Z = _grippersComp.Axes.First(a => a.Name == gripperClamp.AxisZName);
+                HXAxis gripperZAxis = _grippersComp.Axes.First(a => a.Name == gripperClamp.AxisZName);
 
                 // Opening target for the clamp axis. It is the clamp width minus the open width
                 // plus the keep distance on each side. Hover types below 3 use
@@ -92,7 +92,7 @@ namespace DriverLib.Engine
                 float gripWidth = param.getHoverType() < 3 ? gripperClamp.GetClampWidth(false) - gripperClamp.GetOpenWidth(false) + param.KeepDistance * 2 : gripperClamp.GetClampWidth(true) - gripperClamp.GetOpenWidth(false) + param.KeepDistance * 2;
                 // A negative width, or one beyond the range of the gripper's Z axis, is rejected
                 // before any motion.
-                if (gripWidth < 0 || gripWidth > Z.Range)
+                if (gripWidth < 0 || gripWidth > gripperZAxis.Range)
                 {
                     result.AlarmInfo = LangResource.LoadMessage(MessageCode.Base_RequestWidthInvalid);
                     return result;
