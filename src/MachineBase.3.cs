@@ -13,7 +13,7 @@ namespace DriverLib.Engine
         {
             HxResult ret = new HxResult() { Result = ResultType.Fail };
             float distance = 0;
-            bool resutl = true;
+            bool readOk = true;
             // SetLanguage must run first so the switch reads the refreshed Language setting.
             SetLanguage();
             switch (CommonConfig.GetInstance().Language)
@@ -49,8 +49,8 @@ namespace DriverLib.Engine
                     ret.AlarmInfo = string.Format("{0}测距失败：_distaneMeasuresComp初始化未完成,原因:{1}", DriverMgr.GetInstance().EquipmentID, _distaneMeasuresComp);
                     return ret;
                 }
-                resutl = _distaneMeasuresComp.GetDistance("FJPK", ref distance, 5);
-                if (!resutl)
+                readOk = _distaneMeasuresComp.GetDistance("FJPK", ref distance, 5);
+                if (!readOk)
                 {
                     ret.AlarmInfo = string.Format("测距失败：DistaneMeasuresComp获取数值失败");
                     return ret;
