@@ -117,21 +117,21 @@ namespace DriverLib.Engine
                 Point startPoint = new Point { X = param.StartRadius, Y = param.StartHeight };
                 List<Point> movePoints = GetMovePoint(gluingMode, startPoint, param.StartPoint, param.EndPoint, param.MaxPoint, param.MaxPoint);
 
-                List<AxisPos> axpss = new List<AxisPos>();
-                axpss.Add(new AxisPos(axisSet.XName, param.StartRadius));
-                axpss.Add(new AxisPos(axisSet.YName, param.StartHeight));
-                axpss.Add(new AxisPos(axisSet.ZNames[param.ArmIds[0] - 1], param.SafeHeight));
+                List<AxisPos> checkPositions = new List<AxisPos>();
+                checkPositions.Add(new AxisPos(axisSet.XName, param.StartRadius));
+                checkPositions.Add(new AxisPos(axisSet.YName, param.StartHeight));
+                checkPositions.Add(new AxisPos(axisSet.ZNames[param.ArmIds[0] - 1], param.SafeHeight));
                 if (movePoints != null && movePoints.Count > 0)
                 {
-                    axpss.Add(new AxisPos(axisSet.XName, movePoints.Max(t => t.X)));
-                    axpss.Add(new AxisPos(axisSet.XName, movePoints.Min(t => t.X)));
-                    axpss.Add(new AxisPos(axisSet.YName, movePoints.Max(t => t.Y)));
-                    axpss.Add(new AxisPos(axisSet.YName, movePoints.Min(t => t.Y)));
+                    checkPositions.Add(new AxisPos(axisSet.XName, movePoints.Max(t => t.X)));
+                    checkPositions.Add(new AxisPos(axisSet.XName, movePoints.Min(t => t.X)));
+                    checkPositions.Add(new AxisPos(axisSet.YName, movePoints.Max(t => t.Y)));
+                    checkPositions.Add(new AxisPos(axisSet.YName, movePoints.Min(t => t.Y)));
                 }
                 // Both the start position and the full X/Y extent of the path are checked against
                 // the travel limits before any axis moves, so an out-of-range path fails while
                 // nothing has moved.
-                if (!CheckAxisPosIsInRange(axpss, result, out result))
+                if (!CheckAxisPosIsInRange(checkPositions, result, out result))
                 {
                     return result;
                 }
@@ -323,11 +323,11 @@ namespace DriverLib.Engine
                 }
 
                 result.Details = param.CoatingHeights.Select(h => h.ToString()).ToList();
-                axpss = new List<AxisPos>();
+                checkPositions = new List<AxisPos>();
                 // Only the highest coating height is range-checked, and only against the first Z
                 // axis name.
-                axpss.Add(new AxisPos(axisSet.ZNames[0], param.CoatingHeights.Max()));
-                if (!CheckAxisPosIsInRange(axpss, result, out result))
+                checkPositions.Add(new AxisPos(axisSet.ZNames[0], param.CoatingHeights.Max()));
+                if (!CheckAxisPosIsInRange(checkPositions, result, out result))
                 {
                     return result;
                 }
