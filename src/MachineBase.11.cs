@@ -29,15 +29,15 @@ namespace DriverLib.Engine
 
             Task tipCheckTask = null;
             var cancelTip = new CancellationTokenSource();
-            string myparamJs = "";
+            string paramJson = "";
             currentInterruptCammand = InterruptCammand.None;
             //临时使用json转换的方法
-            myparamJs = JsonConvert.SerializeObject(param);
+            paramJson = JsonConvert.SerializeObject(param);
 
-            WriteLog($"{Bing.Datas.LanguageHelper.GetText("以下参数在未匹配前为初始默认值", Properties.Resources.ResourceManager)}:" + myparamJs);
+            WriteLog($"{Bing.Datas.LanguageHelper.GetText("以下参数在未匹配前为初始默认值", Properties.Resources.ResourceManager)}:" + paramJson);
             // Round-tripping through JSON gives a separate copy, so setting TipOffsetZOffset
             // further down never changes the caller's object.
-            param = JsonConvert.DeserializeObject<CoatingMParam>(myparamJs);
+            param = JsonConvert.DeserializeObject<CoatingMParam>(paramJson);
             // The last decimal digit picks the coating pattern and the tens pick the motion mode.
             // For example, 3 gives index 3 with merge on, and 13 gives index 3 with merge off.
             int coatingIdx = param.coatingNum % 10;
@@ -278,8 +278,8 @@ namespace DriverLib.Engine
                         return ret;
                     }
 
-                    var HXdistaneMeasure = _distaneMeasuresComp.HXdistaneMeasures["DistanceMeasure0"];
-                    if (HXdistaneMeasure == null)
+                    var distanceSensor = _distaneMeasuresComp.HXdistaneMeasures["DistanceMeasure0"];
+                    if (distanceSensor == null)
                     {
                         ret.AlarmInfo = $"{Bing.Datas.LanguageHelper.GetText("找不到距离传感器", Properties.Resources.ResourceManager)}";
                         return ret;
@@ -296,7 +296,7 @@ namespace DriverLib.Engine
                         etchpoint = new Point3D(offsetValues[0], offsetValues[1], 0f, 0f);
                         // The second point is shifted by the sensor's X/Y mounting offset, but
                         // only its sibling etchpoint feeds the calculation below.
-                        etchpoint1 = new Point3D(offsetValues[0] + HXdistaneMeasure.Model.X, offsetValues[1] + HXdistaneMeasure.Model.Y, 0f, 0f);
+                        etchpoint1 = new Point3D(offsetValues[0] + distanceSensor.Model.X, offsetValues[1] + distanceSensor.Model.Y, 0f, 0f);
                     }
                     else
                     {
@@ -342,7 +342,7 @@ namespace DriverLib.Engine
                     // The depth offset is the reference distance minus the sensor's Z and the
                     // nozzle suction value. For example, 12.5 - 3.0 - 2.0 gives 7.5. The coating
                     // dips later use EtchOffsetZ + TipOffsetZOffset.
-                    param.TipOffsetZOffset = (rowDistance - (float)HXdistaneMeasure.Model.Z - param.AspirateVacuum);
+                    param.TipOffsetZOffset = (rowDistance - (float)distanceSensor.Model.Z - param.AspirateVacuum);
                     WriteLog($"机台Code:{param.coatingNum},-->计算得来Z轴偏移量为为:{JsonConvert.SerializeObject(param)}");
                 }
 
