@@ -87,8 +87,8 @@ namespace DriverLib.Engine
                     return hxResult;
                 }
 
-                Point LT_Point = new Point(param.Lform_X, param.Lform_Y);
-                List<Point> SampPoint = GetMovePoint(localArmId, LT_Point, param.WriteArea, param.TipBoxArea, param.ImageCols, param.ImageCols); //点样区域，包含冲液区域
+                Point lformPoint = new Point(param.Lform_X, param.Lform_Y);
+                List<Point> movePoints = GetMovePoint(localArmId, lformPoint, param.WriteArea, param.TipBoxArea, param.ImageCols, param.ImageCols); //点样区域，包含冲液区域
 
                 //点位安全检查
                 List<AxisPos> axisPoss = new List<AxisPos>();
@@ -99,12 +99,12 @@ namespace DriverLib.Engine
                 axisPoss.Add(new AxisPos(axis.GetZName(), param.Hform));
                 axisPoss.Add(new AxisPos(axis.GetZName(), param.Fform));
 
-                if (SampPoint != null && SampPoint.Count() > 0)
+                if (movePoints != null && movePoints.Count() > 0)
                 {
-                    axisPoss.Add(new AxisPos(axis.GetXName(), SampPoint.Max(a => a.X)));
-                    axisPoss.Add(new AxisPos(axis.GetXName(), SampPoint.Min(a => a.X)));
-                    axisPoss.Add(new AxisPos(axis.GetYName(), SampPoint.Max(a => a.Y)));
-                    axisPoss.Add(new AxisPos(axis.GetYName(), SampPoint.Min(a => a.Y)));
+                    axisPoss.Add(new AxisPos(axis.GetXName(), movePoints.Max(a => a.X)));
+                    axisPoss.Add(new AxisPos(axis.GetXName(), movePoints.Min(a => a.X)));
+                    axisPoss.Add(new AxisPos(axis.GetYName(), movePoints.Max(a => a.Y)));
+                    axisPoss.Add(new AxisPos(axis.GetYName(), movePoints.Min(a => a.Y)));
                 }
                 if (!CheckAxisPosIsInRange(axisPoss, hxResult, out hxResult))
                 {
@@ -381,7 +381,7 @@ namespace DriverLib.Engine
                     // XY and Z move together to the first point at Hform - 10, then Z drops slowly
                     // to Hform.
                     if (!_axesComp.D2Move(axis.GetXName(), axis.GetYName(), axis.GetZName(),
-                        SampPoint[0].X, SampPoint[0].Y, param.Hform - 10, 100))
+                        movePoints[0].X, movePoints[0].Y, param.Hform - 10, 100))
                     {
                         hxResult.AlarmInfo = "Speed move failed";
                         return hxResult;
@@ -398,7 +398,7 @@ namespace DriverLib.Engine
                         return hxResult;
                     // The first point has already been reached, so it is removed and the loop
                     // below covers only the remaining points.
-                    SampPoint.Remove(SampPoint[0]);
+                    movePoints.Remove(movePoints[0]);
                     SetCurrentMoveAxisNames(new[] { axis.GetXName(), axis.GetYName() });
                     // A Speed under 1 falls back to 30 because of the int cast; for example, 0.5
                     // becomes 0.
@@ -418,7 +418,7 @@ namespace DriverLib.Engine
                             hxResult.AlarmInfo = "Move failed";
                             return hxResult;
                         }
-                        foreach (var p in SampPoint)
+                        foreach (var p in movePoints)
                         {
                             stepOk = _axesComp.ProcessD2Tip(axis.GetXName(), axis.GetYName(), p.X, p.Y);
                             if (!stepOk)
@@ -452,7 +452,7 @@ namespace DriverLib.Engine
                     }
                     else
                     {
-                        foreach (var p in SampPoint)
+                        foreach (var p in movePoints)
                         {
                             if (!_axesComp.MoveAbs(axis.GetXName(), axis.GetYName(), p.X, p.Y, speed, true))
                             {

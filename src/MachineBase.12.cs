@@ -26,11 +26,11 @@ namespace DriverLib.Engine
             currentInterruptCammand = InterruptCammand.None;
             #endregion
 
-            string curParam = JsonConvert.SerializeObject(param);
-            Logger.Info("【Coating_Old】准备涂片，参数为：" + curParam);
+            string paramJson = JsonConvert.SerializeObject(param);
+            Logger.Info("【Coating_Old】准备涂片，参数为：" + paramJson);
             // Round-tripping through JSON gives a separate instance, so the later rewrites of
             // prodX, prodY and tipsZ change only this copy, never the caller's object.
-            param = JsonConvert.DeserializeObject<CoatingMParamWH>(curParam);
+            param = JsonConvert.DeserializeObject<CoatingMParamWH>(paramJson);
             // tipsNum packs two values. The ones digit is the path width passed to GetMovePoint,
             // and a value below 10 selects the speed-restricted path. For example, 13 gives width
             // 3 unrestricted, and 4 gives width 4 restricted.
