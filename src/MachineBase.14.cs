@@ -45,9 +45,9 @@ namespace DriverLib.Engine
             param = JsonConvert.DeserializeObject<CoatingMParamSH>(argsJson);
             // The arm id packs two facts into one number. The last decimal digit selects the arm,
             // and values below 10 select the reversed sweep mode. For example, armId 13 gives
-            // armid 3 with IsReverse false, and armId 3 gives armid 3 with IsReverse true.
+            // armid 3 with isReverse false, and armId 3 gives armid 3 with isReverse true.
             int armid = param.armId % 10;
-            bool IsReverse = (param.armId < 10);
+            bool isReverse = (param.armId < 10);
             // Snapshot of the machine-wide X direction flag, taken once so the distance-map maths
             // further down uses a single value for the whole run.
             bool inRev = IsReverseX;
@@ -624,7 +624,7 @@ namespace DriverLib.Engine
                         SetCurrentMoveAxisNames(new string[] { axis.XAxisName, axis.YAxisName }, true);
                         // A wipeVelocity that truncates to 0 falls back to a speed of 30.
                         int velnew = (int)param.wipeVelocity == 0 ? 30 : (int)param.wipeVelocity;
-                        if (IsReverse)
+                        if (isReverse)
                         {
                             var mergeAxises = new string[] { axis.XAxisName, axis.YAxisName };
                             // In reversed mode X and Y are merged into one interpolated motion
