@@ -98,7 +98,7 @@ namespace DriverLib.Engine
     
     }
 
-    // Members the base MultiChoice (MachineBase.2.cs) reads.
+    // Members the base MultiChoice (MachineBase.MultiChoice.cs) reads.
 
     // Names the NucleicAcid_1 / NucleicAcid_2 / mRNA machines read. An alias reads and writes
     // the property of the first name (one store per value); the others are values only these

@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 
 namespace DriverLib.Engine
 {
-    // Members the base Choice(ChoiceMParamWH) (DriverLib.Engine.2.cs) reads.
+    // Members the base Choice(ChoiceMParamWH) (MachineBase.ChoiceWH.cs) reads.
     public partial class ChoiceMParamWH
     {
         [JsonIgnore] public int ArmId { get => armId; set => armId = value; }

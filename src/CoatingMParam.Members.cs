@@ -8,7 +8,7 @@ namespace DriverLib.Engine
         [JsonIgnore] public int ArmId { get => armId; set => armId = value; }
         [JsonIgnore] public int ArmID { get => armId; set => armId = value; }
         public float Speed { get; set; }
-        // MachineBase.10.cs
+        // MachineBase.Coating.cs
         public float WriteArea { get; set; }
         public float TipBoxArea { get; set; }
         public float ImageCols { get; set; }
@@ -22,7 +22,7 @@ namespace DriverLib.Engine
         public string DistanceMapReferencePointInCultureVesselIncoordinate { get; set; }
         public int Repeats { get; set; }
         public float AddHeight { get; set; }
-        // MachineBase.11.cs
+        // MachineBase.CoatingNew.cs
         public int coatingNum { get; set; }
         public float InkVolume { get; set; }
         public float TipOffsetZ { get; set; }
@@ -40,7 +40,7 @@ namespace DriverLib.Engine
         public string VacOriginPointOffset { get; set; }
         public float TipOffsetZOffset { get; set; }
         public int CoatingFrequency { get; set; }
-        // MachineBase.8.cs
+        // MachineBase.CoatingOldSpray.cs
         public int Counts { get; set; }
         public int Arm { get; set; }
         public float Width { get; set; }
@@ -57,7 +57,7 @@ namespace DriverLib.Engine
         public float CalibrationY { get; set; }
         public float DropOffsetZ { get; set; }
         public float TagetSpace { get; set; }
-        // MachineBase.9.cs
+        // MachineBase.CoatingOld2.cs
         public int Type { get; set; }
         public float Diameter { get; set; }
         public float Interval { get; set; }
@@ -72,7 +72,7 @@ namespace DriverLib.Engine
         public string CultureName { get; set; }
         public int JogCount { get; set; }
         public float JogHeight { get; set; }
-        // DriverLib.Engine.RobotQuery.cs
+        // MachineBase.CoatingOldPort.cs
         public int Id { get; set; }
         public float UseMaxHeight { get; set; }
         public float BaseHeight { get; set; }
@@ -136,7 +136,7 @@ namespace DriverLib.Engine
     
     }
 
-    // Members the base Coating(CoatingMParam) versions read (MachineBase.10/.11/.8/.9.cs, DriverLib.Engine.RobotQuery.cs).
+    // Members the base Coating(CoatingMParam) versions read (MachineBase.10/.11/.8/.9.cs, MachineBase.CoatingOldPort.cs).
 
     // Names the NucleicAcid_1 / NucleicAcid_2 / mRNA machines read. An alias reads and writes
     // the property of the first name (one store per value); the others are values only these

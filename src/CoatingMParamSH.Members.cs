@@ -129,7 +129,7 @@ namespace DriverLib.Engine
     
     }
 
-    // Members the base Coating(CoatingMParamSH) (MachineBase.14.cs) reads.
+    // Members the base Coating(CoatingMParamSH) (MachineBase.CoatingSH.cs) reads.
 
     // Names the NucleicAcid_1 / NucleicAcid_2 / mRNA machines read. An alias reads and writes
     // the property of the first name (one store per value); the others are values only these

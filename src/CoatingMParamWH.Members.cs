@@ -8,7 +8,7 @@ namespace DriverLib.Engine
     {
         [JsonIgnore] public float CoatingSpeed { get => coatingSpeed; set => coatingSpeed = value; }
         public float SafeHeight { get; set; }
-        // MachineBase.12.cs
+        // MachineBase.CoatingOldWH.cs
         public int tipsNum { get; set; }
         public int[] tipsCol { get; set; }
         public float topOfCrops { get; set; }
@@ -25,7 +25,7 @@ namespace DriverLib.Engine
         public float xAxisDeltaDistance { get; set; }
         public float yAxisDeltaDistance { get; set; }
         public float TipSpeed { get; set; }
-        // MachineBase.13.cs
+        // MachineBase.CoatingWH.cs
         public int TaskId { get; set; }
         public int GluingWayType { get; set; }
         public int[] ArmIds { get; set; }

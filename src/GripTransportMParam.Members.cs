@@ -275,7 +275,7 @@ namespace DriverLib.Engine
 
     // Second name that MachineBase.Transfer reads: the transport kind (1 swing, 2 up/down) is the grip model.
 
-    // Members the base Pick (MachineBase.__.cs) and Place (MachineBase.Base.cs) read.
+    // Members the base Pick (MachineBase.Pick.cs) and Place (MachineBase.Place.cs) read.
 
     // Names the NucleicAcid_1 / NucleicAcid_2 / mRNA machines read. An alias reads and writes
     // the property of the first name (one store per value); the others are values only these

@@ -109,7 +109,7 @@ namespace DriverLib.Engine
     
     }
 
-    // Members the base DistanceMeasure(UltrasonicMParam) (MachineBase.4.cs) reads.
+    // Members the base DistanceMeasure(UltrasonicMParam) (MachineBase.DistanceMeasureUltrasonic.cs) reads.
 
     // Names the NucleicAcid_1 / NucleicAcid_2 / mRNA machines read. An alias reads and writes
     // the property of the first name (one store per value); the others are values only these
