@@ -70,7 +70,7 @@ namespace DriverLib.Engine
     
     }
 
-    // Members the base Choice (MachineBase.31.cs, MachineBase.30.cs) reads.
+    // Members the base Choice (MachineBase.Choice.cs, MachineBase.ChoiceOld.cs) reads.
 
     // Names the NucleicAcid_1 / NucleicAcid_2 / mRNA machines read. An alias reads and writes
     // the property of the first name (one store per value); the others are values only these

@@ -96,7 +96,7 @@ namespace DriverLib.Engine
     
     }
 
-    // Members the base Choice(ChoiceMParamSH) (MachineBase.32.cs) reads.
+    // Members the base Choice(ChoiceMParamSH) (MachineBase.ChoiceSH.cs) reads.
 
     // Names the NucleicAcid_1 / NucleicAcid_2 / mRNA machines read. An alias reads and writes
     // the property of the first name (one store per value); the others are values only these

@@ -42,7 +42,7 @@ namespace DriverLib.Engine
         public int TipUpDownTimes { get; set; }
         public float UpDownDistance { get; set; }
         public float ValveActionSpeed { get; set; }
-        // MachineBase_Z6_Coating.cs
+        // MachineBase.CoatingOld2WH.cs
         public int[] Tips { get; set; }
         public float RunSpeed { get; set; }
         public float StartSpeed { get; set; }
@@ -64,7 +64,7 @@ namespace DriverLib.Engine
     
     }
 
-    // Members the base Coating(CoatingMParamWH) versions read (MachineBase.12/.13.cs, MachineBase_Z6_Coating.cs).
+    // Members the base Coating(CoatingMParamWH) versions read (MachineBase.12/.13.cs, MachineBase.CoatingOld2WH.cs).
 
     // Second names that MachineBase.Coatingup reads; each one reads and writes the property of the
     // first name, so there is one store per value.

@@ -219,7 +219,7 @@ namespace DriverLib.Engine
         #endregion
     
 
-        #region gripper moves and alarm resets (MachineBase.37.cs)
+        #region gripper moves and alarm resets (MachineBase.ADPAlarmResetAndGripperMoves.cs)
 
         protected AxisSet GetAxisSet(AxesComp axes, int index) => axes?.GetAxisSet(index);
         protected HXAxis GetAxis(AxesComp axes, string name) => axes?.GetAxis(name);

@@ -302,7 +302,7 @@ namespace DriverLib.Engine
     }
 
     /// <summary>
-    /// The helpers UnloadTip (MachineBase.mRNA.cs) calls: the arm it works with (the machine's first arm), its axis names,
+    /// The helpers UnloadTip (MachinemRNA.UnloadTip.cs) calls: the arm it works with (the machine's first arm), its axis names,
     /// the moves it makes without the move lock, the gripper homing it runs beside its moves and the stop at its end.
     /// </summary>
 }
