@@ -1,4 +1,4 @@
-// The station layout's message groups MachineSH.8.cs reads through `using static`; each group reads
+// The station layout's message groups MachineSH.SterilizingLampAndUnloadTip.cs reads through `using static`; each group reads
 // its code through the one message lookup (Languagelp), so a message is its code.
 using DriverLib.Engine;
 
