@@ -348,8 +348,8 @@ namespace DriverLib.Engine
                         for (int i = 0; i < param.MixCycles; i++)
                         {
                             // Same rule as in the WIP branch: the bottom Z move runs on cycle 0
-                            // and on every cycle where bottom and top differ. If MixBottomOption
-                            // is neither 1 nor 2, no move is made and rbStop keeps its last value.
+                            // and on every cycle where bottom and top differ. A MixBottomOption
+                            // that is neither 1 nor 2 fails with NoMotionParamSet.
                             if (!(param.MixBottomOption == param.MixTopOption && param.MixBottom_bottomOffset == param.MixTop_topOffset && i != 0))
                             {
                                 SetCurrentMoveAxisNames(new string[] { armAxes.Z }, true);
@@ -357,6 +357,11 @@ namespace DriverLib.Engine
                                     stepOk = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipPos + param.MixBottom_bottomOffset, 100, true, 60);
                                 else if (param.MixBottomOption == 2)
                                     stepOk = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipLimitPos - param.MixBottom_bottomOffset, 100, true, 60);
+                                else
+                                {
+                                    rst.AlarmInfo = LangPack.CurrentLanguageContent.NoMotionParamSet;
+                                    return rst;
+                                }
 
                                 if (!stepOk)
                                 {
@@ -393,6 +398,11 @@ namespace DriverLib.Engine
                                     stepOk = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipPos + param.MixTop_topOffset, 100, true, 60);
                                 else if (param.MixTopOption == 2)
                                     stepOk = _axesComp.RunToPos_Old(armAxes.Z, param.SrcTipLimitPos - param.MixTop_topOffset, 100, true, 60);
+                                else
+                                {
+                                    rst.AlarmInfo = LangPack.CurrentLanguageContent.NoMotionParamSet;
+                                    return rst;
+                                }
 
                                 if (!stepOk)
                                 {

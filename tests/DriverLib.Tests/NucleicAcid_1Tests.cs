@@ -130,6 +130,8 @@ namespace DriverLib.Tests
             param.beforeAirpAxisVal = 5;
             Assert.Equal(ResultType.Success, machine.Mix(param).Result);
             Assert.Equal(20f, Tips.GetTip("P1").Volume);
+            param.mixDispensePositionValue = 0; // a bottom height that is neither liquid- nor bottom-relative
+            Assert.Equal("NoMotionParamSet", machine.Mix(param).AlarmInfo);
             param.mixvolume = 0;
             Assert.Equal("WIPvolumeOrCyclesErr", machine.Mix(param).AlarmInfo);
         }
