@@ -58,7 +58,7 @@ namespace DriverLib.Engine
                 DriverManager.AxesComp axesComp = _axesComp;
                 if (axesComp != null)
                 {
-                    axesComp.GetDO("DO_SterilizingLamp", ref status, false);
+                    axesComp.GetDO("DO_SterilizingLamp2", ref status, false);
                 }
                 return status;
             }

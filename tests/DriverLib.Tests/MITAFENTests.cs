@@ -167,6 +167,9 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.Floodlight(1).Result);
             Assert.Equal(ResultType.Success, machine.SterilizingLamp(1).Result);
             Assert.True(machine.FFUStatus && machine.FloodlightStatus && machine.SterilizingLampStatus);
+            Assert.False(machine.SterilizingLamp2Status);
+            Assert.Equal(ResultType.Success, machine.SterilizingLamp(1, 2).Result);
+            Assert.True(machine.SterilizingLamp2Status);
             machine.FFU(0); machine.Floodlight(0); machine.SterilizingLamp(0);
             Assert.False(machine.FFUStatus || machine.FloodlightStatus || machine.SterilizingLampStatus);
         }
