@@ -161,7 +161,8 @@ namespace DriverLib.Engine
                 Point3D limitPoint = new Point3D(param.X, param.Y, param.ZLimit, 0f);
                 Point3D[] limitPoints = param.Channels.Select(channel => GetChannelPoint(limitPoint, channel)).ToArray();
                 float[] limitZs = limitPoints.Select(p => p.Z).ToArray();
-                float[] levels = null;
+                // Without liquid detection, mode-0 heights are taken from each channel's own corrected Z.
+                float[] levels = param.LiquidLevels;
 
                 // Only the first channel's tip is checked against the required volume. The other
                 // channels are assumed to hold tips of the same kind.
