@@ -244,7 +244,8 @@ namespace DriverLib.Engine
                 float[] bottomZ = paramTemp.TipsIndex.Select(m => _tipsComp.GetTipPoint(m, bottomPoint, paramTemp.TipSpacing, false)).Select(m => m.Z).ToArray();
                 Point3D maxPoint = new Point3D(paramTemp.XPosition, paramTemp.YPosition, paramTemp.MaxZPosition, 0);
                 float[] maxZ = paramTemp.TipsIndex.Select(m => _tipsComp.GetTipPoint(m, maxPoint, paramTemp.TipSpacing, false)).Select(m => m.Z).ToArray();
-                float[] liquidZ = null;
+                // Without liquid detection, mode-0 mix heights are taken from the per-tip submerge heights.
+                float[] liquidZ = paramTemp.LiquidZPositions;
 
                 // Worst-case fill of one tip. Example: Volume[0] 100, back 10 and air gap 20 give
                 // 130, which must not exceed the first tip's MaxVolume. Lead and excess cannot be
@@ -1442,8 +1443,6 @@ namespace DriverLib.Engine
                                 {
                                     // Mode 1 uses topZ plus the offset, mode 2 uses bottomZ minus
                                     // the offset, and any other mode uses liquidZ plus the offset.
-                                    // liquidZ is null when detection is off, which validation
-                                    // expects to be excluded.
                                     float[] mixZ = paramTemp.SubLiquidZPosition;
                                     if (paramTemp.MixAspirateHeightMode[i] == 1)
                                         mixZ = topZ.Select(m => m + paramTemp.MixAspirateHeightOffset[i]).ToArray();
