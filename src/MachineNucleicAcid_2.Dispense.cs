@@ -256,7 +256,8 @@ namespace DriverLib.Engine
                 var maxPoint = new Point3D(param.X, param.Y, param.WellMaxZ, 0f);
                 var maxZ = param.Channels.Select(tip => _tipsComp.CalcTipPosition(tip, maxPoint, param.TipSpacing, false)).ToArray()
                     .Select(it => it.Z).ToArray();
-                float[] liquidZ = null;
+                // Without liquid detection, mode-0 mix heights are taken from the dispense heights.
+                float[] liquidZ = param.DispenseZ;
 
                 var armAxisPos = new List<AxisPos>();
                 var tipAxisPos = new List<AxisPos>();
