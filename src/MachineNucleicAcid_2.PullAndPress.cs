@@ -317,7 +317,7 @@ namespace DriverLib.Engine
                 }
                 if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
                 SetCurrentMoveTipNames(_tipsComp.TipsX.Select(p => p.Name), true);
-                isDriverSelected = _tipsComp.MoveAbsZ(protocol.tipPos2[0].tipTrayLocationX, protocol.param.Preparation4ListSH, 30);//吸取
+                isDriverSelected = _tipsComp.MoveAbsZ(protocol.tipPos2[0].tipTrayLocationZ, protocol.param.Preparation4ListSH, 30);//吸取
                 if (!isDriverSelected)
                 {
                     ret.AlarmInfo = GetMoveTipAlarmInfo();
