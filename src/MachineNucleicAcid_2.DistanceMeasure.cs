@@ -339,12 +339,11 @@ namespace DriverLib.Engine
                     // For example, with start X 100 and no sensor offset, the corner is at 36
                     // normally and at 164 when reversed.
                     float centerMarkLeftX = (float)pointMarkLeft.X - (IsReverseX ? -1 : 1) * width / 2f + distaneMeasure.MeasurePosOffsetX;
-                    float centerMarkLeftY = (float)pointMarkLeft.Y - height / 2f + distaneMeasure.MeasurePosOffsetY;
+                    float centerMarkLeftY = (float)pointMarkLeft.Y - (IsReverseY ? -1 : 1) * height / 2f + distaneMeasure.MeasurePosOffsetY;
                     for (int i = 0; i < points.Count; i++)
                     {
                         var tipActPos = _tipsComp.GetTip(axisSet.Axes[0]).ActualPosition;
-                        // IsReverseY flips each point's Y, but the half-height is always
-                        // subtracted whatever the Y direction.
+                        // IsReverseY flips each point's Y, as it flips the half-height offset.
                         if (Math.Abs(tipActPos - ((IsReverseY ? -1 : 1) * points[i].Y + centerMarkLeftY)) > 0.01)
                         {
                             SetCurrentMoveTipNames(axisSet.Axes, true);
