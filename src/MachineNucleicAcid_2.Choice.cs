@@ -334,9 +334,9 @@ namespace DriverLib.Engine
                     this.gRichTextBox.Print(string.Format("OneStepMode: TrayAZ:{0}", param.TrayAZ));
                 }
 
-                // The dish height is added on top. In one-step mode this counts it a second time,
-                // on top of the camera-based value above.
-                param.TrayAZ = param.TrayAZ.Select(z => z + localCultureDishDistance).ToArray();
+                // The dish height is added on top, except in one-step mode, where the camera-based
+                // value above already holds it.
+                param.TrayAZ = param.TrayAZ.Select(z => z + (param.OneStepMode ? 0f : localCultureDishDistance)).ToArray();
                 this.gRichTextBox.Print(string.Format("TrayAZ:{0}", param.TrayAZ));
 
                 axesPos = new List<AxisPos>();
