@@ -132,6 +132,11 @@ namespace DriverLib.Tests
             MachineBase machine = StartWithTips();
             Assert.Equal(ResultType.Success, machine.Aspirate(Aspirate).Result);
             Assert.Equal(100f, Tips.GetTip("tip2").Volume);
+            AspirateMParamSH mix = Aspirate; // mixes at the liquid (mode 0) without liquid detection
+            JsonConvert.PopulateObject("{IsMix:true,MixVolume:40,MixTimes:2,MixStepCount:1,MixAspirateHeightMode:[0],MixAspirateHeightOffset:[5],MixDispenseHeightMode:[0]," +
+                "MixDispenseHeightOffset:[5],MixAspirateSpeed:[50],MixDispenseSpeed:[50],MixAspirateOffsetX:[0],MixAspirateOffsetY:[0],MixDispenseOffsetX:[0],MixDispenseOffsetY:[0]}", mix);
+            Assert.Equal(ResultType.Success, machine.Aspirate(mix).Result);
+            Assert.Equal(200f, Tips.GetTip("tip2").Volume);
             AspirateMParamSH bad = Aspirate;
             bad.TravelZAccSpeed = 0;
             Assert.Equal("GetParamNameMELRETIX_Error007", machine.Aspirate(bad).AlarmInfo);
@@ -150,6 +155,12 @@ namespace DriverLib.Tests
             param.Volumes = new float[] { 40, 40 };
             Assert.Equal(ResultType.Success, machine.Dispense(param).Result);
             Assert.Equal(0f, Tips.GetTip("tip1").Volume);
+            Assert.Equal(ResultType.Success, machine.Aspirate(Aspirate).Result);
+            param.Volumes = new float[] { 60, 60 }; // then mixes at the liquid (mode 0) without liquid detection
+            JsonConvert.PopulateObject("{IsMix:true,MixVolume:20,MixTimes:2,MixCycleCount:1,MixAspPosModes:[0],MixAspOffsets:[5],MixDispPosModes:[0],MixDispOffsets:[5]," +
+                "MixAspXPercents:[0],MixAspYPercents:[0],MixDispXPercents:[0],MixDispYPercents:[0],MixStartVelocity:[50],MixMaxVelocity:[50]}", param);
+            Assert.Equal(ResultType.Success, machine.Dispense(param).Result);
+            Assert.Equal(40f, Tips.GetTip("tip1").Volume);
         }
 
         [Fact]
@@ -161,6 +172,8 @@ namespace DriverLib.Tests
                 "AspirateXOffsets:[0],AspirateYOffsets:[0],DispenseXOffsets:[0],DispenseYOffsets:[0]}");
             Assert.Equal(ResultType.Success, machine.Mix(param).Result);
             Assert.Equal(270f, Stand.Axis("X1").Position);
+            param.AspirateHeightModes = new[] { 0 }; // at the liquid, without liquid detection
+            Assert.Equal(ResultType.Success, machine.Mix(param).Result);
             param.Channels = new int[0];
             param.ZBottoms = new float[] { 120 };
             Assert.StartsWith("ParamError", machine.Mix(param).AlarmInfo);
@@ -209,6 +222,10 @@ namespace DriverLib.Tests
             Assert.Equal(new List<string> { "105", "105", "105" }, machine.DistanceMeasure(flat).Details);
             var edge = P<UltrasonicMParam>("{BoardType:1,Name:'p2',StartX:260,StartY:50,MeasuringGroups:[0,40],MeasuringYs:[0,0]}");
             Assert.Equal("DiffBetweenFixs", machine.DistanceMeasure(edge).AlarmInfo);
+            typeof(MachineBase).GetProperty("IsReverseY").SetValue(machine, true);
+            var grid = P<UltrasonicMParam>("{BoardType:0,Name:'g1',StartX:150,StartY:50,MeasuringGroups:[2,2],X:10,Y:10,Length:20,Width:20}");
+            Assert.Equal(ResultType.Success, machine.DistanceMeasure(grid).Result);
+            Assert.Equal(67.5f, Tips.FindAxis("tip1").Position); // the last point: 50 + 85 / 2 + 5 (sensor offset) - 30
         }
 
         [Fact]
@@ -221,6 +238,7 @@ namespace DriverLib.Tests
             Assert.Equal(0f, Grippers.FindAxis("GRIP").Position);
             Assert.Equal(155f, Stand.Axis("X1").Position);
             Assert.Equal(20f, Tips.FindAxis("tip2").Position);
+            Assert.Equal(130f, Tips.FindAxis("tip3").Position); // the pull took every channel to the tray's Z
             param.channelId = new[] { 3, 4 };
             Assert.Equal(ResultType.Success, machine.PullAndPress(param).Result);
             Assert.Equal(20f, Tips.FindAxis("tip4").Position);
