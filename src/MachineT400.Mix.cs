@@ -139,7 +139,8 @@ namespace DriverLib.Engine
 				Point3D pointBottom = new Point3D(param.srcx, param.srcy, param.bottomhigh, 0f);
 				Point3D[] bottomPoints = param.desenable.Select((int i) => this.ConvertToTipPoint(axisSet, pointBottom, i)).ToArray<Point3D>();
 				float[] bottomZs = bottomPoints.Select((Point3D p) => p.Z).ToArray<float>();
-				float[] surfaceZs = null;
+				// Without detection, mode 0 heights are taken from the start heights (deszpos).
+				float[] surfaceZs = param.deszpos;
 				HXTip hxTip = this._tipsComp.GetTip(axisSet.Tips[param.desenable[0] - 1]);
 				// The capacity check uses srate plus tip_calibration because the calibration
 				// volume is aspirated first and stays in the tip until the last dispense.
@@ -781,8 +782,8 @@ namespace DriverLib.Engine
 								}
 								else
 								{
-									// surfaceZs is null when detection is off, so this mode assumes
-									// detection was run.
+									// surfaceZs is the detected surface, or the channels' start
+									// heights when detection is off.
 									aspirateZs = surfaceZs.Select((float v) => v + param.xoffset).ToArray<float>();
 								}
 								this.SetCurrentMoveTipNames(selectedTips, true);

@@ -105,6 +105,9 @@ namespace DriverLib.Tests
             Assert.Equal(10f, Tips.GetTip("Tip_Z_1_1").Volume);
             HxResult m = machine.Mix(P<MixMParamSH>("{ 'arm': 1, 'desenable': [1, 2], 'zpos': [60, 60], 'mixvol': [9, 9], 'srcx': 100, 'srcy': 50, 'mixhigh': 50, 'bottomhigh': 90, 'srate': 30, 'cycle': 2, 'aspiratespeed': 100, 'dispensespeed': 100, 'stipzpos': 10, 'xoffset': 2, 'yoffset': 2 }"));
             Assert.Equal(ResultType.Success, m.Result);
+            // Detection off, mode 0 with differing offsets: heights are taken from the start Z.
+            m = machine.Mix(P<MixMParamSH>("{ 'arm': 1, 'desenable': [1, 2], 'zpos': [60, 60], 'mixvol': [9, 9], 'srcx': 100, 'srcy': 50, 'mixhigh': 50, 'bottomhigh': 90, 'srate': 30, 'cycle': 2, 'aspiratespeed': 100, 'dispensespeed': 100, 'stipzpos': 10, 'xoffset': 3, 'yoffset': 2 }"));
+            Assert.True(m.Result == ResultType.Success, m.AlarmInfo);
             // A mix before the draw, with detection off, mixes at the given surface Z.
             HxResult am = machine.Aspirate(P<AspirateMParamSH>(Asp.Replace("'RetryTimes': 1", "'RetryTimes': 1, 'IsMix': true, 'MixVolume': 5, 'MixTimes': 1, 'MixSpeed': 50, 'MixDispZOffset': 2")));
             Assert.True(am.Result == ResultType.Success, am.AlarmInfo);
