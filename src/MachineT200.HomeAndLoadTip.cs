@@ -132,6 +132,11 @@ namespace DriverLib.Engine
                 SetCurrentMoveAxisNamesOfGripper(new string[] { mcAxis.GripperCtrlNm }, true);
                 //将机械手分度器旋转到水平方向的指定位置
                 result = _grippersComp.SetPosition(mcAxis.GripperCtrlNm, mgAxis.FindPosByName(this.globalGripFlag), 100, 100f, 10);
+                if (!result)
+                {
+                    res.AlarmInfo = Language.T("设备复位失败,请检查.") + "\n" + mcAxis.GripperCtrlNm;
+                    return res;
+                }
                 if (!CheckAndResponseInterruptSignal(res, out res))
                     return res;
 

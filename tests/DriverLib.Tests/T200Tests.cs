@@ -32,6 +32,11 @@ namespace DriverLib.Tests
             Assert.Equal(0f, Stand.Axis("X").Position);
             Assert.True(Stand.Axis("TC").IsHomed);
             Assert.True(Stand.Comp<DriverManager.GrippersComp>("Gripper").FindAxis("GI").IsHomed);
+            // The indexer homes but cannot turn to its horizontal position: the reset fails.
+            Stand.Comp<DriverManager.GrippersComp>("Gripper").FindAxis("GI").IsAlarm = true;
+            HxResult turnFailed = machine.Home(new HomeMParam());
+            Stand.Comp<DriverManager.GrippersComp>("Gripper").FindAxis("GI").IsAlarm = false;
+            Assert.Equal(ResultType.Fail, turnFailed.Result);
         }
 
         [Fact]
