@@ -76,7 +76,12 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Fail, machine.CloseTubeCap(new ScrewTubeCapMParam()).Result);
             Assert.Equal(ResultType.Fail, machine.AddLiquid(new AddLiquidMParamSH()).Result);
             Assert.Equal("Unsupport", machine.CutGum(new CutGumMParam()).AlarmInfo);
-            Assert.Equal("Unsupport", machine.SpitGum(new SpitGumMParam()).AlarmInfo);
+            var spitGum = new SpitGumMParam();
+            string changed = null;
+            spitGum.PropertyChanged += (sender, e) => changed = e.PropertyName;
+            spitGum.armId = 1;
+            Assert.Equal("armId", changed);
+            Assert.Equal("Unsupport", machine.SpitGum(spitGum).AlarmInfo);
             Assert.Equal("Unsupport", machine.PullAndPress(new PullAndPressMParam()).AlarmInfo);
         }
 
