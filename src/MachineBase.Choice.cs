@@ -326,10 +326,10 @@ namespace DriverLib.Engine
                 }
                 if (!CheckAndResponseInterruptSignal(result, out result)) return result;
 
-                // The offset move happens only when an offset is positive. Zero or negative
-                // offsets leave the head at the pick point. In both branches the pick velocity is
+                // The offset move happens when either offset is non-zero, in either direction.
+                // Zero offsets leave the head at the pick point. In both branches the pick velocity is
                 // set from the current pick depth before the final Z move.
-                if (p.TipOffsetPickPos_x > 0 || p.TipOffsetPickPos_y > 0)
+                if (p.TipOffsetPickPos_x != 0 || p.TipOffsetPickPos_y != 0)
                 {
                     SetCultureDishPickVel(p.PickSupplies_MoveRelVal_mm);
                     SetCurrentMoveAxisNames(new string[] { axis.CAxes, axis.SAxes }, true);

@@ -163,6 +163,9 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.Choice(param).Result);
             Assert.Equal(100f, Stand.Axis("X").Position);
             Assert.Equal(30f, Stand.Axis(Stand.Comp<AxesComp>("MotionCard").GetAxisSet(1).Tips[0]).Position);
+            param.TipOffsetPickPos_x = -5;
+            Assert.Equal(ResultType.Success, machine.Choice(param).Result);
+            Assert.Equal(95f, Stand.Axis("X").Position);
             MountTip(false);
             // Choice leaves its emergency-stop watcher to end on its own; the next Home waits for it otherwise.
             SpinWait.SpinUntil(() => !machine.IsRunning, 1000);
