@@ -164,8 +164,7 @@ namespace DriverLib.Engine
         {
             // When the plate type is found in the database, it is written back to XML and the
             // teach points are reloaded for the same type. When it is not found, XML is used
-            // instead. Any exception is swallowed, so the return value is whatever was cached
-            // before, which may be null.
+            // instead. Any exception from the query or the XML write is passed on to the caller.
             try
             {
                 PlateInfo info = DBAccessor.QueryPlateInfo(CurrentPlateType);
@@ -182,7 +181,7 @@ namespace DriverLib.Engine
             }
             catch
             {
-
+                throw;
             }
             return currentPlateInfo;
         }
