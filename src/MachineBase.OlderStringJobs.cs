@@ -109,9 +109,10 @@ namespace DriverLib.Engine
 
         public string SetAspirateSpeedWH(AspirateMParamWH param)
         {
-            // The wellhouse speed setting goes through the general SetAspirateSpeed overload, so
-            // it sends the command code chosen by that overload's parameter type.
-            return SetAspirateSpeed(param);
+            // The wellhouse speed setting sends the wellhouse command set, as the other WH jobs do.
+            param.WriteParam();
+
+            return Communication(command: DGCmdTypeWH.DGCommand_SetAspirateSpeed);
         }
         #endregion
         #region without wellhouse
