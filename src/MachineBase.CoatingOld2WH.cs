@@ -470,8 +470,9 @@ namespace DriverLib.Engine
                 if (!CheckAndResponseInterruptSignal(ret, out ret)) return ret;
 
                 SetCurrentMoveAxisNames(tipAxisNames, true);             // 针头升到最高位
-                // The second move repeats the same target heights at speed 30.
-                ok = _axesComp.MoveAbsSingleSync(tipAxisNames, param.TipHeights.Select(A => A).ToArray(), 100, true, 60);
+                // The tips approach 10 above their target heights at full speed; the second move
+                // covers the last 10 at speed 30.
+                ok = _axesComp.MoveAbsSingleSync(tipAxisNames, param.TipHeights.Select(A => A - 10f).ToArray(), 100, true, 60);
                 if (!ok)
                 {
                     ret.AlarmInfo = "【机械手运动异常】针头升降轴移动到扎胶高度指令发送失败！";        // 模组运动指令异常	

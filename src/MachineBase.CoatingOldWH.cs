@@ -372,7 +372,7 @@ namespace DriverLib.Engine
 
                 #region 将旧的运动方式合并到新的运动方式中
                 SetCurrentMoveAxisNames(axisNames, true);
-                checkResult = _axesComp.MoveAbsSingleSync(axisNames, param.tipsZ.Select(z => z).ToArray(), 100, true, 60);
+                checkResult = _axesComp.MoveAbsSingleSync(axisNames, param.tipsZ.Select(z => z - 10f).ToArray(), 100, true, 60);
 
                 if (!checkResult)
                 {
@@ -383,7 +383,7 @@ namespace DriverLib.Engine
                 {
                     return hxResult;
                 }
-                // The same Z targets are commanded again at speed 30 after the speed-100 move.
+                // The speed-100 move stops 10 above the Z targets; the last 10 run at speed 30.
                 checkResult = _axesComp.MoveAbsSingleSync(axisNames, param.tipsZ, 30, true, 60);
 
                 if (!checkResult)
