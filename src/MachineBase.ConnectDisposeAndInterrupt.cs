@@ -218,8 +218,8 @@ namespace DriverLib.Engine
             }
             catch (Exception ex)
             {
-                // An exception keeps Result as Success and puts only the text in AlarmInfo, so
-                // callers must check AlarmInfo as well as Result.
+                // An exception fails Connect as a failed init does, with the text in AlarmInfo.
+                hxResult.Result = ResultType.FailQ;
                 hxResult.AlarmInfo = ex.ToString();
                 return hxResult;
             }
