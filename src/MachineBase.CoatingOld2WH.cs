@@ -270,9 +270,9 @@ namespace DriverLib.Engine
                     var qzjH = _axesComp.Axes.First(A => A.Name == axisSet.Z1Axis).CurrentPosValue;       // 当前安全高度
                     var blenderInstance = _grippersComp[axisSet.GripperId];
 
-                    // This compares PositionX with the gripper's ObjectHeigth. The whole
-                    // gripper/Z1 safety block runs only when PositionX exceeds that value.
-                    if (param.PositionX > blenderInstance.ObjectHeigth)
+                    // The whole gripper/Z1 safety block runs only when PositionX lies past the
+                    // gripper's SafeAreaX.
+                    if (param.PositionX > blenderInstance.SafeAreaX)
                     {
                         if (!isGriped)
                         {

@@ -95,7 +95,6 @@ namespace DriverLibrary
         public float ObjBaseDiameter { get; set; }
         public float TipBaseDiameter { get; set; }
         public float SafeXPosition { get; set; }
-        public float ObjectHeigth { get; set; }
         public float SafeGripperHeight { get; set; }
         public float SafeAreaX { get; set; }
         public float SafePosition { get; set; }
