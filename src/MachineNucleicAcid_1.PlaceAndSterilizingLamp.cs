@@ -284,12 +284,15 @@ namespace DriverLib.Engine
                     }
 
                     //夹爪靠向板子
-                    this.SetCurrentMoveAxisNames(new string[] { extendAxis.name });
-                    ret = this._axesComp.MoveAsixPos(extendAxis.name, param.YPos, param.Speed, true);
-                    if (!ret)
+                    if (param.YPos - sucessFlagCheckLen > sucessFlagCheckLen)
                     {
-                        res.AlarmInfo = Translate("移载机械手移动轴移动出错！");
-                        return res;
+                        this.SetCurrentMoveAxisNames(new string[] { extendAxis.name });
+                        ret = this._axesComp.MoveAsixPos(extendAxis.name, param.YPos - sucessFlagCheckLen, param.Speed, true);
+                        if (!ret)
+                        {
+                            res.AlarmInfo = Translate("移载机械手移动轴移动出错！");
+                            return res;
+                        }
                     }
                     //慢速推入
                     ret = this._axesComp.MoveAsixPos(extendAxis.name, param.YPos, (int)(param.Speed * 0.5), true);
