@@ -190,6 +190,12 @@ namespace DriverLib.Tests
             Assert.Equal("GripperHaveObject", machine.Pick(pick).AlarmInfo);
             Assert.Equal(ResultType.Success, machine.Place(place).Result);
             Assert.False(Stand.Comp<GrippersComp>("Gripper").GetGripper("Z1").IsHolding);
+            // With offsets the extend axis stops 20 short of YPos at full speed; the slow push covers the rest.
+            var extend = new List<float>();
+            Stand.Axis("GE").Moved += extend.Add;
+            Assert.Equal(ResultType.Success, machine.Pick(pick).Result);
+            machine.Place(new GripTransportMParam { YPos = 60, ZPos = 10, YNearPos = 5, GripBoardThinckness = 1, gripSpeed = 50, OffsetY = 5, OffsetZ = 2, OffsetGrip = -3 });
+            Assert.Contains(40f, extend);
         }
 
         [Fact]
