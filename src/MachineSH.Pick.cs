@@ -140,6 +140,11 @@ namespace DriverLib.Engine
                     // The array has one zero per tip name, so the positions line up one-to-one
                     // with the names.
                     stepOk = _tipsComp.MoveAbsZ(_tipsComp.GetTipNameByAxisTipNames(comparam.GGap.Z), Enumerable.Repeat(0f, _tipsComp.GetTipNameByAxisTipNames(comparam.GGap.Z).Count()).ToArray());
+                    if (!stepOk)
+                    {
+                        result.AlarmInfo = language_UI.ENGINE_MOVENORMAL;
+                        return result;
+                    }
                     if (!CheckAndResponseInterruptSignal(result, out result)) return result;
                 }
 
