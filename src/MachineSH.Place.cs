@@ -139,6 +139,11 @@ namespace DriverLib.Engine
                 {
                     SetCurrentMoveTipNames(biaxialAxes.Tips, true);
                     ret = _tipsComp.MoveAbsZ(biaxialAxes.Tips, Enumerable.Repeat(0f, biaxialAxes.Tips.Length).ToArray(), 100);
+                    if (!ret)
+                    {
+                        result.AlarmInfo = GetLanguageInfo(Language.AlarmTip_7049);
+                        return result;
+                    }
                     if (!CheckAndResponseInterruptSignal(result, out result))
                         return result;
                 }
