@@ -140,6 +140,10 @@ namespace DriverLib.Tests
             Assert.Equal(28f, gripper.Position);
             Assert.Equal(10f, Stand.Axis("GZ").Position);
             Assert.Equal(20f, Stand.Axis("TX").Position);
+            // A gripper with an axis besides Z first sends the tips on Z to 0; a tip "Z" with no axis on the card cannot go, so Pick stops.
+            gripper.IsHolding = false; gripper.Axes.Add(Stand.Axis("GX")); Tips.Tips.Add(new DriverLibrary.HXTip { Name = "Z" });
+            Assert.Equal("ENGINE_MOVENORMAL", machine.Pick(param).AlarmInfo);
+            gripper.Axes.Clear(); Tips.Tips.RemoveAt(Tips.Tips.Count - 1);
         }
 
         [Fact]
@@ -160,6 +164,11 @@ namespace DriverLib.Tests
             Assert.Equal(ResultType.Success, machine.Place(param).Result);
             Assert.False(gripper.IsHolding);
             Assert.Equal(39f, gripper.Position);
+            // With a tip of type Up every tip goes to Z 0 first; Tip4 cannot (0 is below its range), so Place stops.
+            machine.Pick(new GripTransportMParam { xAxisVal = 200, yAxisVal = 100, zAxisVal = 80, basezAxisVal = 10, gripSpeed = 100, gripperpowerVal = 50, DownL = 60, GripGap = 50, GripZError = 1, XFrontStandbyPos = 20 });
+            Stand.Axis("Tip1").Type = DriverLibrary.AxisType.Up; Stand.Axis("Tip4").MinPos = 5;
+            Assert.Equal("AlarmTip_7049", machine.Place(param).AlarmInfo);
+            Stand.Axis("Tip1").Type = default; Stand.Axis("Tip4").MinPos = 0;
         }
 
         [Fact]
